@@ -1,0 +1,3 @@
+using Zenject;
+
+public class ErrorGUIControlSignal : Signal<ErrorGUIControlSignal, string> { }

@@ -1,0 +1,19 @@
+namespace TellaDor
+{
+    namespace HUD
+    {
+        public class HSCR_ChooseLoginOrDemo : AbstractHScreen
+        {
+            public bool ShowMonitorBackground;
+            public override bool MustShowMonitorBackground()
+            {
+                return ShowMonitorBackground;
+            }
+
+            public override string GetMaterialBackgroundName()
+            {
+                return "mat_background_lines";
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using Zenject;
+using UnityEngine;
+
+using TellaDor.Services;
+
+namespace TellaDor
+{
+    namespace HUD
+    {
+        public class ProxyAtlasFromResources : ProxyAtlas
+        {
+            [Inject]
+            public ProxyAtlasFromResources()
+            {
+            }
+
+            public ProxyAtlasFromResources(string prefabPath) : base(prefabPath)
+            {
+            }
+
+            public override Atlas GetAtlas(System.Action<UnityEngine.Object> onAtlasReady)
+            {
+                atlas = ScriptableObject.CreateInstance<Atlas>();
+                atlas.SetAtlas(Resources.LoadAll<Sprite>(atlasName));
+
+                return atlas;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace VehicleFactory
+{
+    [Serializable]
+    public class UserVehiclePieceCollection : BaseVehiclePieceCollection
+    {
+        public VehiclePiece externalCameraPivotsPrefab;
+    }
+}

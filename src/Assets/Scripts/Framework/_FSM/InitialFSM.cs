@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InitialFSM : MonoBehaviour
+{
+    public InitialFSM()
+    {
+    }
+
+}

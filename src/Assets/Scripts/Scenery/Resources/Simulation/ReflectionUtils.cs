@@ -1,0 +1,34 @@
+using System;
+using System.Reflection;
+using System.Collections.Generic;
+
+namespace TellaDor
+{
+    public static class ReflectionUtils
+    {
+        public static void FillExposedVariables(Type type, List<string> varNames, Dictionary<string, FieldInfo> variables)
+        {
+            FieldInfo[] fields = type.GetFields();
+            foreach (FieldInfo field in fields)
+            {
+                object[] attrs = field.GetCustomAttributes(typeof(TellaDor.Services.ExposedInDesignMode), false);
+                if (attrs.Length > 0)
+                {
+                    var attr = attrs[0] as TellaDor.Services.ExposedInDesignMode;
+                    if (attr != null)
+                    {
+                        string name = string.Empty;
+                        if (!string.IsNullOrEmpty(attr.declaredName))
+                            name = attr.declaredName;
+                        else
+                            name = field.Name;
+
+                        if (variables != null)
+                            variables.Add(name, field);
+                        varNames.Add(name);
+                    }
+                }
+            }
+        }
+    }
+}

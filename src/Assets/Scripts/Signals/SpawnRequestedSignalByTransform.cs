@@ -1,0 +1,7 @@
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Signals
+{
+	public class SpawnRequestedSignalByTransform : Signal<SpawnRequestedSignalByTransform, Transform> { }
+}

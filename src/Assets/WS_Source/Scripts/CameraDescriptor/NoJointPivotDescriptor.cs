@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class NoJointPivotDescriptor : CameraPivotDescritor
+    {
+    public override bool ValidateDescriptor()
+    {
+        return true;
+    }
+}

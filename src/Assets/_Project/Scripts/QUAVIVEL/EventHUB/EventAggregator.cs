@@ -1,0 +1,81 @@
+using System;
+using TellaDor.Logs;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace TellaDor.QUAVIVEL
+{
+    public class EventHUB : IEventHUB
+    {
+        private Dictionary<Type, System.Collections.IList> subscriber;
+        private readonly object lockObj = new object();
+
+        public EventHUB()
+        {
+            subscriber = new Dictionary<Type, System.Collections.IList>();
+        }
+
+        public void Publish<TMessageType>(TMessageType message)
+        {
+            Type key = typeof(TMessageType);
+
+            if (subscriber.ContainsKey(key))
+            {
+                System.Collections.IList _subscribers;
+
+                lock (lockObj)
+                {
+                    _subscribers = new List<Subscription<TMessageType>>(subscriber[key].Cast<Subscription<TMessageType>>());
+                }
+
+                foreach (var item in _subscribers)
+                {
+                    Action<TMessageType> action = ((Subscription<TMessageType>)item).CreateAction();
+
+                    if (action != null)
+                    {
+                        action(message);
+                    }
+                }
+            }
+        }
+
+        public Subscription<TMessageType> Subscribe<TMessageType>(Action<TMessageType> action)
+        {
+            Type key = typeof(TMessageType);
+
+            System.Collections.IList subscribers;
+            Subscription<TMessageType> subscription = new Subscription<TMessageType>(action, this);
+
+            lock (lockObj)
+            {
+                if (!subscriber.TryGetValue(key, out subscribers))
+                {
+                    subscribers = new List<Subscription<TMessageType>>();
+                    subscribers.Add(subscription);
+                    subscriber.Add(key, subscribers);
+                }
+                else
+                {
+                    subscribers.Add(subscription);
+                }
+            }
+
+            return subscription;
+        }
+
+        public void UnSubscribe<TMessageType>(Subscription<TMessageType> subscription)
+        {
+            Type key = typeof(TMessageType);
+
+            if (subscriber.ContainsKey(key))
+            {
+                lock (lockObj)
+                {
+                    subscriber[key].Remove(subscription);
+                }
+                subscription = null;
+            }
+        }
+    }
+}

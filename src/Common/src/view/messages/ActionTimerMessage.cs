@@ -1,0 +1,13 @@
+namespace TellaDor.HUD
+{
+	public class ActionTimerMessage : BasicMessageData
+	{
+		public float completionTime;
+
+		public ActionTimerMessage(float completionTime)
+		{
+			this.completionTime = completionTime;
+		}
+
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using Sirenix.OdinInspector;
+
+namespace TellaDor.HUD
+{
+    public class HDES_PI_GeneralCategory : AbstractHComponentDescriptor
+    {
+    }
+}

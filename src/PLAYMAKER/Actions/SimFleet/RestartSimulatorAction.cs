@@ -1,0 +1,19 @@
+using HutongGames.PlayMaker;
+
+namespace TellaDor.PlayMaker.Actions
+{
+    [ActionCategory("SMK SimFleet")]
+    public class RestartSimulatorAction : FsmStateAction
+    {
+        #region Public Methods
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            SMKsessionBatch.RunFinalBatch();
+            Finish();
+        }
+
+        #endregion Public Methods
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics.ComponentBasedModel
+{
+    public class ClutchSystemAGX : BaseVehicleComponent, IClutch
+    {
+        public float NormalizedClutch { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using VehicleDynamics;
+namespace TellaDor.Services.Bus
+{
+    public class AGXForkWriter : ComponentWriter<ILifter, AGXForkWriter>, IBusWriter
+    {
+        public void Write()
+        {
+            bus.Write(DataBusKey.LiftValue, component.LiftValue);
+            bus.Write(DataBusKey.TiltValue, component.TiltValue);
+            bus.Write(DataBusKey.SideShiftValue, component.SideLiftValue);
+            bus.Write(DataBusKey.MassLoaded, component.MassLoaded);
+        }
+
+        public void Dispose()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using VehicleDynamics;
+
+namespace TellaDor.Services.Bus
+{
+    public class DeadmanPedalWriter : ComponentWriter<IDeadMan, DeadmanPedalWriter>, IBusWriter
+    {
+        public void Write()
+        {
+            bus.Write(DataBusKey.DeadmanPedal, component.IsDead);
+        }
+
+        public void Dispose()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PICameraPivotDescritor : CameraPivotDescritor
+{
+    
+	public override bool ValidateDescriptor()
+	{
+		return true;
+	}
+
+	
+}

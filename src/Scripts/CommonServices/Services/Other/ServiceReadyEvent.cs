@@ -1,0 +1,12 @@
+using System;
+
+namespace TellaDor.Services
+{
+    public class ServiceReadyEvent : EventArgs
+    {
+        public ServiceReadyEvent()
+        {
+
+        }
+    }
+}

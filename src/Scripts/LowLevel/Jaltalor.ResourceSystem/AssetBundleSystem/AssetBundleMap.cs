@@ -1,0 +1,7 @@
+namespace ResourceSystem.AssetBundleSystem
+{
+    public class AssetBundleMap : BaseAssetBundleMap<MapElement>
+    {
+        
+    }
+}

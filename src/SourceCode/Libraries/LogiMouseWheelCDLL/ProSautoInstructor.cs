@@ -1,0 +1,6 @@
+namespace TellaDor
+{
+    public class ProSautoInstructor : BaseInstructor
+    {
+    }
+}

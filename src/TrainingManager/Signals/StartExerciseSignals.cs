@@ -1,0 +1,7 @@
+using Zenject;
+
+namespace TrainingManager.Signals
+{
+    public class StartExerciseAssetSignal : Signal<StartExerciseAssetSignal>
+    { }
+}

@@ -1,0 +1,12 @@
+using TellaDor.Configuration;
+using UIWidgets;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace TrainingManager.UI
+{
+	public class TableExerciseGoals : ListViewCustom<TableRowExerciseGoalComponent, TMGoal>
+	{
+
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Dumper descriptor.
+/// </summary>
+[DisallowMultipleComponent]
+public class DumperDescriptor : MachineryDescriptor
+{
+    [NotNull]
+    public Transform dumpAxis;
+    public TelescopicCylinder telescopicCylinder;
+}

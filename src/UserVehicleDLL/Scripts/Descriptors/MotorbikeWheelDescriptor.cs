@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Store the references to motor bike elements
+/// </summary>
+[DisallowMultipleComponent]
+public class MotorbikeWheelDescriptor : WheelsDescriptor
+{
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// The ripper descriptor.
+/// </summary>
+public class RipperDescriptor : MachineryDescriptor
+{
+    [NotNull]
+    public Transform liftAngle;
+
+    [NotNull]
+    public Transform tiltAngle;
+
+    public Cylinder liftCylinder;
+    public Cylinder tiltCylinder;
+
+    protected override object[] GetObjectsToCheck()
+    {
+        return new object[] { liftCylinder, tiltCylinder };
+    }
+}

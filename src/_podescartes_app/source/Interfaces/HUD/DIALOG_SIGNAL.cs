@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace TellaDor.HUD
+{
+	public enum DIALOG_SIGNAL{
+		CANCEL,
+		ACCEPT
+	}
+}

@@ -1,0 +1,9 @@
+namespace TellaDor.HUD
+{
+	
+	public interface IGUISignal
+	{
+		int signal {get;set;}
+	}
+
+}

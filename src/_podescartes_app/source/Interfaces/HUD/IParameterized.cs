@@ -1,0 +1,9 @@
+namespace TellaDor.HUD 
+{
+
+	public interface IParameterized
+	{
+		IDriveSessionParameters GetParameters();
+	}
+
+}

@@ -1,0 +1,13 @@
+namespace TellaDor.HUD
+{
+	public enum LoadTypeId
+	{
+		LIVING_SOLID,
+		PASSENGERS,
+		DIVISIBLE_SOLID,
+		INDIVISIBLE_SOLID,
+		DANGEROUS_LIQUID,
+		LIQUID,
+		GRAIN
+	}
+}

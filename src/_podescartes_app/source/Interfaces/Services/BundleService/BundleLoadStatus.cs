@@ -1,0 +1,10 @@
+namespace TellaDor.Services
+{
+	
+	public enum BundleLoadStatus
+	{
+		STARTED,
+		INTERVAL,
+		FINISHED
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace TellaDor.Services {
+	public delegate void BundleManagerVersion(string result);
+	
+}

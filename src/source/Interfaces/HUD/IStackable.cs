@@ -1,0 +1,9 @@
+namespace TellaDor.HUD
+{
+    public interface IStackable
+    {
+        void GoBack();
+
+		void GoFront();
+    }
+}

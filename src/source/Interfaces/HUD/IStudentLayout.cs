@@ -1,0 +1,8 @@
+namespace TellaDor.HUD
+{
+	public interface IStudentLayout
+	{
+		bool showStudentPanelBackground { get; }
+	}
+
+}

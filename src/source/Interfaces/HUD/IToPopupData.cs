@@ -1,0 +1,12 @@
+namespace TellaDor.HUD
+{
+	public interface IToPopupData
+	{
+
+		string Title { get; set;}
+
+		PopUpData ToPopupData();
+
+	}
+
+}

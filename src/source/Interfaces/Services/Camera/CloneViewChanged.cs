@@ -1,0 +1,3 @@
+namespace TellaDor.Services {
+	public delegate void CloneViewChanged(bool cloneValue);
+}

@@ -1,0 +1,6 @@
+using UnityEngine.Networking;
+
+namespace TellaDor.Services
+{
+	public delegate void ConnectionAction(NetworkConnection conn);
+}

@@ -1,0 +1,13 @@
+namespace TellaDor.Services
+{
+	public interface IDrivingEvent : IPersistent
+	{
+		float TimeStamp { get; }
+		string Description { get; }
+	}
+
+	public interface IDrivingEventsService : Zenject.IInitializable
+	{
+		void SaveDrivingEvent(IDrivingEvent drivingEvent);
+	}
+}

@@ -1,0 +1,11 @@
+using TellaDor.Application.Orchestrator;
+
+namespace TellaDor.Services
+{
+    public interface IFinalizeInExercise
+    {
+        void SubscribeToFlow(IOrchestrator orchestrator);
+
+        void FinalizeInExercise();
+    }
+}

@@ -1,0 +1,11 @@
+using TellaDor.Application.Orchestrator;
+
+namespace TellaDor.Services
+{
+    public interface IFinalizeInScene
+    {
+        void SubscribeToFlow(IOrchestrator orchestrator);
+
+        void FinalizeInScene();
+    }
+}

@@ -1,0 +1,9 @@
+using TellaDor.Services;
+
+namespace TellaDor.Services
+{
+    public interface IHeadTrackingService : IGlobalService
+    {
+        void ResetCentering();
+    }
+}

@@ -1,0 +1,11 @@
+using TellaDor.Application.Orchestrator;
+
+namespace TellaDor.Services
+{
+    public interface IInitializeInScene
+    {
+        void SubscribeToFlow(IOrchestrator orchestrator);
+
+        void InitializeInScene();
+    }
+}
