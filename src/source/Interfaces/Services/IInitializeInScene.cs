@@ -1,4 +1,3 @@
-using TellaDor.Application.Orchestrator;
 
 namespace TellaDor.Services
 {

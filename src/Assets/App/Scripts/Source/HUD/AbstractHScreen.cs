@@ -269,11 +269,11 @@ namespace TellaDor
 
             public virtual int GetMonitorIndexForThisScreen()
             {
-                ScreenConfiguration[] screens = _cameraService.GetScreensConfig().screens;
+                ScreenConfiguration[] screens = _cameraService.GetScreensConfig().screens.ToArray();
                 for (int i = 0; i < screens.Length; ++i)
                 {
                     ScreenConfiguration sc = screens[i];
-                    if (sc.screenPosition == TellaDor.ScreenPosition.FRONT)
+                    if (sc.screenPosition == ScreenConfiguration.ScreenPosition.Center)
                     {
                         return sc.displayIndex;
                     } 

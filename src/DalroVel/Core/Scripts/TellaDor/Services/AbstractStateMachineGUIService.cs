@@ -1080,7 +1080,7 @@ namespace TellaDor.Services
 
                     accumX += globalCameraService.Width(hudScreenConfiguration.hudPositions[i]);
 
-                    if (hudScreenConfiguration.hudPositions[i] == Position.Center)//In portrait mode the monitor which shows the background is the middle one
+                    if (hudScreenConfiguration.hudPositions[i] == ScreenConfiguration.ScreenPosition.Center)//In portrait mode the monitor which shows the background is the middle one
                     {
                         m_MainMonitor = monitor;
                         monitor.setBackground(BackgroundStates.Active);

@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Exceptions;
+using TellaDor.Factories;
+using TellaDor.QUAVIVEL;
+using TellaDor.Services;
+using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.VR;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// The composition root of the boot scene: binds the global services and the global orchestrator that starts them,
+/// then the scene orchestrator, its plugins in the order that the simulator mode asks for, and the scene services.
+/// </summary>
+public class SimulatorInstaller : MonoInstaller
+{
+    public Mode SimulatorMode = Mode.Simulation;
+
+    /// <summary>
+    /// Exercise template that a test scene (SceneExerciseConfigurationPlugin) loads.
+    /// </summary>
+    public string TestExerciseId;
+
+    /// <summary>
+    /// The Rewired player whose actions drive the simulator.
+    /// </summary>
+    public string InputPlayerName = "Player0";
+
+    /// <summary>
+    /// Prefab of the network manager (SimNetworkManager).
+    /// </summary>
+    public GameObject NetworkManagerPrefab;
+
+    public override void InstallBindings()
+    {
+        InstallGlobalServices();
+        InstallSceneOrchestrator();
+    }
+
+    private void InstallGlobalServices()
+    {
+        Container.Bind<ISimulatorModes>().FromInstance(new SimulatorModes { Mode = SimulatorMode });
+        Container.Bind<ServiceHelper>().AsSingle();
+        Container.Bind<IErrorHandler>().To<ErrorHandler>().AsSingle();
+        Container.BindInterfacesTo<DefaultConfiguration>().AsSingle();
+        Container.BindInterfacesTo<LocalizationService>().AsSingle();
+        Container.Bind<IStudent>().To<BaseStudent>().AsSingle();
+        Container.Bind<IInstructor>().To<BaseInstructor>().AsSingle();
+        Container.BindInterfacesTo<ContextService>().AsSingle();
+
+        var globalServices = new GameObject("GlobalServices");
+        Container.BindInterfacesTo<CoroutineService>().FromNewComponentOn(globalServices).AsSingle();
+        Container.BindInterfacesTo<BundleService>().FromNewComponentOn(globalServices).AsSingle();
+        Container.BindInterfacesTo<GlobalSceneryService>().FromNewComponentOn(globalServices).AsSingle();
+        Container.BindInterfacesTo<GlobalCameraService>().FromNewComponentOn(globalServices).AsSingle();
+        Container.Bind<string>().WithId("InputPlayerName").FromInstance(InputPlayerName);
+        Container.BindInterfacesTo<RewiredInputSystem>().FromNewComponentOn(globalServices).AsSingle();
+        Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
+        Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
+        Container.Bind<IGlobalVRService>().To<DummyGlobalVRService>().AsSingle();
+        Container.Bind<List<Param>>().WithId("typeHudElements").FromInstance(new List<Param>());
+        Container.BindInterfacesAndSelfTo<PseudoZallavikGUIService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();
+        Container.BindInterfacesTo<NetworkMessageService>().AsSingle();
+
+        Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(ServicesInitializationList.GlobalInitializationOrder);
+        Container.Bind<GlobalOrchestratorFromList>().AsSingle();
+        Container.Bind<ProductFsmFactory>().AsSingle();
+    }
+
+    private void InstallSceneOrchestrator()
+    {
+        Container.Bind<List<Type>>().WithId("pluginConfiguration").FromInstance(PluginConfiguration());
+        Container.Bind<List<Type>>().WithId("initializationOrder").FromInstance(ServicesInitializationList.SceneInitializationOrder);
+
+        Container.BindInterfacesTo<NetInitializeFirstStepPlugin>().AsSingle();
+        Container.BindInterfacesTo<ScenesLoaderPlugin>().AsSingle();
+        Container.BindInterfacesTo<NetInitializeSecondStepPlugin>().AsSingle();
+        Container.BindInterfacesTo<SceneInjectPlugin>().AsSingle();
+        Container.BindInterfacesTo<ServicesLoaderPlugin>().AsSingle();
+        Container.BindInterfacesTo<NetInitializeThirdStepPlugin>().AsSingle();
+        Container.BindInterfacesTo<ExerciseInstantiatorPlugin>().AsSingle();
+        switch (SimulatorMode)
+        {
+            case Mode.TestScene:
+                Container.BindInterfacesTo<SceneExerciseConfigurationPlugin>().AsSingle();
+                InstallTestExercise();
+                break;
+            case Mode.TrainingManager:
+                Container.BindInterfacesTo<TrainingManagerExerciseConfigurationPlugin>().AsSingle();
+                break;
+            default:
+                Container.BindInterfacesTo<SimExerciseConfigurationPlugin>().AsSingle();
+                break;
+        }
+
+        Container.BindInterfacesTo<OrchestratorFromList>().FromNewComponentOnNewGameObject().AsSingle();
+
+        Container.DeclareSignal<StartSpawnSignal>();
+        Container.DeclareSignal<EndSpawnSignal>();
+        Container.BindInterfacesTo<SceneGUIService>().AsSingle();
+    }
+
+    /// <summary>
+    /// A test scene brings its own exercise: the configuration and parameters of the chosen template.
+    /// </summary>
+    private void InstallTestExercise()
+    {
+        Container.Bind<IExerciseConfiguration>().WithId("testConfiguration").FromMethod(context =>
+        {
+            var template = TestTemplate(context.Container);
+            return template == null ? null : new ExerciseConfiguration(template);
+        });
+        Container.Bind<Dictionary<string, string>>().WithId("testParameters").FromMethod(context =>
+        {
+            var template = TestTemplate(context.Container);
+            return template == null ? new Dictionary<string, string>() : template.Parameters.ToDictionary(p => p.key, p => p.value);
+        });
+    }
+
+    private ExerciseTemplate TestTemplate(DiContainer container)
+    {
+        ExerciseTemplate template;
+        container.Resolve<IConfiguration>().ExerciseTemplatesDB.TryGetValue(TestExerciseId ?? string.Empty, out template);
+        return template;
+    }
+
+    private List<Type> PluginConfiguration()
+    {
+        switch (SimulatorMode)
+        {
+            case Mode.Replay:
+                return OrchestratorPluginsConfigurations.ReplayConfiguration;
+            case Mode.TrainingManager:
+                return OrchestratorPluginsConfigurations.TrainingManagerConfiguration;
+            case Mode.TestScene:
+                return OrchestratorPluginsConfigurations.DebugConfiguration;
+            default:
+                return OrchestratorPluginsConfigurations.SimulationConfiguration;
+        }
+    }
+}

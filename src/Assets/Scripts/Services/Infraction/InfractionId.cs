@@ -1,0 +1,12 @@
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Identifier of an infraction type. The numeric value is the code written in the exercise
+    /// results (HistoryLog formats it as "000") and the one carried by the network infraction messages.
+    /// </summary>
+    public enum InfractionId
+    {
+        None = 0,
+        WrongGearShift = 1
+    }
+}

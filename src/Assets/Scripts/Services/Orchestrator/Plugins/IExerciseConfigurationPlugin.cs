@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace TellaDor.Services.Orchestrator.Plugins
+{
+    public interface IExerciseConfigurationPlugin : IOrchestratorPlugin
+    {
+        IExerciseConfiguration ExerciseConfiguration { get; }
+
+        Dictionary<string, string> ExerciseParams { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace TellaDor.Services.Orchestrator.Plugins
+{
+    public interface IScenesLoaderPlugin : IOrchestratorPlugin
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace TellaDor.Services.Orchestrator.Plugins
+{
+    public enum OrchestratorPluginErrors
+    {
+        CONFIGURATION = 1,
+        EXECUTION = 2,
+    }
+}

@@ -1,0 +1,4 @@
+namespace TellaDor.Services.Orchestrator.Plugins
+{
+    public delegate void OrchestratorPluginEvent(IOrchestratorPlugin plugin);
+}

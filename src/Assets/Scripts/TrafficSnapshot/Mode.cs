@@ -1,0 +1,11 @@
+namespace TellaDor.SimulatorModes
+{
+    public enum Mode
+    {
+        Simulation,
+        Instructor,
+        Replay,
+        TestScene,
+        TrainingManager,
+    }
+}

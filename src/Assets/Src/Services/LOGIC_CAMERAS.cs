@@ -1,0 +1,9 @@
+namespace TellaDor.Services
+{
+    public enum LOGIC_CAMERAS
+    {
+        MAIN,
+        EXTERNAL,
+        VR
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Helpers to place transforms in a hierarchy.
+    /// </summary>
+    public static class TransformUtils
+    {
+        /// <summary>
+        /// Puts child under parent, at the parent's origin and with its rotation.
+        /// </summary>
+        public static void AddChildAndResetItsLocalPositionAndRotation(Transform parent, Transform child)
+        {
+            child.SetParent(parent, false);
+            child.localPosition = Vector3.zero;
+            child.localRotation = Quaternion.identity;
+        }
+
+        /// <summary>
+        /// Puts the transform at its parent's origin, with its rotation and scale.
+        /// </summary>
+        public static void ResetLocalTransform(Transform transform)
+        {
+            transform.localPosition = Vector3.zero;
+            transform.localRotation = Quaternion.identity;
+            transform.localScale = Vector3.one;
+        }
+    }
+}

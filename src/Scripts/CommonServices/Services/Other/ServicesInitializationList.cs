@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using TellaDor.Configuration;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// The order in which the orchestrators initialize the services: the global ones at start-up
+    /// ("globalInitializationOrder") and the scene ones when an exercise is loaded ("initializationOrder").
+    /// </summary>
+    public static class ServicesInitializationList
+    {
+        public static readonly List<Type> GlobalInitializationOrder = new List<Type>()
+        {
+            {typeof (IConfiguration)},
+            {typeof (ILocalizationService)},
+            {typeof (ICoroutineService)},
+            {typeof (IContextService)},
+            {typeof (IBundleService)},
+            {typeof (IGlobalCameraService)},
+            {typeof (IGUIService)},
+            {typeof (IInputService)},
+            {typeof (INetworkService)},
+            {typeof (INetworkMessageService)},
+        };
+
+        public static readonly List<Type> SceneInitializationOrder = new List<Type>()
+        {
+            {typeof (ISceneGUIService)},
+        };
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Gearbox of a vehicle.
+/// </summary>
+public enum TransmissionType {
+    MANUAL,
+    AUTOMATIC,
+    MODULABLE
+}

@@ -1,0 +1,8 @@
+namespace TellaDor.Services.AWSCamera
+{
+	public enum PIVOT_TYPE
+	{
+		DRIVING,
+		EXTERNAL
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine.Networking;
+
+namespace TellaDor.Services.Network.Messages
+{
+	public delegate void NetMessageDelegate<in T>(T message) where T : MessageBase;
+}

@@ -1,0 +1,4 @@
+namespace TellaDor.Services
+{
+    public delegate void ServiceInitializationFailed(IService service, int groupError, int errorCode, string reason);
+}

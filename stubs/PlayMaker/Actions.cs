@@ -1,0 +1,82 @@
+// Stand-in for PlayMaker's built-in actions (namespace HutongGames.PlayMaker.Actions, which src imports): two
+// small working ones a host can put in an FSM: Wait (sends an event after some seconds) and SendEvent.
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+namespace HutongGames.PlayMaker.Actions
+{
+    [ActionCategory("Time")]
+    [Tooltip("Waits some seconds, then sends an event (and finishes).")]
+    public class Wait : FsmStateAction
+    {
+        [RequiredField]
+        public FsmFloat time = 1f;
+        public FsmEvent finishEvent;
+        public bool realTime;
+
+        float startTime;
+
+        public override void Reset()
+        {
+            time = 1f;
+            finishEvent = null;
+            realTime = false;
+        }
+
+        public override void OnEnter()
+        {
+            if (time.Value <= 0f)
+            {
+                Fsm.Event(finishEvent);
+                Finish();
+                return;
+            }
+
+            startTime = Now();
+        }
+
+        public override void OnUpdate()
+        {
+            if (Now() - startTime < time.Value) return;
+            Finish();
+            Fsm.Event(finishEvent);
+        }
+
+        float Now() => realTime ? Time.realtimeSinceStartup : Time.time;
+    }
+
+    [ActionCategory("State Machine")]
+    [Tooltip("Sends an event to the target (this FSM by default).")]
+    public class SendEvent : FsmStateAction
+    {
+        public FsmEventTarget eventTarget;
+        [RequiredField]
+        public FsmEvent sendEvent;
+
+        public override void Reset()
+        {
+            eventTarget = null;
+            sendEvent = null;
+        }
+
+        public override void OnEnter()
+        {
+            Fsm.Event(eventTarget, sendEvent);
+            Finish();
+        }
+    }
+}
+
+namespace PlayMakerHelpers
+{
+    // Stand-in for the PlayMakerHelpers namespace that src imports (it uses nothing from it): one helper.
+    public static class PlayMakerFsmHelpers
+    {
+        /// <summary>The FSM named fsmName on the GameObject, or the first one when fsmName is empty.</summary>
+        public static PlayMakerFSM GetFsm(GameObject go, string fsmName)
+        {
+            if (go == null) return null;
+            return string.IsNullOrEmpty(fsmName) ? go.GetComponent<PlayMakerFSM>() : PlayMakerFSM.FindFsmOnGameObject(go, fsmName);
+        }
+    }
+}

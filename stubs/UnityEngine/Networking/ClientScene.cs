@@ -1,0 +1,166 @@
+// Stand-in for UNET's ClientScene: the client side's scene state: the ready connection, the local players, the
+// registered spawnable prefabs (by asset id) and the networked objects known to this process.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Networking
+{
+    public class ClientScene
+    {
+        static readonly List<PlayerController> players = new List<PlayerController>();
+        static readonly Dictionary<NetworkHash128, GameObject> registeredPrefabs = new Dictionary<NetworkHash128, GameObject>();
+        static NetworkConnection readyConn;
+        static bool isReady;
+
+        public static List<PlayerController> localPlayers => players;
+
+        public static bool ready => isReady;
+
+        public static NetworkConnection readyConnection => readyConn;
+
+        public static Dictionary<NetworkHash128, GameObject> prefabs => registeredPrefabs;
+
+        public static Dictionary<NetworkInstanceId, NetworkIdentity> objects => NetworkServer.objects;
+
+        /// <summary>Tells the server that this client has loaded the scene and is ready for the networked objects.</summary>
+        public static bool Ready(NetworkConnection conn)
+        {
+            if (isReady)
+            {
+                Debug.LogWarning("A connection has already been set as ready. There can only be one.");
+                return false;
+            }
+
+            if (conn == null)
+            {
+                Debug.LogError("Ready() called with invalid connection object: conn=null");
+                return false;
+            }
+
+            conn.Send(MsgType.Ready, new NetworkSystem.EmptyMessage());
+            isReady = true;
+            readyConn = conn;
+            readyConn.isReady = true;
+            return true;
+        }
+
+        public static bool AddPlayer(short playerControllerId) => AddPlayer(null, playerControllerId);
+
+        public static bool AddPlayer(NetworkConnection readyConn, short playerControllerId)
+        {
+            if (playerControllerId < 0)
+            {
+                Debug.LogError("ClientScene::AddPlayer: playerControllerId of " + playerControllerId + " is negative");
+                return false;
+            }
+
+            if (readyConn != null)
+            {
+                isReady = true;
+                ClientScene.readyConn = readyConn;
+            }
+
+            if (!isReady || ClientScene.readyConn == null)
+            {
+                Debug.LogError("Must call AddPlayer() with a connection the first time to become ready.");
+                return false;
+            }
+
+            if (players.Any(p => p.IsValid && p.playerControllerId == playerControllerId && p.gameObject != null))
+            {
+                Debug.LogWarning("ClientScene::AddPlayer: playerControllerId of " + playerControllerId + " already in use.");
+                return false;
+            }
+
+            return ClientScene.readyConn.Send(MsgType.AddPlayer, new NetworkSystem.IntegerMessage(playerControllerId));
+        }
+
+        public static bool RemovePlayer(short playerControllerId)
+        {
+            var player = players.FirstOrDefault(p => p.IsValid && p.playerControllerId == playerControllerId);
+            if (player == null || readyConn == null)
+            {
+                Debug.LogError("Failed to find player ID " + playerControllerId);
+                return false;
+            }
+
+            players.Remove(player);
+            return readyConn.Send(MsgType.RemovePlayer, new NetworkSystem.IntegerMessage(playerControllerId));
+        }
+
+        internal static void AddLocalPlayer(PlayerController player)
+        {
+            players.RemoveAll(p => p.playerControllerId == player.playerControllerId);
+            players.Add(player);
+        }
+
+        public static void RegisterPrefab(GameObject prefab)
+        {
+            var identity = prefab == null ? null : prefab.GetComponent<NetworkIdentity>();
+            if (identity == null)
+            {
+                Debug.LogError("Could not register '" + (prefab == null ? "null" : prefab.name) + "' since it contains no NetworkIdentity component");
+                return;
+            }
+
+            registeredPrefabs[identity.assetId] = prefab;
+        }
+
+        public static void RegisterPrefab(GameObject prefab, NetworkHash128 newAssetId)
+        {
+            var identity = prefab == null ? null : prefab.GetComponent<NetworkIdentity>();
+            if (identity != null)
+            {
+                identity.SetDynamicAssetId(newAssetId);
+            }
+
+            RegisterPrefab(prefab);
+        }
+
+        public static void UnregisterPrefab(GameObject prefab)
+        {
+            var identity = prefab == null ? null : prefab.GetComponent<NetworkIdentity>();
+            if (identity != null)
+            {
+                registeredPrefabs.Remove(identity.assetId);
+            }
+        }
+
+        public static void ClearSpawners()
+        {
+            registeredPrefabs.Clear();
+        }
+
+        public static GameObject FindLocalObject(NetworkInstanceId netId) => NetworkServer.FindLocalObject(netId);
+
+        /// <summary>Connects a client to the server of this host (the host's own client).</summary>
+        public static NetworkClient ConnectLocalServer()
+        {
+            var client = new NetworkClient();
+            client.ConnectLocalServer();
+            return client;
+        }
+
+        public static void DestroyAllClientObjects()
+        {
+            players.Clear();
+        }
+
+        /// <summary>Not part of UNET's public API: the ready connection has gone.</summary>
+        internal static void HandleClientDisconnect(NetworkConnection conn)
+        {
+            if (readyConn == conn && isReady)
+            {
+                isReady = false;
+                readyConn = null;
+                players.Clear();
+            }
+        }
+
+        /// <summary>Not part of UNET's public API: the server told this client it is no longer ready (NotReady).</summary>
+        internal static void SetNotReady()
+        {
+            isReady = false;
+        }
+    }
+}

@@ -1,0 +1,53 @@
+// Stand-in for Unity's UI Toggle: an on/off Selectable that raises onValueChanged when isOn changes (a toggle of
+// a ToggleGroup switches the others of the group off).
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Toggle : Selectable
+    {
+        [System.Serializable]
+        public class ToggleEvent : UnityEvent<bool> { }
+
+        private bool m_IsOn;
+        private ToggleGroup m_Group;
+
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
+        public Graphic graphic { get; set; }
+
+        public ToggleGroup group
+        {
+            get => m_Group;
+            set
+            {
+                if (m_Group != null) m_Group.UnregisterToggle(this);
+                m_Group = value;
+                if (m_Group != null) m_Group.RegisterToggle(this);
+            }
+        }
+
+        public bool isOn
+        {
+            get => m_IsOn;
+            set => Set(value, true);
+        }
+
+        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+
+        private void Set(bool value, bool notify)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (value && m_Group != null) m_Group.NotifyToggleOn(this);
+            if (notify) onValueChanged.Invoke(value);
+        }
+
+        // A copy (Instantiate) starts with no listeners added in code, as in Unity.
+        internal override Object CloneObject()
+        {
+            var copy = (Toggle)base.CloneObject();
+            copy.onValueChanged = new ToggleEvent();
+            return copy;
+        }
+    }
+}
