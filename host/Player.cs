@@ -23,12 +23,16 @@ namespace Host
 
         private readonly Mode mode;
         private readonly string exerciseId;
+        private readonly Action<DiContainer> extraBindings;
         private GameObject bootScene;
 
-        public Player(Mode mode, string exerciseId)
+        /// <param name="extraBindings">Bindings made after the installers', as a scene's own objects would add
+        /// (e.g. the configuration's "overrideParams").</param>
+        public Player(Mode mode, string exerciseId, Action<DiContainer> extraBindings = null)
         {
             this.mode = mode;
             this.exerciseId = exerciseId;
+            this.extraBindings = extraBindings;
         }
 
         public DiContainer Container { get; private set; }
@@ -77,12 +81,14 @@ namespace Host
 
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();
             context.Installers.Add(simulatorInstaller);
+            context.ExtraBindings = extraBindings;
             context.Install();
             Container = context.Container;
             BuildPrefabs(Container.Resolve<IConfiguration>());
             context.Resolve();
             context.Initialize();
 
+            Container.Resolve<GlobalOrchestratorFromList>().OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);
             Orchestrator = Container.Resolve<IOrchestrator>();
             Orchestrator.OnLoadComplete += () => Ready = true;
             Orchestrator.OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Host;
+using TellaDor.Configuration;
 using TellaDor.SimulatorModes;
 using Xunit;
 
@@ -23,7 +25,19 @@ namespace Program.Tests
             player.Boot();
 
             Assert.False(player.Run(1800));
-            Assert.Contains("Configuration is Null", player.FailReason);
+            Assert.Equal("[43-1] Configuration is Null", player.FailReason);
+        }
+
+        [Fact]
+        public void AGlobalServiceThatFailsStopsTheStartWithItsError()
+        {
+            var overrides = new List<Param> { new Param("Configuration_Language", "xx") };
+            var player = new Player(Mode.Simulation, null, c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(overrides));
+            player.Boot();
+
+            Assert.False(player.Run(600));
+            Assert.StartsWith("[39-1]", player.FailReason);
+            Assert.False(player.Orchestrator.OrchestratorReady);
         }
     }
 }

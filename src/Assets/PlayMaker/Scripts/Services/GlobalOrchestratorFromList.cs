@@ -153,7 +153,7 @@ namespace TellaDor.Services {
     void HandleOnGlobalServiceInitializationFailed(IService service, int groupError, int errorCode, string reason) {
       errorHandler.RaiseError(groupError, errorCode, reason);
       if (OnLoadFailed != null)
-        OnLoadFailed(errorCode, errorCode, reason);
+        OnLoadFailed(groupError, errorCode, reason);
     }
 
     void StartSimulator() {
