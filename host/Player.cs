@@ -1,3 +1,4 @@
+using UnityEngine.StandIn;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -81,7 +82,11 @@ namespace Host
 
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();
             context.Installers.Add(simulatorInstaller);
-            context.ExtraBindings = extraBindings;
+            var dataBusInstaller = installers.AddComponent<DataBusInstaller>();
+            dataBusInstaller.dataBusService = Resources.CreatePrefab("DataBusService");
+            dataBusInstaller.dataBusService.AddComponent<LiveDataBusService>();
+            context.Installers.Add(dataBusInstaller);
+            SceneContext.ExtraBindingsInstallMethod = extraBindings;
             context.Install();
             Container = context.Container;
             BuildPrefabs(Container.Resolve<IConfiguration>());

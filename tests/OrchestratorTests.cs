@@ -1,3 +1,4 @@
+using UnityEngine.StandIn;
 using Host;
 using TellaDor.SimulatorModes;
 using UnityEngine;

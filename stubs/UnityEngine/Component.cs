@@ -1,5 +1,6 @@
 // Stand-in for Unity's Component, Behaviour and MonoBehaviour: a part of a GameObject; a Behaviour can be
 // enabled; a MonoBehaviour gets its messages (Awake, Start, Update, ...) and runs coroutines through Engine.
+using UnityEngine.StandIn;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 // Stand-in for Unity's coroutines and yield instructions: a Coroutine steps its IEnumerator (and the nested
 // ones it yields) each frame; WaitForSeconds and the other instructions say when it may go on.
+using UnityEngine.StandIn;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 // Stand-in for Unity's GameObject: a named object holding components and a Transform, with an active
 // state that follows the hierarchy, tags and layers, and the lifecycle messages run by Engine.
+using UnityEngine.StandIn;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Object: names, instance ids, Unity's "destroyed equals null" rule,
 // Instantiate (a deep copy of a GameObject hierarchy with its references remapped) and Destroy.
+using UnityEngine.StandIn;
 using System;
 using System.Collections.Generic;
 using System.Linq;

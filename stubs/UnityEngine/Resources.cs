@@ -1,5 +1,6 @@
 // Stand-in for Unity's Resources: assets are what the host registers under a path (prefabs it builds in code,
 // text files it reads from the checkout); Load returns them, or null when there is none.
+using UnityEngine.StandIn;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,5 @@
 // Stand-in for Unity's ScriptableObject: a data object made with CreateInstance, which gets Awake and OnEnable.
+using UnityEngine.StandIn;
 using System;
 
 namespace UnityEngine

@@ -3,6 +3,7 @@
 // (localhost, a loopback address or an address of this machine) and that port gets a pair of NetworkConnections
 // joined to each other. What one end sends is queued and handed to the other end's handlers at the end of the
 // frame (Engine.FrameEnded), so messages go through the frame loop as on a real network. Nothing leaves the process.
+using UnityEngine.StandIn;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -18,6 +18,8 @@ namespace TellaDor
 
         int Age { get; set; }
 
+        string AgeCode { get; set; }
+
         string ZIP { get; set; }
 
         string ID { get; set; }

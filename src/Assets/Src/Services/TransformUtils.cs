@@ -26,5 +26,23 @@ namespace TellaDor.Services
             transform.localRotation = Quaternion.identity;
             transform.localScale = Vector3.one;
         }
+
+        /// <summary>
+        /// Puts the transform under the root GameObject of that name, made when the scene has none, to group the
+        /// objects of one kind (e.g. "Environment").
+        /// </summary>
+        public static void AddTransformTo(Transform transform, string rootName)
+        {
+            GameObject root = GameObject.Find(rootName);
+            if (root == null)
+            {
+                root = new GameObject(rootName);
+            }
+
+            if (root.transform != transform)
+            {
+                transform.SetParent(root.transform, true);
+            }
+        }
     }
 }

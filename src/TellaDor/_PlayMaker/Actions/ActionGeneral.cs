@@ -6,6 +6,7 @@ using TellaDor.Services;
 using UnityEngine;
 using Zenject;
 using TellaDor.Exceptions;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

@@ -11,7 +11,7 @@ namespace TellaDor.HUD
 		[SerializeField]
 		public Selectable component;
 		[SerializeField]
-		public EnvironmentService.EnvironmentParams.TWeather weather;
+		public Services.EnvironmentService.EnvironmentParams.TWeather weather;
 	}
 
 }

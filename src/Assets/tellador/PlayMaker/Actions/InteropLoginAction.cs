@@ -6,6 +6,7 @@ using TellaDor.Services;
 using TellaDor.Services.Interop;
 using TellaDor.UI.ScreenData;
 using UnityEngine;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {
@@ -61,7 +62,7 @@ namespace TellaDor.PlayMaker.Actions
                     loginErrorCode.Value = storedResult.ErrorCode.ToString();
 
                     PopUpData popupData = ScriptableObject.CreateInstance<PopUpData>();
-                    popupData.buttons = storedResult.HasToInterrupt ? PopUpData.Buttons.Decline : PopUpData.Buttons.Accept;
+                    popupData.buttons = storedResult.HasToInterrupt ? (int)PopUp.ButtonSet.CANCEL : (int)PopUp.ButtonSet.OK;
                     popupData.message = storedResult.Message;
                     popupData.title = "Error";
 

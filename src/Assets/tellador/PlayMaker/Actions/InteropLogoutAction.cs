@@ -6,6 +6,7 @@ using TellaDor.Services;
 using TellaDor.Services.Interop;
 using TellaDor.UI.ScreenData;
 using UnityEngine;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {
@@ -56,7 +57,7 @@ namespace TellaDor.PlayMaker.Actions
                 logger.Log(logTag, "Raise " + eventError.Name);
 
                 PopUpData popupData = ScriptableObject.CreateInstance<PopUpData>();
-                popupData.buttons = result.HasToInterrupt ? PopUpData.Buttons.Decline : PopUpData.Buttons.Accept;
+                popupData.buttons = result.HasToInterrupt ? (int)PopUp.ButtonSet.CANCEL : (int)PopUp.ButtonSet.OK;
                 popupData.message = result.Message;
                 popupData.title = "Error";
 

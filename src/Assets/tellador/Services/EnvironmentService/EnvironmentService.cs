@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TellaDor.Services.ContextService;
+using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.SceneryService;
 using TellaDor.SimulatorModes;

@@ -27,6 +27,7 @@ namespace TellaDor.Services
         public static readonly List<Type> SceneInitializationOrder = new List<Type>()
         {
             {typeof (ISceneGUIService)},
+            {typeof (IDataBusService)},
         };
     }
 }

@@ -40,5 +40,16 @@ namespace TellaDor.Configuration {
 			clone.AdditionalInfo = AdditionalInfo;
 			return clone;
 		}
+
+		/// <summary>
+		/// A copy whose title, description and shown value are the texts that the localization gives for their keys.
+		/// </summary>
+		public ResultsParamValue CloneLocalized(TellaDor.Services.ILocalizationService localization) {
+			ResultsParamValue clone = Clone();
+			clone.Title = localization.Get(Title);
+			clone.Description = localization.Get(Description);
+			clone.ShowValueAs = localization.Get(ShowValueAs);
+			return clone;
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using TellaDor.Services;
+using TellaDor.Services.TrainingManager;
 using TMPro;
 using TrainingManager.Utils;
 using UnityEngine;

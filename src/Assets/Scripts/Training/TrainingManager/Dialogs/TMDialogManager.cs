@@ -85,12 +85,12 @@ namespace TrainingManager
                 {
                     foreach (var res in _trainingManagerGlobalService.Exercise.TrainingManagerExercise.Resources)
                     {
-                        if (res.Type == ResourceType.Image && res.StartingItem)
+                        if (res.Type == (int)ResourceType.Image && res.StartingItem)
                         {
                             string spriteAbsPath =  _tmGlobal.ExercisePath + "\\images\\" + res.Path;
                             StartCoroutine(LoadSprite(spriteAbsPath));
                         }
-                        else if (res.Type == ResourceType.Video && res.StartingItem)
+                        else if (res.Type == (int)ResourceType.Video && res.StartingItem)
                         {
                             string videoAbsPath =  _tmGlobal.ExercisePath + "/videos/" + res.Path;
                             foreach (var videoPlayer in VideoPreviewers)

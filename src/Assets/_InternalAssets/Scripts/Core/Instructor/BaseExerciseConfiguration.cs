@@ -38,6 +38,7 @@ namespace TellaDor
             this._id = id;
             this._title = title;
             this._description = description;
+            this.TrainingManagerExercise = new global::TrainingManager.TrainingManagerExercise();
         }
 
         [XmlAttribute("id")]
@@ -115,6 +116,8 @@ namespace TellaDor
                 this._scenery = value;
             }
         }
+
+        public global::TrainingManager.TrainingManagerExercise TrainingManagerExercise { get; set; }
 
         /// <summary>
         /// The parameters of the exercise: key, default value and, as &lt;value&gt; children, the values allowed.

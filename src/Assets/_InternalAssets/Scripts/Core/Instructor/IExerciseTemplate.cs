@@ -17,5 +17,7 @@ namespace TellaDor
         string Scenery { get; }
 
         Param[] Parameters { get; }
+
+        global::TrainingManager.TrainingManagerExercise TrainingManagerExercise { get; }
     }
 }

@@ -4,8 +4,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.EnvironmentService.Controllers;
-using TellaDor.Services.EnvironmentService.EnvironmentParams;
+using static TellaDor.Services.EnvironmentService.EnvironmentParams;
 
 namespace TellaDor.Services.SceneryService {
 	[Serializable]

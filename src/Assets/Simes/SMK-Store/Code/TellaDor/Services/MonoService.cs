@@ -11,6 +11,8 @@ namespace TellaDor.Services
         private ServiceHelper _serviceHelper;
 
         protected IExtendedLogger logger = LogManager.Instance.GetLogger();
+        protected const int SERVICE_INITIALIZED_TWICE = 1;
+        protected const string SERVICE_INITIALIZED_TWICE_ERRMSG = "Service {0} has been instanced twice";
 
         private string _serviceName = null;
 

@@ -1,7 +1,6 @@
 using TellaDor.Configuration;
-using TellaDor.Framework;
+using TellaDor.HUD;
 using TellaDor.SimulatorModes;
-using TellaDor.Utils;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -454,7 +453,7 @@ namespace TellaDor.Services.TrainingManager
         {
             ExerciseTemplateDB _templateDB = ExerciseTemplateDB.LoadExerciseTemplateFile(path, true);
 
-            _exercisePath = path.Substring(0, path.LastIndexOf(@"\", StringComparison.Ordinal));
+            _exercisePath = path.Substring(0, path.LastIndexOfAny(new[] { '\\', '/' }));
             this._templateDB = _templateDB;
             _exerciseTemplate = _templateDB.GetTemplate();
             _configuredParameters = new List<Param>();

@@ -48,7 +48,7 @@ namespace TellaDor.Services.TrainingManager
     public void LoadExercise(string path)
     {
       var exerciseTemplateDb = ExerciseTemplateDB.LoadExerciseTemplateFile(path, true);
-      ExerciseTemplate exercise = exerciseTemplateDb.GetTemplate(path.Split('\\').Last().Replace(".tm", string.Empty));
+      ExerciseTemplate exercise = exerciseTemplateDb.GetTemplate(path.Split('\\', '/').Last().Replace(".tm", string.Empty));
       
       ContextService.CurrentExerciseConfiguration = new ExerciseConfiguration(exercise);
 
@@ -87,7 +87,7 @@ namespace TellaDor.Services.TrainingManager
 
     private string CalculateLocutionsFilePath(string path)
     {
-      var array = path.Split('\\');
+      var array = path.Split('\\', '/');
       array[array.Length - 1] = array[array.Length - 1].Replace(".tm", "_" + configuration.Language + ".loc");
 
       var locutionsFilePath = string.Empty;

@@ -1,0 +1,16 @@
+// Stand-in for Unity's RaycastHit: what a physics query hit (point, normal, distance, collider and its body).
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Vector3 barycentricCoordinate { get; set; }
+        public Vector2 textureCoord { get; set; }
+        public int triangleIndex { get; set; }
+        public Collider collider { get; set; }
+        public Transform transform => collider != null ? collider.transform : null;
+        public Rigidbody rigidbody => collider != null ? collider.attachedRigidbody : null;
+    }
+}
