@@ -3,11 +3,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using HutongGames.PlayMaker;
 using TellaDor;
 using TellaDor.Configuration;
 using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.SceneryService;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using Zenject;
@@ -86,6 +89,11 @@ namespace Host
             dataBusInstaller.dataBusService = Resources.CreatePrefab("DataBusService");
             dataBusInstaller.dataBusService.AddComponent<LiveDataBusService>();
             context.Installers.Add(dataBusInstaller);
+            var environmentInstaller = installers.AddComponent<EnvironmentInstaller>();
+            environmentInstaller.scenesData = BuildScenesData();
+            environmentInstaller.settings._envEvents = Resources.CreatePrefab("EnvEvents");
+            new GameObject("DustCloud").AddComponent<DustCloudEnvironment>().transform.SetParent(environmentInstaller.settings._envEvents.transform);
+            context.Installers.Add(environmentInstaller);
             SceneContext.ExtraBindingsInstallMethod = extraBindings;
             context.Install();
             Container = context.Container;
@@ -127,6 +135,25 @@ namespace Host
 
             context.CurrentExerciseConfiguration = new ExerciseConfiguration(template);
             context.ValidateParameters(template.Parameters.ToDictionary(p => p.key, p => p.value));
+        }
+
+        /// <summary>
+        /// The scenery presets asset: its DEFAULT scenery with an environment preset for each kind of modifier.
+        /// </summary>
+        private static ScenesData BuildScenesData()
+        {
+            var environment = ScriptableObject.CreateInstance<EnvironmentSetting>();
+            foreach (EnvironmentParams.TModifiers modifier in Enum.GetValues(typeof(EnvironmentParams.TModifiers)))
+            {
+                if (modifier != EnvironmentParams.TModifiers.NONE)
+                {
+                    environment.Setting[modifier] = modifier == EnvironmentParams.TModifiers.FOG ? ScriptableObject.CreateInstance<FogModifier>() : ModifierEnvironment.Create(modifier);
+                }
+            }
+
+            var scenes = ScriptableObject.CreateInstance<ScenesData>();
+            typeof(ScenesLocalizedData).GetField("_envSetting", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scenes.Data[0], environment);
+            return scenes;
         }
 
         /// <summary>

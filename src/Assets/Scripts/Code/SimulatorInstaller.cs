@@ -8,6 +8,7 @@ using TellaDor.Factories;
 using TellaDor.QUAVIVEL;
 using TellaDor.Services;
 using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -52,6 +53,9 @@ public class SimulatorInstaller : MonoInstaller
         Container.Bind<IStudent>().To<BaseStudent>().AsSingle();
         Container.Bind<IInstructor>().To<BaseInstructor>().AsSingle();
         Container.BindInterfacesTo<ContextService>().AsSingle();
+        Container.BindInterfacesTo<DisabledInteropService>().AsSingle();
+        Container.BindInterfacesTo<TrainingManagerGlobalService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
 
         var globalServices = new GameObject("GlobalServices");
         Container.BindInterfacesTo<CoroutineService>().FromNewComponentOn(globalServices).AsSingle();

@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using TellaDor.Configuration;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.SceneryService;
+using TellaDor.Services.TrainingManager;
 
 namespace TellaDor.Services
 {
@@ -16,6 +19,8 @@ namespace TellaDor.Services
             {typeof (ILocalizationService)},
             {typeof (ICoroutineService)},
             {typeof (IContextService)},
+            {typeof (ITrainingManagerGlobalService)},
+            {typeof (IInteropService)},
             {typeof (IBundleService)},
             {typeof (IGlobalCameraService)},
             {typeof (IGUIService)},
@@ -28,6 +33,8 @@ namespace TellaDor.Services
         {
             {typeof (ISceneGUIService)},
             {typeof (IDataBusService)},
+            {typeof (ISceneryService)},
+            {typeof (IEnvironmentService)},
         };
     }
 }
