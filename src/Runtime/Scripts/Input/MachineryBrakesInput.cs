@@ -1,5 +1,5 @@
 using UnityEngine;
-using VehiclePhysics.Gearbox;
+using static VehiclePhysics.Gearbox;
 
 namespace VehicleDynamics.Input
 {

@@ -3,7 +3,7 @@ using VehicleDynamics;
 using VehicleDynamics.Breakdown;
 using VehicleDynamics.Sensor;
 using VehiclePhysics;
-using VehiclePhysics.Gearbox;
+using static VehiclePhysics.Gearbox;
 using Zenject;
 using static VehiclePhysics.VehicleBase;
 using static VehiclePhysics.VPAudio;

@@ -1,6 +1,6 @@
 using System;
 using VehicleDynamics;
-using VehiclePhysics.Gearbox;
+using static VehiclePhysics.Gearbox;
 using Zenject;
 
 namespace TellaDor.Services.Audio.Managers

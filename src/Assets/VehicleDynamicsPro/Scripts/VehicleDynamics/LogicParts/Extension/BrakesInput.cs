@@ -1,7 +1,6 @@
 using System.Linq;
 using TellaDor.Services;
 using VehiclePhysics;
-using VehicleDynamics.Logic;
 using Rewired;
 
 namespace VehicleDynamics.Input

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TellaDor.Services;
-using VehicleDynamics.Logic;
 using Zenject;
 using Rewired;
 

@@ -1,5 +1,4 @@
 using TellaDor.Services;
-using VehicleDynamics.Logic;
 using Rewired;
 
 namespace VehicleDynamics.Input

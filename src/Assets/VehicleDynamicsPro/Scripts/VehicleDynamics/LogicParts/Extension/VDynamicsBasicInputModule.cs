@@ -1,6 +1,5 @@
 using TellaDor.Services;
 using VehiclePhysics;
-using VehicleDynamics.Logic;
 
 namespace VehicleDynamics.Input
 {

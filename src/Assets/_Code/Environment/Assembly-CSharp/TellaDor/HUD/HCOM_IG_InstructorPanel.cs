@@ -1,7 +1,7 @@
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.UI;
-using VehiclePhysics.Gearbox;
+using static VehiclePhysics.Gearbox;
 using Zenject;
 
 namespace TellaDor.HUD

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface ISafetySpeedLimiter
+    {
+        bool IsSpeedControlEnabled { get; set; }
+    }
+}

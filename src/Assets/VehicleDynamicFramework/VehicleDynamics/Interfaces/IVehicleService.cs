@@ -1,0 +1,36 @@
+using System;
+using TellaDor.Services;
+using TellaDor.Vehicles;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// Scene service that spawns the trainee's vehicle (and its trailers) and hands it out to the rest of the simulator.
+    /// </summary>
+    public interface IVehicleService : ISceneService
+    {
+        /// <summary>Raised when a (re)spawn of the vehicle starts.</summary>
+        event Action OnStartSpawn;
+
+        /// <summary>Raised when a (re)spawn of the vehicle has finished.</summary>
+        event Action OnCompletedSpawn;
+
+        /// <summary>Raised on another station (instructor) when the trainee's vehicle appears on the network.</summary>
+        event Action OnRemoteVehicle;
+
+        /// <summary>The vehicle the trainee drives (the tractor when there are trailers).</summary>
+        IUserVehicle MainVehicle { get; }
+
+        /// <summary>Trailers hitched behind the main vehicle, front to back (empty when none).</summary>
+        IUserVehicle[] Trailers { get; }
+
+        /// <summary>Last vehicle of the train: the last trailer, or the main vehicle when there are no trailers.</summary>
+        IUserVehicle LastVehicle { get; }
+
+        /// <summary>The trainee's vehicle seen from another station; null until OnRemoteVehicle.</summary>
+        IRemoteVehicleHelper RemoteMotorVehicle { get; }
+
+        /// <summary>Calls back once the vehicle is ready: at once if it already is, else when it becomes ready.</summary>
+        void SubscribeVehicleReady(Action onVehicleReady);
+    }
+}

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface IManeuver
+    {
+        void SetInput(float input);
+    }
+}

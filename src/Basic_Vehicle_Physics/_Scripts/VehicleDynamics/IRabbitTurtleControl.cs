@@ -1,0 +1,9 @@
+namespace VehicleDynamics
+{
+    public interface IRabbitTurtleControl
+    {
+        RabbitTurtleControl.Mode CurrentMode { get; }
+
+        void SetMode(RabbitTurtleControl.Mode newMode);
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    public interface IWheelLoader
+    {
+        bool ArmEnabled { get; }
+
+        Quaternion BoomLocalRotation { get; }
+
+        bool BucketEnabled { get; }
+
+        Quaternion BucketLocalRotation { get; }
+
+        void SetBoomInput(float input);
+
+        void SetBucketInput(float input);
+
+        Quaternion SteeringLocalRotation { get; }
+    }
+}

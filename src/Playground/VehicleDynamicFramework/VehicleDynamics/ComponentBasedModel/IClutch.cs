@@ -1,0 +1,8 @@
+
+namespace VehicleDynamics.ComponentBasedModel
+{
+    public interface IClutch
+    {
+        float NormalizedClutch { get; set; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace VehicleDynamics
+{
+    public delegate void KeyStatusChange(IgnitionState newStatus);
+}

@@ -1,0 +1,75 @@
+// Stand-in for Vehicle Physics Pro's Gearbox block: keeps the gearbox settings and turns the gear inputs of the data bus
+// (manual gear, automatic mode, shift requests) into the engaged gear and mode. Shifts are instant (no shift time).
+using UnityEngine;
+
+namespace VehiclePhysics
+{
+    public class Gearbox : Block
+    {
+        public enum Type { Manual, Automatic }
+
+        /// <summary>Automatic gearbox modes, as stored in InputData.AutomaticGear / VehicleData.GearboxMode.</summary>
+        public enum AutomaticGear { M, P, R, N, D, L }
+
+        [System.Serializable]
+        public class Settings
+        {
+            public Type type = Type.Manual;
+            public bool autoShift = false;
+            public float[] forwardGearRatios = { 5.0f, 3.0f, 2.0f, 1.4f, 1.0f, 0.8f };
+            public float[] reverseGearRatios = { 4.5f };
+        }
+
+        public Settings settings;
+
+        public int gear { get; private set; }
+        public AutomaticGear mode { get; private set; } = AutomaticGear.M;
+
+        public Gearbox(Settings settings)
+        {
+            this.settings = settings ?? new Settings();
+        }
+
+        public override void Update(DataBus data, float deltaTime)
+        {
+            int forwardCount = settings.forwardGearRatios != null ? settings.forwardGearRatios.Length : 0;
+            int reverseCount = settings.reverseGearRatios != null ? settings.reverseGearRatios.Length : 0;
+
+            int shift = data.Get(Channel.Input, InputData.GearShift);
+            if (shift != 0)
+            {
+                int requested = data.Get(Channel.Input, InputData.ManualGear) + (shift > 0 ? 1 : -1);
+                data.Set(Channel.Input, InputData.ManualGear, Mathf.Clamp(requested, -reverseCount, forwardCount));
+                data.Set(Channel.Input, InputData.GearShift, 0);
+            }
+
+            int manualGear = Mathf.Clamp(data.Get(Channel.Input, InputData.ManualGear), -reverseCount, forwardCount);
+
+            if (settings.type == Type.Manual)
+            {
+                mode = AutomaticGear.M;
+                gear = manualGear;
+            }
+            else
+            {
+                int requestedMode = data.Get(Channel.Input, InputData.AutomaticGear);
+                if (requestedMode >= (int)AutomaticGear.M && requestedMode <= (int)AutomaticGear.L)
+                    mode = (AutomaticGear)requestedMode;
+
+                switch (mode)
+                {
+                    case AutomaticGear.M: gear = manualGear; break;
+                    case AutomaticGear.P:
+                    case AutomaticGear.N: gear = 0; break;
+                    case AutomaticGear.R: gear = reverseCount > 0 ? -1 : 0; break;
+                    case AutomaticGear.L: gear = forwardCount > 0 ? 1 : 0; break;
+                    default: gear = forwardCount > 0 ? Mathf.Clamp(Mathf.Max(gear, 1), 1, forwardCount) : 0; break;
+                }
+            }
+
+            data.Set(Channel.Vehicle, VehicleData.GearboxGear, gear);
+            data.Set(Channel.Vehicle, VehicleData.GearboxMode, (int)mode);
+            data.Set(Channel.Vehicle, VehicleData.GearboxShifting, 0);
+        }
+    }
+}
