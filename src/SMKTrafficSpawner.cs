@@ -166,7 +166,7 @@ public class SMKTrafficSpawner : TSTrafficSpawner
 	{
 		var trafficCar = gameObject.GetComponent<SMKTrafficAI>();
 		var trafficNavigator = gameObject.GetComponent<SMKTrafficNavigator>();
-		var trafficSimpleCar = gameObject.GetComponent<SMKTrafficSimpleCar>();
+		var trafficSimpleCar = gameObject.GetComponent<JALTALORTrafficSimpleCar>();
 
 		if (_container != null && !initializeOnStart)
 		{
@@ -180,7 +180,7 @@ public class SMKTrafficSpawner : TSTrafficSpawner
 	{
 		var trafficAI = car.GetComponent<SMKTrafficAI>();
 		var navigator = car.GetComponent<SMKTrafficNavigator>();
-		var simpleCar = car.GetComponent<SMKTrafficSimpleCar>();
+		var simpleCar = car.GetComponent<JALTALORTrafficSimpleCar>();
 		var wheels = car.GetComponentsInChildren<SMKTrafficSimpleCar_Wheel>();
 		var audiomanager = car.GetComponentInChildren<TrafficAudioManager>();
 
@@ -299,7 +299,7 @@ public class SMKTrafficSpawner : TSTrafficSpawner
 
 			SMKTrafficAI carai = popupCar.GetComponent<SMKTrafficAI>();
 			SMKTrafficNavigator navi = popupCar.GetComponent<SMKTrafficNavigator>();
-			SMKTrafficSimpleCar simplecar = popupCar.GetComponent<SMKTrafficSimpleCar>();
+			JALTALORTrafficSimpleCar simplecar = popupCar.GetComponent<JALTALORTrafficSimpleCar>();
 
 			popupCar.SetActive(true);
 			InitializeVehicle(ref popupCar);

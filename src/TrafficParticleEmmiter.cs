@@ -16,7 +16,7 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
 	private IGlobalSceneryService _globalSceneryService;
 	private ParticleSystem _dustCloud;
 	private SMKTrafficAI _trafficAI;
-	private SMKTrafficSimpleCar _simplecar;
+	private JALTALORTrafficSimpleCar _simplecar;
 	ParticleSystem.EmissionModule emitter;
 	private float _initialSpeed;
 	private bool _emissionAuthorized;
@@ -52,7 +52,7 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
 
 	private void RetrieveCarComponents()
 	{
-		_simplecar = GetComponent<SMKTrafficSimpleCar>();
+		_simplecar = GetComponent<JALTALORTrafficSimpleCar>();
 		_trafficAI = GetComponent<SMKTrafficAI>();
 		var model = GetComponentInChildren<SMKTrafficVehicleGraphicsDescriptor>();
 
@@ -123,8 +123,8 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
 			_emitter.enabled = false;
 		}
 
-		bool weatherCondition = environmentConfiguration.CurrentDaytime == EnumCatalog.DAYTIMES.DAYTIME &&
-								environmentConfiguration.CurrentWeather == EnumCatalog.WEATHERS.SUNNY;
+		bool weatherCondition = environmentConfiguration.CurrentDaytime == EnvironmentParams.TDaytime.DAY &&
+								environmentConfiguration.CurrentWeather == EnvironmentParams.TWeather.SUNNY;
 
 		bool groundCondition = true;
 

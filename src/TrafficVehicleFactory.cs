@@ -27,7 +27,7 @@ public class TrafficVehicleFactory : BaseTrafficVehicleFactory
 
 	void ResolveDescriptors(GameObject root, GameObject physics, GameObject graphics)
 	{
-		var carComponent = root.GetComponent<SMKTrafficSimpleCar>();
+		var carComponent = root.GetComponent<JALTALORTrafficSimpleCar>();
 		var aIComponent = root.GetComponent<SMKTrafficAI>();
 		var physicsDescriptor = physics.GetComponent<SMKTrafficVehiclePhysicsDescriptor>();
 		var graphicsDescriptor = graphics.GetComponent<SMKTrafficVehicleGraphicsDescriptor>();

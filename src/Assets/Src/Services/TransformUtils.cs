@@ -31,7 +31,7 @@ namespace TellaDor.Services
         /// Puts the transform under the root GameObject of that name, made when the scene has none, to group the
         /// objects of one kind (e.g. "Environment").
         /// </summary>
-        public static void AddTransformTo(Transform transform, string rootName)
+        public static void AddTransformTo(this Transform transform, string rootName)
         {
             GameObject root = GameObject.Find(rootName);
             if (root == null)

@@ -28,9 +28,9 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
     [SerializeField]
     private TrafficAILightsInfo _rightBlinkerLights = new TrafficAILightsInfo();
     [SerializeField]
-    private JALTALORTrafficVehicleGraphicsDescriptor _graphicsDescriptor;
+    private SMKTrafficVehicleGraphicsDescriptor _graphicsDescriptor;
     [SerializeField]
-    private JALTALORTrafficVehiclePhysicsDescriptor _physicsDescriptor;
+    private SMKTrafficVehiclePhysicsDescriptor _physicsDescriptor;
     [Inject] private IEnvironmentService _environmentService;
     [Inject] private ICoroutineService _coroutineService;
     private bool _initialized;
@@ -58,8 +58,8 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
     public TrafficAILightsInfo AntifogLights { get => _antifogLights; set => _antifogLights = value; }
     public TrafficAILightsInfo LeftBlinkerLights { get => _leftBlinkerLights; set => _leftBlinkerLights = value; }
     public TrafficAILightsInfo RightBlinkerLights { get => _rightBlinkerLights; set => _rightBlinkerLights = value; }
-    public JALTALORTrafficVehicleGraphicsDescriptor GraphicsDescriptor { get => _graphicsDescriptor; set => _graphicsDescriptor = value; }
-    public JALTALORTrafficVehiclePhysicsDescriptor PhysicsDescriptor { get => _physicsDescriptor; set => _physicsDescriptor = value; }
+    public SMKTrafficVehicleGraphicsDescriptor GraphicsDescriptor { get => _graphicsDescriptor; set => _graphicsDescriptor = value; }
+    public SMKTrafficVehiclePhysicsDescriptor PhysicsDescriptor { get => _physicsDescriptor; set => _physicsDescriptor = value; }
     public bool InitializeOnStart { get => _initializeOnStart; set => _initializeOnStart = value; }
 
     #endregion
@@ -361,7 +361,7 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
     {
         _mustEnabledLights = true;
 
-        if (environmentConfiguration.CurrentDaytime != EnvironmentParams.TDayTime.DAY)
+        if (environmentConfiguration.CurrentDaytime != EnvironmentParams.TDaytime.DAY)
         {
             EnableDipLights(true);
             return;

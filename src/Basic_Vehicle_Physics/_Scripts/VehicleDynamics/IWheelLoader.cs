@@ -8,7 +8,7 @@ namespace VehicleDynamics
 
         Quaternion BoomLocalRotation { get; }
 
-        bool BucketEnabled { get; }
+        bool BucketEnabled { get; set; }
 
         Quaternion BucketLocalRotation { get; }
 

@@ -2,6 +2,7 @@ namespace VehicleDynamics.Input
 {
     using System;
     using Rewired;
+    using TellaDor.Services;
 
     /// <summary>
     /// The kickstand activation of the vehicle, its corresponding user input and its connection with the service input.

@@ -1,5 +1,5 @@
-using TellaDor.Services.VehicleDynamics;
-using TellaDor.Services.VehicleDynamics.Sensor;
+using VehicleDynamics;
+using VehicleDynamics.Sensor;
 using UnityEngine;
 using Zenject;
 

@@ -1,4 +1,4 @@
-using TellaDor.Services.VehicleDynamics;
+using VehicleDynamics;
 using UnityEngine;
 using Zenject;
 

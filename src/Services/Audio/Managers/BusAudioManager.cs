@@ -1,6 +1,6 @@
 using System.Collections;
 using TellaDor.Services.AWSCamera;
-using TellaDor.Services.VehicleDynamics;
+using VehicleDynamics;
 using TellaDor.Tutorials;
 using UnityEngine;
 using Zenject;

@@ -11,7 +11,7 @@ namespace TellaDor.Services
 		event Action OnPlayGraph;
         float GetValue(TelemetryId id);
 		bool TryGetValue(TelemetryId id, out float value);
-		HUDVehicleData VehicleInfo { get; }
+		TellaDor.HUD.HUDVehicleData VehicleInfo { get; }
 		bool TelemetryPaused();
 		bool AmSubscribedToService();
 		void SubscribeTelemetryService(ITelemetryService telemetryService);

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using TellaDor.Services.Audio;
-using TellaDor.Services.Coroutines;
+using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 using Zenject;

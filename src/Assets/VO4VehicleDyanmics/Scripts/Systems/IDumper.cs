@@ -8,7 +8,7 @@ namespace VehicleDynamics
 
         float DumpPosition { get; }
 
-        bool FloatingDump { get; }
+        bool FloatingDump { get; set; }
 
         void SetDumpInput(float input);
     }

@@ -19,5 +19,7 @@ namespace VehicleDynamics.Components
         Vector2 tireForce { get; }
 
         float combinedTireSlip { get; }
+
+        float angularVelocity { get; }
     }
 }

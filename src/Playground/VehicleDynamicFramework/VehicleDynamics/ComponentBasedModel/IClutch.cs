@@ -1,5 +1,5 @@
 
-namespace VehicleDynamics.ComponentBasedModel
+namespace VehicleDynamics
 {
     public interface IClutch
     {

@@ -40,6 +40,14 @@ public static class StringUtils
         return AddExtension(RemoveCloneSuffix(name), "prefab");
     }
 
+    /// <summary>
+    /// The name of a signal of the Babel cockpit board, which are upper case: " gas" -> "GAS"
+    /// </summary>
+    public static string ToBabelSignalString(string name)
+    {
+        return name == null ? null : name.Trim().ToUpperInvariant();
+    }
+
     public static T ToEnum<T>(string value, T defaultValue) where T : struct
     {
         T result;

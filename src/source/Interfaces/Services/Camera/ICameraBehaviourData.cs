@@ -1,3 +1,5 @@
+using UnityEngine;
+
 namespace TellaDor.Services.AWSCamera
 {
 	/// <summary>
@@ -5,5 +7,13 @@ namespace TellaDor.Services.AWSCamera
 	/// </summary>
 	public interface ICameraBehaviourData
 	{
+		/// <summary>The behaviour; the logic camera's FSM receives an event with its name.</summary>
+		CAMERA_BEHAVIOUR Behaviour { get; }
+
+		/// <summary>What the camera follows or looks at.</summary>
+		GameObject Target { get; set; }
+
+		/// <summary>The pivot the camera hangs from.</summary>
+		Pivot Pivot { get; set; }
 	}
 }

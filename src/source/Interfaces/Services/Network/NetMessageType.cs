@@ -37,4 +37,46 @@ public enum NetMessageType : short
 	/// The simulator's fog density and roof state (EnvironmentFogNetMessage); the server passes it on to the others.
 	/// </summary>
 	ENVIRONMENT_FOG_LEVEL = 106,
+
+	/// <summary>
+	/// Instructor to simulators: an input action pressed on the instructor station (PIEventNetMessage); the server
+	/// passes it on to the others, whose "Net" Rewired controller presses it for one frame.
+	/// </summary>
+	PI_EVENT = 130,
+
+	/// <summary>
+	/// Telemetry values by id (TelemetryNetMessage); the server passes them on to the others.
+	/// </summary>
+	TELEMETRY = 140,
+
+	/// <summary>
+	/// Instructor to simulator: start sending me the telemetry (empty message); the server passes it on.
+	/// </summary>
+	TELEMETRY_REQUEST = 141,
+
+	/// <summary>
+	/// Simulator to server: the latest telemetry values (TelemetryNetMessage), every 0.3 s once requested.
+	/// </summary>
+	TELEMETRY_STATES = 142,
+
+	/// <summary>
+	/// The instructor station leaves the session (empty message): the simulator stops sending it telemetry.
+	/// </summary>
+	PI_LEAVING_SESSION = 143,
+
+	/// <summary>
+	/// Simulator to instructor: an infraction committed by the driver (InfractionNetMessage).
+	/// </summary>
+	INFRACTION_EVENT = 150,
+
+	/// <summary>
+	/// Instructor to server: send me the traffic lights' state (empty message); the server then forwards every
+	/// TRAFFICLIGHT_INFO to this client.
+	/// </summary>
+	TRAFFICLIGHT_REQUEST = 160,
+
+	/// <summary>
+	/// Simulator to server, server to the clients that asked: one traffic light's state (TrafficLightNetMessage).
+	/// </summary>
+	TRAFFICLIGHT_INFO = 161,
 }

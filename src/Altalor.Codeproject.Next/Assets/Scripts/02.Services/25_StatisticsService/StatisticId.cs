@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using TellaDor.Services.Infraction;
 using UnityEngine;
-using ReflectionUtils = global::ReflectionUtils;
+using ReflectionUtils = TellaDor.ReflectionUtils;
 
 namespace TellaDor.Services.Statistics
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ReflectionUtils = global::ReflectionUtils;
+using ReflectionUtils = TellaDor.ReflectionUtils;
 
 namespace TellaDor.Services.Statistics
 {

@@ -18,12 +18,17 @@ namespace TellaDor
             [Inject]
             protected IGUIService _GUIService;
 
+            protected IGUIService _guiService
+            {
+                get { return _GUIService; }
+            }
+
             [InjectOptional]
             protected ILocalizationService Localization;
 
             private IHScreen _parentScreen;
             private IHComponentDescriptor _componentDescriptor;
-            private object _screenData;
+            protected object _screenData;
 
             public virtual string ComponentID
             {

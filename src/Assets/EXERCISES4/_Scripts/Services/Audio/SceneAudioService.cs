@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using TellaDor.Services.Audio.Managers;
-using TellaDor.Services.VehicleDynamics;
+using VehicleDynamics;
 using UnityEngine;
 using Zenject;
 

@@ -1,4 +1,4 @@
-using Tellador.DynamicObject.Cargo;
+// using Tellador.DynamicObject.Cargo; -- no such namespace in the project, and nothing here uses it
 using Tellador.DynamicObject.Descriptors;
 using UnityEngine;
 

@@ -30,5 +30,21 @@ namespace TellaDor
                 }
             }
         }
+
+        /// <summary>
+        /// The values of the public static fields of T that hold a T (e.g. every StatisticId), in declaration order.
+        /// </summary>
+        public static List<T> GetAllPublicStaticFieldsInType<T>()
+        {
+            var values = new List<T>();
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                if (typeof(T).IsAssignableFrom(field.FieldType) && field.GetValue(null) is T value)
+                {
+                    values.Add(value);
+                }
+            }
+            return values;
+        }
     }
 }

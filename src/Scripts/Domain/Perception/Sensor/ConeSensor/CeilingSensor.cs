@@ -1,5 +1,5 @@
 using System;
-using Domain.Util;
+// using Domain.Util; -- no such namespace in the project, and nothing here uses it
 using UnityEngine;
 using Object = System.Object;
 

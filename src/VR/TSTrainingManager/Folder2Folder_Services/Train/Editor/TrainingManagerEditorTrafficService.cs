@@ -28,8 +28,8 @@ public partial class TrainingManagerEditorTrafficService : MonoService, ITraffic
     [Inject]
     private IGlobalSceneryService _globalSceneryService;
 
-    private JALTALORTrafficSpawner _trafficSpawner;
-    public JALTALORTrafficSpawner TrafficSpawner { get; private set; }
+    private SMKTrafficSpawner _trafficSpawner;
+    public SMKTrafficSpawner TrafficSpawner { get; private set; }
     public VehicleFactory.ITrafficVehicleFactoryService FactoryService { get; set; }
 
     private TSMainManager _tsMainManager;

@@ -1,4 +1,5 @@
 using Rewired;
+using TellaDor.Services;
 using VehicleDynamics.Logic;
 using Zenject;
 

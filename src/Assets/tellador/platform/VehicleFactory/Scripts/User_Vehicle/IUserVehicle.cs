@@ -19,6 +19,9 @@ namespace VehicleDynamics
 
         IBreakdownController BreakdownController { get; }
 
+        /// <summary>What the vehicle's sensors perceive around it.</summary>
+        Perception.IVehiclePerceptionController PerceptionController { get; }
+
         bool IsReady { get; }
 
         /// <summary>First component of type T under the vehicle (cached once found).</summary>

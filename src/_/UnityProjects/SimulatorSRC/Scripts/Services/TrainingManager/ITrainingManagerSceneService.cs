@@ -1,4 +1,5 @@
 using MojoSharp.Context;
+using MojoSharp.SmartObjects;
 using TrainingManager;
 
 namespace TellaDor.Services
@@ -23,5 +24,16 @@ namespace TellaDor.Services
         /// The objective declared for the goal, with its progress.
         /// </summary>
         Objective GetObjective(TMGoal goal);
+
+        /// <summary>
+        /// The exercise's own smart object (its OnStart/OnFinish scripts) and the user vehicle's one.
+        /// </summary>
+        SmartExercise SmartExercise { get; }
+        SmartUserVehicle SmartUserVehicle { get; }
+
+        /// <summary>
+        /// Registers an object created for the exercise so that scripts can reach it by name.
+        /// </summary>
+        void AddSmartObject(SmartObject smartObject);
     }
 }

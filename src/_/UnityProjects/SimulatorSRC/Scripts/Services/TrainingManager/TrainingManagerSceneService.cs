@@ -42,7 +42,7 @@ namespace TellaDor.Services
 
       Prefabs = GetComponent<TrainingManagerScenePrefabs>();
 
-      var tmSteps = ReflectionUtils.GetSubTypesOfType(typeof(BaseTrainingManagerStep));
+      var tmSteps = MojoSharp.ReflectionUtils.GetSubTypesOfType(typeof(BaseTrainingManagerStep));
       foreach (Type type in tmSteps)
       {
         // Se crea una instancia de cada paso

@@ -1,3 +1,4 @@
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor.Services.Audio.Managers

@@ -1,0 +1,15 @@
+// Stand-in for Wwise's callback types (AkCallbackManager.EventCallback, AkCallbackType, AkCallbackInfo): the
+// signatures events are posted with; the stand-in engine outputs no sound, so it raises no callback.
+public enum AkCallbackType
+{
+    AK_EndOfEvent = 1,
+}
+
+public class AkCallbackInfo
+{
+}
+
+public static class AkCallbackManager
+{
+    public delegate void EventCallback(object in_cookie, AkCallbackType in_type, AkCallbackInfo in_info);
+}
