@@ -66,8 +66,6 @@ public static class AkSoundEngine
         return in_pszString != null && banks.Remove(in_pszString) ? AKRESULT.AK_Success : AKRESULT.AK_Fail;
     }
 
-    public static bool IsBankLoaded(string bankName) => bankName != null && banks.ContainsKey(bankName);
-
     public static uint PostEvent(string in_pszEventName, GameObject in_gameObjectID)
     {
         return PostEvent(in_pszEventName, in_gameObjectID, 0, null, null);
@@ -97,38 +95,16 @@ public static class AkSoundEngine
         playing.Clear();
     }
 
-    public static bool IsPlaying(uint in_playingID) => playing.ContainsKey(in_playingID);
-
-    /// <summary>The events playing now, in the order they were posted.</summary>
-    public static List<PlayingEvent> PlayingEvents()
-    {
-        var list = new List<PlayingEvent>(playing.Values);
-        list.Sort((a, b) => a.PlayingId.CompareTo(b.PlayingId));
-        return list;
-    }
-
     public static AKRESULT SetState(string in_pszStateGroup, string in_pszState)
     {
         states[in_pszStateGroup ?? string.Empty] = in_pszState;
         return AKRESULT.AK_Success;
     }
 
-    public static string GetState(string in_pszStateGroup)
-    {
-        string state;
-        return states.TryGetValue(in_pszStateGroup ?? string.Empty, out state) ? state : null;
-    }
-
     public static AKRESULT SetSwitch(string in_pszSwitchGroup, string in_pszSwitchState, GameObject in_gameObjectID)
     {
         switches[(Key(in_gameObjectID), in_pszSwitchGroup ?? string.Empty)] = in_pszSwitchState;
         return AKRESULT.AK_Success;
-    }
-
-    public static string GetSwitch(string in_pszSwitchGroup, GameObject in_gameObjectID)
-    {
-        string value;
-        return switches.TryGetValue((Key(in_gameObjectID), in_pszSwitchGroup ?? string.Empty), out value) ? value : null;
     }
 
     /// <summary>Sets a global game parameter.</summary>
@@ -143,15 +119,6 @@ public static class AkSoundEngine
         return AKRESULT.AK_Success;
     }
 
-    /// <summary>The parameter's value on the game object, else its global value, else 0.</summary>
-    public static float GetRTPCValue(string in_pszRtpcName, GameObject in_gameObjectID = null)
-    {
-        float value;
-        if (rtpcs.TryGetValue((Key(in_gameObjectID), in_pszRtpcName ?? string.Empty), out value))
-            return value;
-        return rtpcs.TryGetValue((0, in_pszRtpcName ?? string.Empty), out value) ? value : 0f;
-    }
-
     public static AKRESULT SetGameObjectAuxSendValues(GameObject in_gameObjectID, AkAuxSendArray in_AuxSendValues, uint in_uNumSendValues)
     {
         var sends = new Dictionary<uint, float>();
@@ -159,13 +126,6 @@ public static class AkSoundEngine
             sends[in_AuxSendValues[i].auxBusID] = in_AuxSendValues[i].fControlValue;
         auxSends[Key(in_gameObjectID)] = sends;
         return AKRESULT.AK_Success;
-    }
-
-    public static float GetAuxSendValue(GameObject in_gameObjectID, uint in_AuxBusID)
-    {
-        Dictionary<uint, float> sends;
-        float value;
-        return auxSends.TryGetValue(Key(in_gameObjectID), out sends) && sends.TryGetValue(in_AuxBusID, out value) ? value : 0f;
     }
 
     static int Key(GameObject go) => go == null ? 0 : go.GetInstanceID();

@@ -7,6 +7,7 @@ using TellaDor.Exceptions;
 using TellaDor.Factories;
 using TellaDor.QUAVIVEL;
 using TellaDor.Services;
+using TellaDor.Services.Audio;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
@@ -62,6 +63,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<BundleService>().FromNewComponentOn(globalServices).AsSingle();
         Container.BindInterfacesTo<GlobalSceneryService>().FromNewComponentOn(globalServices).AsSingle();
         Container.BindInterfacesTo<GlobalCameraService>().FromNewComponentOn(globalServices).AsSingle();
+        Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOn(globalServices).AsSingle();
         Container.Bind<string>().WithId("InputPlayerName").FromInstance(InputPlayerName);
         Container.BindInterfacesTo<RewiredInputSystem>().FromNewComponentOn(globalServices).AsSingle();
         Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TellaDor.Configuration;
+using TellaDor.Services.Audio;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.TrainingManager;
@@ -17,6 +18,7 @@ namespace TellaDor.Services
         {
             {typeof (IConfiguration)},
             {typeof (ILocalizationService)},
+            {typeof (IGlobalAudioService)},
             {typeof (ICoroutineService)},
             {typeof (IContextService)},
             {typeof (ITrainingManagerGlobalService)},
