@@ -125,6 +125,13 @@ namespace Host
         /// </summary>
         private void ChooseExercise(IConfiguration configuration, IContextService context)
         {
+            if (mode == Mode.Replay)
+            {
+                // What the replay list leaves in the context: the file of the chosen recording.
+                context.SetVariableValue("ReplayFilePath", exerciseId);
+                return;
+            }
+
             var id = exerciseId ?? configuration.ProductExercises.FirstOrDefault();
             ExerciseTemplate template;
             if (id == null || !configuration.ExerciseTemplatesDB.TryGetValue(id, out template))

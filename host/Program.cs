@@ -4,7 +4,8 @@ using TellaDor.SimulatorModes;
 namespace Host
 {
     /// <summary>
-    /// Starts the simulator: Simulator [-SimMode Simulation|Instructor|TrainingManager|TestScene] [-Exercise id] [-Frames n]
+    /// Starts the simulator: Simulator [-SimMode Simulation|Instructor|Replay|TrainingManager|TestScene] [-Exercise id] [-Frames n]
+    /// (in Replay mode -Exercise is the replay file)
     /// and any "-key value" configuration override (read by DefaultConfiguration).
     /// Exit code 0 when the exercise is loaded and ready, 1 when it failed or did not finish in time.
     /// </summary>

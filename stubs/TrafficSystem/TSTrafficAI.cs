@@ -119,7 +119,7 @@ public class TSTrafficAI : MonoBehaviour
         {
             target = Mathf.Min(target, brakeSpeeds[0]);
         }
-        if (IsBlockedAhead(nav))
+        if (IsBlockedAhead(nav, BrakingDistance() + carDepth))
         {
             target = 0f;
         }
@@ -133,6 +133,12 @@ public class TSTrafficAI : MonoBehaviour
         float step = _carSpeed / 3.6f * dt;
         while (step > 0f && nav.waypoints != null && nav.currentWaypoint < nav.waypoints.Length)
         {
+            if (IsBlocked(nav, nav.currentWaypoint))
+            {
+                // Never drives into a point someone else holds.
+                SetSpeed(0f);
+                break;
+            }
             Vector3 goal = nav.waypoints[nav.currentWaypoint].point;
             Vector3 toGoal = goal - transform.position;
             float distance = toGoal.magnitude;
@@ -196,14 +202,34 @@ public class TSTrafficAI : MonoBehaviour
         return false;
     }
 
-    private bool IsBlockedAhead(TSNavigation nav)
+    /// <summary>Metres the car needs to stop from its current speed.</summary>
+    private float BrakingDistance()
     {
-        int next = nav.currentWaypoint;
-        if (next >= nav.waypoints.Length)
+        float speed = _carSpeed / 3.6f;
+        float deceleration = Mathf.Max(0.1f, brakeDeceleration / 3.6f);
+        return speed * speed / (2f * deceleration);
+    }
+
+    /// <summary>True when a waypoint of the current track within the given distance is held by someone else.</summary>
+    private bool IsBlockedAhead(TSNavigation nav, float distance)
+    {
+        float travelled = nav.currentWaypoint < nav.waypoints.Length ? (nav.waypoints[nav.currentWaypoint].point - transform.position).magnitude : 0f;
+        for (int i = nav.currentWaypoint; i < nav.waypoints.Length && travelled <= distance; i++)
         {
-            return false;
+            if (IsBlocked(nav, i))
+            {
+                return true;
+            }
+            travelled += nav.waypoints[i].distanceToNextPoint > 0f || i + 1 >= nav.waypoints.Length
+                ? nav.waypoints[i].distanceToNextPoint
+                : (nav.waypoints[i + 1].point - nav.waypoints[i].point).magnitude;
         }
-        TSPoints point = nav.waypoints[next];
+        return false;
+    }
+
+    private bool IsBlocked(TSNavigation nav, int index)
+    {
+        TSPoints point = nav.waypoints[index];
         if (point.IsFree(nav.GetInstanceID()))
         {
             return false;

@@ -9,6 +9,7 @@ using TellaDor.QUAVIVEL;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.Replay;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -100,6 +101,9 @@ public class SimulatorInstaller : MonoInstaller
             case Mode.TrainingManager:
                 Container.BindInterfacesTo<TrainingManagerExerciseConfigurationPlugin>().AsSingle();
                 break;
+            case Mode.Replay:
+                Container.BindInterfacesTo<ReplayExerciseConfigurationPlugin>().AsSingle();
+                break;
             default:
                 Container.BindInterfacesTo<SimExerciseConfigurationPlugin>().AsSingle();
                 break;
@@ -110,6 +114,8 @@ public class SimulatorInstaller : MonoInstaller
         Container.DeclareSignal<StartSpawnSignal>();
         Container.DeclareSignal<EndSpawnSignal>();
         Container.BindInterfacesTo<SceneGUIService>().AsSingle();
+        Container.Bind<ReplayFileManager>().AsSingle();
+        Container.BindInterfacesAndSelfTo<RecordService>().FromNewComponentOnNewGameObject().AsSingle();
     }
 
     /// <summary>

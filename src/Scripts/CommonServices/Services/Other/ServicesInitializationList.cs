@@ -37,6 +37,7 @@ namespace TellaDor.Services
             {typeof (IDataBusService)},
             {typeof (ISceneryService)},
             {typeof (IEnvironmentService)},
+            {typeof (IRecordService)},
         };
     }
 }

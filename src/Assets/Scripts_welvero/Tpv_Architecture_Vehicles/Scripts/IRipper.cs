@@ -1,0 +1,7 @@
+namespace VehicleDynamics {
+    /// <summary>
+    /// The rear ripper of a track machine (bulldozer).
+    /// </summary>
+    public interface IRipper : IWheelLoaderWrapperBase {
+    }
+}
