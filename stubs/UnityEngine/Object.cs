@@ -128,7 +128,11 @@ namespace UnityEngine
                 }
             }
 
-            return found.ToArray();
+            // Like Unity, the array is typed to the type asked for (callers cast it: "as T[]").
+            if (!typeof(Object).IsAssignableFrom(type)) return found.ToArray();
+            var typed = Array.CreateInstance(type, found.Count);
+            for (int i = 0; i < found.Count; i++) typed.SetValue(found[i], i);
+            return (Object[])typed;
         }
 
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfType<T>(true);

@@ -12,7 +12,7 @@ namespace TellaDor.Services.Replay
     public class JALTALORTrafficVehicleGraphicsSync : NetAuthorityBehaviour
     {
         bool _initialized;
-        public JALTALORTrafficVehicleGraphicsDescriptor _descriptor;
+        public SMKTrafficVehicleGraphicsDescriptor _descriptor;
         JaltalorVehicleGraphicsCreator _creator;
 
         protected override void NetUpdate()
@@ -45,7 +45,7 @@ namespace TellaDor.Services.Replay
             
             if (!_initialized)
             {
-                _creator = DescriptorCreators<JALTALORTrafficVehicleGraphicsDescriptor, JaltalorVehicleGraphicsCreator>.Create(gameObject);
+                _creator = DescriptorCreators<SMKTrafficVehicleGraphicsDescriptor, JaltalorVehicleGraphicsCreator>.Create(gameObject);
                 _creator.CreateGOs(SimulatorModes.Mode.Instructor);
             }
             _initialized = true;
@@ -69,13 +69,13 @@ namespace TellaDor.Services.Replay
 
         protected override bool ShouldAddBehaviour()
         {
-            _descriptor = GetComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+            _descriptor = GetComponent<SMKTrafficVehicleGraphicsDescriptor>();
             return ObjectUtil.IsNotNull(_descriptor);
         }
 
         protected override void AddBehaviourToGameObject()
         {
-            _descriptor = GetComponent<JALTALORTrafficVehicleGraphicsDescriptor>();
+            _descriptor = GetComponent<SMKTrafficVehicleGraphicsDescriptor>();
         }
 
         protected override void DefaultConfiguration()

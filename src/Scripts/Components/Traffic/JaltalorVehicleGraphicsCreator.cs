@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace Traffic.scripts
 {
-    public class JaltalorVehicleGraphicsCreator : DescriptorCreators<JALTALORTrafficVehicleGraphicsDescriptor, JaltalorVehicleGraphicsCreator>, IDescriptorCreators
+    public class JaltalorVehicleGraphicsCreator : DescriptorCreators<SMKTrafficVehicleGraphicsDescriptor, JaltalorVehicleGraphicsCreator>, IDescriptorCreators
     {
         private string log = "Faltan componentes en el descriptor JALTALORTrafficVehicleGraphicsCreator ";
        

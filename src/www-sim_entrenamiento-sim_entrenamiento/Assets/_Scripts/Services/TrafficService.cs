@@ -855,7 +855,7 @@ namespace TellaDor.Services
             var _vehicleTypes = new List<TSLaneInfo.VehicleType>();
             for (int i = 0; i < _enu.Length; i++)
             {
-                if (lane.vehicleType.HasValue(_enu.GetValue(i)))
+                if (EnumUtils.HasValue(lane.vehicleType, (TSLaneInfo.VehicleType)_enu.GetValue(i)))
                 {
                     _vehicleTypes.Add((TSLaneInfo.VehicleType)_enu.GetValue(i));
                 }

@@ -1,7 +1,7 @@
 using Mathf = UnityEngine.Mathf;
 using Zenject;
 using HutongGames.PlayMaker;
-using Perception;
+using Perception; using Stimulus = Perception.Stimulus;
 using DevelopersHub.RealisticTrafficSystem;
 using TellaDor.Autodrive;
 using TellaDor.PlayMaker;

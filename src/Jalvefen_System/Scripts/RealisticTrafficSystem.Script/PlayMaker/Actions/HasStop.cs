@@ -1,6 +1,6 @@
 using Zenject;
 using HutongGames.PlayMaker;
-using Perception;
+using Perception; using Stimulus = Perception.Stimulus;
 using TellaDor.PlayMaker;
 using TellaDor.Autodrive;
 using VehicleDynamics;

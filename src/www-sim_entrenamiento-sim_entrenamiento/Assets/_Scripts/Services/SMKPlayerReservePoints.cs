@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Rides on the user vehicle beside SMKTrafficPlayerFinder and reserves the lane points just ahead of it, so the
+/// traffic cars treat the user like one of them (they do not drive into points the user holds). Reports the stop
+/// signs and traffic lights at the end of the user's lane.
+/// </summary>
+public class SMKPlayerReservePoints : MonoBehaviour
+{
+    #region class properties
+
+    [Tooltip("Metres ahead of the vehicle whose lane points it holds.")]
+    public float reserveDistance = 15f;
+
+    [Tooltip("Metres before the end of the lane at which stops and traffic lights are reported.")]
+    public float lookAheadDistance = 40f;
+
+    /// <summary>
+    /// Set when the user got into a point a traffic car held (forced its way in): the user may then hold points
+    /// other cars hold until it leaves the connector.
+    /// </summary>
+    public bool AllowedReserveAfterPriority;
+
+    public event EventHandler<StopConnectorEventArgs> StopConnectorFound;
+    public event EventHandler<TrafficLightEventArgs> TrafficLightFound;
+    public event EventHandler<YieldConnectorEventArgs> YieldConnectorFound;
+
+    private SMKTrafficPlayerFinder _finder;
+    private readonly List<TSPoints> _reserved = new List<TSPoints>();
+    private int _reportedLane = -1;
+
+    #endregion
+
+    /// <summary>Reservation id the user's points carry (TSPoints.reservationID).</summary>
+    public int Id
+    {
+        get { return GetInstanceID(); }
+    }
+
+    #region class methods
+
+    private void Update()
+    {
+        if (_finder == null)
+        {
+            _finder = GetComponent<SMKTrafficPlayerFinder>();
+        }
+        var manager = _finder != null ? _finder.Manager : null;
+        if (manager == null || manager.lanes == null || _finder.laneFound < 0 || _finder.laneFound >= manager.lanes.Length)
+        {
+            ReleaseAll();
+            return;
+        }
+
+        TSLaneInfo lane = manager.lanes[_finder.laneFound];
+        TSPoints[] points = _finder.connectorFound >= 0 && _finder.connectorFound < lane.connectors.Length
+            ? lane.connectors[_finder.connectorFound].points
+            : lane.points;
+        if (_finder.connectorFound < 0)
+        {
+            AllowedReserveAfterPriority = false;
+        }
+
+        ReserveAhead(points, _finder.pointFound);
+
+        if (_finder.connectorFound < 0)
+        {
+            ReportLaneEnd(lane, _finder.laneFound, _finder.pointFound);
+        }
+    }
+
+    private void OnDisable()
+    {
+        ReleaseAll();
+    }
+
+    private void ReserveAhead(TSPoints[] points, int from)
+    {
+        var keep = new List<TSPoints>();
+        float distance = 0f;
+        for (int i = Mathf.Max(0, from); i < points.Length && distance <= reserveDistance; i++)
+        {
+            var point = points[i];
+            bool mine = point.reservationID == Id;
+            if (mine || point.reservationID == 0 || AllowedReserveAfterPriority)
+            {
+                point.reservationID = Id;
+                point.carwhoReserved = null;
+                keep.Add(point);
+            }
+            distance += point.distanceToNextPoint;
+        }
+        foreach (var point in _reserved)
+        {
+            if (!keep.Contains(point) && point.reservationID == Id)
+            {
+                point.reservationID = 0;
+            }
+        }
+        _reserved.Clear();
+        _reserved.AddRange(keep);
+    }
+
+    private void ReleaseAll()
+    {
+        foreach (var point in _reserved)
+        {
+            if (point.reservationID == Id)
+            {
+                point.reservationID = 0;
+            }
+        }
+        _reserved.Clear();
+        _reportedLane = -1;
+    }
+
+    /// <summary>Once per lane, when the user nears its end: its traffic light, stop connectors and yield connectors.</summary>
+    private void ReportLaneEnd(TSLaneInfo lane, int laneIndex, int point)
+    {
+        if (laneIndex == _reportedLane || point < 0)
+        {
+            return;
+        }
+        float toEnd = 0f;
+        for (int i = point; i < lane.points.Length; i++)
+        {
+            toEnd += lane.points[i].distanceToNextPoint;
+        }
+        if (toEnd > lookAheadDistance)
+        {
+            return;
+        }
+        _reportedLane = laneIndex;
+
+        if (lane.trafficLight != null && TrafficLightFound != null)
+        {
+            TrafficLightFound(this, new TrafficLightEventArgs(lane.trafficLight));
+        }
+        foreach (var connector in lane.connectors)
+        {
+            if (connector.points.Length == 0)
+            {
+                continue;
+            }
+            if (connector.userForcedStop && StopConnectorFound != null)
+            {
+                StopConnectorFound(this, new StopConnectorEventArgs(connector.points[0], connector));
+            }
+            if (YieldConnectorFound != null && HasPriorityOver(connector))
+            {
+                YieldConnectorFound(this, new YieldConnectorEventArgs(connector.points[0], connector));
+            }
+        }
+    }
+
+    /// <summary>True when another connector into the same lane has a higher priority than this one.</summary>
+    private bool HasPriorityOver(TSLaneConnector connector)
+    {
+        var manager = _finder.Manager;
+        foreach (var lane in manager.lanes)
+        {
+            if (lane == null)
+            {
+                continue;
+            }
+            foreach (var other in lane.connectors)
+            {
+                if (other != connector && other.nextLane == connector.nextLane && other.priority > connector.priority)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    #endregion
+}
