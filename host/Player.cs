@@ -13,6 +13,7 @@ using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.SceneryService;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using VehicleFactory;
 using Zenject;
 
 namespace Host
@@ -81,6 +82,11 @@ namespace Host
             var network = Resources.CreatePrefab("NetworkManager");
             network.AddComponent<SimNetworkManager>().autoCreatePlayer = false;
             simulatorInstaller.NetworkManagerPrefab = network;
+            var vehicleDatabase = Resources.CreatePrefab("VehicleDatabase");
+            vehicleDatabase.AddComponent<VehiclePiecesCollection>();
+            typeof(VehicleDatabaseService).GetField("dataModelManager", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(vehicleDatabase.AddComponent<VehicleDatabaseService>(), ScriptableObject.CreateInstance<VehicleDatabase.DataModelManager>());
+            simulatorInstaller.VehicleDatabasePrefab = vehicleDatabase;
             new GameObject("ProductConfigurator").transform.SetParent(bootScene.transform);
 
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();

@@ -31,8 +31,6 @@ namespace TellaDor.Services
 
 		string WriteCheckSimRequest();
 
-		string WriteCheckSimLauncherRequest();
-
 		string GetReturnMessagefromCHECKSIM();
 
 		string GetReturnMessagefromHWID();

@@ -1,5 +1,6 @@
 // Stand-in for Unity's UI Selectable: the base of the UI controls the user can select and use (interactable state,
-// navigation, the graphic it tints or the sprites it swaps, the pointer/selection/move events it answers).
+// navigation, the graphic it tints or the sprites it swaps, the pointer/selection/move events it answers, the
+// state transition (normal/pressed/selected/disabled) subclasses draw in DoStateTransition).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -8,13 +9,22 @@ namespace UnityEngine.UI
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
 
+        protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
+
         private bool m_Interactable = true;
 
         public bool interactable
         {
             get => m_Interactable;
-            set => m_Interactable = value;
+            set
+            {
+                if (m_Interactable == value) return;
+                m_Interactable = value;
+                DoStateTransition(value ? SelectionState.Normal : SelectionState.Disabled, false);
+            }
         }
+
+        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
 
         public Navigation navigation { get; set; } = Navigation.defaultNavigation;
         public Graphic targetGraphic { get; set; }
@@ -53,11 +63,22 @@ namespace UnityEngine.UI
         // A press selects the control (when it is interactable).
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (IsInteractable()) Select();
+            if (!IsInteractable()) return;
+            Select();
+            DoStateTransition(SelectionState.Pressed, false);
         }
 
-        public virtual void OnPointerUp(PointerEventData eventData) { }
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+            if (IsInteractable()) DoStateTransition(SelectionState.Selected, false);
+        }
 
-        public virtual void OnSelect(BaseEventData eventData) { }
+        public virtual void OnSelect(BaseEventData eventData)
+        {
+            if (IsInteractable()) DoStateTransition(SelectionState.Selected, false);
+        }
+
+        // Draws the state (tint, sprite or animation); nothing is drawn here, subclasses may draw it themselves.
+        protected virtual void DoStateTransition(SelectionState state, bool instant) { }
     }
 }

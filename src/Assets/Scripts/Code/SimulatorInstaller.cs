@@ -39,6 +39,11 @@ public class SimulatorInstaller : MonoInstaller
     /// </summary>
     public GameObject NetworkManagerPrefab;
 
+    /// <summary>
+    /// Prefab of the vehicle database (VehicleDatabaseService with the VehiclePiecesCollection).
+    /// </summary>
+    public GameObject VehicleDatabasePrefab;
+
     public override void InstallBindings()
     {
         InstallGlobalServices();
@@ -72,6 +77,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.Bind<IGlobalVRService>().To<DummyGlobalVRService>().AsSingle();
         Container.Bind<List<Param>>().WithId("typeHudElements").FromInstance(new List<Param>());
         Container.BindInterfacesAndSelfTo<PseudoZallavikGUIService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefab(VehicleDatabasePrefab).AsSingle();
         Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();
         Container.BindInterfacesTo<NetworkMessageService>().AsSingle();
 

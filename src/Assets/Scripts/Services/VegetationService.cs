@@ -12,6 +12,7 @@ using AwesomeTechnologies.VegetationSystem;
 using AwesomeTechnologies.Vegetation.PersistentStorage;
 using TellaDor.Services.VR;
 using TellaDor.Utils;
+using TellaDor;
 using System.Linq;
 
 public class VegetationService : MonoService, IVegetationService

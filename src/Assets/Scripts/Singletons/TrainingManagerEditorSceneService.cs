@@ -6,6 +6,7 @@ using Zenject;
 using TellaDor;
 using TellaDor.Services;
 using TellaDor.Services.Registry;
+using JALTALOR;
 
 public class TrainingManagerEditorSceneService : MonoService, ITrainingManagerEditorSceneService
 {
@@ -34,6 +35,7 @@ public class TrainingManagerEditorSceneService : MonoService, ITrainingManagerEd
     public GameObject TriggerPrefab;
     public GameObject EntitiesPanelGo;
     public GameObject AssetsPanelGo;
+    public Vector3 OptionsPanelOffset;
 
     #endregion
 
@@ -145,7 +147,7 @@ public class TrainingManagerEditorSceneService : MonoService, ITrainingManagerEd
         {
             this._prefabToCreate = this._registryService.GetGameObjectByGUID(entityList[i].Guid, RegistryType.TrainingManager);
             GameObject go = this.InstantiateTMObject(entityList[i].Position);
-            CreatorTemplates.Instantiate(go, SimulatorModes.Mode.Simulation);
+            CreatorTemplates.Instantiate(go, TellaDor.SimulatorModes.Mode.Simulation);
             go.name = _prefabToCreate.name + "_" + entityList[i].Id;
             go.tag = NameTemplates.EditorAssetTag;
             this.AddOptionsPanel(EntitiesPanelGo, entityList[i].Id, go.transform);
@@ -254,7 +256,7 @@ public class TrainingManagerEditorSceneService : MonoService, ITrainingManagerEd
 
     #region Privates
 
-    public void ClickAndAdd(Vector3 ground, GameObject hitObject)
+    public void ClickAndAdd(Vector3 ground, GameObject hitObject = null)
     {
         if (ObjectUtil.IsNull(hitObject) && _createPrefabOnClick)
         {
@@ -280,7 +282,7 @@ public class TrainingManagerEditorSceneService : MonoService, ITrainingManagerEd
                     ri = _prefabToCreate.GetComponentInChildren<RegistrableIdentity>();
                     id = _tmGlobalService.TMEntitiesManager.AddOrModify(_prefabToCreate.name, ri.GUID, ground, Quaternion.identity.eulerAngles, Vector3.one, true, true, 0);
                     this.AddOptionsPanel(EntitiesPanelGo, id, go.transform);
-                    CreatorTemplates.Instantiate(go, SimulatorModes.Mode.Simulation);
+                    CreatorTemplates.Instantiate(go, TellaDor.SimulatorModes.Mode.Simulation);
                     break;
             }
             go.name = _prefabToCreate.name + "_" + id;

@@ -44,5 +44,16 @@ namespace TellaDor.Services
                 transform.SetParent(root.transform, true);
             }
         }
+
+        /// <summary>
+        /// Destroys every child of the transform (and their hierarchies).
+        /// </summary>
+        public static void DestroyAllChildrens(Transform transform)
+        {
+            for (int i = transform.childCount - 1; i >= 0; i--)
+            {
+                Object.Destroy(transform.GetChild(i).gameObject);
+            }
+        }
     }
 }

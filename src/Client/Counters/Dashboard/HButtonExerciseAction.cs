@@ -1,13 +1,13 @@
 using System;
 using HutongGames.PlayMaker;
 using TellaDor;
-using TellaDor.Exercises;
+using static TellaDor.Exercises;
 using TellaDor.HUD;
 using TellaDor.Services;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using ProSimulador;
+using static ProSimulador;
 using HutongGames.PlayMaker.Actions;
 using TellaDor.Internals;
 

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 
 using TellaDor.Services;
-using TellaDor.HUD.Exercises;
+using static TellaDor.Exercises;
 
 namespace TellaDor.HUD
 {

@@ -10,7 +10,7 @@ namespace TellaDor.PlayMaker.Actions
         public override void OnEnter()
         {
             base.OnEnter();
-            SMKsessionBatch.RunFinalBatch();
+            ExecuteFinalBatchProcess.Run();
             Finish();
         }
 

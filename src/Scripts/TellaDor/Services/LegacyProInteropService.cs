@@ -6,7 +6,6 @@ using TellaDor.Exceptions;
 using TellaDor.Services.Statistics;
 using TellaDor.Services.Interop;
 using System;
-using TellaDor.Services.StudentExercisesService;
 using TellaDor.Toolbox;
 
 namespace TellaDor.Services
@@ -620,7 +619,7 @@ namespace TellaDor.Services
             }
         }
 
-        public void Register(TellaDor.Services.WS ws)
+        public void Register(WS ws)
         {
             //non needed in this service
         }

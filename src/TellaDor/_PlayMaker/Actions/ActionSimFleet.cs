@@ -6,6 +6,7 @@ using TellaDor.Services;
 using TellaDor.Utils;
 using UnityEngine;
 using Zenject;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {
@@ -193,7 +194,7 @@ namespace TellaDor.PlayMaker.Actions
         public override void OnEnter()
         {
             base.OnEnter();
-            SMKsessionBatch.RunSessionBatch();
+            ExecuteFinalBatchProcess.Run();
             Finish();
         }
     }

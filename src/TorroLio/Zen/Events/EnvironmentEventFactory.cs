@@ -1,4 +1,5 @@
 using System;
+using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using System.Collections.Generic;
 

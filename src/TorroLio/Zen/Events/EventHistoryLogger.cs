@@ -91,7 +91,7 @@ namespace TellaDor.EventLog
         private void OnInfraction(InfractionEventData obj)
         {            
             HistoryLog log;
-            if (obj.Category != InfractionCategory.Infraction)
+            if (obj.Category != Category.Infraction)
                 log = new DrivingErrorHistoryLog(obj, localization);
             else 
                 log = new InfractionHistoryLog(obj, localization);

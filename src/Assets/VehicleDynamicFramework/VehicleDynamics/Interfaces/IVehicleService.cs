@@ -30,6 +30,12 @@ namespace VehicleDynamics
         /// <summary>The trainee's vehicle seen from another station; null until OnRemoteVehicle.</summary>
         IRemoteVehicleHelper RemoteMotorVehicle { get; }
 
+        /// <summary>Database static info of the vehicle this station spawned (menu key, HUD data and options, telemetry and statistics filters).</summary>
+        VehicleDatabase.UserVehicleHelper StaticInfo { get; }
+
+        /// <summary>Database static info of the trainee's vehicle seen from another station (instructor); null until OnRemoteVehicle.</summary>
+        VehicleDatabase.UserVehicleHelper RemoteStaticInfo { get; }
+
         /// <summary>Calls back once the vehicle is ready: at once if it already is, else when it becomes ready.</summary>
         void SubscribeVehicleReady(Action onVehicleReady);
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using VehicleDynamics;
 
 public class CameraPivotHandler : MonoBehaviour
 {

@@ -209,7 +209,7 @@ public class PanelController : MonoBehaviour, IBeginDragHandler, IDragHandler, I
 	public void ReadScripts(List<TMScript> scripts)
 	{
 		foreach (var scriptFile in scripts) {
-			string script = FileIO.ReadScript(System.IO.Path.GetFileName(_tmGlobalService.ExercisePath), scriptFile.FileName);
+			string script = string.Join("\n", FileIO.ReadScript(System.IO.Path.GetFileName(_tmGlobalService.ExercisePath), scriptFile.FileName));
 			foreach(var tab in _tabs.TabObjects){
 				if(tab.Name == scriptFile.MethodName){
 					tab.TabObject.GetComponent<InputField>().text = script;

@@ -19,6 +19,7 @@ namespace TellaDor.Services
             {typeof (IConfiguration)},
             {typeof (ILocalizationService)},
             {typeof (IGlobalAudioService)},
+            {typeof (IVehicleDatabaseService)},
             {typeof (ICoroutineService)},
             {typeof (IContextService)},
             {typeof (ITrainingManagerGlobalService)},

@@ -6,5 +6,6 @@ namespace TellaDor
     public interface IExerciseConfiguration
     {
         IExerciseTemplate ExerciseTemplate { get; set; }
+        global::TrainingManager.TrainingManagerExercise TrainingManagerExercise { get; }
     }
 }

@@ -123,9 +123,9 @@ namespace TellaDor.Services.Registry {
 		}
 
 		public void CleanNulls() {
-			NetworkRegistry.RemoveAllNulls();
-			ReplayRegistry.RemoveAllNulls();
-			TrainingManagerRegistry.RemoveAllNulls();
+			CollectionUtils.RemoveAllNulls(NetworkRegistry);
+			CollectionUtils.RemoveAllNulls(ReplayRegistry);
+			CollectionUtils.RemoveAllNulls(TrainingManagerRegistry);
 		}
 
 		public void AddRange(List<RegistrableIdentity> listToRegister) {

@@ -1,3 +1,4 @@
+using TellaDor.Common.ScenarioCommon;
 using TellaDor.Configuration;
 using SimpleImpersonation;
 using System.Collections.Generic;

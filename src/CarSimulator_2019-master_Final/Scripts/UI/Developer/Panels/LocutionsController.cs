@@ -3,6 +3,7 @@ using UIWidgets;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using TellaDor.Services;
 
 public class LocutionsController : PanelController
 {

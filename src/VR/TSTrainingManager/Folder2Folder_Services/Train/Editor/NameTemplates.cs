@@ -17,5 +17,8 @@ namespace JALTALOR
 
         /// <summary>Tag of the lane point markers.</summary>
         public const string TrafficPointTag = "TrafficPoint";
+
+        /// <summary>Tag of the items placed with the Training Manager editor (right-clicking one opens its options panel).</summary>
+        public const string EditorAssetTag = "P_TM_Editor_Asset";
     }
 }

@@ -28,7 +28,7 @@ namespace TellaDor.HUD
 
         private Browser browser;
 
-        private JALTALORBrowserUI jaltalorBrowser;
+        private SMKBrowserUI jaltalorBrowser;
         private BrowserPopup browserPopup;
 
         public override void ShowComponent(object screenData)
@@ -55,7 +55,7 @@ namespace TellaDor.HUD
                 browser.LoadURL(_configuration.ProductModel.ProductSocratesURL, true);
             }
 
-            jaltalorBrowser = GetComponentInChildren<JALTALORBrowserUI>();
+            jaltalorBrowser = GetComponentInChildren<SMKBrowserUI>();
             if (ObjectUtil.IsNotNull(jaltalorBrowser))
             {
                 jaltalorBrowser.EnterSocratesWeb += DisableKeyboardMap;

@@ -1,0 +1,9 @@
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Scene service that keeps the driving-licence points of a TrainingManager exercise, deducting points per infraction.
+    /// </summary>
+    public interface IDriverLicenseService : ISceneService
+    {
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the SimpleImpersonation library's LogonType: the kind of Windows logon asked for.
+namespace SimpleImpersonation
+{
+    public enum LogonType
+    {
+        Interactive = 2,
+        Network = 3,
+        Batch = 4,
+        Service = 5,
+        Unlock = 7,
+        NetworkCleartext = 8,
+        NewCredentials = 9
+    }
+}
