@@ -10,6 +10,7 @@ using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Replay;
+using TellaDor.Services.Registry;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
@@ -80,6 +81,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefab(VehicleDatabasePrefab).AsSingle();
         Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();
         Container.BindInterfacesTo<NetworkMessageService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<RegistryService>().FromNewComponentOn(globalServices).AsSingle();
 
         Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(ServicesInitializationList.GlobalInitializationOrder);
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();

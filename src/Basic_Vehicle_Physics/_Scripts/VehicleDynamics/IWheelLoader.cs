@@ -4,7 +4,7 @@ namespace VehicleDynamics
 {
     public interface IWheelLoader
     {
-        bool ArmEnabled { get; }
+        bool ArmEnabled { get; set; }
 
         Quaternion BoomLocalRotation { get; }
 

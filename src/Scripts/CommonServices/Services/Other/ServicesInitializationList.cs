@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services.Audio;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Registry;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.TrainingManager;
 
@@ -30,6 +31,7 @@ namespace TellaDor.Services
             {typeof (IInputService)},
             {typeof (INetworkService)},
             {typeof (INetworkMessageService)},
+            {typeof (IRegistryService)},
         };
 
         public static readonly List<Type> SceneInitializationOrder = new List<Type>()
