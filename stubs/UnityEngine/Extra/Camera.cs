@@ -1,4 +1,4 @@
-// Stand-in for Unity's Camera: a component holding the settings set on it (display, viewport, headset eyes, culling mask) and casting rays through screen points; nothing is rendered.
+// Stand-in for Unity's Camera: a component holding the settings set on it (display, viewport, headset eyes, culling mask, clear flags, target texture...) and projecting between screen and world points; nothing is rendered.
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -22,6 +22,62 @@ namespace UnityEngine
             float aspect = height > 0f ? width / height : 1f;
             Vector3 direction = (transform.forward + transform.right * (x * tanHalf * aspect) + transform.up * (y * tanHalf)).normalized;
             return new Ray(transform.position + direction * nearClipPlane, direction);
+        }
+
+        // Perspective projection of a world point: x, y in 0..1 across the camera's view, z its distance in front of the camera
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+            float width = Screen.width * rect.width, height = Screen.height * rect.height;
+            float aspect = height > 0f ? width / height : 1f;
+            float tanHalf = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float z = Mathf.Abs(local.z) < 1e-6f ? 1e-6f : local.z;
+            return new Vector3(0.5f + local.x / (z * tanHalf * aspect) * 0.5f, 0.5f + local.y / (z * tanHalf) * 0.5f, local.z);
+        }
+    
+
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
+        public bool useOcclusionCulling { get; set; } = true;
+        public DepthTextureMode depthTextureMode { get; set; }
+        public RenderTexture targetTexture { get; set; }
+
+        // Per-layer cull distances (32 layers, 0 = use the far plane); Unity copies the array set
+        float[] m_LayerCullDistances = new float[32];
+        public float[] layerCullDistances
+        {
+            get => (float[])m_LayerCullDistances.Clone();
+            set { m_LayerCullDistances = new float[32]; if (value != null) System.Array.Copy(value, m_LayerCullDistances, System.Math.Min(32, value.Length)); }
+        }
+
+        // Width / height; the pixel rectangle's unless set
+        float m_Aspect;
+        public float aspect
+        {
+            get
+            {
+                if (m_Aspect > 0f) return m_Aspect;
+                float width = Screen.width * rect.width, height = Screen.height * rect.height;
+                return height > 0f ? width / height : 1f;
+            }
+            set => m_Aspect = value;
+        }
+
+        // Renders the camera once by hand; nothing is drawn here
+        public void Render()
+        {
+        }
+
+        // Point at pixel (x, y) of the screen, position.z world units in front of the camera (perspective)
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            float width = Screen.width * rect.width, height = Screen.height * rect.height;
+            float x = width > 0f ? (position.x - Screen.width * rect.x) / width * 2f - 1f : 0f;
+            float y = height > 0f ? (position.y - Screen.height * rect.y) / height * 2f - 1f : 0f;
+            float tanHalf = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            Vector3 offset = transform.forward + transform.right * (x * tanHalf * aspect) + transform.up * (y * tanHalf);
+            return transform.position + offset * position.z;
         }
     }
 }

@@ -7,5 +7,6 @@ namespace UnityEngine
         public Camera worldCamera { get; set; }
         public int targetDisplay { get; set; }
         public int sortingOrder { get; set; }
+        public float planeDistance { get; set; } = 100f;
     }
 }

@@ -244,6 +244,14 @@ namespace TellaDor.Services
 
         #region Mesh and Terrain Management
         
+        // Deformable terrains in a mesh scene are run by the scene's Manager, as FakeService does.
+        public void RegisterTerrain(DeformableTerrain terrain) { FindObjectOfType<Manager>().RegisterTerrain(terrain); }
+        public void UnregisterTerrain(DeformableTerrain terrain) { FindObjectOfType<Manager>()?.UnregisterTerrain(terrain); }
+        public void RegisterTerrainModifier(TerrainModifier modifier) { FindObjectOfType<Manager>().RegisterTerrainModifier(modifier); }
+        public void UnregisterTerrainModifier(TerrainModifier modifier) { FindObjectOfType<Manager>()?.UnregisterTerrainModifier(modifier); }
+        public void RestoreZoneInitialStatus() { FindObjectOfType<Manager>()?.DeformableTerrains.ForEach(terrain => terrain.Reset()); }
+        // Mesh zones travel as DeformableMeshesStatusNetMessage (SetDeformableMeshesStatus); compressed terrain samples are DeformableTerrainService's.
+        public void ApplyNetMessageDataToTerrain(int zoneID, int[] compressedData) { }
         
         public event EventHandler<TileModifiedEventArgs> TileModifiedMesh;
 

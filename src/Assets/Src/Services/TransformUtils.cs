@@ -18,6 +18,55 @@ namespace TellaDor.Services
         }
 
         /// <summary>
+        /// Puts child under parent, keeping where it is in the world.
+        /// </summary>
+        public static void AddChild(Transform parent, Transform child)
+        {
+            child.SetParent(parent, true);
+        }
+
+        /// <summary>
+        /// Makes a new empty GameObject of that name under parent, at the parent's origin, and returns its transform.
+        /// </summary>
+        public static Transform CreateChild(Transform parent, string name)
+        {
+            Transform child = new GameObject(name).transform;
+            AddChildAndResetItsLocalPositionAndRotation(parent, child);
+            return child;
+        }
+
+        /// <summary>
+        /// Puts target where source is in the world, with its rotation.
+        /// </summary>
+        public static void CopyTransform(Transform target, Transform source)
+        {
+            target.SetPositionAndRotation(source.position, source.rotation);
+        }
+
+        /// <summary>
+        /// Finds the first descendant of parent (depth first, parent excluded) with that name; null when none has it.
+        /// </summary>
+        public static Transform FindChildByName(Transform parent, string name)
+        {
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                Transform child = parent.GetChild(i);
+                if (child.name == name)
+                {
+                    return child;
+                }
+
+                Transform found = FindChildByName(child, name);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+
+            return null;
+        }
+
+        /// <summary>
         /// Puts the transform at its parent's origin, with its rotation and scale.
         /// </summary>
         public static void ResetLocalTransform(Transform transform)

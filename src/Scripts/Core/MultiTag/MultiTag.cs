@@ -12,4 +12,12 @@ public class MultiTag : MonoBehaviour
     {
         return Tags.Contains(tag);
     }
+
+    public void AddTag(Tags tag)
+    {
+        if (!Tags.Contains(tag))
+        {
+            Tags.Add(tag);
+        }
+    }
 }

@@ -11,6 +11,43 @@ namespace Core.CullingSystem.Behaviours {
         /// </summary>
         public LodLevel maxVisibleDistance;
 
+        public bool IsVisible { get; private set; }
+
+        protected CullingQueue Queue { get; private set; }
+
+        public void Initialize(CullingQueue queue) { Queue = queue; }
+
+        /// <summary>
+        /// Follows the status of the culling sphere: invisible, or visible at a distance level.
+        /// </summary>
+        public void OnStatusChanged(CullingStatus status) {
+
+            if (!status.IsVisible()) {
+                IsVisible = false;
+                SetInvisibleBehaviour();
+                return;
+            }
+
+            if (!IsVisible) {
+                IsVisible = true;
+                SetVisibleBehaviour();
+            }
+
+            switch (status.lodLevel) {
+                case LodLevel.VeryNear: SetVeryNearDistanceBehaviour(); break;
+                case LodLevel.Near: SetNearDistanceBehaviour(); break;
+                case LodLevel.MidNear: SetMidNearDistanceBehaviour(); break;
+                case LodLevel.Mid: SetMidDistanceBehaviour(); break;
+                case LodLevel.MidFar: SetMidFarDistanceBehaviour(); break;
+                case LodLevel.Far: SetFarDistanceBehaviour(); break;
+                default: SetVeryFarDistanceBehaviour(); break;
+            }
+        }
+
+        public virtual void SetVisibleBehaviour() { }
+
+        public virtual void Destroy() { }
+
         protected virtual void Awake() {
 
             Initialize();

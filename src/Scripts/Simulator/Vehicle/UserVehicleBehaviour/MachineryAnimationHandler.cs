@@ -1,5 +1,5 @@
 using UnityEngine;
-using static TellaDor.Vehicles.MachineryDescriptor;
+using static MachineryDescriptor;
 
 namespace TellaDor.Vehicles
 {

@@ -1,7 +1,7 @@
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using VehicleDynamics;
-using static TellaDor.Vehicles.MachineryDescriptor;
+using static MachineryDescriptor;
 
 namespace TellaDor.Vehicles
 {

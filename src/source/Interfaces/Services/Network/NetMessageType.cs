@@ -79,4 +79,31 @@ public enum NetMessageType : short
 	/// Simulator to server, server to the clients that asked: one traffic light's state (TrafficLightNetMessage).
 	/// </summary>
 	TRAFFICLIGHT_INFO = 161,
+
+	/// <summary>
+	/// Instructor to simulator: send me the deformable meshes/terrains as they are (empty message); simulator to
+	/// instructor: the status of one tile or terrain (DeformableMeshesStatusNetMessage, DeformableTerrainStatusNetMessage).
+	/// </summary>
+	DEFORMABLEMESH_INITIALSTATUS = 170,
+
+	/// <summary>
+	/// Simulator to the others: a deformable mesh tile or terrain samples changed (status message).
+	/// </summary>
+	DEFORMABLEMESH_TILEMODIFIED = 171,
+
+	/// <summary>
+	/// Simulator to the others: the compressed transforms of the terrain's particles (ParticlesDataNetMessage).
+	/// </summary>
+	PARTICLES_DATA_RESPONSE = 172,
+
+	/// <summary>
+	/// Instructor to simulator: my scene is loaded (empty message).
+	/// </summary>
+	WORLD_READY = 173,
+
+	/// <summary>
+	/// Any to the others (through the server): the network id of a vehicle's camera pivots, so each copy of the
+	/// scenery adds them to its pivots (NetIdentityNetMessage).
+	/// </summary>
+	VEHICLE_CAMERA_PIVOTS = 602,
 }

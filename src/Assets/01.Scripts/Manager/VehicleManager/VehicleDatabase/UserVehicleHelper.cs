@@ -18,6 +18,7 @@ namespace VehicleDatabase
         public const string TELEMETRY_TO_BABEL = "telemetryToBabel";
         public const string TELEMETRY_FILTER = "telemetryFilter";
         public const string STATISTICS_FILTER = "statisticsFilter";
+        public const string CAMERA_DATA = "cameraData";
 
         public UserVehicle UserVehicle { get; private set; }
 
@@ -30,6 +31,8 @@ namespace VehicleDatabase
         public TelemetryFilter TelemetryFilter { get; private set; }
 
         public StatisticsFilter StatisticsFilter { get; private set; }
+
+        public TellaDor.Services.CameraVehicleData CameraData { get; private set; }
 
         /// <summary>Menu key of the vehicle (the VEHICLE_TYPE value).</summary>
         public string MenuKey
@@ -46,6 +49,7 @@ namespace VehicleDatabase
             TelemetryToBabel = CreateAsset<TelemetryToBabel>(TELEMETRY_TO_BABEL);
             TelemetryFilter = CreateAsset<TelemetryFilter>(TELEMETRY_FILTER);
             StatisticsFilter = CreateAsset<StatisticsFilter>(STATISTICS_FILTER);
+            CameraData = CreateAsset<TellaDor.Services.CameraVehicleData>(CAMERA_DATA);
         }
 
         public bool IsBus()

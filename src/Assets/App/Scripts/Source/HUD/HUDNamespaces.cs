@@ -5,7 +5,6 @@ namespace TellaDor.Infrastructure { }
 namespace TellaDor.Debugger { }
 namespace TellaDor.HCommons { }
 namespace TellaDor.Input { }
-namespace TellaDor.Math { }
 namespace TellaDor.Localisation { }
 namespace TellaDor.HUD.DataObject { }
 namespace TellaDor.Internals { }

@@ -1,4 +1,4 @@
-using TellaDor.Services.Console.Commands.Implementations;
+// using TellaDor.Services.Console.Commands.Implementations; (no such namespace in the code base; nothing of it is used here)
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehiclePhysics;

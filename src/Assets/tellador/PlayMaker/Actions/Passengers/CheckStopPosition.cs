@@ -4,6 +4,7 @@ using TellaDor.Services;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
+using Tooltip = HutongGames.PlayMaker.TooltipAttribute;
 
 namespace TellaDor.PlayMaker.Actions
 {

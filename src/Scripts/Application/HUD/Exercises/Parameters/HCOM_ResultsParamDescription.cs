@@ -39,8 +39,8 @@ namespace TellaDor.HUD
 		private void PostInject(IEventHUB eventHub)
 		{
 			_eventHub = eventHub;
-			_paramDB = gyf.OriginalSimParametersDB;
-			_resultDB = gyf.ResultsParametersDB;
+			_paramDB = configuration.OriginalSimParametersDB;
+			_resultDB = configuration.ResultsParametersDB;
 		}
 
 		#endregion
@@ -75,8 +75,8 @@ namespace TellaDor.HUD
 
 			LoadCurrentIcon( resultsParamDescription.ParamSprite, _paramDB.GetParamByID( "SCENARIO" ).GetValue( scene ) );
 
-			var NInfractions = gyf.ResultsParametersDB.Parameters.Find( x => x.key.Equals( "RESULTS_INFRACTIONS" ) ).value;
-			var NpraxisErros = gyf.ResultsParametersDB.Parameters.Find( x => x.key.Equals( "RESULTS_PRAXIS_ERROR" ) ).value;
+			var NInfractions = configuration.ResultsParametersDB.Parameters.Find( x => x.key.Equals( "RESULTS_INFRACTIONS" ) ).value;
+			var NpraxisErros = configuration.ResultsParametersDB.Parameters.Find( x => x.key.Equals( "RESULTS_PRAXIS_ERROR" ) ).value;
 
 			resultsParamDescription.InfractionText.text = "x" + ( ( ObjectUtil.IsNull( NInfractions ) ) ? "0" : NInfractions );
 			resultsParamDescription.PraxisErrorText.text = "x" + ( ( ObjectUtil.IsNull( NpraxisErros ) ) ? "0" : NpraxisErros );

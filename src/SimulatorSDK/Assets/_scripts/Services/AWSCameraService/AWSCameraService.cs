@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
-using TellaDor.Perception;
+using Perception;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.Network.Messages;
 using TellaDor.Services.VR;
