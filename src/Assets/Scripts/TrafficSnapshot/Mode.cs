@@ -7,5 +7,6 @@ namespace TellaDor.SimulatorModes
         Replay,
         TestScene,
         TrainingManager,
+        Editor,
     }
 }

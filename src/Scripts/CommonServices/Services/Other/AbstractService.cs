@@ -10,6 +10,9 @@ namespace TellaDor.Services
 
         protected readonly ServiceHelper serviceHelper;
 
+        /// <summary>The log of the service.</summary>
+        protected TellaDor.Log.IExtendedLogger logger = TellaDor.Log.LogManager.Instance.GetLogger();
+
         private string _serviceName;
 
         protected AbstractService(ServiceHelper serviceHelper)

@@ -19,6 +19,7 @@ namespace VehicleDatabase
         public const string TELEMETRY_FILTER = "telemetryFilter";
         public const string STATISTICS_FILTER = "statisticsFilter";
         public const string CAMERA_DATA = "cameraData";
+        public const string CAMERA_SETTINGS = "cameraSettings";
 
         public UserVehicle UserVehicle { get; private set; }
 
@@ -33,6 +34,8 @@ namespace VehicleDatabase
         public StatisticsFilter StatisticsFilter { get; private set; }
 
         public TellaDor.Services.CameraVehicleData CameraData { get; private set; }
+
+        public TellaDor.Services.CameraVehicleSettings CameraSettings { get; private set; }
 
         /// <summary>Menu key of the vehicle (the VEHICLE_TYPE value).</summary>
         public string MenuKey
@@ -50,6 +53,7 @@ namespace VehicleDatabase
             TelemetryFilter = CreateAsset<TelemetryFilter>(TELEMETRY_FILTER);
             StatisticsFilter = CreateAsset<StatisticsFilter>(STATISTICS_FILTER);
             CameraData = CreateAsset<TellaDor.Services.CameraVehicleData>(CAMERA_DATA);
+            CameraSettings = CreateAsset<TellaDor.Services.CameraVehicleSettings>(CAMERA_SETTINGS);
         }
 
         public bool IsBus()

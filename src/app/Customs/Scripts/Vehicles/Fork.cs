@@ -1,0 +1,178 @@
+using UnityEngine;
+
+namespace VehicleDynamics
+{
+    /// <summary>
+    /// The fork carriage of a forklift: each physics step the lift, side shift, forward shift and tilt inputs (-1..1)
+    /// move the forks at their speeds within their limits. The forks are a kinematic rigidbody moved in the frame of
+    /// the forklift model, from where they rest at start. When the vehicle is spawned again they go back to rest.
+    /// </summary>
+    public class Fork : MonoBehaviour, IFork
+    {
+        [Header("Speeds (m/s, degrees/s)")]
+        public float liftSpeed = 0.4f;
+        public float slideShiftSpeed = 0.1f;
+        public float forwardShiftSpeed = 0f;
+        public float tiltSpeed = 3f;
+
+        [Header("Limits (m, degrees) from the rest position")]
+        public float minLiftLimit = 0f;
+        public float maxLiftLimit = 3f;
+        public float minSlideShiftLimit = -0.1f;
+        public float maxSlideShiftLimit = 0.1f;
+        public float minForwardShiftLimit = 0f;
+        public float maxForwardShiftLimit = 0f;
+        public float minTiltLimit = -6f;
+        public float maxTiltLimit = 10f;
+
+        [Header("Parts")]
+        [SerializeField] protected Rigidbody _forkRigidbody;
+        [Tooltip("Frame the forks move in (the forklift model); the parent of this transform if not set.")]
+        [SerializeField] protected Transform _forkLiftModelTransform;
+        [SerializeField] protected Transform _forkVisual;
+
+        protected IVehicleService _vehicleService;
+
+        protected float _forkLiftInput;
+        protected float _forkSlideShiftInput;
+        protected float _forkForwardShiftInput;
+        protected float _forkTiltInput;
+
+        /// <summary>Where the forks are from their rest position (x side shift, y lift, z forward shift).</summary>
+        protected Vector3 _acumTranslation;
+        protected float _acumTilt;
+        /// <summary>Rest position of the forks in the model frame.</summary>
+        protected Vector3 _forkOffset;
+        /// <summary>Displacement of the forks placed on the last step, in the model frame.</summary>
+        protected Vector3 deltaYZ;
+
+        private bool isLifting, isTilting, isSideShifting, isForwardShifting;
+        private Movement movement;
+
+        public float Lift => Mathf.Approximately(maxLiftLimit, minLiftLimit) ? 0f : Mathf.Clamp01((_acumTranslation.y - minLiftLimit) / (maxLiftLimit - minLiftLimit));
+
+        public float Tilt => _acumTilt;
+
+        public bool IsLifting => isLifting;
+
+        public bool IsTitling => isTilting;
+
+        public bool IsSideShifting => isSideShifting;
+
+        public bool IsForwardShifting => isForwardShifting;
+
+        protected virtual void Awake()
+        {
+            if (_forkLiftModelTransform == null) _forkLiftModelTransform = transform.parent != null ? transform.parent : transform;
+            if (_forkRigidbody == null) _forkRigidbody = GetComponentInChildren<Rigidbody>(true);
+            if (_forkRigidbody != null) _forkOffset = _forkLiftModelTransform.InverseTransformPoint(_forkRigidbody.position);
+        }
+
+        protected virtual void OnDestroy()
+        {
+            if (_vehicleService != null) _vehicleService.OnCompletedSpawn -= HandleOnCompletedSpawn;
+        }
+
+        protected virtual void FixedUpdate()
+        {
+            if (_forkRigidbody == null) return;
+
+            GatherInput(out float factorY, out float factorX, out float factorZ, out float factorTilt);
+            float tiltBefore = _acumTilt;
+            CheckLimits(ref factorY, ref factorX, ref factorZ, ref factorTilt);
+
+            _acumTranslation += new Vector3(factorX, factorY, factorZ);
+
+            isLifting = factorY != 0f;
+            isSideShifting = factorX != 0f;
+            isForwardShifting = factorZ != 0f;
+            isTilting = !Mathf.Approximately(_acumTilt, tiltBefore);
+            if (isLifting) movement = factorY > 0f ? Movement.UP : Movement.DOWN;
+            else if (isSideShifting) movement = factorX > 0f ? Movement.R : Movement.L;
+
+            MovePhysicFork();
+        }
+
+        public Transform GetFork()
+        {
+            return _forkRigidbody != null ? _forkRigidbody.transform : transform;
+        }
+
+        public Transform GetVisual()
+        {
+            return _forkVisual != null ? _forkVisual : GetFork();
+        }
+
+        public bool IsMoving()
+        {
+            return isLifting || isTilting || isSideShifting || isForwardShifting;
+        }
+
+        public Movement GetMovement()
+        {
+            return movement;
+        }
+
+        public void SetLiftInput(float input)
+        {
+            _forkLiftInput = Mathf.Clamp(input, -1f, 1f);
+        }
+
+        public void SetTiltInput(float input)
+        {
+            _forkTiltInput = Mathf.Clamp(input, -1f, 1f);
+        }
+
+        public void SetSideShifter(float input)
+        {
+            _forkSlideShiftInput = Mathf.Clamp(input, -1f, 1f);
+        }
+
+        public void SetForwardShifter(float input)
+        {
+            _forkForwardShiftInput = Mathf.Clamp(input, -1f, 1f);
+        }
+
+        /// <summary>The vehicle was placed again: the forks go back to rest.</summary>
+        protected virtual void HandleOnCompletedSpawn()
+        {
+            _acumTranslation = Vector3.zero;
+            _acumTilt = 0f;
+            _forkLiftInput = _forkSlideShiftInput = _forkForwardShiftInput = _forkTiltInput = 0f;
+            if (_forkRigidbody != null) MovePhysicFork();
+        }
+
+        /// <summary>Places the forks at their accumulated displacement and tilt.</summary>
+        protected virtual void MovePhysicFork()
+        {
+            deltaYZ = _acumTranslation;
+            _forkRigidbody.MovePosition(_forkLiftModelTransform.TransformPoint(deltaYZ + _forkOffset));
+            _forkRigidbody.MoveRotation(_forkLiftModelTransform.rotation * Quaternion.Euler(-_acumTilt, 0, 0));
+        }
+
+        /// <summary>How much each axis moves on this step.</summary>
+        protected virtual void GatherInput(out float factorY, out float factorX, out float factorZ, out float factorTilt)
+        {
+            factorY = liftSpeed * _forkLiftInput * Time.deltaTime;
+            factorX = slideShiftSpeed * _forkSlideShiftInput * Time.deltaTime;
+            factorZ = forwardShiftSpeed * _forkForwardShiftInput * Time.deltaTime;
+            factorTilt = tiltSpeed * _forkTiltInput * Time.deltaTime;
+        }
+
+        /// <summary>Stops the moves that would leave the limits, and applies the tilt.</summary>
+        protected virtual void CheckLimits(ref float factorY, ref float factorX, ref float factorZ, ref float factorTilt)
+        {
+            if (_acumTranslation.y + factorY > maxLiftLimit || _acumTranslation.y + factorY < minLiftLimit)
+                factorY = 0f;
+
+            if (_acumTranslation.x + factorX > maxSlideShiftLimit || _acumTranslation.x + factorX < minSlideShiftLimit)
+                factorX = 0f;
+
+            if (_acumTranslation.z + factorZ > maxForwardShiftLimit || _acumTranslation.z + factorZ < minForwardShiftLimit)
+                factorZ = 0f;
+
+            if (_acumTilt + factorTilt <= maxTiltLimit && _acumTilt + factorTilt >= minTiltLimit)
+                _acumTilt += factorTilt;
+        }
+    }
+}
