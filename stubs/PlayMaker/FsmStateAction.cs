@@ -62,7 +62,7 @@ namespace HutongGames.PlayMaker
             var owner = Fsm?.Owner;
             if (owner == null)
             {
-                LogError("StartCoroutine needs an FSM owned by a MonoBehaviour.");
+                Debug.LogError(Name + ": StartCoroutine needs an FSM owned by a MonoBehaviour.");
                 return null;
             }
 
@@ -83,12 +83,6 @@ namespace HutongGames.PlayMaker
             foreach (var c in coroutines) Fsm?.Owner?.StopCoroutine(c);
             coroutines.Clear();
         }
-
-        public void Log(string text) => Debug.Log(Prefix() + text);
-        public void LogWarning(string text) => Debug.LogWarning(Prefix() + text);
-        public void LogError(string text) => Debug.LogError(Prefix() + text);
-
-        string Prefix() => (Fsm != null ? Fsm.OwnerName + " : " + Fsm.Name + " : " : string.Empty) + (State != null ? State.Name + " : " : string.Empty) + Name + " : ";
 
         // A copy with the runtime state cleared; the Fsm rebinds its variable fields.
         internal FsmStateAction CloneAction()

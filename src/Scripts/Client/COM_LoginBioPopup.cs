@@ -7,6 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
 
-public class COM_LoginBioPopup : LoginBioPopupPanel
+public class COM_LoginBioPopup : TellaDor.HUD.LoginBioPopupPanel
 {
 }

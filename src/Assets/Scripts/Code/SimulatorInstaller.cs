@@ -8,6 +8,7 @@ using TellaDor.Factories;
 using TellaDor.QUAVIVEL;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
+using TellaDor.Services.Locutions;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Replay;
 using TellaDor.Services.Registry;
@@ -71,6 +72,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<GlobalSceneryService>().FromNewComponentOn(globalServices).AsSingle();
         Container.BindInterfacesTo<GlobalCameraService>().FromNewComponentOn(globalServices).AsSingle();
         Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOn(globalServices).AsSingle();
+        Container.BindInterfacesTo<GlobalLocutionService>().FromNewComponentOn(globalServices).AsSingle();
         Container.Bind<string>().WithId("InputPlayerName").FromInstance(InputPlayerName);
         Container.BindInterfacesTo<RewiredInputSystem>().FromNewComponentOn(globalServices).AsSingle();
         Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();

@@ -8,6 +8,7 @@ using TheKnightsOfUnity.LineRendererPro;
 using UnityEngine;
 using Zenject;
 using TellaDor.Utils;
+using JALTALOR.ND.Traffic2.Traffic;
 
 /// <summary>
 /// Class dedicated to draw the traffic lanes, their connectors and their middle points.
@@ -30,7 +31,7 @@ public partial class TrainingManagerTrafficService : MonoService, ITrafficServic
     #region inject
 
     [Inject] private IGlobalSceneryService _globalSceneryService;
-    JALTALORTrafficSpawner _trafficSpawner;
+    SMKTrafficSpawner _trafficSpawner;
     TSMainManager _tsMainManager;
 
     #endregion inject
@@ -533,7 +534,7 @@ public partial class TrainingManagerTrafficService : MonoService, ITrafficServic
 
     public event Action<LaneInfo> UpdatedLaneInfo;
 
-    public JALTALORTrafficSpawner TrafficSpawner { get; private set; }
+    public SMKTrafficSpawner TrafficSpawner { get; private set; }
 
     public VehicleFactory.ITrafficVehicleFactoryService FactoryService { get; set; }
 

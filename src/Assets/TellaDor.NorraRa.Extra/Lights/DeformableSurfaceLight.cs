@@ -16,8 +16,8 @@ public class DeformableSurfaceLight : UnityEngine.MonoBehaviour
 
         private void OnEnvConfiguration(IEnvironmentConfiguration environmentConfiguration)
         {
-            if (environmentConfiguration.CurrentDaytime == DayTimeEnum.DAY &&
-                environmentConfiguration.CurrentWeather == WeatherEnum.CLEAR)
+            if (environmentConfiguration.CurrentDaytime == EnvironmentParams.TDaytime.DAY &&
+                environmentConfiguration.CurrentWeather == EnvironmentParams.TWeather.SUNNY)
                 EnabledLight(true);
             else
                 EnabledLight(false);

@@ -16,6 +16,9 @@ namespace Perception
 
         event Action<bool> OnParkingSensorActivated;
 
+        /// <summary>The vehicle's wheels went onto (true) or off (false) an expansion joint of a bridge.</summary>
+        event Action<bool> OnExpansionJointSensorActivated;
+
         event Action<BusStopPassengersDescriptor> OnBusStopDetected;
 
         event Action<BusStopPassengersDescriptor> OnBusStopNearby;

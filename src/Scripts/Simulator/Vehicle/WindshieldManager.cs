@@ -7,7 +7,7 @@ using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.EnvironmentService.Enums;
 using UnityEngine;
 using Zenject;
-using static Core.Util.ObjectUtil;
+using static ObjectUtil;
 using EnvironmentParams = TellaDor.Services.EnvironmentService.EnvironmentParams;
 
 namespace TellaDor.Vehicles
@@ -105,7 +105,7 @@ namespace TellaDor.Vehicles
 
                 foreach (var mat in meshRenderer.sharedMaterials)
                 {
-                    if (IsNull(mat))
+                    if (ObjectUtil.IsNull(mat))
                     {
                         Debug.LogError("Hay materiales nulos en " + meshRenderer.name);
                         continue;

@@ -24,4 +24,6 @@ public class AnimationSuspensionDescriptor : MonoBehaviour
 
     [Range(0, 1)]
     public float OverrideRearSuspension;
+
+    public Vector3 SuspensionFailureOffset;
 }

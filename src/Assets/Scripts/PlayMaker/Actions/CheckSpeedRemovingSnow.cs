@@ -7,7 +7,6 @@ using HutongGames.PlayMaker;
 using TellaDor.PlayMaker;
 using VehicleDynamics;
 using TellaDor.Autodrive;
-using State;
 using TellaDor.Services.EnvironmentService;
 
 namespace TellaDor.PlayMaker.Actions {

@@ -12,6 +12,7 @@ namespace TellaDor.PlayMaker.Actions
         public FsmObject ScreenDataContainer;
         public FsmObject StatisticsScreenData;
         public FsmObject EndResults;
+        public UnityEngine.Vector3 posX;
 
         /// <summary>
         /// OnEnter is where we handle the main work of the action.

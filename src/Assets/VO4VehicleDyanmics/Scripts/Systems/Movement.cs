@@ -1,13 +1,15 @@
 namespace VehicleDynamics
 {
     /// <summary>
-    /// Which way the forks of a forklift are moving: up, down, left or right (side shift).
+    /// Which way the forks of a forklift are moving: up, down, left or right (side shift), or tilting (pitch) up or down.
     /// </summary>
     public enum Movement
     {
         UP,
         DOWN,
         L,
-        R
+        R,
+        PITCH_UP,
+        PITCH_DOWN
     }
 }

@@ -20,6 +20,8 @@ namespace VehicleDynamics.Components
 
         float combinedTireSlip { get; }
 
+        float normalizedLoad { get; }
+
         float angularVelocity { get; }
     }
 }

@@ -154,6 +154,12 @@ namespace VehicleDynamics.Components
             set => _wheelState.combinedTireSlip = value;
         }
 
+        public float normalizedLoad
+        {
+            get => _wheelState.normalizedLoad;
+            set => _wheelState.normalizedLoad = value;
+        }
+
         public Vector2 lastTireForce
         {
             get => _wheelState.lastTireForce;

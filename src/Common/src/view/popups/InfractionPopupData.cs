@@ -4,6 +4,6 @@ namespace TellaDor.HUD
 {
 	public class InfractionPopupData : PopUpData
 	{
-		public Infraction.Category InfractionCategory { get; set; }
+		public TellaDor.Services.Infraction.Category InfractionCategory { get; set; }
 	}
 }

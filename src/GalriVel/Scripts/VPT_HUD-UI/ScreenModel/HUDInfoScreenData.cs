@@ -12,6 +12,11 @@ public class HUDInfoScreenData : ScriptableObject
 	public bool background;
 
 	/// <summary>
+	/// Offset added to the component's local position when the screen is shown.
+	/// </summary>
+	public Vector3 position;
+
+	/// <summary>
 	/// Relacion de entradas y valores para el panel de estadisticas.
 	/// </summary>
 	public HUDExcerciseStatisticsScreenData statsScreenData;

@@ -98,7 +98,7 @@ namespace TellaDor.HUD
             foreach (HistoryLog infraction in this.exerciseResult.Infractions)
             {
                 //Infractions
-                if (infraction.InfractionErrorCategory == Infraction.Category.Infraction.ToString())
+                if (infraction.InfractionErrorCategory == TellaDor.Services.Infraction.Category.Infraction.ToString())
                 {
                     int totalInfractions = int.Parse(infractionsParam.value);
                     totalInfractions++;
@@ -117,7 +117,7 @@ namespace TellaDor.HUD
                     }
                 }
                 //Praxis
-                else if (infraction.InfractionErrorCategory == Infraction.Category.Praxis.ToString())
+                else if (infraction.InfractionErrorCategory == TellaDor.Services.Infraction.Category.Praxis.ToString())
                 {
                     int totalErrors = int.Parse(praxisErrorsParam.value);
                     totalErrors++;

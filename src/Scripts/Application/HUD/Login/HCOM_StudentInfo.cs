@@ -50,7 +50,7 @@ namespace TellaDor.HUD
 			{
 				studentInfoDescriptor.studentName.text = studentInfo.Name.Equals( "menu_guest" ) ? Localization.Get( studentInfo.Name ) : studentInfo.Name;
 				studentInfoDescriptor.age.text = studentInfo.Age.ToString();
-				studentInfoDescriptor.gender.text = Localization.Get( ( studentInfo.Gender == StudentGender.MALE ) ? "menu_male" : "menu_female" );
+				studentInfoDescriptor.gender.text = Localization.Get( ( studentInfo.Gender == TellaDor.SocratesCOMDLL.GenderEnum.MALE ) ? "menu_male" : "menu_female" );
 
 				if ( studentInfo.CPF != null && !String.IsNullOrEmpty( studentInfo.CPF ) )
 				{

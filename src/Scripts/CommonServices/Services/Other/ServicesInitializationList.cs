@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using TellaDor.Configuration;
 using TellaDor.Services.Audio;
 using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Locutions;
 using TellaDor.Services.Registry;
 using TellaDor.Services.SceneryService;
 using TellaDor.Services.TrainingManager;
@@ -19,6 +20,7 @@ namespace TellaDor.Services
         {
             {typeof (IConfiguration)},
             {typeof (ILocalizationService)},
+            {typeof (IGlobalLocutionService)},
             {typeof (IGlobalAudioService)},
             {typeof (IVehicleDatabaseService)},
             {typeof (ICoroutineService)},

@@ -21,7 +21,7 @@ namespace TellaDor.Vehicles
         private WaitForSecondsRealtime _waitForSeconds;
         private RaycastHit[] _results;
 
-        [Range(1f, 5f)] public float RaycastIntervalInSeconds = 1f;
+        [@Range(1f, 5f)] public float RaycastIntervalInSeconds = 1f;
 
         RaycastUnderRoof _raycaster;
 

@@ -1,5 +1,5 @@
 using TellaDor.Configuration;
-using TellaDor.Core.Utils;
+// using TellaDor.Core.Utils; (ObjectUtil is global here; a TellaDor.Core namespace would hide Core.CullingSystem from TellaDor.Services)
 using TellaDor.EventsManager;
 using TellaDor.Services.Audio;
 using UnityEngine;

@@ -26,6 +26,9 @@ namespace VehicleDynamics
 
         public Collider GetSplashCollider => splashCollider;
 
+        /// <summary>The chains were put on (true) or taken off (false).</summary>
+        public event System.Action<bool> OnChains;
+
         public bool EnabledChains
         {
             get { return enabledChains; }
@@ -33,6 +36,7 @@ namespace VehicleDynamics
             {
                 enabledChains = value;
                 ApplyGrip();
+                OnChains?.Invoke(value);
             }
         }
 

@@ -89,6 +89,7 @@ namespace VehicleDynamics
             isTilting = !Mathf.Approximately(_acumTilt, tiltBefore);
             if (isLifting) movement = factorY > 0f ? Movement.UP : Movement.DOWN;
             else if (isSideShifting) movement = factorX > 0f ? Movement.R : Movement.L;
+            else if (isTilting) movement = _acumTilt > tiltBefore ? Movement.PITCH_UP : Movement.PITCH_DOWN;
 
             MovePhysicFork();
         }

@@ -28,6 +28,10 @@ namespace TellaDor.Services
 		/// <summary>
 		/// Utilizadas por el script de Cinematica
 		/// </summary>
-		CINEMATIC_CAMERA = 5
+		CINEMATIC_CAMERA = 5,
+		/// <summary>
+		/// Siguiente camara del alumno (la que pasa a usar el alumno en juego)
+		/// </summary>
+		NEXT_STUDENT_CAMERA = 6
 	}
 }

@@ -106,4 +106,25 @@ public enum NetMessageType : short
 	/// scenery adds them to its pivots (NetIdentityNetMessage).
 	/// </summary>
 	VEHICLE_CAMERA_PIVOTS = 602,
+
+	/// <summary>
+	/// Instructor to simulator: the instructor is leaving the net session (empty message).
+	/// </summary>
+	InstructorLeavingNetSession = 174,
+
+	/// <summary>
+	/// Simulator to instructor: the simulator is leaving the net session; the instructor acknowledges it
+	/// (PILeavingNetSessionSignal) and tells when it has closed (PIClosedNetSessionSignal) (empty message).
+	/// </summary>
+	PILeavingNetSession = 175,
+
+	/// <summary>
+	/// Simulator to server: the snow plow blade entered or left floating mode (SingleBoolNetMessage).
+	/// </summary>
+	SetSnowPlowFloatingMode = 176,
+
+	/// <summary>
+	/// Any to the others (through the server): cargo added to (or taken from) a dumper's unload zone (UnloadCargoNetMessage).
+	/// </summary>
+	UNLOAD_CARGO = 176,
 }

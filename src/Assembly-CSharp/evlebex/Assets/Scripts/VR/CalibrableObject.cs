@@ -38,7 +38,7 @@ public class CalibrableObject : MonoBehaviour
         }
     }
 
-    static Vector3 INVALID_POSITION = new Vector3(5000, 5000, 5000);
+    public static Vector3 INVALID_POSITION = new Vector3(5000, 5000, 5000);
     public void ApplyValue(Vector3 position)
     {
         this.transform.localPosition = position;

@@ -3,6 +3,7 @@ using Zenject;
 using System.Linq;
 using System.Collections.Generic;
 using VehicleDynamics;
+using TellaDor.Services;
 
 public partial class VehicleSteamroller : MonoBehaviour
 {

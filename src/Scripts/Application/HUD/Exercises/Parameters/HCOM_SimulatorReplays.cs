@@ -10,6 +10,7 @@ using UnityEngine.Events;
 
 using Zenject;
 using TellaDor.Services;
+using TellaDor.Common.ScenarioCommon;
 
 namespace TellaDor.HUD
 {

@@ -56,7 +56,8 @@ namespace TellaDor.HUD
             SandUnloadedOnGround,
             RocksUnloadedOnGround,
             RocksUnloadedOnDumper,
-            MaterialUnloadedOnCrusher
+            MaterialUnloadedOnCrusher,
+            PercentageOfCargoFilled
         }
 
     }

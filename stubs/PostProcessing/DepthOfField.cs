@@ -1,0 +1,7 @@
+// Stand-in for Unity Post Processing Stack v2's DepthOfField effect settings (only its enabled switch is used here).
+namespace UnityEngine.Rendering.PostProcessing
+{
+    public sealed class DepthOfField : PostProcessEffectSettings
+    {
+    }
+}
