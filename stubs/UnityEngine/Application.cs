@@ -51,6 +51,9 @@ namespace UnityEngine
             quitting?.Invoke();
         }
 
+        /// <summary>Unity's own licence check: this stand-in has no Unity Pro licence.</summary>
+        public static bool HasProLicense() => false;
+
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 
         [ThreadStatic] static bool raisingLog;

@@ -22,7 +22,8 @@ namespace TellaDor.Services.DeformableTerrains
             Modified           = 1 << 0,
             NeedsErosionCheck  = 1 << 1,
             Interpolating      = 1 << 2,
-            Active             = 1 << 3
+            Active             = 1 << 3,
+            IsNeighbor80       = 1 << 4
         }
 
         // Public variables

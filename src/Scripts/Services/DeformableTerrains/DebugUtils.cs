@@ -157,7 +157,7 @@ namespace TellaDor.Services.DeformableTerrains
             if (!_terrain.IsInitialized)
                 return;
 
-            if (Input.GetKeyDown(actionKey))
+            if (UnityEngine.Input.GetKeyDown(actionKey))
             {
                 actionPressed = true;
             }
@@ -168,19 +168,19 @@ namespace TellaDor.Services.DeformableTerrains
                 if (arrowSelectCounter > arrowSelectCounterMax)
                 {
                     arrowSelectCounter = 0;
-                    if (Input.GetKey(KeyCode.LeftArrow))
+                    if (UnityEngine.Input.GetKey(KeyCode.LeftArrow))
                     {
                         CurrentSampleX -= CurrentSampleX > 0 ? 1 : 0;
                     }
-                    else if (Input.GetKey(KeyCode.RightArrow))
+                    else if (UnityEngine.Input.GetKey(KeyCode.RightArrow))
                     {
                         CurrentSampleX += CurrentSampleX < (_terrain.NumSamplesX - 1) ? 1 : 0;
                     }
-                    else if (Input.GetKey(KeyCode.DownArrow))
+                    else if (UnityEngine.Input.GetKey(KeyCode.DownArrow))
                     {
                         CurrentSampleZ -= CurrentSampleZ > 0 ? 1 : 0;
                     }
-                    else if (Input.GetKey(KeyCode.UpArrow))
+                    else if (UnityEngine.Input.GetKey(KeyCode.UpArrow))
                     {
                         CurrentSampleZ += CurrentSampleZ < (_terrain.NumSamplesZ - 1) ? 1 : 0;
                     }
@@ -261,7 +261,7 @@ namespace TellaDor.Services.DeformableTerrains
             {
                 float height = _terrain.GetHeight(CurrentSampleX, CurrentSampleZ, false, false);
                 float normalizedHeight = _terrain.GetHeight(CurrentSampleX, CurrentSampleZ, true, false);
-                GUI.Label(new Rect(10f, 10f, 150f, 20f), "Sample Height: " + CurrentSampleX + "," + CurrentSampleZ + " -> " + height + " / Normalized -> " + normalizedHeight, style);
+                UnityEngine.GUI.Label(new Rect(10f, 10f, 150f, 20f), "Sample Height: " + CurrentSampleX + "," + CurrentSampleZ + " -> " + height + " / Normalized -> " + normalizedHeight, style);
             }
         }
 

@@ -1,0 +1,7 @@
+namespace VehicleDynamics
+{
+    public interface ISaltSpreaderHandler
+    {
+        void Init(ISnowPlow snowPlow);
+    }
+}
