@@ -1,4 +1,4 @@
-using TellaDor.SimulatorModes.Detailed;
+// using TellaDor.SimulatorModes.Detailed; (namespace absent from the code base, nothing here uses it)
 using UnityEngine;
 using VehiclePhysics;
 using VehiclePhysics.Specialized;

@@ -34,7 +34,7 @@ public class SandDrag : MonoBehaviour
      
         _vehicleRbs = new List<Rigidbody>();
     
-         _vehicleRawRbs = vehicleService.MainVehicle.Dynamics.VehicleBase.GetComponentsInChildren<Rigidbody>();
+         _vehicleRawRbs = ((Vehicle) vehicleService.MainVehicle.Dynamics).VehicleBase.GetComponentsInChildren<Rigidbody>();
          
 
         foreach (var rb in _vehicleRawRbs)

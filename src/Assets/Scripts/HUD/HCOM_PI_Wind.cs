@@ -1,6 +1,6 @@
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.Services.PhysicEnvironmentService;
+using static TellaDor.Services.PhysicEnvironmentService;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

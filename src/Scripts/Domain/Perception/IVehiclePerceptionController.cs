@@ -56,7 +56,7 @@ namespace Perception
         float EmergencyVehicleDistance { get; }
 
         // Blind spot sensor
-        bool IsBlindSpotSensorEnabled { get; }
+        bool IsBlindSpotSensorEnabled { get; set; }
 
         bool IsEntityInBlindSpot { get; }
 
@@ -65,7 +65,7 @@ namespace Perception
         bool IsEntityInBlindSpotOnTheRight { get; }
 
         // Parking sensor
-        bool IsParkingSensorEnabled { get; }
+        bool IsParkingSensorEnabled { get; set; }
 
         bool IsParkingSensorActivated { get; }
 

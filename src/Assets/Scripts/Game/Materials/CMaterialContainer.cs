@@ -17,6 +17,8 @@ public class CMaterialContainer : CCargoContainer
     protected UserCargoContainer _userContainer;
     [NonSerialized]
     public CargoType tCargo;
+    [SerializeField] protected Vector3 angleSign = Vector3.up; // reference axis for the sign of the container's inclination
+    protected Vector3 prevOptimumShovelDirection;
 
     [Inject]
     void Init(VehicleDynamics.IVehicleService vehicleService)

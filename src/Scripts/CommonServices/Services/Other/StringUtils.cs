@@ -22,7 +22,7 @@ public static class StringUtils
         return RemoveNamespaceFromClassName(type.ToString());
     }
 
-    public static string AddExtension(string fileName, string extension)
+    public static string AddExtension(this string fileName, string extension)
     {
         return fileName + "." + extension;
     }

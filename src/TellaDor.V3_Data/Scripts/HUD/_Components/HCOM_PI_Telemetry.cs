@@ -128,7 +128,7 @@ namespace TellaDor.HUD
                             Type.GetType(aux[i].Trim()),
                             component.gameObject);
 
-                        componentGameObject.InitializeComponent(gye, component);
+                        componentGameObject.InitializeComponent(ParentScreen, component);
                         componentsToShow.Add(componentGameObject);
                     }
                 }

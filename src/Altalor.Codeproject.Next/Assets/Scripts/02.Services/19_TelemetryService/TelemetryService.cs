@@ -54,7 +54,7 @@ namespace TellaDor.Services.Telemetry
             {
                 if (OnServiceFailed != null)
                 {
-                    OnServiceFailed(this, SampleServiceException.ErrorCode.ServiceCalledTwice, (int)ServiceInitializationFailed.ErrorCritic.Error, string.Format("Service {0} has been instanced twice", ServiceName));
+                    OnServiceFailed(this, SampleServiceException.ErrorCode.ServiceCalledTwice, (int)SampleServiceException.ErrorCritic.Error, string.Format("Service {0} has been instanced twice", ServiceName));
                 }
                 return;
             }
@@ -133,7 +133,7 @@ namespace TellaDor.Services.Telemetry
                 logger.LogError(typeof(TelemetryService).Name, "Default Babel Telemetry File not found.");
                 if (OnServiceFailed != null)
                 {
-                    OnServiceFailed(this, SampleServiceException.ErrorCode.BabelDefault, (int)ServiceInitializationFailed.ErrorCritic.Fatal, "Default Babel Telemetry File not found.");
+                    OnServiceFailed(this, SampleServiceException.ErrorCode.BabelDefault, (int)SampleServiceException.ErrorCritic.Fatal, "Default Babel Telemetry File not found.");
                 }
             }
             TelemetryConfig.GetConfig(busService, vehicleService.StaticInfo.TelemetryFilter,

@@ -30,6 +30,9 @@ namespace TellaDor
             private IHComponentDescriptor _componentDescriptor;
             protected object _screenData;
 
+            /// <summary>Widgets of the component that it drives itself (e.g. the digit buttons of a form).</summary>
+            protected System.Collections.Generic.List<HWidget> hudElements = new System.Collections.Generic.List<HWidget>();
+
             public virtual string ComponentID
             {
                 get { return GetType().ToString(); }

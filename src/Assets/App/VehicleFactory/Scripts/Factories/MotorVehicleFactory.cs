@@ -29,5 +29,62 @@ namespace VehicleFactory
         {
             return pieces.rearviewPivotsPrefab.Get<GameObject>();
         }
+
+        public Perception.VehiclePerceptionController InstantiatePerception()
+        {
+            return pieces.perceptionPrefab.Get<Perception.VehiclePerceptionController>();
+        }
+
+        public TellaDor.Vehicles.WindshieldManager InstantiateWindshield()
+        {
+            return pieces.windshieldPrefab.Get<TellaDor.Vehicles.WindshieldManager>();
+        }
+
+        // The gadgets: gadget 0 is the vehicle's main (front) tool, gadget 1 the second (back) one.
+
+        public GameObject InstantiateFrontShovelDigger()
+        {
+            return pieces.gadget0Prefab.Get<GameObject>();
+        }
+
+        public GameObject InstantiateBackShovelDigger()
+        {
+            return pieces.gadget1Prefab.Get<GameObject>();
+        }
+
+        public GameObject InstantiateFrontContainer()
+        {
+            return pieces.gadget0Prefab.Get<GameObject>();
+        }
+
+        public GameObject InstantiateBackContainer()
+        {
+            return pieces.gadget1Prefab.Get<GameObject>();
+        }
+
+        public Fork InstantiateFork()
+        {
+            return pieces.gadget0Prefab.Get<Fork>();
+        }
+
+        public Spreader InstantiateSpreader()
+        {
+            return pieces.gadget0Prefab.Get<Spreader>();
+        }
+
+        public SnowPlow InstantiateSnowPlow()
+        {
+            return pieces.gadget0Prefab.Get<SnowPlow>();
+        }
+
+        public SaltSpreaderHandler InstantiateSaltSpreader()
+        {
+            return pieces.gadget1Prefab.Get<SaltSpreaderHandler>();
+        }
+
+        public Chains InstantiateChains()
+        {
+            return pieces.gadget0Prefab.Get<Chains>();
+        }
     }
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using VehicleDynamics;
 using VehicleFactory;
+using TellaDor.Services;
 
 namespace TellaDor.Vehicles
 {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Obi;
 using TellaDor;
-using TellaDor.Debug;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
 using TellaDor.Services.DeformableTerrains;

@@ -2,7 +2,6 @@ using System;
 using Assets.tellador.platform.VehicleDynamics.Scripts.User_Vehicle_Behaviours;
 using EC_Framework;
 using Perception;
-using TellaDor.Debug;
 using TellaDor.Services.AWSCamera;
 using Sirenix.Utilities;
 using UnityEngine;
@@ -11,6 +10,7 @@ using VehicleDynamics.Breakdown;
 using VehicleFactory;
 using VehiclePhysics;
 using CameraSettings = VehicleFactory.CameraSettings;
+using Engine = VehiclePhysics.Engine;
 
 namespace TellaDor.Vehicles {
     public class UserVehicleMotor : BaseUserVehicle {

@@ -21,7 +21,7 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
         {
             _descriptor = GetComponent<HDES_EH5000_RPM>();
-            engine = LiveDataBus.Instance.MainVehicle.Dynamics.GetInteriorComponent<IEngine>();
+            engine = hpo.MainVehicle.Dynamics.GetInteriorComponent<IEngine>();
 
             base.InitializeComponent(screen, descriptor);
             

@@ -43,10 +43,10 @@ namespace TellaDor.HUD {
 
     private void DisplayIndicators(bool state) {
       if (_descLoad.fillRate != null)
-        FillRateUpdateOnPanel(new DataBusObject(DataBusKey.CargoFillRate, GetValue<float>(DataBusKey.CargoFillRate)));
+        FillRateUpdateOnPanel(new DataBusObject(DataBusKey.CargoFillRate, GetValue<float>(DataBusKey.CargoFillRate, 0f)));
 
       if (_descLoad.unloadedTonOnDumper != null)
-        SandUnlodadedUpdateOnPanel(new DataBusObject(DataBusKey.SandUnloadedOnGround, GetValue<float>(DataBusKey.SandUnloadedOnGround)));
+        SandUnlodadedUpdateOnPanel(new DataBusObject(DataBusKey.SandUnloadedOnGround, GetValue<float>(DataBusKey.SandUnloadedOnGround, 0f)));
     }
 
     private void ForceDisplayIndicators(bool state) {

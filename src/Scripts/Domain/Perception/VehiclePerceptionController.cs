@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Perception.Sensor;
+using Perception.Stimulus;
+using TellaDor.Services.Passengers;
+using UnityEngine;
+
+namespace Perception
+{
+    /// <summary>
+    /// The perception piece of a user vehicle. It reads what the vehicle's ConsciousnessController has perceived
+    /// (road, priority signals, traffic vehicles, reserved nodes, sight entities) and the bus stop sensor, and runs
+    /// the blind spot and parking sensors itself with ray casts from the sensor points placed on the prefab.
+    /// </summary>
+    public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
+    {
+        [SerializeField]
+        private bool roadSensorEnabled = true;
+        [SerializeField]
+        private bool prioritySensorEnabled = true;
+        [SerializeField]
+        private bool blindSpotSensorEnabled;
+        [SerializeField]
+        private bool parkingSensorEnabled;
+
+        [Header("Blind spot sensor")]
+        [SerializeField]
+        private Transform[] leftBlindSpotPoints = new Transform[0];
+        [SerializeField]
+        private Transform[] rightBlindSpotPoints = new Transform[0];
+        [SerializeField]
+        private float blindSpotDistance = 3f;
+
+        [Header("Parking sensor")]
+        [SerializeField]
+        private Transform leftParkingPoint;
+        [SerializeField]
+        private Transform rightParkingPoint;
+        [SerializeField, Tooltip("Distance below which the parking sensor warns, metres")]
+        private float parkingSensorDistance = 3f;
+        [SerializeField, Tooltip("Speed below which the parking sensor works, km/h")]
+        private float parkingSensorMaxSpeed = 10f;
+
+        [Header("Emergency vehicles")]
+        [SerializeField]
+        private float emergencyAreaDistance = 50f;
+
+        [Header("Power lines")]
+        [SerializeField]
+        private LayerMask powerLineLayers;
+        [SerializeField]
+        private float powerLineCheckHeight = 15f;
+
+        private ConsciousnessController consciousness;
+        private BusStopSensor busStopSensor;
+        private Rigidbody vehicleRigidbody;
+        private bool inEmergencyArea;
+
+        public event Action<bool> OnEmergencyArea;
+        public event Action<bool> OnParkingSensorActivated;
+        public event Action<bool> OnExpansionJointSensorActivated;
+        public event Action<BusStopPassengersDescriptor> OnBusStopDetected;
+        public event Action<BusStopPassengersDescriptor> OnBusStopNearby;
+        public event Action<BusStopPassengersDescriptor> OnBusStopEnter;
+        public event Action<BusStopPassengersDescriptor> OnBusStopMissing;
+
+        public bool IsRoadSensorEnabled { get { return roadSensorEnabled; } }
+        public bool IsInCorrectLane { get; private set; } = true;
+        public bool IsDrivingInOppositeDirection { get; private set; }
+        public bool HasSteppedOnReservedNode { get; private set; }
+        public bool HasSteppedOnPedestrianCrossing { get; private set; }
+
+        public bool IsPrioritySensorEnabled { get { return prioritySensorEnabled; } }
+        public bool HasStop { get; private set; }
+        public PrioritySignalStimulus.IntersectionStatus CurrentStopStatus { get; private set; }
+        public bool HasTrafficLight { get; private set; }
+        public PrioritySignalStimulus.IntersectionStatus CurrentTrafficLightStatus { get; private set; }
+        public TSTrafficLight.LightType TrafficLightColor { get; private set; }
+        public bool HasEmergencyVehicleBehind { get; private set; }
+        public float EmergencyVehicleDistance { get; private set; } = float.MaxValue;
+
+        public bool IsBlindSpotSensorEnabled
+        {
+            get { return blindSpotSensorEnabled; }
+            set { blindSpotSensorEnabled = value; }
+        }
+        public bool IsEntityInBlindSpot { get { return IsEntityInBlindSpotOnTheLeft || IsEntityInBlindSpotOnTheRight; } }
+        public bool IsEntityInBlindSpotOnTheLeft { get; private set; }
+        public bool IsEntityInBlindSpotOnTheRight { get; private set; }
+
+        public bool IsParkingSensorEnabled
+        {
+            get { return parkingSensorEnabled; }
+            set { parkingSensorEnabled = value; }
+        }
+        public bool IsParkingSensorActivated { get; private set; }
+        public bool IsEntityInParkingSensor { get; private set; }
+        public float DistanceDetectedInParkingSensor { get { return Mathf.Min(LeftDistanceDetectedInParkingSensor, RightDistanceDetectedInParkingSensor); } }
+        public float LeftDistanceDetectedInParkingSensor { get; private set; } = float.MaxValue;
+        public float RightDistanceDetectedInParkingSensor { get; private set; } = float.MaxValue;
+        public float ParkingSensorDistanceComparer { get { return parkingSensorDistance; } }
+
+        public bool HasBusStopEntities
+        {
+            get { return consciousness != null && consciousness.GetBusStopStimuli().Any(); }
+        }
+
+        public BusStopPassengersDescriptor GetNextBusStopEntity
+        {
+            get { return busStopSensor != null ? busStopSensor.GetNextBusStop() : null; }
+        }
+
+        public bool HasPowerLineEntities
+        {
+            get
+            {
+                // Overhead lines: anything of the power line layers straight above the vehicle.
+                return powerLineLayers.value != 0 &&
+                       Physics.Raycast(transform.position, Vector3.up, powerLineCheckHeight, powerLineLayers.value);
+            }
+        }
+
+        private void Awake()
+        {
+            consciousness = GetComponentInChildren<ConsciousnessController>(true);
+            busStopSensor = GetComponentInChildren<BusStopSensor>(true);
+            vehicleRigidbody = GetComponentInParent<Rigidbody>();
+
+            if (busStopSensor != null)
+            {
+                busStopSensor.OnBusStopDetected += d => Raise(OnBusStopDetected, d);
+                busStopSensor.OnBusStopNearby += d => Raise(OnBusStopNearby, d);
+                busStopSensor.OnBusStopEnter += d => Raise(OnBusStopEnter, d);
+                busStopSensor.OnBusStopMissing += d => Raise(OnBusStopMissing, d);
+            }
+        }
+
+        private void Update()
+        {
+            if (consciousness != null)
+            {
+                if (roadSensorEnabled) UpdateRoad();
+                if (prioritySensorEnabled) UpdatePriority();
+                UpdateEmergencyVehicles();
+            }
+
+            UpdateBlindSpot();
+            UpdateParkingSensor();
+        }
+
+        /// <summary>The vehicle's wheels went onto or off an expansion joint (called by the bridge triggers).</summary>
+        public void SetExpansionJoint(bool onJoint)
+        {
+            if (OnExpansionJointSensorActivated != null) OnExpansionJointSensorActivated(onJoint);
+        }
+
+        private void UpdateRoad()
+        {
+            RoadStimulus road = consciousness.GetTrafficRoadStimuli().LastOrDefault();
+            IsInCorrectLane = road == null || road.IsCorrectLane;
+            IsDrivingInOppositeDirection = road != null && road.IsOppositeDirection;
+
+            var nodes = consciousness.GetTrafficNodeStimuli().ToList();
+            HasSteppedOnReservedNode = nodes.Any(n => !n.PedestrianNode);
+            HasSteppedOnPedestrianCrossing = nodes.Any(n => n.PedestrianNode);
+        }
+
+        private void UpdatePriority()
+        {
+            PrioritySignalStimulus stop = null;
+            PrioritySignalStimulus light = null;
+            foreach (var signal in consciousness.GetTrafficSignalStimuli())
+            {
+                if (signal.signalType == PrioritySignalStimulus.SignalType.TrafficLight) light = signal;
+                else stop = signal;
+            }
+
+            HasStop = stop != null;
+            if (HasStop) CurrentStopStatus = stop.Status;
+            HasTrafficLight = light != null;
+            if (HasTrafficLight)
+            {
+                CurrentTrafficLightStatus = light.Status;
+                TrafficLightColor = light.LightColor;
+            }
+        }
+
+        private void UpdateEmergencyVehicles()
+        {
+            float distance = float.MaxValue;
+            foreach (var vehicle in consciousness.GetTrafficVehicleStimuli())
+            {
+                if (vehicle.IsEmergency && vehicle.Distance < distance) distance = vehicle.Distance;
+            }
+
+            HasEmergencyVehicleBehind = distance < float.MaxValue;
+            EmergencyVehicleDistance = distance;
+
+            bool inArea = distance <= emergencyAreaDistance;
+            if (inArea != inEmergencyArea)
+            {
+                inEmergencyArea = inArea;
+                if (OnEmergencyArea != null) OnEmergencyArea(inArea);
+            }
+        }
+
+        private void UpdateBlindSpot()
+        {
+            IsEntityInBlindSpotOnTheLeft = blindSpotSensorEnabled && AnyHit(leftBlindSpotPoints, -transform.right);
+            IsEntityInBlindSpotOnTheRight = blindSpotSensorEnabled && AnyHit(rightBlindSpotPoints, transform.right);
+        }
+
+        private bool AnyHit(Transform[] points, Vector3 direction)
+        {
+            foreach (var point in points)
+            {
+                if (point != null && Physics.Raycast(point.position, direction, blindSpotDistance)) return true;
+            }
+            return false;
+        }
+
+        private void UpdateParkingSensor()
+        {
+            float speedKmh = vehicleRigidbody != null ? vehicleRigidbody.velocity.magnitude * 3.6f : 0f;
+            bool active = parkingSensorEnabled && speedKmh <= parkingSensorMaxSpeed;
+
+            LeftDistanceDetectedInParkingSensor = active ? Distance(leftParkingPoint) : float.MaxValue;
+            RightDistanceDetectedInParkingSensor = active ? Distance(rightParkingPoint) : float.MaxValue;
+            IsEntityInParkingSensor = DistanceDetectedInParkingSensor <= parkingSensorDistance;
+
+            if (active != IsParkingSensorActivated)
+            {
+                IsParkingSensorActivated = active;
+                if (OnParkingSensorActivated != null) OnParkingSensorActivated(active);
+            }
+        }
+
+        private float Distance(Transform point)
+        {
+            RaycastHit hit;
+            if (point != null && Physics.Raycast(point.position, point.forward, out hit, parkingSensorDistance))
+                return hit.distance;
+            return float.MaxValue;
+        }
+
+        public bool HasEntitiesOfTypesAround(List<Tags> tags, Vector3 origin, float forwardDistance, float lateralDistance, float backwardDistance)
+        {
+            if (consciousness == null) return false;
+
+            foreach (var stimulus in consciousness.GetSightStimuli())
+            {
+                if (stimulus.multiTag == null || !tags.Any(stimulus.multiTag.ContainsTag)) continue;
+
+                Vector3 local = transform.InverseTransformDirection(stimulus.multiTag.transform.position - origin);
+                if (local.z <= forwardDistance && local.z >= -backwardDistance && Mathf.Abs(local.x) <= lateralDistance)
+                    return true;
+            }
+            return false;
+        }
+
+        private static void Raise(Action<BusStopPassengersDescriptor> handler, BusStopPassengersDescriptor descriptor)
+        {
+            if (handler != null) handler(descriptor);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+namespace TellaDor.Services
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// A dictionary whose values are found by either of two keys.
+    /// </summary>
+    public class MultiKeyDictionary<TKey1, TKey2, TValue>
+    {
+        private readonly Dictionary<TKey1, TValue> byFirst = new Dictionary<TKey1, TValue>();
+        private readonly Dictionary<TKey2, TValue> bySecond = new Dictionary<TKey2, TValue>();
+
+        public void Add(TKey1 key1, TKey2 key2, TValue value)
+        {
+            byFirst.Add(key1, value);
+            bySecond.Add(key2, value);
+        }
+
+        public TValue this[TKey1 key]
+        {
+            get { return byFirst[key]; }
+        }
+
+        public TValue this[TKey2 key]
+        {
+            get { return bySecond[key]; }
+        }
+
+        public void Clear()
+        {
+            byFirst.Clear();
+            bySecond.Clear();
+        }
+    }
+}
