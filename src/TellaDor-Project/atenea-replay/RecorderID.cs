@@ -12,6 +12,7 @@ namespace TellaDor.Services.Replay
         AGXFORKLIFT = 4,
         CROSSING_ENTITY_ANIMATOR = 5,
         TRAFFIC_CRASH = 6,
-        CYCLIST_ANIMATION = 7
+        CYCLIST_ANIMATION = 7,
+        TRANSFORM = 8
     }
 }

@@ -10,5 +10,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDestroy() { }
 
         public virtual bool IsActive() => isActiveAndEnabled;
+        public bool IsDestroyed() => this == null;
     }
 }

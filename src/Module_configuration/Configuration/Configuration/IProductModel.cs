@@ -58,6 +58,9 @@ namespace TellaDor.Configuration
 
         #endregion
 
+        /// <summary>Instructor of the product's profile (the class named by the InstructorProfileType parameter).</summary>
+        IInstructor InstructorProfileType { get; }
+
         #region Features
 
         bool ProductHasTirednessLevel { get; }

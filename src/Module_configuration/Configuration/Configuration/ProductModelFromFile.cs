@@ -162,6 +162,24 @@ namespace TellaDor.Configuration
 
         #endregion
 
+        /// <summary>
+        /// A new instructor of the class named by InstructorProfileType (a full type name implementing IInstructor);
+        /// BaseInstructor when the parameter is missing or names no such class.
+        /// </summary>
+        public IInstructor InstructorProfileType
+        {
+            get
+            {
+                String typeName = GetStr("InstructorProfileType");
+                Type type = String.IsNullOrEmpty(typeName) ? null : Type.GetType(typeName.Trim());
+                if (type != null && typeof(IInstructor).IsAssignableFrom(type) && !type.IsAbstract)
+                {
+                    return (IInstructor)Activator.CreateInstance(type);
+                }
+                return new BaseInstructor();
+            }
+        }
+
         #region Features
 
         public bool ProductHasTirednessLevel { get { return GetBool("ProductHasTirednessLevel"); } }

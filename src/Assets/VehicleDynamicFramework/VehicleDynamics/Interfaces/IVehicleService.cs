@@ -5,9 +5,10 @@ using TellaDor.Vehicles;
 namespace VehicleDynamics
 {
     /// <summary>
-    /// Scene service that spawns the trainee's vehicle (and its trailers) and hands it out to the rest of the simulator.
+    /// Scene service that spawns the trainee's vehicle (and its trailers) and hands it out to the rest of the simulator;
+    /// enumerating it yields the main vehicle, then its trailers front to back.
     /// </summary>
-    public interface IVehicleService : ISceneService
+    public interface IVehicleService : ISceneService, System.Collections.Generic.IEnumerable<IUserVehicle>
     {
         /// <summary>Raised when a (re)spawn of the vehicle starts.</summary>
         event Action OnStartSpawn;

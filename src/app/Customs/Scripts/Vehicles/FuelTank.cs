@@ -37,6 +37,7 @@ public interface IFuelTank
     bool IsFine();
     bool IsMedium();
     bool IsReserve();
+    event System.Action OnReserve;
 }
 
 namespace VehicleDynamics
