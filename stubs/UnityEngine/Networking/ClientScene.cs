@@ -1,5 +1,7 @@
 // Stand-in for UNET's ClientScene: the client side's scene state: the ready connection, the local players, the
-// registered spawnable prefabs (by asset id) and the networked objects known to this process.
+// registered spawnable prefabs (by asset id) and the networked objects known to this process. A client of a server
+// in another process builds the objects that server spawns: a registered prefab's copy (ObjectSpawn) or the scene's
+// own object with that scene id (ObjectSpawnScene), and destroys them when told (ObjectDestroy).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,6 +11,7 @@ namespace UnityEngine.Networking
     {
         static readonly List<PlayerController> players = new List<PlayerController>();
         static readonly Dictionary<NetworkHash128, GameObject> registeredPrefabs = new Dictionary<NetworkHash128, GameObject>();
+        static readonly Dictionary<NetworkInstanceId, NetworkIdentity> remoteObjects = new Dictionary<NetworkInstanceId, NetworkIdentity>();
         static NetworkConnection readyConn;
         static bool isReady;
 
@@ -20,7 +23,7 @@ namespace UnityEngine.Networking
 
         public static Dictionary<NetworkHash128, GameObject> prefabs => registeredPrefabs;
 
-        public static Dictionary<NetworkInstanceId, NetworkIdentity> objects => NetworkServer.objects;
+        public static Dictionary<NetworkInstanceId, NetworkIdentity> objects => NetworkServer.active ? NetworkServer.objects : remoteObjects;
 
         /// <summary>Tells the server that this client has loaded the scene and is ready for the networked objects.</summary>
         public static bool Ready(NetworkConnection conn)
@@ -131,7 +134,84 @@ namespace UnityEngine.Networking
             registeredPrefabs.Clear();
         }
 
-        public static GameObject FindLocalObject(NetworkInstanceId netId) => NetworkServer.FindLocalObject(netId);
+        public static GameObject FindLocalObject(NetworkInstanceId netId)
+        {
+            if (NetworkServer.active)
+            {
+                return NetworkServer.FindLocalObject(netId);
+            }
+
+            return remoteObjects.TryGetValue(netId, out var identity) && identity != null ? identity.gameObject : null;
+        }
+
+        /// <summary>Not part of UNET's public API: a client of another process's server handles the spawn messages.</summary>
+        internal static void RegisterSystemHandlers(NetworkClient client)
+        {
+            client.RegisterHandler(MsgType.ObjectSpawn, OnObjectSpawn);
+            client.RegisterHandler(MsgType.ObjectSpawnScene, OnObjectSpawnScene);
+            client.RegisterHandler(MsgType.ObjectDestroy, OnObjectDestroy);
+        }
+
+        static void OnObjectSpawn(NetworkMessage netMsg)
+        {
+            var msg = netMsg.ReadMessage<ObjectSpawnMessage>();
+            if (!registeredPrefabs.TryGetValue(msg.assetId, out var prefab) || prefab == null)
+            {
+                Debug.LogError("Failed to spawn server object, did you forget to add it to the NetworkManager? assetId=" + msg.assetId + " netId=" + msg.netId);
+                return;
+            }
+
+            var instance = (GameObject)Object.Instantiate(prefab, msg.position, msg.rotation);
+            StartRemote(instance.GetComponent<NetworkIdentity>(), msg.netId);
+        }
+
+        static void OnObjectSpawnScene(NetworkMessage netMsg)
+        {
+            var msg = netMsg.ReadMessage<ObjectSpawnMessage>();
+            var identity = Object.FindObjectsOfType<NetworkIdentity>(true).FirstOrDefault(i => i.sceneId == msg.sceneId && i.netId.IsEmpty());
+            if (identity == null)
+            {
+                Debug.LogError("Spawn scene object not found for " + msg.sceneId);
+                return;
+            }
+
+            identity.gameObject.SetActive(true);
+            identity.transform.position = msg.position;
+            identity.transform.rotation = msg.rotation;
+            StartRemote(identity, msg.netId);
+        }
+
+        static void StartRemote(NetworkIdentity identity, NetworkInstanceId netId)
+        {
+            remoteObjects[netId] = identity;
+            identity.StartOnRemoteClient(netId);
+        }
+
+        static void OnObjectDestroy(NetworkMessage netMsg)
+        {
+            var msg = netMsg.ReadMessage<ObjectSpawnMessage>();
+            if (!remoteObjects.TryGetValue(msg.netId, out var identity))
+            {
+                return;
+            }
+
+            remoteObjects.Remove(msg.netId);
+            if (identity == null)
+            {
+                return;
+            }
+
+            var sceneObject = !identity.sceneId.IsEmpty();
+            identity.Unspawn();
+            if (sceneObject)
+            {
+                identity.gameObject.SetActive(false);
+            }
+            else
+            {
+                Object.Destroy(identity.gameObject);
+            }
+        }
 
         /// <summary>Connects a client to the server of this host (the host's own client).</summary>
         public static NetworkClient ConnectLocalServer()
@@ -144,6 +224,16 @@ namespace UnityEngine.Networking
         public static void DestroyAllClientObjects()
         {
             players.Clear();
+            foreach (var identity in remoteObjects.Values.Where(i => i != null).ToList())
+            {
+                identity.Unspawn();
+                if (identity.sceneId.IsEmpty())
+                {
+                    Object.Destroy(identity.gameObject);
+                }
+            }
+
+            remoteObjects.Clear();
         }
 
         /// <summary>Not part of UNET's public API: the ready connection has gone.</summary>

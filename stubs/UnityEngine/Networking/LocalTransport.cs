@@ -2,9 +2,12 @@
 // in-process transport. Servers "listen" on a port inside this process; a client connecting to a local address
 // (localhost, a loopback address or an address of this machine) and that port gets a pair of NetworkConnections
 // joined to each other. What one end sends is queued and handed to the other end's handlers at the end of the
-// frame (Engine.FrameEnded), so messages go through the frame loop as on a real network. Nothing leaves the process.
+// frame (Engine.FrameEnded), so messages go through the frame loop as on a real network. Stations in other
+// processes are reached over sockets (SocketTransport); what their threads receive is handed to the main thread
+// here (PostFromThread) and delivered at the end of the frame too.
 using UnityEngine.StandIn;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -15,26 +18,36 @@ namespace UnityEngine.Networking
     internal static class LocalTransport
     {
         static readonly List<Action> pending = new List<Action>();
+        static readonly ConcurrentQueue<Action> fromThreads = new ConcurrentQueue<Action>();
         static readonly Dictionary<int, string> listeners = new Dictionary<int, string>();
         static bool hooked;
 
-        /// <summary>Queues a delivery: it runs at the end of the current frame.</summary>
-        internal static void Post(Action delivery)
+        /// <summary>Delivers at the end of each frame from now on (called on the main thread).</summary>
+        internal static void Hook()
         {
             if (!hooked)
             {
                 hooked = true;
                 Engine.FrameEnded += Pump;
             }
+        }
 
+        /// <summary>Queues a delivery: it runs at the end of the current frame.</summary>
+        internal static void Post(Action delivery)
+        {
+            Hook();
             pending.Add(delivery);
         }
+
+        /// <summary>Queues a delivery from a socket's thread: it runs on the main thread at the end of a frame.</summary>
+        internal static void PostFromThread(Action delivery) => fromThreads.Enqueue(delivery);
 
         /// <summary>Runs the deliveries queued so far; those queued while they run wait for the next frame.</summary>
         internal static void Pump()
         {
-            if (pending.Count == 0) return;
-            var batch = pending.ToArray();
+            var batch = new List<Action>();
+            while (fromThreads.TryDequeue(out var received)) batch.Add(received);
+            batch.AddRange(pending);
             pending.Clear();
             foreach (var delivery in batch)
             {
@@ -96,24 +109,6 @@ namespace UnityEngine.Networking
             catch (NetworkInformationException)
             {
                 return false;
-            }
-        }
-
-        /// <summary>This machine's first IPv4 address on a network interface that is up (127.0.0.1 when there is none).</summary>
-        internal static string MachineAddress()
-        {
-            try
-            {
-                var address = NetworkInterface.GetAllNetworkInterfaces()
-                    .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-                    .SelectMany(n => n.GetIPProperties().UnicastAddresses)
-                    .Select(u => u.Address)
-                    .FirstOrDefault(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !IPAddress.IsLoopback(a));
-                return address != null ? address.ToString() : "127.0.0.1";
-            }
-            catch (NetworkInformationException)
-            {
-                return "127.0.0.1";
             }
         }
 

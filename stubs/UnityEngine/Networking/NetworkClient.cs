@@ -1,7 +1,9 @@
-// Stand-in for UNET's NetworkClient: a client of this process. Connect reaches a server of this process through
-// the in-process transport when the address is local (localhost, loopback or this machine) and a server listens on
-// the port; otherwise the Error handler gets a Timeout at the end of the frame. The Connect handler runs once the
-// connection is open (end of the frame); messages from the server go to the handlers registered here.
+// Stand-in for UNET's NetworkClient. Connect reaches a server of this process through the in-process transport
+// when the address is local (localhost, loopback or this machine) and that server listens on the port; any other
+// server (another station, in another process) through a socket (SocketTransport). When no server answers, the
+// Error handler gets a Timeout at the end of a frame. The Connect handler runs once the connection is open (end
+// of a frame); messages from the server go to the handlers registered here. A client of a server in another
+// process also builds the networked objects that the server spawns for it (ClientScene).
 using System.Collections.Generic;
 
 namespace UnityEngine.Networking
@@ -43,22 +45,37 @@ namespace UnityEngine.Networking
             this.serverIp = serverIp;
             this.serverPort = serverPort;
             var conn = NewConnection(serverIp);
-            if (!NetworkServer.active || !LocalTransport.Accepts(serverIp, serverPort))
+            if (NetworkServer.active && LocalTransport.Accepts(serverIp, serverPort))
             {
-                conn.lastError = NetworkError.Timeout;
-                LocalTransport.Post(() =>
-                {
-                    if (shutDown || conn != clientConnection) return;
-                    conn.closed = true;
-                    var writer = new NetworkWriter();
-                    new NetworkSystem.ErrorMessage { errorCode = (int)NetworkError.Timeout }.Serialize(writer);
-                    conn.InvokeHandler(MsgType.Error, new NetworkReader(writer), 0);
-                });
+                var serverEnd = NetworkServer.Accept(conn, false, serverIp);
+                OpenLater(conn, serverEnd);
                 return;
             }
 
-            var serverEnd = NetworkServer.Accept(conn, false, serverIp);
-            OpenLater(conn, serverEnd);
+            LocalTransport.Hook();
+            ClientScene.RegisterSystemHandlers(this);
+            SocketTransport.Connect(serverIp, serverPort, link =>
+            {
+                if (shutDown || conn.closed || conn != clientConnection)
+                {
+                    link.Close();
+                    return;
+                }
+
+                conn.link = link;
+                link.Start((msgType, payload, channelId) => conn.Receive(msgType, payload, channelId), () => conn.Close(true));
+                conn.isConnected = true;
+                conn.InvokeHandlerNoData(MsgType.Connect);
+            }, reason =>
+            {
+                if (shutDown || conn != clientConnection) return;
+                Debug.LogWarning("NetworkClient could not reach " + serverIp + ":" + serverPort + ": " + reason);
+                conn.lastError = NetworkError.Timeout;
+                conn.closed = true;
+                var writer = new NetworkWriter();
+                new NetworkSystem.ErrorMessage { errorCode = (int)NetworkError.Timeout }.Serialize(writer);
+                conn.InvokeHandler(MsgType.Error, new NetworkReader(writer), 0);
+            });
         }
 
         /// <summary>Not part of UNET's public API: connects this client to the server of the host (ClientScene.ConnectLocalServer).</summary>

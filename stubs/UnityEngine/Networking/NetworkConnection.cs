@@ -1,6 +1,6 @@
-// Stand-in for UNET's NetworkConnection: one end of a connection between a client and a server of this process
-// (see LocalTransport). Send serializes the message and queues it for the other end, whose handler for that
-// message type gets it at the end of the frame. The handlers are those of the owner (the NetworkServer for its
+// Stand-in for UNET's NetworkConnection: one end of a connection between a client and a server, of this process
+// (see LocalTransport) or of two processes (a socket: SocketLink). Send serializes the message and queues it for
+// the other end (or writes it to the socket), whose handler for that message type gets it at the end of the frame. The handlers are those of the owner (the NetworkServer for its
 // connections, the NetworkClient for its own); RegisterHandler on a connection adds to them, as in UNET.
 using System;
 using System.Collections.Generic;
@@ -13,6 +13,7 @@ namespace UnityEngine.Networking
         readonly List<PlayerController> players = new List<PlayerController>();
 
         internal NetworkConnection peer;
+        internal SocketLink link;
         internal Action<NetworkConnection, bool> onClosed;
         internal bool closed;
 
@@ -76,7 +77,7 @@ namespace UnityEngine.Networking
 
         public virtual bool SendByChannel(short msgType, MessageBase msg, int channelId)
         {
-            if (!isConnected || peer == null)
+            if (!isConnected || (peer == null && link == null))
             {
                 Debug.LogError("Send failed: the connection " + connectionId + " [" + address + "] is not connected (message " + msgType + ")");
                 return false;
@@ -85,6 +86,11 @@ namespace UnityEngine.Networking
             var writer = new NetworkWriter();
             msg?.Serialize(writer);
             var payload = writer.ToArray();
+            if (link != null)
+            {
+                return link.Send(msgType, channelId, payload);
+            }
+
             var target = peer;
             LocalTransport.Post(() => target.Receive(msgType, payload, channelId));
             return true;
@@ -105,8 +111,8 @@ namespace UnityEngine.Networking
         }
 
         /// <summary>
-        /// Closes the connection. The other end is told: its Disconnect handler runs at the end of the frame. This end,
-        /// which chose to close, is not (as in UNET).
+        /// Closes the connection. The other end is told: its Disconnect handler runs at the end of the frame (in another
+        /// process, once its socket sees the end). This end, which chose to close, is not (as in UNET).
         /// </summary>
         public void Disconnect()
         {
@@ -125,6 +131,7 @@ namespace UnityEngine.Networking
             closed = true;
             isConnected = false;
             isReady = false;
+            link?.Close();
             var hook = onClosed;
             if (notify)
             {

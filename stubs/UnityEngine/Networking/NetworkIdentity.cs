@@ -128,6 +128,13 @@ namespace UnityEngine.Networking
             }
         }
 
+        /// <summary>A client of another process's server sees the object the server spawned: OnStartClient.</summary>
+        internal void StartOnRemoteClient(NetworkInstanceId id)
+        {
+            m_NetId = id;
+            StartOnLocalClient();
+        }
+
         internal void StartAsLocalPlayer()
         {
             StartOnLocalClient();

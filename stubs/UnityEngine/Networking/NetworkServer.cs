@@ -1,8 +1,10 @@
 // Stand-in for UNET's NetworkServer: the server of this process. Listen opens a port on the in-process transport
-// (LocalTransport); clients of this process that connect to it get a server-side NetworkConnection each (id 0 is
-// the host's own local client). Messages from clients go to the handlers registered here; SendToAll/SendToClient
-// send to the clients. Spawning gives networked objects (NetworkIdentity) their net id and server/client/authority
-// state; objects are not copied to other processes (there are none).
+// (LocalTransport) and a socket on it (SocketTransport) for the stations of other processes; each client that
+// connects gets a server-side NetworkConnection (id 0 is the host's own local client). When the socket can't be
+// opened (the port is another process's) the server still serves this process and says so. Messages from clients
+// go to the handlers registered here; SendToAll/SendToClient send to the clients. Spawning gives networked objects
+// (NetworkIdentity) their net id and server/client/authority state; a ready client of another process is sent
+// each spawned object (ObjectSpawn, ObjectSpawnScene) and told when it goes (ObjectDestroy).
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -49,6 +51,12 @@ namespace UnityEngine.Networking
             if (!LocalTransport.Listen(ipAddress, serverPort))
             {
                 return false;
+            }
+
+            LocalTransport.Hook();
+            if (!SocketTransport.Listen(ipAddress, serverPort, AcceptRemote, out var error))
+            {
+                Debug.LogWarning("NetworkServer: no station of another process can join on " + ipAddress + ":" + serverPort + " (" + error + ")");
             }
 
             active = true;
@@ -147,6 +155,28 @@ namespace UnityEngine.Networking
             return conn;
         }
 
+        /// <summary>Not part of UNET: a station of another process has connected over a socket.</summary>
+        static void AcceptRemote(SocketLink link)
+        {
+            if (!active)
+            {
+                link.Close();
+                return;
+            }
+
+            if (conns.Count == 0)
+            {
+                conns.Add(null);
+            }
+
+            var conn = new NetworkConnection { address = link.RemoteAddress, hostId = 0, link = link, connectionId = conns.Count };
+            conn.SetHandlers(messageHandlers);
+            conn.onClosed = OnConnectionClosed;
+            conns.Add(conn);
+            link.Start((msgType, payload, channelId) => conn.Receive(msgType, payload, channelId), () => conn.Close(true));
+            Connected(conn);
+        }
+
         /// <summary>Not part of UNET: the connection is open: the server's Connect handler runs.</summary>
         internal static void Connected(NetworkConnection conn)
         {
@@ -181,13 +211,38 @@ namespace UnityEngine.Networking
         public static void SetClientReady(NetworkConnection conn)
         {
             conn.isReady = true;
-            if (conn == localConnection)
+            foreach (var identity in spawned.Values.Where(i => i != null).ToList())
             {
-                foreach (var identity in spawned.Values.Where(i => i != null).ToList())
+                if (conn == localConnection)
                 {
                     identity.StartOnLocalClient();
                 }
+                else if (conn.link != null)
+                {
+                    SendSpawn(conn, identity);
+                }
             }
+        }
+
+        static IEnumerable<NetworkConnection> ReadyRemoteConnections() =>
+            conns.Where(c => c != null && c.link != null && c.isConnected && c.isReady).ToList();
+
+        static void SendSpawn(NetworkConnection conn, NetworkIdentity identity)
+        {
+            if (identity.serverOnly)
+            {
+                return;
+            }
+
+            var sceneObject = !identity.sceneId.IsEmpty();
+            conn.Send(sceneObject ? MsgType.ObjectSpawnScene : MsgType.ObjectSpawn, new ObjectSpawnMessage
+            {
+                netId = identity.netId,
+                assetId = sceneObject ? new NetworkHash128() : identity.assetId,
+                sceneId = identity.sceneId,
+                position = identity.transform.position,
+                rotation = identity.transform.rotation,
+            });
         }
 
         public static void SetClientNotReady(NetworkConnection conn)
@@ -266,6 +321,11 @@ namespace UnityEngine.Networking
             if (localConnection != null && localConnection.isReady)
             {
                 identity.StartOnLocalClient();
+            }
+
+            foreach (var conn in ReadyRemoteConnections())
+            {
+                SendSpawn(conn, identity);
             }
         }
 
@@ -355,6 +415,10 @@ namespace UnityEngine.Networking
             if (spawned.TryGetValue(identity.netId, out var known) && ReferenceEquals(known, identity))
             {
                 spawned.Remove(identity.netId);
+                foreach (var conn in ReadyRemoteConnections())
+                {
+                    conn.Send(MsgType.ObjectDestroy, new ObjectSpawnMessage { netId = identity.netId });
+                }
             }
         }
 
@@ -396,6 +460,7 @@ namespace UnityEngine.Networking
             conns.Clear();
             localConnection = null;
             LocalTransport.StopListening(listenPort);
+            SocketTransport.StopListening();
             listenPort = -1;
             serverBindAddress = null;
             active = false;
