@@ -81,6 +81,7 @@ namespace Host
             simulatorInstaller.TestExerciseId = exerciseId;
             var network = Resources.CreatePrefab("NetworkManager");
             network.AddComponent<SimNetworkManager>().autoCreatePlayer = false;
+            network.AddComponent<TellaDor.Services.SimNetworkDiscovery.SimNetworkDiscovery>();
             simulatorInstaller.NetworkManagerPrefab = network;
             var vehicleDatabase = Resources.CreatePrefab("VehicleDatabase");
             vehicleDatabase.AddComponent<VehiclePiecesCollection>();

@@ -1,4 +1,5 @@
 using Sirenix.Serialization;
+using TellaDor.Common.ScenarioCommon;
 using TellaDor.Configuration;
 using TellaDor.Exceptions;
 using TellaDor.Globalization;
@@ -313,13 +314,17 @@ namespace TellaDor.Services {
       string tempModeVal = _configuration.GetStrValue("Configuration_NetMode").ToUpper();
       _networkMode = (NETWORK_MODE)Enum.Parse(typeof(NETWORK_MODE), tempModeVal);
 
-      networkAddress = NetUtils.GetLocalIPAddress();
+      networkAddress = ConfiguredAddress();
       int tempPort;
       if (int.TryParse(_configuration.GetStrValue("Configuration_NetPort"), out tempPort))
         networkPort = tempPort;
       else
         networkPort = 7777;
       logger.Log(logTag, $"NetworkManager set address to [{networkAddress}:{networkPort}]");
+    }
+    string ConfiguredAddress() {
+      string address = _configuration.GetStrValue(ConfigurationParamKeys.CONFIG_KEY_NET_ADDRESS);
+      return string.IsNullOrEmpty(address) ? NetUtils.GetLocalIPAddress() : address;
     }
     public void GlobalInitialization() {
       try {
@@ -346,7 +351,7 @@ namespace TellaDor.Services {
 
       if (discoveryStarted)
         return;
-      networkAddress = NetUtils.GetLocalIPAddress();
+      networkAddress = ConfiguredAddress();
 
       networkDiscovery.broadcastData = $"{networkAddress.PadRight(20, ' ')}:{networkPort.ToString().PadRight(5, ' ')}:{discoveryName.PadRight(30, ' ')}:{discoveryStatus.PadRight(20, ' ')}:{serialNumber.PadRight(120, ' ')}";
       var size = networkDiscovery.broadcastData.Length;

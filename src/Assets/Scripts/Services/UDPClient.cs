@@ -1,15 +1,19 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using MovementEffects;
 using TellaDor.Log;
 
 namespace TellaDor.Services
 {
 	/// <summary>
 	/// Text messages over UDP between a simulator and its instructor station: listens on a port (a background
-	/// thread raises OnMessageReceived with each datagram as UTF-8 text) and sends to an address and port.
+	/// thread receives each datagram as UTF-8 text; OnMessageReceived is raised with it on the main thread, in the
+	/// next frame) and sends to an address and port.
 	/// </summary>
 	public class UDPClient
 	{
@@ -19,6 +23,7 @@ namespace TellaDor.Services
 		private UdpClient listener;
 		private Thread listenThread;
 		private volatile bool listening;
+		private readonly ConcurrentQueue<string> received = new ConcurrentQueue<string>();
 
 		public event Action<string> OnMessageReceived;
 
@@ -37,7 +42,24 @@ namespace TellaDor.Services
 			listening = true;
 			listenThread = new Thread(Listen) { IsBackground = true, Name = "UDPClient:" + port };
 			listenThread.Start();
+			Timing.Instance.RunCoroutineOnInstance(Dispatch(socket), Segment.Update);
 			logger.Log(logTag, $"Listening UDP messages on port [{port}]");
+		}
+
+		// Main thread: raises OnMessageReceived with what the listening thread has received, each frame.
+		private IEnumerator<float> Dispatch(UdpClient socket)
+		{
+			while (listener == socket)
+			{
+				string text;
+				while (received.TryDequeue(out text))
+				{
+					if (OnMessageReceived != null)
+						OnMessageReceived(text);
+				}
+
+				yield return 0f;
+			}
 		}
 
 		private void Listen()
@@ -48,9 +70,7 @@ namespace TellaDor.Services
 				try
 				{
 					byte[] data = listener.Receive(ref from);
-					string text = Encoding.UTF8.GetString(data);
-					if (OnMessageReceived != null)
-						OnMessageReceived(text);
+					received.Enqueue(Encoding.UTF8.GetString(data));
 				}
 				catch (SocketException)
 				{
