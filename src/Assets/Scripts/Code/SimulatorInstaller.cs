@@ -114,6 +114,9 @@ public class SimulatorInstaller : MonoInstaller
             case Mode.Replay:
                 Container.BindInterfacesTo<ReplayExerciseConfigurationPlugin>().AsSingle();
                 break;
+            case Mode.Instructor:
+                Container.BindInterfacesTo<NetExerciseConfigurationPlugin>().AsSingle();
+                break;
             default:
                 Container.BindInterfacesTo<SimExerciseConfigurationPlugin>().AsSingle();
                 break;
