@@ -10,6 +10,7 @@ using Host;
 using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -23,22 +24,53 @@ namespace Program.Tests
     public class NetworkTests
     {
         [Fact]
-        public void TheInstructorJoinsTheSimulatorAndLoadsItsExercise()
+        public void TheInstructorJoinsTheSimulatorGetsItsExerciseAndItsLeavingClosesTheSession()
         {
             int port = FreePort();
             var simulator = BehindTheChecks.LoadExercise(null, Mode.Simulation, Overrides(port));
             var network = (SimNetworkManager)simulator.Container.Resolve<INetworkService>();
             var joined = new List<string>();
             network.OnServerConnected += conn => joined.Add(conn.address);
-            network.OnClientDisconnected += conn => joined.Add("left " + conn.address);
+            bool instructorClosed = false;
+            simulator.Container.Resolve<PIClosedNetSessionSignal>().Listen(() => instructorClosed = true);
 
-            using var instructor = Station.Start(port, "-SimMode", "Instructor", "-Configuration_ProductModel", "SIMULATORPI");
-            Assert.True(RunUntil(() => instructor.Exited), instructor.Output);
+            using (var instructor = Station.Start(port, "-SimMode", "Instructor", "-Configuration_ProductModel", "SIMULATORPI"))
+            {
+                Assert.True(RunUntil(() => instructor.Output.Contains("Exercise ready")), instructor.Output);
+                Assert.Contains("Exercise received [FreePractice] with 3 parameters", instructor.Output);
+                Assert.Equal(new[] { "127.0.0.1" }, joined);
+            }
 
-            Assert.Equal(0, instructor.ExitCode);
-            Assert.Contains("Exercise received [FreePractice]", instructor.Output);
-            Assert.True(RunUntil(() => joined.Count == 2));
-            Assert.Equal(new[] { "127.0.0.1", "left 127.0.0.1" }, joined);
+            Assert.True(RunUntil(() => instructorClosed));
+        }
+
+        [Fact]
+        public void AnInstructorWhoseSimulatorIsNotThereGetsTheConnectionErrorAndWaits()
+        {
+            var errors = new List<string>();
+            Application.LogCallback onLog = (condition, stackTrace, type) =>
+            {
+                if (condition.Contains("OnClientError"))
+                {
+                    errors.Add(condition);
+                }
+            };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                var instructor = new Player(Mode.Instructor, null, Overrides(FreePort(), new Param("Configuration_ProductModel", "SIMULATORPI")));
+                instructor.Boot();
+
+                Assert.True(RunUntil(() => errors.Count > 0, 10));
+                Assert.EndsWith("OnClientError -> Conx [127.0.0.1] ErrorCode [6]", errors[0]);
+                Assert.False(instructor.Run(60));
+                Assert.Null(instructor.FailReason);
+                Assert.False(instructor.Container.Resolve<INetworkService>().IsConnected());
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
         }
 
         private static Action<Zenject.DiContainer> Overrides(int port, params Param[] more)

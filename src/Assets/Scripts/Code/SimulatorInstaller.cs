@@ -50,6 +50,18 @@ public class SimulatorInstaller : MonoInstaller
     {
         InstallGlobalServices();
         InstallSceneOrchestrator();
+        InstallNetwork();
+    }
+
+    /// <summary>
+    /// The signals of the network session between the simulator and the instructor station, which the network
+    /// message service fires and the exercise's end waits on.
+    /// </summary>
+    private void InstallNetwork()
+    {
+        Container.DeclareSignal<SimClosingNetSessionSignal>();
+        Container.DeclareSignal<PILeavingNetSessionSignal>();
+        Container.DeclareSignal<PIClosedNetSessionSignal>();
     }
 
     private void InstallGlobalServices()

@@ -38,13 +38,21 @@ namespace TellaDor.Services
 
 		private INetworkService netService;
 		private IContextService context;
+		private SimClosingNetSessionSignal simClosing;
+		private PILeavingNetSessionSignal piLeaving;
+		private PIClosedNetSessionSignal piClosed;
 
 		[Inject]
-		private void ResolveDependencies(INetworkService netService, IContextService context)
+		private void ResolveDependencies(INetworkService netService, IContextService context, SimClosingNetSessionSignal simClosing,
+			PILeavingNetSessionSignal piLeaving, PIClosedNetSessionSignal piClosed)
 		{
 			this.netService = netService;
 			this.context = context;
+			this.simClosing = simClosing;
+			this.piLeaving = piLeaving;
+			this.piClosed = piClosed;
 			netService.OnClientConnected += OnClientConnected;
+			netService.OnClientDisconnected += OnClientDisconnected;
 			netService.OnHostStarted += RegisterOwnServerHandlers;
 		}
 
@@ -252,7 +260,14 @@ namespace TellaDor.Services
 
 		private static bool IsOwnClientMessage(NetMessageType type)
 		{
-			return type == NetMessageType.ExerciseData || type == NetMessageType.NET_ERROR;
+			return type == NetMessageType.ExerciseData || type == NetMessageType.NET_ERROR || type == NetMessageType.PILeavingNetSession;
+		}
+
+		// Client (instructor): the simulator leaves the net session: the exercise has to end.
+		private void OnSimLeaving(NetworkMessage netMsg)
+		{
+			logger.Log(logTag, "The simulator is leaving the net session");
+			simClosing.Fire();
 		}
 
 		private void OnClientConnected(NetworkConnection conn)
@@ -267,6 +282,7 @@ namespace TellaDor.Services
 				return;
 			connection.RegisterHandler((short)NetMessageType.ExerciseData, OnExerciseDataMessage);
 			connection.RegisterHandler((short)NetMessageType.NET_ERROR, OnNetErrorMessage);
+			connection.RegisterHandler((short)NetMessageType.PILeavingNetSession, OnSimLeaving);
 			foreach (var type in clientHandlers.Keys)
 				connection.RegisterHandler((short)type, DispatchClientMessage);
 		}
@@ -290,6 +306,23 @@ namespace TellaDor.Services
 		{
 			NetworkServer.RegisterHandler((short)NetMessageType.AskForExerciseIndex, OnExerciseAsked);
 			NetworkServer.RegisterHandler((short)NetMessageType.NET_ERROR, RelayToOthers<NetErrorNetMessage>(NetMessageType.NET_ERROR));
+			NetworkServer.RegisterHandler((short)NetMessageType.PILeavingNetSession, RelayToOthers<EmptyNetMessage>(NetMessageType.PILeavingNetSession));
+			NetworkServer.RegisterHandler((short)NetMessageType.InstructorLeavingNetSession, OnInstructorLeaving);
+		}
+
+		// Server: the instructor leaves the session: the simulator of this server is told, the others get the message.
+		private void OnInstructorLeaving(NetworkMessage netMsg)
+		{
+			logger.Log(logTag, $"The instructor [{netMsg.conn.address}] is leaving the net session");
+			RelayToOthers<EmptyNetMessage>(NetMessageType.InstructorLeavingNetSession)(netMsg);
+			piLeaving.Fire();
+		}
+
+		// Server: a client's connection has closed: when it was the instructor's, its side of the session is closed.
+		private void OnClientDisconnected(NetworkConnection conn)
+		{
+			if (NetworkServer.active)
+				piClosed.Fire();
 		}
 
 		public void RegisterServerMessageHandler(NetMessageType type, NetworkMessageDelegate callback)

@@ -29,9 +29,10 @@ public enum NetMessageType : short
 	ENVIRONMENT_CONFIGURATION = 104,
 
 	/// <summary>
-	/// The environment configuration changed by this client, for the others.
+	/// The environment configuration changed by this client, for the others: sent as ENVIRONMENT_CONFIGURATION, which
+	/// the server passes on and the others handle.
 	/// </summary>
-	ENVIRONMENT_CONFIGURATION_BROADCAST = 105,
+	ENVIRONMENT_CONFIGURATION_BROADCAST = ENVIRONMENT_CONFIGURATION,
 
 	/// <summary>
 	/// The simulator's fog density and roof state (EnvironmentFogNetMessage); the server passes it on to the others.
@@ -55,14 +56,16 @@ public enum NetMessageType : short
 	TELEMETRY_REQUEST = 141,
 
 	/// <summary>
-	/// Simulator to server: the latest telemetry values (TelemetryNetMessage), every 0.3 s once requested.
+	/// Simulator to server: the latest telemetry values (TelemetryNetMessage), every 0.3 s once requested: sent as
+	/// TELEMETRY, which the server passes on to the instructor.
 	/// </summary>
-	TELEMETRY_STATES = 142,
+	TELEMETRY_STATES = TELEMETRY,
 
 	/// <summary>
-	/// The instructor station leaves the session (empty message): the simulator stops sending it telemetry.
+	/// The instructor station leaves the session (empty message): the simulator stops sending it telemetry. It is the
+	/// message the instructor sends when it leaves (InstructorLeavingNetSession).
 	/// </summary>
-	PI_LEAVING_SESSION = 143,
+	PI_LEAVING_SESSION = InstructorLeavingNetSession,
 
 	/// <summary>
 	/// Simulator to instructor: an infraction committed by the driver (InfractionNetMessage).
@@ -108,20 +111,23 @@ public enum NetMessageType : short
 	VEHICLE_CAMERA_PIVOTS = 602,
 
 	/// <summary>
-	/// Instructor to simulator: the instructor is leaving the net session (empty message).
+	/// Instructor to simulator: the instructor is leaving the net session (empty message); the server passes it on to
+	/// the others and tells its simulator (PILeavingNetSessionSignal).
 	/// </summary>
 	InstructorLeavingNetSession = 174,
 
 	/// <summary>
-	/// Simulator to instructor: the simulator is leaving the net session; the instructor acknowledges it
-	/// (PILeavingNetSessionSignal) and tells when it has closed (PIClosedNetSessionSignal) (empty message).
+	/// Simulator to instructor: the simulator is leaving the net session (empty message); the server passes it on to
+	/// the others, whose exercise ends (SimClosingNetSessionSignal). The instructor acknowledges it when it leaves
+	/// (InstructorLeavingNetSession: PILeavingNetSessionSignal) and tells when it has closed (its disconnection:
+	/// PIClosedNetSessionSignal).
 	/// </summary>
 	PILeavingNetSession = 175,
 
 	/// <summary>
 	/// Simulator to server: the snow plow blade entered or left floating mode (SingleBoolNetMessage).
 	/// </summary>
-	SetSnowPlowFloatingMode = 176,
+	SetSnowPlowFloatingMode = 177,
 
 	/// <summary>
 	/// Any to the others (through the server): cargo added to (or taken from) a dumper's unload zone (UnloadCargoNetMessage).
