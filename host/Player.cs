@@ -24,8 +24,6 @@ namespace Host
     /// </summary>
     public class Player
     {
-        public const string StartExerciseEvent = "StartExercise";
-
         private readonly Mode mode;
         private readonly string exerciseId;
         private readonly Action<DiContainer> extraBindings;
@@ -47,6 +45,42 @@ namespace Host
         public bool Ready { get; private set; }
 
         public string FailReason { get; private set; }
+
+        /// <summary>
+        /// Set before Boot by a test or a run made to see a job work: the start goes behind the licence checks, into the
+        /// simulator FSM at the state after the validation, with this SimulatorInfo stored as CheckSimAction stores it.
+        /// The host's own start never sets it.
+        /// </summary>
+        public SimulatorInfo BehindTheChecks { get; set; }
+
+        /// <summary>The simulator FSM that ProductConfigurator starts (made on first use).</summary>
+        public PlayMakerFSM SimulatorFsm
+        {
+            get { return Container.Resolve<ProductFsmFactory>().CreateSimulatorFsm().GetComponent<PlayMakerFSM>(); }
+        }
+
+        /// <summary>The licence checks refused the start: the simulator FSM is in its validation error.</summary>
+        public bool Refused
+        {
+            get { return SimulatorFsm.ActiveStateName == Host.SimulatorFsm.ValidationError; }
+        }
+
+        /// <summary>The popup that the flow's actions left to show (title and message), or null.</summary>
+        public string PopupText
+        {
+            get
+            {
+                var popup = SimulatorFsm.FsmVariables.FindFsmObject(Host.SimulatorFsm.PopupData);
+                var data = popup == null ? null : popup.Value as TellaDor.HUD.PopUpData;
+                return data == null ? null : data.title + ": " + data.message;
+            }
+        }
+
+        /// <summary>The flow has ended: it quit, the checks refused the start, or the exercise failed to load.</summary>
+        public bool Ended
+        {
+            get { return Application.QuitRequested || FailReason != null || Refused; }
+        }
 
         /// <summary>The checkout's root folder: the one holding Program.slnx.</summary>
         public static string FindRoot()
@@ -111,43 +145,36 @@ namespace Host
             Orchestrator = Container.Resolve<IOrchestrator>();
             Orchestrator.OnLoadComplete += () => Ready = true;
             Orchestrator.OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);
-            ChooseExercise(Container.Resolve<IConfiguration>(), Container.Resolve<IContextService>());
+
+            if (BehindTheChecks != null)
+            {
+                Container.Resolve<GlobalOrchestratorFromList>().OnInitializationComplete += EnterBehindTheChecks;
+            }
 
             bootScene.SetActive(true);
             Container.Inject(bootScene.transform.Find("ProductConfigurator").gameObject.AddComponent<ProductConfigurator>());
         }
 
-        /// <summary>Runs frames until the exercise is loaded or has failed, at most maxFrames.</summary>
+        /// <summary>Runs frames until the flow ends, at most maxFrames; tells whether it quit as the user asked.</summary>
         public bool Run(int maxFrames)
         {
-            Engine.RunUntil(() => Ready || FailReason != null, maxFrames);
-            return Ready;
+            Engine.RunUntil(() => Ended, maxFrames);
+            return Application.QuitRequested && FailReason == null;
         }
 
         /// <summary>
-        /// What the login and exercise screens leave in the context before the simulator FSM loads the exercise
-        /// (EditorLoginAction, AbstractParametersHComponent.SaveParameters): the configuration of the chosen exercise
-        /// template and its parameters.
+        /// What CheckSimAction leaves when the checks pass (the SimulatorInfo in the context and in the FSM, the log
+        /// named by the HWID), then the simulator FSM at the state after the validation, before ProductConfigurator
+        /// sends it the start event (which that state ignores).
         /// </summary>
-        private void ChooseExercise(IConfiguration configuration, IContextService context)
+        private void EnterBehindTheChecks()
         {
-            if (mode == Mode.Replay)
-            {
-                // What the replay list leaves in the context: the file of the chosen recording.
-                context.SetVariableValue("ReplayFilePath", exerciseId);
-                return;
-            }
-
-            var id = exerciseId ?? configuration.ProductExercises.FirstOrDefault();
-            ExerciseTemplate template;
-            if (id == null || !configuration.ExerciseTemplatesDB.TryGetValue(id, out template))
-            {
-                Debug.LogWarning("Exercise [" + id + "] is not one of the product's exercises");
-                return;
-            }
-
-            context.CurrentExerciseConfiguration = new ExerciseConfiguration(template);
-            context.ValidateParameters(template.Parameters.ToDictionary(p => p.key, p => p.value));
+            Container.Resolve<IContextService>().CurrentSimulatorInfo = BehindTheChecks;
+            TellaDor.Log.LogManager.Instance.GetLogger().HWID = BehindTheChecks.HWID;
+            var fsm = SimulatorFsm;
+            fsm.FsmVariables.GetFsmObject(Host.SimulatorFsm.SimulatorInfo).Value = BehindTheChecks;
+            var trainingManager = Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0;
+            fsm.Fsm.SetState(trainingManager ? Host.SimulatorFsm.ParseExercise : Host.SimulatorFsm.InitialLogin);
         }
 
         /// <summary>
@@ -179,9 +206,12 @@ namespace Host
             manager.SetActive(false);
             var data = manager.AddComponent<Rewired.InputManager>().userData;
             data.AddAction(RewiredActions.Debug_MonitorSettings, "MonitorSettings", Rewired.InputActionType.Button);
+            data.AddAction(RewiredActions.Exercise_EscapePressed, "EscapePressed", Rewired.InputActionType.Button);
             var onGui = data.AddCustomController("OnGUI");
             onGui.AddButton("MonitorSettings");
-            data.AddPlayer(0, "Player0").AssignCustomController(onGui).AddCustomControllerMap(onGui).Map(RewiredActions.Debug_MonitorSettings, "MonitorSettings");
+            onGui.AddButton("EscapePressed");
+            data.AddPlayer(0, "Player0").AssignCustomController(onGui).AddCustomControllerMap(onGui)
+                .Map(RewiredActions.Debug_MonitorSettings, "MonitorSettings").Map(RewiredActions.Exercise_EscapePressed, "EscapePressed");
             manager.SetActive(true);
         }
 
@@ -204,24 +234,15 @@ namespace Host
                 fsmName = configuration.GetStrValue("Configuration_DefaultInitialFSM");
             }
 
-            var simulator = Resources.CreatePrefab(fsmName);
-            var fsm = simulator.AddComponent<PlayMakerFSM>().Fsm;
-            fsm.Name = "Simulator";
-            fsm.AddState("Boot");
-            fsm.AddState("StartNetwork", new StartNetAction());
-            fsm.AddState("LoadExercise", new OrchestratorLoadExerciseAction { StartExerciseEvent = FsmEvent.GetFsmEvent(StartExerciseEvent) });
-            fsm.AddState("Exercise");
-            fsm.AddTransition("Boot", "StartSimulator", "StartNetwork");
-            fsm.AddTransition("StartNetwork", FsmEvent.Finished.Name, "LoadExercise");
-            fsm.AddTransition("Boot", "StartTMSimulator", "LoadExercise");
-            fsm.AddTransition("LoadExercise", StartExerciseEvent, "Exercise");
-            simulator.AddComponent<FsmInjector>();
+            var loginFsmName = configuration.ProductModel.ProductLoginFsmPrefabName;
+            if (string.IsNullOrEmpty(loginFsmName))
+            {
+                loginFsmName = configuration.GetStrValue("Configuration_DefaultLoginFSM");
+            }
 
-            var exercise = Resources.CreatePrefab("ExerciseFSM");
-            var exerciseFsm = exercise.AddComponent<PlayMakerFSM>().Fsm;
-            exerciseFsm.Name = "Exercise";
-            exerciseFsm.AddState("Exercise");
-            exercise.AddComponent<FsmInjector>();
+            Host.SimulatorFsm.BuildSimulator(fsmName);
+            Host.SimulatorFsm.BuildLogin(loginFsmName);
+            Host.SimulatorFsm.BuildExercise();
         }
     }
 }

@@ -5,25 +5,33 @@ namespace Host
 {
     /// <summary>
     /// Starts the simulator: Simulator [-SimMode Simulation|Instructor|Replay|TrainingManager|TestScene] [-Exercise id] [-Frames n]
-    /// (in Replay mode -Exercise is the replay file)
-    /// and any "-key value" configuration override (read by DefaultConfiguration).
-    /// Exit code 0 when the exercise is loaded and ready, 1 when it failed or did not finish in time.
+    /// (-Exercise is the exercise template of a TestScene) and any "-key value" configuration override (read by
+    /// DefaultConfiguration). The simulator's flow runs until it quits (exit code 0), the licence checks refuse the
+    /// start or the exercise fails to load (exit code 1), or the frames run out (exit code 1).
     /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
             var mode = (Mode)Enum.Parse(typeof(Mode), Argument(args, "-SimMode") ?? Mode.Simulation.ToString(), true);
-            var frames = int.Parse(Argument(args, "-Frames") ?? "1800");
+            var frames = int.Parse(Argument(args, "-Frames") ?? "18000");
             var player = new Player(mode, Argument(args, "-Exercise"));
             player.Boot();
             if (player.Run(frames))
             {
-                Console.WriteLine("Exercise ready");
-                return 0;
+                Console.WriteLine("Simulator closed");
+                return UnityEngine.Application.ExitCode;
             }
 
-            Console.WriteLine(player.FailReason != null ? "Exercise load failed: " + player.FailReason : "Exercise not loaded after " + frames + " frames");
+            if (player.Refused)
+            {
+                Console.WriteLine("Simulator not validated: " + player.PopupText);
+            }
+            else
+            {
+                Console.WriteLine(player.FailReason != null ? "Exercise load failed: " + player.FailReason : "Simulator still running after " + frames + " frames");
+            }
+
             return 1;
         }
 

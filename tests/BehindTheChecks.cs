@@ -1,23 +1,89 @@
 using System;
+using System.Linq;
 using Host;
+using SMKsocratesCOMDLL;
+using TellaDor;
+using TellaDor.Configuration;
+using TellaDor.Services;
 using TellaDor.SimulatorModes;
+using UnityEngine.StandIn;
 using Xunit;
 using Zenject;
 
 namespace Program.Tests
 {
     /// <summary>
-    /// How a test begins: it boots the start as the host does and goes behind the licence checks to a loaded
-    /// exercise, then drives its job through what the start created.
+    /// How a test begins: it boots the start as the host does and enters the simulator FSM behind the licence checks,
+    /// then drives the flow as its screens would (the login's CPF entry, the exercise's choice and confirmation) to a
+    /// loaded exercise, and drives its job through what the start created.
     /// </summary>
     internal static class BehindTheChecks
     {
-        /// <summary>Boots the start and loads the exercise of the given template (the product's first when null).</summary>
+        /// <summary>A trainee of the LMS stand-in who practises freely.</summary>
+        public const string FreeTrainee = "11111111111";
+
+        /// <summary>Boots the start; the simulator FSM waits after the validation, as CheckSimAction leaves it.</summary>
+        public static Player Boot(Mode mode = Mode.Simulation, string exerciseId = null, Action<DiContainer> extraBindings = null)
+        {
+            SocratesServer.LoggedIn.Clear();
+            var player = new Player(mode, exerciseId, extraBindings) { BehindTheChecks = new SimulatorInfo("SN-TEST", "HWID-TEST", "127_0_0_1") };
+            player.Boot();
+            return player;
+        }
+
+        /// <summary>Runs frames until the simulator FSM is in the state (at most maxFrames).</summary>
+        public static void RunTo(Player player, string state, int maxFrames = 600)
+        {
+            Assert.True(Engine.RunUntil(() => player.SimulatorFsm.ActiveStateName == state, maxFrames),
+                "The flow is in [" + player.SimulatorFsm.ActiveStateName + "], not in [" + state + "]");
+        }
+
+        /// <summary>What the login screen's CPF entry does (HCOM_CPFDigits.HandleCPF) with the CPF typed.</summary>
+        public static void EnterCpf(Player player, string cpf)
+        {
+            RunTo(player, SimulatorFsm.LoginMenu);
+            var loginFsm = player.Container.Resolve<ProductFsmFactory>().CreateLoginFsm().GetComponent<PlayMakerFSM>();
+            loginFsm.FsmVariables.FindFsmString(SimulatorFsm.Cpf).Value = cpf;
+            player.SimulatorFsm.SendEvent(SimulatorFsm.CpfRead);
+            loginFsm.SendEvent(SimulatorFsm.CpfRead);
+        }
+
+        /// <summary>
+        /// What the main menu and the exercise's parameter screens leave (AbstractParametersHComponent.SaveParameters)
+        /// when the trainee chooses the exercise template (the product's first when null) and accepts it.
+        /// </summary>
+        public static void ChooseExercise(Player player, string exerciseId)
+        {
+            RunTo(player, SimulatorFsm.MainMenu);
+            var configuration = player.Container.Resolve<IConfiguration>();
+            var context = player.Container.Resolve<IContextService>();
+            ExerciseTemplate template;
+            if (configuration.ExerciseTemplatesDB.TryGetValue(exerciseId ?? configuration.ProductExercises.First(), out template))
+            {
+                context.CurrentExerciseConfiguration = new ExerciseConfiguration(template);
+                context.ValidateParameters(template.Parameters.ToDictionary(p => p.key, p => p.value));
+            }
+            else
+            {
+                // The replay list leaves the recording chosen.
+                context.SetVariableValue("ReplayFilePath", exerciseId);
+            }
+
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+        }
+
+        /// <summary>
+        /// Boots the start behind the checks, logs the free trainee in, chooses the exercise and confirms it, and runs
+        /// frames until it is loaded.
+        /// </summary>
         public static Player LoadExercise(string exerciseId = null, Mode mode = Mode.Simulation, Action<DiContainer> extraBindings = null)
         {
-            var player = new Player(mode, exerciseId, extraBindings);
-            player.Boot();
-            Assert.True(player.Run(1800), player.FailReason);
+            var player = Boot(mode, exerciseId, extraBindings);
+            EnterCpf(player, FreeTrainee);
+            ChooseExercise(player, exerciseId);
+            RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
             return player;
         }
     }

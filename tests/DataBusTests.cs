@@ -10,9 +10,7 @@ namespace Program.Tests
         [Fact]
         public void TheExercisesDataBusCallsWriteListenersOnEveryWriteAndChangeListenersOnlyOnChanges()
         {
-            var player = new Player(Mode.TrainingManager, null);
-            player.Boot();
-            Assert.True(player.Run(1800), player.FailReason);
+            var player = BehindTheChecks.LoadExercise(null, Mode.TrainingManager);
             var bus = player.Container.Resolve<IDataBusService>();
             int writes = 0, changes = 0;
             bus.SubscribeOnWriteValue(DataBusKey.HandBrake, data => writes++);

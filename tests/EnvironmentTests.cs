@@ -10,9 +10,7 @@ namespace Program.Tests
         [Fact]
         public void TheExercisesWeatherChangesAndIsAnnounced()
         {
-            var player = new Player(Mode.TrainingManager, null);
-            player.Boot();
-            Assert.True(player.Run(1800), player.FailReason);
+            var player = BehindTheChecks.LoadExercise(null, Mode.TrainingManager);
             var environment = player.Container.Resolve<IEnvironmentService>();
             EnvironmentParams.TWeather? announced = null;
             environment.OnWeather += weather => announced = weather;

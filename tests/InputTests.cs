@@ -11,9 +11,7 @@ namespace Program.Tests
         [Fact]
         public void AButtonFedToThePlayersControllerReachesTheInputServiceOncePerPress()
         {
-            var player = new Host.Player(Mode.TrainingManager, null);
-            player.Boot();
-            Assert.True(player.Run(1800), player.FailReason);
+            var player = BehindTheChecks.LoadExercise(null, Mode.TrainingManager);
             var input = player.Container.Resolve<IInputService>();
             int pressed = 0;
             input.SubscribeButtonPressed(data => pressed++, RewiredActions.Debug_MonitorSettings);

@@ -12,6 +12,7 @@ namespace Program.Tests
         public void TheRunLogIsWrittenTaggedAndMovedUnderTheHwidWhenClosed()
         {
             var unityHandler = Debug.unityLogger.logHandler;
+            var dataPath = Application.persistentDataPath;
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "log-" + Path.GetRandomFileName());
             Directory.CreateDirectory("Temp");
             try
@@ -34,6 +35,7 @@ namespace Program.Tests
             finally
             {
                 Debug.unityLogger.logHandler = unityHandler;
+                Application.persistentDataPath = dataPath;
             }
         }
     }

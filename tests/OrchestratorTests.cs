@@ -12,9 +12,7 @@ namespace Program.Tests
         [Fact]
         public void FinalizingTheExerciseDisposesThePluginsAndUnloadsItsScene()
         {
-            var player = new Player(Mode.Simulation, null);
-            player.Boot();
-            Assert.True(player.Run(1800), player.FailReason);
+            var player = BehindTheChecks.LoadExercise(null, Mode.Simulation);
             Assert.True(SceneManager.GetSceneByName("Testland").isLoaded);
             Assert.NotNull(GameObject.Find("ExerciseFSM(Clone)"));
 

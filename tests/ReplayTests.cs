@@ -1,5 +1,5 @@
 using System.IO;
-using Host;
+using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using Xunit;
 
@@ -10,17 +10,14 @@ namespace Program.Tests
         [Fact]
         public void ARecordedExerciseIsWrittenAtItsEndAndLoadsAgainInReplayMode()
         {
-            var simulation = new Player(Mode.Simulation, null);
-            simulation.Boot();
-            Assert.True(simulation.Run(1800), simulation.FailReason);
-            var before = Directory.Exists("Temp") ? Directory.GetFiles("Temp", "*.smkrz") : new string[0];
+            var simulation = BehindTheChecks.LoadExercise(null, Mode.Simulation);
+            var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
+            File.Delete(recorded);
 
             simulation.Orchestrator.InvokeEndExercise();
 
-            var recorded = Assert.Single(Directory.GetFiles("Temp", "*.smkrz"), f => System.Array.IndexOf(before, f) < 0);
-            var replay = new Player(Mode.Replay, recorded);
-            replay.Boot();
-            Assert.True(replay.Run(1800), replay.FailReason);
+            Assert.True(File.Exists(recorded));
+            BehindTheChecks.LoadExercise(recorded, Mode.Replay);
             File.Delete(recorded);
         }
     }

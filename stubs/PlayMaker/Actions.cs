@@ -1,5 +1,6 @@
-// Stand-in for PlayMaker's built-in actions (namespace HutongGames.PlayMaker.Actions, which src imports): two
-// small working ones a host can put in an FSM: Wait (sends an event after some seconds) and SendEvent.
+// Stand-in for PlayMaker's built-in actions (namespace HutongGames.PlayMaker.Actions, which src imports): the small
+// working ones a host puts in an FSM: Wait (sends an event after some seconds), NextFrameEvent, SendEvent and
+// ApplicationQuit.
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -43,6 +44,31 @@ namespace HutongGames.PlayMaker.Actions
         }
 
         float Now() => realTime ? Time.realtimeSinceStartup : Time.time;
+    }
+
+    [ActionCategory("Time")]
+    [Tooltip("Sends an event in the next frame.")]
+    public class NextFrameEvent : FsmStateAction
+    {
+        [RequiredField]
+        public FsmEvent sendEvent;
+
+        public override void OnUpdate()
+        {
+            Finish();
+            Fsm.Event(sendEvent);
+        }
+    }
+
+    [ActionCategory("Application")]
+    [Tooltip("Quits the application.")]
+    public class ApplicationQuit : FsmStateAction
+    {
+        public override void OnEnter()
+        {
+            Application.Quit();
+            Finish();
+        }
     }
 
     [ActionCategory("State Machine")]

@@ -43,12 +43,22 @@ namespace UnityEngine
         public static ThreadPriority backgroundLoadingPriority { get; set; }
         public static bool QuitRequested { get; private set; }
 
+        /// <summary>The exit code asked for by Quit.</summary>
+        public static int ExitCode { get; private set; }
+
         public static void Quit() => Quit(0);
 
         public static void Quit(int exitCode)
         {
             QuitRequested = true;
+            ExitCode = exitCode;
             quitting?.Invoke();
+        }
+
+        internal static void ResetQuit()
+        {
+            QuitRequested = false;
+            ExitCode = 0;
         }
 
         /// <summary>Unity's own licence check: this stand-in has no Unity Pro licence.</summary>

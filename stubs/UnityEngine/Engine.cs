@@ -39,6 +39,7 @@ namespace UnityEngine.StandIn
             foreach (var go in objects.ToList()) if (!go.destroyed) go.DestroyNow();
             objects.Clear(); awoken.Clear(); enabledSent.Clear(); started.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear();
             Time.Reset();
+            Application.ResetQuit();
         }
 
         /// <summary>Runs the given number of frames.</summary>

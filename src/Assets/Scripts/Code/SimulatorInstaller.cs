@@ -50,6 +50,24 @@ public class SimulatorInstaller : MonoInstaller
     {
         InstallGlobalServices();
         InstallSceneOrchestrator();
+        InstallFlow();
+    }
+
+    /// <summary>
+    /// What the simulator FSM's actions use: the licence checks (SimFleet, the error descriptions), the interop with
+    /// the training-management server and the signals that end the exercise or the net session.
+    /// </summary>
+    private void InstallFlow()
+    {
+        Container.Bind<ErrorResolver>().AsSingle();
+        Container.BindInterfacesTo<SimFleetService>().AsSingle();
+        Container.BindInterfacesTo<LegacyProInteropService>().AsSingle();
+        Container.DeclareSignal<SimClosingNetSessionSignal>();
+        Container.DeclareSignal<PILeavingNetSessionSignal>();
+        Container.DeclareSignal<PIClosedNetSessionSignal>();
+        Container.DeclareSignal<ExitGUIControlSignal>();
+        Container.DeclareSignal<TrainingManager.Signals.Camera2DModeSignal>();
+        Container.DeclareSignal<TrainingManager.Signals.Camera3DModeSignal>();
     }
 
     private void InstallGlobalServices()
@@ -62,7 +80,6 @@ public class SimulatorInstaller : MonoInstaller
         Container.Bind<IStudent>().To<BaseStudent>().AsSingle();
         Container.Bind<IInstructor>().To<BaseInstructor>().AsSingle();
         Container.BindInterfacesTo<ContextService>().AsSingle();
-        Container.BindInterfacesTo<DisabledInteropService>().AsSingle();
         Container.BindInterfacesTo<TrainingManagerGlobalService>().AsSingle();
         Container.BindInterfacesAndSelfTo<SMKTimeManager>().AsSingle();
 

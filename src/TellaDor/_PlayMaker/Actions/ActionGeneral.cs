@@ -43,12 +43,12 @@ namespace TellaDor.PlayMaker.Actions
             logger.Log(logTag, ">>>>>>>>>Starts systemCheck<<<<<<<<<");
             var systemCheckWS = new SystemCheckWS(configuration, errorresolver);
             var result = systemCheckWS.SynchronousExecution();
-            if (result.GetReturnCode() > 0)
+            if (result.GetReturnCode() != 0)
             {
                 logger.LogError(
                     "SystemCheck.result:" + result.GetReturnCode() + ", SystemCheck.message" + result.GetErrorMessage(),
                     "ERROR de systemCheck ");
-                if (result.GetReturnCode() > 1)
+                if (result.GetReturnCode() != 1)
                 {
                     logger.Log("SystemCheck: Wrong installation");
                     var popupdata = ScriptableObject.CreateInstance<PopUpData>();

@@ -25,6 +25,7 @@ namespace TellaDor.Services
             {typeof (IVehicleDatabaseService)},
             {typeof (ICoroutineService)},
             {typeof (IContextService)},
+            {typeof (ISimFleetService)},
             {typeof (ITrainingManagerGlobalService)},
             {typeof (IInteropService)},
             {typeof (IBundleService)},

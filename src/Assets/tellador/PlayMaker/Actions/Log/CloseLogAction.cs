@@ -41,7 +41,7 @@ namespace TellaDor.PlayMaker.Actions
 
             foreach (FileInfo i in list)
             {
-                string fileCloseDest = logCloseDir + "\\" + i.Name.Replace("tmplog", "smklog");
+                string fileCloseDest = Path.Combine(logCloseDir, i.Name.Replace("tmplog", "smklog"));
                 File.Move(i.FullName, fileCloseDest);
             }
         }

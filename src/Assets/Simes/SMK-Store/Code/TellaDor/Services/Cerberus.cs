@@ -62,11 +62,6 @@ namespace TellaDor.Services
 
         public string CheckSim(string request)
         {
-            if (configuration.GetStrValue("Configuration_EnableWebservices") == "0")
-            {
-                // Aqui ponemos el mensaje de "live"
-                return "<CHECK_SIM_RESPONSE><ACTIVE>true</ACTIVE><DOWNLOAD>true</DOWNLOAD><UPDATE>true</UPDATE><CLOSE>0</CLOSE><AUTHENTICATION_TYPE>0</AUTHENTICATION_TYPE><SVN_SIM_URL>svn://192.168.1.20/SimesProductionCloneIntregation/branches/20140709_Preproduction_4_5_32bits</SVN_SIM_URL><SVN_SIM_REVISION>-1</SVN_SIM_REVISION><SVN_SIM_USERNAME>svn_user</SVN_SIM_USERNAME><SVN_SIM_PASSWORD>PASSWORD_PLACEHOLDER</SVN_SIM_PASSWORD><SVN_EXT_URL>false</SVN_EXT_URL><SVN_EXT_REVISION>150</SVN_EXT_REVISION><SVN_EXT_USERNAME>###(5 characters)###</SVN_EXT_USERNAME><SVN_EXT_PASSWORD>###(5 characters)###</SVN_EXT_PASSWORD><SIM_INFO><SERIAL_NUMBER>Unity_Editor_SN</SERIAL_NUMBER><HWID>PDNTF00WD6DIK8</HWID><SIM_IP>192_168_1_122</SIM_IP><TEST_MODE></TEST_MODE></SIM_INFO><BATCH>del \"C:\\Simulators\\SimescarCorePreproduction\\Launcher_Data\\SVN.log\"</BATCH><INTERNAL_VERSION>2</INTERNAL_VERSION><RETURN_CODE>0</RETURN_CODE><RETURN_MESSAGE>Transacción OK</RETURN_MESSAGE><SW_TYPES><SW_TYPE_ID>0</SW_TYPE_ID><SW_TYPE_ID>1</SW_TYPE_ID><SW_TYPE_ID>2</SW_TYPE_ID><SW_TYPE_ID>3</SW_TYPE_ID><SW_TYPE_ID>4</SW_TYPE_ID><SW_TYPE_ID>5</SW_TYPE_ID><SW_TYPE_ID>6</SW_TYPE_ID><SW_TYPE_ID>7</SW_TYPE_ID><SW_TYPE_ID>8</SW_TYPE_ID><SW_TYPE_ID>9</SW_TYPE_ID><SW_TYPE_ID>10</SW_TYPE_ID></SW_TYPES><CONFIG_PARAMETER></CONFIG_PARAMETER></CHECK_SIM_RESPONSE>";
-            }
             return Cerberin.checkSim(request);
         }
 

@@ -1,0 +1,212 @@
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using TellaDor.PlayMaker.Actions;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The FSM prefabs of the simulator's flow (Unity assets), in their plainest working form: built from the PlayMaker
+    /// actions of src, in the order and with the events that their fields imply, and PlayMaker's own actions where the
+    /// flow only waits, sends or quits. A screen state holds no action: its screen sends the state's events (the screens
+    /// come with the HUD).
+    /// </summary>
+    public static class SimulatorFsm
+    {
+        // Events
+        public const string Continue = "CONTINUE";
+        public const string Error = "ERROR";
+        public const string Accept = "ACCEPT";
+        public const string Back = "BACK";
+        public const string Exit = "EXIT";
+        public const string CpfRead = "CPF_READ";
+        public const string ExerciseEnd = "EXERCISE_END";
+
+        // States of the simulator FSM
+        public const string ValidationError = "ValidationError";
+        public const string InitialLogin = "InitialLogin";
+        public const string LoginMenu = "LoginMenu";
+        public const string LoginError = "LoginError";
+        public const string MainMenu = "MainMenu";
+        public const string ExerciseError = "ExerciseError";
+        public const string ExerciseConfirmation = "ExerciseConfirmation";
+        public const string ParseExercise = "ParseExercise";
+        public const string Exercise = "Exercise";
+        public const string Results = "Results";
+
+        // Variables
+        public const string PopupData = "PopupData";
+        public const string SimulatorInfo = "SimulatorInfo";
+        public const string Cpf = "CPF";
+
+        /// <summary>
+        /// The simulator FSM: the licence checks first (on "StartSimulator" and "StartTMSimulator"), then the login, the
+        /// exercise's choice and confirmation, its load and run, its end and results, and the logout on exit.
+        /// </summary>
+        public static void BuildSimulator(string prefabName)
+        {
+            var prefab = Resources.CreatePrefab(prefabName);
+            var fsm = prefab.AddComponent<PlayMakerFSM>().Fsm;
+            fsm.Name = "Simulator";
+            var popup = new FsmObject(PopupData);
+            var simulatorInfo = new FsmObject(SimulatorInfo);
+            var loginResponse = new FsmObject("LoginResponse");
+            var screenData = new FsmObject("ScreenData");
+            var exerciseResult = new FsmObject("ExerciseResult");
+            var isTeachingPlan = new FsmBool("IsTeachingPlan");
+
+            fsm.AddState("Boot");
+            AddValidation(fsm, string.Empty, InitialLogin, popup, simulatorInfo);
+            AddValidation(fsm, "TM", ParseExercise, popup, simulatorInfo);
+            fsm.AddTransition("Boot", "StartSimulator", "CheckUser");
+            fsm.AddTransition("Boot", "StartTMSimulator", "TMCheckUser");
+            fsm.AddState(ValidationError);
+
+            fsm.AddState(InitialLogin, new InitialLoginAction
+            {
+                eventSendToLogin = Event("LOGIN"), eventSendToMainMenu = Event("MAIN_MENU"), eventSendToConfirmation = Event("CONFIRMATION"),
+                eventError = Event(Error), eventSendToLogout = Event("LOGOUT"), LoginResponse = loginResponse, storeInteropResultsIn = popup,
+            });
+            fsm.AddTransition(InitialLogin, "LOGIN", LoginMenu);
+            fsm.AddTransition(InitialLogin, "MAIN_MENU", MainMenu);
+            fsm.AddTransition(InitialLogin, "CONFIRMATION", ExerciseConfirmation);
+            fsm.AddTransition(InitialLogin, Error, LoginError);
+            fsm.AddTransition(InitialLogin, "LOGOUT", "Logout");
+
+            // The login screen: its CPF entry stores the CPF through the login FSM, which gets the same event.
+            fsm.AddState(LoginMenu);
+            fsm.AddTransition(LoginMenu, CpfRead, "ReadCPF");
+            fsm.AddState("ReadCPF", new NextFrameEvent { sendEvent = Event(Continue) });
+            fsm.AddTransition("ReadCPF", Continue, "Login");
+            fsm.AddState("Login", new LoginAction
+            {
+                SuccessEvent = Event("MAIN_MENU"), LoginErrorEvent = Event(Error), ScheduledEvent = Event("SCHEDULED"),
+                LoginResponse = loginResponse, LoginError = popup,
+            });
+            fsm.AddTransition("Login", "MAIN_MENU", MainMenu);
+            fsm.AddTransition("Login", "SCHEDULED", "ExerciseInfo");
+            fsm.AddTransition("Login", Error, LoginError);
+            fsm.AddState(LoginError);
+            fsm.AddTransition(LoginError, Accept, LoginMenu);
+
+            // The main menu: the trainee chooses the exercise and its parameters (left in the context), or leaves.
+            fsm.AddState(MainMenu);
+            fsm.AddTransition(MainMenu, Accept, ExerciseConfirmation);
+            fsm.AddTransition(MainMenu, Exit, "Logout");
+
+            fsm.AddState("ExerciseInfo", new ExerciseInfoAction
+            {
+                eventSendToConfirmation = Event("CONFIRMATION"), eventError = Event(Error), eventDownloadTMError = Event(Error),
+                ExerciseInfoResponse = loginResponse, IsTeachingPlan = isTeachingPlan, storeInteropResultsIn = popup,
+            });
+            fsm.AddTransition("ExerciseInfo", "CONFIRMATION", "SelectConfirmMenu");
+            fsm.AddTransition("ExerciseInfo", Error, ExerciseError);
+            fsm.AddState("SelectConfirmMenu", new SelectConfirmMenuAction
+            {
+                ShowFreePracticeScreen = Event("FREE_PRACTICE"), ShowTeachingPlanScreen = Event("TEACHING_PLAN"), IsTeachingPlan = isTeachingPlan,
+            });
+            fsm.AddTransition("SelectConfirmMenu", "FREE_PRACTICE", ExerciseConfirmation);
+            fsm.AddTransition("SelectConfirmMenu", "TEACHING_PLAN", ExerciseConfirmation);
+            fsm.AddState(ExerciseConfirmation,
+                new ContextExercisesParamsToScreenData { ScreenDataContainer = screenData },
+                new SessionConfirmationAction { AcceptEvent = Event(Accept), BackEvent = Event(Back), LoginResponse = loginResponse, LoginError = popup });
+            fsm.AddTransition(ExerciseConfirmation, Accept, "BeginExercise");
+            fsm.AddTransition(ExerciseConfirmation, Back, MainMenu);
+            fsm.AddState(ExerciseError);
+            fsm.AddTransition(ExerciseError, Accept, MainMenu);
+
+            fsm.AddState("BeginExercise", new BeginExerciseAction { EventContinue = Event(Continue), EventError = Event(Error), StoreInteropResultsIn = popup });
+            fsm.AddTransition("BeginExercise", Continue, "StartNetwork");
+            fsm.AddTransition("BeginExercise", Error, ExerciseError);
+            fsm.AddState(ParseExercise, new ParseExerciseAction { SuccessEvent = Event(Continue), ScreenData = screenData });
+            fsm.AddTransition(ParseExercise, Continue, "StartNetwork");
+            fsm.AddState("StartNetwork", new StartNetAction());
+            fsm.AddTransition("StartNetwork", FsmEvent.Finished.Name, "LoadExercise");
+            fsm.AddState("LoadExercise", new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
+            fsm.AddTransition("LoadExercise", "LOADED", "StartExercise");
+            fsm.AddState("StartExercise", new StartExerciseAction { startExerciseEvent = Event("STARTED") });
+            fsm.AddTransition("StartExercise", "STARTED", Exercise);
+
+            // The exercise FSM runs the exercise and tells its end.
+            fsm.AddState(Exercise);
+            fsm.AddTransition(Exercise, ExerciseEnd, "FinalizeExercise");
+            fsm.AddState("FinalizeExercise", new OrchestratorFinalizeExerciseAction());
+            fsm.AddTransition("FinalizeExercise", FsmEvent.Finished.Name, "EndExercise");
+            fsm.AddState("EndExercise", new EndExerciseAction
+            {
+                EventContinue = Event(Continue), EventError = Event(Error), storeInteropResultsIn = popup, ExerciseResult = exerciseResult,
+            });
+            fsm.AddTransition("EndExercise", Continue, Results);
+            fsm.AddTransition("EndExercise", Error, Results);
+            fsm.AddState(Results, new ContextExercisesStatisticsToScreenData { ScreenDataContainer = screenData });
+            fsm.AddTransition(Results, Accept, MainMenu);
+
+            fsm.AddState("Logout", new LogoutAction { eventContinue = Event(Continue), eventError = Event(Error), storeInteropResultsIn = popup });
+            fsm.AddTransition("Logout", Continue, "CloseLog");
+            fsm.AddTransition("Logout", Error, "CloseLog");
+            fsm.AddState("CloseLog", new CloseLogAction());
+            fsm.AddTransition("CloseLog", FsmEvent.Finished.Name, "SessionBatch");
+            fsm.AddState("SessionBatch", new SessionBatchAction());
+            fsm.AddTransition("SessionBatch", FsmEvent.Finished.Name, "Quit");
+            fsm.AddState("Quit", new ApplicationQuit());
+            prefab.AddComponent<FsmInjector>();
+        }
+
+        /// <summary>The licence checks: the Windows user, the installation (SystemCheck) and SimFleet (CheckSim).</summary>
+        private static void AddValidation(Fsm fsm, string prefix, string next, FsmObject popup, FsmObject simulatorInfo)
+        {
+            fsm.AddState(prefix + "CheckUser", new CheckSMKSimUserAction { InvalidWindowsUserName = Event(Error), ErrorMessage = popup });
+            fsm.AddTransition(prefix + "CheckUser", FsmEvent.Finished.Name, prefix + "SystemCheck");
+            fsm.AddState(prefix + "SystemCheck", new SystemCheckAction { eventContinue = Event(Continue), eventError = Event(Error), storeInteropResultsIn = popup });
+            fsm.AddTransition(prefix + "SystemCheck", Continue, prefix + "CheckSim");
+            fsm.AddState(prefix + "CheckSim", new CheckSimAction
+            {
+                eventContinue = Event(Continue), eventError = Event(Error), storeSimulatorInfo = simulatorInfo, storeInteropResultsIn = popup,
+            });
+            fsm.AddTransition(prefix + "CheckSim", Continue, next);
+            foreach (var state in new[] { "CheckUser", "SystemCheck", "CheckSim" })
+            {
+                fsm.AddTransition(prefix + state, Error, ValidationError);
+            }
+        }
+
+        /// <summary>
+        /// The login FSM: it keeps the CPF that the login screen's CPF entry reads and stores it in the context.
+        /// </summary>
+        public static void BuildLogin(string prefabName)
+        {
+            var prefab = Resources.CreatePrefab(prefabName);
+            var fsm = prefab.AddComponent<PlayMakerFSM>().Fsm;
+            fsm.Name = "Login";
+            fsm.AddState("Idle");
+            fsm.AddState("StudentCPF", new SetContextCPFInfo { IsStudentCPFCode = true, CPFStringContainer = new FsmString(Cpf) });
+            fsm.AddTransition("Idle", CpfRead, "StudentCPF");
+            fsm.AddTransition("StudentCPF", FsmEvent.Finished.Name, "Idle");
+            prefab.AddComponent<FsmInjector>();
+        }
+
+        /// <summary>
+        /// The exercise FSM: the exercise runs on its clock (SESSION_TIME) until the time is up, Escape is pressed or the
+        /// instructor closes the session; then the exercise ends and the simulator FSM is told.
+        /// </summary>
+        public static void BuildExercise()
+        {
+            var prefab = Resources.CreatePrefab("ExerciseFSM");
+            var fsm = prefab.AddComponent<PlayMakerFSM>().Fsm;
+            fsm.Name = "Exercise";
+            fsm.AddState("Run", new ExerciseTimeAction(), new WaitForFSMToEndAction { TimeEndEvent = Event("TIME_END"), EscapeEndEvent = Event("ESCAPE") });
+            fsm.AddState("End", new OnExerciseEnd(), new SendEvent
+            {
+                eventTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.BroadcastAll, excludeSelf = true }, sendEvent = Event(ExerciseEnd),
+            });
+            fsm.AddTransition("Run", "TIME_END", "End");
+            fsm.AddTransition("Run", "ESCAPE", "End");
+            prefab.AddComponent<FsmInjector>();
+        }
+
+        private static FsmEvent Event(string name)
+        {
+            return FsmEvent.GetFsmEvent(name);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System.Linq;
+using Host;
+using Rewired;
+using SMKsocratesCOMDLL;
+using TellaDor.HUD;
+using TellaDor.Services;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class FlowTests
+    {
+        [Fact]
+        public void AScheduledExerciseRunsToItsTimeThenTheLmsGetsItsEndAndTheResultsAreShown()
+        {
+            var player = BehindTheChecks.Boot();
+            BehindTheChecks.EnterCpf(player, "22222222222");
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            var context = player.Container.Resolve<IContextService>();
+            Assert.Equal("60", context.OriginalExerciseParameteres["SESSION_TIME"]);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
+            var session = SocratesServer.Sessions.Last();
+            Assert.Equal("T-2", session.StudentID);
+
+            BehindTheChecks.RunTo(player, SimulatorFsm.Results, 3600 + 600);
+
+            Assert.True(session.Ended);
+            Assert.Equal("10", context.GetVariableValue<string>("ExerciseCalification"));
+            Assert.IsType<HUDExcerciseStatisticsScreenData>(player.SimulatorFsm.FsmVariables.FindFsmObject("ScreenData").Value);
+        }
+
+        [Fact]
+        public void EscapeEndsTheExerciseAndLeavingTheMenuLogsOutAndQuits()
+        {
+            var player = BehindTheChecks.LoadExercise();
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
+
+            onGui.SetButtonValue("EscapePressed", true);
+            BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Exit);
+
+            Assert.True(player.Run(60), player.SimulatorFsm.ActiveStateName);
+            Assert.Empty(SocratesServer.LoggedIn);
+        }
+
+        [Fact]
+        public void ATraineeWhoseFingerprintDoesNotMatchEndsInTheLoginError()
+        {
+            var player = BehindTheChecks.Boot();
+            player.Container.Resolve<IContextService>().CurrentStudent.FingerprintTextFIR = "FIR-SOMEONE-ELSE";
+
+            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+
+            BehindTheChecks.RunTo(player, SimulatorFsm.LoginError);
+            Assert.Contains("fingerprint does not match", player.PopupText);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            Assert.Equal(SimulatorFsm.LoginMenu, player.SimulatorFsm.ActiveStateName);
+        }
+    }
+}
