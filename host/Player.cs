@@ -174,7 +174,7 @@ namespace Host
             var fsm = SimulatorFsm;
             fsm.FsmVariables.GetFsmObject(Host.SimulatorFsm.SimulatorInfo).Value = BehindTheChecks;
             var trainingManager = Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0;
-            fsm.Fsm.SetState(trainingManager ? Host.SimulatorFsm.ParseExercise : Host.SimulatorFsm.InitialLogin);
+            fsm.Fsm.SetState(trainingManager ? Host.SimulatorFsm.ParseExercise : Host.SimulatorFsm.Mode);
         }
 
         /// <summary>

@@ -24,6 +24,7 @@ namespace Host
 
         // States of the simulator FSM
         public const string ValidationError = "ValidationError";
+        public const string Mode = "Mode";
         public const string InitialLogin = "InitialLogin";
         public const string LoginMenu = "LoginMenu";
         public const string LoginError = "LoginError";
@@ -33,6 +34,9 @@ namespace Host
         public const string ParseExercise = "ParseExercise";
         public const string Exercise = "Exercise";
         public const string Results = "Results";
+        public const string Instructor = "Instructor";
+        public const string ReplayMenu = "ReplayMenu";
+        public const string Replay = "Replay";
 
         // Variables
         public const string PopupData = "PopupData";
@@ -56,11 +60,21 @@ namespace Host
             var isTeachingPlan = new FsmBool("IsTeachingPlan");
 
             fsm.AddState("Boot");
-            AddValidation(fsm, string.Empty, InitialLogin, popup, simulatorInfo);
+            AddValidation(fsm, string.Empty, Mode, popup, simulatorInfo);
             AddValidation(fsm, "TM", ParseExercise, popup, simulatorInfo);
             fsm.AddTransition("Boot", "StartSimulator", "CheckUser");
             fsm.AddTransition("Boot", "StartTMSimulator", "TMCheckUser");
             fsm.AddState(ValidationError);
+
+            // A replay, an instructor station or a simulator.
+            fsm.AddState(Mode, new IsReplayAction { IsReplayEvent = Event("REPLAY"), IsNotReplayEvent = Event("NOT_REPLAY") });
+            fsm.AddTransition(Mode, "REPLAY", ReplayMenu);
+            fsm.AddTransition(Mode, "NOT_REPLAY", "IsPI");
+            fsm.AddState("IsPI", new IsPIAction { IsPIEvent = Event("PI"), IsNotPiEvent = Event("SIMULATOR") });
+            fsm.AddTransition("IsPI", "PI", Instructor);
+            fsm.AddTransition("IsPI", "SIMULATOR", InitialLogin);
+            fsm.AddTransition("IsPI", FsmEvent.Finished.Name, InitialLogin);
+            fsm.AddState(Instructor);
 
             fsm.AddState(InitialLogin, new InitialLoginAction
             {
@@ -140,6 +154,18 @@ namespace Host
             fsm.AddTransition("EndExercise", Error, Results);
             fsm.AddState(Results, new ContextExercisesStatisticsToScreenData { ScreenDataContainer = screenData });
             fsm.AddTransition(Results, Accept, MainMenu);
+
+            // The replay list: the chosen recording is loaded and played until the replay's exit button.
+            fsm.AddState(ReplayMenu);
+            fsm.AddTransition(ReplayMenu, Accept, "LoadReplay");
+            fsm.AddState("LoadReplay", new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
+            fsm.AddTransition("LoadReplay", "LOADED", "StartReplay");
+            fsm.AddState("StartReplay", new StartExerciseAction { startExerciseEvent = Event("STARTED") });
+            fsm.AddTransition("StartReplay", "STARTED", Replay);
+            fsm.AddState(Replay, new WaitForExitButtonAction { ButtonEvent = Event(Exit) });
+            fsm.AddTransition(Replay, Exit, "FinalizeReplay");
+            fsm.AddState("FinalizeReplay", new OrchestratorFinalizeExerciseAction());
+            fsm.AddTransition("FinalizeReplay", FsmEvent.Finished.Name, ReplayMenu);
 
             fsm.AddState("Logout", new LogoutAction { eventContinue = Event(Continue), eventError = Event(Error), storeInteropResultsIn = popup });
             fsm.AddTransition("Logout", Continue, "CloseLog");

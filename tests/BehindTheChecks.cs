@@ -63,26 +63,37 @@ namespace Program.Tests
                 context.CurrentExerciseConfiguration = new ExerciseConfiguration(template);
                 context.ValidateParameters(template.Parameters.ToDictionary(p => p.key, p => p.value));
             }
-            else
-            {
-                // The replay list leaves the recording chosen.
-                context.SetVariableValue("ReplayFilePath", exerciseId);
-            }
 
             player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
         }
 
+        /// <summary>What the replay list leaves when the recording is chosen.</summary>
+        public static void ChooseReplay(Player player, string replayFile)
+        {
+            RunTo(player, SimulatorFsm.ReplayMenu);
+            player.Container.Resolve<IContextService>().SetVariableValue("ReplayFilePath", replayFile);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+        }
+
         /// <summary>
-        /// Boots the start behind the checks, logs the free trainee in, chooses the exercise and confirms it, and runs
-        /// frames until it is loaded.
+        /// Boots the start behind the checks, logs the free trainee in, chooses the exercise and confirms it (in Replay
+        /// mode chooses the recording), and runs frames until it is loaded.
         /// </summary>
         public static Player LoadExercise(string exerciseId = null, Mode mode = Mode.Simulation, Action<DiContainer> extraBindings = null)
         {
             var player = Boot(mode, exerciseId, extraBindings);
-            EnterCpf(player, FreeTrainee);
-            ChooseExercise(player, exerciseId);
-            RunTo(player, SimulatorFsm.ExerciseConfirmation);
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            if (mode == Mode.Replay)
+            {
+                ChooseReplay(player, exerciseId);
+            }
+            else
+            {
+                EnterCpf(player, FreeTrainee);
+                ChooseExercise(player, exerciseId);
+                RunTo(player, SimulatorFsm.ExerciseConfirmation);
+                player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            }
+
             Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
             return player;
         }

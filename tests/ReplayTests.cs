@@ -1,4 +1,5 @@
 using System.IO;
+using Host;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using Xunit;
@@ -17,8 +18,13 @@ namespace Program.Tests
             simulation.Orchestrator.InvokeEndExercise();
 
             Assert.True(File.Exists(recorded));
-            BehindTheChecks.LoadExercise(recorded, Mode.Replay);
+            var replay = BehindTheChecks.LoadExercise(recorded, Mode.Replay);
             File.Delete(recorded);
+            BehindTheChecks.RunTo(replay, SimulatorFsm.Replay);
+
+            replay.Container.Resolve<ExitGUIControlSignal>().Fire();
+
+            BehindTheChecks.RunTo(replay, SimulatorFsm.ReplayMenu, 600);
         }
     }
 }
