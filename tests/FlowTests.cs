@@ -1,9 +1,12 @@
+using System.Collections.Generic;
 using System.Linq;
 using Host;
 using Rewired;
 using SMKsocratesCOMDLL;
+using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.SimulatorModes;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -46,6 +49,19 @@ namespace Program.Tests
 
             Assert.True(player.Run(60), player.SimulatorFsm.ActiveStateName);
             Assert.Empty(SocratesServer.LoggedIn);
+        }
+
+        [Fact]
+        public void WithoutTheLmsTheInteropAnswersFromItsFilesAndAGuestPractises()
+        {
+            var overrides = new List<Param> { new Param("Configuration_EnableWebservices", "0") };
+            int sessions = SocratesServer.Sessions.Count;
+            var player = BehindTheChecks.LoadExercise(null, Mode.Simulation, c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(overrides));
+
+            var context = player.Container.Resolve<IContextService>();
+            Assert.Equal("menu_guest", context.CurrentStudent.Name);
+            Assert.Equal("OFFLINE", context.GetVariableValue<string>("SessionID"));
+            Assert.Equal(sessions, SocratesServer.Sessions.Count);
         }
 
         [Fact]
