@@ -2,46 +2,71 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Text;
+using System.Reflection;
+using System.Runtime.Loader;
 using System.Threading;
 using Host;
+using CustomController = Rewired.CustomController;
+using ReInput = Rewired.ReInput;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.StandIn;
 using Xunit;
 
 namespace Program.Tests
 {
     /// <summary>
-    /// Two stations of this machine: the trainee's simulator runs in the test's process (the engine is one per
-    /// process), the instructor station is a second start of the program, a child process, joined over a socket.
-    /// Each station has a port of its own, so that other runs on this machine are not joined.
+    /// Two stations of this machine joined over a socket: the trainee's simulator runs in the test's own load context,
+    /// the instructor station in a second one (Station), where the program's assemblies are loaded again, so that each
+    /// has its own engine and statics, as two processes would. The test runs their frames in turn. Each simulator
+    /// listens on a port of its own, so that no other run on this machine is joined.
     /// </summary>
     public class NetworkTests
     {
         [Fact]
-        public void TheInstructorJoinsTheSimulatorGetsItsExerciseAndItsLeavingClosesTheSession()
+        public void TheInstructorFindsTheSimulatorJoinsItAndFollowsItsExerciseAndWeather()
         {
             int port = FreePort();
-            var simulator = BehindTheChecks.LoadExercise(null, Mode.Simulation, Overrides(port));
-            var network = (SimNetworkManager)simulator.Container.Resolve<INetworkService>();
-            var joined = new List<string>();
-            network.OnServerConnected += conn => joined.Add(conn.address);
-            bool instructorClosed = false;
-            simulator.Container.Resolve<PIClosedNetSessionSignal>().Listen(() => instructorClosed = true);
+            var simulator = StartSimulator(port);
+            var environment = simulator.Container.Resolve<IEnvironmentService>();
+            environment.SetModifier(EnvironmentParams.TWeather.CLOUDY);
+            using var instructor = new Station(port);
 
-            using (var instructor = Station.Start(port, "-SimMode", "Instructor", "-Configuration_ProductModel", "SIMULATORPI"))
-            {
-                Assert.True(RunUntil(() => instructor.Output.Contains("Exercise ready")), instructor.Output);
-                Assert.Contains("Exercise received [FreePractice] with 3 parameters", instructor.Output);
-                Assert.Equal(new[] { "127.0.0.1" }, joined);
-            }
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(Sessions)).Contains("127.0.0.1:" + port + ":Simulation")));
+            JoinExercise(instructor, port);
 
-            Assert.True(RunUntil(() => instructorClosed));
+            Assert.Single(NetworkServer.connections, c => c != null && c.address == "127.0.0.1");
+            Assert.Equal("FreePractice", instructor.Call<string>(nameof(ExerciseId)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "CLOUDY"));
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
+        }
+
+        [Fact]
+        public void TheSimulatorsEndOfExerciseEndsTheInstructorsAndBothLeaveTheSession()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            bool acknowledged = false;
+            simulator.Container.Resolve<PILeavingNetSessionSignal>().Listen(() => acknowledged = true);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+
+            Assert.True(RunUntil(instructor, () => simulator.SimulatorFsm.ActiveStateName == SimulatorFsm.Results), simulator.SimulatorFsm.ActiveStateName);
+            Assert.True(acknowledged);
+            Assert.False(NetworkServer.active);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
+            Assert.False(instructor.Call<bool>(nameof(Connected)));
         }
 
         [Fact]
@@ -58,12 +83,16 @@ namespace Program.Tests
             Application.logMessageReceived += onLog;
             try
             {
-                var instructor = new Player(Mode.Instructor, null, Overrides(FreePort(), new Param("Configuration_ProductModel", "SIMULATORPI")));
-                instructor.Boot();
+                int port = FreePort();
+                var instructor = (Player)BootInstructor(port);
+                BehindTheChecks.RunTo(instructor, SimulatorFsm.Instructor);
 
-                Assert.True(RunUntil(() => errors.Count > 0, 10));
+                Connect(instructor, "127.0.0.1", port.ToString());
+                Assert.True(RunUntil(null, () => errors.Count > 0));
+
                 Assert.EndsWith("OnClientError -> Conx [127.0.0.1] ErrorCode [6]", errors[0]);
-                Assert.False(instructor.Run(60));
+                Engine.Run(120);
+                Assert.Equal("PILoadExercise", instructor.SimulatorFsm.ActiveStateName);
                 Assert.Null(instructor.FailReason);
                 Assert.False(instructor.Container.Resolve<INetworkService>().IsConnected());
             }
@@ -71,6 +100,21 @@ namespace Program.Tests
             {
                 Application.logMessageReceived -= onLog;
             }
+        }
+
+        private static Player StartSimulator(int port)
+        {
+            var simulator = BehindTheChecks.LoadExercise(null, Mode.Simulation, Overrides(port));
+            BehindTheChecks.RunTo(simulator, SimulatorFsm.Exercise);
+            return simulator;
+        }
+
+        /// <summary>The instructor chooses the simulator's session and runs until it follows the simulator's exercise.</summary>
+        private static void JoinExercise(Station instructor, int port)
+        {
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
+            instructor.Call<object>(nameof(Connect), "127.0.0.1", port.ToString());
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == NetworkFsm.InstructorExercise), instructor.Call<string>(nameof(State)));
         }
 
         private static Action<Zenject.DiContainer> Overrides(int port, params Param[] more)
@@ -88,83 +132,107 @@ namespace Program.Tests
             return port;
         }
 
-        /// <summary>Runs this station's frames, at most one a millisecond, while the other station does its part.</summary>
-        private static bool RunUntil(Func<bool> condition, int seconds = 30)
+        /// <summary>Runs the frames of this station and of the other, in turn, until the condition holds (at most 20 s).</summary>
+        private static bool RunUntil(Station other, Func<bool> condition)
         {
             var clock = Stopwatch.StartNew();
-            return Engine.RunUntil(() =>
+            while (clock.Elapsed.TotalSeconds < 20)
             {
+                if (condition())
+                {
+                    return true;
+                }
+
+                Engine.Frame();
+                other?.Call<object>(nameof(Frame));
                 Thread.Sleep(1);
-                return condition() || clock.Elapsed.TotalSeconds > seconds;
-            }, int.MaxValue) && clock.Elapsed.TotalSeconds <= seconds;
+            }
+
+            return condition();
         }
 
-        /// <summary>The other station: the program started again, on the given port of this machine.</summary>
+        // What the instructor station does, run in its own load context (Station.Call).
+
+        private static object BootInstructor(int port) =>
+            BehindTheChecks.Boot(Mode.Instructor, null, Overrides(port, new Param("Configuration_ProductModel", "SIMULATORPI")));
+
+        private static object Frame()
+        {
+            Engine.Frame();
+            return null;
+        }
+
+        private static string State(Player instructor) => instructor.SimulatorFsm.ActiveStateName;
+
+        private static string[] Sessions(Player instructor) =>
+            ((SimNetworkManager)instructor.Container.Resolve<INetworkService>()).Sessions.Values.Select(s => s.Address + ":" + s.Port + ":" + s.Status).ToArray();
+
+        /// <summary>What the session button of the simulator's session does (HFsmPISessionButton.ConectToPI).</summary>
+        private static object Connect(Player instructor, string address, string port)
+        {
+            instructor.Container.Resolve<INetworkService>().SetSimulationAddress(address, port);
+            instructor.SimulatorFsm.SendEvent(NetworkFsm.Connect);
+            return null;
+        }
+
+        private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();
+
+        private static string ExerciseId(Player instructor) =>
+            instructor.Container.Resolve<IExerciseConfigurationPlugin>().ExerciseConfiguration.ExerciseTemplate.Id;
+
+        private static string Weather(Player instructor) =>
+            instructor.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather.ToString();
+
+        /// <summary>
+        /// The instructor's station: the program's assemblies loaded again in a load context of their own, booted behind
+        /// the licence checks as a test begins, on the simulator's port.
+        /// </summary>
         private sealed class Station : IDisposable
         {
-            private readonly Process process;
-            private readonly StringBuilder output = new StringBuilder();
+            private readonly StationContext context = new StationContext();
+            private readonly Type tests;
 
-            private Station(Process process)
+            public Station(int port)
             {
-                this.process = process;
+                tests = context.LoadFromAssemblyPath(typeof(NetworkTests).Assembly.Location).GetType(typeof(NetworkTests).FullName);
+                Player = Call<object>(nameof(BootInstructor), port);
             }
 
-            public bool Exited => process.HasExited;
+            public object Player { get; }
 
-            public int ExitCode
+            /// <summary>Runs one of the station-side methods above in the station (the player is passed first when it exists).</summary>
+            public T Call<T>(string method, params object[] arguments)
             {
-                get
+                var target = tests.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static);
+                if (Player != null && target.GetParameters().Length == arguments.Length + 1)
                 {
-                    process.WaitForExit();
-                    return process.ExitCode;
+                    arguments = new[] { Player }.Concat(arguments).ToArray();
+                }
+
+                try
+                {
+                    return (T)target.Invoke(null, arguments);
+                }
+                catch (TargetInvocationException e)
+                {
+                    throw new Exception("In the instructor's station: " + e.InnerException.Message, e.InnerException);
                 }
             }
 
-            public string Output
-            {
-                get
-                {
-                    lock (output)
-                    {
-                        return output.ToString();
-                    }
-                }
-            }
-
-            public static Station Start(int port, params string[] arguments)
-            {
-                var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = Player.FindRoot() };
-                start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Simulator.dll"));
-                foreach (var argument in arguments)
-                {
-                    start.ArgumentList.Add(argument);
-                }
-
-                start.ArgumentList.Add("-Configuration_NetPort");
-                start.ArgumentList.Add(port.ToString());
-                start.ArgumentList.Add("-Frames");
-                start.ArgumentList.Add("200000");
-                var station = new Station(Process.Start(start));
-                station.process.OutputDataReceived += (sender, line) =>
-                {
-                    lock (station.output)
-                    {
-                        station.output.AppendLine(line.Data);
-                    }
-                };
-                station.process.BeginOutputReadLine();
-                return station;
-            }
-
+            /// <summary>Ends the station's scene (its network node closes with it).</summary>
             public void Dispose()
             {
-                if (!process.HasExited)
-                {
-                    process.Kill();
-                }
+                context.LoadFromAssemblyName(typeof(Engine).Assembly.GetName()).GetType(typeof(Engine).FullName).GetMethod(nameof(Engine.Reset)).Invoke(null, null);
+            }
+        }
 
-                process.Dispose();
+        /// <summary>Loads the assemblies of the test's folder anew; the framework's are shared.</summary>
+        private sealed class StationContext : AssemblyLoadContext
+        {
+            protected override Assembly Load(AssemblyName name)
+            {
+                var path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+                return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
             }
         }
     }
