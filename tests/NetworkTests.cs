@@ -32,12 +32,14 @@ namespace Program.Tests
     public class NetworkTests
     {
         [Fact]
-        public void TheInstructorFindsTheSimulatorJoinsItAndFollowsItsExerciseAndWeather()
+        public void TheInstructorFindsTheSimulatorFollowsItsExerciseAndWeatherAndLeavesItRunning()
         {
             int port = FreePort();
             var simulator = StartSimulator(port);
             var environment = simulator.Container.Resolve<IEnvironmentService>();
             environment.SetModifier(EnvironmentParams.TWeather.CLOUDY);
+            bool instructorClosed = false;
+            simulator.Container.Resolve<PIClosedNetSessionSignal>().Listen(() => instructorClosed = true);
             using var instructor = new Station(port);
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(Sessions)).Contains("127.0.0.1:" + port + ":Simulation")));
@@ -48,6 +50,11 @@ namespace Program.Tests
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "CLOUDY"));
             environment.SetModifier(EnvironmentParams.TWeather.RAINY);
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
+
+            instructor.Call<object>(nameof(PressEscape));
+            Assert.True(RunUntil(instructor, () => instructorClosed));
+            Assert.Equal(SimulatorFsm.Exercise, simulator.SimulatorFsm.ActiveStateName);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
         }
 
         [Fact]
@@ -172,6 +179,12 @@ namespace Program.Tests
         {
             instructor.Container.Resolve<INetworkService>().SetSimulationAddress(address, port);
             instructor.SimulatorFsm.SendEvent(NetworkFsm.Connect);
+            return null;
+        }
+
+        private static object PressEscape(Player instructor)
+        {
+            ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
             return null;
         }
 
