@@ -77,6 +77,16 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnInstructorWithAWhiteListListsTheSimulatorsOfItsList()
+        {
+            int port = FreePort();
+            StartSimulator(port);
+            using var instructor = new Station(port, "127.0.0.1");
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(Sessions)).Contains("127.0.0.1:" + port + ":Simulation")));
+        }
+
+        [Fact]
         public void AnInstructorWhoseSimulatorIsNotThereGetsTheConnectionErrorAndWaits()
         {
             var errors = new List<string>();
@@ -91,7 +101,7 @@ namespace Program.Tests
             try
             {
                 int port = FreePort();
-                var instructor = (Player)BootInstructor(port);
+                var instructor = (Player)BootInstructor(port, null);
                 BehindTheChecks.RunTo(instructor, SimulatorFsm.Instructor);
 
                 Connect(instructor, "127.0.0.1", port.ToString());
@@ -160,8 +170,11 @@ namespace Program.Tests
 
         // What the instructor station does, run in its own load context (Station.Call).
 
-        private static object BootInstructor(int port) =>
-            BehindTheChecks.Boot(Mode.Instructor, null, Overrides(port, new Param("Configuration_ProductModel", "SIMULATORPI")));
+        private static object BootInstructor(int port, string[] whiteList)
+        {
+            var product = new Param("Configuration_ProductModel", "SIMULATORPI");
+            return BehindTheChecks.Boot(Mode.Instructor, null, whiteList == null ? Overrides(port, product) : Overrides(port, product, new Param("Debug_NetworkWhiteList", whiteList)));
+        }
 
         private static object Frame()
         {
@@ -205,10 +218,10 @@ namespace Program.Tests
             private readonly StationContext context = new StationContext();
             private readonly Type tests;
 
-            public Station(int port)
+            public Station(int port, params string[] whiteList)
             {
                 tests = context.LoadFromAssemblyPath(typeof(NetworkTests).Assembly.Location).GetType(typeof(NetworkTests).FullName);
-                Player = Call<object>(nameof(BootInstructor), port);
+                Player = Call<object>(nameof(BootInstructor), port, whiteList.Length == 0 ? null : whiteList);
             }
 
             public object Player { get; }

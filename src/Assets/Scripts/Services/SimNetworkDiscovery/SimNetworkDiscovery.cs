@@ -50,7 +50,7 @@ namespace TellaDor.Services.SimNetworkDiscovery
             }
 
             //use white list
-            if (friendly_ips != null && (!friendly_ips.Contains(dataString[0]) || !IsSenderAddress(fromAddress, dataString[0].Replace(" ", ""))))
+            if (friendly_ips != null && (!friendly_ips.Contains(dataString[0].Replace(" ", "")) || !IsSenderAddress(fromAddress, dataString[0].Replace(" ", ""))))
             {
                 logger.Log(logTag, string.Format("OnReceivedBroadcast {0} - {1} is not in while list. I don't show it", fromAddress, data));
                 return;
