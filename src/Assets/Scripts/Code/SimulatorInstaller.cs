@@ -51,6 +51,18 @@ public class SimulatorInstaller : MonoInstaller
         InstallGlobalServices();
         InstallSceneOrchestrator();
         InstallFlow();
+        InstallInstructor();
+    }
+
+    /// <summary>
+    /// The instructor station's own scene services: the infractions come from the simulator over the network.
+    /// </summary>
+    private void InstallInstructor()
+    {
+        if (SimulatorMode == Mode.Instructor)
+        {
+            Container.BindInterfacesTo<TellaDor.Services.Infraction.PIInfractionService>().AsSingle();
+        }
     }
 
     /// <summary>
