@@ -88,6 +88,7 @@ namespace Host
                 .SetValue(vehicleDatabase.AddComponent<VehicleDatabaseService>(), ScriptableObject.CreateInstance<VehicleDatabase.DataModelManager>());
             simulatorInstaller.VehicleDatabasePrefab = vehicleDatabase;
             new GameObject("ProductConfigurator").transform.SetParent(bootScene.transform);
+            CoreScene.Build(bootScene);
 
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();
             context.Installers.Add(simulatorInstaller);
@@ -179,9 +180,12 @@ namespace Host
             manager.SetActive(false);
             var data = manager.AddComponent<Rewired.InputManager>().userData;
             data.AddAction(RewiredActions.Debug_MonitorSettings, "MonitorSettings", Rewired.InputActionType.Button);
+            data.AddAction(RewiredActions.Debug_ProfilingWindow, "ProfilingWindow", Rewired.InputActionType.Button);
             var onGui = data.AddCustomController("OnGUI");
             onGui.AddButton("MonitorSettings");
-            data.AddPlayer(0, "Player0").AssignCustomController(onGui).AddCustomControllerMap(onGui).Map(RewiredActions.Debug_MonitorSettings, "MonitorSettings");
+            onGui.AddButton("ProfilingWindow");
+            data.AddPlayer(0, "Player0").AssignCustomController(onGui).AddCustomControllerMap(onGui).Map(RewiredActions.Debug_MonitorSettings, "MonitorSettings")
+                .Map(RewiredActions.Debug_ProfilingWindow, "ProfilingWindow");
             manager.SetActive(true);
         }
 

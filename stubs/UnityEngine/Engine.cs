@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (not a Unity API): keeps the scene's GameObjects, sends the MonoBehaviour
-// messages (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy) and runs coroutines,
+// messages (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnGUI, OnDisable, OnDestroy) and runs coroutines,
 // Invoke calls and delayed Destroy calls, one frame per Frame() call. The host drives it.
 using System;
 using System.Collections;
@@ -79,6 +79,9 @@ namespace UnityEngine.StandIn
             RunInvokes();
             StepCoroutines(c => c.Ready(false));
             foreach (var b in LiveBehaviours()) if (started.Contains(b)) Send(b, "LateUpdate");
+            IMGUIPass.Begin();
+            foreach (var b in LiveBehaviours()) if (started.Contains(b)) Send(b, "OnGUI");
+            IMGUIPass.End();
             StepCoroutines(c => c.Waiting is WaitForEndOfFrame);
             foreach (var (obj, time) in destroyQueue.Where(d => d.time <= Time.time).ToList())
             {

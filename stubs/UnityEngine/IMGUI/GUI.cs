@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI (GUI and GUILayout), used by debug windows in OnGUI: there is no screen or
-// mouse here, so controls draw nothing and return the values passed in (no button is clicked, fields keep their
-// text); a window calls its function once per call, so its contents run as in Unity's layout pass.
+// mouse here, so controls draw nothing and return the values passed in (fields keep their text); a button is clicked
+// only when a host feeds a click on its text (StandIn.IMGUIPass), which also keeps the texts drawn. A window calls its
+// function once per call, so its contents run as in Unity's layout pass.
 namespace UnityEngine
 {
     public static class GUI
@@ -16,19 +17,19 @@ namespace UnityEngine
         public static int depth { get; set; }
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
-        public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static void Label(Rect position, string text) => StandIn.IMGUIPass.Draw(text);
+        public static void Label(Rect position, string text, GUIStyle style) => StandIn.IMGUIPass.Draw(text);
         public static void Label(Rect position, GUIContent content) { }
         public static void Label(Rect position, Texture image) { }
         public static void Box(Rect position, string text) { }
         public static void Box(Rect position, string text, GUIStyle style) { }
         public static void DrawTexture(Rect position, Texture image) { }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
-        public static bool Button(Rect position, string text) => false;
-        public static bool Button(Rect position, string text, GUIStyle style) => false;
-        public static bool Button(Rect position, GUIContent content) => false;
+        public static bool Button(Rect position, string text) => StandIn.IMGUIPass.Button(text);
+        public static bool Button(Rect position, string text, GUIStyle style) => StandIn.IMGUIPass.Button(text);
+        public static bool Button(Rect position, GUIContent content) => StandIn.IMGUIPass.Button(content?.text);
         public static bool Button(Rect position, Texture image) => false;
-        public static bool Toggle(Rect position, bool value, string text) => value;
+        public static bool Toggle(Rect position, bool value, string text) { StandIn.IMGUIPass.Draw(text); return value; }
         public static string TextField(Rect position, string text) => text;
         public static string TextField(Rect position, string text, int maxLength) => text;
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => value;
@@ -36,6 +37,7 @@ namespace UnityEngine
 
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
         {
+            StandIn.IMGUIPass.Draw(text);
             func?.Invoke(id);
             return clientRect;
         }
@@ -66,19 +68,19 @@ namespace UnityEngine
         public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption("ExpandWidth", expand ? 1f : 0f);
         public static GUILayoutOption ExpandHeight(bool expand) => new GUILayoutOption("ExpandHeight", expand ? 1f : 0f);
 
-        public static void Label(string text, params GUILayoutOption[] options) { }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static void Label(GUIContent content, params GUILayoutOption[] options) { }
+        public static void Label(string text, params GUILayoutOption[] options) => StandIn.IMGUIPass.Draw(text);
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => StandIn.IMGUIPass.Draw(text);
+        public static void Label(GUIContent content, params GUILayoutOption[] options) => StandIn.IMGUIPass.Draw(content?.text);
         public static void Label(Texture image, params GUILayoutOption[] options) { }
-        public static void Box(string text, params GUILayoutOption[] options) { }
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { }
-        public static bool Button(string text, params GUILayoutOption[] options) => false;
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => false;
-        public static bool Button(GUIContent content, params GUILayoutOption[] options) => false;
+        public static void Box(string text, params GUILayoutOption[] options) => StandIn.IMGUIPass.Draw(text);
+        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) => StandIn.IMGUIPass.Draw(text);
+        public static bool Button(string text, params GUILayoutOption[] options) => StandIn.IMGUIPass.Button(text);
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => StandIn.IMGUIPass.Button(text);
+        public static bool Button(GUIContent content, params GUILayoutOption[] options) => StandIn.IMGUIPass.Button(content?.text);
         public static bool Button(Texture image, params GUILayoutOption[] options) => false;
         public static bool RepeatButton(string text, params GUILayoutOption[] options) => false;
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => value;
-        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) => value;
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { StandIn.IMGUIPass.Draw(text); return value; }
+        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { StandIn.IMGUIPass.Draw(text); return value; }
         public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) => selected;
         public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) => selected;
         public static string TextField(string text, params GUILayoutOption[] options) => text;
