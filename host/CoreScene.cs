@@ -1,18 +1,24 @@
+using System;
+using System.IO;
 using CodeStage.AdvancedFPSCounter;
 using FENVENIA.PerformanceDebugger.VR;
 using FENVENIA.PerformanceDebugger.Windows;
+using TellaDor.Services.Registry;
 using UnityEngine;
 
 namespace Host
 {
     /// <summary>
-    /// The boot scene's debugging and housekeeping objects: the performance debugger.
+    /// The boot scene's debugging and housekeeping objects and what they need from Resources and the machine: the
+    /// performance debugger, the registry prefab, and the fingerprint reader's program.
     /// </summary>
     public static class CoreScene
     {
         public static void Build(GameObject bootScene)
         {
             AddPerformanceDebugger(bootScene);
+            BuildRegistryPrefab();
+            InstallFingerprintReaderProgram();
         }
 
         /// <summary>
@@ -29,6 +35,31 @@ namespace Host
             manager.vrpd = new GameObject("PerformanceDebuggerVR");
             manager.vrpd.AddComponent<PerformanceDebuggerVR>();
             manager.vrpd.transform.SetParent(debugger.transform);
+        }
+
+        /// <summary>
+        /// The Resources "RegistryService" prefab (RegistryService.GetRegistry, the installer's binding): its lists
+        /// hold the project's prefabs that carry a RegistrableIdentity; none is built here yet.
+        /// </summary>
+        private static void BuildRegistryPrefab()
+        {
+            Resources.CreatePrefab("RegistryService").AddComponent<RegistryService>();
+        }
+
+        /// <summary>
+        /// What the reader's setup puts on the machine: NitgenProgram.exe in the application data's Fingerprint folder,
+        /// where NitgenFingerprintService runs it. Here it is the stand-in of stubs/Nitgen.
+        /// </summary>
+        private static void InstallFingerprintReaderProgram()
+        {
+            var folder = Path.Combine(FileNamesPaths.GetApplicationDataPath(), "Fingerprint");
+            var program = Path.Combine(folder, "NitgenProgram.exe");
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(Player.FindRoot(), "stubs", "Nitgen", "NitgenProgram.exe"), program, true);
+            if (!OperatingSystem.IsWindows())
+            {
+                File.SetUnixFileMode(program, File.GetUnixFileMode(program) | UnixFileMode.UserExecute | UnixFileMode.GroupExecute | UnixFileMode.OtherExecute);
+            }
         }
     }
 }

@@ -1,4 +1,15 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Threading;
+using HutongGames.PlayMaker;
 using Rewired;
+using TellaDor.Configuration;
+using TellaDor.PlayMaker.Actions;
+using TellaDor.Services;
+using TellaDor.Services.Registry;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -27,6 +38,130 @@ namespace Program.Tests
             Engine.Run(40);
             Assert.Contains("FPS: 60", IMGUIPass.Drawn);
             Assert.Contains("Weather: SUNNY", IMGUIPass.Drawn);
+            Assert.Contains("Testland", IMGUIPass.Drawn);
+        }
+
+        [Fact]
+        public void TheFingerprintReaderWithoutADeviceAnswersThatItDoesNotWork()
+        {
+            var reader = BehindTheChecks.LoadExercise().Container.Resolve<IFingerprintService>();
+            bool? working = null;
+            reader.IsWorkingAnswerReceived += answer => working = answer;
+
+            var logged = Logged(() =>
+            {
+                reader.CheckIsWorking();
+                Assert.True(RunUntil(() => working.HasValue));
+            });
+
+            Assert.False(working.Value);
+            Assert.DoesNotContain(logged, line => line.StartsWith("Error"));
+        }
+
+        [Fact]
+        public void ReadingAFingerprintWithoutAFingerTakesTheErrorEvent()
+        {
+            var player = BehindTheChecks.LoadExercise();
+            var read = new ReadFingerprintAction
+            {
+                EventSuccess = FsmEvent.GetFsmEvent("Read"), EventError = FsmEvent.GetFsmEvent("NoFinger"),
+                FingerprintFIR = new FsmString(), Fingerprint64WSQ = new FsmString(), FingerprintBase64JPG = new FsmString(),
+            };
+            var fsm = RunInFsm(player, read, "Read", "NoFinger");
+
+            Assert.True(RunUntil(() => fsm.ActiveStateName != "Action"));
+            Assert.Equal("NoFinger", fsm.ActiveStateName);
+            Assert.Equal(string.Empty, read.FingerprintFIR.Value);
+        }
+
+        [Fact]
+        public void TheSessionBatchRunsTheApplicationsFinalBatch()
+        {
+            var player = BehindTheChecks.LoadExercise();
+
+            var logged = Logged(() => RunInFsm(player, new SessionBatchAction()));
+
+            Assert.True(File.Exists(FileNames.GetApplicationPath() + "FinalBatch.bat"));
+            Assert.Contains(logged, line => line.EndsWith(">>Proceso final batch"));
+            Assert.DoesNotContain(logged, line => line.StartsWith("Error") || line.StartsWith("Exception"));
+        }
+
+        [Fact]
+        public void TheRegistryOfTheResourcesPrefabFindsWhatIsRegisteredByGuidInItsList()
+        {
+            var registry = BehindTheChecks.LoadExercise().Container.Resolve<IRegistryService>();
+            var cone = new GameObject("Cone");
+            cone.AddComponent<RegistrableIdentity>().GUID = "cone-guid";
+
+            Assert.True(((RegistryService)registry).Add(cone, RegistryType.TrainingManager));
+
+            Assert.Same(cone, registry.GetGameObjectByGUID("cone-guid", RegistryType.TrainingManager));
+            Assert.Null(registry.GetGameObjectByGUID("cone-guid", RegistryType.Network));
+            ((RegistryService)registry).Remove(cone, RegistryType.TrainingManager);
+            Assert.Null(registry.GetGameObjectByGUID("cone-guid", RegistryType.TrainingManager));
+        }
+
+        [Fact]
+        public void TheProSimuladorServiceCannotBeReached()
+        {
+            BehindTheChecks.LoadExercise();
+
+            Assert.Throws<WebException>(() => new ProsimuladorConnectionManager().Call("<request/>"));
+            Assert.Equal(IntPtr.Zero, ProSimulador.sendSOAPMessage("<request/>"));
+        }
+
+        [Fact]
+        public void TheAdvertisersAreNotReachedWhenTheWebServicesAreOn()
+        {
+            var overrides = new List<Param> { new Param("Configuration_EnableWebservices", "3") };
+            var player = BehindTheChecks.LoadExercise(extraBindings: c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(overrides));
+
+            var result = new GetAdvertisersWS { Configuration = player.Container.Resolve<IConfiguration>() }.SynchronousExecution();
+
+            Assert.True(result.IsError());
+            Assert.Equal(WS.INTERNAL_ERROR_CODE, result.GetReturnCode());
+        }
+
+        /// <summary>The action in an FSM of its own, injected as the simulator's FSMs are, entered at once.</summary>
+        private static Fsm RunInFsm(Host.Player player, FsmStateAction action, params string[] nextStates)
+        {
+            var owner = new GameObject("FSM");
+            var fsm = owner.AddComponent<PlayMakerFSM>().Fsm;
+            fsm.AddState("Action", action);
+            foreach (var next in nextStates)
+            {
+                fsm.AddState(next);
+                fsm.AddTransition("Action", next, next);
+            }
+
+            owner.AddComponent<FsmInjector>();
+            player.Container.InjectGameObject(owner);
+            Engine.Run(1);
+            return fsm;
+        }
+
+        /// <summary>The lines logged while the action runs, each after its log type.</summary>
+        private static List<string> Logged(Action action)
+        {
+            var logged = new List<string>();
+            Application.LogCallback log = (message, stack, type) => logged.Add(type + " " + message);
+            Application.logMessageReceived += log;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
+
+            return logged;
+        }
+
+        /// <summary>Frames, in real time, until the condition holds (an outside program answers): at most 10 s.</summary>
+        private static bool RunUntil(Func<bool> condition)
+        {
+            return Engine.RunUntil(() => { Thread.Sleep(10); return condition(); }, 1000);
         }
     }
 }

@@ -50,6 +50,15 @@ public class SimulatorInstaller : MonoInstaller
     {
         InstallGlobalServices();
         InstallSceneOrchestrator();
+        InstallCore();
+    }
+
+    /// <summary>
+    /// The fingerprint reader's service (it runs the reader's program, ticked until the program exits).
+    /// </summary>
+    private void InstallCore()
+    {
+        Container.BindInterfacesTo<NitgenFingerprintService>().AsSingle();
     }
 
     private void InstallGlobalServices()
@@ -83,7 +92,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefab(VehicleDatabasePrefab).AsSingle();
         Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();
         Container.BindInterfacesTo<NetworkMessageService>().AsSingle();
-        Container.BindInterfacesAndSelfTo<RegistryService>().FromNewComponentOn(globalServices).AsSingle();
+        Container.BindInterfacesAndSelfTo<RegistryService>().FromComponentInNewPrefabResource("RegistryService").AsSingle();
 
         Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(ServicesInitializationList.GlobalInitializationOrder);
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();

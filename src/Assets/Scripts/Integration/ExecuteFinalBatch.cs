@@ -16,6 +16,7 @@ public class ExecuteFinalBatchProcess : MonoBehaviour {
 			infoFinalBatch.WorkingDirectory = FileNames.GetApplicationPath();
 			infoFinalBatch.FileName = FileNames.GetApplicationPath() + "FinalBatch.bat";
 			infoFinalBatch.Arguments = "";
+			if (System.Environment.OSVersion.Platform == PlatformID.Unix) { infoFinalBatch.Arguments = "\"" + infoFinalBatch.FileName + "\""; infoFinalBatch.FileName = "sh"; } // a batch file runs through the shell here
 			
 			System.Diagnostics.Process.Start(infoFinalBatch);
 			logger.Log(">>Proceso final batch");

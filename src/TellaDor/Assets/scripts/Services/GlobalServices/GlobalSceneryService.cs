@@ -65,6 +65,11 @@ namespace TellaDor.Services
 
         public void GlobalInitialization()
         {
+            IsServiceReady = true;
+            if (OnServiceReady != null)
+            {
+                OnServiceReady(this);
+            }
         }
 
         public string ServiceName
