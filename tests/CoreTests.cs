@@ -29,7 +29,7 @@ namespace Program.Tests
             Engine.Run(2);
             onGui.SetButtonValue("ProfilingWindow", false);
             Assert.Contains("Debugger Manager", IMGUIPass.Drawn);
-            foreach (var click in new[] { "System", "FPS", "Services", "Environment", "Debug", "Scenes" })
+            foreach (var click in new[] { "System", "FPS", "Services", "Environment", "Debug", "Scenes", "PostProcessV2" })
             {
                 IMGUIPass.Click(click);
                 Engine.Run(1);
@@ -39,6 +39,7 @@ namespace Program.Tests
             Assert.Contains("FPS: 60", IMGUIPass.Drawn);
             Assert.Contains("Weather: SUNNY", IMGUIPass.Drawn);
             Assert.Contains("Testland", IMGUIPass.Drawn);
+            Assert.Contains("Profile not found!", IMGUIPass.Drawn);
         }
 
         [Fact]
