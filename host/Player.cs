@@ -122,6 +122,7 @@ namespace Host
                 .SetValue(vehicleDatabase.AddComponent<VehicleDatabaseService>(), ScriptableObject.CreateInstance<VehicleDatabase.DataModelManager>());
             simulatorInstaller.VehicleDatabasePrefab = vehicleDatabase;
             new GameObject("ProductConfigurator").transform.SetParent(bootScene.transform);
+            CoreScene.Build(bootScene);
 
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();
             context.Installers.Add(simulatorInstaller);
@@ -207,11 +208,14 @@ namespace Host
             var data = manager.AddComponent<Rewired.InputManager>().userData;
             data.AddAction(RewiredActions.Debug_MonitorSettings, "MonitorSettings", Rewired.InputActionType.Button);
             data.AddAction(RewiredActions.Exercise_EscapePressed, "EscapePressed", Rewired.InputActionType.Button);
+            data.AddAction(RewiredActions.Debug_ProfilingWindow, "ProfilingWindow", Rewired.InputActionType.Button);
             var onGui = data.AddCustomController("OnGUI");
             onGui.AddButton("MonitorSettings");
             onGui.AddButton("EscapePressed");
+            onGui.AddButton("ProfilingWindow");
             data.AddPlayer(0, "Player0").AssignCustomController(onGui).AddCustomControllerMap(onGui)
-                .Map(RewiredActions.Debug_MonitorSettings, "MonitorSettings").Map(RewiredActions.Exercise_EscapePressed, "EscapePressed");
+                .Map(RewiredActions.Debug_MonitorSettings, "MonitorSettings").Map(RewiredActions.Exercise_EscapePressed, "EscapePressed")
+                .Map(RewiredActions.Debug_ProfilingWindow, "ProfilingWindow");
             manager.SetActive(true);
         }
 

@@ -47,8 +47,9 @@ namespace Program.Tests
             BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
             player.SimulatorFsm.SendEvent(SimulatorFsm.Exit);
 
-            Assert.True(player.Run(60), player.SimulatorFsm.ActiveStateName);
+            var logged = CoreTests.Logged(() => Assert.True(player.Run(60), player.SimulatorFsm.ActiveStateName));
             Assert.Empty(SocratesServer.LoggedIn);
+            Assert.Contains(logged, line => line.EndsWith(">>Proceso final batch"));
         }
 
         [Fact]

@@ -51,6 +51,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallGlobalServices();
         InstallSceneOrchestrator();
         InstallFlow();
+        InstallCore();
     }
 
     /// <summary>
@@ -68,6 +69,14 @@ public class SimulatorInstaller : MonoInstaller
         Container.DeclareSignal<ExitGUIControlSignal>();
         Container.DeclareSignal<TrainingManager.Signals.Camera2DModeSignal>();
         Container.DeclareSignal<TrainingManager.Signals.Camera3DModeSignal>();
+    }
+
+    /// <summary>
+    /// The fingerprint reader's service (it runs the reader's program, ticked until the program exits).
+    /// </summary>
+    private void InstallCore()
+    {
+        Container.BindInterfacesTo<NitgenFingerprintService>().AsSingle();
     }
 
     private void InstallGlobalServices()
@@ -100,7 +109,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefab(VehicleDatabasePrefab).AsSingle();
         Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();
         Container.BindInterfacesTo<NetworkMessageService>().AsSingle();
-        Container.BindInterfacesAndSelfTo<RegistryService>().FromNewComponentOn(globalServices).AsSingle();
+        Container.BindInterfacesAndSelfTo<RegistryService>().FromComponentInNewPrefabResource("RegistryService").AsSingle();
 
         Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(ServicesInitializationList.GlobalInitializationOrder);
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();
