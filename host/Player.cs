@@ -71,7 +71,7 @@ namespace Host
             Engine.Reset();
             Application.dataPath = Path.Combine(FindRoot(), "src", "Assets");
 
-            BuildInputManager();
+            InputManagerData.Build();
             bootScene = new GameObject("Boot");
             bootScene.SetActive(false);
             var installers = new GameObject("Installers");
@@ -167,22 +167,6 @@ namespace Host
             var scenes = ScriptableObject.CreateInstance<ScenesData>();
             typeof(ScenesLocalizedData).GetField("_envSetting", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scenes.Data[0], environment);
             return scenes;
-        }
-
-        /// <summary>
-        /// The scene's Rewired input manager: the player the input service reads, with the actions that the start-up
-        /// subscribes to, fed by the on-screen (OnGUI) custom controller.
-        /// </summary>
-        private static void BuildInputManager()
-        {
-            var manager = new GameObject("Rewired Input Manager");
-            manager.SetActive(false);
-            var data = manager.AddComponent<Rewired.InputManager>().userData;
-            data.AddAction(RewiredActions.Debug_MonitorSettings, "MonitorSettings", Rewired.InputActionType.Button);
-            var onGui = data.AddCustomController("OnGUI");
-            onGui.AddButton("MonitorSettings");
-            data.AddPlayer(0, "Player0").AssignCustomController(onGui).AddCustomControllerMap(onGui).Map(RewiredActions.Debug_MonitorSettings, "MonitorSettings");
-            manager.SetActive(true);
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ namespace Host
             var mode = (Mode)Enum.Parse(typeof(Mode), Argument(args, "-SimMode") ?? Mode.Simulation.ToString(), true);
             var frames = int.Parse(Argument(args, "-Frames") ?? "1800");
             var player = new Player(mode, Argument(args, "-Exercise"));
+            new KeyboardLines(Console.In);
             player.Boot();
             if (player.Run(frames))
             {

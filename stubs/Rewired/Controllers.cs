@@ -1,6 +1,8 @@
 // Stand-in for Rewired's controllers and maps: a Controller has elements (axes and buttons) that report values;
-// a Joystick is a hardware device and reports nothing pressed here, a CustomController reports what code sets into
-// it. A ControllerMap ties the elements of a player's controller to actions (ActionElementMap).
+// a Joystick is a hardware device and reports nothing pressed here, the Keyboard reports the keys that
+// UnityEngine.Input holds, a CustomController reports what code sets into it. A ControllerMap ties the elements of a
+// player's controller to actions (ActionElementMap); it belongs to a map category and a layout (InputMapCategory,
+// InputLayout), by which code enables and disables maps.
 using System.Collections.Generic;
 using System.Linq;
 using Rewired.Data;
@@ -57,6 +59,60 @@ namespace Rewired
 
         /// <summary>The value of an element: 1 or 0 for a button, the position for an axis.</summary>
         internal abstract float GetElementValue(int elementIdentifierId);
+
+        /// <summary>The element of that name, null if the controller has none.</summary>
+        internal abstract ControllerElementIdentifier FindElement(string elementName);
+    }
+
+    /// <summary>The keyboard: one button element per key (its id is the KeyCode), pressed while UnityEngine.Input holds the key.</summary>
+    public sealed class Keyboard : Controller
+    {
+        internal Keyboard(int id) : base(id, "Keyboard", ControllerType.Keyboard)
+        {
+        }
+
+        internal override float GetElementValue(int elementIdentifierId) => UnityEngine.Input.GetKey((UnityEngine.KeyCode)elementIdentifierId) ? 1f : 0f;
+
+        internal override ControllerElementIdentifier FindElement(string elementName)
+        {
+            UnityEngine.KeyCode key;
+            return System.Enum.TryParse(elementName, out key) && key != UnityEngine.KeyCode.None ? new ControllerElementIdentifier((int)key, key.ToString(), ControllerElementType.Button) : null;
+        }
+    }
+
+    /// <summary>A category of maps (e.g. "Default", "Camera").</summary>
+    public sealed class InputMapCategory
+    {
+        internal InputMapCategory(int id, string name)
+        {
+            this.id = id;
+            this.name = name;
+        }
+
+        public int id { get; }
+
+        public string name { get; }
+    }
+
+    /// <summary>A layout of the maps of a type of controller (e.g. a keyboard layout).</summary>
+    public sealed class InputLayout
+    {
+        internal InputLayout(int id, string name)
+        {
+            this.id = id;
+            this.name = name;
+        }
+
+        public int id { get; }
+
+        public string name { get; }
+    }
+
+    /// <summary>Which way an element moves an axis action.</summary>
+    public enum Pole
+    {
+        Positive,
+        Negative
     }
 
     /// <summary>A joystick device. There is no input hardware here: its elements report nothing pressed.</summary>
@@ -67,6 +123,8 @@ namespace Rewired
         }
 
         internal override float GetElementValue(int elementIdentifierId) => 0f;
+
+        internal override ControllerElementIdentifier FindElement(string elementName) => null;
     }
 
     /// <summary>A controller whose element values are set by code, usually in ReInput.InputSourceUpdateEvent.</summary>
@@ -91,6 +149,8 @@ namespace Rewired
         public void SetAxisValue(string name, float value) => Set(Find(name, ControllerElementType.Axis), value);
 
         public void SetAxisValueById(int axisIdentifierId, float value) => Set(Find(axisIdentifierId, ControllerElementType.Axis), value);
+
+        internal override ControllerElementIdentifier FindElement(string elementName) => elements.FirstOrDefault(e => e.name == elementName);
 
         internal override float GetElementValue(int elementIdentifierId)
         {
@@ -158,17 +218,19 @@ namespace Rewired
     {
         private readonly List<ActionElementMap> maps = new List<ActionElementMap>();
 
-        internal ControllerMap(int id, Controller controller, ControllerMapData data, IList<InputAction> actions)
+        internal ControllerMap(int id, Controller controller, ControllerMapData data, IList<InputAction> actions, int categoryId, int layoutId)
         {
             this.id = id;
             this.controller = controller;
+            this.categoryId = categoryId;
+            this.layoutId = layoutId;
             enabled = data.enabled;
             foreach (var entry in data.Entries)
             {
-                var element = data.Controller.Elements.FirstOrDefault(e => e.name == entry.elementName);
+                var element = controller.FindElement(entry.elementName);
                 if (element == null || actions.All(a => a.id != entry.actionId))
                 {
-                    UnityEngine.Debug.LogWarning("Rewired: map of custom controller [" + controller.name + "] ties unknown element [" +
+                    UnityEngine.Debug.LogWarning("Rewired: map of controller [" + controller.name + "] ties unknown element [" +
                                                  entry.elementName + "] or action " + entry.actionId + "; the entry is ignored");
                     continue;
                 }
@@ -182,6 +244,10 @@ namespace Rewired
         public int id { get; }
 
         public int controllerId => controller.id;
+
+        public int categoryId { get; }
+
+        public int layoutId { get; }
 
         public ControllerType controllerType => controller.type;
 

@@ -1,6 +1,8 @@
 // Stand-in for the Rewired Input Manager (the component of the "Rewired Input Manager" GameObject) and its data
-// (Rewired.Data.UserData, what the Rewired editor stores): the actions, the custom controllers and their elements,
-// and the players with the custom controllers they get at start and the maps that tie those elements to actions.
+// (Rewired.Data.UserData, what the Rewired editor stores): the actions, the map categories and layouts, the custom
+// controllers and their elements, and the players with the custom controllers they get at start and the maps that tie
+// the elements of those controllers, or the keys of the keyboard, to actions. A player with a keyboard map gets the
+// keyboard at start.
 // The host fills userData before the component wakes (add it to an inactive GameObject, then activate it); on Awake
 // it initializes ReInput, on Update it reads the frame's input, on destroy it shuts Rewired down.
 using System.Collections.Generic;
@@ -51,8 +53,38 @@ namespace Rewired.Data
         private readonly List<InputAction> actions = new List<InputAction>();
         private readonly List<CustomControllerData> customControllers = new List<CustomControllerData>();
         private readonly List<PlayerData> players = new List<PlayerData>();
+        private readonly List<InputMapCategory> mapCategories = new List<InputMapCategory> { new InputMapCategory(0, "Default") };
+        private readonly List<KeyValuePair<ControllerType, InputLayout>> layouts = new List<KeyValuePair<ControllerType, InputLayout>>();
+
+        public UserData()
+        {
+            foreach (ControllerType type in System.Enum.GetValues(typeof(ControllerType)))
+            {
+                AddLayout(type, "Default");
+            }
+        }
 
         public IEnumerable<InputAction> Actions => actions;
+
+        /// <summary>The map categories; "Default" is always there.</summary>
+        public IEnumerable<InputMapCategory> MapCategories => mapCategories;
+
+        /// <summary>The map layouts of each type of controller; each type has "Default".</summary>
+        public IEnumerable<KeyValuePair<ControllerType, InputLayout>> Layouts => layouts;
+
+        public InputMapCategory AddMapCategory(string name)
+        {
+            var added = new InputMapCategory(mapCategories.Count, name);
+            mapCategories.Add(added);
+            return added;
+        }
+
+        public InputLayout AddLayout(ControllerType controllerType, string name)
+        {
+            var added = new InputLayout(layouts.Count(layout => layout.Key == controllerType), name);
+            layouts.Add(new KeyValuePair<ControllerType, InputLayout>(controllerType, added));
+            return added;
+        }
 
         public IEnumerable<CustomControllerData> CustomControllers => customControllers;
 
@@ -148,10 +180,18 @@ namespace Rewired.Data
             return this;
         }
 
-        /// <summary>Adds a map of the player's custom controller of that kind.</summary>
-        public ControllerMapData AddCustomControllerMap(CustomControllerData controller, bool enabled = true)
+        /// <summary>Adds a map of the player's custom controller of that kind, in a map category.</summary>
+        public ControllerMapData AddCustomControllerMap(CustomControllerData controller, bool enabled = true, string category = "Default")
         {
-            var map = new ControllerMapData(controller, enabled);
+            var map = new ControllerMapData(ControllerType.Custom, controller, enabled, category, "Default");
+            maps.Add(map);
+            return map;
+        }
+
+        /// <summary>Adds a keyboard map, in a map category and a keyboard layout; the player gets the keyboard.</summary>
+        public ControllerMapData AddKeyboardMap(bool enabled = true, string category = "Default", string layout = "Default")
+        {
+            var map = new ControllerMapData(ControllerType.Keyboard, null, enabled, category, layout);
             maps.Add(map);
             return map;
         }
@@ -161,13 +201,23 @@ namespace Rewired.Data
     {
         private readonly List<(int actionId, string elementName, bool invert)> entries = new List<(int, string, bool)>();
 
-        internal ControllerMapData(CustomControllerData controller, bool enabled)
+        internal ControllerMapData(ControllerType controllerType, CustomControllerData controller, bool enabled, string category, string layout)
         {
+            this.controllerType = controllerType;
             Controller = controller;
             this.enabled = enabled;
+            categoryName = category;
+            layoutName = layout;
         }
 
+        public ControllerType controllerType { get; }
+
+        /// <summary>The custom controller the map is for; null for a keyboard map.</summary>
         public CustomControllerData Controller { get; }
+
+        public string categoryName { get; }
+
+        public string layoutName { get; }
 
         public bool enabled { get; }
 
@@ -178,6 +228,12 @@ namespace Rewired.Data
         {
             entries.Add((actionId, elementName, invert));
             return this;
+        }
+
+        /// <summary>Ties a key of the keyboard to the action: pressed it gives 1, or -1 for the negative pole of an axis.</summary>
+        public ControllerMapData MapKey(int actionId, KeyCode key, Pole axisContribution = Pole.Positive)
+        {
+            return Map(actionId, key.ToString(), axisContribution == Pole.Negative);
         }
     }
 }

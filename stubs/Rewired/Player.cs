@@ -36,6 +36,9 @@ namespace Rewired
 
         public string descriptiveName { get; }
 
+        /// <summary>Whether the player is playing: a player that is not gets no input from its controllers.</summary>
+        public bool isPlaying { get; set; } = true;
+
         public ControllerHelper controllers { get; }
 
         public float GetAxis(int actionId) => State(actionId)?.value ?? 0f;
@@ -114,7 +117,7 @@ namespace Rewired
         {
             time = now;
             var contributions = controllers.maps.EnabledMaps()
-                .Where(map => controllers.ContainsController(map.controller))
+                .Where(map => isPlaying && controllers.ContainsController(map.controller))
                 .SelectMany(map => map.AllMaps.Select(aem => new { aem, value = map.controller.GetElementValue(aem.elementIdentifierId) * (aem.invert ? -1f : 1f) }))
                 .ToLookup(item => item.aem.actionId);
             foreach (var state in states.Values)
@@ -270,6 +273,25 @@ namespace Rewired
             public void SetAllMapsEnabled(bool state)
             {
                 foreach (var map in maps)
+                {
+                    map.enabled = state;
+                }
+            }
+
+            /// <summary>Enables or disables the maps of that category, of every controller.</summary>
+            public void SetMapsEnabled(bool state, string categoryName)
+            {
+                foreach (var map in maps.Where(map => ReInput.mapping.GetMapCategory(map.categoryId)?.name == categoryName))
+                {
+                    map.enabled = state;
+                }
+            }
+
+            /// <summary>Enables or disables the maps of that type of controller in that category and layout.</summary>
+            public void SetMapsEnabled(bool state, ControllerType controllerType, string categoryName, string layoutName)
+            {
+                foreach (var map in maps.Where(map => map.controllerType == controllerType && ReInput.mapping.GetMapCategory(map.categoryId)?.name == categoryName &&
+                                                      ReInput.mapping.GetLayout(controllerType, map.layoutId)?.name == layoutName))
                 {
                     map.enabled = state;
                 }

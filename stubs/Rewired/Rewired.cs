@@ -44,9 +44,12 @@ namespace Rewired
         internal static void Initialize(InputManager owner, UserData data)
         {
             var actions = data.Actions.ToList();
+            var categories = data.MapCategories.ToList();
+            var layouts = data.Layouts.ToList();
             var players = new List<Player>();
             int controllerId = 0;
             int mapId = 0;
+            var keyboard = new Keyboard(controllerId++);
             foreach (var playerData in data.Players)
             {
                 var player = new Player(playerData.id, playerData.name, actions);
@@ -60,23 +63,34 @@ namespace Rewired
 
                 foreach (var mapData in playerData.Maps)
                 {
-                    CustomController controller;
-                    if (!made.TryGetValue(mapData.Controller, out controller))
+                    CustomController custom = null;
+                    if (mapData.controllerType == ControllerType.Custom && !made.TryGetValue(mapData.Controller, out custom))
                     {
                         UnityEngine.Debug.LogWarning("Rewired: player [" + player.name + "] has a map for custom controller [" +
                                                      mapData.Controller.name + "] that is not assigned to it; the map is ignored");
                         continue;
                     }
 
-                    player.controllers.maps.AddMap(new ControllerMap(mapId++, controller, mapData, actions));
+                    var category = categories.FirstOrDefault(c => c.name == mapData.categoryName);
+                    var layout = layouts.Where(l => l.Key == mapData.controllerType).Select(l => l.Value).FirstOrDefault(l => l.name == mapData.layoutName);
+                    if (category == null || layout == null)
+                    {
+                        UnityEngine.Debug.LogWarning("Rewired: player [" + player.name + "] has a map in unknown category [" + mapData.categoryName +
+                                                     "] or layout [" + mapData.layoutName + "]; the map is ignored");
+                        continue;
+                    }
+
+                    Controller controller = custom ?? (Controller)keyboard;
+                    player.controllers.AddController(controller, false);
+                    player.controllers.maps.AddMap(new ControllerMap(mapId++, controller, mapData, actions, category.id, layout.id));
                 }
 
                 players.Add(player);
             }
 
             playerHelper = new PlayerHelper(players);
-            mappingHelper = new MappingHelper(actions);
-            controllerHelper = new ControllerHelper(players);
+            mappingHelper = new MappingHelper(actions, categories, layouts);
+            controllerHelper = new ControllerHelper(players, keyboard);
             Owner = owner;
             isReady = true;
         }
@@ -141,13 +155,28 @@ namespace Rewired
         public sealed class MappingHelper
         {
             private readonly List<InputAction> actions;
+            private readonly List<InputMapCategory> categories;
+            private readonly List<KeyValuePair<ControllerType, InputLayout>> layouts;
 
-            internal MappingHelper(List<InputAction> actions)
+            internal MappingHelper(List<InputAction> actions, List<InputMapCategory> categories, List<KeyValuePair<ControllerType, InputLayout>> layouts)
             {
                 this.actions = actions;
+                this.categories = categories;
+                this.layouts = layouts;
             }
 
             public IEnumerable<InputAction> Actions => actions;
+
+            public IEnumerable<InputMapCategory> MapCategories => categories;
+
+            /// <summary>The map category of that id, null if there is none.</summary>
+            public InputMapCategory GetMapCategory(int mapCategoryId) => categories.FirstOrDefault(c => c.id == mapCategoryId);
+
+            /// <summary>The layouts of the maps of that type of controller.</summary>
+            public IList<InputLayout> MapLayouts(ControllerType controllerType) => layouts.Where(l => l.Key == controllerType).Select(l => l.Value).ToList();
+
+            /// <summary>The layout of that id for that type of controller, null if there is none.</summary>
+            public InputLayout GetLayout(ControllerType controllerType, int layoutId) => MapLayouts(controllerType).FirstOrDefault(l => l.id == layoutId);
         }
 
         public sealed class ControllerHelper
@@ -157,10 +186,13 @@ namespace Rewired
             // Joysticks are hardware devices: there are none to find here.
             private readonly List<Joystick> joysticks = new List<Joystick>();
 
-            internal ControllerHelper(List<Player> players)
+            internal ControllerHelper(List<Player> players, Keyboard keyboard)
             {
                 this.players = players;
+                Keyboard = keyboard;
             }
+
+            public Keyboard Keyboard { get; }
 
             public IList<Joystick> Joysticks => joysticks.AsReadOnly();
 

@@ -34,7 +34,7 @@ public class SimulatorInstaller : MonoInstaller
     /// <summary>
     /// The Rewired player whose actions drive the simulator.
     /// </summary>
-    public string InputPlayerName = "Player0";
+    public string InputPlayerName = "Automotive";
 
     /// <summary>
     /// Prefab of the network manager (SimNetworkManager).
@@ -74,7 +74,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOn(globalServices).AsSingle();
         Container.BindInterfacesTo<GlobalLocutionService>().FromNewComponentOn(globalServices).AsSingle();
         Container.Bind<string>().WithId("InputPlayerName").FromInstance(InputPlayerName);
-        Container.BindInterfacesTo<RewiredInputSystem>().FromNewComponentOn(globalServices).AsSingle();
+        InputInstaller.Install(Container, globalServices);
         Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
         Container.Bind<IGlobalVRService>().To<DummyGlobalVRService>().AsSingle();

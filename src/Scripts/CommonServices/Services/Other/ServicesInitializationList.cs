@@ -31,6 +31,7 @@ namespace TellaDor.Services
             {typeof (IGlobalCameraService)},
             {typeof (IGUIService)},
             {typeof (IInputService)},
+            {typeof (IHeadTrackingService)},
             {typeof (INetworkService)},
             {typeof (INetworkMessageService)},
             {typeof (IRegistryService)},
