@@ -11,6 +11,9 @@ namespace VehicleDynamics.Input {
         public int tiltId = 0x132;
 
         public override void Update() {
+            if(!isReady) { return; }
+            component.SetLiftInput(inputService.GetAxis(liftId));
+            component.SetTiltInput(inputService.GetAxis(tiltId));
         }
     }
 }
