@@ -192,12 +192,14 @@ namespace UnityEngine
             Engine.Unregister(this);
         }
 
-        // Instantiate: copies this hierarchy dormant, then remaps the references that point inside it.
+        // Instantiate: copies this hierarchy dormant, then remaps the references that point inside it. Serialized plain
+        // objects (instances of [Serializable] classes, alone or in lists and arrays) are copied, as Unity serializes
+        // them by value: a clone never shares them with its original.
         internal static GameObject CloneHierarchy(GameObject source, Transform parent, bool worldPositionStays)
         {
-            var map = new Dictionary<object, object>();
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var clone = CopyDormant(source, map);
-            foreach (var pair in map)
+            foreach (var pair in map.ToList())
             {
                 if (pair.Value is Component c && !(c is Transform)) RemapFields(c, map);
             }
@@ -254,6 +256,20 @@ namespace UnityEngine
                     var value = f.GetValue(target);
                     if (value == null || f.FieldType.IsValueType || value is string) continue;
                     if (map.TryGetValue(value, out var mapped)) f.SetValue(target, mapped);
+                    else if (IsPlainSerializable(value.GetType())) f.SetValue(target, CopyPlain(value, map));
+                    else if (value is Array plainArray && IsPlainSerializable(plainArray.GetType().GetElementType()))
+                    {
+                        var copy = (Array)plainArray.Clone();
+                        for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyPlain(copy.GetValue(i), map), i);
+                        f.SetValue(target, copy);
+                    }
+                    else if (value is System.Collections.IList plainList && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)
+                             && IsPlainSerializable(value.GetType().GetGenericArguments()[0]))
+                    {
+                        var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+                        foreach (var e in plainList) copy.Add(CopyPlain(e, map));
+                        f.SetValue(target, copy);
+                    }
                     else if (value is Array array && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     {
                         var copy = (Array)array.Clone();
@@ -273,6 +289,22 @@ namespace UnityEngine
                     }
                 }
             }
+        }
+
+        static bool IsPlainSerializable(Type t) =>
+            t.IsClass && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
+            && !(t.Namespace ?? string.Empty).StartsWith("System");
+
+        static readonly MethodInfo MemberwiseCloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        static object CopyPlain(object value, Dictionary<object, object> map)
+        {
+            if (value == null) return null;
+            if (map.TryGetValue(value, out var made)) return made;
+            var copy = MemberwiseCloneMethod.Invoke(value, null);
+            map[value] = copy;
+            RemapFields(copy, map);
+            return copy;
         }
 
         internal void ActivateClone()
