@@ -257,14 +257,14 @@ namespace UnityEngine
                     if (value == null || f.FieldType.IsValueType || value is string) continue;
                     if (map.TryGetValue(value, out var mapped)) f.SetValue(target, mapped);
                     else if (IsPlainSerializable(value.GetType())) f.SetValue(target, CopyPlain(value, map));
-                    else if (value is Array plainArray && IsPlainSerializable(plainArray.GetType().GetElementType()))
+                    else if (value is Array plainArray && IsPlainElement(plainArray.GetType().GetElementType()))
                     {
                         var copy = (Array)plainArray.Clone();
                         for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyPlain(copy.GetValue(i), map), i);
                         f.SetValue(target, copy);
                     }
                     else if (value is System.Collections.IList plainList && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)
-                             && IsPlainSerializable(value.GetType().GetGenericArguments()[0]))
+                             && IsPlainElement(value.GetType().GetGenericArguments()[0]))
                     {
                         var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
                         foreach (var e in plainList) copy.Add(CopyPlain(e, map));
@@ -295,11 +295,15 @@ namespace UnityEngine
             t.IsClass && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
             && !(t.Namespace ?? string.Empty).StartsWith("System");
 
+        // An element type whose values may be serialized plain objects (e.g. an abstract base of [Serializable] classes).
+        static bool IsPlainElement(Type t) =>
+            t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !(t.Namespace ?? string.Empty).StartsWith("System");
+
         static readonly MethodInfo MemberwiseCloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         static object CopyPlain(object value, Dictionary<object, object> map)
         {
-            if (value == null) return null;
+            if (value == null || !IsPlainSerializable(value.GetType())) return value;
             if (map.TryGetValue(value, out var made)) return made;
             var copy = MemberwiseCloneMethod.Invoke(value, null);
             map[value] = copy;
