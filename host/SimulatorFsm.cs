@@ -42,6 +42,7 @@ namespace Host
         public const string PopupData = "PopupData";
         public const string SimulatorInfo = "SimulatorInfo";
         public const string Cpf = "CPF";
+        public const string HeadTracking = "HeadTracking";
 
         /// <summary>
         /// The simulator FSM: the licence checks first (on "StartSimulator" and "StartTMSimulator"), then the login, the
@@ -138,7 +139,8 @@ namespace Host
             fsm.AddTransition("StartNetwork", FsmEvent.Finished.Name, "LoadExercise");
             fsm.AddState("LoadExercise", new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
             fsm.AddTransition("LoadExercise", "LOADED", "StartExercise");
-            fsm.AddState("StartExercise", new StartExerciseAction { startExerciseEvent = Event("STARTED") });
+            fsm.AddState("StartExercise", new HeadTrackingAction { EnableHT = new FsmBool(HeadTracking) }, new SetKeyboardModeAction(),
+                new StartExerciseAction { startExerciseEvent = Event("STARTED") });
             fsm.AddTransition("StartExercise", "STARTED", Exercise);
 
             // The exercise FSM runs the exercise and tells its end.

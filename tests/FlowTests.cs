@@ -26,6 +26,7 @@ namespace Program.Tests
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
             var session = SocratesServer.Sessions.Last();
             Assert.Equal("T-2", session.StudentID);
+            Assert.True(player.SimulatorFsm.FsmVariables.FindFsmBool(SimulatorFsm.HeadTracking).Value);
 
             BehindTheChecks.RunTo(player, SimulatorFsm.Results, 3600 + 600);
 
