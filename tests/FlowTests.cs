@@ -26,6 +26,7 @@ namespace Program.Tests
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
             var session = SocratesServer.Sessions.Last();
             Assert.Equal("T-2", session.StudentID);
+            Assert.True(player.SimulatorFsm.FsmVariables.FindFsmBool(SimulatorFsm.HeadTracking).Value);
 
             BehindTheChecks.RunTo(player, SimulatorFsm.Results, 3600 + 600);
 
@@ -47,8 +48,9 @@ namespace Program.Tests
             BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
             player.SimulatorFsm.SendEvent(SimulatorFsm.Exit);
 
-            Assert.True(player.Run(60), player.SimulatorFsm.ActiveStateName);
+            var logged = CoreTests.Logged(() => Assert.True(player.Run(60), player.SimulatorFsm.ActiveStateName));
             Assert.Empty(SocratesServer.LoggedIn);
+            Assert.Contains(logged, line => line.EndsWith(">>Proceso final batch"));
         }
 
         [Fact]

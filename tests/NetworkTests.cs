@@ -32,14 +32,12 @@ namespace Program.Tests
     public class NetworkTests
     {
         [Fact]
-        public void TheInstructorFindsTheSimulatorFollowsItsExerciseAndWeatherAndLeavesItRunning()
+        public void TheInstructorFindsTheSimulatorAndFollowsItsExerciseAndWeather()
         {
             int port = FreePort();
             var simulator = StartSimulator(port);
             var environment = simulator.Container.Resolve<IEnvironmentService>();
             environment.SetModifier(EnvironmentParams.TWeather.CLOUDY);
-            bool instructorClosed = false;
-            simulator.Container.Resolve<PIClosedNetSessionSignal>().Listen(() => instructorClosed = true);
             using var instructor = new Station(port);
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(Sessions)).Contains("127.0.0.1:" + port + ":Simulation")));
@@ -50,10 +48,22 @@ namespace Program.Tests
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "CLOUDY"));
             environment.SetModifier(EnvironmentParams.TWeather.RAINY);
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
+        }
+
+        [Fact]
+        public void TheInstructorsEscapeEndsTheSimulatorsExerciseAndTheSimulatorFinishesOnceTheInstructorHasClosed()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            bool instructorClosed = false;
+            simulator.Container.Resolve<PIClosedNetSessionSignal>().Listen(() => instructorClosed = true);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
 
             instructor.Call<object>(nameof(PressEscape));
-            Assert.True(RunUntil(instructor, () => instructorClosed));
-            Assert.Equal(SimulatorFsm.Exercise, simulator.SimulatorFsm.ActiveStateName);
+
+            Assert.True(RunUntil(instructor, () => simulator.SimulatorFsm.ActiveStateName == SimulatorFsm.Results), simulator.SimulatorFsm.ActiveStateName);
+            Assert.True(instructorClosed);
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
         }
 

@@ -34,7 +34,7 @@ public class SimulatorInstaller : MonoInstaller
     /// <summary>
     /// The Rewired player whose actions drive the simulator.
     /// </summary>
-    public string InputPlayerName = "Player0";
+    public string InputPlayerName = "Automotive";
 
     /// <summary>
     /// Prefab of the network manager (SimNetworkManager).
@@ -51,6 +51,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallGlobalServices();
         InstallSceneOrchestrator();
         InstallFlow();
+        InstallCore();
         InstallInstructor();
     }
 
@@ -82,6 +83,14 @@ public class SimulatorInstaller : MonoInstaller
         Container.DeclareSignal<TrainingManager.Signals.Camera3DModeSignal>();
     }
 
+    /// <summary>
+    /// The fingerprint reader's service (it runs the reader's program, ticked until the program exits).
+    /// </summary>
+    private void InstallCore()
+    {
+        Container.BindInterfacesTo<NitgenFingerprintService>().AsSingle();
+    }
+
     private void InstallGlobalServices()
     {
         Container.Bind<ISimulatorModes>().FromInstance(new SimulatorModes { Mode = SimulatorMode });
@@ -103,7 +112,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<GlobalAudioService>().FromNewComponentOn(globalServices).AsSingle();
         Container.BindInterfacesTo<GlobalLocutionService>().FromNewComponentOn(globalServices).AsSingle();
         Container.Bind<string>().WithId("InputPlayerName").FromInstance(InputPlayerName);
-        Container.BindInterfacesTo<RewiredInputSystem>().FromNewComponentOn(globalServices).AsSingle();
+        InputInstaller.Install(Container, globalServices);
         Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
         Container.Bind<IGlobalVRService>().To<DummyGlobalVRService>().AsSingle();
@@ -112,7 +121,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefab(VehicleDatabasePrefab).AsSingle();
         Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();
         Container.BindInterfacesTo<NetworkMessageService>().AsSingle();
-        Container.BindInterfacesAndSelfTo<RegistryService>().FromNewComponentOn(globalServices).AsSingle();
+        Container.BindInterfacesAndSelfTo<RegistryService>().FromComponentInNewPrefabResource("RegistryService").AsSingle();
 
         Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(ServicesInitializationList.GlobalInitializationOrder);
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();
