@@ -71,6 +71,7 @@ namespace UnityEngine.StandIn
             {
                 Time.BeginFixedStep();
                 foreach (var b in LiveBehaviours()) Send(b, "FixedUpdate");
+                if (Physics.autoSimulation) Physics.Simulate(Time.fixedDeltaTime);
                 StepCoroutines(c => c.Waiting is WaitForFixedUpdate);
             }
 

@@ -245,7 +245,7 @@ namespace UnityEngine
             return copy;
         }
 
-        static void RemapFields(object target, Dictionary<object, object> map)
+        static void RemapFields(object target, Dictionary<object, object> map, int depth = 0)
         {
             for (var type = target.GetType(); type != null && type != typeof(Component); type = type.BaseType)
             {
@@ -254,6 +254,12 @@ namespace UnityEngine
                     var value = f.GetValue(target);
                     if (value == null || f.FieldType.IsValueType || value is string) continue;
                     if (map.TryGetValue(value, out var mapped)) f.SetValue(target, mapped);
+                    else if (depth < 10 && Serializer.IsSerialized(f) && Serializer.IsNested(value))
+                    {
+                        // Unity copies the serialized objects nested in a component (and in its arrays and lists):
+                        // the clone gets its own, with their references remapped too.
+                        f.SetValue(target, CopyNested(value, map, depth + 1));
+                    }
                     else if (value is Array array && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     {
                         var copy = (Array)array.Clone();
@@ -274,6 +280,39 @@ namespace UnityEngine
                 }
             }
         }
+
+        static object CopyNested(object value, Dictionary<object, object> map, int depth)
+        {
+            if (value is Array array)
+            {
+                var copy = (Array)array.Clone();
+                for (int i = 0; i < copy.Length; i++)
+                {
+                    var e = copy.GetValue(i);
+                    if (e != null && map.TryGetValue(e, out var m)) copy.SetValue(m, i);
+                    else if (Serializer.IsNested(e)) copy.SetValue(CopyNested(e, map, depth), i);
+                }
+
+                return copy;
+            }
+
+            if (value is System.Collections.IList list)
+            {
+                var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+                foreach (var e in list)
+                {
+                    copy.Add(e != null && map.TryGetValue(e, out var m) ? m : Serializer.IsNested(e) ? CopyNested(e, map, depth) : e);
+                }
+
+                return copy;
+            }
+
+            var clone = MemberwiseCloneMethod.Invoke(value, null);
+            RemapFields(clone, map, depth);
+            return clone;
+        }
+
+        static readonly MethodInfo MemberwiseCloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         internal void ActivateClone()
         {

@@ -1,6 +1,7 @@
 // Stand-in for Unity's Physics queries: rays, lines and spheres tested against the enabled colliders of active
 // GameObjects by their world bounds (boxes; spheres as their enclosing box). Ignored collider pairs and layer pairs
-// are kept as set. No simulation runs.
+// are kept as set. Simulate (run by the player loop after each FixedUpdate while autoSimulation is on) moves the
+// rigidbodies (Rigidbody.Step).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -25,6 +26,8 @@ namespace UnityEngine
         public static float defaultContactOffset { get; set; } = 0.01f;
         public static int defaultSolverIterations { get; set; } = 6;
         public static int defaultSolverVelocityIterations { get; set; } = 1;
+
+        public static void Simulate(float step) => Rigidbody.Step(step);
 
         public static void IgnoreCollision(Collider collider1, Collider collider2) => IgnoreCollision(collider1, collider2, true);
 
@@ -98,10 +101,6 @@ namespace UnityEngine
 
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) =>
             OverlapSphere(position, radius, layerMask, queryTriggerInteraction).Length > 0;
-
-        public static void Simulate(float step)
-        {
-        }
 
         public static void SyncTransforms()
         {

@@ -1,7 +1,11 @@
 // Stand-in for Unity's Rigidbody: a body that keeps the values set on it (mass, velocities, constraints...).
-// No physics engine steps here: forces change the velocities they would give in one fixed step, and position and
-// rotation are its transform's.
+// Forces change the velocities they would give in one fixed step, and position and rotation are its transform's.
+// Each fixed step (Physics.Simulate) a non-kinematic body moves by its velocity and turns by its angular velocity,
+// less its drag; there is no gravity, contact or collision (nothing would hold a body up), and a joint brings the
+// body it is on back onto the body it connects (Joint.Follow).
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -115,6 +119,47 @@ namespace UnityEngine
             float falloff = explosionRadius > 0f ? 1f - distance / explosionRadius : 1f;
             var dir = (offset + Vector3.up * upwardsModifier).normalized;
             AddForce(dir * (explosionForce * falloff), mode);
+        }
+
+        /// <summary>One physics step of every body of the scene: the free ones move, then the jointed ones follow.</summary>
+        internal static void Step(float deltaTime)
+        {
+            var bodies = StandIn.Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.AllComponents())
+                .OfType<Rigidbody>().Where(b => !b.isKinematic).ToList();
+            var before = bodies.ToDictionary(b => b, b => b.position);
+            foreach (var body in bodies) body.Move(deltaTime);
+
+            foreach (var joint in StandIn.Engine.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.AllComponents()).OfType<Joint>())
+            {
+                var body = joint.GetComponent<Rigidbody>();
+                if (body != null && before.TryGetValue(body, out var start) && joint.Follow(body))
+                {
+                    body.velocity = (body.position - start) / deltaTime;
+                }
+            }
+        }
+
+        void Move(float deltaTime)
+        {
+            if (sleeping) return;
+            velocity *= 1f / (1f + deltaTime * drag);
+            angularVelocity *= 1f / (1f + deltaTime * angularDrag);
+            if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
+
+            var p = position + velocity * deltaTime;
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) p.x = position.x;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) p.y = position.y;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) p.z = position.z;
+            position = p;
+
+            var w = angularVelocity;
+            if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0f;
+            if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0f;
+            if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
+            if (w.sqrMagnitude > 0f)
+            {
+                rotation = Quaternion.AngleAxis(w.magnitude * deltaTime * Mathf.Rad2Deg, w.normalized) * rotation;
+            }
         }
 
         // The velocity change a force gives over one fixed step, by the force's mode.
