@@ -1,5 +1,6 @@
 // Stand-in for Vehicle Physics Pro's Gearbox block: keeps the gearbox settings and turns the gear inputs of the data bus
 // (manual gear, automatic mode, shift requests) into the engaged gear and mode. Shifts are instant (no shift time).
+// In D the automatic gearbox shifts up and down with the speed of the wheels.
 using UnityEngine;
 
 namespace VehiclePhysics
@@ -70,6 +71,25 @@ namespace VehiclePhysics
             data.Set(Channel.Vehicle, VehicleData.GearboxGear, gear);
             data.Set(Channel.Vehicle, VehicleData.GearboxMode, (int)mode);
             data.Set(Channel.Vehicle, VehicleData.GearboxShifting, 0);
+        }
+
+        /// <summary>Ratio of the engaged gear: negative in reverse, 0 in neutral.</summary>
+        internal float GearRatio()
+        {
+            if (gear > 0 && settings.forwardGearRatios != null && gear <= settings.forwardGearRatios.Length) return settings.forwardGearRatios[gear - 1];
+            if (gear < 0 && settings.reverseGearRatios != null && -gear <= settings.reverseGearRatios.Length) return -settings.reverseGearRatios[-gear - 1];
+            return 0.0f;
+        }
+
+        /// <summary>In D, shifts up when the drivetrain (the rpm the wheels would give the engine in this gear) nears the
+        /// engine's max rpm and down when it nears its idle rpm.</summary>
+        internal void AutoShift(DataBus data, float engineRpm, Engine.Settings engine)
+        {
+            if (settings.type != Type.Automatic || mode != AutomaticGear.D || settings.forwardGearRatios == null) return;
+            if (engineRpm > 0.85f * engine.maxRpm && gear < settings.forwardGearRatios.Length) gear++;
+            else if (engineRpm < 1.3f * engine.idleRpm && gear > 1) gear--;
+            else return;
+            data.Set(Channel.Vehicle, VehicleData.GearboxGear, gear);
         }
     }
 }

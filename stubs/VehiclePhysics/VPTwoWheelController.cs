@@ -7,7 +7,5 @@ namespace VehiclePhysics
         public bool forceKeepVertical = true;
         public bool autoEquilibrium = true;
         public float equilibriumFactor = 1.0f;
-        /// <summary>Steering angle of the front wheel at full steering input, in degrees.</summary>
-        public float maxSteerAngle = 35.0f;
     }
 }

@@ -1,6 +1,13 @@
 // Stand-in for Vehicle Physics Pro's VPVehicleController: the standard wheeled vehicle. Keeps its drivetrain settings
-// (engine, clutch, gearbox, retarder, differential, torque splitter, tires, speed control) and, when enabled, makes the
-// Engine, Gearbox, Retarder and Differential blocks over them (so changes to these settings reach the blocks).
+// (engine, clutch, gearbox, retarder, differential, torque splitter, tires, speed control, brakes, steer angle) and, when
+// enabled, makes the Engine, Gearbox, Retarder and Differential blocks over them (so changes to these settings reach
+// the blocks). Each physics step it does the plain longitudinal work: the engine torque goes through the clutch (a
+// disk that slips up to its torque, or a torque converter) and the engaged gear and final drive to the wheels; the
+// brakes, the handbrake and the rolling resistance hold it back; the result is the speed along the vehicle's forward
+// axis, which it gives the rigidbody (pulling the mass of the bodies jointed to it too), turning it as the steered
+// front wheels say (no tire or suspension model).
+using UnityEngine;
+
 namespace VehiclePhysics
 {
     public class VPVehicleController : VehicleBase
@@ -13,13 +20,180 @@ namespace VehiclePhysics
         public TorqueSplitter.Settings torqueSplitter = new TorqueSplitter.Settings();
         public TireFriction tireFriction = new TireFriction();
         public SpeedControl.Settings speedControl = new SpeedControl.Settings();
+        public Brakes.Settings brakes = new Brakes.Settings();
+        /// <summary>Steer angle (degrees) of the front wheels at full steering input.</summary>
+        public float maxSteerAngle = 35.0f;
+
+        const float Gravity = 9.81f;
+        /// <summary>Slip (rad/s) under which a disk clutch that can hold the torque locks.</summary>
+        const float LockSlip = 2.0f;
+
+        Engine m_engine;
+        Gearbox m_gearbox;
+        Retarder m_retarder;
+        Differential m_differential;
 
         protected override void OnInitialize()
         {
-            AddInternalObject(new Engine(engine, clutch));
-            AddInternalObject(new Gearbox(gearbox));
-            AddInternalObject(new Retarder(retarder));
-            AddInternalObject(new Differential(differential));
+            m_engine = new Engine(engine, clutch);
+            m_gearbox = new Gearbox(gearbox);
+            m_retarder = new Retarder(retarder);
+            m_differential = new Differential(differential);
+            AddInternalObject(m_engine);
+            AddInternalObject(m_gearbox);
+            AddInternalObject(m_retarder);
+            AddInternalObject(m_differential);
+        }
+
+        protected override void DoUpdateBlocks(float deltaTime)
+        {
+            m_gearbox.Update(data, deltaTime);
+            m_engine.ReadKey(data);
+
+            Rigidbody rb = cachedRigidbody;
+            bool free = rb != null && !rb.isKinematic;
+            float mass = rb != null ? TrainMass(rb) : 1000.0f;
+            float v = speed;
+            float radius = WheelRadius();
+
+            float throttle = Engine.Throttle(data);
+            if (speedControl.speedLimiter && v >= speedControl.speedLimit) throttle = 0.0f;
+            float engineTorque = m_engine.Torque(throttle);
+
+            // Engine torque to force at the wheels, through the engaged gear and the final drive.
+            float ratio = m_gearbox.GearRatio() * differential.gearRatio;
+            float k = ratio / radius;
+            float ie = Mathf.Max(engine.inertia, 0.01f);
+            float omega = m_engine.angularVelocity;
+            float omegaDrivetrain = v * k;
+
+            float force = 0.0f;
+            bool locked = false;
+            bool coupled = ratio != 0.0f && free;
+            if (!coupled)
+            {
+                m_engine.Turn(engineTorque, deltaTime);
+            }
+            else if (clutch.type == Engine.ClutchType.DiskFriction)
+            {
+                float engagement = 1.0f - Mathf.Clamp01(data.Get(Channel.Input, InputData.Clutch) / 10000.0f);
+                float capacity = engagement * clutch.maxTorqueTransfer;
+                float slip = omega - omegaDrivetrain;
+                float lockedAcceleration = engineTorque * k / (mass + ie * k * k);
+                float lockedClutchTorque = engineTorque - ie * lockedAcceleration * k;
+                if (Mathf.Abs(slip) < LockSlip && Mathf.Abs(lockedClutchTorque) <= capacity)
+                {
+                    force = lockedClutchTorque * k;
+                    locked = true;
+                    m_engine.angularVelocity = Mathf.Max(0.0f, (v + force / mass * deltaTime) * k);
+                }
+                else
+                {
+                    float clutchTorque = capacity * Mathf.Sign(slip);
+                    force = clutchTorque * k;
+                    m_engine.Turn(engineTorque - clutchTorque, deltaTime);
+                    float newDrivetrain = (v + force / mass * deltaTime) * k;
+                    if (Mathf.Sign(m_engine.angularVelocity - newDrivetrain) != Mathf.Sign(slip))
+                        m_engine.angularVelocity = Mathf.Max(0.0f, newDrivetrain);
+                }
+            }
+            else
+            {
+                // Torque converter / fluid coupling: the torque follows the slip between the engine and the drivetrain.
+                float coupling = 0.3f * engine.peakRpmTorque / Mathf.Max(engine.idleRpm * 2.0f * Mathf.PI / 60.0f, 1.0f);
+                float converterTorque = Mathf.Clamp(coupling * (omega - omegaDrivetrain), -engine.peakRpmTorque, engine.peakRpmTorque);
+                force = converterTorque * k;
+                m_engine.Turn(engineTorque - converterTorque, deltaTime);
+            }
+
+            if (free)
+            {
+                float newSpeed = v + force / mass * deltaTime;
+
+                // Brakes, handbrake and rolling resistance hold the vehicle back, down to standstill.
+                float brake = Mathf.Clamp01(data.Get(Channel.Input, InputData.Brake) / 10000.0f);
+                float handbrake = Mathf.Clamp01(data.Get(Channel.Input, InputData.Handbrake) / 10000.0f);
+                float brakeTorque = brake * brakes.maxBrakeTorque;
+                float handbrakeTorque = handbrake * brakes.handbrakeTorque;
+                int wheels = Mathf.Max(wheelCount, 1);
+                // A wheel may have been given more brake torque since the last step (e.g. a parking brake).
+                float wheelBrakeTorque = 0.0f;
+                foreach (WheelState ws in wheelState)
+                    wheelBrakeTorque += Mathf.Max(ws.brakeTorque, brakeTorque);
+                if (wheelState.Length == 0) wheelBrakeTorque = brakeTorque;
+                float holdForce = (wheelBrakeTorque + handbrakeTorque * Mathf.Max(wheels / 2, 1)) / radius
+                    + brakes.rollingResistance * mass * Gravity;
+                float hold = holdForce / mass * deltaTime;
+                newSpeed = Mathf.Abs(newSpeed) <= hold ? 0.0f : newSpeed - Mathf.Sign(newSpeed) * hold;
+
+                // A disk clutch that holds the engine to the wheels makes it turn with them.
+                if (locked)
+                    m_engine.angularVelocity = Mathf.Max(0.0f, newSpeed * k);
+
+                Move(rb, newSpeed, deltaTime);
+                foreach (WheelState ws in wheelState)
+                {
+                    ws.brakeTorque = brakeTorque;
+                    ws.driveTorque = force * radius / wheels;
+                }
+            }
+
+            m_engine.Publish(data);
+            m_gearbox.AutoShift(data, Mathf.Abs(speed * k) * 60.0f / (2.0f * Mathf.PI), engine);
+            data.Set(Channel.Vehicle, VehicleData.Speed, (int)(speed * 1000.0f));
+        }
+
+        /// <summary>Gives the rigidbody the speed along the forward axis, turning it as the front wheels are steered
+        /// (the steering input turns them up to the max steer angle).</summary>
+        void Move(Rigidbody rb, float newSpeed, float deltaTime)
+        {
+            float steer = Mathf.Clamp(data.Get(Channel.Input, InputData.Steering) / 10000.0f, -1.0f, 1.0f);
+            float angle = steer * maxSteerAngle;
+            int front = GetWheelIndex(0);
+            float wheelbase = Wheelbase();
+            foreach (WheelState ws in wheelState)
+            {
+                if (ws.wheelCol != null && front >= 0 && Mathf.Abs(transform.InverseTransformPoint(ws.wheelCol.transform.position).z - transform.InverseTransformPoint(wheelState[front].wheelCol.transform.position).z) < 0.1f)
+                    ws.wheelCol.steerAngle = angle;
+            }
+
+            float yawRate = wheelbase > 0.0f ? newSpeed * Mathf.Tan(angle * Mathf.Deg2Rad) / wheelbase : 0.0f;
+            Vector3 up = transform.up;
+            rb.velocity = transform.forward * newSpeed + up * Vector3.Dot(rb.velocity, up);
+            rb.angularVelocity = up * yawRate;
+        }
+
+        /// <summary>The mass the vehicle moves: its own and that of the bodies jointed to it (its trailers).</summary>
+        static float TrainMass(Rigidbody rb)
+        {
+            float mass = rb.mass;
+            foreach (Joint joint in FindObjectsOfType<Joint>())
+            {
+                Rigidbody towed = joint.GetComponent<Rigidbody>();
+                if (joint.connectedBody == rb && towed != null && towed != rb && !towed.isKinematic)
+                    mass += TrainMass(towed);
+            }
+            return mass;
+        }
+
+        float WheelRadius()
+        {
+            foreach (WheelState ws in wheelState)
+                if (ws.wheelCol != null) return Mathf.Max(ws.wheelCol.radius, 0.05f);
+            return 0.4f;
+        }
+
+        float Wheelbase()
+        {
+            float min = float.MaxValue, max = float.MinValue;
+            foreach (WheelState ws in wheelState)
+            {
+                if (ws.wheelCol == null) continue;
+                float z = transform.InverseTransformPoint(ws.wheelCol.transform.position).z;
+                min = Mathf.Min(min, z);
+                max = Mathf.Max(max, z);
+            }
+            return max > min ? max - min : 0.0f;
         }
     }
 }

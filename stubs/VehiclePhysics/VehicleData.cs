@@ -13,7 +13,13 @@ namespace VehiclePhysics
         public const int EngineWorking = 3;
         /// <summary>1 while the starter is cranking.</summary>
         public const int EngineStarting = 4;
-        /// <summary>Engine fuel rate in g/s * 1000.</summary>
+        /// <summary>Part of the full throttle torque the engine gives * 1000.</summary>
+        public const int EngineLoad = 6;
+        /// <summary>Engine torque in Nm * 1000.</summary>
+        public const int EngineTorque = 7;
+        /// <summary>Engine power in kW * 1000.</summary>
+        public const int EnginePower = 8;
+        /// <summary>Engine intake flow (fuel and air) in kg/h * 1000.</summary>
         public const int EngineFuelRate = 9;
         /// <summary>Engaged gear: -1 reverse, 0 neutral, 1.. forward.</summary>
         public const int GearboxGear = 12;

@@ -10,9 +10,6 @@ namespace VehicleDynamics
     /// </summary>
     public class Engine : IEngine, IVehiclePhysicsReliant, IInternalObjectReliant
     {
-        // Energy of the fuel (diesel, kJ/g) and the part of it the engine turns into work.
-        const float FuelEnergyKJPerGram = 43f;
-        const float Efficiency = 0.35f;
         const float StallRpmRatio = 0.5f;
 
         private VehicleBase vehicle;
@@ -58,25 +55,26 @@ namespace VehicleDynamics
             return vehicle.data.Get(Channel.Vehicle, VehicleData.EngineRpm) / 1000f;
         }
 
-        /// <summary>Power in kW, worked out from the fuel the engine burns now.</summary>
+        /// <summary>Power in kW the engine gives now.</summary>
         public float Power()
         {
-            return GetEngineFuelRate() * FuelEnergyKJPerGram * Efficiency;
+            if (vehicle == null) return 0f;
+            return vehicle.data.Get(Channel.Vehicle, VehicleData.EnginePower) / 1000f;
         }
 
-        /// <summary>Torque in Nm at the current rpm.</summary>
+        /// <summary>Torque in Nm the engine gives now.</summary>
         public float Torque()
         {
-            float angularSpeed = Rpm() * 2f * Mathf.PI / 60f;
-            if (angularSpeed < 1f) return 0f;
-            return Power() * 1000f / angularSpeed;
+            if (vehicle == null) return 0f;
+            return vehicle.data.Get(Channel.Vehicle, VehicleData.EngineTorque) / 1000f;
         }
 
-        /// <summary>Fuel burnt now in g/s.</summary>
+        /// <summary>Fuel burnt now in g/s: the engine's intake flow on the bus (kg/h) less its air; none when no fuel
+        /// reaches the engine.</summary>
         public float GetEngineFuelRate()
         {
-            if (vehicle == null) return 0f;
-            return Utils.GetEngineFuelRate(vehicle) * (isFuelFlowBlocked ? 0f : fuelRatio);
+            if (vehicle == null || engine == null) return 0f;
+            return Utils.GetEngineFuelRate(vehicle) / (3.6f * engine.settings.airFuelRatio) * (isFuelFlowBlocked ? 0f : fuelRatio);
         }
 
         public void SetFuelRatio(float ratio)
