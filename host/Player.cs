@@ -83,7 +83,7 @@ namespace Host
             network.AddComponent<SimNetworkManager>().autoCreatePlayer = false;
             simulatorInstaller.NetworkManagerPrefab = network;
             var vehicleDatabase = Resources.CreatePrefab("VehicleDatabase");
-            vehicleDatabase.AddComponent<VehiclePiecesCollection>();
+            VehiclePrefabs.Build(vehicleDatabase.AddComponent<VehiclePiecesCollection>());
             typeof(VehicleDatabaseService).GetField("dataModelManager", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(vehicleDatabase.AddComponent<VehicleDatabaseService>(), ScriptableObject.CreateInstance<VehicleDatabase.DataModelManager>());
             simulatorInstaller.VehicleDatabasePrefab = vehicleDatabase;

@@ -50,6 +50,7 @@ public class SimulatorInstaller : MonoInstaller
     {
         InstallGlobalServices();
         InstallSceneOrchestrator();
+        InstallVehicle();
     }
 
     private void InstallGlobalServices()
@@ -126,6 +127,17 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<SceneGUIService>().AsSingle();
         Container.Bind<ReplayFileManager>().AsSingle();
         Container.BindInterfacesAndSelfTo<RecordService>().FromNewComponentOnNewGameObject().AsSingle();
+    }
+
+    /// <summary>
+    /// The trainee's vehicle: the service that spawns it (and respawns it, and hands out its factories), the
+    /// creation of the run-time objects it is built from, and the scenery's spawn points.
+    /// </summary>
+    private void InstallVehicle()
+    {
+        Container.BindInterfacesTo<GameObjectCreationService>().AsSingle();
+        Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesTo<VehicleService>().AsSingle();
     }
 
     /// <summary>

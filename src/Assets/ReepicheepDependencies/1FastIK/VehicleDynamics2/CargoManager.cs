@@ -9,7 +9,8 @@ namespace VehicleDynamics
     /// <summary>
     /// The load a vehicle carries in its cargo space: how much (0..1 of the maximum load), where it sits along
     /// each axis and how viscous it is. The load adds its weight to the vehicle's rigidbody and moves the centre
-    /// of mass towards where it sits. Loose cargo bodies under it follow the vehicle when it is repositioned.
+    /// of mass towards where it sits. Loose cargo bodies under it follow the vehicle when it is repositioned. The load
+    /// is in place (OnLoadChanged) once the vehicle's physics runs with it.
     /// </summary>
     public class CargoManager : MonoBehaviour, ICargo, IVehiclePhysicsReliant
     {
@@ -36,6 +37,7 @@ namespace VehicleDynamics
         private Vector3 emptyCenterOfMass;
         private readonly List<Vector3> looseCargoLocalPositions = new List<Vector3>();
         private readonly List<Quaternion> looseCargoLocalRotations = new List<Quaternion>();
+        private bool settling;
 
         public event Action OnLoadChanged;
 
@@ -70,6 +72,16 @@ namespace VehicleDynamics
             }
 
             ApplyToPhysics();
+            settling = true;
+        }
+
+        private void FixedUpdate()
+        {
+            if (settling && vehicleBody != null && !vehicleBody.isKinematic)
+            {
+                settling = false;
+                OnLoadChanged?.Invoke();
+            }
         }
 
         public float FillLevel()

@@ -26,7 +26,7 @@ namespace VehicleDynamics
         private void Refresh()
         {
             nextRefresh = Time.time + RefreshInterval;
-            if (tractorBody == null) tractorBody = GetComponentInParent<Rigidbody>();
+            if (tractorBody == null) tractorBody = GetComponentInParent<Rigidbody>() ?? GetComponentInChildren<Rigidbody>();
 
             isCoupled = false;
             if (tractorBody == null) return;

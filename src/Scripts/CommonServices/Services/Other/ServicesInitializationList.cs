@@ -42,6 +42,9 @@ namespace TellaDor.Services
             {typeof (IDataBusService)},
             {typeof (ISceneryService)},
             {typeof (IEnvironmentService)},
+            {typeof (IGameObjectCreationService)},
+            {typeof (ISpawnPointService)},
+            {typeof (VehicleDynamics.IVehicleService)},
             {typeof (IRecordService)},
         };
     }

@@ -29,6 +29,12 @@ namespace VehicleFactory
 
         public SerializedSettings SerializedSettings { get; private set; }
 
+        /// <summary>The root of the vehicle: its user vehicle (of the vehicle's kind) with its dynamics.</summary>
+        public TellaDor.Vehicles.BaseUserVehicle InstantiateRoot()
+        {
+            return pieces.rootPrefab.Get<TellaDor.Vehicles.BaseUserVehicle>();
+        }
+
         public VPPIntegration InstantiatePhysics()
         {
             return pieces.physicsPrefab.Get<VPPIntegration>();

@@ -12,5 +12,6 @@ namespace VehicleFactory
         public VehiclePiece cargoPrefab;
         public VehiclePiece behindJointPrefab;
         public VehiclePiece lightsPrefab;
+        public VehicleDynamics.SerializedSettings serializedSettings;
     }
 }

@@ -41,6 +41,7 @@ namespace TellaDor.Vehicles
         {
             InstantiateBehindJointInFrontVehicle(frontVehicleController.transform);
             InstantiateTrailer();
+            joint = JointUtils.Create(frontVehicleController, vehiclePhysics);
         }
 
         private void InstantiateBehindJointInFrontVehicle(Transform parent)
@@ -107,7 +108,6 @@ namespace TellaDor.Vehicles
             var frontVechicleGearbox = frontVehicle.Dynamics.GetInteriorComponent<IGearbox>();
             if (frontVechicleGearbox.IsNotNull() && frontVechicleGearbox.IsAutomatic())
             {
-                joint = JointUtils.Create(frontVehicleController, vehiclePhysics);
                 MatchInertiaHandler.Setup(vehiclePhysics, frontVehicleController);
                 TriangleJointHandler.Setup(vehiclePhysics, model3D);
                 brakeAllWheelsOnParkingMode = new BrakeAllWheelsOnParkingMode(dynamics, frontVehicle);

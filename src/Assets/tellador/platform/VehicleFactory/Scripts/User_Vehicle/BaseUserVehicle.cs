@@ -138,12 +138,12 @@ namespace TellaDor.Vehicles {
             vehicleIntegration.Apply();
             dynamics.SetVehiclePhysics(vehiclePhysics);
 
+            ApplySerializedSettings();
+            ApplyParsedSettings();
+
             InitUserVehicleBehaviours();
             behaviourManager.InitWithDependencies();
             InjectDependencies();
-
-            ApplySerializedSettings();
-            ApplyParsedSettings();
 
             vehiclePhysics.enabled = false;
 

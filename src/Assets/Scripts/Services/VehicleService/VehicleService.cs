@@ -1,0 +1,458 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using TellaDor.Common.ScenarioCommon;
+using TellaDor.Exceptions;
+using TellaDor.Vehicles;
+using UnityEngine;
+using VehicleDatabase;
+using VehicleDynamics;
+using VehicleDynamics.Cargo;
+using VehicleFactory;
+using VehiclePhysics;
+using Zenject;
+
+namespace TellaDor.Services
+{
+    /// <summary>
+    /// Scene service of the trainee's vehicle. When the exercise loads it builds the vehicle its VEHICLE_TYPE names:
+    /// the vehicle database gives the vehicle and its piece collections, the factories build the motor vehicle and
+    /// then each trailer with the exercise's vehicle options (ParsedSettings), and the vehicle is put at the
+    /// exercise's SPAWN_POINT with its physics on. The services are told when it is ready; a respawn puts it
+    /// somewhere else the same way.
+    /// </summary>
+    public class VehicleService : AbstractService, IVehicleService, IVehicleSpawnerService, IVehicleFactoryService
+    {
+        private const string LogTag = "VehicleService";
+        private const string DefaultSpawnPoint = "1";
+
+        public const int VEHICLE_NOT_IN_DATABASE = 2;
+        public const int VEHICLE_PIECES_NOT_FOUND = 3;
+        public const int VEHICLE_SPAWN_FAILED = 4;
+
+        [Inject] private DiContainer container;
+        [Inject] private IContextService contextService;
+        [Inject] private IVehicleDatabaseService vehicleDatabase;
+        [Inject] private IGameObjectCreationService gameObjectCreationService;
+        [Inject] private ISpawnPointService spawnPointService;
+        [Inject] private StartSpawnSignal startSpawnSignal;
+        [Inject] private EndSpawnSignal endSpawnSignal;
+
+        private readonly List<Action> vehicleReadyCallbacks = new List<Action>();
+        private readonly List<VehiclePiece> pieces = new List<VehiclePiece>();
+        private GameObject root;
+        private BaseUserVehicle mainVehicle;
+        private BaseUserVehicle[] trailers = new BaseUserVehicle[0];
+        private bool isVehicleReady;
+
+        public VehicleService(ServiceHelper serviceHelper) : base(serviceHelper)
+        {
+        }
+
+        public override event ServiceReady OnServiceReady;
+        public override event ServiceInitializationFailed OnServiceFailed;
+
+        public event Action OnStartSpawn;
+        public event Action OnCompletedSpawn;
+        public event Action OnRemoteVehicle;
+
+        public IUserVehicle MainVehicle => mainVehicle;
+
+        public IUserVehicle[] Trailers => trailers.Cast<IUserVehicle>().ToArray();
+
+        public IUserVehicle LastVehicle => trailers.Length > 0 ? trailers[trailers.Length - 1] : mainVehicle;
+
+        public IRemoteVehicleHelper RemoteMotorVehicle { get; private set; }
+
+        public UserVehicleHelper StaticInfo { get; private set; }
+
+        public UserVehicleHelper RemoteStaticInfo { get; private set; }
+
+        public UserVehicleFactory UserVehicleFactory { get; private set; }
+
+        public MotorVehicleFactory MotorVehicleFactory { get; private set; }
+
+        public List<TrailerFactory> TrailerFactories { get; private set; } = new List<TrailerFactory>();
+
+        #region ISceneService
+
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
+            if (CheckInstance())
+            {
+                Fail(SERVICE_INITIALIZED_TWICE, string.Format(SERVICE_INITIALIZED_TWICE_ERRMSG, ServiceName));
+                return;
+            }
+
+            Dictionary<string, string> parameters = contextService.OriginalExerciseParameteres;
+            string vehicleType;
+            parameters.TryGetValue(ExerciseParamKeys.PARAM_VEHICLE_TYPE, out vehicleType);
+
+            StaticInfo = vehicleDatabase.GetByMenuKey(vehicleType);
+            if (StaticInfo == null)
+            {
+                Fail(VEHICLE_NOT_IN_DATABASE, string.Format("Vehicle [{0}] is not in the vehicle database", vehicleType));
+                return;
+            }
+
+            try
+            {
+                CreateFactories(StaticInfo, ParseSettings(parameters));
+            }
+            catch (InvalidOperationException e)
+            {
+                Fail(VEHICLE_PIECES_NOT_FOUND, string.Format("Vehicle [{0}] has no pieces: {1}", vehicleType, e.Message));
+                return;
+            }
+
+            logger.Log(LogTag, string.Format("Spawning vehicle [{0}] with {1} trailer(s)", vehicleType, TrailerFactories.Count));
+            LoadPieces(() => Spawn(parameters));
+        }
+
+        public void OnExerciseEndInScene()
+        {
+        }
+
+        public void FinalizeInScene()
+        {
+            foreach (var trailer in trailers.Reverse())
+            {
+                trailer.Dispose();
+            }
+
+            if (mainVehicle != null)
+            {
+                mainVehicle.Dispose();
+            }
+
+            foreach (var piece in pieces)
+            {
+                piece.Dispose();
+            }
+
+            if (root != null)
+            {
+                UnityEngine.Object.Destroy(root);
+            }
+
+            pieces.Clear();
+            vehicleReadyCallbacks.Clear();
+            mainVehicle = null;
+            trailers = new BaseUserVehicle[0];
+            isVehicleReady = false;
+            IsServiceReady = false;
+        }
+
+        #endregion
+
+        #region Vehicle
+
+        public void SubscribeVehicleReady(Action onVehicleReady)
+        {
+            if (onVehicleReady == null)
+            {
+                return;
+            }
+
+            if (isVehicleReady)
+            {
+                onVehicleReady();
+                return;
+            }
+
+            vehicleReadyCallbacks.Add(onVehicleReady);
+        }
+
+        public IEnumerator<IUserVehicle> GetEnumerator()
+        {
+            if (mainVehicle != null)
+            {
+                yield return mainVehicle;
+            }
+
+            foreach (var trailer in trailers)
+            {
+                yield return trailer;
+            }
+        }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        #endregion
+
+        #region IVehicleSpawnerService
+
+        public void RequestSpawnAt(int spawnPointIndex)
+        {
+            SpawnPointDescriptor spawnPoint = spawnPointService.GetSpawnPointByIndex(spawnPointIndex);
+            if (spawnPoint == null)
+            {
+                return;
+            }
+
+            RequestSpawnAt(spawnPoint.CalculatedSpawnPoint, spawnPoint.CalculatedRotation);
+        }
+
+        public void RequestSpawnAt(Vector3 position, Quaternion rotation)
+        {
+            if (mainVehicle == null || !isVehicleReady)
+            {
+                logger.LogWarning(LogTag, "No vehicle to spawn yet");
+                return;
+            }
+
+            StartSpawn();
+            foreach (var trailer in trailers.Reverse())
+            {
+                trailer.DisablePhysics();
+            }
+
+            mainVehicle.DisablePhysics();
+            Place(position, rotation);
+            EndSpawn();
+        }
+
+        #endregion
+
+        #region Spawn
+
+        /// <summary>The factories of the vehicle and of each of its trailers, over their piece collections.</summary>
+        private void CreateFactories(UserVehicleHelper vehicle, ParsedSettings settings)
+        {
+            int id = vehicle.UserVehicle.id;
+            VehiclePiecesCollection collections = vehicleDatabase.PiecesCollection;
+
+            UserVehiclePieceCollection userPieces = collections.GetUserVehiclePieceCollection(id);
+            MotorVehiclePieceCollection motorPieces = collections.GetMotorVehiclePieceCollection(id);
+            UserVehicleFactory = new UserVehicleFactory(userPieces);
+            MotorVehicleFactory = new MotorVehicleFactory(motorPieces, settings, motorPieces.serializedSettings);
+            AddPieces(userPieces.externalCameraPivotsPrefab);
+            AddPieces(motorPieces);
+            AddPieces(motorPieces.fuelTankPrefab, motorPieces.perceptionPrefab, motorPieces.cameraPivotPrefab, motorPieces.rearviewPivotsPrefab,
+                motorPieces.windshieldPrefab, motorPieces.piDrivingCameraPivotPrefab, motorPieces.gadget0Prefab, motorPieces.gadget1Prefab);
+
+            TrailerFactories = new List<TrailerFactory>();
+            foreach (int trailerId in vehicle.UserVehicle.trailers)
+            {
+                TrailerPieceCollection trailerPieces = collections.GetTrailerPieceCollection(trailerId);
+                TrailerFactories.Add(new TrailerFactory(trailerPieces, settings, trailerPieces.serializedSettings));
+                AddPieces(trailerPieces);
+                AddPieces(trailerPieces.frontJointPrefab);
+            }
+        }
+
+        private void AddPieces(VehiclePieceCollection collection)
+        {
+            AddPieces(collection.rootPrefab, collection.physicsPrefab, collection.model3DPrefab, collection.cargoPrefab,
+                collection.behindJointPrefab, collection.lightsPrefab);
+        }
+
+        private void AddPieces(params VehiclePiece[] collectionPieces)
+        {
+            pieces.AddRange(collectionPieces.Where(piece => piece != null && !pieces.Contains(piece)));
+        }
+
+        /// <summary>Loads every piece (from its prefab, the bundles or the network), then calls back.</summary>
+        private void LoadPieces(Action onLoaded)
+        {
+            var remaining = new List<VehiclePiece>(pieces);
+            foreach (var piece in pieces)
+            {
+                piece.SetSpawnServiceAndLoad(gameObjectCreationService, loaded =>
+                {
+                    remaining.Remove(loaded);
+                    if (remaining.Count == 0)
+                    {
+                        onLoaded();
+                    }
+                });
+            }
+        }
+
+        /// <summary>Builds the motor vehicle, then each trailer behind the one before, initializes them, puts them at
+        /// the spawn point and turns their physics on; the vehicle is ready once each of them is.</summary>
+        private void Spawn(Dictionary<string, string> parameters)
+        {
+            try
+            {
+                StartSpawn();
+                root = new GameObject("UserVehicle");
+
+                mainVehicle = MotorVehicleFactory.InstantiateRoot();
+                mainVehicle.Create(root.transform, MotorVehicleFactory, null, null);
+
+                var built = new List<BaseUserVehicle>();
+                BaseUserVehicle front = mainVehicle;
+                VehicleFactory.VehicleFactory frontFactory = MotorVehicleFactory;
+                foreach (var trailerFactory in TrailerFactories)
+                {
+                    BaseUserVehicle trailer = trailerFactory.InstantiateRoot();
+                    trailer.Create(root.transform, trailerFactory, front, frontFactory);
+                    built.Add(trailer);
+                    front = trailer;
+                    frontFactory = trailerFactory;
+                }
+
+                trailers = built.ToArray();
+
+                int pending = 1 + trailers.Length;
+                Action onReady = () =>
+                {
+                    if (--pending == 0)
+                    {
+                        VehicleReady();
+                    }
+                };
+
+                mainVehicle.Initialize(onReady);
+                foreach (var trailer in trailers)
+                {
+                    trailer.Initialize(onReady);
+                }
+
+                SpawnPointDescriptor spawnPoint = SpawnPoint(parameters);
+                if (spawnPoint == null)
+                {
+                    Fail(VEHICLE_SPAWN_FAILED, "The scenery has no spawn point for the vehicle");
+                    return;
+                }
+
+                Place(spawnPoint.CalculatedSpawnPoint, spawnPoint.CalculatedRotation);
+            }
+            catch (Exception e)
+            {
+                logger.LogException(e);
+                Fail(VEHICLE_SPAWN_FAILED, "The vehicle could not be spawned: " + e.Message);
+            }
+        }
+
+        private SpawnPointDescriptor SpawnPoint(Dictionary<string, string> parameters)
+        {
+            string value;
+            int index;
+            if (!parameters.TryGetValue(ExerciseParamKeys.PARAM_SPAWN_POINT, out value) || !int.TryParse(value, out index))
+            {
+                index = int.Parse(DefaultSpawnPoint);
+            }
+
+            return spawnPointService.GetSpawnPointByIndex(index);
+        }
+
+        /// <summary>Puts the vehicle and its trailers at the pose and turns their physics on, front to back.</summary>
+        private void Place(Vector3 position, Quaternion rotation)
+        {
+            mainVehicle.SetPosition(position, rotation);
+            foreach (var trailer in trailers)
+            {
+                trailer.SetPosition(position, rotation);
+            }
+
+            mainVehicle.EnablePhysics();
+            foreach (var trailer in trailers)
+            {
+                trailer.EnablePhysics();
+            }
+        }
+
+        private void VehicleReady()
+        {
+            isVehicleReady = true;
+            logger.Log(LogTag, "Vehicle ready: " + StaticInfo.MenuKey);
+            EndSpawn();
+
+            var callbacks = vehicleReadyCallbacks.ToArray();
+            vehicleReadyCallbacks.Clear();
+            foreach (var callback in callbacks)
+            {
+                callback();
+            }
+
+            if (!IsServiceReady)
+            {
+                IsServiceReady = true;
+                OnServiceReady?.Invoke(this);
+            }
+        }
+
+        private void StartSpawn()
+        {
+            OnStartSpawn?.Invoke();
+            startSpawnSignal.Fire();
+        }
+
+        private void EndSpawn()
+        {
+            OnCompletedSpawn?.Invoke();
+            endSpawnSignal.Fire();
+        }
+
+        private void Fail(int errorCode, string reason)
+        {
+            logger.LogError(LogTag, reason);
+            OnServiceFailed?.Invoke(this, JALTALORExceptionCode.SCENE_INITIALIZATION_FAULT, errorCode, reason);
+        }
+
+        #endregion
+
+        #region Exercise parameters
+
+        /// <summary>The vehicle options the exercise's parameters choose.</summary>
+        private static ParsedSettings ParseSettings(Dictionary<string, string> parameters)
+        {
+            var settings = new ParsedSettings();
+            settings.gearboxType = Value(parameters, ExerciseParamKeys.PARAM_TRANSMISSION_TYPE) == ExerciseParamKeys.TRANSMISSION_AUTOMATIC_PARAMVALUE
+                ? VehiclePhysics.Gearbox.Type.Automatic
+                : VehiclePhysics.Gearbox.Type.Manual;
+
+            float load;
+            if (float.TryParse(Value(parameters, ExerciseParamKeys.PARAM_WEIGHT_CHARGE), NumberStyles.Float, CultureInfo.InvariantCulture, out load))
+            {
+                settings.loadPercentage = Mathf.Clamp01(load);
+            }
+
+            settings.longitudinalLoadPosition = Position(Value(parameters, ExerciseParamKeys.PARAM_POSITION_CHARGE),
+                ExerciseParamKeys.BACK_POSITION_PARAMVALUE, ExerciseParamKeys.FRONT_POSITION_PARAMVALUE);
+            settings.lateralLoadPosition = Position(Value(parameters, ExerciseParamKeys.PARAM_LAT_POSITION_CHARGE),
+                ExerciseParamKeys.LEFT_POSITION_PARAMVALUE, ExerciseParamKeys.RIGHT_POSITION_PARAMVALUE);
+            settings.verticalLoadPosition = Position(Value(parameters, ExerciseParamKeys.PARAM_VERT_POSITION_CHARGE),
+                ExerciseParamKeys.BOTTOM_POSITION_PARAMVALUE, ExerciseParamKeys.TOP_POSITION_PARAMVALUE);
+
+            string viscosity = Value(parameters, ExerciseParamKeys.PARAM_CHARGE_VISCOSITY);
+            settings.viscosity = viscosity == ExerciseParamKeys.VISCOSITY_HIGH_PARAMVALUE ? ViscosityLevel.High
+                : viscosity == ExerciseParamKeys.VISCOSITY_MID_PARAMVALUE ? ViscosityLevel.Mid
+                : ViscosityLevel.Low;
+
+            settings.abs = IsActive(parameters, ExerciseParamKeys.PARAM_ABS);
+            settings.asr = IsActive(parameters, ExerciseParamKeys.PARAM_ASR);
+            settings.esp = IsActive(parameters, ExerciseParamKeys.PARAM_ESP);
+            settings.speedLimiter = IsActive(parameters, ExerciseParamKeys.PARAM_SPEED_LIMITER);
+            string cruise = Value(parameters, ExerciseParamKeys.PARAM_CRUISE_SPEED);
+            settings.cruiseControl = !string.IsNullOrEmpty(cruise) && cruise != ExerciseParamKeys.DEACTIVATE_PARAMVALUE && cruise != ExerciseParamKeys.NONE_PARAMVALUE;
+            settings.blindSpotSensor = IsActive(parameters, ExerciseParamKeys.PARAM_BLIND_SPOT_SENSOR);
+            settings.parkingSensor = IsActive(parameters, ExerciseParamKeys.PARAM_PARKING_SENSOR);
+            settings.inclinometer = IsActive(parameters, ExerciseParamKeys.PARAM_INCLINOMETER);
+            settings.chains = IsActive(parameters, ExerciseParamKeys.PARAM_CHAINS);
+            return settings;
+        }
+
+        private static string Value(Dictionary<string, string> parameters, string key)
+        {
+            string value;
+            return parameters.TryGetValue(key, out value) ? value : null;
+        }
+
+        private static bool IsActive(Dictionary<string, string> parameters, string key)
+        {
+            return Value(parameters, key) == ExerciseParamKeys.ACTIVATE_PARAMVALUE;
+        }
+
+        private static LoadPosition Position(string value, string inferior, string superior)
+        {
+            return value == inferior ? LoadPosition.Inferior : value == superior ? LoadPosition.Superior : LoadPosition.Middle;
+        }
+
+        #endregion
+    }
+}
