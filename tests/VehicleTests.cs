@@ -66,6 +66,74 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheTruckEngineStallsRefusesABlockedKeyAndStopsWithoutFuelOrWithAnEngineFailure()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var truck = player.Container.Resolve<IVehicleService>().MainVehicle;
+            var dynamics = (Vehicle)truck.Dynamics;
+            var engine = dynamics.GetInteriorComponent<IEngine>();
+            var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
+            var tank = dynamics.GetInteriorComponent<IFuelTank>();
+            void Start()
+            {
+                ignition.SetKeyStatus(IgnitionState.Ignite);
+                Engine.Run(2);
+                ignition.SetKeyStatus(IgnitionState.Drive);
+                Engine.Run(2);
+            }
+
+            Start();
+            dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);
+            dynamics.GetInteriorComponent<IGearbox>().SetManualGear(1);
+            Engine.Run(10);
+            Assert.True(engine.IsStalled());
+            Assert.False(engine.IsWorking());
+            dynamics.GetInteriorComponent<IGearbox>().SetManualGear(0);
+
+            ignition.SetBlocked(true);
+            Start();
+            Assert.False(engine.IsWorking());
+            ignition.SetBlocked(false);
+            Start();
+            Assert.True(engine.IsWorking());
+
+            truck.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.EngineFailure);
+            Engine.Run(2);
+            Assert.False(engine.IsWorking());
+            truck.BreakdownController.RepairAll();
+            ignition.SetKeyStatus(IgnitionState.Off);
+            Start();
+            Assert.True(engine.IsWorking());
+
+            tank.SetEmpty();
+            Engine.Run(3);
+            Assert.False(engine.IsWorking());
+            Assert.True(tank.IsReserve());
+        }
+
+        [Fact]
+        public void ARespawnPutsTheTruckAndItsTrailerAtTheOtherSpawnPoint()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var service = player.Container.Resolve<IVehicleService>();
+            int started = 0, completed = 0;
+            service.OnStartSpawn += () => started++;
+            service.OnCompletedSpawn += () => completed++;
+            var point = player.Container.Resolve<ISpawnPointService>().GetSpawnPointByIndex(2);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(2);
+
+            var truck = service.MainVehicle.Transform;
+            var trailer = service.Trailers.Single().Transform;
+            Assert.Equal(1, started);
+            Assert.Equal(1, completed);
+            Assert.True(Vector3.Distance(point.CalculatedSpawnPoint, truck.position) < 5f);
+            Assert.True(Vector3.Angle(point.transform.forward, truck.forward) < 1f);
+            Assert.True(Vector3.Dot(trailer.position - truck.position, truck.forward) < -5f);
+        }
+
+        [Fact]
         public void AVehicleTypeTheDatabaseDoesNotHoldFailsTheLoad()
         {
             var player = new Host.Player(TellaDor.SimulatorModes.Mode.Simulation, "FreePractice");

@@ -67,34 +67,51 @@ namespace VehiclePhysics
             float omega = m_engine.angularVelocity;
             float omegaDrivetrain = v * k;
 
+            // Brakes, handbrake and rolling resistance hold the vehicle back, down to standstill.
+            float brake = Mathf.Clamp01(data.Get(Channel.Input, InputData.Brake) / 10000.0f);
+            float handbrake = Mathf.Clamp01(data.Get(Channel.Input, InputData.Handbrake) / 10000.0f);
+            float brakeTorque = brake * brakes.maxBrakeTorque;
+            int wheels = Mathf.Max(wheelCount, 1);
+            // A wheel may have been given more brake torque since the last step (e.g. a parking brake).
+            float wheelBrakeTorque = wheelState.Length == 0 ? brakeTorque : 0.0f;
+            foreach (WheelState ws in wheelState)
+                wheelBrakeTorque += Mathf.Max(ws.brakeTorque, brakeTorque);
+            float holdForce = (wheelBrakeTorque + handbrake * brakes.handbrakeTorque * Mathf.Max(wheels / 2, 1)) / radius
+                + brakes.rollingResistance * mass * Gravity;
+
             float force = 0.0f;
-            bool locked = false;
+            float newSpeed = v;
             bool coupled = ratio != 0.0f && free;
             if (!coupled)
             {
                 m_engine.Turn(engineTorque, deltaTime);
+                newSpeed = Hold(v, holdForce / mass, deltaTime);
             }
             else if (clutch.type == Engine.ClutchType.DiskFriction)
             {
                 float engagement = 1.0f - Mathf.Clamp01(data.Get(Channel.Input, InputData.Clutch) / 10000.0f);
                 float capacity = engagement * clutch.maxTorqueTransfer;
                 float slip = omega - omegaDrivetrain;
-                float lockedAcceleration = engineTorque * k / (mass + ie * k * k);
-                float lockedClutchTorque = engineTorque - ie * lockedAcceleration * k;
+
+                // Locked, the engine turns with the wheels and its inertia adds to the vehicle's.
+                float lockedMass = mass + ie * k * k;
+                float lockedSpeed = Hold(v + engineTorque * k / lockedMass * deltaTime, holdForce / lockedMass, deltaTime);
+                float lockedClutchTorque = engineTorque - ie * (lockedSpeed - v) / deltaTime * k;
                 if (Mathf.Abs(slip) < LockSlip && Mathf.Abs(lockedClutchTorque) <= capacity)
                 {
                     force = lockedClutchTorque * k;
-                    locked = true;
-                    m_engine.angularVelocity = Mathf.Max(0.0f, (v + force / mass * deltaTime) * k);
+                    newSpeed = lockedSpeed;
+                    m_engine.angularVelocity = Mathf.Max(0.0f, newSpeed * k);
                 }
                 else
                 {
                     float clutchTorque = capacity * Mathf.Sign(slip);
                     force = clutchTorque * k;
+                    newSpeed = Hold(v + force / mass * deltaTime, holdForce / mass, deltaTime);
                     m_engine.Turn(engineTorque - clutchTorque, deltaTime);
-                    float newDrivetrain = (v + force / mass * deltaTime) * k;
-                    if (Mathf.Sign(m_engine.angularVelocity - newDrivetrain) != Mathf.Sign(slip))
-                        m_engine.angularVelocity = Mathf.Max(0.0f, newDrivetrain);
+                    // The slip went through zero: the clutch grips.
+                    if (Mathf.Sign(m_engine.angularVelocity - newSpeed * k) != Mathf.Sign(slip))
+                        m_engine.angularVelocity = Mathf.Max(0.0f, newSpeed * k);
                 }
             }
             else
@@ -104,32 +121,11 @@ namespace VehiclePhysics
                 float converterTorque = Mathf.Clamp(coupling * (omega - omegaDrivetrain), -engine.peakRpmTorque, engine.peakRpmTorque);
                 force = converterTorque * k;
                 m_engine.Turn(engineTorque - converterTorque, deltaTime);
+                newSpeed = Hold(v + force / mass * deltaTime, holdForce / mass, deltaTime);
             }
 
             if (free)
             {
-                float newSpeed = v + force / mass * deltaTime;
-
-                // Brakes, handbrake and rolling resistance hold the vehicle back, down to standstill.
-                float brake = Mathf.Clamp01(data.Get(Channel.Input, InputData.Brake) / 10000.0f);
-                float handbrake = Mathf.Clamp01(data.Get(Channel.Input, InputData.Handbrake) / 10000.0f);
-                float brakeTorque = brake * brakes.maxBrakeTorque;
-                float handbrakeTorque = handbrake * brakes.handbrakeTorque;
-                int wheels = Mathf.Max(wheelCount, 1);
-                // A wheel may have been given more brake torque since the last step (e.g. a parking brake).
-                float wheelBrakeTorque = 0.0f;
-                foreach (WheelState ws in wheelState)
-                    wheelBrakeTorque += Mathf.Max(ws.brakeTorque, brakeTorque);
-                if (wheelState.Length == 0) wheelBrakeTorque = brakeTorque;
-                float holdForce = (wheelBrakeTorque + handbrakeTorque * Mathf.Max(wheels / 2, 1)) / radius
-                    + brakes.rollingResistance * mass * Gravity;
-                float hold = holdForce / mass * deltaTime;
-                newSpeed = Mathf.Abs(newSpeed) <= hold ? 0.0f : newSpeed - Mathf.Sign(newSpeed) * hold;
-
-                // A disk clutch that holds the engine to the wheels makes it turn with them.
-                if (locked)
-                    m_engine.angularVelocity = Mathf.Max(0.0f, newSpeed * k);
-
                 Move(rb, newSpeed, deltaTime);
                 foreach (WheelState ws in wheelState)
                 {
@@ -161,6 +157,13 @@ namespace VehiclePhysics
             Vector3 up = transform.up;
             rb.velocity = transform.forward * newSpeed + up * Vector3.Dot(rb.velocity, up);
             rb.angularVelocity = up * yawRate;
+        }
+
+        /// <summary>The speed after a step of a deceleration that holds the vehicle back but never reverses it.</summary>
+        static float Hold(float speed, float deceleration, float deltaTime)
+        {
+            float hold = deceleration * deltaTime;
+            return Mathf.Abs(speed) <= hold ? 0.0f : speed - Mathf.Sign(speed) * hold;
         }
 
         /// <summary>The mass the vehicle moves: its own and that of the bodies jointed to it (its trailers).</summary>

@@ -42,6 +42,7 @@ namespace VehicleDynamics
 
         public override void Init()
         {
+            base.Init();
             //No event system for adding components. We could add it to the interface at some point, but not now.
             interiorComponents = new Dictionary<System.Type, object>();
             componentsWithInternalDependencies = new List<IInternalObjectReliant>();
@@ -171,7 +172,7 @@ namespace VehicleDynamics
 
             if (interiorComponents.TryGetValue(typeof(T), out o)) return (T)o;
             
-            return default(T);
+            return base.GetInteriorComponent<T>();
             
         }
 

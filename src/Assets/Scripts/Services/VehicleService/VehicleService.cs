@@ -378,12 +378,22 @@ namespace TellaDor.Services
 
         private void StartSpawn()
         {
+            foreach (var vehicle in this.Where(vehicle => vehicle.Dynamics.IsReady()))
+            {
+                vehicle.Dynamics.OnStartSpawn();
+            }
+
             OnStartSpawn?.Invoke();
             startSpawnSignal.Fire();
         }
 
         private void EndSpawn()
         {
+            foreach (var vehicle in this)
+            {
+                vehicle.Dynamics.OnFinishSpawn();
+            }
+
             OnCompletedSpawn?.Invoke();
             endSpawnSignal.Fire();
         }
