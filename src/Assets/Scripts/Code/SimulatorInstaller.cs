@@ -53,6 +53,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallFlow();
         InstallCore();
         InstallInstructor();
+        InstallVehicle();
     }
 
     /// <summary>
@@ -167,6 +168,17 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<SceneGUIService>().AsSingle();
         Container.Bind<ReplayFileManager>().AsSingle();
         Container.BindInterfacesAndSelfTo<RecordService>().FromNewComponentOnNewGameObject().AsSingle();
+    }
+
+    /// <summary>
+    /// The trainee's vehicle: the service that spawns it (and respawns it, and hands out its factories), the
+    /// creation of the run-time objects it is built from, and the scenery's spawn points.
+    /// </summary>
+    private void InstallVehicle()
+    {
+        Container.BindInterfacesTo<GameObjectCreationService>().AsSingle();
+        Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesTo<VehicleService>().AsSingle();
     }
 
     /// <summary>

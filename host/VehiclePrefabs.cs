@@ -1,0 +1,487 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Core.Util;
+using Perception;
+using TellaDor.Services;
+using TellaDor.Vehicles;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using StandInEngine = UnityEngine.StandIn.Engine;
+using VehicleDynamics;
+using VehicleDynamics.Breakdown;
+using VehicleDynamics.Sensor;
+using VehicleFactory;
+using VehiclePhysics;
+
+namespace Host
+{
+    /// <summary>
+    /// The vehicle prefabs of the vehicle database, in their plainest working form, and the spawn points of the
+    /// sceneries. Each vehicle kind has its piece collections (ids as in configuration/data/VehicleDatabase.json): a
+    /// root with the user vehicle and its dynamics, the physics (Vehicle Physics Pro vehicle on a rigidbody with its
+    /// wheels), the 3D model (blank meshes with the descriptors the code reads) and the pieces its kind adds (fuel
+    /// tank, perception, windshield, camera pivot, joints, cargo, tools).
+    /// </summary>
+    public static class VehiclePrefabs
+    {
+        /// <summary>Fills the vehicle database's piece collections and gives the sceneries their spawn points.</summary>
+        public static void Build(VehiclePiecesCollection collection)
+        {
+            collection.UserVehicles = new List<UserVehiclePieceCollection>();
+            collection.MotorVehicles = new List<MotorVehiclePieceCollection>();
+            collection.Trailers = new List<TrailerPieceCollection>();
+
+            var building = StandInEngine.BuildingAsset;
+            StandInEngine.BuildingAsset = true;
+            try
+            {
+                TruckWithSemiTrailer(collection, 0);
+                Car(collection, 1);
+                Bus(collection, 2);
+                Pickup(collection, 3);
+                Forklift(collection, 4);
+            }
+            finally
+            {
+                StandInEngine.BuildingAsset = building;
+            }
+
+            SceneManager.sceneLoaded -= AddSpawnPoints;
+            SceneManager.sceneLoaded += AddSpawnPoints;
+        }
+
+        #region Vehicle kinds
+
+        /// <summary>MERCEDES_ACTROS_TRAILER: a two-axle tractor unit (manual 12-speed gearbox) towing a three-axle
+        /// semi-trailer that carries the exercise's load.</summary>
+        private static void TruckWithSemiTrailer(VehiclePiecesCollection collection, int id)
+        {
+            var truck = Motor<UserVehicleMotor>(collection, id, "Actros", 8000f, new Vector3(2.5f, 3.8f, 6.0f), 0.52f, 400f, 1.8f, -1.8f);
+            EngineSettings(truck.Vpp, idleRpm: 600f, maxRpm: 2100f, torque: 2000f, inertia: 2.5f, idleFuelRate: 0.6f);
+            Gears(truck.Vpp, 2.53f, new[] { 14.0f }, 14.9f, 11.6f, 9.0f, 7.0f, 5.4f, 4.2f, 3.3f, 2.6f, 2.0f, 1.6f, 1.27f, 1.0f);
+            Brakes(truck.Vpp, 12000f, 15000f, 0.007f);
+            truck.Vpp.maxSteerAngle = 40f;
+            Set(truck.Root.GetComponent<MotorVehicle>(), "fifthWheel", truck.Root.AddComponent<FifthWheel>());
+            truck.Pieces.behindJointPrefab = Piece(Joint("ActrosFifthWheel", JointDescriptor.Position.Behind, new Vector3(0f, 1.2f, -1.0f)));
+
+            var trailerPhysics = Physics("SemiTrailerPhysics", 7000f, new Vector3(2.5f, 4.0f, 13.6f), 0.5f, -3.5f, -4.8f, -6.1f);
+            trailerPhysics.GetComponent<VPVehicleController>().brakes.rollingResistance = 0.007f;
+            var trailer = new TrailerPieceCollection { id = id, name = "SemiTrailer" };
+            trailer.rootPrefab = Piece(TrailerRoot("SemiTrailer"));
+            trailer.physicsPrefab = Piece(trailerPhysics);
+            trailer.model3DPrefab = Piece(Model("SemiTrailerModel", trailerPhysics, false));
+            trailer.cargoPrefab = Piece(Cargo("SemiTrailerCargo", 24000f, new Vector3(0f, 2.0f, 0f), new Vector3(1.2f, 1.2f, 6.5f)));
+            trailer.frontJointPrefab = Piece(Joint("SemiTrailerKingpin", JointDescriptor.Position.Front, new Vector3(0f, 1.2f, 5.5f)));
+            trailer.behindJointPrefab = None();
+            trailer.lightsPrefab = None();
+            trailer.serializedSettings = new SerializedSettings { CargoSettings = new CargoSettings { hasCargo = true }, hasGearbox = false };
+            collection.Trailers.Add(trailer);
+        }
+
+        /// <summary>SEAT_LEON: a front-wheel-drive family car with a manual 6-speed gearbox.</summary>
+        private static void Car(VehiclePiecesCollection collection, int id)
+        {
+            var car = Motor<UserVehicleSimpleCar>(collection, id, "Leon", 1300f, new Vector3(1.8f, 1.45f, 4.3f), 0.31f, 50f, 1.35f, -1.3f);
+            EngineSettings(car.Vpp, idleRpm: 800f, maxRpm: 6200f, torque: 250f, inertia: 0.2f, idleFuelRate: 0.15f);
+            Gears(car.Vpp, 3.9f, new[] { 3.4f }, 3.6f, 2.1f, 1.4f, 1.05f, 0.85f, 0.7f);
+            Brakes(car.Vpp, 1500f, 1500f, 0.012f);
+        }
+
+        /// <summary>MERCEDES_CITARO: a city bus with an automatic gearbox, passenger doors and a wheelchair ramp.</summary>
+        private static void Bus(VehiclePiecesCollection collection, int id)
+        {
+            var bus = Motor<UserVehicleMotor>(collection, id, "Citaro", 11000f, new Vector3(2.55f, 3.1f, 12.0f), 0.5f, 300f, 4.0f, -2.0f);
+            EngineSettings(bus.Vpp, idleRpm: 600f, maxRpm: 2300f, torque: 1100f, inertia: 1.5f, idleFuelRate: 0.4f);
+            Gears(bus.Vpp, 5.2f, new[] { 5.0f }, 3.4f, 1.9f, 1.4f, 1.0f, 0.75f, 0.65f);
+            Brakes(bus.Vpp, 9000f, 12000f, 0.008f);
+            var ramp = new GameObject("Ramp");
+            ramp.transform.SetParent(bus.Physics.transform, false);
+            ramp.transform.localPosition = new Vector3(1.2f, 0.35f, 0.5f);
+            ramp.AddComponent<BoxCollider>().isTrigger = true;
+            ramp.AddComponent<RampCollider>();
+            var rampControl = bus.Root.AddComponent<RampControl>();
+            rampControl.position.maxValue = 0.9f;
+            rampControl.rotation.maxValue = -12f;
+            var modelRamp = new GameObject("RampModel");
+            modelRamp.transform.SetParent(bus.Model.transform, false);
+            bus.Model.AddComponent<RampDescriptor>().ramp = modelRamp.transform;
+            bus.Model.AddComponent<DoorsHandler>().doorsDescritors = new List<DoorsHandler.DoorDescriptor>
+            {
+                new DoorsHandler.DoorDescriptor { animator = Child(bus.Model, "FrontDoor", new Vector3(1.2f, 1.2f, 5.2f)).gameObject.AddComponent<Animator>() },
+                new DoorsHandler.DoorDescriptor { animator = Child(bus.Model, "MiddleDoor", new Vector3(1.2f, 1.2f, 0.5f)).gameObject.AddComponent<Animator>() }
+            };
+        }
+
+        /// <summary>TOYOTA_HILUX: a 4x4 pickup (transfer case, differential lock, inclinometer) with snow chains.</summary>
+        private static void Pickup(VehiclePiecesCollection collection, int id)
+        {
+            var pickup = Motor<UserVehiclePickup>(collection, id, "Hilux", 2100f, new Vector3(1.85f, 1.8f, 5.3f), 0.38f, 80f, 1.55f, -1.5f);
+            EngineSettings(pickup.Vpp, idleRpm: 750f, maxRpm: 4200f, torque: 420f, inertia: 0.35f, idleFuelRate: 0.2f);
+            Gears(pickup.Vpp, 3.9f, new[] { 4.2f }, 4.3f, 2.4f, 1.5f, 1.0f, 0.8f, 0.68f);
+            Brakes(pickup.Vpp, 2200f, 2000f, 0.013f);
+            pickup.Root.AddComponent<Chains>();
+
+            var chains = new GameObject("HiluxChains");
+            var visuals = new List<Renderer>();
+            for (int i = 0; i < 4; i++)
+            {
+                var chain = new GameObject("Chain" + i);
+                chain.transform.SetParent(chains.transform, false);
+                visuals.Add(chain.AddComponent<MeshRenderer>());
+            }
+
+            var chainsComponent = chains.AddComponent<Chains>();
+            Set(chainsComponent, "visualLeft", new[] { visuals[0], visuals[2] });
+            Set(chainsComponent, "visualRight", new[] { visuals[1], visuals[3] });
+            pickup.Pieces.gadget0Prefab = Piece(chains);
+        }
+
+        /// <summary>LINDE_H30: a counterbalance forklift (automatic drive) whose fork carriage lifts, tilts and
+        /// side-shifts.</summary>
+        private static void Forklift(VehiclePiecesCollection collection, int id)
+        {
+            var forklift = Motor<UserVehicleForklift>(collection, id, "LindeH30", 4600f, new Vector3(1.2f, 2.2f, 2.6f), 0.33f, 60f, 0.6f, -0.8f);
+            EngineSettings(forklift.Vpp, idleRpm: 800f, maxRpm: 2600f, torque: 220f, inertia: 0.3f, idleFuelRate: 0.15f);
+            Gears(forklift.Vpp, 12f, new[] { 4.5f }, 4.5f);
+            Brakes(forklift.Vpp, 2500f, 2500f, 0.015f);
+            forklift.Vpp.maxSteerAngle = 60f;
+
+            var fork = new GameObject("LindeH30Fork");
+            var forks = new GameObject("Forks");
+            forks.transform.SetParent(fork.transform, false);
+            forks.transform.localPosition = new Vector3(0f, 0.1f, 1.6f);
+            forks.AddComponent<Rigidbody>().isKinematic = true;
+            var forkComponent = fork.AddComponent<Fork>();
+            Set(forkComponent, "_forkRigidbody", forks.GetComponent<Rigidbody>());
+            forklift.Pieces.gadget0Prefab = Piece(fork);
+
+            var descriptor = forklift.Model.AddComponent<ForkliftDescriptor>();
+            descriptor.Fork = Child(forklift.Model, "ForkModel", new Vector3(0f, 0.1f, 1.6f));
+            descriptor.RailPiston = Child(forklift.Model, "RailPiston", new Vector3(0f, 1.0f, 1.4f));
+            descriptor.MastAnimatorController = Child(forklift.Model, "Mast", new Vector3(0f, 1.2f, 1.4f)).gameObject.AddComponent<Animator>();
+        }
+
+        #endregion
+
+        #region Pieces
+
+        /// <summary>The prefabs of a motor vehicle of kind T, and its piece collections in the database.</summary>
+        private class MotorPrefabs
+        {
+            public GameObject Root;
+            public GameObject Physics;
+            public GameObject Model;
+            public VPVehicleController Vpp;
+            public MotorVehiclePieceCollection Pieces;
+        }
+
+        /// <summary>A wheeled motor vehicle of kind T: root, physics (axles at the z given, front first), model with a
+        /// cab and a diesel tank of the capacity given, added to the database's collections under the id.</summary>
+        private static MotorPrefabs Motor<T>(VehiclePiecesCollection collection, int id, string name, float mass, Vector3 size, float wheelRadius, float tankCapacity, params float[] axlesZ)
+            where T : BaseUserVehicle
+        {
+            var motor = new MotorPrefabs { Root = MotorRoot<T>(name), Physics = Physics(name + "Physics", mass, size, wheelRadius, axlesZ) };
+            motor.Vpp = motor.Physics.GetComponent<VPVehicleController>();
+            motor.Model = Model(name + "Model", motor.Physics, true);
+            motor.Pieces = MotorCollection(id, name, motor.Root, motor.Physics, motor.Model, FuelTank(name + "FuelTank", tankCapacity));
+            collection.MotorVehicles.Add(motor.Pieces);
+            collection.UserVehicles.Add(UserCollection(id, name));
+            return motor;
+        }
+
+        private static void Gears(VPVehicleController vpp, float finalDrive, float[] reverse, params float[] forward)
+        {
+            vpp.gearbox.forwardGearRatios = forward;
+            vpp.gearbox.reverseGearRatios = reverse;
+            vpp.differential.gearRatio = finalDrive;
+        }
+
+        private static void Brakes(VPVehicleController vpp, float brakeTorque, float handbrakeTorque, float rollingResistance)
+        {
+            vpp.brakes.maxBrakeTorque = brakeTorque;
+            vpp.brakes.handbrakeTorque = handbrakeTorque;
+            vpp.brakes.rollingResistance = rollingResistance;
+        }
+
+        private static Transform Child(GameObject parent, string name, Vector3 localPosition)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            child.transform.localPosition = localPosition;
+            return child.transform;
+        }
+
+        /// <summary>The root of a motor vehicle: its user vehicle of kind T, the motor vehicle dynamics, the behaviour
+        /// manager, the breakdown controller, the sensors and the speed control device.</summary>
+        private static GameObject MotorRoot<T>(string name) where T : BaseUserVehicle
+        {
+            var root = new GameObject(name);
+            root.AddComponent<MotorVehicle>();
+            root.AddComponent<T>();
+            root.AddComponent<UserVehicleBehaviourManager>();
+            root.AddComponent<BreakdownController>();
+            root.AddComponent<SensorController>();
+            root.AddComponent<VehicleDynamics.SpeedControlDevice>();
+            root.AddComponent<MotorVehicleRootValidator>();
+            return root;
+        }
+
+        private static GameObject TrailerRoot(string name)
+        {
+            var root = new GameObject(name);
+            root.AddComponent<Trailer>();
+            root.AddComponent<UserVehicleTrailer>();
+            root.AddComponent<UserVehicleBehaviourManager>();
+            return root;
+        }
+
+        /// <summary>The physics of a wheeled vehicle: a rigidbody with its Vehicle Physics Pro controller, its body
+        /// collider, the air drag and one axle of wheels at each z given (front first).</summary>
+        private static GameObject Physics(string name, float mass, Vector3 size, float wheelRadius, params float[] axlesZ)
+        {
+            return Physics<VPVehicleController>(name, mass, size, wheelRadius, axlesZ);
+        }
+
+        private static GameObject Physics<T>(string name, float mass, Vector3 size, float wheelRadius, params float[] axlesZ) where T : VehicleBase
+        {
+            var physics = new GameObject(name);
+            physics.AddComponent<Rigidbody>().mass = mass;
+            var vehicle = physics.AddComponent<T>();
+            var body = physics.AddComponent<BoxCollider>();
+            body.size = size;
+            body.center = new Vector3(0f, size.y * 0.5f, 0f);
+            physics.AddComponent<VehicleDragForce>();
+
+            var integration = physics.AddComponent<VPPIntegration>();
+            integration.vehicle = vehicle;
+            for (int axle = 0; axle < axlesZ.Length; axle++)
+            {
+                var physicAxle = new VPPIntegration.AxlePhysicIntegration { axleIndex = axle };
+                Set(physicAxle, "leftWheelCollider", Wheel(physics, "Wheel" + axle + "L", new Vector3(-size.x * 0.4f, wheelRadius, axlesZ[axle]), wheelRadius));
+                Set(physicAxle, "rightWheelCollider", Wheel(physics, "Wheel" + axle + "R", new Vector3(size.x * 0.4f, wheelRadius, axlesZ[axle]), wheelRadius));
+                integration.axlesIntegrationList.Add(physicAxle);
+            }
+
+            return physics;
+        }
+
+        private static VPWheelCollider Wheel(GameObject physics, string name, Vector3 position, float radius)
+        {
+            var wheel = new GameObject(name);
+            wheel.transform.SetParent(physics.transform, false);
+            wheel.transform.localPosition = position;
+            var collider = wheel.AddComponent<VPWheelCollider>();
+            collider.radius = radius;
+            return collider;
+        }
+
+        private static void EngineSettings(VPVehicleController vpp, float idleRpm, float maxRpm, float torque, float inertia, float idleFuelRate)
+        {
+            vpp.engine.idleRpm = idleRpm;
+            vpp.engine.maxRpm = maxRpm;
+            vpp.engine.peakRpmTorque = torque;
+            vpp.engine.frictionTorque = torque * 0.08f;
+            vpp.engine.inertia = inertia;
+            vpp.engine.stallRpm = idleRpm * 0.5f;
+            vpp.engine.idleFuelRate = idleFuelRate;
+            vpp.clutch.maxTorqueTransfer = torque * 1.5f;
+        }
+
+        /// <summary>The 3D model: the body (a skinned mesh with its paint and, for a cab, glass), a wheel model for
+        /// each physic wheel, and the descriptors of the mesh, wheels, glass and plates.</summary>
+        private static GameObject Model(string name, GameObject physics, bool withCab)
+        {
+            var model = new GameObject(name);
+            var body = new GameObject("Body");
+            body.transform.SetParent(model.transform, false);
+            var mesh = body.AddComponent<SkinnedMeshRenderer>();
+            var materials = new List<Material> { new Material(Shader.Find("Standard")) { name = "Paint" } };
+            if (withCab)
+            {
+                materials.Add(new Material(Shader.Find("SMK/Vehicles/GlassInterior")) { name = "Glass" });
+            }
+
+            mesh.sharedMaterials = materials.ToArray();
+            model.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = mesh;
+
+            var wheels = model.AddComponent<WheelsDescriptor>();
+            var axles = new List<WheelsDescriptor.Axle>();
+            foreach (var physicAxle in physics.GetComponent<VPPIntegration>().axlesIntegrationList)
+            {
+                axles.Add(new WheelsDescriptor.Axle
+                {
+                    index = physicAxle.axleIndex,
+                    leftWheel = WheelModel(model, physicAxle.LeftWheelCollider),
+                    rightWheel = WheelModel(model, physicAxle.RightWheelCollider)
+                });
+            }
+
+            wheels.axles = axles.ToArray();
+
+            if (withCab)
+            {
+                model.AddComponent<GlassDescriptor>().GlassRenderTextures.Add(new RenderTexture(256, 256, 0) { name = name + "Glass" });
+                var plate = new GameObject("Plate");
+                var pivot = new GameObject("PlatePivot");
+                pivot.transform.SetParent(model.transform, false);
+                var plates = model.AddComponent<PlateDescriptor>();
+                plates.PlatePrefab = plate;
+                plates.PlatePivots = new[] { pivot.transform };
+            }
+
+            return model;
+        }
+
+        private static WheelsDescriptor.WheelDescriptor WheelModel(GameObject model, VPWheelCollider physicWheel)
+        {
+            var wheel = Child(model, physicWheel.name + "Model", physicWheel.transform.localPosition);
+            Child(wheel.gameObject, "Tyre", Vector3.zero);
+            return new WheelsDescriptor.WheelDescriptor { wheel = wheel };
+        }
+
+        /// <summary>A diesel fuel tank of the given capacity, full.</summary>
+        private static GameObject FuelTank(string name, float capacity)
+        {
+            var tank = new GameObject(name);
+            var fuelTank = tank.AddComponent<VehicleDynamics.FuelTank>();
+            Set(fuelTank, "fuel", Diesel());
+            Set(fuelTank, "capacity", capacity);
+            Set(fuelTank, "quantity", capacity);
+            Set(fuelTank, "fineRate", 0.5f);
+            Set(fuelTank, "reserveRate", 0.1f);
+            return tank;
+        }
+
+        /// <summary>The Fuel asset of diesel: density (kg/l), stoichiometric air-fuel ratio and CO2 (kg/l).</summary>
+        private static Fuel Diesel()
+        {
+            var diesel = ScriptableObject.CreateInstance<Fuel>();
+            diesel.name = "Diesel";
+            Set(diesel, "density", 0.832f);
+            Set(diesel, "airFuelRatio", 14.5f);
+            Set(diesel, "co2", 2.64f);
+            return diesel;
+        }
+
+        private static GameObject Cargo(string name, float maxLoad, Vector3 center, Vector3 halfSize)
+        {
+            var cargo = new GameObject(name);
+            var manager = cargo.AddComponent<CargoManager>();
+            Set(manager, "maxLoadInKg", maxLoad);
+            Set(manager, "cargoSpaceCenter", center);
+            Set(manager, "cargoSpaceHalfSize", halfSize);
+            return cargo;
+        }
+
+        /// <summary>A coupling point: the behind joint of a vehicle (a fifth wheel or a hitch) or the front joint of a
+        /// trailer.</summary>
+        private static GameObject Joint(string name, JointDescriptor.Position position, Vector3 point)
+        {
+            var joint = new GameObject(name);
+            var pointObject = new GameObject("JointPosition");
+            pointObject.transform.SetParent(joint.transform, false);
+            pointObject.transform.localPosition = point;
+            var descriptor = joint.AddComponent<JointDescriptor>();
+            descriptor.pos = position;
+            descriptor.jointPosition = pointObject.transform;
+            return joint;
+        }
+
+        /// <summary>The pieces of a motor vehicle: the root, physics, model and fuel tank given, and the perception,
+        /// windshield and driving camera pivot every motor vehicle has.</summary>
+        private static MotorVehiclePieceCollection MotorCollection(int id, string name, GameObject root, GameObject physics, GameObject model, GameObject fuelTank)
+        {
+            var perception = new GameObject(name + "Perception");
+            perception.AddComponent<VehiclePerceptionController>();
+            var windshield = new GameObject(name + "Windshield");
+            windshield.AddComponent<WindshieldManager>();
+            var cameraPivot = new GameObject(name + "CameraPivot");
+            cameraPivot.AddComponent<CameraPivotDescritor>();
+
+            return new MotorVehiclePieceCollection
+            {
+                id = id,
+                name = name,
+                rootPrefab = Piece(root),
+                physicsPrefab = Piece(physics),
+                model3DPrefab = Piece(model),
+                cargoPrefab = None(),
+                behindJointPrefab = None(),
+                lightsPrefab = None(),
+                fuelTankPrefab = fuelTank == null ? None() : Piece(fuelTank),
+                perceptionPrefab = Piece(perception),
+                cameraPivotPrefab = Piece(cameraPivot),
+                rearviewPivotsPrefab = None(),
+                windshieldPrefab = Piece(windshield),
+                piDrivingCameraPivotPrefab = None(),
+                gadget0Prefab = None(),
+                gadget1Prefab = None(),
+                serializedSettings = new SerializedSettings { canStall = true }
+            };
+        }
+
+        /// <summary>The pieces shared by the whole vehicle: the pivots of the external cameras.</summary>
+        private static UserVehiclePieceCollection UserCollection(int id, string name)
+        {
+            return new UserVehiclePieceCollection
+            {
+                id = id,
+                name = name,
+                externalCameraPivotsPrefab = Piece(new GameObject(name + "ExternalCameraPivots"))
+            };
+        }
+
+        private static VehiclePiece Piece(GameObject prefab)
+        {
+            return new VehiclePiece { prefab = prefab, instantiateFrom = VehiclePiece.InstantiateFrom.Prefab };
+        }
+
+        private static VehiclePiece None()
+        {
+            return new VehiclePiece { instantiateFrom = VehiclePiece.InstantiateFrom.None };
+        }
+
+        #endregion
+
+        #region Sceneries
+
+        /// <summary>The spawn points of the sceneries: where an exercise's SPAWN_POINT puts the vehicle.</summary>
+        private static void AddSpawnPoints(Scene scene, LoadSceneMode mode)
+        {
+            if (scene.name != "Testland")
+            {
+                return;
+            }
+
+            SpawnPoint(scene.name, 1, new Vector3(0f, 0f, 0f), 0f);
+            SpawnPoint(scene.name, 2, new Vector3(200f, 0f, 50f), 90f);
+        }
+
+        private static void SpawnPoint(string scenery, int index, Vector3 position, float heading)
+        {
+            var point = new GameObject(scenery + "SpawnPoint" + index);
+            point.transform.position = position;
+            point.transform.rotation = Quaternion.Euler(0f, heading, 0f);
+            point.AddComponent<SpawnPointDescriptor>().index = index;
+        }
+
+        #endregion
+
+        private static void Set(object target, string field, object value)
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (info != null)
+                {
+                    info.SetValue(target, value);
+                    return;
+                }
+            }
+
+            throw new MissingFieldException(target.GetType().Name, field);
+        }
+    }
+}
