@@ -1,13 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using Host;
+using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
+using UnityEngine;
+using Engine = UnityEngine.StandIn.Engine;
+using VehicleDynamics;
+using VehiclePhysics;
 using Xunit;
 
 namespace Program.Tests
 {
     public class ReplayTests
     {
+        /// <summary>The truck driven off for about two seconds once, for the tests of this class.</summary>
+        private static readonly Lazy<Drive> Driven = new Lazy<Drive>(DriveTheTruck);
+
         [Fact]
         public void ARecordedExerciseIsWrittenAtItsEndAndLoadsAgainInReplayMode()
         {
@@ -25,6 +38,138 @@ namespace Program.Tests
             replay.Container.Resolve<ExitGUIControlSignal>().Fire();
 
             BehindTheChecks.RunTo(replay, SimulatorFsm.ReplayMenu, 600);
+        }
+
+        [Fact]
+        public void TheReplayPutsTheTruckAndItsCameraAlongTheDrivenPathPlaysPausesAndRunsFasterWithTheRunsTelemetry()
+        {
+            var drive = Driven.Value;
+            var replay = LoadReplay(drive);
+            var service = replay.Container.Resolve<ISceneReplayService>();
+            var truck = service.GraphicVehicles[0].transform;
+            Assert.Equal(drive.LastIndex, service.LastReplayIndex);
+            Assert.NotNull(service.FindReplayObjectOfType<ReplayCameraDescriptor>());
+
+            foreach (var point in drive.Path)
+            {
+                service.GoToIndex((float)point.Key / service.LastReplayIndex);
+                Assert.True(Vector3.Distance(point.Value, truck.position) < 0.01f, "At index " + point.Key + " the truck is at " + truck.position + ", not at " + point.Value);
+            }
+
+            service.StartReplay(0f);
+            Engine.Run(60);
+            Assert.True(service.IsPlaying);
+            Assert.Equal(60, service.CurrentReplayIndex);
+            Assert.True(Vector3.Distance(drive.Path[60], truck.position) < 0.01f);
+            service.PauseReplay();
+            Engine.Run(5);
+            Assert.Equal(60, service.CurrentReplayIndex);
+
+            Time.timeScale = 2f;
+            try
+            {
+                service.StartReplay(60f / service.LastReplayIndex);
+                Engine.Run(10);
+                Assert.Equal(80, service.CurrentReplayIndex);
+            }
+            finally
+            {
+                Time.timeScale = 1f;
+            }
+
+            var line = File.ReadLines(drive.TelemetryFile).Skip(2).First().Split(';');
+            service.GoToIndex(float.Parse(line.Last()) / service.LastReplayIndex);
+            Assert.Equal(float.Parse(line[4], new CultureInfo("es-ES")), replay.Container.Resolve<IGlobalTelemetryService>().GetValue(TelemetryId.Velocity));
+        }
+
+        [Fact]
+        public void TheInstructorsReplayReadsNoDataBusAndPlaysTheTruck()
+        {
+            var drive = Driven.Value;
+            var replay = LoadReplay(drive, new Param("Configuration_ProductModel", "SIMULATORPI"));
+            var service = replay.Container.Resolve<ISceneReplayService>();
+
+            Assert.IsType<ReplayDataBusService>(replay.Container.Resolve<IDataBusService>());
+            var last = drive.Path.Last();
+            service.GoToIndex((float)last.Key / service.LastReplayIndex);
+            Assert.True(Vector3.Distance(last.Value, service.GraphicVehicles[0].transform.position) < 0.01f);
+        }
+
+        [Fact]
+        public void AMissingOrDamagedReplayFileFailsTheLoad()
+        {
+            var replay = BehindTheChecks.Boot(Mode.Replay);
+            BehindTheChecks.ChooseReplay(replay, Path.Combine("Temp", "replay_none.smkrz"));
+            Assert.True(Engine.RunUntil(() => replay.FailReason != null, 600));
+            Assert.Contains("not found", replay.FailReason);
+
+            var damaged = Path.Combine("Temp", "replay_damaged.smkrz");
+            var bytes = File.ReadAllBytes(Driven.Value.ReplayFile);
+            File.WriteAllBytes(damaged, bytes.Take(bytes.Length * 2 / 3).ToArray());
+            replay = BehindTheChecks.Boot(Mode.Replay);
+            BehindTheChecks.ChooseReplay(replay, damaged);
+            Assert.True(Engine.RunUntil(() => replay.FailReason != null, 600));
+            Assert.Contains("could not be read", replay.FailReason);
+        }
+
+        /// <summary>
+        /// What the replay list leaves when a recording is chosen (HCOM_SimulatorSessions.SelectReplayFile: the telemetry
+        /// file beside it too), then the replay's load.
+        /// </summary>
+        private static Player LoadReplay(Drive drive, params Param[] overrides)
+        {
+            var replay = BehindTheChecks.Boot(Mode.Replay, null, c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(overrides.ToList()));
+            BehindTheChecks.RunTo(replay, SimulatorFsm.ReplayMenu);
+            replay.Container.Resolve<IContextService>().SetVariableValue("TelemetryFilePath", drive.TelemetryFile);
+            BehindTheChecks.ChooseReplay(replay, drive.ReplayFile);
+            Assert.True(Engine.RunUntil(() => replay.Ready || replay.FailReason != null, 1800) && replay.Ready, replay.FailReason);
+            return replay;
+        }
+
+        /// <summary>
+        /// The truck started in first gear and driven off, then the exercise ended: its replay and telemetry files, and
+        /// where the truck was at the indexes recorded while it moved.
+        /// </summary>
+        private static Drive DriveTheTruck()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var truck = player.Container.Resolve<IVehicleService>().MainVehicle;
+            var record = player.Container.Resolve<IRecordService>();
+            var dynamics = (Vehicle)truck.Dynamics;
+            var input = dynamics.GetInteriorComponent<IVehicleInput>();
+            dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(2);
+            dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Drive);
+            input.SetClutchPedal(1f);
+            dynamics.GetInteriorComponent<IGearbox>().SetManualGear(1);
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 6000);
+
+            var drive = new Drive();
+            for (int frame = 0; frame < 130; frame++)
+            {
+                input.SetClutchPedal(Mathf.Clamp01(1f - frame / 60f));
+                Engine.Run(1);
+                if ((record.CurrentIndex - 1) % 4 == 0)
+                {
+                    drive.Path[record.CurrentIndex - 1] = truck.Transform.position;
+                }
+            }
+
+            Assert.True(Vector3.Distance(drive.Path.First().Value, drive.Path.Last().Value) > 1f);
+            drive.LastIndex = record.CurrentIndex - 1;
+            var session = player.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID");
+            drive.ReplayFile = Path.Combine("Temp", "replay_" + session + ".smkrz");
+            drive.TelemetryFile = Path.Combine("Temp", "telemetry_" + session + ".smkt");
+            player.Orchestrator.InvokeEndExercise();
+            return drive;
+        }
+
+        private class Drive
+        {
+            public readonly Dictionary<int, Vector3> Path = new Dictionary<int, Vector3>();
+            public int LastIndex;
+            public string ReplayFile;
+            public string TelemetryFile;
         }
     }
 }

@@ -162,6 +162,49 @@ namespace TellaDor.Services.Replay
             }
         }
 
+        /// <summary>
+        /// Reads the replay part of the file kept open by ReadExerciseConfigurationAndKeepOpen: the last index, the
+        /// seconds per index and each recorder stream (from its ID to its end marker), and closes the file. A file cut
+        /// short or damaged throws (EndOfStreamException, InvalidDataException).
+        /// </summary>
+        public List<byte[]> ReadRecordings(out int lastIndex, out float secondsPerIndex)
+        {
+            if (ObjectUtil.IsNull(Reader))
+            {
+                throw new InvalidOperationException("No replay file is open");
+            }
+            try
+            {
+                lastIndex = Reader.ReadInt32();
+                secondsPerIndex = Reader.ReadSingle();
+                var count = Reader.ReadInt32();
+                if (lastIndex < 0 || count < 0)
+                {
+                    throw new InvalidDataException("Replay file damaged");
+                }
+                var recordings = new List<byte[]>();
+                for (int i = 0; i < count; i++)
+                {
+                    var length = Reader.ReadInt32();
+                    if (length < sizeof(short) + sizeof(int))
+                    {
+                        throw new InvalidDataException("Replay file damaged");
+                    }
+                    var recording = Reader.ReadBytes(length);
+                    if (recording.Length != length)
+                    {
+                        throw new EndOfStreamException("Replay file cut short");
+                    }
+                    recordings.Add(recording);
+                }
+                return recordings;
+            }
+            finally
+            {
+                Close();
+            }
+        }
+
         public void Close()
         {
             if (ObjectUtil.IsNotNull(Reader))

@@ -54,6 +54,73 @@ public class SimulatorInstaller : MonoInstaller
         InstallCore();
         InstallInstructor();
         InstallVehicle();
+        InstallReplay();
+    }
+
+    /// <summary>
+    /// The replay and the telemetry: the replay files, their recording in the modes that record and their playback in
+    /// Replay mode, the global telemetry that the scene's telemetry service (TelemetryInstaller) joins, the hardware
+    /// outputs that it feeds, the replays listed from this or another simulator's folder, and the persistent trace of
+    /// the driving events.
+    /// </summary>
+    private void InstallReplay()
+    {
+        Container.Bind<ReplayFileManager>().AsSingle();
+        if (SimulatorMode == Mode.Replay)
+        {
+            Container.BindInterfacesAndSelfTo<SceneReplayService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+        else if (Records())
+        {
+            Container.BindInterfacesAndSelfTo<RecordService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+
+        Container.BindInterfacesTo<TellaDor.Services.Telemetry.GlobalTelemetryService>().AsSingle();
+        Container.BindInterfacesTo<OutputService>().AsSingle();
+        Container.DeclareSignal<ErrorGUIControlSignal>();
+        Container.Bind<TellaDor.Services.RemoteFile.RemoteFileManager>().AsSingle();
+        Container.BindInterfacesTo<TellaDor.Services.RemoteFile.RemoteFileService>().AsSingle();
+        Container.Bind<IPersistentService>().To<BasicPersistentService>().AsSingle();
+        Container.BindInterfacesTo<DrivingEventsService>().AsSingle();
+    }
+
+    /// <summary>
+    /// The simulator records its exercises; the instructor's station and a replay record nothing.
+    /// </summary>
+    private bool Records()
+    {
+        return SimulatorMode != Mode.Instructor && SimulatorMode != Mode.Replay;
+    }
+
+    /// <summary>
+    /// The scene services in their order, less those that this mode has not: the record service where nothing is
+    /// recorded, the replay service out of Replay mode, the telemetry where TelemetryInstaller installs none
+    /// (TrainingManager mode), and the data bus of the instructor's replay (DataBusInstaller gives it the null
+    /// ReplayDataBusService, which is no scene service).
+    /// </summary>
+    private List<Type> SceneInitializationOrder(IConfiguration configuration)
+    {
+        var order = new List<Type>(ServicesInitializationList.SceneInitializationOrder);
+        if (!Records())
+        {
+            order.Remove(typeof(IRecordService));
+        }
+
+        if (SimulatorMode != Mode.Replay)
+        {
+            order.Remove(typeof(ISceneReplayService));
+        }
+        else if (configuration.ProductModel.IsPI)
+        {
+            order.Remove(typeof(IDataBusService));
+        }
+
+        if (SimulatorMode == Mode.TrainingManager)
+        {
+            order.Remove(typeof(TellaDor.Services.Telemetry.ITelemetryService));
+        }
+
+        return order;
     }
 
     /// <summary>
@@ -132,7 +199,7 @@ public class SimulatorInstaller : MonoInstaller
     private void InstallSceneOrchestrator()
     {
         Container.Bind<List<Type>>().WithId("pluginConfiguration").FromInstance(PluginConfiguration());
-        Container.Bind<List<Type>>().WithId("initializationOrder").FromInstance(ServicesInitializationList.SceneInitializationOrder);
+        Container.Bind<List<Type>>().WithId("initializationOrder").FromMethod(context => SceneInitializationOrder(context.Container.Resolve<IConfiguration>()));
 
         Container.BindInterfacesTo<NetInitializeFirstStepPlugin>().AsSingle();
         Container.BindInterfacesTo<ScenesLoaderPlugin>().AsSingle();
@@ -166,8 +233,6 @@ public class SimulatorInstaller : MonoInstaller
         Container.DeclareSignal<StartSpawnSignal>();
         Container.DeclareSignal<EndSpawnSignal>();
         Container.BindInterfacesTo<SceneGUIService>().AsSingle();
-        Container.Bind<ReplayFileManager>().AsSingle();
-        Container.BindInterfacesAndSelfTo<RecordService>().FromNewComponentOnNewGameObject().AsSingle();
     }
 
     /// <summary>

@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using TellaDor.Common.ScenarioCommon;
 using TellaDor.Exceptions;
+using TellaDor.Services.Replay;
 using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDatabase;
@@ -296,6 +297,10 @@ namespace TellaDor.Services
                 }
 
                 trailers = built.ToArray();
+                foreach (var vehicle in this)
+                {
+                    AddRecorders((BaseUserVehicle)vehicle);
+                }
 
                 int pending = 1 + trailers.Length;
                 Action onReady = () =>
@@ -325,6 +330,16 @@ namespace TellaDor.Services
             {
                 logger.LogException(e);
                 Fail(VEHICLE_SPAWN_FAILED, "The vehicle could not be spawned: " + e.Message);
+            }
+        }
+
+        /// <summary>The replay's recorders of a vehicle: its pose, and the pivot of its driving camera.</summary>
+        private void AddRecorders(BaseUserVehicle vehicle)
+        {
+            ReplayBaseRecorder.AddRecorder<ReplayTransformRecorder>(vehicle.Transform.gameObject, container);
+            foreach (var pivot in vehicle.GetComponentsInChildren<CameraPivotDescritor>(true))
+            {
+                ReplayBaseRecorder.AddRecorder<ReplayCameraPivotRecorder>(pivot.gameObject, container);
             }
         }
 

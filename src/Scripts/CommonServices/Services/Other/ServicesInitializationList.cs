@@ -38,6 +38,8 @@ namespace TellaDor.Services
             {typeof (INetworkService)},
             {typeof (INetworkMessageService)},
             {typeof (IRegistryService)},
+            {typeof (IGlobalTelemetryService)},
+            {typeof (IRemoteFileService)},
         };
 
         public static readonly List<Type> SceneInitializationOrder = new List<Type>()
@@ -50,6 +52,8 @@ namespace TellaDor.Services
             {typeof (ISpawnPointService)},
             {typeof (VehicleDynamics.IVehicleService)},
             {typeof (IRecordService)},
+            {typeof (ISceneReplayService)},
+            {typeof (Telemetry.ITelemetryService)},
         };
     }
 }
