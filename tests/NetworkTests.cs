@@ -15,6 +15,7 @@ using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -84,6 +85,18 @@ namespace Program.Tests
             Assert.False(NetworkServer.active);
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
             Assert.False(instructor.Call<bool>(nameof(Connected)));
+        }
+
+        [Fact]
+        public void TheInstructorGetsTheSimulatorsTelemetry()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            float value = simulator.Container.Resolve<IGlobalTelemetryService>().GetValue(TelemetryId.Velocity);
+            Assert.True(RunUntil(instructor, () => instructor.Call<float?>(nameof(ReceivedTelemetry), TelemetryId.Velocity.Id) == value));
         }
 
         [Fact]
@@ -209,6 +222,13 @@ namespace Program.Tests
         {
             ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
             return null;
+        }
+
+        /// <summary>The last value of the simulator's telemetry that the instructor's telemetry service received, if any.</summary>
+        private static float? ReceivedTelemetry(Player instructor, int id)
+        {
+            float value;
+            return instructor.Container.Resolve<IGlobalTelemetryService>().TryGetValue(TelemetryId.GetTelemetryById(id), out value) ? value : (float?)null;
         }
 
         private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();

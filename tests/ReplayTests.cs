@@ -112,6 +112,37 @@ namespace Program.Tests
             Assert.Contains("could not be read", replay.FailReason);
         }
 
+        [Fact]
+        public void TransformsSentCompressedAreRebuiltOnTheClientOncePositionCorrectionsReachedEachOfThem()
+        {
+            BehindTheChecks.Boot();
+            var server = new TransformDataCompressor(5f, 20, 2f);
+            var client = new TransformDataCompressor(5f, 20, 2f);
+            var raw = Enumerable.Range(0, 20).Select(i => new TransformDataCompressor.RawTransformData
+            {
+                Id = (short)i, position = new Vector3(i, 1f, -i), rotation = Quaternion.Euler(0f, 4f * i, 0f),
+            }).ToArray();
+            void Batch()
+            {
+                Engine.Run(30);
+                server.GetCompressedData(raw, out var compressed, out var correctors, out var timeStamp);
+                Assert.Equal(10, correctors.Length);
+                client.ProcessTransformsData(compressed, correctors, timeStamp);
+            }
+
+            Batch();
+            Batch();
+            raw[15].position += new Vector3(0.1f, 0f, -0.05f);
+            Batch();
+
+            foreach (var transform in raw)
+            {
+                var rebuilt = client.GetProcessedDataData[transform.Id];
+                Assert.True(Vector3.Distance(transform.position, rebuilt.newPosition) < 0.01f, transform.Id + ": " + rebuilt.newPosition);
+                Assert.True(Quaternion.Angle(transform.rotation, rebuilt.newRotation) < 2f, transform.Id + ": " + rebuilt.newRotation.eulerAngles);
+            }
+        }
+
         /// <summary>
         /// What the replay list leaves when a recording is chosen (HCOM_SimulatorSessions.SelectReplayFile: the telemetry
         /// file beside it too), then the replay's load.
