@@ -225,6 +225,7 @@ namespace Host
             Host.SimulatorFsm.BuildSimulator(fsmName);
             Host.SimulatorFsm.BuildLogin(loginFsmName);
             Host.SimulatorFsm.BuildExercise();
+            HudPrefabs.Build(configuration);
         }
     }
 }

@@ -1,5 +1,6 @@
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
+using TellaDor.HUD.DataObject;
 using TellaDor.PlayMaker.Actions;
 using UnityEngine;
 
@@ -8,8 +9,8 @@ namespace Host
     /// <summary>
     /// The FSM prefabs of the simulator's flow (Unity assets), in their plainest working form: built from the PlayMaker
     /// actions of src, in the order and with the events that their fields imply, and PlayMaker's own actions where the
-    /// flow only waits, sends or quits. A screen state holds no action: its screen sends the state's events (the screens
-    /// come with the HUD).
+    /// flow only waits, sends or quits. A screen state shows its screen (ChangeScreenAction) or its popup (ShowPopupAction):
+    /// the screen's components and the popup's buttons send the state's events.
     /// </summary>
     public static class SimulatorFsm
     {
@@ -59,6 +60,11 @@ namespace Host
             var screenData = new FsmObject("ScreenData");
             var exerciseResult = new FsmObject("ExerciseResult");
             var isTeachingPlan = new FsmBool("IsTeachingPlan");
+            var resultsScreenData = new FsmObject("ResultsScreenData");
+            var cpfScreenData = ScriptableObject.CreateInstance<CPFScreenData>();
+            cpfScreenData.CpfReadFsmEventName = CpfRead;
+            cpfScreenData.CpfStringContainer = Cpf;
+            cpfScreenData.IsStudent = true;
 
             fsm.AddState("Boot");
             AddValidation(fsm, string.Empty, Mode, popup, simulatorInfo);
@@ -89,7 +95,7 @@ namespace Host
             fsm.AddTransition(InitialLogin, "LOGOUT", "Logout");
 
             // The login screen: its CPF entry stores the CPF through the login FSM, which gets the same event.
-            fsm.AddState(LoginMenu);
+            fsm.AddState(LoginMenu, Screen("LoginScreen", cpfScreenData));
             fsm.AddTransition(LoginMenu, CpfRead, "ReadCPF");
             fsm.AddState("ReadCPF", new NextFrameEvent { sendEvent = Event(Continue) });
             fsm.AddTransition("ReadCPF", Continue, "Login");
@@ -101,11 +107,11 @@ namespace Host
             fsm.AddTransition("Login", "MAIN_MENU", MainMenu);
             fsm.AddTransition("Login", "SCHEDULED", "ExerciseInfo");
             fsm.AddTransition("Login", Error, LoginError);
-            fsm.AddState(LoginError);
+            fsm.AddState(LoginError, new ShowPopupAction { popupData = popup, acceptEvent = Event(Accept) });
             fsm.AddTransition(LoginError, Accept, LoginMenu);
 
             // The main menu: the trainee chooses the exercise and its parameters (left in the context), or leaves.
-            fsm.AddState(MainMenu);
+            fsm.AddState(MainMenu, Screen("MainMenuScreen", loginResponse));
             fsm.AddTransition(MainMenu, Accept, ExerciseConfirmation);
             fsm.AddTransition(MainMenu, Exit, "Logout");
 
@@ -123,11 +129,11 @@ namespace Host
             fsm.AddTransition("SelectConfirmMenu", "FREE_PRACTICE", ExerciseConfirmation);
             fsm.AddTransition("SelectConfirmMenu", "TEACHING_PLAN", ExerciseConfirmation);
             fsm.AddState(ExerciseConfirmation,
-                new ContextExercisesParamsToScreenData { ScreenDataContainer = screenData },
+                new ContextExercisesParamsToScreenData { ScreenDataContainer = screenData }, Screen("ExerciseConfirmationScreen", screenData),
                 new SessionConfirmationAction { AcceptEvent = Event(Accept), BackEvent = Event(Back), LoginResponse = loginResponse, LoginError = popup });
             fsm.AddTransition(ExerciseConfirmation, Accept, "BeginExercise");
             fsm.AddTransition(ExerciseConfirmation, Back, MainMenu);
-            fsm.AddState(ExerciseError);
+            fsm.AddState(ExerciseError, new ShowPopupAction { popupData = popup, acceptEvent = Event(Accept) });
             fsm.AddTransition(ExerciseError, Accept, MainMenu);
 
             fsm.AddState("BeginExercise", new BeginExerciseAction { EventContinue = Event(Continue), EventError = Event(Error), StoreInteropResultsIn = popup });
@@ -137,7 +143,7 @@ namespace Host
             fsm.AddTransition(ParseExercise, Continue, "StartNetwork");
             fsm.AddState("StartNetwork", new StartNetAction());
             fsm.AddTransition("StartNetwork", FsmEvent.Finished.Name, "LoadExercise");
-            fsm.AddState("LoadExercise", new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
+            fsm.AddState("LoadExercise", Screen("InterludeScreen"), new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
             fsm.AddTransition("LoadExercise", "LOADED", "StartExercise");
             fsm.AddState("StartExercise", new HeadTrackingAction { EnableHT = new FsmBool(HeadTracking) }, new SetKeyboardModeAction(),
                 new StartExerciseAction { startExerciseEvent = Event("STARTED") });
@@ -154,7 +160,9 @@ namespace Host
             });
             fsm.AddTransition("EndExercise", Continue, Results);
             fsm.AddTransition("EndExercise", Error, Results);
-            fsm.AddState(Results, new ContextExercisesStatisticsToScreenData { ScreenDataContainer = screenData });
+            fsm.AddState(Results, new ContextExercisesStatisticsToScreenData { ScreenDataContainer = screenData },
+                new ContextScreenInformation { ScreenDataContainer = resultsScreenData, StatisticsScreenData = screenData, EndResults = exerciseResult },
+                Screen("ResultsScreen", resultsScreenData));
             fsm.AddTransition(Results, Accept, MainMenu);
 
             // The replay list: the chosen recording is loaded and played until the replay's exit button.
@@ -222,7 +230,7 @@ namespace Host
             var prefab = Resources.CreatePrefab("ExerciseFSM");
             var fsm = prefab.AddComponent<PlayMakerFSM>().Fsm;
             fsm.Name = "Exercise";
-            fsm.AddState("Run", new ExerciseTimeAction(), new WaitForFSMToEndAction { TimeEndEvent = Event("TIME_END"), EscapeEndEvent = Event("ESCAPE") });
+            fsm.AddState("Run", new ExerciseTimeAction(), Screen("InGameScreen"), new WaitForFSMToEndAction { TimeEndEvent = Event("TIME_END"), EscapeEndEvent = Event("ESCAPE") });
             fsm.AddState("End", new OnExerciseEnd(), new SendEvent
             {
                 eventTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.BroadcastAll, excludeSelf = true }, sendEvent = Event(ExerciseEnd),
@@ -230,6 +238,12 @@ namespace Host
             fsm.AddTransition("Run", "TIME_END", "End");
             fsm.AddTransition("Run", "ESCAPE", "End");
             prefab.AddComponent<FsmInjector>();
+        }
+
+        /// <summary>The screen of the GUI shown in a state, with the screen data of a variable.</summary>
+        private static ChangeScreenAction Screen(string name, FsmObject data = null)
+        {
+            return new ChangeScreenAction { screenName = name, screenData = data };
         }
 
         private static FsmEvent Event(string name)

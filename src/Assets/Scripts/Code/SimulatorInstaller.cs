@@ -52,6 +52,15 @@ public class SimulatorInstaller : MonoInstaller
         InstallSceneOrchestrator();
         InstallFlow();
         InstallCore();
+        InstallHud();
+    }
+
+    /// <summary>
+    /// What the GUI service's screens read: the handlers of their descriptors and the widgets of their lists.
+    /// </summary>
+    private void InstallHud()
+    {
+        HudInstaller.Install(Container);
     }
 
     /// <summary>
@@ -104,7 +113,6 @@ public class SimulatorInstaller : MonoInstaller
         Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
         Container.Bind<IGlobalVRService>().To<DummyGlobalVRService>().AsSingle();
-        Container.Bind<List<Param>>().WithId("typeHudElements").FromInstance(new List<Param>());
         Container.BindInterfacesAndSelfTo<PseudoZallavikGUIService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefab(VehicleDatabasePrefab).AsSingle();
         Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();

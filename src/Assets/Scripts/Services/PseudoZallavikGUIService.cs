@@ -11,31 +11,20 @@ using UnityEngine.UI;
 namespace TellaDor.Services
 {
     /// <summary>
-    /// GUI service of the product: the states of its screen machine (splash, empty, loading the simulator, interlude)
-    /// and its popups. A screen or a popup is the prefab of its name in Resources; when that prefab is not built, one
-    /// of that name is made instead (an empty screen, a simple popup showing its title and message) and the missing
-    /// prefab is logged. The HUD messages shown are kept and logged, so the progress of the loading can be followed.
+    /// GUI service of the product: the states of its screen machine and its popups are those of the product's GUI
+    /// manager configuration (ProductModel.ProductGUIManagerConfig), which the base reads; each screen is made of its
+    /// Resources prefabs. The HUD messages shown are kept and logged, so the progress of the loading can be followed.
     /// </summary>
-    public class PseudoZallavikGUIService : TellaDorGUIService, IGUIService
+    public class PseudoZallavikGUIService : TellaDorGUIService
     {
         public const string SPLASH_SCREEN = "SplashScreen";
         public const string EMPTY_SCREEN = "EmptyScreen";
-        public const string LOADING_SIMULATOR_SCREEN = "LoadingSimulatorScreen";
-        public const string INTEROP_INTERLUDE_SCREEN = "InteropInterludeScreen";
 
         public const string DEFAULT_POPUP = "DefaultPopupPrefab";
-        public const string DEFAULT_BLOCK_SMALL_POPUP = "DefaultBlockSmallPopupPrefab";
-        public const string MONITOR_SETTINGS_POPUP = "MonitorSettingsPrefab";
 
         private const int GUI_ERROR_GROUP = 25;
         private const int HUD_CONFIGURATION_NOT_FOUND = 3;
         private const int GUI_MANAGER_CONFIGURATION_NOT_FOUND = 4;
-
-        // The screens the simulator changes to; the prefab of each one has the screen's name
-        private static readonly string[] screenStates = { SPLASH_SCREEN, EMPTY_SCREEN, LOADING_SIMULATOR_SCREEN, INTEROP_INTERLUDE_SCREEN };
-
-        // The popups the simulator opens; the prefab of each one has the popup's name
-        private static readonly string[] popupStates = { DEFAULT_POPUP, DEFAULT_BLOCK_SMALL_POPUP, MONITOR_SETTINGS_POPUP };
 
         private readonly List<IHUDMessage> shownMessages = new List<IHUDMessage>();
 
@@ -68,8 +57,6 @@ namespace TellaDor.Services
                 InitializationCallback(false, GUI_ERROR_GROUP, missing.StartsWith("HUD") ? HUD_CONFIGURATION_NOT_FOUND : GUI_MANAGER_CONFIGURATION_NOT_FOUND, missing);
                 return;
             }
-
-            PrepareHudElementMap();
 
             base.GlobalInitialization();
         }
@@ -169,7 +156,7 @@ namespace TellaDor.Services
 
         /// <summary>
         /// The assets the base initialization reads from Resources without checking: the HUD positions and the GUI
-        /// manager configuration (when the product names one). Returns what is missing, or null.
+        /// manager configuration. Returns what is missing, or null.
         /// </summary>
         private string FindMissingConfiguration()
         {
@@ -183,33 +170,12 @@ namespace TellaDor.Services
             }
 
             string guiManagerConfig = product.ProductGUIManagerConfig;
-            if (!string.IsNullOrEmpty(guiManagerConfig) && Resources.Load<TextAsset>(guiManagerConfig) == null)
+            if (string.IsNullOrEmpty(guiManagerConfig) || Resources.Load<TextAsset>(guiManagerConfig) == null)
             {
                 return string.Format("GUI manager configuration [{0}] not found in Resources", guiManagerConfig);
             }
 
             return null;
-        }
-
-        /// <summary>
-        /// The map of HUD element types to prefabs: none when it is not bound, and without the prefabs not built.
-        /// </summary>
-        private void PrepareHudElementMap()
-        {
-            if (_typeHudElementMap == null)
-            {
-                logger.LogWarning(logTag, "No HUD elements map bound");
-                _typeHudElementMap = new List<Param>();
-            }
-
-            _typeHudElementMap.RemoveAll(item =>
-            {
-                if (Resources.Load<UnityEngine.Object>(item.value) != null)
-                    return false;
-
-                logger.LogWarning(logTag, string.Format("HUD element prefab [{0}] of [{1}] is not built", item.value, item.key));
-                return true;
-            });
         }
 
         #endregion
@@ -232,28 +198,11 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// Adds the screens and popups of the product to those of the GUI manager configuration (if any).
+        /// The states are those that the base read from the GUI manager configuration.
         /// </summary>
         public override void ConfigureStateMachine()
         {
-            if (screenRegistry == null)
-                screenRegistry = new Dictionary<string, ProxyScreen>(screenStates.Length);
-            if (popupRegistry == null)
-                popupRegistry = new Dictionary<string, ProxyPopup>(popupStates.Length);
-            if (atlasRegistry == null)
-                atlasRegistry = new Dictionary<string, ProxyAtlas>();
-
-            foreach (string screen in screenStates)
-            {
-                if (!screenRegistry.ContainsKey(screen))
-                    screenRegistry.Add(screen, new ProxyScreen(this, new string[] { screen }));
-            }
-
-            foreach (string popup in popupStates)
-            {
-                if (!popupRegistry.ContainsKey(popup))
-                    popupRegistry.Add(popup, new ProxyPopup(this, popup));
-            }
+            logger.Log(logTag, string.Format("GUI states: screens [{0}], popups [{1}]", string.Join(", ", screenRegistry.Keys), string.Join(", ", popupRegistry.Keys)));
         }
 
         public override ProxyScreen GetInitialScreenState()
@@ -300,82 +249,9 @@ namespace TellaDor.Services
             base.ResolveScreenChange(trigger);
         }
 
-        public override void CreateAtlasCache(XmlNodeList atlases)
-        {
-            if (atlases == null || atlases.Count == 0)
-                return;
-
-            base.CreateAtlasCache(atlases);
-        }
-
         #endregion
 
         #region Screens and popups
-
-        /// <summary>
-        /// The screen of the prefab of that name, or an empty screen of that name when the prefab is not built.
-        /// </summary>
-        public new GameObject CreateScreen(string prefabName)
-        {
-            if (!IsPrefabBuilt(prefabName))
-            {
-                logger.LogWarning(logTag, string.Format("Screen prefab [{0}] is not built: an empty screen stands in", prefabName));
-                GameObject emptyScreen = new GameObject(prefabName);
-                emptyScreen.AddComponent<RectTransform>();
-                emptyScreen.AddComponent<HSCR_EmptyScreen>();
-                return emptyScreen;
-            }
-
-            GameObject screen = base.CreateScreen(prefabName);
-            if (screen != null && screen.GetComponent<AbstractHScreen>() == null)
-            {
-                logger.LogError(logTag, string.Format("Screen prefab [{0}] has no screen: shown as an empty one", prefabName));
-                screen.AddComponent<HSCR_EmptyScreen>();
-            }
-
-            return screen;
-        }
-
-        /// <summary>
-        /// The copy of the prefab of that name, or a simple popup of that name when the prefab is not built
-        /// (only popups are made by name).
-        /// </summary>
-        public new GameObject CreatePrefab(string prefabName)
-        {
-            if (IsPrefabBuilt(prefabName))
-                return base.CreatePrefab(prefabName);
-
-            logger.LogWarning(logTag, string.Format("Prefab [{0}] is not built: a simple popup stands in", prefabName));
-            return CreatePlainPopup(prefabName);
-        }
-
-        private GameObject CreatePlainPopup(string prefabName)
-        {
-            GameObject popup = new GameObject(prefabName);
-            popup.SetActive(false);
-            popup.AddComponent<RectTransform>();
-            popup.AddComponent<CanvasGroup>();
-
-            SimplePopup simplePopup = popup.AddComponent<SimplePopup>();
-            simplePopup.titleLabel = CreateLabel(popup, "Title");
-            simplePopup.messageLabel = CreateLabel(popup, "Message");
-
-            _container.InjectGameObject(popup);
-            popup.SetActive(true);
-            return popup;
-        }
-
-        private static Text CreateLabel(GameObject parent, string name)
-        {
-            GameObject label = new GameObject(name);
-            label.transform.SetParent(parent.transform, false);
-            return label.AddComponent<Text>();
-        }
-
-        private static bool IsPrefabBuilt(string prefabName)
-        {
-            return Resources.Load<GameObject>(prefabName) != null;
-        }
 
         /// <summary>
         /// Lets the UI be used with mouse and keyboard (training manager): a standalone input module takes the

@@ -34,6 +34,8 @@ public class SceneGUIService : AbstractService, ISceneGUIService
         orchestrator.OnLoadComplete += () => { _initializationReady = true; };
         _startSpawnSignal = startSpawnSignal;
         _endSpawnSignal = endSpawnSignal;
+        _startSpawnSignal.Listen(ShowBeginSpawnPopup);
+        _endSpawnSignal.Listen(HideSpawnPopup);
     }
 
     #endregion

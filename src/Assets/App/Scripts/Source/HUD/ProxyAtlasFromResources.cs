@@ -21,7 +21,7 @@ namespace TellaDor
             public override Atlas GetAtlas(System.Action<UnityEngine.Object> onAtlasReady)
             {
                 atlas = ScriptableObject.CreateInstance<Atlas>();
-                atlas.SetAtlas(Resources.LoadAll<Sprite>(atlasName));
+                atlas.SetAtlas(Resources.LoadAll<Sprite>(System.IO.Path.ChangeExtension(atlasName, null)));
 
                 return atlas;
             }

@@ -30,7 +30,7 @@ namespace TellaDor.HUD
             {
                 if (SmkTimeManager.IsInfinite)
                 {
-                    UpdateShowTime();
+                    StartCoroutine(UpdateShowTime());
                     return;
                 }
 

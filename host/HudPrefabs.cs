@@ -1,0 +1,338 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using TellaDor.Configuration;
+using TellaDor.HUD;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// The HUD's Unity assets in their plainest working form: the text assets of src/Assets/Resources (the GUI manager
+    /// configuration), the screen prefabs of that configuration (each with its HSCR_ screen and the HDES_ descriptors of
+    /// its parts), its popups, the widgets of its lists and the blank sprites of its atlases. A part is an object holding
+    /// the descriptor; what the descriptor's fields reference (labels, images, buttons, groups, needles, bars...) is made
+    /// under it, one object per field, as the prefab's author would have laid it out.
+    /// </summary>
+    public static class HudPrefabs
+    {
+        /// <summary>How many objects an array or a list of a descriptor holds (digits, bars, rows).</summary>
+        private const int Rows = 10;
+
+        /// <summary>How deep the objects that fields reference are made (a widget inside a descriptor...).</summary>
+        private const int MaxDepth = 3;
+
+        private static readonly Assembly Program = typeof(AbstractHScreen).Assembly;
+
+        public static void Build(IConfiguration configuration)
+        {
+            RegisterResources(Path.Combine(Player.FindRoot(), "src", "Assets", "Resources"));
+            var building = Engine.BuildingAsset;
+            Engine.BuildingAsset = true;
+            try
+            {
+                BuildScreens();
+                BuildPopups();
+                BuildWidgets();
+                Sprites("HUD/Atlases/HUD_ProductAtlas", configuration.ProductModel.ProductLogoFileName);
+                Sprites("HUD/Atlases/HUD_VehiclesAndScenesAtlas", configuration.OriginalSimParametersDB.Parameters.SelectMany(p => p.Values ?? new ExerciseParamValue[0]).Select(v => v.Icon).ToArray());
+            }
+            finally
+            {
+                Engine.BuildingAsset = building;
+            }
+        }
+
+        /// <summary>The files of a Resources folder, as text assets under their path without extension.</summary>
+        private static void RegisterResources(string folder)
+        {
+            foreach (var file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+            {
+                var path = Path.ChangeExtension(Path.GetRelativePath(folder, file), null).Replace('\\', '/');
+                Resources.Register(path, new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) });
+            }
+        }
+
+        private static void BuildScreens()
+        {
+            Screen<HSCR_BlackEmptyScreen>("SplashScreen");
+            Screen<HSCR_EmptyScreen>("EmptyScreen");
+            var loading = Screen<HSCR_InterludeScreen>("LoadingSimulatorScreen", typeof(HDES_Interlude));
+            Logo(loading);
+            Screen<HSCR_InterludeScreen>("InteropInterludeScreen", typeof(HDES_Interlude));
+            Screen<HSCR_InterludeScreen>("InterludeScreen", typeof(HDES_Interlude));
+
+            var login = Screen<HSCR_ChooseLoginOrDemo>("LoginScreen", typeof(HDES_LoginMenu), typeof(HDES_CPFDigits));
+            login.GetComponent<HSCR_ChooseLoginOrDemo>().ShowMonitorBackground = true;
+            var cpf = login.GetComponentInChildren<HDES_CPFDigits>(true);
+            cpf.CPFConfirmReadEventName = SimulatorFsm.CpfRead;
+            Label(login, "Title", "hud_login_title");
+            Logo(login);
+            BuildCpfDigit();
+
+            var menu = Screen<HSCR_FreePractice>("MainMenuScreen", typeof(HDES_MainMenu), typeof(HDES_FreePracticeMenu), typeof(HDES_StudentInfo));
+            var mainMenu = menu.GetComponentInChildren<HDES_MainMenu>(true);
+            var freePractice = menu.GetComponentInChildren<HDES_FreePracticeMenu>(true);
+            mainMenu.FreePracticeSelectable = freePractice.AcceptButton;
+            FsmButton(freePractice.AcceptButton, SimulatorFsm.Accept, "EXERCISE_FREE_PRACTICE");
+            FsmButton(freePractice.CancelButton, SimulatorFsm.Exit, "menu_disconnect");
+            FsmButton(mainMenu.TeachingPlanSelectable, "TEACHING_PLAN", "menu_teaching_plan");
+            FsmButton(mainMenu.DisconnectSelectable, SimulatorFsm.Exit, "menu_disconnect");
+            UnityEngine.Object.DestroyImmediate(mainMenu.transform.Find("FreePracticeSelectable").gameObject);
+
+            var confirmation = Screen<HSCR_FreePractice>("ExerciseConfirmationScreen", typeof(HDES_ExerciseConfirm), typeof(HDES_StudentInfo));
+            var confirm = confirmation.GetComponentInChildren<HDES_ExerciseConfirm>(true);
+            FsmButton(confirm.acceptButton, SimulatorFsm.Accept, "menu_accept");
+            FsmButton(confirm.cancelButton, SimulatorFsm.Back, "menu_back");
+            Fill(Prefab("XMLParamsInfoButton"), typeof(HDES_InfoParam), 0);
+
+            Screen<HSCR_Empty>("InGameHUD", typeof(HDES_IG_Timer), typeof(HDES_IG_MessagePanel), typeof(HDES_IG_WeatherAndTime));
+            Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel));
+        }
+
+        /// <summary>
+        /// The popups of the GUI manager configuration: the default one (title, message, accept and cancel buttons that
+        /// answer with their signal), the small one that only tells (no buttons) and the monitor settings.
+        /// </summary>
+        private static void BuildPopups()
+        {
+            Dialog<COM_Popup>("DefaultPopup");
+            var small = Prefab("DefaultBlockSmallPopup");
+            small.AddComponent<SimplePopup>().messageLabel = Child(small, "messageLabel").AddComponent<Text>();
+
+            var monitorSettings = Dialog<MonitorSettingsPopup>("MonitorSettingsPopup");
+            foreach (var slider in new[] { monitorSettings.positionX, monitorSettings.positionY })
+            {
+                slider.minValue = -200f;
+                slider.maxValue = 200f;
+            }
+
+            foreach (var slider in new[] { monitorSettings.scaleX, monitorSettings.scaleY })
+            {
+                slider.minValue = -0.5f;
+                slider.maxValue = 0.5f;
+            }
+        }
+
+        private static T Dialog<T>(string name) where T : SimplePopup
+        {
+            var popup = Prefab(name);
+            var dialog = (T)Fill(popup, typeof(T), 0);
+            Fill(dialog.acceptButton, typeof(HDialogButton), 0);
+            ((HDialogButton)Fill(dialog.cancelButton, typeof(HDialogButton), 0)).DialogSignal = DIALOG_SIGNAL.CANCEL;
+            return dialog;
+        }
+
+        /// <summary>The widgets of the lists (typeHudElements): a row of a remote simulator's session and of a replay.</summary>
+        private static void BuildWidgets()
+        {
+            Fill(Prefab("SimulatorSessionButton"), typeof(HFsmPISessionButton), 0);
+            Fill(Prefab("ReplayButton"), typeof(HFsmPIReplays), 0);
+        }
+
+        /// <summary>The Resources "CPFDigit" of HCOM_DinamicCpfDigits: a digit whose "Button" goes up and down.</summary>
+        private static void BuildCpfDigit()
+        {
+            var digit = Prefab("CPFDigit");
+            var button = Child(digit, "Button");
+            Fill(button, typeof(HUD_E_CPFDigit), 0);
+        }
+
+        /// <summary>A screen prefab: its screen component and one part for each descriptor.</summary>
+        private static GameObject Screen<T>(string name, params Type[] descriptors) where T : AbstractHScreen
+        {
+            var screen = Prefab(name);
+            screen.AddComponent<T>();
+            foreach (var descriptor in descriptors)
+            {
+                Fill(Child(screen, descriptor.Name), descriptor, 0);
+            }
+
+            return screen;
+        }
+
+        private static GameObject Prefab(string name)
+        {
+            var prefab = Resources.CreatePrefab(name);
+            prefab.AddComponent<RectTransform>();
+            prefab.AddComponent<CanvasGroup>();
+            return prefab;
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.AddComponent<RectTransform>();
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        /// <summary>A label whose text is a localisation key (HLocalizableLabel translates it).</summary>
+        private static void Label(GameObject parent, string name, string key)
+        {
+            var label = Child(parent, name);
+            label.AddComponent<Text>().text = key;
+            label.AddComponent<HLocalizableLabel>();
+        }
+
+        /// <summary>The product's logo (HProductLogo: the product atlas' sprite that the product names).</summary>
+        private static void Logo(GameObject parent)
+        {
+            Child(parent, "ProductLogo").AddComponent<HProductLogo>();
+        }
+
+        /// <summary>A menu button that sends an event to the simulator FSM, titled with a localisation key.</summary>
+        private static void FsmButton(Component button, string fsmEvent, string title)
+        {
+            FsmButton(button.gameObject, fsmEvent, title);
+        }
+
+        private static void FsmButton(GameObject button, string fsmEvent, string title)
+        {
+            var fsmButton = (HButtonAcceptExerciseAction)Fill(button, typeof(HButtonAcceptExerciseAction), 0);
+            fsmButton.fsmEvent = fsmEvent;
+            typeof(HButtonAcceptExerciseAction).GetField("buttonDescriptionData", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(fsmButton, new ButtonDescriptionInfo { Title = title, Description = title + "_DESC" });
+        }
+
+        /// <summary>Blank sprites of an atlas (Resources folder of ProxyAtlasFromResources).</summary>
+        private static void Sprites(string atlas, params string[] names)
+        {
+            foreach (var name in names.Where(n => !string.IsNullOrEmpty(n)))
+            {
+                var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+                sprite.name = name;
+                Resources.Register(atlas + "/" + name, sprite);
+            }
+        }
+
+        /// <summary>Adds the component to the object and makes what its serialized fields reference.</summary>
+        private static Component Fill(GameObject owner, Type type, int depth)
+        {
+            if (typeof(Selectable).IsAssignableFrom(type) || typeof(HWidget).IsAssignableFrom(type) || type == typeof(HDialogButton))
+            {
+                var image = owner.GetComponent<Image>() ?? owner.AddComponent<Image>();
+                var button = owner.GetComponent<Button>() ?? owner.AddComponent<Button>();
+                button.targetGraphic = image;
+            }
+
+            var component = owner.GetComponent(type) ?? owner.AddComponent(type);
+            Fill(component, owner, depth);
+            return component;
+        }
+
+        private static void Fill(object target, GameObject owner, int depth)
+        {
+            for (var type = target.GetType(); type != null && type.Assembly == Program; type = type.BaseType)
+            {
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(field) || (field.GetValue(target) is UnityEngine.Object current && current != null))
+                    {
+                        continue;
+                    }
+
+                    var value = Make(field.FieldType, owner, field.Name, depth);
+                    if (value != null)
+                    {
+                        field.SetValue(target, value);
+                    }
+                }
+            }
+        }
+
+        private static bool Serialized(FieldInfo field)
+        {
+            return !field.IsInitOnly && !field.IsNotSerialized && (field.IsPublic || field.IsDefined(typeof(SerializeField), true));
+        }
+
+        private static object Make(Type type, GameObject owner, string name, int depth)
+        {
+            if (type == typeof(GameObject))
+            {
+                var group = Child(owner, name);
+                group.AddComponent<CanvasGroup>();
+                return group;
+            }
+
+            if (type == typeof(Transform) || type == typeof(RectTransform))
+            {
+                return Child(owner, name).transform;
+            }
+
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                var concrete = Concrete(type);
+                return concrete == null || depth >= MaxDepth ? null : Fill(Child(owner, name), concrete, depth + 1);
+            }
+
+            if (type.IsArray && type.GetArrayRank() == 1 && Buildable(type.GetElementType()))
+            {
+                var array = Array.CreateInstance(type.GetElementType(), Rows);
+                for (int i = 0; i < Rows; i++)
+                {
+                    array.SetValue(Make(type.GetElementType(), owner, name + i, depth), i);
+                }
+
+                return array;
+            }
+
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && Buildable(type.GetGenericArguments()[0]))
+            {
+                var list = (IList)Activator.CreateInstance(type);
+                for (int i = 0; i < Rows; i++)
+                {
+                    list.Add(Make(type.GetGenericArguments()[0], owner, name + i, depth));
+                }
+
+                return list;
+            }
+
+            if (type.Assembly == Program && type.IsSerializable && !type.IsEnum && !typeof(UnityEngine.Object).IsAssignableFrom(type) && depth < MaxDepth)
+            {
+                var value = Activator.CreateInstance(type, true);
+                Fill(value, Child(owner, name), depth + 1);
+                return value;
+            }
+
+            return null;
+        }
+
+        private static bool Buildable(Type type)
+        {
+            return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && Concrete(type) != null)
+                || (type.Assembly == Program && type.IsSerializable && !type.IsEnum && !typeof(UnityEngine.Object).IsAssignableFrom(type));
+        }
+
+        /// <summary>The component made for a field of that type (none for the handlers, which screens make).</summary>
+        private static Type Concrete(Type type)
+        {
+            if (type == typeof(Selectable))
+            {
+                return typeof(Button);
+            }
+
+            if (type == typeof(Graphic) || type == typeof(MaskableGraphic))
+            {
+                return typeof(Image);
+            }
+
+            if (type == typeof(LayoutGroup) || type == typeof(HorizontalOrVerticalLayoutGroup))
+            {
+                return typeof(VerticalLayoutGroup);
+            }
+
+            if (type.IsAbstract || type.IsInterface || typeof(AbstractHComponent).IsAssignableFrom(type) || type == typeof(MonoBehaviour) || type == typeof(Behaviour) || type == typeof(Component))
+            {
+                return null;
+            }
+
+            return type;
+        }
+    }
+}
