@@ -91,7 +91,18 @@ namespace Host
             FsmButton(confirm.cancelButton, SimulatorFsm.Back, "menu_back");
             Fill(Prefab("XMLParamsInfoButton"), typeof(HDES_InfoParam), 0);
 
-            Screen<HSCR_Empty>("InGameHUD", typeof(HDES_IG_Timer), typeof(HDES_IG_MessagePanel), typeof(HDES_IG_WeatherAndTime));
+            var results = Screen<HSCR_FreePractice>("ResultsScreen", typeof(HDES_Results), typeof(HDES_ResultsParamDescription), typeof(HDES_StudentInfo));
+            FsmButton(results.GetComponentInChildren<HDES_Results>(true).AcceptButton, SimulatorFsm.Accept, "menu_accept");
+
+            Screen<HSCR_Empty>("ReplayMenuScreen", typeof(HDES_SimulatorSessions));
+            Screen<HSCR_Empty>("InstructorMenuScreen", typeof(HDES_SimulatorSessions));
+            Screen<HSCR_Empty>("ReplayScreen", typeof(HDES_Replay_GeneralPanel), typeof(HDES_Replay));
+
+            var inGame = Screen<HSCR_Empty>("InGameHUD", typeof(HDES_IG_Timer), typeof(HDES_IG_MessagePanel), typeof(HDES_IG_WeatherAndTime));
+            var messages = inGame.GetComponentInChildren<HDES_IG_MessagePanel>(true);
+            UnityEngine.Object.DestroyImmediate(messages.messagePanelPrefab);
+            messages.messagePanelPrefab = Prefab("IGMessagePanel");
+            Fill(messages.messagePanelPrefab, typeof(HDES_IG_MessagePanelPrefab), 0);
             Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel));
         }
 
@@ -133,6 +144,7 @@ namespace Host
         {
             Fill(Prefab("SimulatorSessionButton"), typeof(HFsmPISessionButton), 0);
             Fill(Prefab("ReplayButton"), typeof(HFsmPIReplays), 0);
+            Fill(Prefab("ResultsParameterButton"), typeof(HWID_ResultsParameterHSelectionButton), 0);
         }
 
         /// <summary>The Resources "CPFDigit" of HCOM_DinamicCpfDigits: a digit whose "Button" goes up and down.</summary>

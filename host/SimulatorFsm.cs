@@ -81,7 +81,7 @@ namespace Host
             fsm.AddTransition("IsPI", "PI", Instructor);
             fsm.AddTransition("IsPI", "SIMULATOR", InitialLogin);
             fsm.AddTransition("IsPI", FsmEvent.Finished.Name, InitialLogin);
-            fsm.AddState(Instructor);
+            fsm.AddState(Instructor, Screen("InstructorMenuScreen"));
 
             fsm.AddState(InitialLogin, new InitialLoginAction
             {
@@ -166,13 +166,14 @@ namespace Host
             fsm.AddTransition(Results, Accept, MainMenu);
 
             // The replay list: the chosen recording is loaded and played until the replay's exit button.
-            fsm.AddState(ReplayMenu);
+            fsm.AddState(ReplayMenu, Screen("ReplayMenuScreen"));
             fsm.AddTransition(ReplayMenu, Accept, "LoadReplay");
+            fsm.AddTransition(ReplayMenu, "LocalReplay", "LoadReplay");
             fsm.AddState("LoadReplay", new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
             fsm.AddTransition("LoadReplay", "LOADED", "StartReplay");
             fsm.AddState("StartReplay", new StartExerciseAction { startExerciseEvent = Event("STARTED") });
             fsm.AddTransition("StartReplay", "STARTED", Replay);
-            fsm.AddState(Replay, new WaitForExitButtonAction { ButtonEvent = Event(Exit) });
+            fsm.AddState(Replay, Screen("ReplayScreen"), new WaitForExitButtonAction { ButtonEvent = Event(Exit) });
             fsm.AddTransition(Replay, Exit, "FinalizeReplay");
             fsm.AddState("FinalizeReplay", new OrchestratorFinalizeExerciseAction());
             fsm.AddTransition("FinalizeReplay", FsmEvent.Finished.Name, ReplayMenu);

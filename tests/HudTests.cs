@@ -1,10 +1,13 @@
 using System.Linq;
 using Host;
+using Rewired;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.Services.Infraction;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Program.Tests
@@ -12,33 +15,140 @@ namespace Program.Tests
     public class HudTests
     {
         [Fact]
-        public void TheLoginScreenIsShownAndItsCpfDigitsLogTheTraineeIn()
+        public void TheLoginScreensCpfDigitsLogTheTraineeInAndTheMainMenuShowsTheTrainee()
+        {
+            var player = BehindTheChecks.Boot();
+            var login = TypeCpf(player, BehindTheChecks.FreeTrainee);
+            Assert.Equal("Acceso al simulador", login.transform.Find("Title").GetComponent<Text>().text);
+            Assert.Equal("GP_ProductLogo", login.GetComponentInChildren<HProductLogo>().GetComponent<Image>().sprite.name);
+
+            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            var student = Screen(player).GetComponentInChildren<HDES_StudentInfo>();
+            Assert.Equal("Ana Free", student.studentName.text);
+            Assert.Equal("Mujer", student.gender.text);
+            Engine.Run(1);
+            Assert.True(login == null);
+        }
+
+        [Fact]
+        public void TheParametersChosenAreConfirmedOnTheirScreenAndTheExerciseRunsOnTheirTime()
+        {
+            var player = BehindTheChecks.Boot();
+            TypeCpf(player, BehindTheChecks.FreeTrainee);
+            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            Screen(player).GetComponentInChildren<HCOM_FreePracticeMenu>().StoreParameter("SESSION_TIME", "3600");
+            Click(Screen(player).GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable);
+
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            var rows = Screen(player).GetComponentsInChildren<HDES_InfoParam>().ToDictionary(row => row.m_Title.text, row => row.transform.Find("m_value").GetComponent<Text>().text);
+            Assert.Equal("60 minutos", rows["Duración"]);
+            Assert.Equal("Testland", rows["Escenario"]);
+            Click(Screen(player).GetComponentInChildren<HDES_ExerciseConfirm>().acceptButton.transform);
+
+            BehindTheChecks.RunTo(player, "LoadExercise");
+            Assert.Contains("InterludeScreen", Screen(player).name);
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
+            Engine.Run(2);
+            var timer = Screen(player).GetComponentInChildren<HDES_IG_Timer>();
+            Assert.True(Engine.RunUntil(() => timer.unitSecond.text == "8", 200));
+            Assert.Equal("59:58", timer.tenMinute.text + timer.unitMinute.text + ":" + timer.tenSecond.text + timer.unitSecond.text);
+        }
+
+        [Fact]
+        public void ALoginErrorIsShownInAPopupWhoseAcceptButtonGoesBackToTheLogin()
+        {
+            var player = BehindTheChecks.Boot();
+            player.Container.Resolve<IContextService>().CurrentStudent.FingerprintTextFIR = "FIR-SOMEONE-ELSE";
+            TypeCpf(player, BehindTheChecks.FreeTrainee);
+
+            BehindTheChecks.RunTo(player, SimulatorFsm.LoginError);
+            var popup = Object.FindObjectOfType<COM_Popup>();
+            Assert.Contains("fingerprint does not match", popup.messageLabel.text);
+            Assert.False(popup.cancelButton.activeSelf);
+            popup.acceptButton.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+
+            Assert.Equal(SimulatorFsm.LoginMenu, player.SimulatorFsm.ActiveStateName);
+            Engine.Run(1);
+            Assert.True(Object.FindObjectOfType<COM_Popup>() == null);
+        }
+
+        [Fact]
+        public void TheMonitorSettingsButtonOpensAPopupThatMovesTheMonitorAndWhoseCancelPutsItBack()
         {
             var player = BehindTheChecks.Boot();
             BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
-            Engine.Run(3);
-            var gui = player.Container.Resolve<IGUIService>();
-            var screen = (AbstractHScreen)gui.CurrentScreen;
-            var digits = screen.GetComponentInChildren<HDES_CPFDigits>().grid.GetComponentsInChildren<HUD_E_CPFDigit>();
-            foreach (var digit in digits)
+            var monitor = player.Container.Resolve<IGUIService>().GetMonitors[0].GetComponent<RectTransform>();
+            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
+            onGui.SetButtonValue("MonitorSettings", true);
+            Engine.Run(2);
+            onGui.SetButtonValue("MonitorSettings", false);
+
+            var popup = Object.FindObjectOfType<MonitorSettingsPopup>();
+            popup.positionX.value = 40f;
+            popup.scaleY.value = 0.25f;
+            Assert.Equal(40f, monitor.localPosition.x);
+            Assert.Equal(1.25f, monitor.localScale.y);
+
+            popup.cancelButton.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.Equal(0f, monitor.localPosition.x);
+            Assert.Equal(1f, monitor.localScale.y);
+            Engine.Run(1);
+            Assert.True(Object.FindObjectOfType<MonitorSettingsPopup>() == null);
+        }
+
+        [Fact]
+        public void TheInfractionsOfTheDriveAppearInTheInGameFeedAndFadeAway()
+        {
+            var player = BehindTheChecks.LoadExercise();
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var feed = Screen(player).GetComponentInChildren<HDES_IG_MessagePanel>().verticalLayout.transform;
+
+            player.Container.Resolve<IDataBusService>().Write(DataBusKey.Infraction, new InfractionEventData(InfractionId.WrongGearShift, Category.Praxis, 1, "RESULTS_PRAXIS_ERROR", 0f));
+
+            Assert.Equal("Errores de praxis", feed.GetComponentInChildren<HDES_IG_MessagePanelPrefab>().message.text);
+            Assert.True(Engine.RunUntil(() => feed.childCount == 0, 300));
+        }
+
+        [Fact]
+        public void ThePopupOfTheSpawnIsShownWhileTheVehicleSpawns()
+        {
+            var player = BehindTheChecks.LoadExercise();
+
+            player.Container.Resolve<StartSpawnSignal>().Fire();
+            Assert.Equal("Spawning ...", Object.FindObjectOfType<COM_Popup>().messageLabel.text);
+            player.Container.Resolve<EndSpawnSignal>().Fire();
+            Engine.Run(1);
+            Assert.True(Object.FindObjectOfType<COM_Popup>() == null);
+        }
+
+        private static AbstractHScreen Screen(Host.Player player)
+        {
+            return (AbstractHScreen)player.Container.Resolve<IGUIService>().CurrentScreen;
+        }
+
+        private static void Click(Component button)
+        {
+            button.GetComponent<HButton>().OnPointerClick(new PointerEventData(EventSystem.current));
+        }
+
+        /// <summary>The trainee moves each digit of the login screen's CPF up to its number and submits the last one.</summary>
+        private static AbstractHScreen TypeCpf(Host.Player player, string cpf)
+        {
+            BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
+            Engine.Run(2);
+            var login = Screen(player);
+            var digits = login.GetComponentInChildren<HDES_CPFDigits>().grid.GetComponentsInChildren<HUD_E_CPFDigit>();
+            for (int i = 0; i < cpf.Length; i++)
             {
-                digit.OnMove(new AxisEventData(EventSystem.current) { moveDir = MoveDirection.Up });
+                for (int up = 0; up < cpf[i] - '0'; up++)
+                {
+                    digits[i].OnMove(new AxisEventData(EventSystem.current) { moveDir = MoveDirection.Up });
+                }
             }
+
             digits.Last().OnSubmit(new BaseEventData(EventSystem.current));
-            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
-            Engine.Run(2);
-            screen = (AbstractHScreen)gui.CurrentScreen;
-            System.Console.WriteLine("SCREEN " + screen.name + " student " + screen.GetComponentInChildren<HDES_StudentInfo>().studentName.text);
-            screen.GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable.GetComponent<HButton>().OnPointerClick(new PointerEventData(EventSystem.current));
-            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
-            Engine.Run(2);
-            screen = (AbstractHScreen)gui.CurrentScreen;
-            System.Console.WriteLine("SCREEN " + screen.name);
-            screen.GetComponentInChildren<HDES_ExerciseConfirm>().acceptButton.GetComponent<HButton>().OnPointerClick(new PointerEventData(EventSystem.current));
-            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
-            Engine.Run(10);
-            System.Console.WriteLine("SCREEN " + ((AbstractHScreen)gui.CurrentScreen).name);
-            foreach (var t in Object.FindObjectsOfType<UnityEngine.UI.Text>()) System.Console.WriteLine("TEXT " + t.name + " = " + t.text);
+            return login;
         }
     }
 }

@@ -104,6 +104,7 @@ public class HudInstaller : Installer<HudInstaller>
     {
         { typeof(SimulatorNetSession).ToString(), "SimulatorSessionButton" },
         { typeof(TellaDor.Common.ScenarioCommon.SessionInfo).ToString(), "ReplayButton" },
+        { HWID.HWID_ResultsParameterHSelectionButton.ToString(), "ResultsParameterButton" },
     };
 
     public override void InstallBindings()

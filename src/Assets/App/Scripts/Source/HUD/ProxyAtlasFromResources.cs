@@ -22,6 +22,8 @@ namespace TellaDor
             {
                 atlas = ScriptableObject.CreateInstance<Atlas>();
                 atlas.SetAtlas(Resources.LoadAll<Sprite>(System.IO.Path.ChangeExtension(atlasName, null)));
+                if (onAtlasReady != null)
+                    onAtlasReady(atlas);
 
                 return atlas;
             }
