@@ -72,6 +72,10 @@ namespace Host
             var cpf = login.GetComponentInChildren<HDES_CPFDigits>(true);
             cpf.CPFConfirmReadEventName = SimulatorFsm.CpfRead;
             Label(login, "Title", "hud_login_title");
+            FsmButton(login.GetComponentInChildren<HDES_LoginMenu>(true).configurationButton, "CONFIGURATION", "menu_configuration");
+            var configuration = Screen<HSCR_ConfigurationScreen>("ConfigurationScreen", typeof(HDES_Configuration)).GetComponentInChildren<HDES_Configuration>(true);
+            FsmButton(configuration.AcceptButton, SimulatorFsm.Accept, "menu_accept");
+            FsmButton(configuration.CancelButton, SimulatorFsm.Back, "menu_back");
             Logo(login);
             BuildCpfDigit();
 
@@ -145,6 +149,7 @@ namespace Host
             Fill(Prefab("SimulatorSessionButton"), typeof(HFsmPISessionButton), 0);
             Fill(Prefab("ReplayButton"), typeof(HFsmPIReplays), 0);
             Fill(Prefab("ResultsParameterButton"), typeof(HWID_ResultsParameterHSelectionButton), 0);
+            Fill(Prefab("ConfigurationParameterButton"), typeof(HWID_ConfigurationParameterHSelectionButton), 0);
         }
 
         /// <summary>The Resources "CPFDigit" of HCOM_DinamicCpfDigits: a digit whose "Button" goes up and down.</summary>

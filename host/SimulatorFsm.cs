@@ -97,6 +97,10 @@ namespace Host
             // The login screen: its CPF entry stores the CPF through the login FSM, which gets the same event.
             fsm.AddState(LoginMenu, Screen("LoginScreen", cpfScreenData));
             fsm.AddTransition(LoginMenu, CpfRead, "ReadCPF");
+            fsm.AddTransition(LoginMenu, "CONFIGURATION", "Configuration");
+            fsm.AddState("Configuration", Screen("ConfigurationScreen"));
+            fsm.AddTransition("Configuration", Accept, LoginMenu);
+            fsm.AddTransition("Configuration", Back, LoginMenu);
             fsm.AddState("ReadCPF", new NextFrameEvent { sendEvent = Event(Continue) });
             fsm.AddTransition("ReadCPF", Continue, "Login");
             fsm.AddState("Login", new LoginAction

@@ -55,6 +55,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheLoginMenusConfigurationButtonOpensTheProductsParametersAndItsAcceptGoesBack()
+        {
+            var player = BehindTheChecks.Boot();
+            BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
+            Click(Screen(player).GetComponentInChildren<HDES_LoginMenu>().configurationButton);
+
+            BehindTheChecks.RunTo(player, "Configuration");
+            var parameter = Screen(player).GetComponentInChildren<HWID_ConfigurationParameterHSelectionButton>();
+            Assert.Equal("Idioma", parameter.ButtonTitle.text);
+            Assert.Equal("< Español >", parameter.SelectionValueLabel.text);
+            parameter.RightArrowClick();
+            Assert.Equal("es", Screen(player).GetComponentInChildren<HCOM_Configuration>().GetParameter("Configuration_Language"));
+
+            Click(Screen(player).GetComponentInChildren<HDES_Configuration>().AcceptButton);
+            Assert.Equal(SimulatorFsm.LoginMenu, player.SimulatorFsm.ActiveStateName);
+        }
+
+        [Fact]
         public void ALoginErrorIsShownInAPopupWhoseAcceptButtonGoesBackToTheLogin()
         {
             var player = BehindTheChecks.Boot();

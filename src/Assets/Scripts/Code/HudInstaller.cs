@@ -19,6 +19,7 @@ public class HudInstaller : Installer<HudInstaller>
     {
         // Menus of the simulator
         { typeof(HDES_LoginMenu), new[] { typeof(HCOM_LoginMenu) } },
+        { typeof(HDES_Configuration), new[] { typeof(HCOM_Configuration) } },
         { typeof(HDES_CPFDigits), new[] { typeof(HCOM_DinamicCpfDigits) } },
         { typeof(HDES_StudentInfo), new[] { typeof(HCOM_StudentInfo) } },
         { typeof(HDES_MainMenu), new[] { typeof(HCOM_MainMenu) } },
@@ -105,6 +106,7 @@ public class HudInstaller : Installer<HudInstaller>
         { typeof(SimulatorNetSession).ToString(), "SimulatorSessionButton" },
         { typeof(TellaDor.Common.ScenarioCommon.SessionInfo).ToString(), "ReplayButton" },
         { HWID.HWID_ResultsParameterHSelectionButton.ToString(), "ResultsParameterButton" },
+        { typeof(ConfigurationParam).ToString(), "ConfigurationParameterButton" },
     };
 
     public override void InstallBindings()

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using GMEvent.Service;
 using GMEvent.Service.EventSystem;
-using TellaDor.HUD.Animation;
 using TellaDor.Sounds;
 using TellaDor.Configuration;
 using TellaDor.Services;
