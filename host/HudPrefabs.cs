@@ -88,6 +88,8 @@ namespace Host
             FsmButton(mainMenu.TeachingPlanSelectable, "TEACHING_PLAN", "menu_teaching_plan");
             FsmButton(mainMenu.DisconnectSelectable, SimulatorFsm.Exit, "menu_disconnect");
             UnityEngine.Object.DestroyImmediate(mainMenu.transform.Find("FreePracticeSelectable").gameObject);
+            var description = (HCOM_ParameterDescription)Fill(Child(menu, "ParameterDescription"), typeof(HCOM_ParameterDescription), 0);
+            description.ParamDataButton.AddComponent<Text>();
 
             var confirmation = Screen<HSCR_FreePractice>("ExerciseConfirmationScreen", typeof(HDES_ExerciseConfirm), typeof(HDES_StudentInfo));
             var confirm = confirmation.GetComponentInChildren<HDES_ExerciseConfirm>(true);
@@ -150,6 +152,9 @@ namespace Host
             Fill(Prefab("ReplayButton"), typeof(HFsmPIReplays), 0);
             Fill(Prefab("ResultsParameterButton"), typeof(HWID_ResultsParameterHSelectionButton), 0);
             Fill(Prefab("ConfigurationParameterButton"), typeof(HWID_ConfigurationParameterHSelectionButton), 0);
+            Fill(Prefab("TeachingPlanHeader"), typeof(HWID_ExerciseParamHUnselectableButton), 0);
+            Fill(Prefab("CourseButton"), typeof(HButtonCourseAction), 0).GetComponent<HButtonCourseAction>().fsmEvent = "COURSE";
+            Fill(Prefab("ExerciseButton"), typeof(HButtonExerciseAction), 0).GetComponent<HButtonExerciseAction>().fsmEvent = "EXERCISE";
         }
 
         /// <summary>The Resources "CPFDigit" of HCOM_DinamicCpfDigits: a digit whose "Button" goes up and down.</summary>
@@ -310,7 +315,7 @@ namespace Host
                 return list;
             }
 
-            if (type.Assembly == Program && type.IsSerializable && !type.IsEnum && !typeof(UnityEngine.Object).IsAssignableFrom(type) && depth < MaxDepth)
+            if (PlainObject(type) && depth < MaxDepth)
             {
                 var value = Activator.CreateInstance(type, true);
                 Fill(value, Child(owner, name), depth + 1);
@@ -322,8 +327,14 @@ namespace Host
 
         private static bool Buildable(Type type)
         {
-            return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && Concrete(type) != null)
-                || (type.Assembly == Program && type.IsSerializable && !type.IsEnum && !typeof(UnityEngine.Object).IsAssignableFrom(type));
+            return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && Concrete(type) != null) || PlainObject(type);
+        }
+
+        /// <summary>A [Serializable] class or struct of the project, which Unity serializes by value.</summary>
+        private static bool PlainObject(Type type)
+        {
+            return type.Assembly == Program && type.IsSerializable && !type.IsEnum && !type.IsArray && !type.IsGenericType
+                && !typeof(UnityEngine.Object).IsAssignableFrom(type);
         }
 
         /// <summary>The component made for a field of that type (none for the handlers, which screens make).</summary>

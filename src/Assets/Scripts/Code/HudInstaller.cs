@@ -26,6 +26,8 @@ public class HudInstaller : Installer<HudInstaller>
         { typeof(HDES_FreePracticeMenu), new[] { typeof(HCOM_FreePracticeMenu) } },
         { typeof(HDES_ExerciseConfirm), new[] { typeof(HCOM_ExerciseConfirm) } },
         { typeof(HDES_TeachingPlanConfirm), new[] { typeof(HCOM_TeachingPlanConfirm) } },
+        { typeof(HDES_CoursesTeachingPlan), new[] { typeof(HCOM_CoursesTeachingPlan) } },
+        { typeof(HDES_ExercisesTeachingPlan), new[] { typeof(HCOM_ExercisesTeachingPlan) } },
         { typeof(HDES_Interlude), new[] { typeof(HCOM_Interlude) } },
         { typeof(HDES_Results), new[] { typeof(HCOM_Results) } },
         { typeof(HDES_ResultsParamDescription), new[] { typeof(HCOM_ResultsParamDescription) } },
@@ -98,6 +100,8 @@ public class HudInstaller : Installer<HudInstaller>
         { typeof(HDES_PI_WeatherModifiers), new[] { typeof(HCOM_PI_WeatherModifiers) } },
         { typeof(HDES_PI_Wind), new[] { typeof(HCOM_PI_Wind) } },
         { typeof(HDES_PI_Bus), new[] { typeof(HCOM_PI_Bus) } },
+        { typeof(HDES_PI_Spawn), new[] { typeof(HCOM_PI_Spawn) } },
+        { typeof(HDES_PI_CamStreaming), new[] { typeof(HCOM_PI_CamStreaming) } },
     };
 
     /// <summary>Type of the data of a list's row -> the widget prefab (Resources) that shows it.</summary>
@@ -107,6 +111,9 @@ public class HudInstaller : Installer<HudInstaller>
         { typeof(TellaDor.Common.ScenarioCommon.SessionInfo).ToString(), "ReplayButton" },
         { HWID.HWID_ResultsParameterHSelectionButton.ToString(), "ResultsParameterButton" },
         { typeof(ConfigurationParam).ToString(), "ConfigurationParameterButton" },
+        { HWID_ExerciseParamHUnselectableButton.ToString(), "TeachingPlanHeader" },
+        { HButtonCourseAction.ToString(), "CourseButton" },
+        { HButtonExerciseAction.ToString(), "ExerciseButton" },
     };
 
     public override void InstallBindings()

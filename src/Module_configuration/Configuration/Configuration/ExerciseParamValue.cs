@@ -39,6 +39,10 @@ namespace TellaDor.Configuration
         [SerializeField]
         private string _hasTrainRail = "0";
         [SerializeField]
+        private string _allowsChains = "0";
+        [SerializeField]
+        private string _reference;
+        [SerializeField]
         private Param[] _additionalInfo = new Param[0];
         #endregion
 
@@ -154,6 +158,26 @@ namespace TellaDor.Configuration
         {
             get { return _hasTrainRail; }
             set { _hasTrainRail = value; }
+        }
+
+        /// <summary>
+        /// "1" when the vehicle may fit chains under this value (a weather).
+        /// </summary>
+        [XmlAttribute("allowsChains")]
+        public string AllowsChains
+        {
+            get { return _allowsChains; }
+            set { _allowsChains = value; }
+        }
+
+        /// <summary>
+        /// The value of another parameter that this one belongs to (the scenery of a spawn point).
+        /// </summary>
+        [XmlAttribute("reference")]
+        public string Reference
+        {
+            get { return _reference; }
+            set { _reference = value; }
         }
 
         /// <summary>

@@ -58,6 +58,10 @@ namespace TellaDor.Configuration {
 			}
 		}
 
+		/// <summary>The categories of the parameters, with their icons.</summary>
+		[XmlArrayItem]
+		public List<ParamCategory> Categories { get; set; } = new List<ParamCategory>();
+
 		public void AddParameter(ExerciseParam p) {
 			_parameters.Add(p);
 			_parametersDictionary[p.key] = p;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Input;
-using TellaDor.Math;
 using TellaDor.Services;
 using TellaDor.Services.Network;
 using System;

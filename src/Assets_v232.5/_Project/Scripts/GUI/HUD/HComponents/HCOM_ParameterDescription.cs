@@ -5,7 +5,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using TellaDor.HUD.Services;
 
 namespace TellaDor.HUD
 {
