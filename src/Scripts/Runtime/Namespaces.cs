@@ -34,7 +34,6 @@ namespace TellaDor.HCommons { }
 namespace TellaDor.I18n { }
 namespace TellaDor.Infrastructure { }
 namespace TellaDor.Infrastructure.Session { }
-namespace TellaDor.Input { }
 namespace TellaDor.Internals { }
 namespace TellaDor.Localisation { }
 namespace TellaDor.Logs { }

@@ -41,6 +41,29 @@ namespace UnityEngine.EventSystems
             currentSelectedGameObject = selected;
         }
 
+        /// <summary>
+        /// What the pointer is over: the active raycast-target graphics under a canvas with a raycaster whose rect holds
+        /// the pointer's position (RectTransformUtility's plain geometry), the last drawn (deepest in the hierarchy) first.
+        /// </summary>
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            foreach (var raycaster in FindObjectsOfType<BaseRaycaster>())
+            {
+                if (!raycaster.isActiveAndEnabled) continue;
+                foreach (var graphic in raycaster.GetComponentsInChildren<UI.Graphic>())
+                {
+                    var rect = graphic.rectTransform;
+                    if (graphic.raycastTarget && rect != null && RectTransformUtility.RectangleContainsScreenPoint(rect, eventData.position))
+                    {
+                        raycastResults.Add(new RaycastResult { gameObject = graphic.gameObject, module = raycaster, screenPosition = eventData.position });
+                    }
+                }
+            }
+
+            raycastResults.Reverse();
+        }
+
         protected override void OnEnable()
         {
             base.OnEnable();

@@ -102,6 +102,7 @@ public class HudInstaller : Installer<HudInstaller>
         { typeof(HDES_PI_Bus), new[] { typeof(HCOM_PI_Bus) } },
         { typeof(HDES_PI_Spawn), new[] { typeof(HCOM_PI_Spawn) } },
         { typeof(HDES_PI_CamStreaming), new[] { typeof(HCOM_PI_CamStreaming) } },
+        { typeof(HDES_PI_SocratesAndTelemetryPanel), new[] { typeof(HCOM_PI_SocratesAndTelemetryPanel) } },
     };
 
     /// <summary>Type of the data of a list's row -> the widget prefab (Resources) that shows it.</summary>

@@ -1,4 +1,3 @@
-using TellaDor.Input;
 using TellaDor.Services;
 using Zenject;
 using ZenFulcrum.EmbeddedBrowser;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using TellaDor.Input;
 using TellaDor.Services;
 using TellaDor.Services.Network;
 using System;
