@@ -109,6 +109,7 @@ namespace Host
             UnityEngine.Object.DestroyImmediate(messages.messagePanelPrefab);
             messages.messagePanelPrefab = Prefab("IGMessagePanel");
             Fill(messages.messagePanelPrefab, typeof(HDES_IG_MessagePanelPrefab), 0);
+            BuildTruckDashboard();
             Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel));
         }
 
@@ -155,6 +156,35 @@ namespace Host
             Fill(Prefab("TeachingPlanHeader"), typeof(HWID_ExerciseParamHUnselectableButton), 0);
             Fill(Prefab("CourseButton"), typeof(HButtonCourseAction), 0).GetComponent<HButtonCourseAction>().fsmEvent = "COURSE";
             Fill(Prefab("ExerciseButton"), typeof(HButtonExerciseAction), 0).GetComponent<HButtonExerciseAction>().fsmEvent = "EXERCISE";
+        }
+
+        /// <summary>
+        /// The truck's dashboard on the HUD ("IGTruckPanel"): the panel that HSCR_InGameScreen adds for a vehicle whose
+        /// HUD data names it (HUDVehicleData.AdditionalIGPanel), its descriptors on its root, where the screen finds
+        /// them: speed and rpm needles, gear, fuel and engine temperature, lamps.
+        /// </summary>
+        private static void BuildTruckDashboard()
+        {
+            var panel = Prefab("IGTruckPanel");
+            var velocity = (HDES_TP_Velocity)Fill(panel, typeof(HDES_TP_Velocity), 0);
+            velocity.VelocityNeedle = Needle(velocity.VelocityNeedle, 0, 140, 120f, -120f);
+            var rpm = (HDES_TP_RPM)Fill(panel, typeof(HDES_TP_RPM), 0);
+            rpm.RPMNeedle = Needle(rpm.RPMNeedle, 0, 3000, 120f, -120f);
+            var fuel = (HDES_TP_Gasoline)Fill(panel, typeof(HDES_TP_Gasoline), 0);
+            fuel.FuelNeedle = Needle(fuel.FuelNeedle, 0, 100, 60f, -60f);
+            fuel.EngineTemperatureNeedle = Needle(fuel.EngineTemperatureNeedle, 40, 120, 60f, -60f);
+            Fill(panel, typeof(HDES_TP_Gear), 0);
+            Fill(panel, typeof(HDES_TP_Lights), 0);
+            Fill(panel, typeof(HDES_TP_RetarderAbsAsrOthers), 0);
+        }
+
+        private static AbstractHComponentDescriptor.Needle Needle(AbstractHComponentDescriptor.Needle needle, int min, int max, float minRotation, float maxRotation)
+        {
+            needle.MinValue = min;
+            needle.MaxValue = max;
+            needle.MinValueRotation = minRotation;
+            needle.MaxValueRotation = maxRotation;
+            return needle;
         }
 
         /// <summary>The Resources "CPFDigit" of HCOM_DinamicCpfDigits: a digit whose "Button" goes up and down.</summary>

@@ -37,7 +37,10 @@ namespace Program.Tests
             TypeCpf(player, BehindTheChecks.FreeTrainee);
             BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
             Screen(player).GetComponentInChildren<HCOM_FreePracticeMenu>().StoreParameter("SESSION_TIME", "3600");
-            Click(Screen(player).GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable);
+            var freePractice = Screen(player).GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable.GetComponent<HButton>();
+            freePractice.OnSelect(new BaseEventData(EventSystem.current));
+            Assert.Equal("Conducción libre por el escenario, sin objetivos.", Screen(player).GetComponentInChildren<HCOM_ParameterDescription>().ParamDescription.text);
+            Click(freePractice);
 
             BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
             var rows = Screen(player).GetComponentsInChildren<HDES_InfoParam>().ToDictionary(row => row.m_Title.text, row => row.transform.Find("m_value").GetComponent<Text>().text);
@@ -46,7 +49,8 @@ namespace Program.Tests
             Click(Screen(player).GetComponentInChildren<HDES_ExerciseConfirm>().acceptButton.transform);
 
             BehindTheChecks.RunTo(player, "LoadExercise");
-            Assert.Contains("InterludeScreen", Screen(player).name);
+            var loading = Screen(player).GetComponentInChildren<HDES_Interlude>().messageLabel;
+            Assert.True(Engine.RunUntil(() => loading.text.StartsWith("Loaded: "), 600), loading.text);
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
             Engine.Run(2);
             var timer = Screen(player).GetComponentInChildren<HDES_IG_Timer>();
