@@ -71,7 +71,7 @@ namespace Host
             AddValidation(fsm, "TM", ParseExercise, popup, simulatorInfo);
             fsm.AddTransition("Boot", "StartSimulator", "CheckUser");
             fsm.AddTransition("Boot", "StartTMSimulator", "TMCheckUser");
-            fsm.AddState(ValidationError);
+            fsm.AddState(ValidationError, new ShowPopupAction { popupData = popup });
 
             // A replay, an instructor station or a simulator.
             fsm.AddState(Mode, new IsReplayAction { IsReplayEvent = Event("REPLAY"), IsNotReplayEvent = Event("NOT_REPLAY") });

@@ -4,6 +4,7 @@ using Rewired;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Infraction;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
@@ -92,6 +93,18 @@ namespace Program.Tests
             Assert.Equal(SimulatorFsm.LoginMenu, player.SimulatorFsm.ActiveStateName);
             Engine.Run(1);
             Assert.True(Object.FindObjectOfType<COM_Popup>() == null);
+        }
+
+        [Fact]
+        public void TheRefusalOfTheLicenceChecksIsShownInAPopupWithoutAnswer()
+        {
+            var player = new Host.Player(Mode.Simulation, null);
+            player.Boot();
+            player.Run(600);
+
+            var popup = Object.FindObjectOfType<COM_Popup>();
+            Assert.StartsWith("ERROR: 34.2", popup.titleLabel.text);
+            Assert.False(popup.acceptButton.activeSelf || popup.cancelButton.activeSelf);
         }
 
         [Fact]
