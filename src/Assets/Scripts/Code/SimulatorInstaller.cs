@@ -55,6 +55,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallInstructor();
         InstallVehicle();
         InstallReplay();
+        InstallHud();
     }
 
     /// <summary>
@@ -135,6 +136,14 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
+    /// What the GUI service's screens read: the handlers of their descriptors and the widgets of their lists.
+    /// </summary>
+    private void InstallHud()
+    {
+        HudInstaller.Install(Container);
+    }
+
+    /// <summary>
     /// What the simulator FSM's actions use: the licence checks (SimFleet, the error descriptions), the interop with
     /// the training-management server and the signals that end the exercise or the net session.
     /// </summary>
@@ -184,7 +193,6 @@ public class SimulatorInstaller : MonoInstaller
         Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
         Container.Bind<IGlobalVRService>().To<DummyGlobalVRService>().AsSingle();
-        Container.Bind<List<Param>>().WithId("typeHudElements").FromInstance(new List<Param>());
         Container.BindInterfacesAndSelfTo<PseudoZallavikGUIService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefab(VehicleDatabasePrefab).AsSingle();
         Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();
