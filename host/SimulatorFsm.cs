@@ -135,6 +135,7 @@ namespace Host
             fsm.AddTransition("BeginExercise", Error, ExerciseError);
             fsm.AddState(ParseExercise, new ParseExerciseAction { SuccessEvent = Event(Continue), ScreenData = screenData });
             fsm.AddTransition(ParseExercise, Continue, "StartNetwork");
+            fsm.AddTransition(ParseExercise, FsmEvent.Finished.Name, Mode);
             fsm.AddState("StartNetwork", new StartNetAction());
             fsm.AddTransition("StartNetwork", FsmEvent.Finished.Name, "LoadExercise");
             fsm.AddState("LoadExercise", new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using HutongGames.PlayMaker;
 using TellaDor.Configuration;
 using TellaDor.HUD;
@@ -96,17 +97,21 @@ namespace TellaDor.PlayMaker.Actions
         [Inject]
         private IConfiguration _configuration;
 
+        [Inject]
+        private TellaDor.Services.TrainingManager.ITrainingManagerGlobalService _trainingManagerService;
+
         public FsmEvent SuccessEvent;
         public FsmObject ScreenData;
 
         public override void OnEnter()
         {
-            var filePath = Directory.GetFiles("TrainingManager", "*.tm")[0];
+            Finish();
+            var filePath = Directory.Exists("TrainingManager") ? Directory.GetFiles("TrainingManager", "*.tm").FirstOrDefault() : null;
+            if (filePath == null) return;
 
-            var exerciseTemplate = _configuration.ExerciseTemplatesDB["TM_TestExercise"];
-
-            var exConfig = new ExerciseConfiguration(exerciseTemplate);
-            _contextService.CurrentExerciseConfiguration = exConfig;
+            _contextService.SetVariableValue("TMFilePath", Path.GetFullPath(filePath));
+            _trainingManagerService.LoadExercise(filePath);
+            var exerciseTemplate = _contextService.CurrentExerciseConfiguration.ExerciseTemplate;
 
             foreach (var configurationParam in exerciseTemplate.Parameters)
             {
