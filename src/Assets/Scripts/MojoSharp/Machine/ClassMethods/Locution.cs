@@ -55,8 +55,8 @@ namespace MojoSharp.Machine
             Utils.ThreadUtils.Sleep(0.1f);  // Locution needs to stop and therefore it takes some time
             
             played = false;
-            MainThread.Execute(() => PlayAndShowMessage(id));
             locutionService.OnSpeaked += OnSpeaked;
+            MainThread.Execute(() => PlayAndShowMessage(id));
 
             if (!wait) return;
             
