@@ -143,6 +143,7 @@ namespace Host
             context.Initialize();
 
             Container.Resolve<GlobalOrchestratorFromList>().OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);
+            TrainingManagerPrefabs.Build(mode, Container);
             Orchestrator = Container.Resolve<IOrchestrator>();
             Orchestrator.OnLoadComplete += () => Ready = true;
             Orchestrator.OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);

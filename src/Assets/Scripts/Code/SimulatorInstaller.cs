@@ -15,6 +15,7 @@ using TellaDor.Services.Registry;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
+using TrainingManager;
 using UnityEngine;
 using Zenject;
 
@@ -52,6 +53,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallSceneOrchestrator();
         InstallFlow();
         InstallCore();
+        InstallTrainingManager();
     }
 
     /// <summary>
@@ -77,6 +79,22 @@ public class SimulatorInstaller : MonoInstaller
     private void InstallCore()
     {
         Container.BindInterfacesTo<NitgenFingerprintService>().AsSingle();
+    }
+
+    /// <summary>
+    /// The Training Manager's mode is its exercise editor: the editor's global service, and its menu's dialogs and goals
+    /// (the menu that the editor's scene holds), which its parts look up.
+    /// </summary>
+    private void InstallTrainingManager()
+    {
+        if (SimulatorMode != Mode.TrainingManager)
+        {
+            return;
+        }
+
+        Container.BindInterfacesTo<TrainingManagerEditorGlobalService>().AsSingle();
+        Container.Bind<TMDialogManager>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMGoalsComponentController>().FromComponentInHierarchy().AsSingle();
     }
 
     private void InstallGlobalServices()
@@ -111,7 +129,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<NetworkMessageService>().AsSingle();
         Container.BindInterfacesAndSelfTo<RegistryService>().FromComponentInNewPrefabResource("RegistryService").AsSingle();
 
-        Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(ServicesInitializationList.GlobalInitializationOrder);
+        Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(SimulatorMode == Mode.TrainingManager ? ServicesInitializationList.TrainingManagerGlobalInitializationOrder : ServicesInitializationList.GlobalInitializationOrder);
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();
         Container.Bind<ProductFsmFactory>().AsSingle();
     }

@@ -40,6 +40,15 @@ namespace TellaDor.Services
             {typeof (IRegistryService)},
         };
 
+        /// <summary>
+        /// The global order of the Training Manager (its mode): its exercise editor comes last, when the GUI that it hides
+        /// and the configuration and localization that fill its lists are ready.
+        /// </summary>
+        public static readonly List<Type> TrainingManagerGlobalInitializationOrder = new List<Type>(GlobalInitializationOrder)
+        {
+            {typeof (ITrainingManagerEditorGlobalService)},
+        };
+
         public static readonly List<Type> SceneInitializationOrder = new List<Type>()
         {
             {typeof (ISceneGUIService)},

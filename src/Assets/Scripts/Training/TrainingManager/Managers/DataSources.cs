@@ -62,6 +62,7 @@ namespace TrainingManager
         {
             // relleno la fuente de datos de los objetivos
             Goals = new ObservableList<TMGoal>(false);
+            SelectedGoals = new ObservableList<TMGoal>(true);
         }
         
         public ObservableList<string> GetVideosForExercise(string exerciseId)
