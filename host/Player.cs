@@ -115,9 +115,10 @@ namespace Host
             simulatorInstaller.TestExerciseId = exerciseId;
             var network = Resources.CreatePrefab("NetworkManager");
             network.AddComponent<SimNetworkManager>().autoCreatePlayer = false;
+            network.AddComponent<TellaDor.Services.SimNetworkDiscovery.SimNetworkDiscovery>();
             simulatorInstaller.NetworkManagerPrefab = network;
             var vehicleDatabase = Resources.CreatePrefab("VehicleDatabase");
-            vehicleDatabase.AddComponent<VehiclePiecesCollection>();
+            VehiclePrefabs.Build(vehicleDatabase.AddComponent<VehiclePiecesCollection>());
             typeof(VehicleDatabaseService).GetField("dataModelManager", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(vehicleDatabase.AddComponent<VehicleDatabaseService>(), ScriptableObject.CreateInstance<VehicleDatabase.DataModelManager>());
             simulatorInstaller.VehicleDatabasePrefab = vehicleDatabase;

@@ -178,6 +178,7 @@ namespace Host
             fsm.AddState("SessionBatch", new SessionBatchAction());
             fsm.AddTransition("SessionBatch", FsmEvent.Finished.Name, "Quit");
             fsm.AddState("Quit", new ApplicationQuit());
+            NetworkFsm.Add(fsm);
             prefab.AddComponent<FsmInjector>();
         }
 

@@ -247,7 +247,7 @@ namespace UnityEngine
             return copy;
         }
 
-        static void RemapFields(object target, Dictionary<object, object> map)
+        static void RemapFields(object target, Dictionary<object, object> map, int depth = 0)
         {
             for (var type = target.GetType(); type != null && type != typeof(Component); type = type.BaseType)
             {
@@ -256,19 +256,11 @@ namespace UnityEngine
                     var value = f.GetValue(target);
                     if (value == null || f.FieldType.IsValueType || value is string) continue;
                     if (map.TryGetValue(value, out var mapped)) f.SetValue(target, mapped);
-                    else if (IsPlainSerializable(value.GetType())) f.SetValue(target, CopyPlain(value, map));
-                    else if (value is Array plainArray && IsPlainElement(plainArray.GetType().GetElementType()))
+                    else if (depth < 10 && Serializer.IsSerialized(f) && Serializer.IsNested(value))
                     {
-                        var copy = (Array)plainArray.Clone();
-                        for (int i = 0; i < copy.Length; i++) copy.SetValue(CopyPlain(copy.GetValue(i), map), i);
-                        f.SetValue(target, copy);
-                    }
-                    else if (value is System.Collections.IList plainList && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>)
-                             && IsPlainElement(value.GetType().GetGenericArguments()[0]))
-                    {
-                        var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
-                        foreach (var e in plainList) copy.Add(CopyPlain(e, map));
-                        f.SetValue(target, copy);
+                        // Unity copies the serialized objects nested in a component (and in its arrays and lists):
+                        // the clone gets its own, with their references remapped too.
+                        f.SetValue(target, CopyNested(value, map, depth + 1));
                     }
                     else if (value is Array array && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))
                     {
@@ -291,25 +283,38 @@ namespace UnityEngine
             }
         }
 
-        static bool IsPlainSerializable(Type t) =>
-            t.IsClass && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false)
-            && !(t.Namespace ?? string.Empty).StartsWith("System");
+        static object CopyNested(object value, Dictionary<object, object> map, int depth)
+        {
+            if (value is Array array)
+            {
+                var copy = (Array)array.Clone();
+                for (int i = 0; i < copy.Length; i++)
+                {
+                    var e = copy.GetValue(i);
+                    if (e != null && map.TryGetValue(e, out var m)) copy.SetValue(m, i);
+                    else if (Serializer.IsNested(e)) copy.SetValue(CopyNested(e, map, depth), i);
+                }
 
-        // An element type whose values may be serialized plain objects (e.g. an abstract base of [Serializable] classes).
-        static bool IsPlainElement(Type t) =>
-            t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !(t.Namespace ?? string.Empty).StartsWith("System");
+                return copy;
+            }
+
+            if (value is System.Collections.IList list)
+            {
+                var copy = (System.Collections.IList)Activator.CreateInstance(value.GetType());
+                foreach (var e in list)
+                {
+                    copy.Add(e != null && map.TryGetValue(e, out var m) ? m : Serializer.IsNested(e) ? CopyNested(e, map, depth) : e);
+                }
+
+                return copy;
+            }
+
+            var clone = MemberwiseCloneMethod.Invoke(value, null);
+            RemapFields(clone, map, depth);
+            return clone;
+        }
 
         static readonly MethodInfo MemberwiseCloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-
-        static object CopyPlain(object value, Dictionary<object, object> map)
-        {
-            if (value == null || !IsPlainSerializable(value.GetType())) return value;
-            if (map.TryGetValue(value, out var made)) return made;
-            var copy = MemberwiseCloneMethod.Invoke(value, null);
-            map[value] = copy;
-            RemapFields(copy, map);
-            return copy;
-        }
 
         internal void ActivateClone()
         {

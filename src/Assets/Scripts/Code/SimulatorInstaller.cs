@@ -53,7 +53,20 @@ public class SimulatorInstaller : MonoInstaller
         InstallSceneOrchestrator();
         InstallFlow();
         InstallCore();
+        InstallInstructor();
+        InstallVehicle();
         InstallTrainingManager();
+    }
+
+    /// <summary>
+    /// The instructor station's own scene services: the infractions come from the simulator over the network.
+    /// </summary>
+    private void InstallInstructor()
+    {
+        if (SimulatorMode == Mode.Instructor)
+        {
+            Container.BindInterfacesTo<TellaDor.Services.Infraction.PIInfractionService>().AsSingle();
+        }
     }
 
     /// <summary>
@@ -158,6 +171,9 @@ public class SimulatorInstaller : MonoInstaller
             case Mode.Replay:
                 Container.BindInterfacesTo<ReplayExerciseConfigurationPlugin>().AsSingle();
                 break;
+            case Mode.Instructor:
+                Container.BindInterfacesTo<NetExerciseConfigurationPlugin>().AsSingle();
+                break;
             default:
                 Container.BindInterfacesTo<SimExerciseConfigurationPlugin>().AsSingle();
                 break;
@@ -170,6 +186,17 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<SceneGUIService>().AsSingle();
         Container.Bind<ReplayFileManager>().AsSingle();
         Container.BindInterfacesAndSelfTo<RecordService>().FromNewComponentOnNewGameObject().AsSingle();
+    }
+
+    /// <summary>
+    /// The trainee's vehicle: the service that spawns it (and respawns it, and hands out its factories), the
+    /// creation of the run-time objects it is built from, and the scenery's spawn points.
+    /// </summary>
+    private void InstallVehicle()
+    {
+        Container.BindInterfacesTo<GameObjectCreationService>().AsSingle();
+        Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesTo<VehicleService>().AsSingle();
     }
 
     /// <summary>

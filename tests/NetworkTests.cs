@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.Loader;
+using System.Threading;
+using Host;
+using CustomController = Rewired.CustomController;
+using ReInput = Rewired.ReInput;
+using TellaDor.Configuration;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Orchestrator.Plugins;
+using TellaDor.SimulatorModes;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Two stations of this machine joined over a socket: the trainee's simulator runs in the test's own load context,
+    /// the instructor station in a second one (Station), where the program's assemblies are loaded again, so that each
+    /// has its own engine and statics, as two processes would. The test runs their frames in turn. Each simulator
+    /// listens on a port of its own, so that no other run on this machine is joined.
+    /// </summary>
+    public class NetworkTests
+    {
+        [Fact]
+        public void TheInstructorFindsTheSimulatorAndFollowsItsExerciseAndWeather()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            var environment = simulator.Container.Resolve<IEnvironmentService>();
+            environment.SetModifier(EnvironmentParams.TWeather.CLOUDY);
+            using var instructor = new Station(port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(Sessions)).Contains("127.0.0.1:" + port + ":Simulation")));
+            JoinExercise(instructor, port);
+
+            Assert.Single(NetworkServer.connections, c => c != null && c.address == "127.0.0.1");
+            Assert.Equal("FreePractice", instructor.Call<string>(nameof(ExerciseId)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "CLOUDY"));
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
+        }
+
+        [Fact]
+        public void TheInstructorsEscapeEndsTheSimulatorsExerciseAndTheSimulatorFinishesOnceTheInstructorHasClosed()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            bool instructorClosed = false;
+            simulator.Container.Resolve<PIClosedNetSessionSignal>().Listen(() => instructorClosed = true);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            instructor.Call<object>(nameof(PressEscape));
+
+            Assert.True(RunUntil(instructor, () => simulator.SimulatorFsm.ActiveStateName == SimulatorFsm.Results), simulator.SimulatorFsm.ActiveStateName);
+            Assert.True(instructorClosed);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
+        }
+
+        [Fact]
+        public void TheSimulatorsEndOfExerciseEndsTheInstructorsAndBothLeaveTheSession()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            bool acknowledged = false;
+            simulator.Container.Resolve<PILeavingNetSessionSignal>().Listen(() => acknowledged = true);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+
+            Assert.True(RunUntil(instructor, () => simulator.SimulatorFsm.ActiveStateName == SimulatorFsm.Results), simulator.SimulatorFsm.ActiveStateName);
+            Assert.True(acknowledged);
+            Assert.False(NetworkServer.active);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
+            Assert.False(instructor.Call<bool>(nameof(Connected)));
+        }
+
+        [Fact]
+        public void AnInstructorWithAWhiteListListsTheSimulatorsOfItsList()
+        {
+            int port = FreePort();
+            StartSimulator(port);
+            using var instructor = new Station(port, "127.0.0.1");
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(Sessions)).Contains("127.0.0.1:" + port + ":Simulation")));
+        }
+
+        [Fact]
+        public void AnInstructorWhoseSimulatorIsNotThereGetsTheConnectionErrorAndWaits()
+        {
+            var errors = new List<string>();
+            Application.LogCallback onLog = (condition, stackTrace, type) =>
+            {
+                if (condition.Contains("OnClientError"))
+                {
+                    errors.Add(condition);
+                }
+            };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                int port = FreePort();
+                var instructor = (Player)BootInstructor(port, null);
+                BehindTheChecks.RunTo(instructor, SimulatorFsm.Instructor);
+
+                Connect(instructor, "127.0.0.1", port.ToString());
+                Assert.True(RunUntil(null, () => errors.Count > 0));
+
+                Assert.EndsWith("OnClientError -> Conx [127.0.0.1] ErrorCode [6]", errors[0]);
+                Engine.Run(120);
+                Assert.Equal("PILoadExercise", instructor.SimulatorFsm.ActiveStateName);
+                Assert.Null(instructor.FailReason);
+                Assert.False(instructor.Container.Resolve<INetworkService>().IsConnected());
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
+        }
+
+        private static Player StartSimulator(int port)
+        {
+            var simulator = BehindTheChecks.LoadExercise(null, Mode.Simulation, Overrides(port));
+            BehindTheChecks.RunTo(simulator, SimulatorFsm.Exercise);
+            return simulator;
+        }
+
+        /// <summary>The instructor chooses the simulator's session and runs until it follows the simulator's exercise.</summary>
+        private static void JoinExercise(Station instructor, int port)
+        {
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
+            instructor.Call<object>(nameof(Connect), "127.0.0.1", port.ToString());
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == NetworkFsm.InstructorExercise), instructor.Call<string>(nameof(State)));
+        }
+
+        private static Action<Zenject.DiContainer> Overrides(int port, params Param[] more)
+        {
+            var overrides = new List<Param>(more) { new Param("Configuration_NetPort", port.ToString()) };
+            return c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(overrides);
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>Runs the frames of this station and of the other, in turn, until the condition holds (at most 20 s).</summary>
+        private static bool RunUntil(Station other, Func<bool> condition)
+        {
+            var clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < 20)
+            {
+                if (condition())
+                {
+                    return true;
+                }
+
+                Engine.Frame();
+                other?.Call<object>(nameof(Frame));
+                Thread.Sleep(1);
+            }
+
+            return condition();
+        }
+
+        // What the instructor station does, run in its own load context (Station.Call).
+
+        private static object BootInstructor(int port, string[] whiteList)
+        {
+            var product = new Param("Configuration_ProductModel", "SIMULATORPI");
+            return BehindTheChecks.Boot(Mode.Instructor, null, whiteList == null ? Overrides(port, product) : Overrides(port, product, new Param("Debug_NetworkWhiteList", whiteList)));
+        }
+
+        private static object Frame()
+        {
+            Engine.Frame();
+            return null;
+        }
+
+        private static string State(Player instructor) => instructor.SimulatorFsm.ActiveStateName;
+
+        private static string[] Sessions(Player instructor) =>
+            ((SimNetworkManager)instructor.Container.Resolve<INetworkService>()).Sessions.Values.Select(s => s.Address + ":" + s.Port + ":" + s.Status).ToArray();
+
+        /// <summary>What the session button of the simulator's session does (HFsmPISessionButton.ConectToPI).</summary>
+        private static object Connect(Player instructor, string address, string port)
+        {
+            instructor.Container.Resolve<INetworkService>().SetSimulationAddress(address, port);
+            instructor.SimulatorFsm.SendEvent(NetworkFsm.Connect);
+            return null;
+        }
+
+        private static object PressEscape(Player instructor)
+        {
+            ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+            return null;
+        }
+
+        private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();
+
+        private static string ExerciseId(Player instructor) =>
+            instructor.Container.Resolve<IExerciseConfigurationPlugin>().ExerciseConfiguration.ExerciseTemplate.Id;
+
+        private static string Weather(Player instructor) =>
+            instructor.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather.ToString();
+
+        /// <summary>
+        /// The instructor's station: the program's assemblies loaded again in a load context of their own, booted behind
+        /// the licence checks as a test begins, on the simulator's port.
+        /// </summary>
+        private sealed class Station : IDisposable
+        {
+            private readonly StationContext context = new StationContext();
+            private readonly Type tests;
+
+            public Station(int port, params string[] whiteList)
+            {
+                tests = context.LoadFromAssemblyPath(typeof(NetworkTests).Assembly.Location).GetType(typeof(NetworkTests).FullName);
+                Player = Call<object>(nameof(BootInstructor), port, whiteList.Length == 0 ? null : whiteList);
+            }
+
+            public object Player { get; }
+
+            /// <summary>Runs one of the station-side methods above in the station (the player is passed first when it exists).</summary>
+            public T Call<T>(string method, params object[] arguments)
+            {
+                var target = tests.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Static);
+                if (Player != null && target.GetParameters().Length == arguments.Length + 1)
+                {
+                    arguments = new[] { Player }.Concat(arguments).ToArray();
+                }
+
+                try
+                {
+                    return (T)target.Invoke(null, arguments);
+                }
+                catch (TargetInvocationException e)
+                {
+                    throw new Exception("In the instructor's station: " + e.InnerException.Message, e.InnerException);
+                }
+            }
+
+            /// <summary>Ends the station's scene (its network node closes with it).</summary>
+            public void Dispose()
+            {
+                context.LoadFromAssemblyName(typeof(Engine).Assembly.GetName()).GetType(typeof(Engine).FullName).GetMethod(nameof(Engine.Reset)).Invoke(null, null);
+            }
+        }
+
+        /// <summary>Loads the assemblies of the test's folder anew; the framework's are shared.</summary>
+        private sealed class StationContext : AssemblyLoadContext
+        {
+            protected override Assembly Load(AssemblyName name)
+            {
+                var path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+                return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+    }
+}
