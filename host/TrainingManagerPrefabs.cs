@@ -1,5 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using MojoSharp;
+using MojoSharp.Machine;
+using MojoSharp.SmartObjects;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using TMPro;
@@ -15,7 +19,8 @@ using Zenject;
 namespace Host
 {
     /// <summary>
-    /// The Training Manager's editor (its mode), made from the project's own UI classes in their plainest working form:
+    /// The Training Manager's scene service, which builds and runs a .tm exercise, and its editor (its mode), made from
+    /// the project's own classes in their plainest working form. The editor's part:
     /// the menu in which the instructor creates an exercise (the wizard of its parameters, evaluation, title and
     /// description, time and goals, and the dialogs of its locutions and goals). The editor shows its menu once the
     /// global services are ready, as its own scene would be loaded after the boot: the menu's lists come from them.
@@ -27,24 +32,53 @@ namespace Host
 
         public static void Build(Mode mode, DiContainer container)
         {
-            if (mode != Mode.TrainingManager)
-            {
-                return;
-            }
-
-            GameObject menu;
+            GameObject menu = null;
             var building = Engine.BuildingAsset;
             Engine.BuildingAsset = true;
             try
             {
-                menu = BuildMenu();
+                BuildSceneService();
+                if (mode == Mode.TrainingManager)
+                {
+                    menu = BuildMenu();
+                }
             }
             finally
             {
                 Engine.BuildingAsset = building;
             }
 
-            container.Resolve<GlobalOrchestratorFromList>().OnInitializationComplete += () => ShowMenu(container, menu);
+            if (menu != null)
+            {
+                container.Resolve<GlobalOrchestratorFromList>().OnInitializationComplete += () => ShowMenu(container, menu);
+            }
+        }
+
+        /// <summary>
+        /// The scene service of a Training Manager exercise that the start runs: the MojoSharp manager that keeps the
+        /// scripts' context (with its main thread helper), the exercise's and the user vehicle's smart objects, and the
+        /// prefabs of the spawn points and triggers that the exercise places (a trigger shows its halo around it).
+        /// </summary>
+        private static void BuildSceneService()
+        {
+            var service = Resources.CreatePrefab("TrainingManager/TrainingManagerSceneService");
+            service.AddComponent<MainThreadHelper>();
+            service.AddComponent<MojoManager>();
+            service.AddComponent<SmartExercise>();
+            service.AddComponent<SmartUserVehicle>();
+            var prefabs = service.AddComponent<TrainingManagerScenePrefabs>();
+            service.AddComponent<TrainingManagerSceneService>();
+
+            prefabs.SpawnPointPrefab = Resources.CreatePrefab("TrainingManager/SpawnPoint");
+            prefabs.SpawnPointPrefab.AddComponent<BoxCollider>().isTrigger = true;
+            prefabs.SpawnPointPrefab.AddComponent<SmartSpawnPoint>();
+
+            prefabs.TriggerPrefab = Resources.CreatePrefab("TrainingManager/Trigger");
+            prefabs.TriggerPrefab.AddComponent<BoxCollider>().isTrigger = true;
+            var trigger = prefabs.TriggerPrefab.AddComponent<SmartTrigger>();
+            var halo = Resources.CreatePrefab("TrainingManager/Halo");
+            halo.AddComponent<MeshRenderer>();
+            typeof(SmartTrigger).GetField("Halos", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(trigger, new List<GameObject> { halo });
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace Program.Tests
                 {
                     Author(editor);
                     var exercise = File.ReadAllText(Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm"));
-                    Assert.Contains("<goal alias=\"TM_GOAL\" repetitions=\"1\" />", exercise);
+                    Assert.Contains("<goal alias=\"TM_GOAL\" repetitions=\"2\" />", exercise);
                     Assert.Contains("<Param key=\"SESSION_TIME\" value=\"150\" />", exercise);
                     Assert.Contains("<locution alias=\"TM_TITLE\" text=\"Reach the trigger\" />", File.ReadAllText(Path.Combine(editor.ExercisePath, "locutions", editor.Exercise.Id + "_es.loc")));
                     Assert.Equal((int)TrainingManagerErrors.NoSpawnPoints, editor.ValidateExercise());
@@ -50,7 +50,7 @@ namespace Program.Tests
                 string id;
                 try
                 {
-                    id = Author(editor);
+                    id = Author(editor, true);
                     ZipFile.ExtractToDirectory(editor.ExercisePath + ".zip", "TrainingManager");
                 }
                 finally
@@ -59,14 +59,29 @@ namespace Program.Tests
                 }
 
                 var player = BehindTheChecks.Boot();
-                BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1200);
+                var trainingManager = player.Container.Resolve<ITrainingManagerGlobalService>();
+                var scene = player.Container.Resolve<ITrainingManagerSceneService>();
+                var spoken = CoreTests.Logged(() =>
+                {
+                    BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1200);
+                    Assert.True(Engine.RunUntil(() => scene.GetObjective(trainingManager.GetObjectives()[0]).CurrentValue == 2, 300));
+                });
 
+                // The exercise is the .tm's, with its goals and locutions.
                 var context = player.Container.Resolve<IContextService>();
                 Assert.Equal(Path.GetFullPath(Path.Combine("TrainingManager", id + ".tm")), context.GetVariableValue<string>("TMFilePath"));
                 Assert.Equal(id, context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
                 Assert.Equal("150", context.OriginalExerciseParameteres["SESSION_TIME"]);
-                Assert.Equal("TM_GOAL", player.Container.Resolve<ITrainingManagerGlobalService>().GetObjectives().Single().Alias);
                 Assert.Equal("Cross the line", player.Container.Resolve<ILocalizationService>().Get("TM_GOAL"));
+
+                // Its steps ran: the vehicle at the initial spawn point, then the OnStart script: the weather, the goal
+                // counted once before the locution and once after it was spoken, which the goals panel reads.
+                var vehicle = player.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Transform.position;
+                Assert.True(Vector3.Distance(vehicle, new Vector3(40f, 0f, 10f)) < 5f, vehicle.ToString());
+                Assert.Equal(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY, player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().EnvironmentConfig.CurrentWeather);
+                Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Cross the line"));
+                Assert.Equal("TM_GOAL", trainingManager.GetObjectives().Single().Alias);
+                Assert.Equal(2, scene.GetObjective(trainingManager.GetObjectives()[0]).GoalValue);
             });
         }
 
@@ -89,7 +104,7 @@ namespace Program.Tests
         }
 
         /// <summary>What the instructor does in the editor's menu: a new exercise, its parameters, title, time and a goal.</summary>
-        private static string Author(TrainingManagerEditorGlobalService editor)
+        private static string Author(TrainingManagerEditorGlobalService editor, bool withItems = false)
         {
             var menu = UnityEngine.Object.FindObjectOfType<TMConfigMenu>();
             var dialogs = UnityEngine.Object.FindObjectOfType<TMDialogManager>();
@@ -110,8 +125,17 @@ namespace Program.Tests
             time.Validate();
             dialogs.GoalAlias.text = "TM_GOAL";
             dialogs.GoalText.text = "Cross the line";
-            dialogs.GoalCount.text = "1";
+            dialogs.GoalCount.text = "2";
             dialogs.StoreGoal();
+            if (withItems)
+            {
+                editor.TMSpawnPointsManager.AddOrModify("SpawnPoint", new Vector3(40f, 0f, 10f), Vector3.zero, Vector3.one, true, true, 0);
+                editor.TMTriggersManager.AddOrModify("Trigger", new Vector3(60f, 0f, 10f), Vector3.zero, new Vector3(15, 15, 15), true, true, 0);
+                var folder = Path.GetFileName(editor.ExercisePath);
+                editor.Exercise.TrainingManagerExercise.RuntimeScripts.Add(new TMScript { MethodName = "OnStart", FileName = "Runtime_OnStart", Folder = folder });
+                MojoSharp.IO.FileIO.WriteScript("Environment.ChangeWeather(\"RAINY\");\nObjective.Increase(\"TM_GOAL\");\nLocution.Play(\"TM_GOAL\", true);\nObjective.Increase(\"TM_GOAL\");", folder, "Runtime_OnStart");
+            }
+
             menu.SaveExerciseTemplate();
             return editor.Exercise.Id;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using TellaDor;
 using TellaDor.Configuration;
@@ -95,11 +96,27 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
-    /// The Training Manager's mode is its exercise editor: the editor's global service, and its menu's dialogs and goals
-    /// (the menu that the editor's scene holds), which its parts look up.
+    /// The start runs a Training Manager exercise when ./TrainingManager holds .tm files (as ProductConfigurator sees,
+    /// which then sends "StartTMSimulator").
+    /// </summary>
+    private static bool RunsTrainingManagerExercise
+    {
+        get { return Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0; }
+    }
+
+    /// <summary>
+    /// The Training Manager. Its mode is its exercise editor: the editor's global service, and its menu's dialogs and
+    /// goals (the menu that the editor's scene holds), which its parts look up. When the start runs a .tm exercise, its
+    /// scene service (Resources prefab "TrainingManager/TrainingManagerSceneService", with the MojoSharp manager and main
+    /// thread helper, the exercise's and the user vehicle's smart objects and the prefabs of its objects).
     /// </summary>
     private void InstallTrainingManager()
     {
+        if (RunsTrainingManagerExercise)
+        {
+            Container.BindInterfacesTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
+        }
+
         if (SimulatorMode != Mode.TrainingManager)
         {
             return;
@@ -150,7 +167,7 @@ public class SimulatorInstaller : MonoInstaller
     private void InstallSceneOrchestrator()
     {
         Container.Bind<List<Type>>().WithId("pluginConfiguration").FromInstance(PluginConfiguration());
-        Container.Bind<List<Type>>().WithId("initializationOrder").FromInstance(ServicesInitializationList.SceneInitializationOrder);
+        Container.Bind<List<Type>>().WithId("initializationOrder").FromInstance(RunsTrainingManagerExercise ? ServicesInitializationList.TrainingManagerSceneInitializationOrder : ServicesInitializationList.SceneInitializationOrder);
 
         Container.BindInterfacesTo<NetInitializeFirstStepPlugin>().AsSingle();
         Container.BindInterfacesTo<ScenesLoaderPlugin>().AsSingle();

@@ -3,8 +3,11 @@ using UnityEngine;
 
 namespace MojoSharp.IO
 {
-    // Script files of the Training Manager exercises: StreamingAssets/TrainingManager/<exercise folder>/scripts/<name>.mojo
-    // (inside the exercise folder, so they travel with its .tm file and zip)
+    // Script files of the Training Manager exercises: <exercise folder>/scripts/<object>_<method>.mojo, in the scripts
+    // folder that the editor makes in the exercise's folder beside its .tm, locutions, images and videos, so they travel
+    // with them in its zip. The editor names the folder (TMScript.Folder) as it keeps it under
+    // StreamingAssets/TrainingManager; a run reads them from the folder of the .tm that it runs (the context's
+    // TMFilePath, a full path, which Path.Combine keeps as it is).
     public static class FileIO
     {
         public const string ScriptsFolder = "scripts";

@@ -60,5 +60,14 @@ namespace TellaDor.Services
             {typeof (VehicleDynamics.IVehicleService)},
             {typeof (IRecordService)},
         };
+
+        /// <summary>
+        /// The scene order of a Training Manager exercise that the start runs (a .tm in ./TrainingManager): its scene
+        /// service builds the exercise's objects around the spawned vehicle and runs its scripts.
+        /// </summary>
+        public static readonly List<Type> TrainingManagerSceneInitializationOrder = new List<Type>(SceneInitializationOrder)
+        {
+            {typeof (ITrainingManagerSceneService)},
+        };
     }
 }
