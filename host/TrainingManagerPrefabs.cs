@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using HutongGames.PlayMaker;
 using MojoSharp;
 using MojoSharp.Machine;
 using MojoSharp.SmartObjects;
@@ -10,7 +11,9 @@ using TMPro;
 using TrainingManager;
 using TrainingManager.UI;
 using TrainingManager.Utils;
+using UIWidgets;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using UnityEngine.Video;
@@ -19,11 +22,14 @@ using Zenject;
 namespace Host
 {
     /// <summary>
-    /// The Training Manager's scene service, which builds and runs a .tm exercise, and its editor (its mode), made from
-    /// the project's own classes in their plainest working form. The editor's part:
-    /// the menu in which the instructor creates an exercise (the wizard of its parameters, evaluation, title and
-    /// description, time and goals, and the dialogs of its locutions and goals). The editor shows its menu once the
-    /// global services are ready, as its own scene would be loaded after the boot: the menu's lists come from them.
+    /// The Training Manager's Unity assets and scene objects, made from the project's own classes in their plainest
+    /// working form: the scene service that builds and runs a .tm exercise (a Resources prefab, bound when the start runs
+    /// one) and, in its mode, the exercise editor: its scene services' prefabs (the editor with the items it places, its
+    /// camera and its FSM, the traffic lanes' overlay), its scene (the input on the map, the runtime scripts' panel, the
+    /// add-item panel, the script check dialog), the scenery's traffic network that its overlay draws, and the menu in
+    /// which the instructor creates an exercise (the wizard of its parameters, evaluation, title and description, time and
+    /// goals, and the dialogs of its locutions and goals). The editor shows its menu once the global services are ready,
+    /// as its own scene would be loaded after the boot: the menu's lists come from them.
     /// </summary>
     public static class TrainingManagerPrefabs
     {
@@ -40,6 +46,7 @@ namespace Host
                 BuildSceneService();
                 if (mode == Mode.TrainingManager)
                 {
+                    BuildEditorServices();
                     menu = BuildMenu();
                 }
             }
@@ -48,10 +55,150 @@ namespace Host
                 Engine.BuildingAsset = building;
             }
 
-            if (menu != null)
+            SceneManager.sceneLoaded -= AddTrafficNetwork;
+            if (mode == Mode.TrainingManager)
             {
+                AddEditorScene(container);
+                SceneManager.sceneLoaded += AddTrafficNetwork;
                 container.Resolve<GlobalOrchestratorFromList>().OnInitializationComplete += () => ShowMenu(container, menu);
             }
+        }
+
+        /// <summary>
+        /// The editor's scene services: the editor (with the spawn point and the trigger that it places, each with its
+        /// options panel and the script tabs of its smart methods), its camera (a logic camera whose FSM, on "Start", flies
+        /// it over the map in 2D, or in 3D on the 3D mode signal) and the traffic lanes' overlay.
+        /// </summary>
+        private static void BuildEditorServices()
+        {
+            var editor = Resources.CreatePrefab("TrainingManager/TrainingManagerEditorSceneService").AddComponent<TrainingManagerEditorSceneService>();
+            editor.SpawnPointPrefab = EditorItem<SmartSpawnPoint, SpawnPointController>("TM_SpawnPoint", "_icon", "_arrow", "_name", "_pX", "_pY", "_pZ", "_angle", "_initial", "_enabled");
+            editor.TriggerPrefab = EditorItem<SmartTrigger, TriggerController>("TM_Trigger", "_name", "_pX", "_pY", "_pZ", "_rX", "_rY", "_rZ", "_sX", "_sY", "_sZ", "_enabled");
+            editor.OptionsPanelOffset = new Vector3(0f, 5f, 0f);
+
+            var traffic = Resources.CreatePrefab("TrainingManager/TrainingManagerEditorTrafficService").AddComponent<TrainingManagerEditorTrafficService>();
+            traffic.LrMaterial = new Material(Shader.Find("Unlit/Color"));
+
+            var camera = Resources.CreatePrefab("TrainingManager/EditorCamera");
+            camera.AddComponent<Camera>();
+            camera.AddComponent<SimpleLogicCamera>();
+            camera.AddComponent<FlyCamera>();
+            camera.AddComponent<OrthoCamera>();
+            var fsm = camera.AddComponent<PlayMakerFSM>().Fsm;
+            fsm.Name = "EditorCamera";
+            fsm.AddState("Idle");
+            fsm.AddState("Fly2D", new Fly2DCameraAction { To3DStateEvent = FsmEvent.GetFsmEvent("TO_3D") });
+            fsm.AddState("Fly3D", new Fly3DCameraAction { To2DStateEvent = FsmEvent.GetFsmEvent("TO_2D") });
+            fsm.AddTransition("Idle", "Start", "Fly2D");
+            fsm.AddTransition("Fly2D", "TO_3D", "Fly3D");
+            fsm.AddTransition("Fly3D", "TO_2D", "Fly2D");
+            camera.AddComponent<FsmInjector>();
+        }
+
+        /// <summary>
+        /// An item that the editor places: its smart object (whose methods are the tabs of its scripts), its options panel
+        /// with the fields that the controller shows and edits, and its world-space canvas.
+        /// </summary>
+        private static GameObject EditorItem<TSmart, TController>(string name, params string[] fields)
+            where TSmart : SmartObject
+            where TController : PanelController
+        {
+            var item = Resources.CreatePrefab("TrainingManager/" + name);
+            item.AddComponent<BoxCollider>().isTrigger = true;
+            item.AddComponent<TSmart>();
+            var controller = item.AddComponent<TController>();
+            Panel(controller, item);
+            foreach (var field in fields)
+            {
+                var child = Child(item, field.TrimStart('_'));
+                var type = Field(controller, field).FieldType;
+                Set(controller, field, type == typeof(GameObject) ? (object)child : child.AddComponent(type));
+            }
+
+            return item;
+        }
+
+        /// <summary>A panel of the editor: its options panel (hidden), its canvas, its script tabs and their template.</summary>
+        private static void Panel(PanelController controller, GameObject owner)
+        {
+            var panel = Child(owner, "Panel");
+            panel.SetActive(false);
+            Set(controller, "panel", panel);
+            Set(controller, "canvas", owner.GetComponent<Canvas>() ?? owner.AddComponent<Canvas>());
+            Set(controller, "_tabs", Child(panel, "Tabs").AddComponent<Tabs>());
+            var tab = Resources.CreatePrefab("TrainingManager/ScriptTab");
+            tab.AddComponent<RectTransform>();
+            tab.AddComponent<InputField>();
+            Set(controller, "tabTemplate", tab);
+        }
+
+        /// <summary>
+        /// The editor's scene: the input that turns clicks on the map into the editor's clicks, the menu of items and of
+        /// the exercise's scripts (its OnStart and OnFinish tabs), the dialog of a script's check, and the panel that adds a
+        /// spawn point or a trigger where the map was right-clicked. Its objects get their dependencies as a scene's do.
+        /// </summary>
+        private static void AddEditorScene(DiContainer container)
+        {
+            var scene = new GameObject("TrainingManagerEditor");
+            scene.SetActive(false);
+            scene.AddComponent<TMInputToEntitiesManager>();
+
+            var dialog = Child(scene, "RuntimeDialog").AddComponent<TMRuntimeDialog>();
+            dialog.DialogPanel = Child(dialog.gameObject, "Panel");
+            dialog.MessagesText = Child(dialog.DialogPanel, "Messages").AddComponent<Text>();
+            dialog.DialogPanel.SetActive(false);
+
+            var menu = Child(scene, "RuntimeMenu").AddComponent<TMRuntimeMenu>();
+            menu.RuntimeScripts = Child(menu.gameObject, "RuntimeScripts").AddComponent<RuntimeController>();
+            Panel(menu.RuntimeScripts, menu.RuntimeScripts.gameObject);
+            menu.Panels.Add(menu.RuntimeScripts);
+
+            var addItem = Child(scene, "AddItem").AddComponent<AddItemController>();
+            Panel(addItem, addItem.gameObject);
+
+            container.InjectGameObject(scene);
+            scene.SetActive(true);
+        }
+
+        /// <summary>
+        /// What the Testland scenery holds for the editor's overlay: its data, with the traffic network of its main road
+        /// (one lane each way), whose spawner waits for its owner to fill it.
+        /// </summary>
+        private static void AddTrafficNetwork(Scene scene, LoadSceneMode mode)
+        {
+            if (scene.name != "Testland")
+            {
+                return;
+            }
+
+            var data = new GameObject("TestlandSceneryData").AddComponent<SceneryData>();
+            data.trafficSpawner = Child(data.gameObject, "TrafficSpawner").AddComponent<SMKTrafficSpawner>();
+            data.trafficSpawner.initializeOnStart = false;
+            data.trafficSpawner.manager = data.gameObject.AddComponent<TSMainManager>();
+            data.trafficSpawner.manager.lanes = new[]
+            {
+                new TSLaneInfo { conectorA = new Vector3(-3f, 0f, -200f), conectorB = new Vector3(-3f, 0f, 200f), laneWidth = 3.5f, maxSpeed = 50f, vehicleType = TSLaneInfo.VehicleType.Light },
+                new TSLaneInfo { conectorA = new Vector3(3f, 0f, 200f), conectorB = new Vector3(3f, 0f, -200f), laneWidth = 3.5f, maxSpeed = 50f, vehicleType = TSLaneInfo.VehicleType.Light },
+            };
+        }
+
+        private static FieldInfo Field(object target, string field)
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (info != null)
+                {
+                    return info;
+                }
+            }
+
+            return null;
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            Field(target, field).SetValue(target, value);
         }
 
         /// <summary>

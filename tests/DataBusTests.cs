@@ -1,6 +1,5 @@
 using Host;
 using TellaDor.Services;
-using TellaDor.SimulatorModes;
 using Xunit;
 
 namespace Program.Tests
@@ -10,7 +9,7 @@ namespace Program.Tests
         [Fact]
         public void TheExercisesDataBusCallsWriteListenersOnEveryWriteAndChangeListenersOnlyOnChanges()
         {
-            var player = BehindTheChecks.LoadExercise(null, Mode.TrainingManager);
+            var player = BehindTheChecks.LoadExercise();
             var bus = player.Container.Resolve<IDataBusService>();
             int writes = 0, changes = 0;
             bus.SubscribeOnWriteValue(DataBusKey.HandBrake, data => writes++);

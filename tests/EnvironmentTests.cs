@@ -1,6 +1,5 @@
 using Host;
 using TellaDor.Services.EnvironmentService;
-using TellaDor.SimulatorModes;
 using Xunit;
 
 namespace Program.Tests
@@ -10,7 +9,7 @@ namespace Program.Tests
         [Fact]
         public void TheExercisesWeatherChangesAndIsAnnounced()
         {
-            var player = BehindTheChecks.LoadExercise(null, Mode.TrainingManager);
+            var player = BehindTheChecks.LoadExercise();
             var environment = player.Container.Resolve<IEnvironmentService>();
             EnvironmentParams.TWeather? announced = null;
             environment.OnWeather += weather => announced = weather;

@@ -5,7 +5,6 @@ using Rewired;
 using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
 using TellaDor.Services.Network.Messages;
-using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -17,7 +16,7 @@ namespace Program.Tests
         [Fact]
         public void AButtonFedToThePlayersControllerReachesTheInputServiceOncePerPress()
         {
-            var player = BehindTheChecks.LoadExercise(null, Mode.TrainingManager);
+            var player = BehindTheChecks.LoadExercise();
             var input = player.Container.Resolve<IInputService>();
             int pressed = 0;
             input.SubscribeButtonPressed(data => pressed++, RewiredActions.Debug_MonitorSettings);

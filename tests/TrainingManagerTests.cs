@@ -4,32 +4,42 @@ using System.IO.Compression;
 using System.Linq;
 using Host;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.TrainingManager;
 using TellaDor.SimulatorModes;
 using TMPro;
 using TrainingManager;
 using TrainingManager.UI;
 using TrainingManager.Utils;
+using UIWidgets;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Program.Tests
 {
     public class TrainingManagerTests
     {
+        /// <summary>The exercise's OnStart script, as the instructor writes it in the editor's runtime panel.</summary>
+        private const string OnStart = "Environment.ChangeWeather(\"RAINY\");\nObjective.Increase(\"TM_GOAL\");\nLocution.Play(\"TM_GOAL\", true);\nObjective.Increase(\"TM_GOAL\");";
+
         [Fact]
-        public void AnExerciseAuthoredInTheEditorIsSavedAndValidated()
+        public void AnExerciseAuthoredInTheEditorsMenuIsSavedWithItsLocutionsButHasNoSpawnPoint()
         {
             InTemporaryDirectory(() =>
             {
-                var editor = Editor();
+                var player = Editor();
+                var editor = EditorService(player);
                 try
                 {
-                    Author(editor);
+                    AuthorInMenu(editor);
+                    Object.FindObjectOfType<TMConfigMenu>().SaveExerciseTemplate();
+
                     var exercise = File.ReadAllText(Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm"));
                     Assert.Contains("<goal alias=\"TM_GOAL\" repetitions=\"2\" />", exercise);
+                    Assert.Contains("<Param key=\"VEHICLE_TYPE\" value=\"MERCEDES_ACTROS_TRAILER\" />", exercise);
                     Assert.Contains("<Param key=\"SESSION_TIME\" value=\"150\" />", exercise);
                     Assert.Contains("<locution alias=\"TM_TITLE\" text=\"Reach the trigger\" />", File.ReadAllText(Path.Combine(editor.ExercisePath, "locutions", editor.Exercise.Id + "_es.loc")));
                     Assert.Equal((int)TrainingManagerErrors.NoSpawnPoints, editor.ValidateExercise());
@@ -42,15 +52,19 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void AnExerciseInTheTrainingManagerFolderIsRunFromTheStart()
+        public void AnExerciseMadeInTheEditorRunsFromTheTrainingManagerFolderWithItsScriptGoalsAndLocutions()
         {
             InTemporaryDirectory(() =>
             {
-                var editor = Editor();
+                var editorPlayer = Editor();
+                var editor = EditorService(editorPlayer);
                 string id;
                 try
                 {
-                    id = Author(editor, true);
+                    id = AuthorInMenu(editor);
+                    AuthorInScene(editorPlayer);
+                    Object.FindObjectOfType<TMConfigMenu>().SaveExerciseTemplate();
+                    Assert.Equal((int)TrainingManagerErrors.NoError, editor.ValidateExercise());
                     ZipFile.ExtractToDirectory(editor.ExercisePath + ".zip", "TrainingManager");
                 }
                 finally
@@ -74,11 +88,12 @@ namespace Program.Tests
                 Assert.Equal("150", context.OriginalExerciseParameteres["SESSION_TIME"]);
                 Assert.Equal("Cross the line", player.Container.Resolve<ILocalizationService>().Get("TM_GOAL"));
 
-                // Its steps ran: the vehicle at the initial spawn point, then the OnStart script: the weather, the goal
-                // counted once before the locution and once after it was spoken, which the goals panel reads.
+                // Its steps ran: the vehicle at the initial spawn point, the trigger, then the OnStart script: the weather,
+                // the goal counted once before the locution and once after it was spoken, as the goals panel reads it.
                 var vehicle = player.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Transform.position;
                 Assert.True(Vector3.Distance(vehicle, new Vector3(40f, 0f, 10f)) < 5f, vehicle.ToString());
-                Assert.Equal(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY, player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().EnvironmentConfig.CurrentWeather);
+                Assert.Equal(new Vector3(60f, 0f, 10f), Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartTrigger>().Single().transform.position);
+                Assert.Equal(EnvironmentParams.TWeather.RAINY, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
                 Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Cross the line"));
                 Assert.Equal("TM_GOAL", trainingManager.GetObjectives().Single().Alias);
                 Assert.Equal(2, scene.GetObjective(trainingManager.GetObjectives()[0]).GoalValue);
@@ -86,11 +101,83 @@ namespace Program.Tests
         }
 
         /// <summary>The editor, booted behind the checks in its mode, with its menu shown.</summary>
-        private static TrainingManagerEditorGlobalService Editor()
+        private static Player Editor()
         {
             var player = BehindTheChecks.Boot(Mode.TrainingManager);
-            Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<TMConfigMenu>() != null, 600));
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<TMConfigMenu>() != null, 600));
+            return player;
+        }
+
+        private static TrainingManagerEditorGlobalService EditorService(Player player)
+        {
             return (TrainingManagerEditorGlobalService)player.Container.Resolve<ITrainingManagerEditorGlobalService>();
+        }
+
+        /// <summary>
+        /// What the instructor does in the editor's menu: a new exercise, the first value of each parameter of the wizard,
+        /// its title, its time and a goal.
+        /// </summary>
+        private static string AuthorInMenu(TrainingManagerEditorGlobalService editor)
+        {
+            var dialogs = Object.FindObjectOfType<TMDialogManager>();
+            Object.FindObjectOfType<TMConfigMenu>().CreateExerciseTemplate();
+            dialogs.WizardPagesController.Activate();
+            foreach (var group in Object.FindObjectsOfType<ToggleGroupController>(true))
+            {
+                group.ChildPanel.transform.GetChild(0).GetComponent<Toggle>().isOn = true;
+            }
+
+            dialogs.WizardPagesController.NextButton.onClick.Invoke();
+            dialogs.IsTitle(true);
+            dialogs.LocutionAlias.text = "TM_TITLE";
+            dialogs.LocutionText.text = "Reach the trigger";
+            dialogs.StoreLocution();
+            var time = Object.FindObjectOfType<TimerController>(true);
+            time.GetComponent<TMP_InputField>().text = "02:30";
+            time.Validate();
+            dialogs.GoalAlias.text = "TM_GOAL";
+            dialogs.GoalText.text = "Cross the line";
+            dialogs.GoalCount.text = "2";
+            dialogs.StoreGoal();
+            return editor.Exercise.Id;
+        }
+
+        /// <summary>
+        /// The instructor saves the exercise and launches it into the editor's scene (through the flow, as a trainee's start would),
+        /// right-clicks the map to add the spawn point and then the trigger, and writes the exercise's OnStart script.
+        /// </summary>
+        private static void AuthorInScene(Player player)
+        {
+            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            var menu = Object.FindObjectOfType<TMConfigMenu>();
+            menu.SaveExerciseTemplate();
+            menu.LaunchNewExercise();
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+
+            // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes are drawn.
+            var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
+            Assert.Equal("Fly2D", camera.ActiveStateName);
+            Assert.Equal(2, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
+
+            var editorScene = (TrainingManagerEditorSceneService)player.Container.Resolve<ITrainingManagerEditorSceneService>();
+            var addItem = Object.FindObjectOfType<AddItemController>();
+            editorScene.OnClick(new Vector3(40f, 0f, 10f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_RightMouse);
+            Assert.True(addItem.GetPanelTransform().gameObject.activeSelf);
+            addItem.CreateSpawnPoint();
+            editorScene.OnClick(new Vector3(60f, 0f, 10f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_RightMouse);
+            addItem.CreateTrigger();
+
+            var scripts = Object.FindObjectOfType<TMRuntimeMenu>().RuntimeScripts;
+            var tabs = scripts.GetComponentInChildren<Tabs>(true);
+            tabs.SelectTab("OnStart");
+            tabs.SelectedTab.TabObject.GetComponent<InputField>().text = OnStart;
+            scripts.ValidateScript();
+            Assert.Equal("OK", Object.FindObjectOfType<TMRuntimeDialog>().MessagesText.text);
+            scripts.SaveScripts();
         }
 
         /// <summary>The exercise's folder and zip, which the editor saves among the application's streaming assets.</summary>
@@ -101,43 +188,6 @@ namespace Program.Tests
                 Directory.Delete(editor.ExercisePath, true);
                 File.Delete(editor.ExercisePath + ".zip");
             }
-        }
-
-        /// <summary>What the instructor does in the editor's menu: a new exercise, its parameters, title, time and a goal.</summary>
-        private static string Author(TrainingManagerEditorGlobalService editor, bool withItems = false)
-        {
-            var menu = UnityEngine.Object.FindObjectOfType<TMConfigMenu>();
-            var dialogs = UnityEngine.Object.FindObjectOfType<TMDialogManager>();
-            menu.CreateExerciseTemplate();
-            dialogs.WizardPagesController.Activate();
-            foreach (var group in UnityEngine.Object.FindObjectsOfType<ToggleGroupController>(true))
-            {
-                group.ChildPanel.transform.GetChild(0).GetComponent<Toggle>().isOn = true;
-            }
-
-            dialogs.WizardPagesController.NextButton.onClick.Invoke();
-            dialogs.IsTitle(true);
-            dialogs.LocutionAlias.text = "TM_TITLE";
-            dialogs.LocutionText.text = "Reach the trigger";
-            dialogs.StoreLocution();
-            var time = UnityEngine.Object.FindObjectOfType<TimerController>(true);
-            time.GetComponent<TMP_InputField>().text = "02:30";
-            time.Validate();
-            dialogs.GoalAlias.text = "TM_GOAL";
-            dialogs.GoalText.text = "Cross the line";
-            dialogs.GoalCount.text = "2";
-            dialogs.StoreGoal();
-            if (withItems)
-            {
-                editor.TMSpawnPointsManager.AddOrModify("SpawnPoint", new Vector3(40f, 0f, 10f), Vector3.zero, Vector3.one, true, true, 0);
-                editor.TMTriggersManager.AddOrModify("Trigger", new Vector3(60f, 0f, 10f), Vector3.zero, new Vector3(15, 15, 15), true, true, 0);
-                var folder = Path.GetFileName(editor.ExercisePath);
-                editor.Exercise.TrainingManagerExercise.RuntimeScripts.Add(new TMScript { MethodName = "OnStart", FileName = "Runtime_OnStart", Folder = folder });
-                MojoSharp.IO.FileIO.WriteScript("Environment.ChangeWeather(\"RAINY\");\nObjective.Increase(\"TM_GOAL\");\nLocution.Play(\"TM_GOAL\", true);\nObjective.Increase(\"TM_GOAL\");", folder, "Runtime_OnStart");
-            }
-
-            menu.SaveExerciseTemplate();
-            return editor.Exercise.Id;
         }
 
         /// <summary>The start's ./TrainingManager folder is the working directory's: each test has its own.</summary>

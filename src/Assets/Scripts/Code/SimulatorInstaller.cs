@@ -105,10 +105,13 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
-    /// The Training Manager. Its mode is its exercise editor: the editor's global service, and its menu's dialogs and
-    /// goals (the menu that the editor's scene holds), which its parts look up. When the start runs a .tm exercise, its
-    /// scene service (Resources prefab "TrainingManager/TrainingManagerSceneService", with the MojoSharp manager and main
-    /// thread helper, the exercise's and the user vehicle's smart objects and the prefabs of its objects).
+    /// The Training Manager. When the start runs a .tm exercise, its scene service (Resources prefab
+    /// "TrainingManager/TrainingManagerSceneService", with the MojoSharp manager and main thread helper, the exercise's
+    /// and the user vehicle's smart objects and the prefabs of its objects). Its mode is its exercise editor: the editor's
+    /// global service; in the scene the editor (prefab "TrainingManager/TrainingManagerEditorSceneService", with the
+    /// spawn point and trigger that it places), its camera (made from "TrainingManager/EditorCamera", whose FSM flies
+    /// it) and the scenery's traffic lanes ("TrainingManager/TrainingManagerEditorTrafficService"); and the parts of the
+    /// editor's scene and menu that its parts look up, with the signals of its camera.
     /// </summary>
     private void InstallTrainingManager()
     {
@@ -123,8 +126,19 @@ public class SimulatorInstaller : MonoInstaller
         }
 
         Container.BindInterfacesTo<TrainingManagerEditorGlobalService>().AsSingle();
+        Container.BindInterfacesTo<TrainingManagerEditorSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorSceneService").AsSingle();
+        Container.Bind(typeof(IAWSCameraService), typeof(ITmEditorCameraService), typeof(ISceneService)).To<TrainingManagerEditorCameraService>().AsSingle();
+        Container.BindInterfacesTo<TrainingManagerEditorTrafficService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorTrafficService").AsSingle();
+        Container.Bind<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>().FromMethod(context =>
+            new LogicCameraFactory(context.Container, Resources.Load<GameObject>("TrainingManager/EditorCamera"), context.Container.Resolve<IGlobalVRService>())).AsSingle();
+        Container.DeclareSignal<TrainingManager.Signals.CameraSliderZoom>();
+        Container.DeclareSignal<TrainingManager.Signals.CameraEnableMovement>();
         Container.Bind<TMDialogManager>().FromComponentInHierarchy().AsSingle();
         Container.Bind<TMGoalsComponentController>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMRuntimeMenu>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMRuntimeDialog>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMInputToEntitiesManager>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<AddItemController>().FromComponentInHierarchy().AsSingle();
     }
 
     private void InstallGlobalServices()
@@ -167,7 +181,7 @@ public class SimulatorInstaller : MonoInstaller
     private void InstallSceneOrchestrator()
     {
         Container.Bind<List<Type>>().WithId("pluginConfiguration").FromInstance(PluginConfiguration());
-        Container.Bind<List<Type>>().WithId("initializationOrder").FromInstance(RunsTrainingManagerExercise ? ServicesInitializationList.TrainingManagerSceneInitializationOrder : ServicesInitializationList.SceneInitializationOrder);
+        Container.Bind<List<Type>>().WithId("initializationOrder").FromInstance(SceneInitializationOrder());
 
         Container.BindInterfacesTo<NetInitializeFirstStepPlugin>().AsSingle();
         Container.BindInterfacesTo<ScenesLoaderPlugin>().AsSingle();
@@ -238,6 +252,16 @@ public class SimulatorInstaller : MonoInstaller
         ExerciseTemplate template;
         container.Resolve<IConfiguration>().ExerciseTemplatesDB.TryGetValue(TestExerciseId ?? string.Empty, out template);
         return template;
+    }
+
+    private List<Type> SceneInitializationOrder()
+    {
+        if (SimulatorMode == Mode.TrainingManager)
+        {
+            return ServicesInitializationList.TrainingManagerEditorSceneInitializationOrder;
+        }
+
+        return RunsTrainingManagerExercise ? ServicesInitializationList.TrainingManagerSceneInitializationOrder : ServicesInitializationList.SceneInitializationOrder;
     }
 
     private List<Type> PluginConfiguration()

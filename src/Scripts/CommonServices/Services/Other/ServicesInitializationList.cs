@@ -69,5 +69,16 @@ namespace TellaDor.Services
         {
             {typeof (ITrainingManagerSceneService)},
         };
+
+        /// <summary>
+        /// The scene order of the Training Manager's editor (its mode): its camera over the scenery, the scenery's traffic
+        /// lanes, then the editor's scene service, which moves that camera and places the exercise's items.
+        /// </summary>
+        public static readonly List<Type> TrainingManagerEditorSceneInitializationOrder = new List<Type>(SceneInitializationOrder)
+        {
+            {typeof (IAWSCameraService)},
+            {typeof (ITrafficService)},
+            {typeof (ITrainingManagerEditorSceneService)},
+        };
     }
 }
