@@ -100,6 +100,21 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void WithoutATrainingManagerFolderTheExerciseParseFindsNoneAndTheUsualStartGoesOn()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = BehindTheChecks.Boot();
+                BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
+
+                player.SimulatorFsm.SetState(SimulatorFsm.ParseExercise);
+
+                BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
+                Assert.Null(player.Container.Resolve<IContextService>().GetVariableValue<string>("TMFilePath"));
+            });
+        }
+
         /// <summary>The editor, booted behind the checks in its mode, with its menu shown.</summary>
         private static Player Editor()
         {
@@ -174,9 +189,13 @@ namespace Program.Tests
             var scripts = Object.FindObjectOfType<TMRuntimeMenu>().RuntimeScripts;
             var tabs = scripts.GetComponentInChildren<Tabs>(true);
             tabs.SelectTab("OnStart");
+            var check = Object.FindObjectOfType<TMRuntimeDialog>().MessagesText;
+            tabs.SelectedTab.TabObject.GetComponent<InputField>().text = "Environment.ChangeWeather(;";
+            scripts.ValidateScript();
+            Assert.NotEqual("OK", check.text);
             tabs.SelectedTab.TabObject.GetComponent<InputField>().text = OnStart;
             scripts.ValidateScript();
-            Assert.Equal("OK", Object.FindObjectOfType<TMRuntimeDialog>().MessagesText.text);
+            Assert.Equal("OK", check.text);
             scripts.SaveScripts();
         }
 
