@@ -38,6 +38,8 @@ namespace TellaDor.Services
             {typeof (INetworkService)},
             {typeof (INetworkMessageService)},
             {typeof (IRegistryService)},
+            {typeof (IGlobalTelemetryService)},
+            {typeof (IRemoteFileService)},
         };
 
         /// <summary>
@@ -59,6 +61,8 @@ namespace TellaDor.Services
             {typeof (ISpawnPointService)},
             {typeof (VehicleDynamics.IVehicleService)},
             {typeof (IRecordService)},
+            {typeof (ISceneReplayService)},
+            {typeof (Telemetry.ITelemetryService)},
         };
 
         /// <summary>
