@@ -34,7 +34,7 @@ namespace Host
     public static class TrainingManagerPrefabs
     {
         /// <summary>The exercise parameters that the wizard's first page chooses: scenery, vehicle and weather.</summary>
-        public static readonly string[] WizardParameters = { "SCENARIO", "VEHICLE_TYPE", "WEATHER_TYPE" };
+        private static readonly string[] WizardParameters = { "SCENARIO", "VEHICLE_TYPE", "WEATHER_TYPE" };
 
         public static void Build(Mode mode, DiContainer container)
         {

@@ -35,6 +35,8 @@ namespace Program.Tests
                 try
                 {
                     AuthorInMenu(editor);
+                    var row = Object.FindObjectsOfType<TableRowExerciseGoalComponent>(true).Single(shown => shown.Index >= 0);
+                    Assert.Equal(new[] { "TM_GOAL", "Cross the line", "2" }, new[] { row.GoalVariable.text, row.GoalTitle.text, row.GoalRepetitions.text });
                     Object.FindObjectOfType<TMConfigMenu>().SaveExerciseTemplate();
 
                     var exercise = File.ReadAllText(Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm"));

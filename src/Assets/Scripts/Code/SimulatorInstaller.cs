@@ -96,10 +96,10 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
-    /// The scene services in their order (with the Training Manager's where it runs), less those that this mode has not: the record service where nothing is
-    /// recorded, the replay service out of Replay mode, the telemetry where TelemetryInstaller installs none
-    /// (TrainingManager mode), and the data bus of the instructor's replay (DataBusInstaller gives it the null
-    /// ReplayDataBusService, which is no scene service).
+    /// The scene services in their order (with the Training Manager's where it runs), less those that this mode has not:
+    /// the record service where nothing is recorded, the replay service out of Replay mode, the telemetry where
+    /// TelemetryInstaller installs none (TrainingManager mode), and the data bus of the instructor's replay
+    /// (DataBusInstaller gives it the null ReplayDataBusService, which is no scene service).
     /// </summary>
     private List<Type> SceneInitializationOrder(IConfiguration configuration)
     {
@@ -194,6 +194,7 @@ public class SimulatorInstaller : MonoInstaller
 
         Container.BindInterfacesTo<TrainingManagerEditorGlobalService>().AsSingle();
         Container.BindInterfacesTo<TrainingManagerEditorSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorSceneService").AsSingle();
+        // The camera service is made with the scene services, not with the disposables (its Dispose does nothing).
         Container.Bind(typeof(IAWSCameraService), typeof(ITmEditorCameraService), typeof(ISceneService)).To<TrainingManagerEditorCameraService>().AsSingle();
         Container.BindInterfacesTo<TrainingManagerEditorTrafficService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorTrafficService").AsSingle();
         Container.Bind<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>().FromMethod(context =>
