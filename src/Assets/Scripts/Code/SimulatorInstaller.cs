@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using TellaDor;
 using TellaDor.Configuration;
@@ -15,6 +16,7 @@ using TellaDor.Services.Registry;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
+using TrainingManager;
 using UnityEngine;
 using Zenject;
 
@@ -56,6 +58,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallVehicle();
         InstallReplay();
         InstallHud();
+        InstallTrainingManager();
     }
 
     /// <summary>
@@ -94,14 +97,14 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
-    /// The scene services in their order, less those that this mode has not: the record service where nothing is
-    /// recorded, the replay service out of Replay mode, the telemetry where TelemetryInstaller installs none
-    /// (TrainingManager mode), and the data bus of the instructor's replay (DataBusInstaller gives it the null
-    /// ReplayDataBusService, which is no scene service).
+    /// The scene services in their order (with the Training Manager's where it runs), less those that this mode has not:
+    /// the record service where nothing is recorded, the replay service out of Replay mode, the telemetry where
+    /// TelemetryInstaller installs none (TrainingManager mode), and the data bus of the instructor's replay
+    /// (DataBusInstaller gives it the null ReplayDataBusService, which is no scene service).
     /// </summary>
     private List<Type> SceneInitializationOrder(IConfiguration configuration)
     {
-        var order = new List<Type>(ServicesInitializationList.SceneInitializationOrder);
+        var order = new List<Type>(TrainingManagerSceneInitializationOrder());
         if (!Records())
         {
             order.Remove(typeof(IRecordService));
@@ -168,6 +171,53 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<NitgenFingerprintService>().AsSingle();
     }
 
+    /// <summary>
+    /// The start runs a Training Manager exercise when ./TrainingManager holds .tm files (as ProductConfigurator sees,
+    /// which then sends "StartTMSimulator").
+    /// </summary>
+    private static bool RunsTrainingManagerExercise
+    {
+        get { return Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0; }
+    }
+
+    /// <summary>
+    /// The Training Manager. When the start runs a .tm exercise, its scene service (Resources prefab
+    /// "TrainingManager/TrainingManagerSceneService", with the MojoSharp manager and main thread helper, the exercise's
+    /// and the user vehicle's smart objects and the prefabs of its objects). Its mode is its exercise editor: the editor's
+    /// global service; in the scene the editor (prefab "TrainingManager/TrainingManagerEditorSceneService", with the
+    /// spawn point and trigger that it places), its camera (made from "TrainingManager/EditorCamera", whose FSM flies
+    /// it) and the scenery's traffic lanes ("TrainingManager/TrainingManagerEditorTrafficService"); and the parts of the
+    /// editor's scene and menu that its parts look up, with the signals of its camera.
+    /// </summary>
+    private void InstallTrainingManager()
+    {
+        if (RunsTrainingManagerExercise)
+        {
+            Container.BindInterfacesTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
+        }
+
+        if (SimulatorMode != Mode.TrainingManager)
+        {
+            return;
+        }
+
+        Container.BindInterfacesTo<TrainingManagerEditorGlobalService>().AsSingle();
+        Container.BindInterfacesTo<TrainingManagerEditorSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorSceneService").AsSingle();
+        // The camera service is made with the scene services, not with the disposables (its Dispose does nothing).
+        Container.Bind(typeof(IAWSCameraService), typeof(ITmEditorCameraService), typeof(ISceneService)).To<TrainingManagerEditorCameraService>().AsSingle();
+        Container.BindInterfacesTo<TrainingManagerEditorTrafficService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorTrafficService").AsSingle();
+        Container.Bind<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>().FromMethod(context =>
+            new LogicCameraFactory(context.Container, Resources.Load<GameObject>("TrainingManager/EditorCamera"), context.Container.Resolve<IGlobalVRService>())).AsSingle();
+        Container.DeclareSignal<TrainingManager.Signals.CameraSliderZoom>();
+        Container.DeclareSignal<TrainingManager.Signals.CameraEnableMovement>();
+        Container.Bind<TMDialogManager>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMGoalsComponentController>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMRuntimeMenu>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMRuntimeDialog>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMInputToEntitiesManager>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<AddItemController>().FromComponentInHierarchy().AsSingle();
+    }
+
     private void InstallGlobalServices()
     {
         Container.Bind<ISimulatorModes>().FromInstance(new SimulatorModes { Mode = SimulatorMode });
@@ -199,7 +249,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<NetworkMessageService>().AsSingle();
         Container.BindInterfacesAndSelfTo<RegistryService>().FromComponentInNewPrefabResource("RegistryService").AsSingle();
 
-        Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(ServicesInitializationList.GlobalInitializationOrder);
+        Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(SimulatorMode == Mode.TrainingManager ? ServicesInitializationList.TrainingManagerGlobalInitializationOrder : ServicesInitializationList.GlobalInitializationOrder);
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();
         Container.Bind<ProductFsmFactory>().AsSingle();
     }
@@ -276,6 +326,19 @@ public class SimulatorInstaller : MonoInstaller
         ExerciseTemplate template;
         container.Resolve<IConfiguration>().ExerciseTemplatesDB.TryGetValue(TestExerciseId ?? string.Empty, out template);
         return template;
+    }
+
+    /// <summary>
+    /// The scene order of the Training Manager's editor in its mode, of a .tm exercise that the start runs, or the usual one.
+    /// </summary>
+    private List<Type> TrainingManagerSceneInitializationOrder()
+    {
+        if (SimulatorMode == Mode.TrainingManager)
+        {
+            return ServicesInitializationList.TrainingManagerEditorSceneInitializationOrder;
+        }
+
+        return RunsTrainingManagerExercise ? ServicesInitializationList.TrainingManagerSceneInitializationOrder : ServicesInitializationList.SceneInitializationOrder;
     }
 
     private List<Type> PluginConfiguration()
