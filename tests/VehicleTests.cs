@@ -510,6 +510,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ARespawnPutsTheSceneriesMovablePropsBack()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var pallet = Object.FindObjectOfType<StatefulGODescriptor>();
+            var start = pallet.transform.position;
+            pallet.GetComponent<Rigidbody>().velocity = Vector3.forward * 2f;
+            Engine.Run(30);
+            Assert.True(Vector3.Distance(start, pallet.transform.position) > 0.5f);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+
+            Assert.Equal(start, pallet.transform.position);
+        }
+
+        [Fact]
         public void AVehicleTypeTheDatabaseDoesNotHoldFailsTheLoad()
         {
             var player = new Host.Player(TellaDor.SimulatorModes.Mode.Simulation, "FreePractice");
