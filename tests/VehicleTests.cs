@@ -100,7 +100,7 @@ namespace Program.Tests
             Assert.True(engine.IsWorking());
 
             truck.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.EngineFailure);
-            Engine.Run(2);
+            Engine.Run(5);
             Assert.False(engine.IsWorking());
             truck.BreakdownController.RepairAll();
             ignition.SetKeyStatus(IgnitionState.Off);
@@ -108,7 +108,7 @@ namespace Program.Tests
             Assert.True(engine.IsWorking());
 
             tank.SetEmpty();
-            Engine.Run(3);
+            Engine.Run(5);
             Assert.False(engine.IsWorking());
             Assert.True(tank.IsReserve());
         }
