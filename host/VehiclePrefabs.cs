@@ -11,9 +11,11 @@ using UnityEngine.SceneManagement;
 using StandInEngine = UnityEngine.StandIn.Engine;
 using VehicleDynamics;
 using VehicleDynamics.Breakdown;
+using VehicleDynamics.ComponentBasedModel;
 using VehicleDynamics.Sensor;
 using VehicleFactory;
 using VehiclePhysics;
+using VehiclePhysics.Specialized;
 
 namespace Host
 {
@@ -42,12 +44,22 @@ namespace Host
                 Bus(collection, 2);
                 Pickup(collection, 3);
                 Forklift(collection, 4);
+                WheelLoader(collection, 5);
+                BackhoeLoader(collection, 6);
+                Excavator(collection, 7);
+                Dozer(collection, 8);
+                Hauler(collection, 9);
+                SnowPlough(collection, 10);
+                Steamroller(collection, 11);
+                Motorcycle(collection, 12);
             }
             finally
             {
                 StandInEngine.BuildingAsset = building;
             }
 
+            // The project's physics layer of the user vehicle's colliders (VPPIntegration puts them on it).
+            LayerMask.SetLayerName(8, "P_UserVehicle");
             SceneManager.sceneLoaded -= AddSpawnPoints;
             SceneManager.sceneLoaded += AddSpawnPoints;
         }
@@ -65,6 +77,7 @@ namespace Host
             truck.Vpp.maxSteerAngle = 40f;
             Set(truck.Root.GetComponent<MotorVehicle>(), "fifthWheel", truck.Root.AddComponent<FifthWheel>());
             truck.Pieces.behindJointPrefab = Piece(Joint("ActrosFifthWheel", JointDescriptor.Position.Behind, new Vector3(0f, 1.2f, -1.0f)));
+            truck.Pieces.lightsPrefab = Piece(Lights("ActrosLights"));
 
             var trailerPhysics = Physics("SemiTrailerPhysics", 7000f, new Vector3(2.5f, 4.0f, 13.6f), 0.5f, -3.5f, -4.8f, -6.1f);
             trailerPhysics.GetComponent<VPVehicleController>().brakes.rollingResistance = 0.007f;
@@ -75,7 +88,7 @@ namespace Host
             trailer.cargoPrefab = Piece(Cargo("SemiTrailerCargo", 24000f, new Vector3(0f, 2.0f, 0f), new Vector3(1.2f, 1.2f, 6.5f)));
             trailer.frontJointPrefab = Piece(Joint("SemiTrailerKingpin", JointDescriptor.Position.Front, new Vector3(0f, 1.2f, 5.5f)));
             trailer.behindJointPrefab = None();
-            trailer.lightsPrefab = None();
+            trailer.lightsPrefab = Piece(Lights("SemiTrailerLights"));
             trailer.serializedSettings = new SerializedSettings { CargoSettings = new CargoSettings { hasCargo = true }, hasGearbox = false };
             collection.Trailers.Add(trailer);
         }
@@ -87,6 +100,7 @@ namespace Host
             EngineSettings(car.Vpp, idleRpm: 800f, maxRpm: 6200f, torque: 250f, inertia: 0.2f, idleFuelRate: 0.15f);
             Gears(car.Vpp, 3.9f, new[] { 3.4f }, 3.6f, 2.1f, 1.4f, 1.05f, 0.85f, 0.7f);
             Brakes(car.Vpp, 1500f, 1500f, 0.012f);
+            car.Pieces.lightsPrefab = Piece(Lights("LeonLights"));
         }
 
         /// <summary>MERCEDES_CITARO: a city bus with an automatic gearbox, passenger doors and a wheelchair ramp.</summary>
@@ -147,6 +161,9 @@ namespace Host
             Gears(forklift.Vpp, 12f, new[] { 4.5f }, 4.5f);
             Brakes(forklift.Vpp, 2500f, 2500f, 0.015f);
             forklift.Vpp.maxSteerAngle = 60f;
+            // Its inching pedal works the clutch: parts of the component-based model under the root.
+            forklift.Root.AddComponent<ClutchSystemAGX>();
+            forklift.Root.AddComponent<InchingPedal>();
 
             var fork = new GameObject("LindeH30Fork");
             var forks = new GameObject("Forks");
@@ -163,9 +180,314 @@ namespace Host
             descriptor.MastAnimatorController = Child(forklift.Model, "Mast", new Vector3(0f, 1.2f, 1.4f)).gameObject.AddComponent<Animator>();
         }
 
+        /// <summary>CAT_950M: a wheel loader (automatic powershift gearbox) whose boom and bucket move while the engine
+        /// runs, with its front bucket.</summary>
+        private static void WheelLoader(VehiclePiecesCollection collection, int id)
+        {
+            var loader = Motor<UserVehicleMachinery>(collection, id, "Cat950M", 18000f, new Vector3(2.9f, 3.4f, 8.2f), 0.8f, 300f, 1.7f, -1.7f);
+            EngineSettings(loader.Vpp, idleRpm: 750f, maxRpm: 2200f, torque: 1200f, inertia: 1.5f, idleFuelRate: 0.4f);
+            Gears(loader.Vpp, 20f, new[] { 4.0f, 2.0f }, 4.0f, 2.2f, 1.2f, 0.7f);
+            Brakes(loader.Vpp, 12000f, 12000f, 0.03f);
+            loader.Vpp.maxSteerAngle = 40f;
+            var control = loader.Physics.AddComponent<WheelLoaderControl>();
+            control.boomJoint = VehicleJoint(loader.Physics, "Boom", new Vector3(0f, 2.0f, 1.2f));
+            control.bucketJoint = VehicleJoint(control.boomJoint.gameObject, "Bucket", new Vector3(0f, -0.5f, 3.2f));
+            control.steeringJoint = VehicleJoint(loader.Physics, "Articulation", Vector3.zero);
+            loader.Pieces.gadget0Prefab = Piece(new GameObject("Cat950MBucket"));
+            loader.Pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = true };
+        }
+
+        /// <summary>CAT_432F: a backhoe loader: a front loader and a back excavator arm, one worked from each seat,
+        /// each with its bucket (and the cargo it carries moving between them).</summary>
+        private static void BackhoeLoader(VehiclePiecesCollection collection, int id)
+        {
+            var backhoe = Motor<UserVehicleMachinery>(collection, id, "Cat432F", 8500f, new Vector3(2.35f, 3.0f, 5.9f), 0.7f, 160f, 1.1f, -1.1f);
+            EngineSettings(backhoe.Vpp, idleRpm: 800f, maxRpm: 2200f, torque: 500f, inertia: 0.8f, idleFuelRate: 0.3f);
+            Gears(backhoe.Vpp, 18f, new[] { 4.0f }, 4.0f, 2.4f, 1.4f, 0.8f);
+            Brakes(backhoe.Vpp, 6000f, 6000f, 0.03f);
+            var loader = backhoe.Physics.AddComponent<WheelLoaderControl>();
+            loader.boomJoint = VehicleJoint(backhoe.Physics, "LoaderBoom", new Vector3(0f, 1.8f, 1.0f));
+            loader.bucketJoint = VehicleJoint(loader.boomJoint.gameObject, "LoaderBucket", new Vector3(0f, -0.6f, 2.3f));
+            var excavator = backhoe.Physics.AddComponent<ExcavatorControl>();
+            ExcavatorArm(excavator, backhoe.Physics, new Vector3(0f, 1.5f, -2.8f), 180f);
+            var cargo = new GameObject("Cat432FCargo");
+            Set(cargo.AddComponent<CargoManager>(), "maxLoadInKg", 1500f);
+            backhoe.Pieces.cargoPrefab = Piece(cargo);
+            backhoe.Pieces.gadget0Prefab = Piece(Anchored("Cat432FLoaderBucket", 1500f));
+            backhoe.Pieces.gadget1Prefab = Piece(Anchored("Cat432FExcavatorBucket", 300f));
+            backhoe.Pieces.serializedSettings = new SerializedSettings { CargoSettings = new CargoSettings { hasCargo = true }, hasGearbox = true };
+        }
+
+        /// <summary>HITACHI_EX5500: a hydraulic mining excavator (front shovel) on tracks: its arm works from the
+        /// hydraulics, the engine keeps the fast idle of the chosen power mode and the tracks go at rabbit or turtle
+        /// speed.</summary>
+        private static void Excavator(VehiclePiecesCollection collection, int id)
+        {
+            var physics = Physics<VPHydraulicTrackedVehicleController>("EX5500Physics", 500000f, new Vector3(8.6f, 8.0f, 12.0f), 1.0f, 3.5f, -3.5f);
+            var vpp = physics.GetComponent<VPHydraulicTrackedVehicleController>();
+            TrackedEngine(vpp.engine, idleRpm: 1000f, maxRpm: 2000f, torque: 8000f, inertia: 20f, idleFuelRate: 8f);
+            vpp.trackWidth = 6.5f;
+            vpp.sprocketRadius = 0.6f;
+            var control = physics.AddComponent<ExcavatorLoaderControl>();
+            control.swingJoint = VehicleJoint(physics, "Swing", new Vector3(0f, 4.0f, 0f));
+            control.boomJoint = VehicleJoint(control.swingJoint.gameObject, "Boom", new Vector3(0f, 1.5f, 3.0f));
+            control.armJoint = VehicleJoint(control.boomJoint.gameObject, "Arm", new Vector3(0f, 3.0f, 7.0f));
+            control.frontBucketJoint = VehicleJoint(control.armJoint.gameObject, "FrontBucket", new Vector3(0f, -2.0f, 4.0f));
+            control.rearBucketJoint = VehicleJoint(control.frontBucketJoint.gameObject, "RearBucket", new Vector3(0f, 0f, 0.5f));
+
+            var root = MachineRoot<HydraulicTrackVehicle>("EX5500");
+            root.AddComponent<TrackVehicleRabbitTurtleControl>();
+            var pieces = MotorCollection(id, "EX5500", root, physics, Model("EX5500Model", physics, true), FuelTank("EX5500FuelTank", 12000f));
+            pieces.gadget0Prefab = Piece(new GameObject("EX5500Shovel"));
+            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
+            collection.MotorVehicles.Add(pieces);
+            collection.UserVehicles.Add(UserCollection(id, "EX5500"));
+        }
+
+        /// <summary>CAT_D6: a tracked bulldozer with its front blade and back ripper; its engine has no engine model
+        /// of its own (it follows the ignition) and its tank burns by the ignition state.</summary>
+        private static void Dozer(VehiclePiecesCollection collection, int id)
+        {
+            var physics = Physics<VPBulldozerController>("D6Physics", 21000f, new Vector3(3.3f, 3.2f, 5.5f), 0.5f, 1.4f, -1.4f);
+            var vpp = physics.GetComponent<VPBulldozerController>();
+            TrackedEngine(vpp.engine, idleRpm: 800f, maxRpm: 2000f, torque: 1100f, inertia: 1.5f, idleFuelRate: 0.5f);
+            vpp.maxTrackSpeed = 3.0f;
+            vpp.trackWidth = 2.0f;
+            foreach (var (name, z, bucketZ) in new[] { ("Blade", 2.0f, 1.0f), ("Ripper", -2.3f, -0.8f) })
+            {
+                var control = physics.AddComponent<WheelLoaderControl>();
+                control.boomJoint = VehicleJoint(physics, name + "Lift", new Vector3(0f, 1.0f, z));
+                control.bucketJoint = VehicleJoint(control.boomJoint.gameObject, name, new Vector3(0f, -0.5f, bucketZ));
+            }
+
+            var root = MachineRoot<TrackVehicle>("D6");
+            Behaviours(root, root.GetComponent<VehicleInZoneVehicleBehaviour>(), root.AddComponent<VehiclePartsBehaviour>(),
+                root.AddComponent<MachineryBladeAnimatoinHandler>(), root.AddComponent<RipperAnimationHandler>());
+            var tank = new GameObject("D6FuelTank");
+            var fuelTank = tank.AddComponent<NoEngineFuelTank>();
+            Set(fuelTank, "fuel", Diesel());
+            Set(fuelTank, "capacity", 450f);
+            Set(fuelTank, "quantity", 450f);
+            Set(fuelTank, "fineRate", 0.5f);
+            Set(fuelTank, "reserveRate", 0.1f);
+            // In the units of the engine's intake flow on the bus, as the tanks read it: 25 l/h working.
+            Set(fuelTank, "workingFuelRate", 300f);
+            Set(fuelTank, "accesoryFuelRate", 10f);
+            var model = Model("D6Model", physics, true);
+            var blade = model.AddComponent<MachineryBladeDescriptor>();
+            blade.liftAngle = Child(model, "BladeArms", new Vector3(0f, 1.0f, 2.0f));
+            blade.tiltAngle = Child(blade.liftAngle.gameObject, "BladeModel", new Vector3(0f, -0.5f, 1.0f));
+            blade.liftCylinder = Cylinder(model, blade.liftAngle, "BladeLift");
+            blade.tiltCylinder = Cylinder(model, blade.tiltAngle, "BladeTilt");
+            var ripper = model.AddComponent<RipperDescriptor>();
+            ripper.liftAngle = Child(model, "RipperArms", new Vector3(0f, 1.0f, -2.3f));
+            ripper.tiltAngle = Child(ripper.liftAngle.gameObject, "RipperShank", new Vector3(0f, -0.5f, -0.8f));
+            ripper.liftCylinder = Cylinder(model, ripper.liftAngle, "RipperLift");
+            ripper.tiltCylinder = Cylinder(model, ripper.tiltAngle, "RipperTilt");
+            var pieces = MotorCollection(id, "D6", root, physics, model, tank);
+            pieces.gadget0Prefab = Piece(new GameObject("D6Blade"));
+            pieces.gadget1Prefab = Piece(new GameObject("D6Ripper"));
+            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
+            collection.MotorVehicles.Add(pieces);
+            collection.UserVehicles.Add(UserCollection(id, "D6"));
+        }
+
+        /// <summary>HITACHI_EH5000: a diesel-electric rigid-frame mining hauler with its dump body, auto speed modes,
+        /// safety speed limits and electric braking.</summary>
+        private static void Hauler(VehiclePiecesCollection collection, int id)
+        {
+            var physics = Physics<VPDieselElectricController>("EH5000Physics", 200000f, new Vector3(8.0f, 7.5f, 15.0f), 1.8f, 3.5f, -3.2f);
+            var vpp = physics.GetComponent<VPDieselElectricController>();
+            TrackedEngine(vpp.engine, idleRpm: 750f, maxRpm: 1900f, torque: 11000f, inertia: 25f, idleFuelRate: 6f);
+            var dumper = physics.AddComponent<DumperControl>();
+            dumper.dumpBodyJoint = VehicleJoint(physics, "DumpBody", new Vector3(0f, 4.5f, -2.0f));
+
+            var root = MachineRoot<RigidFrameHaulerVehicle>("EH5000");
+            var pieces = MotorCollection(id, "EH5000", root, physics, Model("EH5000Model", physics, true), FuelTank("EH5000FuelTank", 4500f));
+            pieces.gadget0Prefab = Piece(new GameObject("EH5000Body"));
+            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false };
+            collection.MotorVehicles.Add(pieces);
+            collection.UserVehicles.Add(UserCollection(id, "EH5000"));
+        }
+
+        /// <summary>MAN_TGS_SNOWPLOW: a snow removal truck with a two-bladed plough in front and a salt spreader
+        /// behind.</summary>
+        private static void SnowPlough(VehiclePiecesCollection collection, int id)
+        {
+            var truck = Motor<UserVehicleSnowRemoval>(collection, id, "TgsSnowPlow", 14000f, new Vector3(2.5f, 3.4f, 8.0f), 0.53f, 300f, 2.4f, -1.8f);
+            EngineSettings(truck.Vpp, idleRpm: 600f, maxRpm: 2200f, torque: 1800f, inertia: 2.0f, idleFuelRate: 0.5f);
+            Gears(truck.Vpp, 4.1f, new[] { 5.0f }, 5.0f, 3.2f, 2.1f, 1.4f, 1.0f, 0.8f);
+            Brakes(truck.Vpp, 10000f, 12000f, 0.008f);
+
+            var plough = new GameObject("TgsSnowPlough");
+            plough.transform.localPosition = new Vector3(0f, 0.5f, 4.6f);
+            var snowPlow = plough.AddComponent<SnowPlow>();
+            foreach (var (side, x) in new[] { ("leftBlade", -0.8f), ("rightBlade", 0.8f) })
+            {
+                var blade = Child(plough, side, new Vector3(x, 0f, 0.3f)).gameObject.AddComponent<Blade>();
+                Set(blade, "turnLimits", new Vector2(-35f, 35f));
+                Set(blade, "maxTurnSpeed", 20f);
+                Set(snowPlow, side, blade);
+            }
+
+            // Salt: up to 40 g/m2 at full input.
+            var salt = new SaltSpreader();
+            Set(salt, "maxSpread", 40f);
+            Set(salt, "maxSpreadInput", 1f);
+            Set(snowPlow, "saltSpreader", salt);
+            truck.Pieces.gadget0Prefab = Piece(plough);
+
+            var spreader = new GameObject("TgsSaltSpreader");
+            spreader.AddComponent<SaltSpreaderHandler>();
+            Child(spreader, "Salt", new Vector3(0f, 0.8f, -4.2f)).gameObject.AddComponent<ParticleSystem>();
+            truck.Pieces.gadget1Prefab = Piece(spreader);
+
+            var descriptor = truck.Model.AddComponent<SnowPlowDescriptor>();
+            descriptor.snowPlowObjects.Add(new SnowPlowDescriptor.SnowPlowObject
+            {
+                _floatingModeCollider = Child(truck.Model, "BladeFloatingCollider", new Vector3(0f, 0.4f, 4.9f)).gameObject,
+                _normalModeCollider = Child(truck.Model, "BladeCollider", new Vector3(0f, 0.4f, 4.9f)).gameObject
+            });
+            descriptor.snowplowContainer.LiftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "PloughArm", new Vector3(0f, 0.8f, 4.2f)).gameObject, RotationA = 0f, RotationB = 15f });
+            descriptor.snowplowContainer.RotateLeftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "LeftBladeModel", new Vector3(-0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f });
+            descriptor.snowplowContainer.RotateRightBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "RightBladeModel", new Vector3(0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f, Invert = true });
+        }
+
+        /// <summary>BOMAG_BW213: a single-drum road roller (hydrostatic drive) whose drum flattens the deformable
+        /// ground it rolls over.</summary>
+        private static void Steamroller(VehiclePiecesCollection collection, int id)
+        {
+            var roller = Motor<UserVehicleMotor>(collection, id, "BW213", 12500f, new Vector3(2.3f, 3.0f, 5.8f), 0.75f, 250f, 1.6f, -1.5f);
+            EngineSettings(roller.Vpp, idleRpm: 900f, maxRpm: 2300f, torque: 550f, inertia: 0.6f, idleFuelRate: 0.3f);
+            Gears(roller.Vpp, 45f, new[] { 1.0f }, 1.0f);
+            Brakes(roller.Vpp, 9000f, 9000f, 0.05f);
+            var drum = Child(roller.Model, "Drum", new Vector3(0f, 0.75f, 1.6f)).gameObject;
+            drum.AddComponent<BoxCollider>().size = new Vector3(2.1f, 1.5f, 1.5f);
+            drum.GetComponent<BoxCollider>().isTrigger = true;
+            var steamroller = drum.AddComponent<VehicleSteamroller>();
+            Set(steamroller, "steamrollFactor", 0.5f);
+            Set(steamroller, "_floorRef", Child(drum, "Floor", new Vector3(0f, -0.75f, 0f)));
+        }
+
+        /// <summary>HONDA_CB500: a motorbike (sequential 6-speed gearbox) that turns by leaning, with a kickstand,
+        /// front and rear brakes, a push-manoeuvre force at walking pace and a rider who can fall off.</summary>
+        private static void Motorcycle(VehiclePiecesCollection collection, int id)
+        {
+            var physics = Physics<VPTwoWheelController>("CB500Physics", 190f, new Vector3(0.8f, 1.1f, 2.1f), 0.3f);
+            var vpp = physics.GetComponent<VPTwoWheelController>();
+            foreach (var (name, z) in new[] { ("FrontWheel", 0.7f), ("RearWheel", -0.7f) })
+            {
+                var physicAxle = new VPPIntegration.AxlePhysicIntegration { axleIndex = name == "FrontWheel" ? 0 : 1 };
+                Set(physicAxle, "leftWheelCollider", Wheel(physics, name, new Vector3(0f, 0.3f, z), 0.3f));
+                physics.GetComponent<VPPIntegration>().axlesIntegrationList.Add(physicAxle);
+            }
+
+            EngineSettings(vpp, idleRpm: 1300f, maxRpm: 8500f, torque: 43f, inertia: 0.05f, idleFuelRate: 0.05f);
+            Gears(vpp, 8.5f, new float[0], 2.7f, 1.9f, 1.5f, 1.25f, 1.1f, 0.96f);
+            Brakes(vpp, 400f, 600f, 0.015f);
+            var lean = physics.AddComponent<MotorcycleLeanWorkarround>();
+            lean.frontWheel.maxAngle = 35f;
+            lean.rearWheel.maxAngle = 5f;
+
+            var root = new GameObject("CB500");
+            root.AddComponent<VehicleDynamics.Motorcycle>();
+            root.AddComponent<UserVehicleMotorcycle>();
+            root.AddComponent<UserVehicleBehaviourManager>();
+            root.AddComponent<BreakdownController>();
+            root.AddComponent<SensorController>();
+            root.AddComponent<ManeuverController>();
+            root.AddComponent<FallOffGenerator>();
+
+            var model = new GameObject("CB500Model");
+            var body = Child(model, "Body", Vector3.zero);
+            model.AddComponent<BodyLeanDescriptor>().body = body;
+            model.AddComponent<HandlebarDescriptor>().handlebar = Child(body.gameObject, "Handlebar", new Vector3(0f, 1.0f, 0.5f));
+            var wheels = model.AddComponent<MotorbikeWheelDescriptor>();
+            wheels.axles = new[]
+            {
+                new WheelsDescriptor.Axle { index = 0, uniqueWheel = new WheelsDescriptor.WheelDescriptor { wheel = Child(model, "FrontWheelModel", new Vector3(0f, 0.3f, 0.7f)) } },
+                new WheelsDescriptor.Axle { index = 1, uniqueWheel = new WheelsDescriptor.WheelDescriptor { wheel = Child(model, "RearWheelModel", new Vector3(0f, 0.3f, -0.7f)) } }
+            };
+            var suspension = model.AddComponent<AnimationSuspensionDescriptor>();
+            suspension.bodyTransform = body;
+            suspension.animator = body.gameObject.AddComponent<Animator>();
+
+            var pieces = MotorCollection(id, "CB500", root, physics, model, FuelTank("CB500FuelTank", 17f));
+            var cameraPivot = new GameObject("CB500CameraPivot");
+            cameraPivot.AddComponent<CameraPivotDescritor>();
+            Child(cameraPivot, "DrivingPivot", Vector3.zero).gameObject.AddComponent<TellaDor.Services.AWSCamera.Pivot>().Pivots
+                .Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, true));
+            pieces.cameraPivotPrefab = Piece(cameraPivot);
+            pieces.serializedSettings = new SerializedSettings { canStall = true };
+            collection.MotorVehicles.Add(pieces);
+            collection.UserVehicles.Add(UserCollection(id, "CB500"));
+        }
+
         #endregion
 
         #region Pieces
+
+        /// <summary>The root of a machine whose dynamics is T: its user vehicle is the machinery one.</summary>
+        private static GameObject MachineRoot<T>(string name) where T : Vehicle
+        {
+            var root = new GameObject(name);
+            root.AddComponent<T>();
+            root.AddComponent<UserVehicleMachinery>();
+            root.AddComponent<UserVehicleBehaviourManager>();
+            root.AddComponent<BreakdownController>();
+            root.AddComponent<SensorController>();
+            Behaviours(root, root.AddComponent<VehicleInZoneVehicleBehaviour>());
+            return root;
+        }
+
+        /// <summary>A driven joint of a machine's part (arm, bucket, blade...), a child of the parent given.</summary>
+        private static VPVehicleJoint VehicleJoint(GameObject parent, string name, Vector3 localPosition)
+        {
+            return Child(parent, name, localPosition).gameObject.AddComponent<VPVehicleJoint>();
+        }
+
+        /// <summary>An excavator arm (swing, boom, stick and bucket joints) at the position given, facing the heading.</summary>
+        private static void ExcavatorArm(ExcavatorControl control, GameObject physics, Vector3 position, float heading)
+        {
+            control.swingJoint = VehicleJoint(physics, "Swing", position);
+            control.swingJoint.transform.localRotation = Quaternion.Euler(0f, heading, 0f);
+            control.boomJoint = VehicleJoint(control.swingJoint.gameObject, "Boom", new Vector3(0f, 0.3f, 0.5f));
+            control.stickJoint = VehicleJoint(control.boomJoint.gameObject, "Stick", new Vector3(0f, 1.5f, 2.5f));
+            control.bucketJoint = VehicleJoint(control.stickJoint.gameObject, "Bucket", new Vector3(0f, -1.8f, 0.5f));
+            control.swingLimit = true;
+        }
+
+        /// <summary>A hydraulic cylinder of a machine's model: its barrel turns on the model and its rod follows the
+        /// link on the moving part.</summary>
+        private static MachineryDescriptor.Cylinder Cylinder(GameObject model, Transform movingPart, string name)
+        {
+            var axis = Child(model, name + "Barrel", movingPart.localPosition + new Vector3(0f, 0.8f, -0.6f));
+            return new MachineryDescriptor.Cylinder
+            {
+                axis = axis,
+                piston = Child(axis.gameObject, name + "Rod", new Vector3(0f, 0f, 0.5f)),
+                link = Child(movingPart.gameObject, name + "Link", new Vector3(0f, 0.3f, 0f))
+            };
+        }
+
+        /// <summary>A bucket that can hold the machine's cargo (a cargo anchor).</summary>
+        private static GameObject Anchored(string name, float payload)
+        {
+            var bucket = new GameObject(name);
+            Set(bucket.AddComponent<CargoAnchorSwitcher>(), "payload", payload);
+            return bucket;
+        }
+
+        private static void TrackedEngine(VehiclePhysics.Engine.Settings engine, float idleRpm, float maxRpm, float torque, float inertia, float idleFuelRate)
+        {
+            engine.idleRpm = idleRpm;
+            engine.maxRpm = maxRpm;
+            engine.peakRpmTorque = torque;
+            engine.frictionTorque = torque * 0.08f;
+            engine.inertia = inertia;
+            engine.stallRpm = idleRpm * 0.5f;
+            engine.idleFuelRate = idleFuelRate;
+        }
 
         /// <summary>The prefabs of a motor vehicle of kind T, and its piece collections in the database.</summary>
         private class MotorPrefabs
@@ -225,7 +547,16 @@ namespace Host
             root.AddComponent<SensorController>();
             root.AddComponent<VehicleDynamics.SpeedControlDevice>();
             root.AddComponent<MotorVehicleRootValidator>();
+            Behaviours(root, root.AddComponent<VehicleInZoneVehicleBehaviour>());
             return root;
+        }
+
+        /// <summary>The behaviours the root's behaviour manager runs.</summary>
+        private static void Behaviours(GameObject root, params BaseUserVehicleBehaviour[] behaviours)
+        {
+            var container = root.GetComponent<UserVehicleBehaviourManager>().GetType()
+                .GetField("container", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(root.GetComponent<UserVehicleBehaviourManager>());
+            Set(container, "behavioursList", behaviours);
         }
 
         private static GameObject TrailerRoot(string name)
@@ -297,7 +628,7 @@ namespace Host
             var body = new GameObject("Body");
             body.transform.SetParent(model.transform, false);
             var mesh = body.AddComponent<SkinnedMeshRenderer>();
-            var materials = new List<Material> { new Material(Shader.Find("Standard")) { name = "Paint" } };
+            var materials = new List<Material> { new Material(Shader.Find("Standard")) { name = "Paint" }, new Material(Shader.Find("Standard")) { name = "Lights" } };
             if (withCab)
             {
                 materials.Add(new Material(Shader.Find("SMK/Vehicles/GlassInterior")) { name = "Glass" });
@@ -339,6 +670,29 @@ namespace Host
             var wheel = Child(model, physicWheel.name + "Model", physicWheel.transform.localPosition);
             Child(wheel.gameObject, "Tyre", Vector3.zero);
             return new WheelsDescriptor.WheelDescriptor { wheel = wheel };
+        }
+
+        /// <summary>The light set of a vehicle: one light of each kind, and the lights material of its body.</summary>
+        private static GameObject Lights(string name)
+        {
+            var lights = new GameObject(name);
+            var descriptor = lights.AddComponent<VehicleLightsDescriptor>();
+            descriptor.materialNames = new[] { "Lights" };
+            Light[] One(string kind) => new[] { Child(lights, kind, Vector3.zero).gameObject.AddComponent<Light>() };
+            descriptor.positionLights = One("Position");
+            descriptor.beamLights = One("DippedBeam");
+            descriptor.fullBeamLights = One("FullBeam");
+            descriptor.rearFogLights = One("RearFog");
+            descriptor.frontFogLights = One("FrontFog");
+            descriptor.leftBlinkerLights = One("LeftBlinker");
+            descriptor.rightBlinkerLights = One("RightBlinker");
+            descriptor.rearGearLights = One("Reverse");
+            descriptor.brakeLights = One("Brake");
+            descriptor.rearEmergencyLights = new Light[0];
+            descriptor.rotatingLights = new Light[0];
+            descriptor.frontWorkLights = new Light[0];
+            descriptor.backWorkLights = new Light[0];
+            return lights;
         }
 
         /// <summary>A diesel fuel tank of the given capacity, full.</summary>
@@ -447,7 +801,8 @@ namespace Host
 
         #region Sceneries
 
-        /// <summary>The spawn points of the sceneries: where an exercise's SPAWN_POINT puts the vehicle.</summary>
+        /// <summary>The spawn points of the sceneries (where an exercise's SPAWN_POINT puts the vehicle) and their
+        /// movable props.</summary>
         private static void AddSpawnPoints(Scene scene, LoadSceneMode mode)
         {
             if (scene.name != "Testland")
@@ -457,6 +812,29 @@ namespace Host
 
             SpawnPoint(scene.name, 1, new Vector3(0f, 0f, 0f), 0f);
             SpawnPoint(scene.name, 2, new Vector3(200f, 0f, 50f), 90f);
+            SpawnPoint(scene.name, 3, new Vector3(-200f, 0f, 0f), 0f);
+
+            // A course cone ahead of spawn point 2.
+            var cone = new GameObject(scene.name + "Cone");
+            cone.transform.position = new Vector3(212f, 0f, 50f);
+            cone.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.7f, 0.4f);
+            cone.GetComponent<BoxCollider>().center = new Vector3(0f, 0.35f, 0f);
+            cone.GetComponent<BoxCollider>().isTrigger = true;
+            cone.AddComponent<Rigidbody>().isKinematic = true;
+            cone.AddComponent<ConeInteraction>();
+            cone.AddComponent<MultiTag>().AddTag(Tags.SceneInjectable);
+
+            // A shed over spawn point 3: no weather particles under its roof.
+            var roof = new GameObject(scene.name + "ShedRoof") { tag = "NO_WEATHER_PARTICLE_ZONE" };
+            roof.transform.position = new Vector3(-200f, 6f, 0f);
+            roof.AddComponent<BoxCollider>().size = new Vector3(20f, 0.5f, 30f);
+
+            // A movable prop of the course (put back where it was when the vehicle respawns).
+            var pallet = new GameObject(scene.name + "Pallet");
+            pallet.transform.position = new Vector3(6f, 0f, 30f);
+            pallet.AddComponent<BoxCollider>().size = new Vector3(1.2f, 0.15f, 0.8f);
+            pallet.AddComponent<Rigidbody>().mass = 25f;
+            pallet.AddComponent<StatefulGODescriptor>();
         }
 
         private static void SpawnPoint(string scenery, int index, Vector3 position, float heading)

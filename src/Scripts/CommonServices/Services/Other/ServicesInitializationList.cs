@@ -60,6 +60,7 @@ namespace TellaDor.Services
             {typeof (IGameObjectCreationService)},
             {typeof (ISpawnPointService)},
             {typeof (VehicleDynamics.IVehicleService)},
+            {typeof (IStatefulGOsService)},
             {typeof (IRecordService)},
             {typeof (ISceneReplayService)},
             {typeof (Telemetry.ITelemetryService)},
