@@ -1,5 +1,5 @@
 // Stand-in for Wwise's callback types (AkCallbackManager.EventCallback, AkCallbackType, AkCallbackInfo): the
-// signatures events are posted with; the stand-in engine outputs no sound, so it raises no callback.
+// signatures events are posted with. AkSoundEngine calls an event's callback when the event ends.
 public enum AkCallbackType
 {
     AK_EndOfEvent = 1,

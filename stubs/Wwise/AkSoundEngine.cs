@@ -1,7 +1,12 @@
-// Stand-in for Audiokinetic Wwise's AkSoundEngine (C# API of the native sound engine): it keeps the loaded banks,
-// the playing events (by playing id, with their game object), states, switches, RTPC values and aux sends as set;
-// no sound is output and an event plays until it is stopped (no end-of-event callback).
+// Stand-in for Audiokinetic Wwise's AkSoundEngine (C# API of the native sound engine). There are no sound banks here:
+// LoadBank takes any bank name as loaded without reading a bank file, and no sound is output. It keeps what is set on
+// it, as the engine does: the playing events (by playing id, with their event and game object), states, switches
+// (per game object), RTPC values (global or per game object) and aux sends, and answers the engine's queries on them.
+// An event plays until it is stopped (no bank holds a sound that could run out), except one posted with an
+// end-of-event callback: it ends at the end of the frame it was posted in. An event with a callback that ends or is
+// stopped is called back at the end of the frame, as the engine's AkCallbackManager.PostCallbacks does.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public enum AKRESULT
@@ -34,7 +39,13 @@ public static class AkSoundEngine
     static readonly Dictionary<(int, string), string> switches = new Dictionary<(int, string), string>();
     static readonly Dictionary<(int, string), float> rtpcs = new Dictionary<(int, string), float>();
     static readonly Dictionary<int, Dictionary<uint, float>> auxSends = new Dictionary<int, Dictionary<uint, float>>();
+    static readonly List<PlayingEvent> ended = new List<PlayingEvent>();
     static uint lastPlayingId;
+
+    static AkSoundEngine()
+    {
+        UnityEngine.StandIn.Engine.FrameEnded += PostCallbacks;
+    }
 
     /// <summary>Wwise's id of a name: 32-bit FNV-1 hash of the lower-case name.</summary>
     public static uint GetIDFromString(string in_pszString)
@@ -50,7 +61,7 @@ public static class AkSoundEngine
         return hash;
     }
 
-    /// <summary>Registers the bank as loaded (no bank file is read: the stand-in outputs no sound).</summary>
+    /// <summary>Registers the bank as loaded: any name loads (there are no bank files here).</summary>
     public static AKRESULT LoadBank(string in_pszString, int in_memPoolId, out uint out_bankID)
     {
         out_bankID = 0;
@@ -87,12 +98,77 @@ public static class AkSoundEngine
 
     public static void StopPlayingID(uint in_playingID)
     {
-        playing.Remove(in_playingID);
+        PlayingEvent stopped;
+        if (playing.TryGetValue(in_playingID, out stopped))
+            End(stopped);
     }
 
     public static void StopAll()
     {
-        playing.Clear();
+        foreach (var e in playing.Values.ToList())
+            End(e);
+    }
+
+    /// <summary>The playing ids of the events playing on the game object (io_ruNumIDs: the array's room, then the count).</summary>
+    public static AKRESULT GetPlayingIDsFromGameObject(GameObject in_GameObjId, ref uint io_ruNumIDs, uint[] out_aPlayingIDs)
+    {
+        var ids = playing.Values.Where(e => e.GameObject == in_GameObjId).Select(e => e.PlayingId).ToList();
+        if (out_aPlayingIDs != null)
+        {
+            for (int i = 0; i < ids.Count && i < io_ruNumIDs && i < out_aPlayingIDs.Length; i++)
+                out_aPlayingIDs[i] = ids[i];
+        }
+
+        io_ruNumIDs = out_aPlayingIDs == null ? (uint)ids.Count : (uint)Mathf.Min(ids.Count, (int)io_ruNumIDs);
+        return AKRESULT.AK_Success;
+    }
+
+    /// <summary>The event of a playing id (0 when it is not playing).</summary>
+    public static uint GetEventIDFromPlayingID(uint in_playingID)
+    {
+        PlayingEvent e;
+        return playing.TryGetValue(in_playingID, out e) ? e.EventId : 0;
+    }
+
+    /// <summary>The current state of the group (its id; 0 when none was set).</summary>
+    public static AKRESULT GetState(string in_pstrStateGroupName, out uint out_rState)
+    {
+        string state;
+        var found = states.TryGetValue(in_pstrStateGroupName ?? string.Empty, out state);
+        out_rState = found ? GetIDFromString(state) : 0;
+        return found ? AKRESULT.AK_Success : AKRESULT.AK_Fail;
+    }
+
+    /// <summary>The switch of the group set on the game object (its id; 0 when none was set).</summary>
+    public static AKRESULT GetSwitch(string in_pstrSwitchGroupName, GameObject in_GameObj, out uint out_rSwitchState)
+    {
+        string state;
+        var found = switches.TryGetValue((Key(in_GameObj), in_pstrSwitchGroupName ?? string.Empty), out state);
+        out_rSwitchState = found ? GetIDFromString(state) : 0;
+        return found ? AKRESULT.AK_Success : AKRESULT.AK_Fail;
+    }
+
+    /// <summary>
+    /// The RTPC's value as io_rValueType asks (RTPCValue_type: 0 default, 1 global, 2 game object): the game object's
+    /// when it has one set, else the global one; io_rValueType tells which was found.
+    /// </summary>
+    public static AKRESULT GetRTPCValue(string in_pszRtpcName, GameObject in_gameObjectID, uint in_playingID, out float out_rValue, ref int io_rValueType)
+    {
+        var name = in_pszRtpcName ?? string.Empty;
+        if (io_rValueType != 1 && in_gameObjectID != null && rtpcs.TryGetValue((Key(in_gameObjectID), name), out out_rValue))
+        {
+            io_rValueType = 2;
+            return AKRESULT.AK_Success;
+        }
+
+        if (rtpcs.TryGetValue((0, name), out out_rValue))
+        {
+            io_rValueType = 1;
+            return AKRESULT.AK_Success;
+        }
+
+        io_rValueType = 4;
+        return AKRESULT.AK_Fail;
     }
 
     public static AKRESULT SetState(string in_pszStateGroup, string in_pszState)
@@ -126,6 +202,28 @@ public static class AkSoundEngine
             sends[in_AuxSendValues[i].auxBusID] = in_AuxSendValues[i].fControlValue;
         auxSends[Key(in_gameObjectID)] = sends;
         return AKRESULT.AK_Success;
+    }
+
+    static void End(PlayingEvent e)
+    {
+        playing.Remove(e.PlayingId);
+        if (e.Callback != null)
+            ended.Add(e);
+    }
+
+    /// <summary>
+    /// End of frame: the events posted with an end-of-event callback have played, and every event with a callback
+    /// that ended is called back.
+    /// </summary>
+    static void PostCallbacks()
+    {
+        foreach (var e in playing.Values.Where(e => e.Callback != null && (e.Flags & (uint)AkCallbackType.AK_EndOfEvent) != 0).ToList())
+            End(e);
+
+        var calls = ended.ToList();
+        ended.Clear();
+        foreach (var e in calls)
+            e.Callback(e.Cookie, AkCallbackType.AK_EndOfEvent, new AkCallbackInfo());
     }
 
     static int Key(GameObject go) => go == null ? 0 : go.GetInstanceID();
