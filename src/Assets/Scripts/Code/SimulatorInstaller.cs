@@ -59,6 +59,17 @@ public class SimulatorInstaller : MonoInstaller
         InstallReplay();
         InstallHud();
         InstallTrainingManager();
+        InstallAudio();
+    }
+
+    /// <summary>
+    /// The sound of the exercise: the scene audio service, which makes the vehicle's sounds (the audio managers that its
+    /// static info names) once the exercise has loaded and starts every audio manager of the scene.
+    /// </summary>
+    private void InstallAudio()
+    {
+        Container.BindInterfacesTo<SceneAudioService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.Bind<IFactory<VehicleSounds, GameObject, bool>>().To<VehicleSoundsFactory>().AsSingle();
     }
 
     /// <summary>

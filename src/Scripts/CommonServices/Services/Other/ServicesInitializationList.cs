@@ -61,6 +61,7 @@ namespace TellaDor.Services
             {typeof (ISpawnPointService)},
             {typeof (VehicleDynamics.IVehicleService)},
             {typeof (IStatefulGOsService)},
+            {typeof (ISceneAudioService)},
             {typeof (IRecordService)},
             {typeof (ISceneReplayService)},
             {typeof (Telemetry.ITelemetryService)},

@@ -8,7 +8,7 @@ namespace VehicleDatabase
 {
     /// <summary>
     /// Static info of a vehicle of the database: its record and the assets it brings (HUD data, HUD configuration
-    /// parameters, telemetry and statistics filters), made from the data the database holds for it. The menu asks
+    /// parameters, telemetry and statistics filters, camera data and settings, sounds), made from the data the database holds for it. The menu asks
     /// it which options the vehicle has; the vehicle service hands it out as StaticInfo.
     /// </summary>
     public class UserVehicleHelper
@@ -20,6 +20,7 @@ namespace VehicleDatabase
         public const string STATISTICS_FILTER = "statisticsFilter";
         public const string CAMERA_DATA = "cameraData";
         public const string CAMERA_SETTINGS = "cameraSettings";
+        public const string VEHICLE_SOUNDS = "vehicleSounds";
 
         public UserVehicle UserVehicle { get; private set; }
 
@@ -36,6 +37,8 @@ namespace VehicleDatabase
         public TellaDor.Services.CameraVehicleData CameraData { get; private set; }
 
         public TellaDor.Services.CameraVehicleSettings CameraSettings { get; private set; }
+
+        public TellaDor.Services.Audio.VehicleSounds VehicleSounds { get; private set; }
 
         /// <summary>Menu key of the vehicle (the VEHICLE_TYPE value).</summary>
         public string MenuKey
@@ -54,6 +57,7 @@ namespace VehicleDatabase
             StatisticsFilter = CreateAsset<StatisticsFilter>(STATISTICS_FILTER);
             CameraData = CreateAsset<TellaDor.Services.CameraVehicleData>(CAMERA_DATA);
             CameraSettings = CreateAsset<TellaDor.Services.CameraVehicleSettings>(CAMERA_SETTINGS);
+            VehicleSounds = CreateAsset<TellaDor.Services.Audio.VehicleSounds>(VEHICLE_SOUNDS);
         }
 
         public bool IsBus()
