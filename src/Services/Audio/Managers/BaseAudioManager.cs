@@ -175,7 +175,6 @@ namespace TellaDor.Services.Audio.Managers
                 StopEvent(elem, false);
             }
             playingAudios.Clear();
-            playingAudios = null;
         }
         #endregion
         #endregion

@@ -1,0 +1,235 @@
+using System.Linq;
+using Rewired;
+using TellaDor.Services;
+using TellaDor.Services.Audio;
+using TellaDor.Services.Audio.Managers;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Engine = UnityEngine.StandIn.Engine;
+using VehicleDynamics;
+using VehiclePhysics;
+using VehiclePhysics.Specialized;
+using Xunit;
+using Event = TellaDor.Services.Audio.AudioConstants.Event;
+using Parameters = TellaDor.Services.Audio.AudioConstants.Parameters;
+
+namespace Program.Tests
+{
+    public class AudioTests
+    {
+        [Fact]
+        public void TheDebuggersAudioWindowShowsTheProductsBankAndTheExercisesManagersAndPlaysItsTestSound()
+        {
+            BehindTheChecks.LoadExercise("FreePractice");
+            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
+            onGui.SetButtonValue("ProfilingWindow", true);
+            Engine.Run(2);
+            onGui.SetButtonValue("ProfilingWindow", false);
+            foreach (var click in new[] { "Services", "Audio", "Find Managers", "Play Sound" })
+            {
+                IMGUIPass.Click(click);
+                Engine.Run(2);
+            }
+
+            Assert.Contains("Current Bank: Simulator", IMGUIPass.Drawn);
+            Assert.Contains("TruckIgnitionAudioManager", IMGUIPass.Drawn);
+            Assert.Contains("HornAudioManager", IMGUIPass.Drawn);
+            var window = Object.FindObjectOfType<FENVENIA.PerformanceDebugger.Windows.AudioWindow>();
+            Assert.Contains(Event.Test_On.Id, Playing(window.gameObject));
+        }
+
+        [Fact]
+        public void TheExercisesManagersStartWhenItLoadsARespawnStopsTheirSoundsAndTheEndFinishesThem()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var truck = player.Container.Resolve<IVehicleService>().MainVehicle;
+            Assert.All(Object.FindObjectsOfType<BaseAudioManager>(), m => Assert.NotNull(m.GetComponentInParent<SceneAudioService>()));
+            StartEngine(truck.Dynamics);
+            Assert.Single(Playing(truck.Model3D), Event.Motor_On.Id);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Assert.DoesNotContain(Event.Motor_On.Id, Playing(truck.Model3D));
+            truck.Dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Off);
+            Engine.Run(2);
+            StartEngine(truck.Dynamics);
+            Assert.Single(Playing(truck.Model3D), Event.Motor_On.Id);
+
+            player.Orchestrator.InvokeEndExercise();
+            Engine.Run(2);
+            Assert.Empty(Playing(truck.Model3D));
+            Tap(KeyCode.H);
+            Assert.Empty(Playing(truck.Model3D));
+        }
+
+        [Fact]
+        public void TheTrucksEngineSoundsFollowItsKeyItsRpmItsGearsAndItsReverse()
+        {
+            var truck = BehindTheChecks.LoadExercise("FreePractice").Container.Resolve<IVehicleService>().MainVehicle;
+            var dynamics = truck.Dynamics;
+            var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
+            var engine = dynamics.GetInteriorComponent<IEngine>();
+            var gearbox = dynamics.GetInteriorComponent<IGearbox>();
+            var input = dynamics.GetInteriorComponent<IVehicleInput>();
+            StartEngine(dynamics);
+            Assert.Contains(Event.Motor_On.Id, Playing(truck.Model3D));
+            Assert.Contains(Event.Retarder_On.Id, Playing(truck.Model3D));
+            var idle = Parameter(Parameters.Rpm);
+            Assert.Equal((engine.Rpm() - 600f) / 1500f * 100f, idle, 1);
+
+            ((Vehicle)dynamics).VehicleBase.data.Set(Channel.Input, InputData.Throttle, 10000);
+            Engine.Run(20);
+            Assert.Equal((engine.Rpm() - 600f) / 1500f * 100f, Parameter(Parameters.Rpm), 1);
+            Assert.True(Parameter(Parameters.Rpm) > idle + 10f);
+            ((Vehicle)dynamics).VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
+
+            input.SetClutchPedal(1f);
+            gearbox.SetManualGear(1);
+            Engine.Run(1);
+            Assert.Single(Playing(truck.Model3D), Event.Marcha_In.Id);
+            Assert.DoesNotContain(Event.Gear.Id, Playing(truck.Model3D));
+            input.SetClutchPedal(0f);
+            gearbox.SetManualGear(2);
+            Engine.Run(1);
+            Assert.Contains(Event.Gear.Id, Playing(truck.Model3D));
+            input.SetClutchPedal(1f);
+            gearbox.SetManualGear(-1);
+            Engine.Run(1);
+            Assert.Contains(Event.Reverse_On.Id, Playing(truck.Model3D));
+
+            ignition.SetKeyStatus(IgnitionState.Off);
+            Engine.Run(2);
+            Assert.DoesNotContain(Event.Motor_On.Id, Playing(truck.Model3D));
+            Assert.Contains(Event.Motor_Off.Id, Playing(truck.Model3D));
+            Assert.Contains(Event.Reverse_Off.Id, Playing(truck.Model3D));
+        }
+
+        [Fact]
+        public void TheTrucksRoadSoundsFollowItsSpeedAndItsBrakesAndABlowOutBangs()
+        {
+            var truck = BehindTheChecks.LoadExercise("FreePractice").Container.Resolve<IVehicleService>().MainVehicle;
+            var dynamics = (Vehicle)truck.Dynamics;
+            StartEngine(dynamics);
+            var input = dynamics.GetInteriorComponent<IVehicleInput>();
+            input.SetClutchPedal(1f);
+            dynamics.GetInteriorComponent<IGearbox>().SetManualGear(1);
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 6000);
+            for (int i = 0; i < 12; i++)
+            {
+                input.SetClutchPedal(1f - i / 11f);
+                Engine.Run(5);
+            }
+
+            var speed = dynamics.VehicleRigidbody.SpeedInKilometersPerHour();
+            Assert.True(speed > 3f);
+            Assert.Equal(speed, Parameter(Parameters.Velocidad), 1);
+            Assert.Equal(speed / 130f, Parameter(Parameters.Velocity, truck.Model3D), 2);
+            Assert.Contains(Event.Movement.Id, Playing(truck.Model3D));
+
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
+            dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);
+            Engine.Run(2);
+            Assert.DoesNotContain(Event.Air_Brake.Id, Playing(truck.Model3D));
+            dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(0f);
+            Engine.Run(2);
+            Assert.Contains(Event.Air_Brake.Id, Playing(truck.Model3D));
+
+            truck.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.BlowoutLeftTire);
+            Engine.Run(1);
+            Assert.Contains(Event.Blowout.Id, Playing(truck.Model3D));
+            truck.BreakdownController.RepairAll();
+            Engine.Run(1);
+            Assert.Contains(Event.Blowout_Off.Id, Playing(truck.Model3D));
+        }
+
+        [Fact]
+        public void TheWheelLoadersArmAndBucketSoundWhileTheyMove()
+        {
+            var loader = BehindTheChecks.LoadExercise("WheelLoaderPractice").Container.Resolve<IVehicleService>().MainVehicle;
+            var control = loader.GetComponentInVehicle<WheelLoaderControl>();
+            StartEngine(loader.Dynamics);
+            var wheelLoader = loader.Dynamics.GetInteriorComponent<IWheelLoader>();
+
+            wheelLoader.SetBoomInput(1f);
+            Engine.Run(2);
+            Assert.Contains(Event.Arm_Pull_On.Id, Playing(loader.Model3D));
+            wheelLoader.SetBoomInput(0f);
+            wheelLoader.SetBucketInput(-1f);
+            Engine.Run(2);
+            Assert.DoesNotContain(Event.Arm_Pull_On.Id, Playing(loader.Model3D));
+            Assert.Contains(Event.Sholve_On_Push.Id, Playing(loader.Model3D));
+
+            loader.Dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Off);
+            Engine.Run(2);
+            Assert.Contains(Event.SholveArm_Stop.Id, Playing(loader.Model3D));
+        }
+
+        [Fact]
+        public void TheCarsHornSoundsWhileItsKeyIsHeldAndItsParkingSensorBeepsInReverse()
+        {
+            var car = BehindTheChecks.LoadExercise("CarPractice").Container.Resolve<IVehicleService>().MainVehicle;
+            Input.SetKey(KeyCode.H, true);
+            Engine.Run(2);
+            Assert.Contains(Event.Horn_On.Id, Playing(car.Model3D));
+            Input.SetKey(KeyCode.H, false);
+            Engine.Run(2);
+            Assert.Contains(Event.Horn_Off.Id, Playing(car.Model3D));
+
+            var sensor = Object.FindObjectOfType<ParkingSensorAudioManager>();
+            StartEngine(car.Dynamics);
+            car.Dynamics.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
+            car.Dynamics.GetInteriorComponent<IGearbox>().SetManualGear(-1);
+            Engine.Run(2);
+            Assert.Contains(Event.Reverse_On.Id, Playing(sensor.gameObject));
+        }
+
+        [Fact]
+        public void TheCabinHumsWhileTheEngineRunsAndTheMineHasItsAmbience()
+        {
+            var car = BehindTheChecks.LoadExercise("CarPractice").Container.Resolve<IVehicleService>().MainVehicle;
+            var interior = Object.FindObjectOfType<VehicleInteriorAudioManager>();
+            Engine.Run(1);
+            Assert.Contains(Event.Interior_Off.Id, Playing(interior.gameObject));
+            StartEngine(car.Dynamics);
+            Assert.Contains(Event.Interior_On.Id, Playing(car.Model3D));
+
+            var excavator = BehindTheChecks.LoadExercise("ExcavatorPractice").Container.Resolve<IVehicleService>().MainVehicle;
+            Engine.Run(1);
+            Assert.Contains(Event.Amb_On.Id, Playing(excavator.Model3D));
+        }
+
+        private static void StartEngine(IVehicle dynamics)
+        {
+            var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
+            ignition.SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(2);
+            ignition.SetKeyStatus(IgnitionState.Drive);
+            Engine.Run(2);
+        }
+
+        private static void Tap(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            Engine.Run(2);
+            Input.SetKey(key, false);
+            Engine.Run(2);
+        }
+
+        /// <summary>The events playing on the game object, as the sound engine tells them.</summary>
+        private static uint[] Playing(GameObject gameObject)
+        {
+            uint count = 256;
+            var ids = new uint[count];
+            AkSoundEngine.GetPlayingIDsFromGameObject(gameObject, ref count, ids);
+            return ids.Take((int)count).Select(AkSoundEngine.GetEventIDFromPlayingID).ToArray();
+        }
+
+        /// <summary>The value of the game parameter on the game object (the global one when null or unset there).</summary>
+        private static float Parameter(AudioID parameter, GameObject gameObject = null)
+        {
+            int type = gameObject == null ? 1 : 2;
+            float value;
+            Assert.Equal(AKRESULT.AK_Success, AkSoundEngine.GetRTPCValue(parameter.Name, gameObject, 0, out value, ref type));
+            return value;
+        }
+    }
+}
