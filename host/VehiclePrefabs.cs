@@ -38,6 +38,10 @@ namespace Host
             try
             {
                 TruckWithSemiTrailer(collection, 0);
+                Car(collection, 1);
+                Bus(collection, 2);
+                Pickup(collection, 3);
+                Forklift(collection, 4);
             }
             finally
             {
@@ -54,26 +58,13 @@ namespace Host
         /// semi-trailer that carries the exercise's load.</summary>
         private static void TruckWithSemiTrailer(VehiclePiecesCollection collection, int id)
         {
-            var physics = Physics("ActrosPhysics", 8000f, new Vector3(2.5f, 3.8f, 6.0f), 0.52f, 1.8f, -1.8f);
-            var vpp = physics.GetComponent<VPVehicleController>();
-            EngineSettings(vpp, idleRpm: 600f, maxRpm: 2100f, torque: 2000f, inertia: 2.5f, idleFuelRate: 0.6f);
-            vpp.clutch.maxTorqueTransfer = 3000f;
-            vpp.gearbox.forwardGearRatios = new[] { 14.9f, 11.6f, 9.0f, 7.0f, 5.4f, 4.2f, 3.3f, 2.6f, 2.0f, 1.6f, 1.27f, 1.0f };
-            vpp.gearbox.reverseGearRatios = new[] { 14.0f };
-            vpp.differential.gearRatio = 2.53f;
-            vpp.brakes.maxBrakeTorque = 12000f;
-            vpp.brakes.handbrakeTorque = 15000f;
-            vpp.brakes.rollingResistance = 0.007f;
-            vpp.maxSteerAngle = 40f;
-
-            var root = MotorRoot<UserVehicleMotor>("Actros");
-            var fifthWheel = root.AddComponent<FifthWheel>();
-            Set(root.GetComponent<MotorVehicle>(), "fifthWheel", fifthWheel);
-
-            var motor = MotorCollection(id, "Actros", root, physics, Model("ActrosModel", physics, true), FuelTank("ActrosFuelTank", 400f));
-            motor.behindJointPrefab = Piece(Joint("ActrosFifthWheel", JointDescriptor.Position.Behind, new Vector3(0f, 1.2f, -1.0f)));
-            collection.MotorVehicles.Add(motor);
-            collection.UserVehicles.Add(UserCollection(id, "Actros"));
+            var truck = Motor<UserVehicleMotor>(collection, id, "Actros", 8000f, new Vector3(2.5f, 3.8f, 6.0f), 0.52f, 400f, 1.8f, -1.8f);
+            EngineSettings(truck.Vpp, idleRpm: 600f, maxRpm: 2100f, torque: 2000f, inertia: 2.5f, idleFuelRate: 0.6f);
+            Gears(truck.Vpp, 2.53f, new[] { 14.0f }, 14.9f, 11.6f, 9.0f, 7.0f, 5.4f, 4.2f, 3.3f, 2.6f, 2.0f, 1.6f, 1.27f, 1.0f);
+            Brakes(truck.Vpp, 12000f, 15000f, 0.007f);
+            truck.Vpp.maxSteerAngle = 40f;
+            Set(truck.Root.GetComponent<MotorVehicle>(), "fifthWheel", truck.Root.AddComponent<FifthWheel>());
+            truck.Pieces.behindJointPrefab = Piece(Joint("ActrosFifthWheel", JointDescriptor.Position.Behind, new Vector3(0f, 1.2f, -1.0f)));
 
             var trailerPhysics = Physics("SemiTrailerPhysics", 7000f, new Vector3(2.5f, 4.0f, 13.6f), 0.5f, -3.5f, -4.8f, -6.1f);
             trailerPhysics.GetComponent<VPVehicleController>().brakes.rollingResistance = 0.007f;
@@ -89,9 +80,138 @@ namespace Host
             collection.Trailers.Add(trailer);
         }
 
+        /// <summary>SEAT_LEON: a front-wheel-drive family car with a manual 6-speed gearbox.</summary>
+        private static void Car(VehiclePiecesCollection collection, int id)
+        {
+            var car = Motor<UserVehicleSimpleCar>(collection, id, "Leon", 1300f, new Vector3(1.8f, 1.45f, 4.3f), 0.31f, 50f, 1.35f, -1.3f);
+            EngineSettings(car.Vpp, idleRpm: 800f, maxRpm: 6200f, torque: 250f, inertia: 0.2f, idleFuelRate: 0.15f);
+            Gears(car.Vpp, 3.9f, new[] { 3.4f }, 3.6f, 2.1f, 1.4f, 1.05f, 0.85f, 0.7f);
+            Brakes(car.Vpp, 1500f, 1500f, 0.012f);
+        }
+
+        /// <summary>MERCEDES_CITARO: a city bus with an automatic gearbox, passenger doors and a wheelchair ramp.</summary>
+        private static void Bus(VehiclePiecesCollection collection, int id)
+        {
+            var bus = Motor<UserVehicleMotor>(collection, id, "Citaro", 11000f, new Vector3(2.55f, 3.1f, 12.0f), 0.5f, 300f, 4.0f, -2.0f);
+            EngineSettings(bus.Vpp, idleRpm: 600f, maxRpm: 2300f, torque: 1100f, inertia: 1.5f, idleFuelRate: 0.4f);
+            Gears(bus.Vpp, 5.2f, new[] { 5.0f }, 3.4f, 1.9f, 1.4f, 1.0f, 0.75f, 0.65f);
+            Brakes(bus.Vpp, 9000f, 12000f, 0.008f);
+            var ramp = new GameObject("Ramp");
+            ramp.transform.SetParent(bus.Physics.transform, false);
+            ramp.transform.localPosition = new Vector3(1.2f, 0.35f, 0.5f);
+            ramp.AddComponent<BoxCollider>().isTrigger = true;
+            ramp.AddComponent<RampCollider>();
+            var rampControl = bus.Root.AddComponent<RampControl>();
+            rampControl.position.maxValue = 0.9f;
+            rampControl.rotation.maxValue = -12f;
+            var modelRamp = new GameObject("RampModel");
+            modelRamp.transform.SetParent(bus.Model.transform, false);
+            bus.Model.AddComponent<RampDescriptor>().ramp = modelRamp.transform;
+            bus.Model.AddComponent<DoorsHandler>().doorsDescritors = new List<DoorsHandler.DoorDescriptor>
+            {
+                new DoorsHandler.DoorDescriptor { animator = Child(bus.Model, "FrontDoor", new Vector3(1.2f, 1.2f, 5.2f)).gameObject.AddComponent<Animator>() },
+                new DoorsHandler.DoorDescriptor { animator = Child(bus.Model, "MiddleDoor", new Vector3(1.2f, 1.2f, 0.5f)).gameObject.AddComponent<Animator>() }
+            };
+        }
+
+        /// <summary>TOYOTA_HILUX: a 4x4 pickup (transfer case, differential lock, inclinometer) with snow chains.</summary>
+        private static void Pickup(VehiclePiecesCollection collection, int id)
+        {
+            var pickup = Motor<UserVehiclePickup>(collection, id, "Hilux", 2100f, new Vector3(1.85f, 1.8f, 5.3f), 0.38f, 80f, 1.55f, -1.5f);
+            EngineSettings(pickup.Vpp, idleRpm: 750f, maxRpm: 4200f, torque: 420f, inertia: 0.35f, idleFuelRate: 0.2f);
+            Gears(pickup.Vpp, 3.9f, new[] { 4.2f }, 4.3f, 2.4f, 1.5f, 1.0f, 0.8f, 0.68f);
+            Brakes(pickup.Vpp, 2200f, 2000f, 0.013f);
+            pickup.Root.AddComponent<Chains>();
+
+            var chains = new GameObject("HiluxChains");
+            var visuals = new List<Renderer>();
+            for (int i = 0; i < 4; i++)
+            {
+                var chain = new GameObject("Chain" + i);
+                chain.transform.SetParent(chains.transform, false);
+                visuals.Add(chain.AddComponent<MeshRenderer>());
+            }
+
+            var chainsComponent = chains.AddComponent<Chains>();
+            Set(chainsComponent, "visualLeft", new[] { visuals[0], visuals[2] });
+            Set(chainsComponent, "visualRight", new[] { visuals[1], visuals[3] });
+            pickup.Pieces.gadget0Prefab = Piece(chains);
+        }
+
+        /// <summary>LINDE_H30: a counterbalance forklift (automatic drive) whose fork carriage lifts, tilts and
+        /// side-shifts.</summary>
+        private static void Forklift(VehiclePiecesCollection collection, int id)
+        {
+            var forklift = Motor<UserVehicleForklift>(collection, id, "LindeH30", 4600f, new Vector3(1.2f, 2.2f, 2.6f), 0.33f, 60f, 0.6f, -0.8f);
+            EngineSettings(forklift.Vpp, idleRpm: 800f, maxRpm: 2600f, torque: 220f, inertia: 0.3f, idleFuelRate: 0.15f);
+            Gears(forklift.Vpp, 12f, new[] { 4.5f }, 4.5f);
+            Brakes(forklift.Vpp, 2500f, 2500f, 0.015f);
+            forklift.Vpp.maxSteerAngle = 60f;
+
+            var fork = new GameObject("LindeH30Fork");
+            var forks = new GameObject("Forks");
+            forks.transform.SetParent(fork.transform, false);
+            forks.transform.localPosition = new Vector3(0f, 0.1f, 1.6f);
+            forks.AddComponent<Rigidbody>().isKinematic = true;
+            var forkComponent = fork.AddComponent<Fork>();
+            Set(forkComponent, "_forkRigidbody", forks.GetComponent<Rigidbody>());
+            forklift.Pieces.gadget0Prefab = Piece(fork);
+
+            var descriptor = forklift.Model.AddComponent<ForkliftDescriptor>();
+            descriptor.Fork = Child(forklift.Model, "ForkModel", new Vector3(0f, 0.1f, 1.6f));
+            descriptor.RailPiston = Child(forklift.Model, "RailPiston", new Vector3(0f, 1.0f, 1.4f));
+            descriptor.MastAnimatorController = Child(forklift.Model, "Mast", new Vector3(0f, 1.2f, 1.4f)).gameObject.AddComponent<Animator>();
+        }
+
         #endregion
 
         #region Pieces
+
+        /// <summary>The prefabs of a motor vehicle of kind T, and its piece collections in the database.</summary>
+        private class MotorPrefabs
+        {
+            public GameObject Root;
+            public GameObject Physics;
+            public GameObject Model;
+            public VPVehicleController Vpp;
+            public MotorVehiclePieceCollection Pieces;
+        }
+
+        /// <summary>A wheeled motor vehicle of kind T: root, physics (axles at the z given, front first), model with a
+        /// cab and a diesel tank of the capacity given, added to the database's collections under the id.</summary>
+        private static MotorPrefabs Motor<T>(VehiclePiecesCollection collection, int id, string name, float mass, Vector3 size, float wheelRadius, float tankCapacity, params float[] axlesZ)
+            where T : BaseUserVehicle
+        {
+            var motor = new MotorPrefabs { Root = MotorRoot<T>(name), Physics = Physics(name + "Physics", mass, size, wheelRadius, axlesZ) };
+            motor.Vpp = motor.Physics.GetComponent<VPVehicleController>();
+            motor.Model = Model(name + "Model", motor.Physics, true);
+            motor.Pieces = MotorCollection(id, name, motor.Root, motor.Physics, motor.Model, FuelTank(name + "FuelTank", tankCapacity));
+            collection.MotorVehicles.Add(motor.Pieces);
+            collection.UserVehicles.Add(UserCollection(id, name));
+            return motor;
+        }
+
+        private static void Gears(VPVehicleController vpp, float finalDrive, float[] reverse, params float[] forward)
+        {
+            vpp.gearbox.forwardGearRatios = forward;
+            vpp.gearbox.reverseGearRatios = reverse;
+            vpp.differential.gearRatio = finalDrive;
+        }
+
+        private static void Brakes(VPVehicleController vpp, float brakeTorque, float handbrakeTorque, float rollingResistance)
+        {
+            vpp.brakes.maxBrakeTorque = brakeTorque;
+            vpp.brakes.handbrakeTorque = handbrakeTorque;
+            vpp.brakes.rollingResistance = rollingResistance;
+        }
+
+        private static Transform Child(GameObject parent, string name, Vector3 localPosition)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            child.transform.localPosition = localPosition;
+            return child.transform;
+        }
 
         /// <summary>The root of a motor vehicle: its user vehicle of kind T, the motor vehicle dynamics, the behaviour
         /// manager, the breakdown controller, the sensors and the speed control device.</summary>
@@ -216,10 +336,9 @@ namespace Host
 
         private static WheelsDescriptor.WheelDescriptor WheelModel(GameObject model, VPWheelCollider physicWheel)
         {
-            var wheel = new GameObject(physicWheel.name + "Model");
-            wheel.transform.SetParent(model.transform, false);
-            wheel.transform.localPosition = physicWheel.transform.localPosition;
-            return new WheelsDescriptor.WheelDescriptor { wheel = wheel.transform };
+            var wheel = Child(model, physicWheel.name + "Model", physicWheel.transform.localPosition);
+            Child(wheel.gameObject, "Tyre", Vector3.zero);
+            return new WheelsDescriptor.WheelDescriptor { wheel = wheel };
         }
 
         /// <summary>A diesel fuel tank of the given capacity, full.</summary>

@@ -68,7 +68,8 @@ namespace Program.Tests
             var configuration = new DiContainer().Instantiate<DefaultConfiguration>();
 
             Assert.Equal("SIMULATOR", configuration.ProductModel.ProductKey);
-            Assert.Equal(new[] { "FreePractice" }, configuration.ProductExercises);
+            Assert.Equal("FreePractice", configuration.ProductExercises[0]);
+            Assert.All(configuration.ProductExercises, exercise => Assert.True(configuration.ExerciseTemplatesDB.ContainsKey(exercise)));
             Assert.Equal("Testland", configuration.ExerciseTemplatesDB["FreePractice"].Scenery);
             Assert.Equal(new[] { "SUNNY", "RAINY" }, configuration.ProductWeathers);
         }

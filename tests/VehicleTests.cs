@@ -1,5 +1,6 @@
 using System.Linq;
 using TellaDor.Services;
+using TellaDor.Vehicles;
 using UnityEngine;
 using Engine = UnityEngine.StandIn.Engine;
 using VehicleDynamics;
@@ -131,6 +132,126 @@ namespace Program.Tests
             Assert.True(Vector3.Distance(point.CalculatedSpawnPoint, truck.position) < 5f);
             Assert.True(Vector3.Angle(point.transform.forward, truck.forward) < 1f);
             Assert.True(Vector3.Dot(trailer.position - truck.position, truck.forward) < -5f);
+        }
+
+        [Fact]
+        public void TheCarSteersAroundACorner()
+        {
+            var dynamics = Spawn("CarPractice", out _);
+            StartEngine(dynamics);
+            MoveOffInFirstGear(dynamics, 0.5f);
+            var heading = dynamics.VehicleBase.transform.forward;
+
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Steering, 10000);
+            Engine.Run(30);
+
+            var turned = dynamics.VehicleBase.transform.forward;
+            Assert.True(Vector3.Angle(heading, turned) > 10f);
+            Assert.True(Vector3.Cross(heading, turned).y > 0f);
+        }
+
+        [Fact]
+        public void TheBusHoldsInParkDrivesInDriveShiftingUpAndItsRampAndDoorsWork()
+        {
+            var dynamics = Spawn("BusPractice", out var player);
+            var gearbox = dynamics.GetInteriorComponent<IGearbox>();
+            Assert.True(gearbox.IsAutomatic());
+            StartEngine(dynamics);
+
+            gearbox.SetAutomaticMode((int)Gearbox.AutomaticGear.P);
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 10000);
+            Engine.Run(30);
+            Assert.Equal(0f, Utils.SpeedInMeterPerSecond(dynamics.VehicleBase));
+
+            gearbox.SetAutomaticMode((int)Gearbox.AutomaticGear.D);
+            Engine.Run(240);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) > 5f);
+            Assert.True(gearbox.Gear() > 1);
+
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
+            dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);
+            Engine.Run(120);
+            var ramp = dynamics.GetInteriorComponent<IRampControl>();
+            ramp.Extend();
+            Engine.Run(60);
+            Assert.True(ramp.IsMoving);
+            Assert.True(dynamics.GetInteriorComponent<IBrakes>().IsBlocked);
+            var model = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D;
+            Assert.True(model.GetComponent<RampDescriptor>().ramp.localPosition.x > 0.1f);
+
+            dynamics.GetInteriorComponent<IDoorCollection>().ToogleMainDoor();
+            Assert.True(model.GetComponent<DoorsHandler>().doorsDescritors[0].animator.GetBool("IsOpen"));
+        }
+
+        [Fact]
+        public void ThePickupsTransferLowersItsGearingAndItsChainsAreRefusedOutOfTheSnow()
+        {
+            var dynamics = Spawn("PickupPractice", out var player);
+            var transfer = dynamics.GetInteriorComponent<ITransfer>();
+            var vpp = (VPVehicleController)dynamics.VehicleBase;
+            Assert.NotNull(dynamics.GetInteriorComponent<IInclinometer>());
+
+            transfer.SetTransferInput(TransferState.FourL);
+            Assert.True(vpp.differential.gearRatio > 10f);
+            transfer.SetDifferentialBlock(true);
+            Assert.Equal(Differential.Type.Locked, vpp.differential.type);
+
+            var pickup = (UserVehiclePickup)player.Container.Resolve<IVehicleService>().MainVehicle;
+            var environment = player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>();
+            environment.SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.SNOW);
+            transfer.SetChains();
+            Assert.True(pickup.activeChains);
+
+            environment.SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY);
+            Assert.False(pickup.activeChains);
+            transfer.SetChains();
+            Assert.True(pickup.incompatibleWeather);
+            Assert.False(pickup.activeChains);
+        }
+
+        [Fact]
+        public void TheForkliftRaisesItsForksAndTheirModelFollows()
+        {
+            var dynamics = Spawn("ForkliftPractice", out var player);
+            StartEngine(dynamics);
+            var fork = dynamics.GetInteriorComponent<IFork>();
+            var model = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponent<ForkliftDescriptor>().Fork;
+            var height = model.position.y;
+
+            fork.SetLiftInput(1f);
+            Engine.Run(60);
+
+            Assert.True(fork.Lift > 0.05f);
+            Assert.True(model.position.y > height + 0.2f);
+        }
+
+        private static Vehicle Spawn(string exercise, out Host.Player player)
+        {
+            player = BehindTheChecks.LoadExercise(exercise);
+            return (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+        }
+
+        private static void StartEngine(Vehicle dynamics)
+        {
+            var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
+            ignition.SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(2);
+            ignition.SetKeyStatus(IgnitionState.Drive);
+            Engine.Run(1);
+        }
+
+        /// <summary>Clutch in, first gear, throttle, and the clutch let out over a second.</summary>
+        private static void MoveOffInFirstGear(Vehicle dynamics, float throttle)
+        {
+            var input = dynamics.GetInteriorComponent<IVehicleInput>();
+            input.SetClutchPedal(1f);
+            dynamics.GetInteriorComponent<IGearbox>().SetManualGear(1);
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, (int)(throttle * 10000));
+            for (int i = 0; i <= 10; i++)
+            {
+                input.SetClutchPedal(1f - i / 10f);
+                Engine.Run(6);
+            }
         }
 
         [Fact]
