@@ -14,6 +14,7 @@ using VehicleDynamics.Breakdown;
 using VehicleDynamics.Sensor;
 using VehicleFactory;
 using VehiclePhysics;
+using VehiclePhysics.Specialized;
 
 namespace Host
 {
@@ -42,6 +43,11 @@ namespace Host
                 Bus(collection, 2);
                 Pickup(collection, 3);
                 Forklift(collection, 4);
+                WheelLoader(collection, 5);
+                BackhoeLoader(collection, 6);
+                Excavator(collection, 7);
+                Dozer(collection, 8);
+                Hauler(collection, 9);
             }
             finally
             {
@@ -163,9 +169,174 @@ namespace Host
             descriptor.MastAnimatorController = Child(forklift.Model, "Mast", new Vector3(0f, 1.2f, 1.4f)).gameObject.AddComponent<Animator>();
         }
 
+        /// <summary>CAT_950M: a wheel loader (automatic powershift gearbox) whose boom and bucket move while the engine
+        /// runs, with its front bucket.</summary>
+        private static void WheelLoader(VehiclePiecesCollection collection, int id)
+        {
+            var loader = Motor<UserVehicleMachinery>(collection, id, "Cat950M", 18000f, new Vector3(2.9f, 3.4f, 8.2f), 0.8f, 300f, 1.7f, -1.7f);
+            EngineSettings(loader.Vpp, idleRpm: 750f, maxRpm: 2200f, torque: 1200f, inertia: 1.5f, idleFuelRate: 0.4f);
+            Gears(loader.Vpp, 20f, new[] { 4.0f, 2.0f }, 4.0f, 2.2f, 1.2f, 0.7f);
+            Brakes(loader.Vpp, 12000f, 12000f, 0.03f);
+            loader.Vpp.maxSteerAngle = 40f;
+            var control = loader.Physics.AddComponent<WheelLoaderControl>();
+            control.boomJoint = VehicleJoint(loader.Physics, "Boom", new Vector3(0f, 2.0f, 1.2f));
+            control.bucketJoint = VehicleJoint(control.boomJoint.gameObject, "Bucket", new Vector3(0f, -0.5f, 3.2f));
+            control.steeringJoint = VehicleJoint(loader.Physics, "Articulation", Vector3.zero);
+            loader.Pieces.gadget0Prefab = Piece(new GameObject("Cat950MBucket"));
+            loader.Pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = true };
+        }
+
+        /// <summary>CAT_432F: a backhoe loader: a front loader and a back excavator arm, one worked from each seat,
+        /// each with its bucket (and the cargo it carries moving between them).</summary>
+        private static void BackhoeLoader(VehiclePiecesCollection collection, int id)
+        {
+            var backhoe = Motor<UserVehicleMachinery>(collection, id, "Cat432F", 8500f, new Vector3(2.35f, 3.0f, 5.9f), 0.7f, 160f, 1.1f, -1.1f);
+            EngineSettings(backhoe.Vpp, idleRpm: 800f, maxRpm: 2200f, torque: 500f, inertia: 0.8f, idleFuelRate: 0.3f);
+            Gears(backhoe.Vpp, 18f, new[] { 4.0f }, 4.0f, 2.4f, 1.4f, 0.8f);
+            Brakes(backhoe.Vpp, 6000f, 6000f, 0.03f);
+            var loader = backhoe.Physics.AddComponent<WheelLoaderControl>();
+            loader.boomJoint = VehicleJoint(backhoe.Physics, "LoaderBoom", new Vector3(0f, 1.8f, 1.0f));
+            loader.bucketJoint = VehicleJoint(loader.boomJoint.gameObject, "LoaderBucket", new Vector3(0f, -0.6f, 2.3f));
+            var excavator = backhoe.Physics.AddComponent<ExcavatorControl>();
+            ExcavatorArm(excavator, backhoe.Physics, new Vector3(0f, 1.5f, -2.8f), 180f);
+            var cargo = new GameObject("Cat432FCargo");
+            Set(cargo.AddComponent<CargoManager>(), "maxLoadInKg", 1500f);
+            backhoe.Pieces.cargoPrefab = Piece(cargo);
+            backhoe.Pieces.gadget0Prefab = Piece(Anchored("Cat432FLoaderBucket", 1500f));
+            backhoe.Pieces.gadget1Prefab = Piece(Anchored("Cat432FExcavatorBucket", 300f));
+            backhoe.Pieces.serializedSettings = new SerializedSettings { CargoSettings = new CargoSettings { hasCargo = true }, hasGearbox = true };
+        }
+
+        /// <summary>HITACHI_EX5500: a hydraulic mining excavator (front shovel) on tracks: its arm works from the
+        /// hydraulics, the engine keeps the fast idle of the chosen power mode and the tracks go at rabbit or turtle
+        /// speed.</summary>
+        private static void Excavator(VehiclePiecesCollection collection, int id)
+        {
+            var physics = Physics<VPHydraulicTrackedVehicleController>("EX5500Physics", 500000f, new Vector3(8.6f, 8.0f, 12.0f), 1.0f, 3.5f, -3.5f);
+            var vpp = physics.GetComponent<VPHydraulicTrackedVehicleController>();
+            TrackedEngine(vpp.engine, idleRpm: 1000f, maxRpm: 2000f, torque: 8000f, inertia: 20f, idleFuelRate: 8f);
+            vpp.trackWidth = 6.5f;
+            vpp.sprocketRadius = 0.6f;
+            var control = physics.AddComponent<ExcavatorLoaderControl>();
+            control.swingJoint = VehicleJoint(physics, "Swing", new Vector3(0f, 4.0f, 0f));
+            control.boomJoint = VehicleJoint(control.swingJoint.gameObject, "Boom", new Vector3(0f, 1.5f, 3.0f));
+            control.armJoint = VehicleJoint(control.boomJoint.gameObject, "Arm", new Vector3(0f, 3.0f, 7.0f));
+            control.frontBucketJoint = VehicleJoint(control.armJoint.gameObject, "FrontBucket", new Vector3(0f, -2.0f, 4.0f));
+            control.rearBucketJoint = VehicleJoint(control.frontBucketJoint.gameObject, "RearBucket", new Vector3(0f, 0f, 0.5f));
+
+            var root = MachineRoot<HydraulicTrackVehicle>("EX5500");
+            root.AddComponent<TrackVehicleRabbitTurtleControl>();
+            var pieces = MotorCollection(id, "EX5500", root, physics, Model("EX5500Model", physics, true), FuelTank("EX5500FuelTank", 12000f));
+            pieces.gadget0Prefab = Piece(new GameObject("EX5500Shovel"));
+            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
+            collection.MotorVehicles.Add(pieces);
+            collection.UserVehicles.Add(UserCollection(id, "EX5500"));
+        }
+
+        /// <summary>CAT_D6: a tracked bulldozer with its front blade and back ripper; its engine has no engine model
+        /// of its own (it follows the ignition) and its tank burns by the ignition state.</summary>
+        private static void Dozer(VehiclePiecesCollection collection, int id)
+        {
+            var physics = Physics<VPBulldozerController>("D6Physics", 21000f, new Vector3(3.3f, 3.2f, 5.5f), 0.5f, 1.4f, -1.4f);
+            var vpp = physics.GetComponent<VPBulldozerController>();
+            TrackedEngine(vpp.engine, idleRpm: 800f, maxRpm: 2000f, torque: 1100f, inertia: 1.5f, idleFuelRate: 0.5f);
+            vpp.maxTrackSpeed = 3.0f;
+            vpp.trackWidth = 2.0f;
+            foreach (var (name, z, bucketZ) in new[] { ("Blade", 2.0f, 1.0f), ("Ripper", -2.3f, -0.8f) })
+            {
+                var control = physics.AddComponent<WheelLoaderControl>();
+                control.boomJoint = VehicleJoint(physics, name + "Lift", new Vector3(0f, 1.0f, z));
+                control.bucketJoint = VehicleJoint(control.boomJoint.gameObject, name, new Vector3(0f, -0.5f, bucketZ));
+            }
+
+            var root = MachineRoot<TrackVehicle>("D6");
+            var tank = new GameObject("D6FuelTank");
+            var fuelTank = tank.AddComponent<NoEngineFuelTank>();
+            Set(fuelTank, "fuel", Diesel());
+            Set(fuelTank, "capacity", 450f);
+            Set(fuelTank, "quantity", 450f);
+            Set(fuelTank, "fineRate", 0.5f);
+            Set(fuelTank, "reserveRate", 0.1f);
+            // In the units of the engine's intake flow on the bus, as the tanks read it: 25 l/h working.
+            Set(fuelTank, "workingFuelRate", 300f);
+            Set(fuelTank, "accesoryFuelRate", 10f);
+            var pieces = MotorCollection(id, "D6", root, physics, Model("D6Model", physics, true), tank);
+            pieces.gadget0Prefab = Piece(new GameObject("D6Blade"));
+            pieces.gadget1Prefab = Piece(new GameObject("D6Ripper"));
+            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
+            collection.MotorVehicles.Add(pieces);
+            collection.UserVehicles.Add(UserCollection(id, "D6"));
+        }
+
+        /// <summary>HITACHI_EH5000: a diesel-electric rigid-frame mining hauler with its dump body, auto speed modes,
+        /// safety speed limits and electric braking.</summary>
+        private static void Hauler(VehiclePiecesCollection collection, int id)
+        {
+            var physics = Physics<VPDieselElectricController>("EH5000Physics", 200000f, new Vector3(8.0f, 7.5f, 15.0f), 1.8f, 3.5f, -3.2f);
+            var vpp = physics.GetComponent<VPDieselElectricController>();
+            TrackedEngine(vpp.engine, idleRpm: 750f, maxRpm: 1900f, torque: 11000f, inertia: 25f, idleFuelRate: 6f);
+            var dumper = physics.AddComponent<DumperControl>();
+            dumper.dumpBodyJoint = VehicleJoint(physics, "DumpBody", new Vector3(0f, 4.5f, -2.0f));
+
+            var root = MachineRoot<RigidFrameHaulerVehicle>("EH5000");
+            var pieces = MotorCollection(id, "EH5000", root, physics, Model("EH5000Model", physics, true), FuelTank("EH5000FuelTank", 4500f));
+            pieces.gadget0Prefab = Piece(new GameObject("EH5000Body"));
+            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false };
+            collection.MotorVehicles.Add(pieces);
+            collection.UserVehicles.Add(UserCollection(id, "EH5000"));
+        }
+
         #endregion
 
         #region Pieces
+
+        /// <summary>The root of a machine whose dynamics is T: its user vehicle is the machinery one.</summary>
+        private static GameObject MachineRoot<T>(string name) where T : Vehicle
+        {
+            var root = new GameObject(name);
+            root.AddComponent<T>();
+            root.AddComponent<UserVehicleMachinery>();
+            root.AddComponent<UserVehicleBehaviourManager>();
+            root.AddComponent<BreakdownController>();
+            root.AddComponent<SensorController>();
+            return root;
+        }
+
+        /// <summary>A driven joint of a machine's part (arm, bucket, blade...), a child of the parent given.</summary>
+        private static VPVehicleJoint VehicleJoint(GameObject parent, string name, Vector3 localPosition)
+        {
+            return Child(parent, name, localPosition).gameObject.AddComponent<VPVehicleJoint>();
+        }
+
+        /// <summary>An excavator arm (swing, boom, stick and bucket joints) at the position given, facing the heading.</summary>
+        private static void ExcavatorArm(ExcavatorControl control, GameObject physics, Vector3 position, float heading)
+        {
+            control.swingJoint = VehicleJoint(physics, "Swing", position);
+            control.swingJoint.transform.localRotation = Quaternion.Euler(0f, heading, 0f);
+            control.boomJoint = VehicleJoint(control.swingJoint.gameObject, "Boom", new Vector3(0f, 0.3f, 0.5f));
+            control.stickJoint = VehicleJoint(control.boomJoint.gameObject, "Stick", new Vector3(0f, 1.5f, 2.5f));
+            control.bucketJoint = VehicleJoint(control.stickJoint.gameObject, "Bucket", new Vector3(0f, -1.8f, 0.5f));
+            control.swingLimit = true;
+        }
+
+        /// <summary>A bucket that can hold the machine's cargo (a cargo anchor).</summary>
+        private static GameObject Anchored(string name, float payload)
+        {
+            var bucket = new GameObject(name);
+            Set(bucket.AddComponent<CargoAnchorSwitcher>(), "payload", payload);
+            return bucket;
+        }
+
+        private static void TrackedEngine(VehiclePhysics.Engine.Settings engine, float idleRpm, float maxRpm, float torque, float inertia, float idleFuelRate)
+        {
+            engine.idleRpm = idleRpm;
+            engine.maxRpm = maxRpm;
+            engine.peakRpmTorque = torque;
+            engine.frictionTorque = torque * 0.08f;
+            engine.inertia = inertia;
+            engine.stallRpm = idleRpm * 0.5f;
+            engine.idleFuelRate = idleFuelRate;
+        }
 
         /// <summary>The prefabs of a motor vehicle of kind T, and its piece collections in the database.</summary>
         private class MotorPrefabs

@@ -225,6 +225,142 @@ namespace Program.Tests
             Assert.True(model.position.y > height + 0.2f);
         }
 
+        [Fact]
+        public void TheWheelLoadersBoomRisesOnlyWhileTheEngineRuns()
+        {
+            var dynamics = Spawn("WheelLoaderPractice", out _);
+            var loader = dynamics.GetInteriorComponent<IWheelLoader>();
+            Engine.Run(2);
+            var start = loader.BoomLocalRotation;
+
+            loader.SetBoomInput(1f);
+            Engine.Run(30);
+            Assert.Equal(0f, Quaternion.Angle(start, loader.BoomLocalRotation));
+
+            StartEngine(dynamics);
+            loader.SetBoomInput(1f);
+            Engine.Run(30);
+            Assert.True(Quaternion.Angle(start, loader.BoomLocalRotation) > 5f);
+        }
+
+        [Fact]
+        public void TheBackhoeWorksTheArmOfTheSeatItIsDrivenFrom()
+        {
+            var dynamics = Spawn("BackhoeLoaderPractice", out _);
+            StartEngine(dynamics);
+            var backhoe = dynamics.GetInteriorComponent<IBackhoeLoader>();
+            var loader = dynamics.GetInteriorComponent<IWheelLoader>();
+            var excavator = dynamics.GetInteriorComponent<IExcavator>();
+            Engine.Run(2);
+            var loaderStart = loader.BoomLocalRotation;
+            var excavatorStart = excavator.BoomPosition;
+
+            backhoe.SetSeatPosition(BackhoeLoader.SeatPositionType.back);
+            loader.SetBoomInput(1f);
+            excavator.SetBoomInput(1f);
+            Engine.Run(30);
+            Assert.Equal(0f, Quaternion.Angle(loaderStart, loader.BoomLocalRotation));
+            Assert.True(excavator.BoomPosition > excavatorStart + 0.1f);
+
+            backhoe.SetSeatPosition(BackhoeLoader.SeatPositionType.front);
+            loader.SetBoomInput(1f);
+            Engine.Run(30);
+            Assert.True(Quaternion.Angle(loaderStart, loader.BoomLocalRotation) > 5f);
+        }
+
+        [Fact]
+        public void TheExcavatorKeepsThePowerModesFastIdleAndTurnsOnItsTracksAtRabbitOrTurtleSpeed()
+        {
+            var dynamics = Spawn("ExcavatorPractice", out _);
+            StartEngine(dynamics);
+            Engine.Run(60);
+            var engine = dynamics.GetInteriorComponent<IEngine>();
+            Assert.InRange(engine.Rpm(), 1700f, 1850f);
+            dynamics.GetInteriorComponent<IHydraulicRPMControl>().SetMode(HydraulicRPMControl.Mode.ECO);
+            Engine.Run(60);
+            Assert.InRange(engine.Rpm(), 1500f, 1650f);
+
+            var tracks = dynamics.GetInteriorComponent<ITracks>();
+            var start = dynamics.VehicleBase.transform.position;
+            tracks.SetLeftTrackInput(1);
+            tracks.SetRightTrackInput(1);
+            Engine.Run(120);
+            var rabbit = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
+            Assert.True(rabbit > 0.3f);
+            Assert.True(Vector3.Distance(start, dynamics.VehicleBase.transform.position) > 0.3f);
+
+            dynamics.GetInteriorComponent<IRabbitTurtleControl>().SetMode(RabbitTurtleControl.Mode.Turtle);
+            Engine.Run(120);
+            Assert.InRange(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase), rabbit * 0.4f, rabbit * 0.6f);
+
+            var heading = dynamics.VehicleBase.transform.forward;
+            tracks.SetRightTrackInput(0);
+            Engine.Run(60);
+            Assert.True(Vector3.Cross(heading, dynamics.VehicleBase.transform.forward).y > 0f);
+
+            var arm = dynamics.GetInteriorComponent<IExcavatorLoader>();
+            var boom = arm.BoomPosition;
+            arm.SetBoomInput(1f);
+            Engine.Run(30);
+            Assert.True(arm.BoomPosition > boom);
+        }
+
+        [Fact]
+        public void TheDozerDrivesOnItsTracksWorksItsBladeAndBurnsFuel()
+        {
+            var dynamics = Spawn("DozerPractice", out _);
+            var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
+            ignition.SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(30);
+            Assert.False(dynamics.GetInteriorComponent<IEngine>().IsWorking());
+            Engine.Run(90);
+            ignition.SetKeyStatus(IgnitionState.Drive);
+            Assert.True(dynamics.GetInteriorComponent<IEngine>().IsWorking());
+            var tank = dynamics.GetInteriorComponent<IFuelTank>();
+
+            var blade = (MachineryBlade)dynamics.GetInteriorComponent<IMachineryBlade>();
+            var lift = blade.BoomPosition;
+            blade.SetLiftInput(1f);
+            var tracks = dynamics.GetInteriorComponent<ITracks>();
+            tracks.SetLeftTrackInput(1);
+            tracks.SetRightTrackInput(1);
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 10000);
+            Engine.Run(120);
+
+            Assert.True(blade.BoomPosition > lift);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) > 0.5f);
+            Assert.True(tank.AccumulatedConsumption > 0f);
+        }
+
+        [Fact]
+        public void TheHaulerDrivesInDriveAndItsRaisedBodyLimitsItsSpeed()
+        {
+            var dynamics = Spawn("HaulTruckPractice", out _);
+            var gearbox = dynamics.GetInteriorComponent<IGearbox>();
+            var brakes = dynamics.GetInteriorComponent<IRigidFrameHaulerBrakes>();
+            StartEngine(dynamics);
+            Assert.False(dynamics.GetInteriorComponent<IEngine>().IsWorking());
+            dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Off);
+            gearbox.SetAutomaticMode((int)Gearbox.AutomaticGear.N);
+            brakes.ParkingBrake = true;
+            Engine.Run(2);
+            StartEngine(dynamics);
+            Assert.True(dynamics.GetInteriorComponent<IEngine>().IsWorking());
+
+            brakes.ParkingBrake = false;
+            gearbox.SetAutomaticMode((int)Gearbox.AutomaticGear.D);
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 10000);
+            Engine.Run(180);
+            var speed = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
+            Assert.True(speed > 1f);
+
+            var dumper = dynamics.GetInteriorComponent<IDumper>();
+            dumper.SetDumpInput(1f);
+            Engine.Run(240);
+            Assert.True(dumper.DumpPosition > 0.1f);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed);
+        }
+
         private static Vehicle Spawn(string exercise, out Host.Player player)
         {
             player = BehindTheChecks.LoadExercise(exercise);

@@ -114,8 +114,9 @@ namespace VehiclePhysics
             throttleUsed = 0.0f;
             if (working)
             {
+                // The idle control keeps the idle rpm; a fast idle (a machine's governed speed) may take full throttle.
                 float idle = idleRpm;
-                float idleControl = Mathf.Clamp01((idle - r) / (0.05f * idle)) * settings.maxIdleThrottle;
+                float idleControl = Mathf.Clamp01((idle - r) / (0.05f * idle)) * (idleRpmOverride > settings.idleRpm ? 1.0f : settings.maxIdleThrottle);
                 throttleUsed = r >= settings.maxRpm ? 0.0f : Mathf.Max(throttle, idleControl);
             }
 

@@ -146,57 +146,14 @@ namespace VehiclePhysics
             float steer = Mathf.Clamp(data.Get(Channel.Input, InputData.Steering) / 10000.0f, -1.0f, 1.0f);
             float angle = steer * maxSteerAngle;
             int front = GetWheelIndex(0);
-            float wheelbase = Wheelbase();
             foreach (WheelState ws in wheelState)
             {
                 if (ws.wheelCol != null && front >= 0 && Mathf.Abs(transform.InverseTransformPoint(ws.wheelCol.transform.position).z - transform.InverseTransformPoint(wheelState[front].wheelCol.transform.position).z) < 0.1f)
                     ws.wheelCol.steerAngle = angle;
             }
 
-            float yawRate = wheelbase > 0.0f ? newSpeed * Mathf.Tan(angle * Mathf.Deg2Rad) / wheelbase : 0.0f;
-            Vector3 up = transform.up;
-            rb.velocity = transform.forward * newSpeed + up * Vector3.Dot(rb.velocity, up);
-            rb.angularVelocity = up * yawRate;
-        }
-
-        /// <summary>The speed after a step of a deceleration that holds the vehicle back but never reverses it.</summary>
-        static float Hold(float speed, float deceleration, float deltaTime)
-        {
-            float hold = deceleration * deltaTime;
-            return Mathf.Abs(speed) <= hold ? 0.0f : speed - Mathf.Sign(speed) * hold;
-        }
-
-        /// <summary>The mass the vehicle moves: its own and that of the bodies jointed to it (its trailers).</summary>
-        static float TrainMass(Rigidbody rb)
-        {
-            float mass = rb.mass;
-            foreach (Joint joint in FindObjectsOfType<Joint>())
-            {
-                Rigidbody towed = joint.GetComponent<Rigidbody>();
-                if (joint.connectedBody == rb && towed != null && towed != rb && !towed.isKinematic)
-                    mass += TrainMass(towed);
-            }
-            return mass;
-        }
-
-        float WheelRadius()
-        {
-            foreach (WheelState ws in wheelState)
-                if (ws.wheelCol != null) return Mathf.Max(ws.wheelCol.radius, 0.05f);
-            return 0.4f;
-        }
-
-        float Wheelbase()
-        {
-            float min = float.MaxValue, max = float.MinValue;
-            foreach (WheelState ws in wheelState)
-            {
-                if (ws.wheelCol == null) continue;
-                float z = transform.InverseTransformPoint(ws.wheelCol.transform.position).z;
-                min = Mathf.Min(min, z);
-                max = Mathf.Max(max, z);
-            }
-            return max > min ? max - min : 0.0f;
+            float wheelbase = Wheelbase();
+            MoveAlongForward(rb, newSpeed, wheelbase > 0.0f ? newSpeed * Mathf.Tan(angle * Mathf.Deg2Rad) / wheelbase : 0.0f);
         }
     }
 }

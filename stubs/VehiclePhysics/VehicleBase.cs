@@ -2,7 +2,8 @@
 // (one per VPWheelCollider found in its children), the internal blocks made by the controller (GetInternalObject) and
 // runs the VehicleBehaviours of the vehicle (OnEnableVehicle / FixedUpdateVehicle / UpdateVehicle / OnDisableVehicle).
 // Each physics step it writes the forward speed of its Rigidbody to the bus and lets its blocks turn the bus inputs
-// into the vehicle state. There is no tire, suspension or drivetrain simulation.
+// into the vehicle state; the controllers then do their plain longitudinal work with the helpers here (speed along
+// the forward axis, holding forces, the mass of the train). There is no tire or suspension simulation.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -240,6 +241,58 @@ namespace VehiclePhysics
         void DisableBehaviour(VehicleBehaviour behaviour)
         {
             if (m_enabledBehaviours.Remove(behaviour)) behaviour.OnDisableVehicle();
+        }
+
+        // Plain longitudinal motion (shared by the controllers)
+
+        /// <summary>Gives the rigidbody the speed along the vehicle's forward axis and the yaw rate (rad/s) about its up
+        /// axis; there is no sideways slip.</summary>
+        protected void MoveAlongForward(Rigidbody rb, float forwardSpeed, float yawRate)
+        {
+            Vector3 up = transform.up;
+            rb.velocity = transform.forward * forwardSpeed + up * Vector3.Dot(rb.velocity, up);
+            rb.angularVelocity = up * yawRate;
+        }
+
+        /// <summary>The speed after a step of a deceleration that holds the vehicle back but never reverses it.</summary>
+        protected static float Hold(float speed, float deceleration, float deltaTime)
+        {
+            float hold = deceleration * deltaTime;
+            return Mathf.Abs(speed) <= hold ? 0.0f : speed - Mathf.Sign(speed) * hold;
+        }
+
+        /// <summary>The mass the vehicle moves: its own and that of the bodies jointed to it (its trailers).</summary>
+        protected static float TrainMass(Rigidbody rb)
+        {
+            float mass = rb.mass;
+            foreach (Joint joint in FindObjectsOfType<Joint>())
+            {
+                Rigidbody towed = joint.GetComponent<Rigidbody>();
+                if (joint.connectedBody == rb && towed != null && towed != rb && !towed.isKinematic)
+                    mass += TrainMass(towed);
+            }
+            return mass;
+        }
+
+        protected float WheelRadius()
+        {
+            foreach (WheelState ws in m_wheelState)
+                if (ws.wheelCol != null) return Mathf.Max(ws.wheelCol.radius, 0.05f);
+            return 0.4f;
+        }
+
+        /// <summary>Distance between the front and the rear axle.</summary>
+        protected float Wheelbase()
+        {
+            float min = float.MaxValue, max = float.MinValue;
+            foreach (WheelState ws in m_wheelState)
+            {
+                if (ws.wheelCol == null) continue;
+                float z = transform.InverseTransformPoint(ws.wheelCol.transform.position).z;
+                min = Mathf.Min(min, z);
+                max = Mathf.Max(max, z);
+            }
+            return max > min ? max - min : 0.0f;
         }
 
         // Placement

@@ -1,5 +1,6 @@
 // Stand-in for Vehicle Physics Pro's VPBulldozerController: a tracked bulldozer with an automatic gearbox (steered and
-// throttled through the data bus). Makes the Engine and Gearbox blocks.
+// throttled through the data bus). Makes the Engine and Gearbox blocks; the decelerator pedal (the clutch input of the
+// bus) slows the tracks down.
 namespace VehiclePhysics.Specialized
 {
     public class VPBulldozerController : VPTrackedVehicleController
@@ -10,6 +11,12 @@ namespace VehiclePhysics.Specialized
         {
             base.OnInitialize();
             AddInternalObject(new Gearbox(gearbox));
+        }
+
+        protected override float TrackSpeed()
+        {
+            float decelerator = UnityEngine.Mathf.Clamp01(data.Get(Channel.Input, InputData.Clutch) / 10000.0f);
+            return base.TrackSpeed() * (1.0f - decelerator);
         }
     }
 }

@@ -15,7 +15,8 @@ namespace VehicleDynamics
         public void SetVehiclePhysics(VehiclePhysics.VehicleBase vehiclebase)
         {
             vehicleController = (VPHydraulicTrackedVehicleController)vehiclebase;
-            SetMode(RabbitTurtleControl.Mode.Rabbit);
+            CurrentMode = RabbitTurtleControl.Mode.Rabbit;
+            OnModeChanged();
         }
 
         public void SetMode(RabbitTurtleControl.Mode newMode)
