@@ -48,6 +48,8 @@ namespace Host
                 Excavator(collection, 7);
                 Dozer(collection, 8);
                 Hauler(collection, 9);
+                SnowPlough(collection, 10);
+                Steamroller(collection, 11);
             }
             finally
             {
@@ -284,6 +286,65 @@ namespace Host
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false };
             collection.MotorVehicles.Add(pieces);
             collection.UserVehicles.Add(UserCollection(id, "EH5000"));
+        }
+
+        /// <summary>MAN_TGS_SNOWPLOW: a snow removal truck with a two-bladed plough in front and a salt spreader
+        /// behind.</summary>
+        private static void SnowPlough(VehiclePiecesCollection collection, int id)
+        {
+            var truck = Motor<UserVehicleSnowRemoval>(collection, id, "TgsSnowPlow", 14000f, new Vector3(2.5f, 3.4f, 8.0f), 0.53f, 300f, 2.4f, -1.8f);
+            EngineSettings(truck.Vpp, idleRpm: 600f, maxRpm: 2200f, torque: 1800f, inertia: 2.0f, idleFuelRate: 0.5f);
+            Gears(truck.Vpp, 4.1f, new[] { 5.0f }, 5.0f, 3.2f, 2.1f, 1.4f, 1.0f, 0.8f);
+            Brakes(truck.Vpp, 10000f, 12000f, 0.008f);
+
+            var plough = new GameObject("TgsSnowPlough");
+            plough.transform.localPosition = new Vector3(0f, 0.5f, 4.6f);
+            var snowPlow = plough.AddComponent<SnowPlow>();
+            foreach (var (side, x) in new[] { ("leftBlade", -0.8f), ("rightBlade", 0.8f) })
+            {
+                var blade = Child(plough, side, new Vector3(x, 0f, 0.3f)).gameObject.AddComponent<Blade>();
+                Set(blade, "turnLimits", new Vector2(-35f, 35f));
+                Set(blade, "maxTurnSpeed", 20f);
+                Set(snowPlow, side, blade);
+            }
+
+            // Salt: up to 40 g/m2 at full input.
+            var salt = new SaltSpreader();
+            Set(salt, "maxSpread", 40f);
+            Set(salt, "maxSpreadInput", 1f);
+            Set(snowPlow, "saltSpreader", salt);
+            truck.Pieces.gadget0Prefab = Piece(plough);
+
+            var spreader = new GameObject("TgsSaltSpreader");
+            spreader.AddComponent<SaltSpreaderHandler>();
+            Child(spreader, "Salt", new Vector3(0f, 0.8f, -4.2f)).gameObject.AddComponent<ParticleSystem>();
+            truck.Pieces.gadget1Prefab = Piece(spreader);
+
+            var descriptor = truck.Model.AddComponent<SnowPlowDescriptor>();
+            descriptor.snowPlowObjects.Add(new SnowPlowDescriptor.SnowPlowObject
+            {
+                _floatingModeCollider = Child(truck.Model, "BladeFloatingCollider", new Vector3(0f, 0.4f, 4.9f)).gameObject,
+                _normalModeCollider = Child(truck.Model, "BladeCollider", new Vector3(0f, 0.4f, 4.9f)).gameObject
+            });
+            descriptor.snowplowContainer.LiftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "PloughArm", new Vector3(0f, 0.8f, 4.2f)).gameObject, RotationA = 0f, RotationB = 15f });
+            descriptor.snowplowContainer.RotateLeftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "LeftBladeModel", new Vector3(-0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f });
+            descriptor.snowplowContainer.RotateRightBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "RightBladeModel", new Vector3(0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f, Invert = true });
+        }
+
+        /// <summary>BOMAG_BW213: a single-drum road roller (hydrostatic drive) whose drum flattens the deformable
+        /// ground it rolls over.</summary>
+        private static void Steamroller(VehiclePiecesCollection collection, int id)
+        {
+            var roller = Motor<UserVehicleMotor>(collection, id, "BW213", 12500f, new Vector3(2.3f, 3.0f, 5.8f), 0.75f, 250f, 1.6f, -1.5f);
+            EngineSettings(roller.Vpp, idleRpm: 900f, maxRpm: 2300f, torque: 550f, inertia: 0.6f, idleFuelRate: 0.3f);
+            Gears(roller.Vpp, 45f, new[] { 1.0f }, 1.0f);
+            Brakes(roller.Vpp, 9000f, 9000f, 0.05f);
+            var drum = Child(roller.Model, "Drum", new Vector3(0f, 0.75f, 1.6f)).gameObject;
+            drum.AddComponent<BoxCollider>().size = new Vector3(2.1f, 1.5f, 1.5f);
+            drum.GetComponent<BoxCollider>().isTrigger = true;
+            var steamroller = drum.AddComponent<VehicleSteamroller>();
+            Set(steamroller, "steamrollFactor", 0.5f);
+            Set(steamroller, "_floorRef", Child(drum, "Floor", new Vector3(0f, -0.75f, 0f)));
         }
 
         #endregion

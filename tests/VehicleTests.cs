@@ -361,6 +361,36 @@ namespace Program.Tests
             Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed);
         }
 
+        [Fact]
+        public void TheSnowPloughLiftsAndTurnsItsBladesAndSpreadsSalt()
+        {
+            var dynamics = Spawn("SnowPlowPractice", out var player);
+            var plough = dynamics.GetInteriorComponent<ISnowPlow>();
+            var lift = plough.Lift;
+            var turn = plough.LeftBlade.TurnPercentage;
+
+            plough.SetLiftInput(-1f);
+            plough.SetTurnInput(1f, 0f);
+            plough.SaltSpreader.SetOn(true);
+            plough.SaltSpreader.SetSaltSpreaderInput(1f);
+            Engine.Run(60);
+
+            Assert.True(plough.Lift < lift);
+            Assert.NotEqual(turn, plough.LeftBlade.TurnPercentage);
+            Assert.True(plough.SaltSpreader.SpreadAccumulated > 0f);
+            var salt = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponentInChildren<ParticleSystem>();
+            Assert.True(salt.isPlaying);
+        }
+
+        [Fact]
+        public void TheSteamrollersDrumRidesOnTheVehicle()
+        {
+            var dynamics = Spawn("SteamrollerPractice", out _);
+            Engine.Run(1);
+            var drum = Object.FindObjectOfType<VehicleSteamroller>();
+            Assert.True(drum.transform.IsChildOf(dynamics.VehicleBase.transform));
+        }
+
         private static Vehicle Spawn(string exercise, out Host.Player player)
         {
             player = BehindTheChecks.LoadExercise(exercise);
