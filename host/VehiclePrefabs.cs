@@ -50,6 +50,7 @@ namespace Host
                 Hauler(collection, 9);
                 SnowPlough(collection, 10);
                 Steamroller(collection, 11);
+                Motorcycle(collection, 12);
             }
             finally
             {
@@ -345,6 +346,60 @@ namespace Host
             var steamroller = drum.AddComponent<VehicleSteamroller>();
             Set(steamroller, "steamrollFactor", 0.5f);
             Set(steamroller, "_floorRef", Child(drum, "Floor", new Vector3(0f, -0.75f, 0f)));
+        }
+
+        /// <summary>HONDA_CB500: a motorbike (sequential 6-speed gearbox) that turns by leaning, with a kickstand,
+        /// front and rear brakes, a push-manoeuvre force at walking pace and a rider who can fall off.</summary>
+        private static void Motorcycle(VehiclePiecesCollection collection, int id)
+        {
+            var physics = Physics<VPTwoWheelController>("CB500Physics", 190f, new Vector3(0.8f, 1.1f, 2.1f), 0.3f);
+            var vpp = physics.GetComponent<VPTwoWheelController>();
+            foreach (var (name, z) in new[] { ("FrontWheel", 0.7f), ("RearWheel", -0.7f) })
+            {
+                var physicAxle = new VPPIntegration.AxlePhysicIntegration { axleIndex = name == "FrontWheel" ? 0 : 1 };
+                Set(physicAxle, "leftWheelCollider", Wheel(physics, name, new Vector3(0f, 0.3f, z), 0.3f));
+                physics.GetComponent<VPPIntegration>().axlesIntegrationList.Add(physicAxle);
+            }
+
+            EngineSettings(vpp, idleRpm: 1300f, maxRpm: 8500f, torque: 43f, inertia: 0.05f, idleFuelRate: 0.05f);
+            Gears(vpp, 8.5f, new float[0], 2.7f, 1.9f, 1.5f, 1.25f, 1.1f, 0.96f);
+            Brakes(vpp, 400f, 600f, 0.015f);
+            var lean = physics.AddComponent<MotorcycleLeanWorkarround>();
+            lean.frontWheel.maxAngle = 35f;
+            lean.rearWheel.maxAngle = 5f;
+
+            var root = new GameObject("CB500");
+            root.AddComponent<VehicleDynamics.Motorcycle>();
+            root.AddComponent<UserVehicleMotorcycle>();
+            root.AddComponent<UserVehicleBehaviourManager>();
+            root.AddComponent<BreakdownController>();
+            root.AddComponent<SensorController>();
+            root.AddComponent<ManeuverController>();
+            root.AddComponent<FallOffGenerator>();
+
+            var model = new GameObject("CB500Model");
+            var body = Child(model, "Body", Vector3.zero);
+            model.AddComponent<BodyLeanDescriptor>().body = body;
+            model.AddComponent<HandlebarDescriptor>().handlebar = Child(body.gameObject, "Handlebar", new Vector3(0f, 1.0f, 0.5f));
+            var wheels = model.AddComponent<MotorbikeWheelDescriptor>();
+            wheels.axles = new[]
+            {
+                new WheelsDescriptor.Axle { index = 0, uniqueWheel = new WheelsDescriptor.WheelDescriptor { wheel = Child(model, "FrontWheelModel", new Vector3(0f, 0.3f, 0.7f)) } },
+                new WheelsDescriptor.Axle { index = 1, uniqueWheel = new WheelsDescriptor.WheelDescriptor { wheel = Child(model, "RearWheelModel", new Vector3(0f, 0.3f, -0.7f)) } }
+            };
+            var suspension = model.AddComponent<AnimationSuspensionDescriptor>();
+            suspension.bodyTransform = body;
+            suspension.animator = body.gameObject.AddComponent<Animator>();
+
+            var pieces = MotorCollection(id, "CB500", root, physics, model, FuelTank("CB500FuelTank", 17f));
+            var cameraPivot = new GameObject("CB500CameraPivot");
+            cameraPivot.AddComponent<CameraPivotDescritor>();
+            Child(cameraPivot, "DrivingPivot", Vector3.zero).gameObject.AddComponent<TellaDor.Services.AWSCamera.Pivot>().Pivots
+                .Add(new TellaDor.Services.AWSCamera.PivotTypeIsUsed(TellaDor.Services.AWSCamera.PIVOT_TYPE.DRIVING, true));
+            pieces.cameraPivotPrefab = Piece(cameraPivot);
+            pieces.serializedSettings = new SerializedSettings { canStall = true };
+            collection.MotorVehicles.Add(pieces);
+            collection.UserVehicles.Add(UserCollection(id, "CB500"));
         }
 
         #endregion

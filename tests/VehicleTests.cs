@@ -391,6 +391,34 @@ namespace Program.Tests
             Assert.True(drum.transform.IsChildOf(dynamics.VehicleBase.transform));
         }
 
+        [Fact]
+        public void TheMotorbikeLeansIntoATurnStopsOnBothBrakesAndItsFallenRiderGetsUpOnARespawn()
+        {
+            var dynamics = Spawn("MotorcyclePractice", out var player);
+            StartEngine(dynamics);
+            MoveOffInFirstGear(dynamics, 0.6f);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) > 2f);
+
+            var heading = dynamics.VehicleBase.transform.forward;
+            dynamics.GetInteriorComponent<IMotorcycleLean>().LeanInput = 1f;
+            Engine.Run(30);
+            Assert.True(Vector3.Cross(heading, dynamics.VehicleBase.transform.forward).y > 0.05f);
+
+            dynamics.GetInteriorComponent<IMotorcycleLean>().LeanInput = 0f;
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
+            dynamics.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
+            dynamics.GetInteriorComponent<IFrontBrakes>().SetInput(1f);
+            dynamics.GetInteriorComponent<IRearBrakes>().SetInput(1f);
+            Engine.Run(60);
+            Assert.Equal(0f, Utils.SpeedInMeterPerSecond(dynamics.VehicleBase));
+
+            var rider = dynamics.GetInteriorComponent<IFallOff>();
+            rider.FallOff();
+            Assert.True(rider.IsFallOff);
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+            Assert.False(rider.IsFallOff);
+        }
+
         private static Vehicle Spawn(string exercise, out Host.Player player)
         {
             player = BehindTheChecks.LoadExercise(exercise);

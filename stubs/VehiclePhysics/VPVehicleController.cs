@@ -152,8 +152,14 @@ namespace VehiclePhysics
                     ws.wheelCol.steerAngle = angle;
             }
 
+            MoveAlongForward(rb, newSpeed, YawRate(rb, newSpeed, angle));
+        }
+
+        /// <summary>How fast (rad/s) the vehicle turns at the speed with its front wheels at the steer angle.</summary>
+        protected virtual float YawRate(Rigidbody rb, float forwardSpeed, float steerAngle)
+        {
             float wheelbase = Wheelbase();
-            MoveAlongForward(rb, newSpeed, wheelbase > 0.0f ? newSpeed * Mathf.Tan(angle * Mathf.Deg2Rad) / wheelbase : 0.0f);
+            return wheelbase > 0.0f ? forwardSpeed * Mathf.Tan(steerAngle * Mathf.Deg2Rad) / wheelbase : 0.0f;
         }
     }
 }

@@ -71,10 +71,11 @@ namespace VehicleDynamics
         /// <summary>
         /// Distance to stop from the current speed braking at the tire friction peak: v^2 / (2 mu g).
         /// </summary>
-        public static float TheoricalBrakingDistanceInMeters(VPVehicleController vehicle)
+        public static float TheoricalBrakingDistanceInMeters(VehicleBase vehicle)
         {
             float speed = Mathf.Abs(SpeedInMeterPerSecond(vehicle));
-            float friction = Mathf.Max(vehicle.tireFriction.settings.peak.y, 0.1f);
+            VPVehicleController controller = vehicle as VPVehicleController;
+            float friction = Mathf.Max(controller != null ? controller.tireFriction.settings.peak.y : 1f, 0.1f);
             return speed * speed / (2f * friction * Gravity);
         }
     }

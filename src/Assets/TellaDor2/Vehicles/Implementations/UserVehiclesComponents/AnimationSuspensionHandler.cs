@@ -60,8 +60,8 @@ namespace VehicleDynamics
 
         public void OnUpdate()
         {
-            var frontState = (VehicleBase.WheelState)wheels.WheelStates()[frontWheelIndex];
-            var rearState = (VehicleBase.WheelState)wheels.WheelStates()[rearWheelIndex];
+            var frontState = (Components.VehicleDynamicWheelState)wheels.WheelStates()[frontWheelIndex];
+            var rearState = (Components.VehicleDynamicWheelState)wheels.WheelStates()[rearWheelIndex];
 
             if (animator.enabled)
             {

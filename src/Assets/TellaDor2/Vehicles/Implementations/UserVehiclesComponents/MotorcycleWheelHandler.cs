@@ -29,7 +29,7 @@ namespace VehicleDynamics
 
         private void UpdateWheel(int index, Transform wheelTransform)
         {
-            float angle = ((VehicleBase.WheelState)wheels.WheelStates()[index]).wheelCol.angularPosition;
+            float angle = ((Components.VehicleDynamicWheelState)wheels.WheelStates()[index]).wheelCol.angularPosition;
             wheelTransform.localRotation = Quaternion.Euler(angle * Mathf.Rad2Deg, 0f, 0f);
         }
 

@@ -1,3 +1,4 @@
+using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 using VehicleDynamics;
