@@ -4,6 +4,7 @@ using TellaDor.Vehicles;
 using UnityEngine;
 using Engine = UnityEngine.StandIn.Engine;
 using VehicleDynamics;
+using VehicleDynamics.Cargo;
 using VehiclePhysics;
 using Xunit;
 
@@ -132,6 +133,66 @@ namespace Program.Tests
             Assert.True(Vector3.Distance(point.CalculatedSpawnPoint, truck.position) < 5f);
             Assert.True(Vector3.Angle(point.transform.forward, truck.forward) < 1f);
             Assert.True(Vector3.Dot(trailer.position - truck.position, truck.forward) < -5f);
+        }
+
+        [Fact]
+        public void TheSemiTrailerCarriesTheExercisesLoadAndTheTrucksPreselectedGearEngagesWithTheClutch()
+        {
+            var dynamics = Spawn("FreePractice", out var player);
+            var trailer = player.Container.Resolve<IVehicleService>().Trailers.Single();
+            Assert.Equal(0.5f, trailer.Dynamics.GetInteriorComponent<ICargo>().FillLevel());
+            Assert.Equal(7000f + 12000f, ((Vehicle)trailer.Dynamics).VehicleBase.cachedRigidbody.mass);
+
+            StartEngine(dynamics);
+            var gearbox = dynamics.GetInteriorComponent<IGearbox>();
+            var input = dynamics.GetInteriorComponent<IVehicleInput>();
+            dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);
+            input.SetClutchPedal(1f);
+            gearbox.SetManualGear(1);
+            Engine.Run(2);
+            dynamics.GetInteriorComponent<IGearPreselector>().PreselectGear(-1);
+            input.SetClutchPedal(0.5f);
+            Engine.Run(2);
+            Assert.Equal(1, gearbox.Gear());
+            input.SetClutchPedal(1f);
+            Engine.Run(2);
+            Assert.Equal(2, gearbox.Gear());
+        }
+
+        [Fact]
+        public void TheTrucksWindshieldShowsTheRain()
+        {
+            var dynamics = Spawn("FreePractice", out var player);
+            var glass = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.materials[1];
+            Assert.Equal(0f, glass.GetFloat("_Rain"));
+
+            player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY);
+
+            Assert.Equal(1f, glass.GetFloat("_Rain"));
+        }
+
+        [Fact]
+        public void TheCarsSpeedLimiterCapsItsSpeedAndItsCruiseControlHoldsIt()
+        {
+            var dynamics = Spawn("CarPractice", out _);
+            StartEngine(dynamics);
+            MoveOffInFirstGear(dynamics, 1f);
+            Engine.Run(30);
+            var speedControl = dynamics.GetInteriorComponent<ISpeedControlDevice>();
+            speedControl.SetSpeedLimiterEnabled(true);
+            speedControl.SetCruiseControlEnabled(true);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f > 30f);
+
+            speedControl.ActiveAndSetCurrentSpeedAsSpeedLimit();
+            var limit = speedControl.SpeedLimit;
+            Engine.Run(60);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f <= limit + 1f);
+
+            speedControl.ActiveAndSetCurrentSpeedAsCruiseSpeed();
+            var cruise = speedControl.CruiseSpeed;
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
+            Engine.Run(120);
+            Assert.InRange(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f, cruise - 3f, cruise + 1f);
         }
 
         [Fact]
