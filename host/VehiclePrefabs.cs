@@ -734,7 +734,8 @@ namespace Host
 
         #region Sceneries
 
-        /// <summary>The spawn points of the sceneries: where an exercise's SPAWN_POINT puts the vehicle.</summary>
+        /// <summary>The spawn points of the sceneries (where an exercise's SPAWN_POINT puts the vehicle) and their
+        /// movable props.</summary>
         private static void AddSpawnPoints(Scene scene, LoadSceneMode mode)
         {
             if (scene.name != "Testland")
@@ -744,6 +745,13 @@ namespace Host
 
             SpawnPoint(scene.name, 1, new Vector3(0f, 0f, 0f), 0f);
             SpawnPoint(scene.name, 2, new Vector3(200f, 0f, 50f), 90f);
+
+            // A movable prop of the course (put back where it was when the vehicle respawns).
+            var pallet = new GameObject(scene.name + "Pallet");
+            pallet.transform.position = new Vector3(6f, 0f, 30f);
+            pallet.AddComponent<BoxCollider>().size = new Vector3(1.2f, 0.15f, 0.8f);
+            pallet.AddComponent<Rigidbody>().mass = 25f;
+            pallet.AddComponent<StatefulGODescriptor>();
         }
 
         private static void SpawnPoint(string scenery, int index, Vector3 position, float heading)

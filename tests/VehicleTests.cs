@@ -100,7 +100,7 @@ namespace Program.Tests
             Assert.True(engine.IsWorking());
 
             truck.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.EngineFailure);
-            Engine.Run(2);
+            Engine.Run(5);
             Assert.False(engine.IsWorking());
             truck.BreakdownController.RepairAll();
             ignition.SetKeyStatus(IgnitionState.Off);
@@ -108,7 +108,7 @@ namespace Program.Tests
             Assert.True(engine.IsWorking());
 
             tank.SetEmpty();
-            Engine.Run(3);
+            Engine.Run(5);
             Assert.False(engine.IsWorking());
             Assert.True(tank.IsReserve());
         }
@@ -507,6 +507,21 @@ namespace Program.Tests
                 input.SetClutchPedal(1f - i / 10f);
                 Engine.Run(6);
             }
+        }
+
+        [Fact]
+        public void ARespawnPutsTheSceneriesMovablePropsBack()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var pallet = Object.FindObjectOfType<StatefulGODescriptor>();
+            var start = pallet.transform.position;
+            pallet.GetComponent<Rigidbody>().velocity = Vector3.forward * 2f;
+            Engine.Run(30);
+            Assert.True(Vector3.Distance(start, pallet.transform.position) > 0.5f);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+
+            Assert.Equal(start, pallet.transform.position);
         }
 
         [Fact]

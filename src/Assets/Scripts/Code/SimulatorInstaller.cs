@@ -131,13 +131,15 @@ public class SimulatorInstaller : MonoInstaller
 
     /// <summary>
     /// The trainee's vehicle: the service that spawns it (and respawns it, and hands out its factories), the
-    /// creation of the run-time objects it is built from, and the scenery's spawn points.
+    /// creation of the run-time objects it is built from, the scenery's spawn points, and the movable props that a
+    /// respawn puts back.
     /// </summary>
     private void InstallVehicle()
     {
         Container.BindInterfacesTo<GameObjectCreationService>().AsSingle();
         Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
+        Container.BindInterfacesTo<StatefulGOsService>().AsSingle();
     }
 
     /// <summary>
