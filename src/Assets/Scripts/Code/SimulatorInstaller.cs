@@ -136,6 +136,7 @@ public class SimulatorInstaller : MonoInstaller
     /// </summary>
     private void InstallVehicle()
     {
+        Container.BindInterfacesAndSelfTo<VehicleConfigurationParserService>().AsSingle();
         Container.BindInterfacesTo<GameObjectCreationService>().AsSingle();
         Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleService>().AsSingle();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using TellaDor.Common.ScenarioCommon;
 using TellaDor.Exceptions;
@@ -9,9 +8,7 @@ using TellaDor.Vehicles;
 using UnityEngine;
 using VehicleDatabase;
 using VehicleDynamics;
-using VehicleDynamics.Cargo;
 using VehicleFactory;
-using VehiclePhysics;
 using Zenject;
 
 namespace TellaDor.Services
@@ -37,6 +34,7 @@ namespace TellaDor.Services
         [Inject] private IVehicleDatabaseService vehicleDatabase;
         [Inject] private IGameObjectCreationService gameObjectCreationService;
         [Inject] private ISpawnPointService spawnPointService;
+        [Inject] private VehicleConfigurationParserService configurationParser;
         [Inject] private StartSpawnSignal startSpawnSignal;
         [Inject] private EndSpawnSignal endSpawnSignal;
 
@@ -99,7 +97,7 @@ namespace TellaDor.Services
 
             try
             {
-                CreateFactories(StaticInfo, ParseSettings(parameters));
+                CreateFactories(StaticInfo, configurationParser.ParseSettings(parameters));
             }
             catch (InvalidOperationException e)
             {
@@ -402,65 +400,6 @@ namespace TellaDor.Services
         {
             logger.LogError(LogTag, reason);
             OnServiceFailed?.Invoke(this, JALTALORExceptionCode.SCENE_INITIALIZATION_FAULT, errorCode, reason);
-        }
-
-        #endregion
-
-        #region Exercise parameters
-
-        /// <summary>The vehicle options the exercise's parameters choose.</summary>
-        private static ParsedSettings ParseSettings(Dictionary<string, string> parameters)
-        {
-            var settings = new ParsedSettings();
-            settings.gearboxType = Value(parameters, ExerciseParamKeys.PARAM_TRANSMISSION_TYPE) == ExerciseParamKeys.TRANSMISSION_AUTOMATIC_PARAMVALUE
-                ? VehiclePhysics.Gearbox.Type.Automatic
-                : VehiclePhysics.Gearbox.Type.Manual;
-
-            float load;
-            if (float.TryParse(Value(parameters, ExerciseParamKeys.PARAM_WEIGHT_CHARGE), NumberStyles.Float, CultureInfo.InvariantCulture, out load))
-            {
-                settings.loadPercentage = Mathf.Clamp01(load);
-            }
-
-            settings.longitudinalLoadPosition = Position(Value(parameters, ExerciseParamKeys.PARAM_POSITION_CHARGE),
-                ExerciseParamKeys.BACK_POSITION_PARAMVALUE, ExerciseParamKeys.FRONT_POSITION_PARAMVALUE);
-            settings.lateralLoadPosition = Position(Value(parameters, ExerciseParamKeys.PARAM_LAT_POSITION_CHARGE),
-                ExerciseParamKeys.LEFT_POSITION_PARAMVALUE, ExerciseParamKeys.RIGHT_POSITION_PARAMVALUE);
-            settings.verticalLoadPosition = Position(Value(parameters, ExerciseParamKeys.PARAM_VERT_POSITION_CHARGE),
-                ExerciseParamKeys.BOTTOM_POSITION_PARAMVALUE, ExerciseParamKeys.TOP_POSITION_PARAMVALUE);
-
-            string viscosity = Value(parameters, ExerciseParamKeys.PARAM_CHARGE_VISCOSITY);
-            settings.viscosity = viscosity == ExerciseParamKeys.VISCOSITY_HIGH_PARAMVALUE ? ViscosityLevel.High
-                : viscosity == ExerciseParamKeys.VISCOSITY_MID_PARAMVALUE ? ViscosityLevel.Mid
-                : ViscosityLevel.Low;
-
-            settings.abs = IsActive(parameters, ExerciseParamKeys.PARAM_ABS);
-            settings.asr = IsActive(parameters, ExerciseParamKeys.PARAM_ASR);
-            settings.esp = IsActive(parameters, ExerciseParamKeys.PARAM_ESP);
-            settings.speedLimiter = IsActive(parameters, ExerciseParamKeys.PARAM_SPEED_LIMITER);
-            string cruise = Value(parameters, ExerciseParamKeys.PARAM_CRUISE_SPEED);
-            settings.cruiseControl = !string.IsNullOrEmpty(cruise) && cruise != ExerciseParamKeys.DEACTIVATE_PARAMVALUE && cruise != ExerciseParamKeys.NONE_PARAMVALUE;
-            settings.blindSpotSensor = IsActive(parameters, ExerciseParamKeys.PARAM_BLIND_SPOT_SENSOR);
-            settings.parkingSensor = IsActive(parameters, ExerciseParamKeys.PARAM_PARKING_SENSOR);
-            settings.inclinometer = IsActive(parameters, ExerciseParamKeys.PARAM_INCLINOMETER);
-            settings.chains = IsActive(parameters, ExerciseParamKeys.PARAM_CHAINS);
-            return settings;
-        }
-
-        private static string Value(Dictionary<string, string> parameters, string key)
-        {
-            string value;
-            return parameters.TryGetValue(key, out value) ? value : null;
-        }
-
-        private static bool IsActive(Dictionary<string, string> parameters, string key)
-        {
-            return Value(parameters, key) == ExerciseParamKeys.ACTIVATE_PARAMVALUE;
-        }
-
-        private static LoadPosition Position(string value, string inferior, string superior)
-        {
-            return value == inferior ? LoadPosition.Inferior : value == superior ? LoadPosition.Superior : LoadPosition.Middle;
         }
 
         #endregion
