@@ -415,6 +415,7 @@ namespace Host
             root.AddComponent<UserVehicleBehaviourManager>();
             root.AddComponent<BreakdownController>();
             root.AddComponent<SensorController>();
+            Behaviours(root, root.AddComponent<VehicleInZoneVehicleBehaviour>());
             return root;
         }
 
@@ -512,7 +513,16 @@ namespace Host
             root.AddComponent<SensorController>();
             root.AddComponent<VehicleDynamics.SpeedControlDevice>();
             root.AddComponent<MotorVehicleRootValidator>();
+            Behaviours(root, root.AddComponent<VehicleInZoneVehicleBehaviour>());
             return root;
+        }
+
+        /// <summary>The behaviours the root's behaviour manager runs.</summary>
+        private static void Behaviours(GameObject root, params BaseUserVehicleBehaviour[] behaviours)
+        {
+            var container = root.GetComponent<UserVehicleBehaviourManager>().GetType()
+                .GetField("container", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(root.GetComponent<UserVehicleBehaviourManager>());
+            Set(container, "behavioursList", behaviours);
         }
 
         private static GameObject TrailerRoot(string name)
@@ -745,6 +755,12 @@ namespace Host
 
             SpawnPoint(scene.name, 1, new Vector3(0f, 0f, 0f), 0f);
             SpawnPoint(scene.name, 2, new Vector3(200f, 0f, 50f), 90f);
+            SpawnPoint(scene.name, 3, new Vector3(-200f, 0f, 0f), 0f);
+
+            // A shed over spawn point 3: no weather particles under its roof.
+            var roof = new GameObject(scene.name + "ShedRoof") { tag = "NO_WEATHER_PARTICLE_ZONE" };
+            roof.transform.position = new Vector3(-200f, 6f, 0f);
+            roof.AddComponent<BoxCollider>().size = new Vector3(20f, 0.5f, 30f);
 
             // A movable prop of the course (put back where it was when the vehicle respawns).
             var pallet = new GameObject(scene.name + "Pallet");

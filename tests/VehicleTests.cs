@@ -411,13 +411,13 @@ namespace Program.Tests
             brakes.ParkingBrake = false;
             gearbox.SetAutomaticMode((int)Gearbox.AutomaticGear.D);
             dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 10000);
-            Engine.Run(180);
+            Engine.Run(120);
             var speed = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
             Assert.True(speed > 1f);
 
             var dumper = dynamics.GetInteriorComponent<IDumper>();
             dumper.SetDumpInput(1f);
-            Engine.Run(240);
+            Engine.Run(150);
             Assert.True(dumper.DumpPosition > 0.1f);
             Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed);
         }
@@ -522,6 +522,22 @@ namespace Program.Tests
             player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
 
             Assert.Equal(start, pallet.transform.position);
+        }
+
+        [Fact]
+        public void TheVehicleNoticesItIsUnderARoof()
+        {
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            bool? underRoof = null;
+            player.Container.Resolve<VehicleEnterInZone>().Listen(inside => underRoof = inside);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(3);
+            Engine.Run(80);
+            Assert.True(underRoof);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+            Engine.Run(80);
+            Assert.False(underRoof);
         }
 
         [Fact]

@@ -160,6 +160,8 @@ namespace UnityEngine
                 if (tMin > tMax) return false;
             }
 
+            // As in Unity, a ray that starts inside a collider does not hit it.
+            if (tMin <= 0f) return false;
             distance = tMin;
             return true;
         }

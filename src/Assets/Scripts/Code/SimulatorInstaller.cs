@@ -141,6 +141,8 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
         Container.BindInterfacesTo<StatefulGOsService>().AsSingle();
+        Container.DeclareSignal<VehicleEnterInZone>();
+        Container.Bind<TellaDor.Vehicles.RaycastUnderRoof>().AsTransient();
     }
 
     /// <summary>

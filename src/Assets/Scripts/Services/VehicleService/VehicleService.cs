@@ -202,12 +202,6 @@ namespace TellaDor.Services
             }
 
             StartSpawn();
-            foreach (var trailer in trailers.Reverse())
-            {
-                trailer.DisablePhysics();
-            }
-
-            mainVehicle.DisablePhysics();
             Place(position, rotation);
             EndSpawn();
         }

@@ -61,6 +61,7 @@ namespace TellaDor.Vehicles
         private void HandleVehicleReady()
         {
             _modelTransform = _vehicleService.MainVehicle.Model3D.transform;
+            if (_environmentService.IsServiceReady) HandleEnvironmentReady(_environmentService);
         }
 
         public override void StartSpawn()
