@@ -57,6 +57,8 @@ namespace Host
                 StandInEngine.BuildingAsset = building;
             }
 
+            // The project's physics layer of the user vehicle's colliders (VPPIntegration puts them on it).
+            LayerMask.SetLayerName(8, "P_UserVehicle");
             SceneManager.sceneLoaded -= AddSpawnPoints;
             SceneManager.sceneLoaded += AddSpawnPoints;
         }
@@ -756,6 +758,16 @@ namespace Host
             SpawnPoint(scene.name, 1, new Vector3(0f, 0f, 0f), 0f);
             SpawnPoint(scene.name, 2, new Vector3(200f, 0f, 50f), 90f);
             SpawnPoint(scene.name, 3, new Vector3(-200f, 0f, 0f), 0f);
+
+            // A course cone ahead of spawn point 2.
+            var cone = new GameObject(scene.name + "Cone");
+            cone.transform.position = new Vector3(212f, 0f, 50f);
+            cone.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.7f, 0.4f);
+            cone.GetComponent<BoxCollider>().center = new Vector3(0f, 0.35f, 0f);
+            cone.GetComponent<BoxCollider>().isTrigger = true;
+            cone.AddComponent<Rigidbody>().isKinematic = true;
+            cone.AddComponent<ConeInteraction>();
+            cone.AddComponent<MultiTag>().AddTag(Tags.SceneInjectable);
 
             // A shed over spawn point 3: no weather particles under its roof.
             var roof = new GameObject(scene.name + "ShedRoof") { tag = "NO_WEATHER_PARTICLE_ZONE" };

@@ -541,6 +541,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheCarKnocksDownACourseConeThatARespawnPutsBack()
+        {
+            var dynamics = Spawn("CarPractice", out var player);
+            var cone = Object.FindObjectOfType<ConeInteraction>();
+            var place = cone.transform.position;
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            StartEngine(dynamics);
+            MoveOffInFirstGear(dynamics, 0.6f);
+            Engine.Run(90);
+
+            Assert.Equal(ConeInteraction.ConeStatus.KNOCKED, cone.knockedDown);
+            Assert.NotEqual(place, cone.transform.position);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+            Assert.Equal(ConeInteraction.ConeStatus.NORMAL, cone.knockedDown);
+            Assert.Equal(place, cone.transform.position);
+        }
+
+        [Fact]
         public void AVehicleTypeTheDatabaseDoesNotHoldFailsTheLoad()
         {
             var player = new Host.Player(TellaDor.SimulatorModes.Mode.Simulation, "FreePractice");

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Physics queries: rays, lines and spheres tested against the enabled colliders of active
 // GameObjects by their world bounds (boxes; spheres as their enclosing box). Ignored collider pairs and layer pairs
 // are kept as set. Simulate (run by the player loop after each FixedUpdate while autoSimulation is on) moves the
-// rigidbodies (Rigidbody.Step).
+// rigidbodies (Rigidbody.Step) and sends the trigger events (Triggers).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -27,7 +27,11 @@ namespace UnityEngine
         public static int defaultSolverIterations { get; set; } = 6;
         public static int defaultSolverVelocityIterations { get; set; } = 1;
 
-        public static void Simulate(float step) => Rigidbody.Step(step);
+        public static void Simulate(float step)
+        {
+            Rigidbody.Step(step);
+            Triggers.Step();
+        }
 
         public static void IgnoreCollision(Collider collider1, Collider collider2) => IgnoreCollision(collider1, collider2, true);
 
@@ -130,7 +134,7 @@ namespace UnityEngine
                 .Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && (withTriggers || !c.isTrigger));
         }
 
-        // Slab test of a ray against an axis-aligned box; a ray starting inside hits at distance 0.
+        // Slab test of a ray against an axis-aligned box; a ray starting inside does not hit it.
         static bool IntersectBox(Bounds b, Ray ray, out float distance, out Vector3 normal)
         {
             distance = 0f;

@@ -1,0 +1,58 @@
+// Stand-in for Unity's trigger events (not a Unity API: the part of the physics step that sends them): after the
+// bodies move, every pair of enabled colliders of active GameObjects where one is a trigger and one has a rigidbody,
+// and whose world bounds overlap, is a contact; OnTriggerEnter is sent when it starts, OnTriggerStay while it lasts
+// and OnTriggerExit when it ends, to the behaviours of both colliders' GameObjects (and of their rigidbodies'
+// GameObjects). Ignored collider and layer pairs make no contact.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    internal static class Triggers
+    {
+        static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+
+        internal static void Step()
+        {
+            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < colliders.Count; i++)
+            {
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider a = colliders[i], b = colliders[j];
+                    if (!a.isTrigger && !b.isTrigger) continue;
+                    if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
+                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
+                    if (Physics.GetIgnoreCollision(a, b) || Physics.GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
+                    if (a.bounds.Intersects(b.bounds)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
+                }
+            }
+
+            var previous = contacts;
+            contacts = now;
+            foreach (var pair in now) Send(pair, previous.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
+            foreach (var pair in previous.Where(p => !now.Contains(p) && Object.IsAlive(p.Item1) && Object.IsAlive(p.Item2))) Send(pair, "OnTriggerExit");
+        }
+
+        static void Send((Collider, Collider) pair, string message)
+        {
+            Send(pair.Item1, pair.Item2, message);
+            Send(pair.Item2, pair.Item1, message);
+        }
+
+        static void Send(Collider self, Collider other, string message)
+        {
+            var targets = new List<GameObject> { self.gameObject };
+            var body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
+            foreach (var go in targets)
+            {
+                foreach (var behaviour in go.GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled).ToList())
+                {
+                    StandIn.Engine.Invoke(behaviour, message, other);
+                }
+            }
+        }
+    }
+}
