@@ -255,6 +255,8 @@ namespace Host
             }
 
             var root = MachineRoot<TrackVehicle>("D6");
+            Behaviours(root, root.GetComponent<VehicleInZoneVehicleBehaviour>(), root.AddComponent<VehiclePartsBehaviour>(),
+                root.AddComponent<MachineryBladeAnimatoinHandler>(), root.AddComponent<RipperAnimationHandler>());
             var tank = new GameObject("D6FuelTank");
             var fuelTank = tank.AddComponent<NoEngineFuelTank>();
             Set(fuelTank, "fuel", Diesel());
@@ -265,7 +267,18 @@ namespace Host
             // In the units of the engine's intake flow on the bus, as the tanks read it: 25 l/h working.
             Set(fuelTank, "workingFuelRate", 300f);
             Set(fuelTank, "accesoryFuelRate", 10f);
-            var pieces = MotorCollection(id, "D6", root, physics, Model("D6Model", physics, true), tank);
+            var model = Model("D6Model", physics, true);
+            var blade = model.AddComponent<MachineryBladeDescriptor>();
+            blade.liftAngle = Child(model, "BladeArms", new Vector3(0f, 1.0f, 2.0f));
+            blade.tiltAngle = Child(blade.liftAngle.gameObject, "BladeModel", new Vector3(0f, -0.5f, 1.0f));
+            blade.liftCylinder = Cylinder(model, blade.liftAngle, "BladeLift");
+            blade.tiltCylinder = Cylinder(model, blade.tiltAngle, "BladeTilt");
+            var ripper = model.AddComponent<RipperDescriptor>();
+            ripper.liftAngle = Child(model, "RipperArms", new Vector3(0f, 1.0f, -2.3f));
+            ripper.tiltAngle = Child(ripper.liftAngle.gameObject, "RipperShank", new Vector3(0f, -0.5f, -0.8f));
+            ripper.liftCylinder = Cylinder(model, ripper.liftAngle, "RipperLift");
+            ripper.tiltCylinder = Cylinder(model, ripper.tiltAngle, "RipperTilt");
+            var pieces = MotorCollection(id, "D6", root, physics, model, tank);
             pieces.gadget0Prefab = Piece(new GameObject("D6Blade"));
             pieces.gadget1Prefab = Piece(new GameObject("D6Ripper"));
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
@@ -436,6 +449,19 @@ namespace Host
             control.stickJoint = VehicleJoint(control.boomJoint.gameObject, "Stick", new Vector3(0f, 1.5f, 2.5f));
             control.bucketJoint = VehicleJoint(control.stickJoint.gameObject, "Bucket", new Vector3(0f, -1.8f, 0.5f));
             control.swingLimit = true;
+        }
+
+        /// <summary>A hydraulic cylinder of a machine's model: its barrel turns on the model and its rod follows the
+        /// link on the moving part.</summary>
+        private static MachineryDescriptor.Cylinder Cylinder(GameObject model, Transform movingPart, string name)
+        {
+            var axis = Child(model, name + "Barrel", movingPart.localPosition + new Vector3(0f, 0.8f, -0.6f));
+            return new MachineryDescriptor.Cylinder
+            {
+                axis = axis,
+                piston = Child(axis.gameObject, name + "Rod", new Vector3(0f, 0f, 0.5f)),
+                link = Child(movingPart.gameObject, name + "Link", new Vector3(0f, 0.3f, 0f))
+            };
         }
 
         /// <summary>A bucket that can hold the machine's cargo (a cargo anchor).</summary>

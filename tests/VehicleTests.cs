@@ -367,7 +367,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheDozerDrivesOnItsTracksWorksItsBladeAndBurnsFuel()
+        public void TheDozerDrivesOnItsTracksWorksItsAnimatedBladeAndBurnsFuel()
         {
             var dynamics = Spawn("DozerPractice", out _);
             var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
@@ -389,6 +389,9 @@ namespace Program.Tests
             Engine.Run(120);
 
             Assert.True(blade.BoomPosition > lift);
+            var model = dynamics.GetComponentInParent<BaseUserVehicle>().Model3D.GetComponent<MachineryBladeDescriptor>();
+            Assert.Equal(blade.LiftLocalRotation, model.liftAngle.localRotation);
+            Assert.Equal(model.liftCylinder.link.position, model.liftCylinder.piston.position);
             Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) > 0.5f);
             Assert.True(tank.AccumulatedConsumption > 0f);
         }
