@@ -76,6 +76,7 @@ namespace Host
             truck.Vpp.maxSteerAngle = 40f;
             Set(truck.Root.GetComponent<MotorVehicle>(), "fifthWheel", truck.Root.AddComponent<FifthWheel>());
             truck.Pieces.behindJointPrefab = Piece(Joint("ActrosFifthWheel", JointDescriptor.Position.Behind, new Vector3(0f, 1.2f, -1.0f)));
+            truck.Pieces.lightsPrefab = Piece(Lights("ActrosLights"));
 
             var trailerPhysics = Physics("SemiTrailerPhysics", 7000f, new Vector3(2.5f, 4.0f, 13.6f), 0.5f, -3.5f, -4.8f, -6.1f);
             trailerPhysics.GetComponent<VPVehicleController>().brakes.rollingResistance = 0.007f;
@@ -86,7 +87,7 @@ namespace Host
             trailer.cargoPrefab = Piece(Cargo("SemiTrailerCargo", 24000f, new Vector3(0f, 2.0f, 0f), new Vector3(1.2f, 1.2f, 6.5f)));
             trailer.frontJointPrefab = Piece(Joint("SemiTrailerKingpin", JointDescriptor.Position.Front, new Vector3(0f, 1.2f, 5.5f)));
             trailer.behindJointPrefab = None();
-            trailer.lightsPrefab = None();
+            trailer.lightsPrefab = Piece(Lights("SemiTrailerLights"));
             trailer.serializedSettings = new SerializedSettings { CargoSettings = new CargoSettings { hasCargo = true }, hasGearbox = false };
             collection.Trailers.Add(trailer);
         }
@@ -98,6 +99,7 @@ namespace Host
             EngineSettings(car.Vpp, idleRpm: 800f, maxRpm: 6200f, torque: 250f, inertia: 0.2f, idleFuelRate: 0.15f);
             Gears(car.Vpp, 3.9f, new[] { 3.4f }, 3.6f, 2.1f, 1.4f, 1.05f, 0.85f, 0.7f);
             Brakes(car.Vpp, 1500f, 1500f, 0.012f);
+            car.Pieces.lightsPrefab = Piece(Lights("LeonLights"));
         }
 
         /// <summary>MERCEDES_CITARO: a city bus with an automatic gearbox, passenger doors and a wheelchair ramp.</summary>
@@ -622,7 +624,7 @@ namespace Host
             var body = new GameObject("Body");
             body.transform.SetParent(model.transform, false);
             var mesh = body.AddComponent<SkinnedMeshRenderer>();
-            var materials = new List<Material> { new Material(Shader.Find("Standard")) { name = "Paint" } };
+            var materials = new List<Material> { new Material(Shader.Find("Standard")) { name = "Paint" }, new Material(Shader.Find("Standard")) { name = "Lights" } };
             if (withCab)
             {
                 materials.Add(new Material(Shader.Find("SMK/Vehicles/GlassInterior")) { name = "Glass" });
@@ -664,6 +666,29 @@ namespace Host
             var wheel = Child(model, physicWheel.name + "Model", physicWheel.transform.localPosition);
             Child(wheel.gameObject, "Tyre", Vector3.zero);
             return new WheelsDescriptor.WheelDescriptor { wheel = wheel };
+        }
+
+        /// <summary>The light set of a vehicle: one light of each kind, and the lights material of its body.</summary>
+        private static GameObject Lights(string name)
+        {
+            var lights = new GameObject(name);
+            var descriptor = lights.AddComponent<VehicleLightsDescriptor>();
+            descriptor.materialNames = new[] { "Lights" };
+            Light[] One(string kind) => new[] { Child(lights, kind, Vector3.zero).gameObject.AddComponent<Light>() };
+            descriptor.positionLights = One("Position");
+            descriptor.beamLights = One("DippedBeam");
+            descriptor.fullBeamLights = One("FullBeam");
+            descriptor.rearFogLights = One("RearFog");
+            descriptor.frontFogLights = One("FrontFog");
+            descriptor.leftBlinkerLights = One("LeftBlinker");
+            descriptor.rightBlinkerLights = One("RightBlinker");
+            descriptor.rearGearLights = One("Reverse");
+            descriptor.brakeLights = One("Brake");
+            descriptor.rearEmergencyLights = new Light[0];
+            descriptor.rotatingLights = new Light[0];
+            descriptor.frontWorkLights = new Light[0];
+            descriptor.backWorkLights = new Light[0];
+            return lights;
         }
 
         /// <summary>A diesel fuel tank of the given capacity, full.</summary>

@@ -163,7 +163,7 @@ namespace Program.Tests
         public void TheTrucksWindshieldShowsTheRain()
         {
             var dynamics = Spawn("FreePractice", out var player);
-            var glass = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.materials[1];
+            var glass = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.materials[2];
             Assert.Equal(0f, glass.GetFloat("_Rain"));
 
             player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY);
