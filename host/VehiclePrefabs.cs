@@ -11,6 +11,7 @@ using UnityEngine.SceneManagement;
 using StandInEngine = UnityEngine.StandIn.Engine;
 using VehicleDynamics;
 using VehicleDynamics.Breakdown;
+using VehicleDynamics.ComponentBasedModel;
 using VehicleDynamics.Sensor;
 using VehicleFactory;
 using VehiclePhysics;
@@ -160,6 +161,9 @@ namespace Host
             Gears(forklift.Vpp, 12f, new[] { 4.5f }, 4.5f);
             Brakes(forklift.Vpp, 2500f, 2500f, 0.015f);
             forklift.Vpp.maxSteerAngle = 60f;
+            // Its inching pedal works the clutch: parts of the component-based model under the root.
+            forklift.Root.AddComponent<ClutchSystemAGX>();
+            forklift.Root.AddComponent<InchingPedal>();
 
             var fork = new GameObject("LindeH30Fork");
             var forks = new GameObject("Forks");

@@ -271,7 +271,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheForkliftRaisesItsForksAndTheirModelFollows()
+        public void TheForkliftRaisesItsForksAndTheirModelFollowsAndItsInchingPedalIsAPartOfIt()
         {
             var dynamics = Spawn("ForkliftPractice", out var player);
             StartEngine(dynamics);
@@ -284,6 +284,8 @@ namespace Program.Tests
 
             Assert.True(fork.Lift > 0.05f);
             Assert.True(model.position.y > height + 0.2f);
+            Assert.NotNull(dynamics.GetInteriorComponent<IInchingPedal>());
+            Assert.NotNull(dynamics.GetInteriorComponent<IClutch>());
         }
 
         [Fact]
