@@ -116,9 +116,12 @@ namespace VehiclePhysics
             }
             else
             {
-                // Torque converter / fluid coupling: the torque follows the slip between the engine and the drivetrain.
-                float coupling = 0.3f * engine.peakRpmTorque / Mathf.Max(engine.idleRpm * 2.0f * Mathf.PI / 60.0f, 1.0f);
-                float converterTorque = Mathf.Clamp(coupling * (omega - omegaDrivetrain), -engine.peakRpmTorque, engine.peakRpmTorque);
+                // Torque converter / fluid coupling: the torque grows with the square of the engine speed and falls as
+                // the drivetrain catches up with the engine (the engine gives its peak torque at the stall speed).
+                float stall = Mathf.Max(0.55f * engine.maxRpm * 2.0f * Mathf.PI / 60.0f, 1.0f);
+                float speedRatio = omega > 1.0f ? Mathf.Clamp(omegaDrivetrain / omega, -1.0f, 2.0f) : 1.0f;
+                float converterTorque = Mathf.Clamp(engine.peakRpmTorque * (omega / stall) * (omega / stall) * (1.0f - speedRatio),
+                    -engine.peakRpmTorque, engine.peakRpmTorque);
                 force = converterTorque * k;
                 m_engine.Turn(engineTorque - converterTorque, deltaTime);
                 newSpeed = Hold(v + force / mass * deltaTime, holdForce / mass, deltaTime);
