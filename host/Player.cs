@@ -132,7 +132,7 @@ namespace Host
             dataBusInstaller.dataBusService.AddComponent<LiveDataBusService>();
             context.Installers.Add(dataBusInstaller);
             var environmentInstaller = installers.AddComponent<EnvironmentInstaller>();
-            environmentInstaller.scenesData = BuildScenesData();
+            WorldScene.Build(environmentInstaller);
             environmentInstaller.settings._envEvents = Resources.CreatePrefab("EnvEvents");
             new GameObject("DustCloud").AddComponent<DustCloudEnvironment>().transform.SetParent(environmentInstaller.settings._envEvents.transform);
             context.Installers.Add(environmentInstaller);
@@ -177,25 +177,6 @@ namespace Host
             fsm.FsmVariables.GetFsmObject(Host.SimulatorFsm.SimulatorInfo).Value = BehindTheChecks;
             var trainingManager = Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0;
             fsm.Fsm.SetState(trainingManager ? Host.SimulatorFsm.ParseExercise : Host.SimulatorFsm.Mode);
-        }
-
-        /// <summary>
-        /// The scenery presets asset: its DEFAULT scenery with an environment preset for each kind of modifier.
-        /// </summary>
-        private static ScenesData BuildScenesData()
-        {
-            var environment = ScriptableObject.CreateInstance<EnvironmentSetting>();
-            foreach (EnvironmentParams.TModifiers modifier in Enum.GetValues(typeof(EnvironmentParams.TModifiers)))
-            {
-                if (modifier != EnvironmentParams.TModifiers.NONE)
-                {
-                    environment.Setting[modifier] = modifier == EnvironmentParams.TModifiers.FOG ? ScriptableObject.CreateInstance<FogModifier>() : ModifierEnvironment.Create(modifier);
-                }
-            }
-
-            var scenes = ScriptableObject.CreateInstance<ScenesData>();
-            typeof(ScenesLocalizedData).GetField("_envSetting", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(scenes.Data[0], environment);
-            return scenes;
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for Enviro - Sky and Weather's EnviroSky: the scene's sky and weather manager (a singleton set when it
-// wakes) with its current weather, the sun's light and the weather and thunder events; nothing is rendered.
+// wakes) with its time of day, its current weather, the sun's light and the weather and thunder events; nothing is
+// rendered.
 using UnityEngine;
 
 public class EnviroSky : MonoBehaviour
@@ -13,6 +14,9 @@ public class EnviroSky : MonoBehaviour
     public EnviroWeather Weather = new EnviroWeather();
 
     public EnviroVolumeLight directVolumeLight;
+
+    /// <summary>The sky's clock.</summary>
+    public EnviroTime GameTime = new EnviroTime();
 
     public event ZoneWeatherChanged OnZoneWeatherChanged;
 
@@ -39,6 +43,18 @@ public class EnviroSky : MonoBehaviour
         Weather.currentActiveWeatherPreset = preset;
         Weather.currentActiveZone = zone;
         OnZoneWeatherChanged?.Invoke(preset, zone);
+    }
+
+    /// <summary>
+    /// Sets the sky's clock (the sun follows it).
+    /// </summary>
+    public void SetTime(int year, int dayOfYear, int hour, int minute, int seconds)
+    {
+        GameTime.Years = year;
+        GameTime.Days = dayOfYear;
+        GameTime.Hours = hour;
+        GameTime.Minutes = minute;
+        GameTime.Seconds = seconds;
     }
 
     /// <summary>

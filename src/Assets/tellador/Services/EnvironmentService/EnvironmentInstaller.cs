@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TellaDor.Services.SceneryService;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using Zenject;
 
@@ -9,8 +10,12 @@ namespace TellaDor.Services.EnvironmentService
     /// <summary>
     /// Binds the environment of the scene: the scenery presets (SceneryService over the ScenesData asset), the
     /// environment's objects (EnvironmentComponents, made from the prefabs of the Settings), one modifiers manager
-    /// for each kind of modifier in the order of EnvironmentParams.TModifiers, and the EnvironmentService (a scene
-    /// service: the orchestrator calls its InitializeInScene after the SceneryService's).
+    /// for each kind of modifier in the order of EnvironmentParams.TModifiers (the fog's own: FogManagerSim on the
+    /// simulator, FogManagerPI where the fog is mirrored in a replay), the bridge to
+    /// the scenery's sky (EnviroSkyBridgeManager), the EnvironmentService (a scene service: the orchestrator calls its
+    /// InitializeInScene after the SceneryService's), and the physic environment that follows it (grounds and wind:
+    /// PhysicEnvironmentService, its ground manager made from groundMaterialManager, the exercise's wind through the
+    /// VehicleConfigurationParserService).
     /// </summary>
     public class EnvironmentInstaller : MonoInstaller
     {
@@ -41,6 +46,11 @@ namespace TellaDor.Services.EnvironmentService
         /// </summary>
         public ScenesData scenesData;
 
+        /// <summary>
+        /// Prefab of the grounds and wind of the scenery (ExtendedGroundMaterialManager with its DragForceManager).
+        /// </summary>
+        public GameObject groundMaterialManager;
+
         public override void InstallBindings()
         {
             Container.BindInstance(settings);
@@ -56,12 +66,34 @@ namespace TellaDor.Services.EnvironmentService
                 }
 
                 Container.Bind<IModifiersManager>().FromMethod(context =>
-                    context.Container.Instantiate<ModifiersManager>(new object[] { modifierType })).AsCached();
+                {
+                    Type managerType = ModifiersManagerType(modifierType, context.Container.Resolve<ISimulatorModes>());
+                    return (IModifiersManager)context.Container.Instantiate(managerType,
+                        managerType == typeof(ModifiersManager) ? new object[] { modifierType } : new object[0]);
+                }).AsCached();
             }
 
-            // The bridges to the sky and weather renderer are not part of these scripts: the service waits for none.
-            Container.Bind<List<IEnvironmentBridgeManager>>().FromInstance(new List<IEnvironmentBridgeManager>());
+            Container.Bind<IEnvironmentBridgeManager>().To<EnviroSkyBridgeManager>().AsSingle();
             Container.BindInterfacesTo<EnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+
+            Container.Bind<IVehicleConfigurationParserService>().To<VehicleConfigurationParserService>().AsSingle();
+            Container.BindFactory<ExtendedGroundMaterialManager, PhysicEnvironmentService.GroundFactory>().FromComponentInNewPrefab(groundMaterialManager);
+            Container.BindInterfacesTo<PhysicEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+
+        /// <summary>
+        /// The manager of a kind of modifier: the fog's is the simulator's, or in a replay the mirror of it that follows
+        /// the replayed vehicle's lights. The instructor's station keeps the plain manager of the fog until its vehicle
+        /// service gives the remote vehicle whose lights FogManagerPI follows (RemoteMotorVehicle).
+        /// </summary>
+        private static Type ModifiersManagerType(EnvironmentParams.TModifiers modifierType, ISimulatorModes simulatorModes)
+        {
+            if (modifierType != EnvironmentParams.TModifiers.FOG || simulatorModes.IsInstructorMode())
+            {
+                return typeof(ModifiersManager);
+            }
+
+            return simulatorModes.IsReplayMode() ? typeof(FogManagerPI) : typeof(FogManagerSim);
         }
     }
 }

@@ -21,6 +21,18 @@ namespace TellaDor.Services.EnvironmentService
         [Inject]
         protected INetworkMessageService _netMessage;
 
+        /// <summary>
+        /// The vehicles, whose lights the instructor's managers follow (FogManagerPI).
+        /// </summary>
+        [InjectOptional]
+        protected VehicleDynamics.IVehicleService _vehicleService;
+
+        /// <summary>
+        /// The replay, whose vehicle's lights the replay's managers follow (FogManagerPI).
+        /// </summary>
+        [InjectOptional]
+        protected ISceneReplayService _sceneReplayService;
+
         protected IModifierEnvironment _preset;
 
         protected ModifiersManager()

@@ -45,6 +45,7 @@ namespace TellaDor.Services
             {typeof (ISceneGUIService)},
             {typeof (IDataBusService)},
             {typeof (ISceneryService)},
+            {typeof (IPhysicEnvironmentService)},
             {typeof (IEnvironmentService)},
             {typeof (IGameObjectCreationService)},
             {typeof (ISpawnPointService)},

@@ -1,0 +1,274 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using AwesomeTechnologies.VegetationStudio;
+using AwesomeTechnologies.VegetationSystem;
+using TellaDor.Cargo;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.EnvironmentService.PostProcessing;
+using TellaDor.Services.EnvironmentService.Shadow;
+using TellaDor.Services.SceneryService;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using StandInEngine = UnityEngine.StandIn.Engine;
+
+namespace Host
+{
+    /// <summary>
+    /// The world of the exercises in its plainest working form: the scenery presets asset (ScenesData), the prefabs of
+    /// the environment's installer, and the content of each scenery's scene, built when the scene is loaded (Unity:
+    /// the scene's objects): its SceneryData, its sky (EnviroSky), its vegetation, its roads and the props that a
+    /// respawn puts back.
+    /// </summary>
+    public static class WorldScene
+    {
+        /// <summary>The sky's weather presets, by weather and intensity (EnviroSkySetting), and their fog.</summary>
+        private static readonly List<EnviroSkySetting.WeatherPreset> WeatherPresets = new List<EnviroSkySetting.WeatherPreset>();
+
+        public static void Build(EnvironmentInstaller installer)
+        {
+            var building = StandInEngine.BuildingAsset;
+            StandInEngine.BuildingAsset = true;
+            try
+            {
+                installer.scenesData = ScenesData();
+                installer.groundMaterialManager = GroundMaterialManager();
+                Prop<ConeDescriptor>(0.1f, 0.5f);
+            }
+            finally
+            {
+                StandInEngine.BuildingAsset = building;
+            }
+
+            SceneManager.sceneLoaded -= BuildScenery;
+            SceneManager.sceneLoaded += BuildScenery;
+        }
+
+        #region Presets
+
+        /// <summary>
+        /// The DEFAULT scenery's presets: the environment's (one modifier preset for each kind, of its own class), the
+        /// sky's, the traffic's, the post-processing's, the shadows' and the vegetation's.
+        /// </summary>
+        private static ScenesData ScenesData()
+        {
+            var environment = ScriptableObject.CreateInstance<EnvironmentSetting>();
+            foreach (EnvironmentParams.TModifiers modifier in Enum.GetValues(typeof(EnvironmentParams.TModifiers)))
+            {
+                if (modifier != EnvironmentParams.TModifiers.NONE)
+                {
+                    environment.Setting[modifier] = Modifier(modifier);
+                }
+            }
+
+            var vegetation = ScriptableObject.CreateInstance<VegetationSetting>();
+            vegetation.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.NONE)] = 0.5f;
+            vegetation.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.LOW)] = 0.3f;
+            vegetation.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.MODERATE)] = 0.6f;
+            vegetation.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.HIGH)] = 1f;
+            vegetation.simulationDensity = new VegetationSetting.VegetationDensity { treeDensity = 1f, plantDensity = 1f, grassDensity = 1f };
+            vegetation.simulationDistance = new VegetationSetting.VegetationDistance { vegetationDistance = 150f, treeDistance = 800f, billboardDistance = 2000f };
+            vegetation.vrDensity = new VegetationSetting.VegetationDensity { treeDensity = 0.6f, plantDensity = 0.5f, grassDensity = 0.4f };
+            vegetation.vrDistance = new VegetationSetting.VegetationDistance { vegetationDistance = 80f, treeDistance = 400f, billboardDistance = 1000f };
+
+            var scenes = ScriptableObject.CreateInstance<ScenesData>();
+            Set(scenes.Data[0], "_envSetting", environment);
+            Set(scenes.Data[0], "_enviroSkySettings", SkySetting());
+            Set(scenes.Data[0], "_trafficSetting", ScriptableObject.CreateInstance<TrafficSetting>());
+            Set(scenes.Data[0], "_postProcessingSetting", ScriptableObject.CreateInstance<PostProcessingSetting>());
+            Set(scenes.Data[0], "_shadowSetting", ScriptableObject.CreateInstance<ShadowSetting>());
+            Set(scenes.Data[0], "_vegetationSetting", vegetation);
+            return scenes;
+        }
+
+        /// <summary>
+        /// The preset of a kind of modifier: the fog's adds its own density and what the lights add or take away.
+        /// </summary>
+        private static ModifierEnvironment Modifier(EnvironmentParams.TModifiers modifier)
+        {
+            switch (modifier)
+            {
+                case EnvironmentParams.TModifiers.FOG:
+                    var fog = ScriptableObject.CreateInstance<FogModifier>();
+                    fog.DensityGlobalList[(int)DensityModifier.BASE] = 0.004f;
+                    fog.DensityGlobalList[(int)DensityModifier.ANTIFOG] = 0.001f;
+                    fog.DensityGlobalList[(int)DensityModifier.LIGHTS_UP] = 0.0005f;
+                    fog.DensityGlobalList[(int)DensityModifier.LIGHTS_LOW] = 0.0002f;
+                    return fog;
+                case EnvironmentParams.TModifiers.RAINY:
+                    return ScriptableObject.CreateInstance<RainyModifier>();
+                case EnvironmentParams.TModifiers.ICY:
+                    return ScriptableObject.CreateInstance<IcyModifier>();
+                case EnvironmentParams.TModifiers.HAIL:
+                    return ScriptableObject.CreateInstance<HailModifier>();
+                case EnvironmentParams.TModifiers.SNOW:
+                    return ScriptableObject.CreateInstance<SnowModifier>();
+                case EnvironmentParams.TModifiers.AQUAPLANING:
+                    return ScriptableObject.CreateInstance<AquaplaningModifier>();
+                case EnvironmentParams.TModifiers.OIL:
+                    return ScriptableObject.CreateInstance<OilModifier>();
+                case EnvironmentParams.TModifiers.DEGRADED_ASPHALT:
+                    return ScriptableObject.CreateInstance<DegradedAsphaltModifier>();
+                case EnvironmentParams.TModifiers.ICY_ADHERENCE:
+                    return ScriptableObject.CreateInstance<IcyAdherentModifier>();
+                default:
+                    return ModifierEnvironment.Create(modifier);
+            }
+        }
+
+        /// <summary>
+        /// The sky: a weather preset (with its fog) for each weather, two for the intensities of rain and snow, and the
+        /// hour of each time of day.
+        /// </summary>
+        private static EnviroSkySetting SkySetting()
+        {
+            WeatherPresets.Clear();
+            WeatherPreset("Clear Sky", EnvironmentParams.TWeather.SUNNY, EnvironmentParams.TIntensity.NONE, 0.0001f);
+            WeatherPreset("Cloudy", EnvironmentParams.TWeather.CLOUDY, EnvironmentParams.TIntensity.NONE, 0.0003f);
+            WeatherPreset("Light Rain", EnvironmentParams.TWeather.RAINY, EnvironmentParams.TIntensity.LOW, 0.0006f);
+            WeatherPreset("Heavy Rain", EnvironmentParams.TWeather.RAINY, EnvironmentParams.TIntensity.HIGH, 0.0012f);
+            WeatherPreset("Icy", EnvironmentParams.TWeather.ICY, EnvironmentParams.TIntensity.NONE, 0.0004f);
+            WeatherPreset("Hail", EnvironmentParams.TWeather.HAIL, EnvironmentParams.TIntensity.NONE, 0.0008f);
+            WeatherPreset("Light Snow", EnvironmentParams.TWeather.SNOW, EnvironmentParams.TIntensity.LOW, 0.0008f);
+            WeatherPreset("Heavy Snow", EnvironmentParams.TWeather.SNOW, EnvironmentParams.TIntensity.HIGH, 0.0016f);
+
+            var sky = ScriptableObject.CreateInstance<EnviroSkySetting>();
+            sky.weatherPresets.AddRange(WeatherPresets);
+            sky.daytimeHours.Add(new EnviroSkySetting.DaytimeHour { daytime = EnvironmentParams.TDaytime.DAWN, hour = 7 });
+            sky.daytimeHours.Add(new EnviroSkySetting.DaytimeHour { daytime = EnvironmentParams.TDaytime.DAY, hour = 12 });
+            sky.daytimeHours.Add(new EnviroSkySetting.DaytimeHour { daytime = EnvironmentParams.TDaytime.DUSK, hour = 19 });
+            sky.daytimeHours.Add(new EnviroSkySetting.DaytimeHour { daytime = EnvironmentParams.TDaytime.NIGHT, hour = 23 });
+            return sky;
+        }
+
+        private static void WeatherPreset(string name, EnvironmentParams.TWeather weather, EnvironmentParams.TIntensity intensity, float fogDensity)
+        {
+            var preset = ScriptableObject.CreateInstance<EnviroWeatherPreset>();
+            preset.name = name;
+            preset.fogDensity = fogDensity;
+            WeatherPresets.Add(new EnviroSkySetting.WeatherPreset { weather = weather, intensity = intensity, preset = preset });
+        }
+
+        #endregion
+
+        #region Prefabs
+
+        /// <summary>
+        /// The grounds and wind of a scenery: asphalt (and the degraded asphalt that replaces it), dirt and gravel, each
+        /// with its grip in the wet and on ice, and the wind that pushes the vehicles.
+        /// </summary>
+        private static GameObject GroundMaterialManager()
+        {
+            var prefab = Resources.CreatePrefab("Environment/GroundMaterialManager");
+            var manager = prefab.AddComponent<ExtendedGroundMaterialManager>();
+            Ground(manager, "Asphalt", 1f, 0.7f, 0.15f);
+            Ground(manager, "DegradedAsphalt", 0.8f, 0.55f, 0.12f);
+            Ground(manager, "Dirt", 0.7f, 0.45f, 0.15f);
+            Ground(manager, "Gravel", 0.75f, 0.6f, 0.2f);
+            prefab.AddComponent<DragForceManager>();
+            return prefab;
+        }
+
+        private static void Ground(ExtendedGroundMaterialManager manager, string name, float dry, float wet, float icy)
+        {
+            var ground = manager.GetExtendedGroundMaterial(name);
+            ground.weatherData.dryGrip = dry;
+            ground.weatherData.wetGrip = wet;
+            ground.weatherData.icyGrip = icy;
+        }
+
+        /// <summary>
+        /// A movable prop of the scenery's catalogue (its descriptor names its prefab, e.g. "ConeAGX_PF"): a body that
+        /// can be knocked over and that a respawn puts back (StatefulGODescriptor).
+        /// </summary>
+        private static GameObject Prop<T>(float mass, float height) where T : Component
+        {
+            var prefab = new GameObject("Prop");
+            var descriptor = prefab.AddComponent<T>() as Tellador.DynamicObject.Descriptors.BaseDynamicObjectDescriptor;
+            prefab.name = descriptor.PrefabName;
+            Resources.Register("Props/" + prefab.name, prefab);
+            prefab.AddComponent<Rigidbody>().mass = mass;
+            prefab.AddComponent<BoxCollider>().size = new Vector3(0.3f, height, 0.3f);
+            prefab.AddComponent<StatefulGODescriptor>();
+            return prefab;
+        }
+
+        #endregion
+
+        #region Sceneries
+
+        private static void BuildScenery(Scene scene, LoadSceneMode mode)
+        {
+            switch (scene.name)
+            {
+                case "Testland":
+                    Testland();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// The road scenery: a kilometre of asphalt around the spawn points, the sky, the vegetation, and a line of
+        /// cones along the road.
+        /// </summary>
+        private static void Testland()
+        {
+            var road = new GameObject("Road");
+            var collider = road.AddComponent<BoxCollider>();
+            collider.size = new Vector3(1000f, 0.2f, 1000f);
+            collider.center = new Vector3(0f, -0.1f, 0f);
+            collider.sharedMaterial = new PhysicMaterial("Asphalt");
+            SceneryData(500f, collider.sharedMaterial);
+            Sky();
+            Vegetation();
+            for (int i = 0; i < 5; i++)
+            {
+                UnityEngine.Object.Instantiate((GameObject)Resources.Load("Props/ConeAGX_PF"), new Vector3(4f, 0f, 20f + 5f * i), Quaternion.identity);
+            }
+        }
+
+        private static void SceneryData(float radius, params PhysicMaterial[] allowedGrounds)
+        {
+            var data = new GameObject("SceneryData").AddComponent<SceneryData>();
+            data.SceneryRadius = radius;
+            data.allowedGrounds = allowedGrounds;
+        }
+
+        /// <summary>
+        /// The scenery's sky and weather (EnviroSky, the singleton that the environment's bridge and fog drive): its
+        /// sun, its weather zone and a clear sky.
+        /// </summary>
+        private static void Sky()
+        {
+            var sky = new GameObject("EnviroSky");
+            var enviroSky = sky.AddComponent<EnviroSky>();
+            var sun = new GameObject("Sun");
+            sun.transform.SetParent(sky.transform);
+            enviroSky.directVolumeLight = sun.AddComponent<EnviroVolumeLight>();
+            enviroSky.directVolumeLight.Light = sun.AddComponent<Light>();
+            var zone = new GameObject("EnviroZone");
+            zone.transform.SetParent(sky.transform);
+            enviroSky.Weather.currentActiveZone = zone.AddComponent<EnviroZone>();
+            enviroSky.Weather.currentActiveWeatherPreset = WeatherPresets[0].preset;
+        }
+
+        /// <summary>
+        /// The scenery's vegetation (Vegetation Studio Pro): one vegetation system.
+        /// </summary>
+        private static void Vegetation()
+        {
+            var manager = new GameObject("VegetationStudioManager").AddComponent<VegetationStudioManager>();
+            var system = new GameObject("VegetationSystemPro").AddComponent<VegetationSystemPro>();
+            system.transform.SetParent(manager.transform);
+            manager.VegetationSystemList.Add(system);
+        }
+
+        #endregion
+
+        private static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+        }
+    }
+}
