@@ -35,5 +35,23 @@ namespace Program.Tests
             Assert.Equal(0.85f, asphalt.CurrentGrip, 3);
             Assert.Equal(Vector3.right * 37f, wind.mainVelocity);
         }
+
+        [Fact]
+        public void ARespawnPutsTheKnockedConesBack()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var cone = Object.FindObjectsOfType<StatefulGODescriptor>().OrderBy(c => c.transform.position.z).First();
+            var place = cone.transform.position;
+            cone.transform.position += new Vector3(1.5f, 0f, 2f);
+            cone.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+            cone.GetComponent<Rigidbody>().velocity = Vector3.forward;
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(2);
+
+            Assert.Equal(place, cone.transform.position);
+            Assert.Equal(Quaternion.identity, cone.transform.rotation);
+            Assert.Equal(Vector3.zero, cone.GetComponent<Rigidbody>().velocity);
+        }
     }
 }

@@ -60,18 +60,18 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Instantiate(original, position, rotation, null);
+        // The copy is placed before it wakes, as Unity does: its Awake sees its position
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
         {
-            var copy = Instantiate(original, parent, false);
-            var t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
+            return Instantiate(original, parent, false, t => { t.position = position; t.rotation = rotation; });
         }
 
         public static Object Instantiate(Object original) => Instantiate(original, null, false);
         public static Object Instantiate(Object original, Transform parent) => Instantiate(original, parent, false);
 
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Instantiate(original, parent, instantiateInWorldSpace, null);
+
+        static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace, Action<Transform> place)
         {
             if (!IsAlive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject sourceGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -84,6 +84,7 @@ namespace UnityEngine
 
             var copy = GameObject.CloneHierarchy(sourceGo, parent, instantiateInWorldSpace);
             copy.name = sourceGo.name + "(Clone)";
+            place?.Invoke(copy.transform);
             copy.ActivateClone();
             if (original is Component c)
             {

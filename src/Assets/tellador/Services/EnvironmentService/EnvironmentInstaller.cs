@@ -79,6 +79,15 @@ namespace TellaDor.Services.EnvironmentService
             Container.Bind<IVehicleConfigurationParserService>().To<VehicleConfigurationParserService>().AsSingle();
             Container.BindFactory<ExtendedGroundMaterialManager, PhysicEnvironmentService.GroundFactory>().FromComponentInNewPrefab(groundMaterialManager);
             Container.BindInterfacesTo<PhysicEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+            InstallWorld();
+        }
+
+        /// <summary>
+        /// The world of the exercise around the environment: the scene's props that a respawn puts back.
+        /// </summary>
+        private void InstallWorld()
+        {
+            Container.BindInterfacesTo<StatefulGOsService>().AsSingle();
         }
 
         /// <summary>

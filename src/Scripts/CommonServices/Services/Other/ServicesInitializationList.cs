@@ -50,6 +50,7 @@ namespace TellaDor.Services
             {typeof (IGameObjectCreationService)},
             {typeof (ISpawnPointService)},
             {typeof (VehicleDynamics.IVehicleService)},
+            {typeof (IStatefulGOsService)},
             {typeof (IRecordService)},
         };
     }
