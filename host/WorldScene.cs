@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using AwesomeTechnologies.VegetationStudio;
 using AwesomeTechnologies.VegetationSystem;
+using minimap;
 using TellaDor.Cargo;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
@@ -11,6 +12,7 @@ using TellaDor.Services.EnvironmentService.Shadow;
 using TellaDor.Services.SceneryService;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using StandInEngine = UnityEngine.StandIn.Engine;
 
 namespace Host
@@ -34,6 +36,7 @@ namespace Host
             {
                 installer.scenesData = ScenesData();
                 installer.groundMaterialManager = GroundMaterialManager();
+                installer.minimap = Minimap();
                 Prop<ConeDescriptor>(0.1f, 0.5f);
             }
             finally
@@ -179,6 +182,28 @@ namespace Host
         }
 
         /// <summary>
+        /// The minimap: its service, its camera (LogicMinimap) and the prefab of its icons (a MinimapItem that draws
+        /// an Image).
+        /// </summary>
+        private static GameObject Minimap()
+        {
+            var prefab = Resources.CreatePrefab("Minimap/Minimap");
+            var service = prefab.AddComponent<MiniMapService>();
+            var logic = prefab.AddComponent<LogicMinimap>();
+            var camera = new GameObject("MinimapCamera");
+            camera.transform.SetParent(prefab.transform);
+            logic.MinimapCamera = camera.AddComponent<Camera>();
+            var icon = Resources.CreatePrefab("Minimap/MinimapIcon");
+            icon.AddComponent<RectTransform>();
+            icon.AddComponent<Image>();
+            var item = Resources.CreatePrefab("Minimap/MinimapItem").AddComponent<MinimapItem>();
+            Set(item, "_graphicPrefab", icon);
+            Set(service, "miniMap", logic);
+            Set(service, "itemPrefab", item);
+            return prefab;
+        }
+
+        /// <summary>
         /// A movable prop of the scenery's catalogue (its descriptor names its prefab, e.g. "ConeAGX_PF"): a body that
         /// can be knocked over and that a respawn puts back (StatefulGODescriptor).
         /// </summary>
@@ -222,10 +247,21 @@ namespace Host
             SceneryData(500f, collider.sharedMaterial);
             Sky();
             Vegetation();
+            PointOfInterest("Workshop", new Vector3(100f, 0f, 100f), Color.yellow);
             for (int i = 0; i < 5; i++)
             {
                 UnityEngine.Object.Instantiate((GameObject)Resources.Load("Props/ConeAGX_PF"), new Vector3(4f, 0f, 20f + 5f * i), Quaternion.identity);
             }
+        }
+
+        /// <summary>
+        /// A place that the minimap marks with an icon of its colour.
+        /// </summary>
+        private static void PointOfInterest(string name, Vector3 position, Color color)
+        {
+            var point = new GameObject(name);
+            point.transform.position = position;
+            Set(point.AddComponent<PointOfInterestDescriptor>(), "_itemInfo", new bl_MMItemInfo { Position = position, Color = color, Size = 16f });
         }
 
         private static void SceneryData(float radius, params PhysicMaterial[] allowedGrounds)

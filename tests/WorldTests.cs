@@ -1,7 +1,10 @@
 using System.Linq;
+using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
+using VehicleDynamics;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Engine = UnityEngine.StandIn.Engine;
 
@@ -52,6 +55,31 @@ namespace Program.Tests
             Assert.Equal(place, cone.transform.position);
             Assert.Equal(Quaternion.identity, cone.transform.rotation);
             Assert.Equal(Vector3.zero, cone.GetComponent<Rigidbody>().velocity);
+        }
+    
+        [Fact]
+        public void TheMinimapShowsTheVehicleWhereItIsAndThePointsOfInterest()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            // The HUD's minimap panel, as the in-game screen shows it: its canvas is 200 x 200.
+            var panel = new GameObject("MinimapPanel");
+            var descriptor = panel.AddComponent<HDES_IG_MinimapPanel>();
+            descriptor.miniMapCanvas = new GameObject("MinimapCanvas").AddComponent<Canvas>();
+            var canvas = descriptor.miniMapCanvas.gameObject.AddComponent<RectTransform>();
+            canvas.sizeDelta = new Vector2(200f, 200f);
+            player.Container.InstantiateComponent<HCOM_IG_MinimapPanel>(panel).InitializeComponent(null, descriptor);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(10);
+
+            var icons = canvas.GetComponentsInChildren<Image>().Select(i => i.GetComponent<RectTransform>()).ToList();
+            Assert.Equal(2, icons.Count);
+            Assert.Contains(icons, i => (i.anchoredPosition - new Vector2(20f, 20f)).magnitude < 0.1f);
+            var truck = player.Container.Resolve<IVehicleService>().MainVehicle.Transform;
+            var where = new Vector2(truck.position.x, truck.position.z) / 5f;
+            Assert.True((where - new Vector2(40f, 10f)).magnitude < 1f);
+            var vehicle = icons.Single(i => (i.anchoredPosition - where).magnitude < 0.1f);
+            Assert.Equal(360f - truck.eulerAngles.y, vehicle.eulerAngles.z, 1);
         }
     }
 }

@@ -24,12 +24,10 @@ namespace UnityEngine
             return new Ray(transform.position + direction * nearClipPlane, direction);
         }
 
-        // Perspective projection of a world point: x, y in 0..1 across the camera's view, z its distance in front of the camera
+        // Perspective projection of a world point: x, y in 0..1 across the camera's view (of its aspect), z its distance in front of the camera
         public Vector3 WorldToViewportPoint(Vector3 position)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            float width = Screen.width * rect.width, height = Screen.height * rect.height;
-            float aspect = height > 0f ? width / height : 1f;
             float tanHalf = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
             float z = Mathf.Abs(local.z) < 1e-6f ? 1e-6f : local.z;
             return new Vector3(0.5f + local.x / (z * tanHalf * aspect) * 0.5f, 0.5f + local.y / (z * tanHalf) * 0.5f, local.z);

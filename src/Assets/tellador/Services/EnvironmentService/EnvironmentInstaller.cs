@@ -51,6 +51,11 @@ namespace TellaDor.Services.EnvironmentService
         /// </summary>
         public GameObject groundMaterialManager;
 
+        /// <summary>
+        /// Prefab of the minimap (MiniMapService with its LogicMinimap camera and its icons' prefab).
+        /// </summary>
+        public GameObject minimap;
+
         public override void InstallBindings()
         {
             Container.BindInstance(settings);
@@ -83,11 +88,12 @@ namespace TellaDor.Services.EnvironmentService
         }
 
         /// <summary>
-        /// The world of the exercise around the environment: the scene's props that a respawn puts back.
+        /// The world of the exercise around the environment: the scene's props that a respawn puts back, the minimap.
         /// </summary>
         private void InstallWorld()
         {
             Container.BindInterfacesTo<StatefulGOsService>().AsSingle();
+            Container.BindInterfacesTo<MiniMapService>().FromComponentInNewPrefab(minimap).AsSingle();
         }
 
         /// <summary>
