@@ -132,7 +132,7 @@ namespace Host
             dataBusInstaller.dataBusService.AddComponent<LiveDataBusService>();
             context.Installers.Add(dataBusInstaller);
             var environmentInstaller = installers.AddComponent<EnvironmentInstaller>();
-            WorldScene.Build(environmentInstaller);
+            WorldScene.Build(simulatorInstaller, environmentInstaller);
             environmentInstaller.settings._envEvents = Resources.CreatePrefab("EnvEvents");
             new GameObject("DustCloud").AddComponent<DustCloudEnvironment>().transform.SetParent(environmentInstaller.settings._envEvents.transform);
             context.Installers.Add(environmentInstaller);

@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using AwesomeTechnologies.VegetationStudio;
 using AwesomeTechnologies.VegetationSystem;
 using minimap;
+using ResourceSystem.AssetBundleSystem;
 using TellaDor.Cargo;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
@@ -28,7 +31,7 @@ namespace Host
         /// <summary>The sky's weather presets, by weather and intensity (EnviroSkySetting), and their fog.</summary>
         private static readonly List<EnviroSkySetting.WeatherPreset> WeatherPresets = new List<EnviroSkySetting.WeatherPreset>();
 
-        public static void Build(EnvironmentInstaller installer)
+        public static void Build(SimulatorInstaller simulatorInstaller, EnvironmentInstaller installer)
         {
             var building = StandInEngine.BuildingAsset;
             StandInEngine.BuildingAsset = true;
@@ -37,7 +40,8 @@ namespace Host
                 installer.scenesData = ScenesData();
                 installer.groundMaterialManager = GroundMaterialManager();
                 installer.minimap = Minimap();
-                Prop<ConeDescriptor>(0.1f, 0.5f);
+                simulatorInstaller.AssetBundleSystemPrefab = AssetBundleSystem();
+                Bundles();
             }
             finally
             {
@@ -204,6 +208,54 @@ namespace Host
         }
 
         /// <summary>
+        /// The asset-bundle system of the player: the bundles are in StreamingAssets, whose main bundle holds the
+        /// manifest; the map of what each bundle holds is made from the bundles the manifest lists.
+        /// </summary>
+        private static GameObject AssetBundleSystem()
+        {
+            var prefab = Resources.CreatePrefab("AssetBundleSystem");
+            prefab.AddComponent<AssetBundleManager>();
+            prefab.AddComponent<ManifestManager>().manifestPath = "StreamingAssets";
+            prefab.AddComponent<AssetBundleMap>().useStreamingAssets = true;
+            prefab.AddComponent<LoadManager>();
+            prefab.AddComponent<VariantManager>();
+            prefab.AddComponent<AssetBundleLoaderRaw>().useStreamingAssets = true;
+            return prefab;
+        }
+
+        /// <summary>
+        /// What the bundle build writes to StreamingAssets: the props of the catalogue, each scenery's scene (which
+        /// needs the props) and the main bundle with the manifest.
+        /// </summary>
+        private static void Bundles()
+        {
+            var manifest = new AssetBundleManifest { name = "AssetBundleManifest" };
+            Bundle(manifest, "props", Assets("Assets/Props", Prop<ConeDescriptor>(0.1f, 0.5f)));
+            Bundle(manifest, "testland", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Testland.unity" }, "props");
+            AssetBundle.Register(Path.Combine(Application.streamingAssetsPath, "StreamingAssets"), Assets(string.Empty, manifest));
+        }
+
+        /// <summary>Assets by their paths in the project: the folder and the asset's name, with its file extension.</summary>
+        private static Dictionary<string, UnityEngine.Object> Assets(string folder, params UnityEngine.Object[] assets)
+        {
+            return assets.ToDictionary(a => Path.Combine(folder, a.name + (a is GameObject ? ".prefab" : ".asset")).Replace('\\', '/'), a => a);
+        }
+
+        private static void Bundle(AssetBundleManifest manifest, string name, Dictionary<string, UnityEngine.Object> assets, string[] scenes = null, params string[] dependencies)
+        {
+            manifest.AddBundle(name, dependencies);
+            AssetBundle.Register(Path.Combine(Application.streamingAssetsPath, name), assets, scenes);
+        }
+
+        /// <summary>
+        /// A prop of the bundles' catalogue, by the name of its prefab.
+        /// </summary>
+        private static GameObject LoadedProp(string prefabName)
+        {
+            return AssetBundle.GetAllLoadedAssetBundles().Single(b => b.name == "props").LoadAsset<GameObject>(prefabName);
+        }
+
+        /// <summary>
         /// A movable prop of the scenery's catalogue (its descriptor names its prefab, e.g. "ConeAGX_PF"): a body that
         /// can be knocked over and that a respawn puts back (StatefulGODescriptor).
         /// </summary>
@@ -212,7 +264,6 @@ namespace Host
             var prefab = new GameObject("Prop");
             var descriptor = prefab.AddComponent<T>() as Tellador.DynamicObject.Descriptors.BaseDynamicObjectDescriptor;
             prefab.name = descriptor.PrefabName;
-            Resources.Register("Props/" + prefab.name, prefab);
             prefab.AddComponent<Rigidbody>().mass = mass;
             prefab.AddComponent<BoxCollider>().size = new Vector3(0.3f, height, 0.3f);
             prefab.AddComponent<StatefulGODescriptor>();
@@ -250,7 +301,7 @@ namespace Host
             PointOfInterest("Workshop", new Vector3(100f, 0f, 100f), Color.yellow);
             for (int i = 0; i < 5; i++)
             {
-                UnityEngine.Object.Instantiate((GameObject)Resources.Load("Props/ConeAGX_PF"), new Vector3(4f, 0f, 20f + 5f * i), Quaternion.identity);
+                UnityEngine.Object.Instantiate(LoadedProp("ConeAGX_PF"), new Vector3(4f, 0f, 20f + 5f * i), Quaternion.identity);
             }
         }
 

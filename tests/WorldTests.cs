@@ -3,6 +3,7 @@ using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using VehicleDynamics;
+using Rewired;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -80,6 +81,23 @@ namespace Program.Tests
             Assert.True((where - new Vector2(40f, 10f)).magnitude < 1f);
             var vehicle = icons.Single(i => (i.anchoredPosition - where).magnitude < 0.1f);
             Assert.Equal(360f - truck.eulerAngles.y, vehicle.eulerAngles.z, 1);
+        }
+    
+        [Fact]
+        public void TheSceneryComesFromItsBundleWithThePropsItNeedsAndTheyAreUnloadedWithTheExercise()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var bundles = player.Container.Resolve<IBundleService>();
+            Assert.Equal(new[] { "props", "testland" }, bundles.GetLoadedAssetBundlesName().OrderBy(b => b));
+            Object cone = null;
+            bundles.LoadAsset("assets/props/coneagx_pf.prefab", asset => cone = asset);
+            Assert.NotNull(((GameObject)cone).GetComponent<TellaDor.Cargo.ConeDescriptor>());
+
+            BehindTheChecks.RunTo(player, Host.SimulatorFsm.Exercise);
+            ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+            BehindTheChecks.RunTo(player, Host.SimulatorFsm.Results, 600);
+
+            Assert.Empty(bundles.GetLoadedAssetBundlesName());
         }
     }
 }

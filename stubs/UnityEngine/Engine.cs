@@ -40,6 +40,7 @@ namespace UnityEngine.StandIn
             objects.Clear(); awoken.Clear(); enabledSent.Clear(); started.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear();
             Time.Reset();
             Application.ResetQuit();
+            AssetBundle.UnloadAllAssetBundles(true);
         }
 
         /// <summary>Runs the given number of frames.</summary>

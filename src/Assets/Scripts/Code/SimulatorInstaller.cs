@@ -46,6 +46,12 @@ public class SimulatorInstaller : MonoInstaller
     /// </summary>
     public GameObject VehicleDatabasePrefab;
 
+    /// <summary>
+    /// Prefab of the asset-bundle system (AssetBundleManager, its load, manifest, map and variant managers, and the
+    /// raw loader of the bundle folder).
+    /// </summary>
+    public GameObject AssetBundleSystemPrefab;
+
     public override void InstallBindings()
     {
         InstallGlobalServices();
@@ -54,6 +60,20 @@ public class SimulatorInstaller : MonoInstaller
         InstallCore();
         InstallInstructor();
         InstallVehicle();
+        InstallBundles();
+    }
+
+    /// <summary>
+    /// The asset-bundle system behind the bundle service: one instance of its prefab gives every part.
+    /// </summary>
+    private void InstallBundles()
+    {
+        Container.Bind<ResourceSystem.AssetBundleSystem.IResourceManager>().To<ResourceSystem.AssetBundleSystem.AssetBundleManager>().FromComponentInNewPrefab(AssetBundleSystemPrefab).AsSingle();
+        Container.BindInterfacesTo<ResourceSystem.AssetBundleSystem.ManifestManager>().FromComponentInNewPrefab(AssetBundleSystemPrefab).AsSingle();
+        Container.BindInterfacesTo<ResourceSystem.AssetBundleSystem.AssetBundleMap>().FromComponentInNewPrefab(AssetBundleSystemPrefab).AsSingle();
+        Container.BindInterfacesTo<ResourceSystem.AssetBundleSystem.LoadManager>().FromComponentInNewPrefab(AssetBundleSystemPrefab).AsSingle();
+        Container.BindInterfacesTo<ResourceSystem.AssetBundleSystem.VariantManager>().FromComponentInNewPrefab(AssetBundleSystemPrefab).AsSingle();
+        Container.BindInterfacesTo<ResourceSystem.AssetBundleSystem.AssetBundleLoaderRaw>().FromComponentInNewPrefab(AssetBundleSystemPrefab).AsSingle();
     }
 
     /// <summary>

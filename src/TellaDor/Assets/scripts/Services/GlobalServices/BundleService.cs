@@ -4,13 +4,17 @@ namespace TellaDor.Services
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using ResourceSystem.AssetBundleSystem;
     using UnityEngine;
+    using Zenject;
 
     /// <summary>
-    /// Bundle service: keeps which asset bundles are loaded and serves their assets.
-    /// A bundle's assets are found under the Resources folder of the bundle's name (an asset also by its own name);
-    /// a scene's bundle is "[scene].unity", and the scene itself is loaded by whoever asked for its bundle
-    /// (IGlobalSceneryService) once the bundle reports FINISHED.
+    /// Bundle service: the simulator's front to the asset-bundle system (IResourceManager, the AssetBundleManager with
+    /// its manifest, map, variant and load managers), which it starts with the global services. A scene's bundle is
+    /// the one the bundle map says holds the scene, loaded with its dependencies; the scene itself is loaded by
+    /// whoever asked for its bundle (IGlobalSceneryService) once the bundle reports FINISHED. The bundles loaded for an
+    /// exercise's scenes (after InitBundlesForScene) are one cache depth, unloaded together by UnloadBundles. An asset
+    /// that no bundle holds is looked up among the Resources (by its path, then by its name).
     /// </summary>
     public class BundleService : MonoBehaviour, IBundleService
     {
@@ -26,16 +30,6 @@ namespace TellaDor.Services
 
         #endregion
 
-        #region Serialized properties
-
-        /// <summary>
-        /// Scenes held by the scene bundles (the bundle manifest's scene list). A scenery's localized scenes are
-        /// the ones named after it: "[scenery]_[part]" (lighting, occlusion, zones...).
-        /// </summary>
-        public List<string> bundledScenes = new List<string>();
-
-        #endregion
-
         #region Private Properties
 
         private const string LOG_TAG = "Bundle Service";
@@ -43,13 +37,8 @@ namespace TellaDor.Services
 
         readonly TellaDor.Log.IExtendedLogger logger = Singleton<TellaDor.Log.LogManager>.Instance.GetLogger();
 
-        /// <summary>Loaded bundles, in load order, with the assets taken from each.</summary>
-        private readonly Dictionary<string, List<UnityEngine.Object>> loadedBundles = new Dictionary<string, List<UnityEngine.Object>>();
-        private readonly List<string> loadOrder = new List<string>();
-
-        /// <summary>Bundles loaded for the current scene (since InitBundlesForScene), unloaded by UnloadBundles.</summary>
-        private readonly List<string> sceneBundles = new List<string>();
-        private bool loadingForScene;
+        [Inject]
+        private IResourceManager resourceManager;
 
         private string latestVersion;
 
@@ -64,6 +53,7 @@ namespace TellaDor.Services
 
         public void GlobalInitialization()
         {
+            resourceManager.Initialize();
             latestVersion = ReadLatestVersion();
             logger.Log(LOG_TAG, "Bundles version " + latestVersion);
             IsServiceReady = true;
@@ -164,11 +154,7 @@ namespace TellaDor.Services
                 return;
             }
 
-            string bundle = BundleName(bundleName);
-            UnityEngine.Object[] assets = Resources.LoadAll(bundleName);
-            MarkLoaded(bundle);
-            loadedBundles[bundle].AddRange(assets.Where(a => !loadedBundles[bundle].Contains(a)));
-
+            UnityEngine.Object[] assets = resourceManager.LoadAllObjectsFromBundle(BundleName(bundleName));
             if (onLoad != null)
             {
                 onLoad(assets);
@@ -176,8 +162,8 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// Bundle asset names are file names ("Folder/name.prefab", often lower case); Resources paths have no
-        /// extension. Looks the asset up by its path, then by its name among every asset.
+        /// Bundle asset names are file names ("Folder/name.prefab", often lower case): the bundle that the map says
+        /// holds the asset gives it; else the Resources, by its path (without extension) and then by its name.
         /// </summary>
         private UnityEngine.Object FindAsset(string name)
         {
@@ -186,8 +172,14 @@ namespace TellaDor.Services
                 return null;
             }
 
+            var asset = resourceManager.Load<UnityEngine.Object>(name);
+            if (asset != null)
+            {
+                return asset;
+            }
+
             string path = WithoutExtension(name);
-            var asset = Resources.Load(path);
+            asset = Resources.Load(path);
             if (asset != null)
             {
                 return asset;
@@ -211,11 +203,6 @@ namespace TellaDor.Services
 
         public void LoadScene(string sceneName, Action<string, BundleLoadStatus> onStatusChanged)
         {
-            foreach (var bundle in loadOrder.Where(IsSceneBundle).ToList())
-            {
-                UnloadBundle(bundle, true);
-            }
-
             LoadBundleOfScene(sceneName, onStatusChanged);
         }
 
@@ -233,6 +220,9 @@ namespace TellaDor.Services
             }
         }
 
+        /// <summary>
+        /// The scenes of the bundles named after the scenery: "[scenery]_[part]" (lighting, occlusion, zones...).
+        /// </summary>
         public string[] GetLocalizatedScenes(string name, LoadFromSource loadSceneFrom = LoadFromSource.Bundle)
         {
             if (string.IsNullOrEmpty(name))
@@ -241,10 +231,7 @@ namespace TellaDor.Services
             }
 
             string scenery = SceneName(name);
-            return bundledScenes
-                .Where(scene => !string.IsNullOrEmpty(scene))
-                .Select(SceneName)
-                .Where(scene => scene.StartsWith(scenery + "_", StringComparison.OrdinalIgnoreCase))
+            return resourceManager.GetScenesFilterByName(scene => scene.StartsWith(scenery + "_", StringComparison.OrdinalIgnoreCase))
                 .Distinct()
                 .ToArray();
         }
@@ -253,39 +240,28 @@ namespace TellaDor.Services
         {
             if (!string.IsNullOrEmpty(sceneName))
             {
-                UnloadBundle(SceneBundleName(sceneName), true);
+                resourceManager.UnloadBundleThatContainsScene(SceneName(sceneName));
             }
         }
 
         private void LoadBundleOfScene(string sceneName, Action<string, BundleLoadStatus> onStatusChanged)
         {
-            string bundle = SceneBundleName(sceneName);
-            RaiseStatus(sceneName, bundle, BundleLoadStatus.STARTED, onStatusChanged);
-            MarkLoaded(bundle);
-            RaiseStatus(sceneName, bundle, BundleLoadStatus.FINISHED, onStatusChanged);
+            RaiseStatus(sceneName, BundleLoadStatus.STARTED, onStatusChanged);
+            resourceManager.LoadBundleThatContainsScene(SceneName(sceneName));
+            RaiseStatus(sceneName, BundleLoadStatus.FINISHED, onStatusChanged);
         }
 
-        private void RaiseStatus(string sceneName, string bundle, BundleLoadStatus status, Action<string, BundleLoadStatus> onStatusChanged)
+        private void RaiseStatus(string sceneName, BundleLoadStatus status, Action<string, BundleLoadStatus> onStatusChanged)
         {
             if (OnLoadingBundle != null)
             {
-                OnLoadingBundle(bundle, status);
+                OnLoadingBundle(BundleName(SceneName(sceneName)) + SCENE_EXTENSION, status);
             }
 
             if (onStatusChanged != null)
             {
                 onStatusChanged(sceneName, status);
             }
-        }
-
-        private bool IsSceneBundle(string bundle)
-        {
-            return bundle.EndsWith(SCENE_EXTENSION, StringComparison.Ordinal);
-        }
-
-        private static string SceneBundleName(string sceneName)
-        {
-            return BundleName(SceneName(sceneName)) + SCENE_EXTENSION;
         }
 
         private static string SceneName(string scene)
@@ -305,7 +281,7 @@ namespace TellaDor.Services
 
         public string[] GetLoadedAssetBundlesName()
         {
-            return loadOrder.ToArray();
+            return resourceManager.GetLoadedAssetBundlesName();
         }
 
         /// <summary>
@@ -313,10 +289,12 @@ namespace TellaDor.Services
         /// </summary>
         public void InitBundlesForScene()
         {
-            sceneBundles.Clear();
-            loadingForScene = true;
+            resourceManager.IncreaseCacheDepth();
         }
 
+        /// <summary>
+        /// Unloads a loaded bundle (the bundle system's own unloads go by scene or by load depth).
+        /// </summary>
         public bool UnloadBundle(string bundleName, bool clean)
         {
             if (string.IsNullOrEmpty(bundleName))
@@ -324,25 +302,14 @@ namespace TellaDor.Services
                 return false;
             }
 
-            string bundle = BundleName(bundleName);
-            List<UnityEngine.Object> assets;
-            if (!loadedBundles.TryGetValue(bundle, out assets))
+            var bundle = AssetBundle.GetAllLoadedAssetBundles().FirstOrDefault(b => b.name == BundleName(bundleName));
+            if (bundle == null)
             {
                 return false;
             }
 
-            if (clean)
-            {
-                foreach (var asset in assets)
-                {
-                    Resources.UnloadAsset(asset);
-                }
-            }
-
-            loadedBundles.Remove(bundle);
-            loadOrder.Remove(bundle);
-            sceneBundles.Remove(bundle);
-            logger.Log(LOG_TAG, "Bundle unloaded: " + bundle);
+            bundle.Unload(clean);
+            logger.Log(LOG_TAG, "Bundle unloaded: " + bundle.name);
             return true;
         }
 
@@ -351,30 +318,8 @@ namespace TellaDor.Services
         /// </summary>
         public void UnloadBundles()
         {
-            foreach (var bundle in sceneBundles.ToList())
-            {
-                UnloadBundle(bundle, true);
-            }
-
-            sceneBundles.Clear();
-            loadingForScene = false;
-        }
-
-        private void MarkLoaded(string bundle)
-        {
-            if (loadedBundles.ContainsKey(bundle))
-            {
-                return;
-            }
-
-            loadedBundles.Add(bundle, new List<UnityEngine.Object>());
-            loadOrder.Add(bundle);
-            if (loadingForScene)
-            {
-                sceneBundles.Add(bundle);
-            }
-
-            logger.Log(LOG_TAG, "Bundle loaded: " + bundle);
+            resourceManager.UnloadAllFromCurrentDepth();
+            resourceManager.DecreaseCacheDepth();
         }
 
         /// <summary>
