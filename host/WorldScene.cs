@@ -9,6 +9,7 @@ using minimap;
 using ResourceSystem.AssetBundleSystem;
 using TellaDor.Cargo;
 using TellaDor.Services;
+using TellaDor.Services.DeformableTerrains;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.EnvironmentService.PostProcessing;
 using TellaDor.Services.EnvironmentService.Shadow;
@@ -40,6 +41,7 @@ namespace Host
                 installer.scenesData = ScenesData();
                 installer.groundMaterialManager = GroundMaterialManager();
                 installer.minimap = Minimap();
+                installer.deformableTerrainService = DeformableTerrainService();
                 simulatorInstaller.AssetBundleSystemPrefab = AssetBundleSystem();
                 Bundles();
             }
@@ -232,6 +234,7 @@ namespace Host
             var manifest = new AssetBundleManifest { name = "AssetBundleManifest" };
             Bundle(manifest, "props", Assets("Assets/Props", Prop<ConeDescriptor>(0.1f, 0.5f)));
             Bundle(manifest, "testland", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Testland.unity" }, "props");
+            Bundle(manifest, "quarry", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Quarry.unity" }, "props");
             AssetBundle.Register(Path.Combine(Application.streamingAssetsPath, "StreamingAssets"), Assets(string.Empty, manifest));
         }
 
@@ -253,6 +256,17 @@ namespace Host
         private static GameObject LoadedProp(string prefabName)
         {
             return AssetBundle.GetAllLoadedAssetBundles().Single(b => b.name == "props").LoadAsset<GameObject>(prefabName);
+        }
+
+        /// <summary>
+        /// The service of the deformable terrains, with the scenery's cargo accounting beside it.
+        /// </summary>
+        private static GameObject DeformableTerrainService()
+        {
+            var prefab = Resources.CreatePrefab("DeformableTerrains/DeformableTerrainService");
+            prefab.AddComponent<DeformableTerrainService>();
+            prefab.AddComponent<SceneryCargoManager>();
+            return prefab;
         }
 
         /// <summary>
@@ -280,6 +294,9 @@ namespace Host
             {
                 case "Testland":
                     Testland();
+                    break;
+                case "Quarry":
+                    Quarry();
                     break;
             }
         }
@@ -313,6 +330,116 @@ namespace Host
             var point = new GameObject(name);
             point.transform.position = position;
             Set(point.AddComponent<PointOfInterestDescriptor>(), "_itemInfo", new bl_MMItemInfo { Position = position, Color = color, Size = 16f });
+        }
+
+        /// <summary>
+        /// The mass-excavation quarry: a gravel floor, a sand pile that tools dig into and that sand falls on (a
+        /// deformable terrain run by the scene's Manager with its particle solver and emitter), the zones where the
+        /// material is unloaded (sand, rocks, the crusher; the sand zone's load-weight lights), the zone where the
+        /// trainee calls a dumper, two spawn points and a line of cones.
+        /// </summary>
+        private static void Quarry()
+        {
+            var floor = new GameObject("QuarryFloor").AddComponent<BoxCollider>();
+            floor.size = new Vector3(600f, 0.2f, 600f);
+            floor.center = new Vector3(0f, -0.1f, 0f);
+            floor.sharedMaterial = new PhysicMaterial("Gravel");
+            SceneryData(300f, floor.sharedMaterial, new PhysicMaterial("Dirt"));
+            Sky();
+            SpawnPoint("Quarry", 1, new Vector3(0f, 0f, -30f), 0f);
+            SpawnPoint("Quarry", 2, new Vector3(30f, 0f, -30f), 270f);
+            DeformableTerrains();
+            UnloadZone("SandUnloadZone", new Vector3(50f, 0f, 0f), global::UnloadZone.Sand, 20000f);
+            UnloadZone("RockUnloadZone", new Vector3(50f, 0f, 20f), global::UnloadZone.Rocks, 20000f);
+            UnloadZone("Crusher", new Vector3(70f, 0f, 0f), global::UnloadZone.Crusher, 0f);
+            var call = new GameObject("DumperCallZone");
+            call.transform.position = new Vector3(50f, 0f, 40f);
+            call.AddComponent<BoxCollider>().isTrigger = true;
+            call.AddComponent<DumperCallZoneDescriptor>();
+            for (int i = 0; i < 3; i++)
+            {
+                UnityEngine.Object.Instantiate(LoadedProp("ConeAGX_PF"), new Vector3(-4f, 0f, -20f + 4f * i), Quaternion.identity);
+            }
+        }
+
+        /// <summary>
+        /// The sand pile (a 32 m square terrain from the scenery's origin, 8 m high at most, a mound 4 m high in its
+        /// middle) and its Manager.
+        /// </summary>
+        private static void DeformableTerrains()
+        {
+            var manager = new GameObject("DeformableTerrainsManager");
+            manager.SetActive(false);
+            manager.AddComponent<Obi.ObiSolver>().maxParticles = 4096;
+            var emitter = manager.AddComponent<Obi.ObiEmitter>();
+            emitter.numParticles = 2000;
+            emitter.EmitterMaterial = ScriptableObject.CreateInstance<Obi.ObiEmitterMaterial>();
+            manager.AddComponent<Manager>();
+            manager.SetActive(true);
+
+            var pile = new GameObject("SandPile");
+            pile.SetActive(false);
+            var data = new TerrainData { heightmapResolution = 33, size = new Vector3(32f, 8f, 32f) };
+            var heights = new float[33, 33];
+            for (int z = 0; z < 33; z++)
+            {
+                for (int x = 0; x < 33; x++)
+                {
+                    float distance = new Vector2(x - 16, z - 16).magnitude / 8f;
+                    heights[z, x] = 0.5f * Mathf.Exp(-distance * distance);
+                }
+            }
+
+            data.SetHeights(0, 0, heights);
+            pile.AddComponent<Terrain>().terrainData = data;
+            pile.AddComponent<TerrainCollider>().terrainData = data;
+            pile.AddComponent<TerrainWrapper>();
+            pile.AddComponent<TerrainRenderer>();
+            pile.AddComponent<Obi.ObiCollider>();
+            pile.AddComponent<DeformableTerrain>();
+            pile.AddComponent<Eroder>();
+            pile.AddComponent<MultiTag>().AddTag(Tags.SceneInjectable);
+            pile.AddComponent<DeformableTerrainWrapper>();
+            pile.SetActive(true);
+        }
+
+        private static UnloadZoneContainer UnloadZone(string name, Vector3 position, UnloadZone zone, float cargo)
+        {
+            var unload = new GameObject(name);
+            unload.SetActive(false);
+            unload.transform.position = position;
+            var trigger = unload.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector3(10f, 4f, 10f);
+            var container = unload.AddComponent<UnloadZoneContainer>();
+            container._unloadZone = zone;
+            container.zoneCargo = cargo;
+            if (zone == global::UnloadZone.Sand)
+            {
+                var lights = unload.AddComponent<SceneryLoadweightSystem>();
+                lights.GreenLight = Light(unload, "GreenLight");
+                lights.YellowLight = Light(unload, "YellowLight");
+                lights.RedLight = Light(unload, "RedLight");
+            }
+
+            unload.SetActive(true);
+            return container;
+        }
+
+        private static GameObject Light(GameObject parent, string name)
+        {
+            var light = new GameObject(name);
+            light.transform.SetParent(parent.transform, false);
+            light.AddComponent<Light>();
+            return light;
+        }
+
+        private static void SpawnPoint(string scenery, int index, Vector3 position, float heading)
+        {
+            var point = new GameObject(scenery + "SpawnPoint" + index);
+            point.transform.position = position;
+            point.transform.rotation = Quaternion.Euler(0f, heading, 0f);
+            point.AddComponent<SpawnPointDescriptor>().index = index;
         }
 
         private static void SceneryData(float radius, params PhysicMaterial[] allowedGrounds)

@@ -4,6 +4,8 @@ using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using VehicleDynamics;
 using Rewired;
+using Obi;
+using TellaDor.Services.DeformableTerrains;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -14,19 +16,18 @@ namespace Program.Tests
     public class WorldTests
     {
         [Fact]
-        public void TheExercisesWeatherAndDaytimeReachTheSkyTheFogAndTheGrounds()
+        public void TheExercisesWeatherAndDaytimeAndTheirChangesReachTheSkyTheFogTheGroundsAndTheWind()
         {
-            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var player = BehindTheChecks.LoadExercise("QuarryPractice");
             var environment = player.Container.Resolve<IEnvironmentService>();
             var sky = EnviroSky.instance;
-            var grounds = Object.FindObjectOfType<ExtendedGroundMaterialManager>();
+            var asphalt = Object.FindObjectOfType<ExtendedGroundMaterialManager>().GetExtendedGroundMaterial("Asphalt");
             var wind = Object.FindObjectOfType<DragForceManager>();
-            var asphalt = grounds.GetExtendedGroundMaterial("Asphalt");
-            Assert.Equal(12, sky.GameTime.Hours);
-            Assert.Equal("Clear Sky", sky.Weather.currentActiveWeatherPreset.name);
-            Assert.Equal(0.0001f, sky.Weather.currentActiveWeatherPreset.fogDensity, 6);
+            Assert.Equal(19, sky.GameTime.Hours);
+            Assert.Equal("Cloudy", sky.Weather.currentActiveWeatherPreset.name);
+            Assert.Equal(0.0003f, sky.Weather.currentActiveWeatherPreset.fogDensity, 6);
             Assert.Equal(1f, asphalt.CurrentGrip, 3);
-            Assert.Equal(Vector3.right * 30f, wind.mainVelocity);
+            Assert.Equal(Vector3.forward * 10f, wind.mainVelocity);
 
             environment.SetModifier(EnvironmentParams.TWeather.RAINY);
             environment.SetModifier(EnvironmentParams.TModifier.FOG, true);
@@ -35,9 +36,9 @@ namespace Program.Tests
 
             Assert.Equal("Light Rain", sky.Weather.currentActiveWeatherPreset.name);
             Assert.Equal(0.0006f + 0.004f, sky.Weather.currentActiveWeatherPreset.fogDensity, 6);
-            Assert.Equal(19, sky.GameTime.Hours);
+            Assert.Equal(23, sky.GameTime.Hours);
             Assert.Equal(0.85f, asphalt.CurrentGrip, 3);
-            Assert.Equal(Vector3.right * 37f, wind.mainVelocity);
+            Assert.Equal(Vector3.forward * 37f, wind.mainVelocity);
         }
 
         [Fact]
@@ -98,6 +99,54 @@ namespace Program.Tests
             BehindTheChecks.RunTo(player, Host.SimulatorFsm.Results, 600);
 
             Assert.Empty(bundles.GetLoadedAssetBundlesName());
+        }
+    
+        [Fact]
+        public void TheQuarrysSandPileIsDugAndTheSandThatFallsOnItBecomesPileAgain()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryPractice");
+            var service = player.Container.Resolve<IDeformableMeshesOperationsService>();
+            var pile = Object.FindObjectOfType<DeformableTerrain>();
+            var emitter = Object.FindObjectOfType<ObiEmitter>();
+            int[] modified = null;
+            service.TileModifiedTerrain += (sender, e) => modified = e.VertexesCompressed;
+            Assert.True(pile.IsInitialized);
+            float top = pile.GetHeight(16, 16, false);
+
+            int particles = pile.Cut(16, 16, top - 1.5f, false);
+            Engine.Run(2);
+
+            Assert.True(particles > 0);
+            Assert.Equal(particles, emitter.ActiveParticles);
+            Assert.Contains((16 * 33 + 16) * 10 * 1000 + Mathf.FloorToInt(pile.GetHeight(16, 16) * 1000), modified);
+            Assert.True(Engine.RunUntil(() => emitter.ActiveParticles == 0, 60));
+            Engine.Run(30);
+            Assert.True(pile.GetTargetHeight(16, 16, false) > top - 1.4f);
+            Assert.True(pile.GetHeight(16, 16, false) > top - 1.45f);
+        }
+    
+        [Fact]
+        public void TheQuarrysZonesCountTheMaterialUnloadedInThemAndTheSandZonesLightsShowItsFill()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryPractice");
+            var cargo = (SceneryCargoManager)player.Container.Resolve<IDeformableMeshesOperationsService>().GetCargoManager();
+            var zones = Object.FindObjectsOfType<UnloadZoneContainer>();
+            var sand = zones.Single(z => z._unloadZone == UnloadZone.Sand);
+            var lights = new[] { "GreenLight", "YellowLight", "RedLight" }.Select(l => sand.transform.Find(l).gameObject).ToArray();
+
+            // A machine tips its load in the zones, as its bucket or body does (UnloadZoneContainer.AddCargo, kg).
+            sand.AddCargo(5000f, CargoType.SAND);
+            zones.Single(z => z._unloadZone == UnloadZone.Crusher).AddCargo(3000f, CargoType.ROCK);
+            zones.Single(z => z._unloadZone == UnloadZone.Rocks).AddCargo(2000f, CargoType.SAND);
+
+            Assert.Equal(5f, cargo.SandUnloadedOnGround);
+            Assert.Equal(3f, cargo.MaterialUnloadedOnCrusher);
+            Assert.Equal(0f, cargo.RocksUnloadedOnGround);
+            Assert.Equal(new[] { true, false, false }, lights.Select(l => l.activeSelf));
+
+            sand.AddCargo(10000f, CargoType.SAND);
+            Assert.Equal(15f, cargo.SandUnloadedOnGround);
+            Assert.Equal(new[] { false, true, false }, lights.Select(l => l.activeSelf));
         }
     }
 }

@@ -58,7 +58,7 @@ public class RockContainer : CMaterialContainer
     
     public override void SetCargoRatio(float cargoRatio)
     {
-        cargoRatio = 0f;
+        cargoRatio = Mathf.Clamp(cargoRatio, 0f, 100f);
   
         cargoRatio/=100.0f;
         

@@ -1,4 +1,4 @@
-// Stand-in for Obi's ObiEmitter: a pool of NumParticles particles; EmitParticle activates the next one at the shape's next distribution point, setting life[] = lifespan; particles whose life is set to 0 are killed on the next KillDeadParticles() (OnKillParticle is raised). No simulation.
+// Stand-in for Obi's ObiEmitter: a pool of NumParticles particles; EmitParticle activates the next one at the shape's next distribution point, setting life[] = lifespan; the solver's steps spend their life and move them; particles whose life reached 0 are killed on the next KillDeadParticles() (OnKillParticle is raised).
 using System;
 using UnityEngine;
 
@@ -34,6 +34,12 @@ namespace Obi
         }
 
         public int NumParticles { get { return numParticles; } }
+
+        /// <summary>The particles' radius from the material's resolution, 1 / (1000 · diameter³).</summary>
+        public float ParticleRadius
+        {
+            get { return _emitterMaterial == null ? 0.05f : 0.5f * Mathf.Pow(1f / (1000f * _emitterMaterial.resolution), 1f / 3f); }
+        }
 
         public int ActiveParticles { get { return _activeParticles; } }
 
@@ -86,7 +92,8 @@ namespace Obi
             _nextDistributionPoint = 0;
         }
 
-        /// <summary>Kills every active particle whose life reached zero (swapping the last active one into its slot).</summary>
+        /// <summary>Kills every active particle whose life reached zero (swapping the last active one into its slot, and
+        /// telling the solver which slot of the emitter each of the two particles is now in).</summary>
         public void KillDeadParticles()
         {
             for (int i = _activeParticles - 1; i >= 0; i--)
@@ -100,6 +107,11 @@ namespace Obi
                     int tmp = particleIndices[i];
                     particleIndices[i] = particleIndices[last];
                     particleIndices[last] = tmp;
+                    if (Solver != null)
+                    {
+                        Solver.particleToActor[particleIndices[i]] = new ObiSolver.ParticleInActor(this, i);
+                        Solver.particleToActor[particleIndices[last]] = new ObiSolver.ParticleInActor(this, last);
+                    }
                 }
                 _activeParticles--;
                 OnKillParticle?.Invoke(this, new ObiParticleEventArgs(i));

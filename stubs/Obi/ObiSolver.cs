@@ -1,5 +1,11 @@
-// Stand-in for Obi's ObiSolver: holds the particle arrays (positions, velocities, orientations, inverse masses) and the particle-to-actor table; raises OnStepBegin/OnCollision when Step() is called. No physics is simulated.
+// Stand-in for Obi's ObiSolver: holds the particle arrays (positions, velocities, orientations, inverse masses) and the
+// particle-to-actor table, and steps each physics step as Obi does: OnStepBegin, then the live particles of its emitters
+// fall under gravity and come to rest on the colliders made visible to it (ObiCollider: a terrain's height field, else
+// the top of the collider's bounds), the contacts are reported in OnCollision, and the particles whose life ran out die.
+// No particle-particle or fluid forces.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Obi
@@ -74,13 +80,90 @@ namespace Obi
             return indices;
         }
 
-        /// <summary>Advances one (empty) step: raises OnStepBegin, then OnCollision with the given contacts.</summary>
-        public void Step(Oni.Contact[] contacts = null)
+        private void FixedUpdate()
+        {
+            Step(Time.fixedDeltaTime);
+        }
+
+        /// <summary>Advances the particles by dt seconds and reports their contacts.</summary>
+        public void Step(float dt)
         {
             OnStepBegin?.Invoke(this, EventArgs.Empty);
+            EnsureArrays();
+            var emitters = Emitters();
+            var contacts = new List<Oni.Contact>();
+            foreach (var emitter in emitters)
+            {
+                float radius = emitter.ParticleRadius;
+                for (int i = 0; i < emitter.ActiveParticles && i < emitter.particleIndices.Length; i++)
+                {
+                    int index = emitter.particleIndices[i];
+                    emitter.life[i] -= dt;
+                    if (_invMasses[index] > 0f)
+                    {
+                        _velocities[index] += Physics.gravity * dt;
+                        _positions[index] += _velocities[index] * dt;
+                    }
+
+                    Collide(index, radius, contacts);
+                }
+            }
+
             var args = new ObiCollisionEventArgs();
-            args.contacts.Data = contacts ?? new Oni.Contact[0];
+            args.contacts.Data = contacts.ToArray();
             OnCollision?.Invoke(this, args);
+            foreach (var emitter in emitters)
+            {
+                emitter.KillDeadParticles();
+            }
+        }
+
+        private List<ObiEmitter> Emitters()
+        {
+            var emitters = new List<ObiEmitter>();
+            for (int i = 0; i < _allocated; i++)
+            {
+                if (_particleToActor[i].actor is ObiEmitter emitter && !emitters.Contains(emitter))
+                    emitters.Add(emitter);
+            }
+
+            return emitters;
+        }
+
+        // A particle that reaches a collider's surface rests on it (its speed into it taken away) and touches it
+        private void Collide(int index, float radius, List<Oni.Contact> contacts)
+        {
+            foreach (var pair in ObiColliderBase.idToCollider.ToList())
+            {
+                if (!(pair.Value is Collider collider) || collider == null || !collider.enabled) continue;
+                Vector3 position = _positions[index];
+                float surface;
+                if (collider is TerrainCollider terrain)
+                {
+                    if (terrain.terrainData == null) continue;
+                    Vector3 local = position - terrain.transform.position;
+                    Vector3 size = terrain.terrainData.size;
+                    if (local.x < 0f || local.z < 0f || local.x > size.x || local.z > size.z) continue;
+                    surface = terrain.transform.position.y + terrain.terrainData.GetInterpolatedHeight(local.x / size.x, local.z / size.z);
+                }
+                else
+                {
+                    Bounds bounds = collider.bounds;
+                    if (position.x < bounds.min.x || position.x > bounds.max.x || position.z < bounds.min.z || position.z > bounds.max.z || position.y < bounds.min.y) continue;
+                    surface = bounds.max.y;
+                }
+
+                float distance = position.y - radius - surface;
+                if (distance > 0.003f) continue;
+                if (distance < 0f)
+                {
+                    _positions[index].y = surface + radius;
+                    distance = 0f;
+                }
+
+                if (_velocities[index].y < 0f) _velocities[index] = Vector3.zero;
+                contacts.Add(new Oni.Contact { particle = index, other = pair.Key, distance = distance });
+            }
         }
     }
 }

@@ -117,6 +117,7 @@ namespace TellaDor.Services
                     _cargoDumperSpawner.Initialize(this, _vehicleService);
                 }
                 _remoteUnloadZone = gameObject.AddComponent<RemoteUnloadZone>();
+                _cargoManager.InitializedByService(this);
                 InitializeDynamicSceneItems();
             }
 

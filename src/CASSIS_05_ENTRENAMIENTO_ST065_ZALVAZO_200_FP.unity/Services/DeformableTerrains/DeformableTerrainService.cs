@@ -284,6 +284,7 @@ namespace TellaDor.Services.DeformableTerrains
             AddModifiedVerticesToList(data);
             NetNotifyMeshTileModified(data.id);
             NotifyTileModified(data.id, 0);
+            modifiedVertices.Clear();
         }
 
         private void NotifyTileStatus(int zoneid)
@@ -328,7 +329,6 @@ namespace TellaDor.Services.DeformableTerrains
             DeformableTerrainStatusData.VertexesCompressed =
             initialStatus ? DeformableTerrainStatusData.VertexesCompressed = GetCompressedData(backUpVertices)
                                                            : GetCompressedData(modifiedVertices);
-            modifiedVertices.Clear();
 
             return DeformableTerrainStatusData;
         }

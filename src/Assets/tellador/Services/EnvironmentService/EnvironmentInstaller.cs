@@ -56,6 +56,12 @@ namespace TellaDor.Services.EnvironmentService
         /// </summary>
         public GameObject minimap;
 
+        /// <summary>
+        /// Prefab of the deformable terrains' service (DeformableTerrainService with the scenery's SceneryCargoManager
+        /// beside it).
+        /// </summary>
+        public GameObject deformableTerrainService;
+
         public override void InstallBindings()
         {
             Container.BindInstance(settings);
@@ -88,10 +94,12 @@ namespace TellaDor.Services.EnvironmentService
         }
 
         /// <summary>
-        /// The world of the exercise around the environment: the scene's props that a respawn puts back, the minimap.
+        /// The world of the exercise around the environment: the scene's props that a respawn puts back, the minimap,
+        /// and the scenery's deformable terrains (their Manager, when the scenery has one) with its cargo accounting.
         /// </summary>
         private void InstallWorld()
         {
+            Container.BindInterfacesTo<TellaDor.Services.DeformableTerrains.DeformableTerrainService>().FromComponentInNewPrefab(deformableTerrainService).AsSingle();
             Container.BindInterfacesTo<StatefulGOsService>().AsSingle();
             Container.BindInterfacesTo<MiniMapService>().FromComponentInNewPrefab(minimap).AsSingle();
         }

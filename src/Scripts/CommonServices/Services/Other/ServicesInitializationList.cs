@@ -51,6 +51,7 @@ namespace TellaDor.Services
             {typeof (ISpawnPointService)},
             {typeof (VehicleDynamics.IVehicleService)},
             {typeof (IStatefulGOsService)},
+            {typeof (IDeformableMeshesOperationsService)},
             {typeof (IMiniMapService)},
             {typeof (IRecordService)},
         };
