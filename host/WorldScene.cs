@@ -5,6 +5,8 @@ using System.Linq;
 using System.Reflection;
 using AwesomeTechnologies.VegetationStudio;
 using AwesomeTechnologies.VegetationSystem;
+using Core.CullingSystem;
+using Core.CullingSystem.Behaviours;
 using minimap;
 using ResourceSystem.AssetBundleSystem;
 using TellaDor.Cargo;
@@ -226,13 +228,21 @@ namespace Host
         }
 
         /// <summary>
-        /// What the bundle build writes to StreamingAssets: the props of the catalogue, each scenery's scene (which
-        /// needs the props) and the main bundle with the manifest.
+        /// What the bundle build writes to StreamingAssets: the props of the catalogue (the cone, the pallets a forklift
+        /// carries), each scenery's scene (which needs the props) and the main bundle with the manifest.
         /// </summary>
         private static void Bundles()
         {
             var manifest = new AssetBundleManifest { name = "AssetBundleManifest" };
-            Bundle(manifest, "props", Assets("Assets/Props", Prop<ConeDescriptor>(0.1f, 0.5f)));
+            Bundle(manifest, "props", Assets("Assets/Props",
+                Prop<ConeDescriptor>(0.1f, 0.5f),
+                Prop<Pallet8PackagesDescriptor>(200f, 1.2f),
+                Prop<PalletBarrelsHeavyDescriptor>(800f, 1.1f),
+                Prop<PalletBarrelsNormalDescriptor>(400f, 1.1f),
+                Prop<PalletPackagesMergedHeavyDescriptor>(900f, 1.2f),
+                Prop<PalletPackagesMergedNormalDescriptor>(450f, 1.2f),
+                Prop<PalletReelDescriptor>(600f, 1.3f),
+                Prop<PalletTallPackagesDescriptor>(500f, 1.8f)));
             Bundle(manifest, "testland", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Testland.unity" }, "props");
             Bundle(manifest, "quarry", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Quarry.unity" }, "props");
             AssetBundle.Register(Path.Combine(Application.streamingAssetsPath, "StreamingAssets"), Assets(string.Empty, manifest));
@@ -316,6 +326,7 @@ namespace Host
             Sky();
             Vegetation();
             PointOfInterest("Workshop", new Vector3(100f, 0f, 100f), Color.yellow);
+            CullingVolume("WorkshopVolume", new Vector3(100f, 5f, 100f), new Vector3(30f, 10f, 30f));
             for (int i = 0; i < 5; i++)
             {
                 UnityEngine.Object.Instantiate(LoadedProp("ConeAGX_PF"), new Vector3(4f, 0f, 20f + 5f * i), Quaternion.identity);
@@ -352,6 +363,7 @@ namespace Host
             UnloadZone("SandUnloadZone", new Vector3(50f, 0f, 0f), global::UnloadZone.Sand, 20000f);
             UnloadZone("RockUnloadZone", new Vector3(50f, 0f, 20f), global::UnloadZone.Rocks, 20000f);
             UnloadZone("Crusher", new Vector3(70f, 0f, 0f), global::UnloadZone.Crusher, 0f);
+            CullingVolume("CrusherVolume", new Vector3(70f, 6f, 0f), new Vector3(20f, 12f, 20f));
             var call = new GameObject("DumperCallZone");
             call.transform.position = new Vector3(50f, 0f, 40f);
             call.AddComponent<BoxCollider>().isTrigger = true;
@@ -401,6 +413,26 @@ namespace Host
             pile.AddComponent<MultiTag>().AddTag(Tags.SceneInjectable);
             pile.AddComponent<DeformableTerrainWrapper>();
             pile.SetActive(true);
+        }
+
+        /// <summary>
+        /// A culling volume (its box) whose building is drawn only while the culling says the volume is seen.
+        /// </summary>
+        private static void CullingVolume(string name, Vector3 position, Vector3 size)
+        {
+            var volume = new GameObject(name);
+            volume.SetActive(false);
+            volume.transform.position = position;
+            var box = volume.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = size;
+            volume.AddComponent<CullingTrigger>();
+            var building = new GameObject("Building");
+            building.transform.SetParent(volume.transform, false);
+            var behaviour = volume.AddComponent<RendererVolumeBehaviour>();
+            behaviour.renderer = building.AddComponent<MeshRenderer>();
+            volume.AddComponent<Core.CullingSystem.CullingVolume>().behaviours.Add(behaviour);
+            volume.SetActive(true);
         }
 
         private static UnloadZoneContainer UnloadZone(string name, Vector3 position, UnloadZone zone, float cargo)

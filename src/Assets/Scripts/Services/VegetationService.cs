@@ -81,6 +81,7 @@ public class VegetationService : MonoService, IVegetationService
         VegetationStudioManager.SetSunDirectionalLight(EnviroSky.instance.directVolumeLight.Light);
 
         bakedVegetationHolder = UnityEngine.Object.FindObjectOfType<PersistentVegetationStorage>();
+        UpdateVegetation();
 
         SubscribeToLights();
 
@@ -156,6 +157,7 @@ public class VegetationService : MonoService, IVegetationService
         {
             SetSnowValue(0);
         }
+        _snowEnabled = snowChange;
     }
 
 
