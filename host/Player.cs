@@ -136,6 +136,7 @@ namespace Host
             environmentInstaller.settings._envEvents = Resources.CreatePrefab("EnvEvents");
             new GameObject("DustCloud").AddComponent<DustCloudEnvironment>().transform.SetParent(environmentInstaller.settings._envEvents.transform);
             context.Installers.Add(environmentInstaller);
+            ReplayPrefabs.Build(installers, context, vehicleDatabase.GetComponent<VehiclePiecesCollection>());
             SceneContext.ExtraBindingsInstallMethod = extraBindings;
             context.Install();
             Container = context.Container;
@@ -144,6 +145,7 @@ namespace Host
             context.Initialize();
 
             Container.Resolve<GlobalOrchestratorFromList>().OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);
+            TrainingManagerPrefabs.Build(mode, Container);
             Orchestrator = Container.Resolve<IOrchestrator>();
             Orchestrator.OnLoadComplete += () => Ready = true;
             Orchestrator.OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);
@@ -207,6 +209,7 @@ namespace Host
             Host.SimulatorFsm.BuildSimulator(fsmName);
             Host.SimulatorFsm.BuildLogin(loginFsmName);
             Host.SimulatorFsm.BuildExercise();
+            HudPrefabs.Build(configuration);
         }
     }
 }

@@ -1,5 +1,6 @@
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
+using TellaDor.HUD.DataObject;
 using TellaDor.PlayMaker.Actions;
 using UnityEngine;
 
@@ -8,8 +9,8 @@ namespace Host
     /// <summary>
     /// The FSM prefabs of the simulator's flow (Unity assets), in their plainest working form: built from the PlayMaker
     /// actions of src, in the order and with the events that their fields imply, and PlayMaker's own actions where the
-    /// flow only waits, sends or quits. A screen state holds no action: its screen sends the state's events (the screens
-    /// come with the HUD).
+    /// flow only waits, sends or quits. A screen state shows its screen (ChangeScreenAction) or its popup (ShowPopupAction):
+    /// the screen's components and the popup's buttons send the state's events.
     /// </summary>
     public static class SimulatorFsm
     {
@@ -59,13 +60,18 @@ namespace Host
             var screenData = new FsmObject("ScreenData");
             var exerciseResult = new FsmObject("ExerciseResult");
             var isTeachingPlan = new FsmBool("IsTeachingPlan");
+            var resultsScreenData = new FsmObject("ResultsScreenData");
+            var cpfScreenData = ScriptableObject.CreateInstance<CPFScreenData>();
+            cpfScreenData.CpfReadFsmEventName = CpfRead;
+            cpfScreenData.CpfStringContainer = Cpf;
+            cpfScreenData.IsStudent = true;
 
             fsm.AddState("Boot");
             AddValidation(fsm, string.Empty, Mode, popup, simulatorInfo);
             AddValidation(fsm, "TM", ParseExercise, popup, simulatorInfo);
             fsm.AddTransition("Boot", "StartSimulator", "CheckUser");
             fsm.AddTransition("Boot", "StartTMSimulator", "TMCheckUser");
-            fsm.AddState(ValidationError);
+            fsm.AddState(ValidationError, new ShowPopupAction { popupData = popup });
 
             // A replay, an instructor station or a simulator.
             fsm.AddState(Mode, new IsReplayAction { IsReplayEvent = Event("REPLAY"), IsNotReplayEvent = Event("NOT_REPLAY") });
@@ -75,7 +81,7 @@ namespace Host
             fsm.AddTransition("IsPI", "PI", Instructor);
             fsm.AddTransition("IsPI", "SIMULATOR", InitialLogin);
             fsm.AddTransition("IsPI", FsmEvent.Finished.Name, InitialLogin);
-            fsm.AddState(Instructor);
+            fsm.AddState(Instructor, Screen("InstructorMenuScreen"));
 
             fsm.AddState(InitialLogin, new InitialLoginAction
             {
@@ -89,8 +95,12 @@ namespace Host
             fsm.AddTransition(InitialLogin, "LOGOUT", "Logout");
 
             // The login screen: its CPF entry stores the CPF through the login FSM, which gets the same event.
-            fsm.AddState(LoginMenu);
+            fsm.AddState(LoginMenu, Screen("LoginScreen", cpfScreenData));
             fsm.AddTransition(LoginMenu, CpfRead, "ReadCPF");
+            fsm.AddTransition(LoginMenu, "CONFIGURATION", "Configuration");
+            fsm.AddState("Configuration", Screen("ConfigurationScreen"));
+            fsm.AddTransition("Configuration", Accept, LoginMenu);
+            fsm.AddTransition("Configuration", Back, LoginMenu);
             fsm.AddState("ReadCPF", new NextFrameEvent { sendEvent = Event(Continue) });
             fsm.AddTransition("ReadCPF", Continue, "Login");
             fsm.AddState("Login", new LoginAction
@@ -101,11 +111,11 @@ namespace Host
             fsm.AddTransition("Login", "MAIN_MENU", MainMenu);
             fsm.AddTransition("Login", "SCHEDULED", "ExerciseInfo");
             fsm.AddTransition("Login", Error, LoginError);
-            fsm.AddState(LoginError);
+            fsm.AddState(LoginError, new ShowPopupAction { popupData = popup, acceptEvent = Event(Accept) });
             fsm.AddTransition(LoginError, Accept, LoginMenu);
 
             // The main menu: the trainee chooses the exercise and its parameters (left in the context), or leaves.
-            fsm.AddState(MainMenu);
+            fsm.AddState(MainMenu, Screen("MainMenuScreen", loginResponse));
             fsm.AddTransition(MainMenu, Accept, ExerciseConfirmation);
             fsm.AddTransition(MainMenu, Exit, "Logout");
 
@@ -123,11 +133,11 @@ namespace Host
             fsm.AddTransition("SelectConfirmMenu", "FREE_PRACTICE", ExerciseConfirmation);
             fsm.AddTransition("SelectConfirmMenu", "TEACHING_PLAN", ExerciseConfirmation);
             fsm.AddState(ExerciseConfirmation,
-                new ContextExercisesParamsToScreenData { ScreenDataContainer = screenData },
+                new ContextExercisesParamsToScreenData { ScreenDataContainer = screenData }, Screen("ExerciseConfirmationScreen", screenData),
                 new SessionConfirmationAction { AcceptEvent = Event(Accept), BackEvent = Event(Back), LoginResponse = loginResponse, LoginError = popup });
             fsm.AddTransition(ExerciseConfirmation, Accept, "BeginExercise");
             fsm.AddTransition(ExerciseConfirmation, Back, MainMenu);
-            fsm.AddState(ExerciseError);
+            fsm.AddState(ExerciseError, new ShowPopupAction { popupData = popup, acceptEvent = Event(Accept) });
             fsm.AddTransition(ExerciseError, Accept, MainMenu);
 
             fsm.AddState("BeginExercise", new BeginExerciseAction { EventContinue = Event(Continue), EventError = Event(Error), StoreInteropResultsIn = popup });
@@ -135,9 +145,10 @@ namespace Host
             fsm.AddTransition("BeginExercise", Error, ExerciseError);
             fsm.AddState(ParseExercise, new ParseExerciseAction { SuccessEvent = Event(Continue), ScreenData = screenData });
             fsm.AddTransition(ParseExercise, Continue, "StartNetwork");
+            fsm.AddTransition(ParseExercise, FsmEvent.Finished.Name, Mode);
             fsm.AddState("StartNetwork", new StartNetAction());
             fsm.AddTransition("StartNetwork", FsmEvent.Finished.Name, "LoadExercise");
-            fsm.AddState("LoadExercise", new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
+            fsm.AddState("LoadExercise", Screen("InterludeScreen"), new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
             fsm.AddTransition("LoadExercise", "LOADED", "StartExercise");
             fsm.AddState("StartExercise", new HeadTrackingAction { EnableHT = new FsmBool(HeadTracking) }, new SetKeyboardModeAction(),
                 new StartExerciseAction { startExerciseEvent = Event("STARTED") });
@@ -154,17 +165,20 @@ namespace Host
             });
             fsm.AddTransition("EndExercise", Continue, Results);
             fsm.AddTransition("EndExercise", Error, Results);
-            fsm.AddState(Results, new ContextExercisesStatisticsToScreenData { ScreenDataContainer = screenData });
+            fsm.AddState(Results, new ContextExercisesStatisticsToScreenData { ScreenDataContainer = screenData },
+                new ContextScreenInformation { ScreenDataContainer = resultsScreenData, StatisticsScreenData = screenData, EndResults = exerciseResult },
+                Screen("ResultsScreen", resultsScreenData));
             fsm.AddTransition(Results, Accept, MainMenu);
 
             // The replay list: the chosen recording is loaded and played until the replay's exit button.
-            fsm.AddState(ReplayMenu);
+            fsm.AddState(ReplayMenu, Screen("ReplayMenuScreen"));
             fsm.AddTransition(ReplayMenu, Accept, "LoadReplay");
+            fsm.AddTransition(ReplayMenu, "LocalReplay", "LoadReplay");
             fsm.AddState("LoadReplay", new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
             fsm.AddTransition("LoadReplay", "LOADED", "StartReplay");
             fsm.AddState("StartReplay", new StartExerciseAction { startExerciseEvent = Event("STARTED") });
             fsm.AddTransition("StartReplay", "STARTED", Replay);
-            fsm.AddState(Replay, new WaitForExitButtonAction { ButtonEvent = Event(Exit) });
+            fsm.AddState(Replay, Screen("ReplayScreen"), new WaitForExitButtonAction { ButtonEvent = Event(Exit) });
             fsm.AddTransition(Replay, Exit, "FinalizeReplay");
             fsm.AddState("FinalizeReplay", new OrchestratorFinalizeExerciseAction());
             fsm.AddTransition("FinalizeReplay", FsmEvent.Finished.Name, ReplayMenu);
@@ -223,7 +237,7 @@ namespace Host
             var prefab = Resources.CreatePrefab("ExerciseFSM");
             var fsm = prefab.AddComponent<PlayMakerFSM>().Fsm;
             fsm.Name = "Exercise";
-            fsm.AddState("Run", new ExerciseTimeAction(), new WaitForFSMToEndAction { TimeEndEvent = Event("TIME_END"), EscapeEndEvent = Event("ESCAPE") });
+            fsm.AddState("Run", new ExerciseTimeAction(), Screen("InGameScreen"), new WaitForFSMToEndAction { TimeEndEvent = Event("TIME_END"), EscapeEndEvent = Event("ESCAPE") });
             fsm.AddState("End", new OnExerciseEnd(), new SendEvent
             {
                 eventTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.BroadcastAll, excludeSelf = true }, sendEvent = Event(ExerciseEnd),
@@ -231,6 +245,12 @@ namespace Host
             fsm.AddTransition("Run", "TIME_END", "End");
             fsm.AddTransition("Run", "ESCAPE", "End");
             prefab.AddComponent<FsmInjector>();
+        }
+
+        /// <summary>The screen of the GUI shown in a state, with the screen data of a variable.</summary>
+        private static ChangeScreenAction Screen(string name, FsmObject data = null)
+        {
+            return new ChangeScreenAction { screenName = name, screenData = data };
         }
 
         private static FsmEvent Event(string name)

@@ -312,15 +312,16 @@ namespace Host
         }
 
         /// <summary>
-        /// The road scenery: a kilometre of asphalt around the spawn points, the sky, the vegetation, and a line of
-        /// cones along the road.
+        /// The road scenery: a kilometre of asphalt around the spawn points (its slab under the ground line that the
+        /// vehicles ride on, so that a ramp or a blade lowered to the ground does not count it as an obstacle), the sky,
+        /// the vegetation, a workshop marked on the minimap, and a line of cones beside the road.
         /// </summary>
         private static void Testland()
         {
             var road = new GameObject("Road");
             var collider = road.AddComponent<BoxCollider>();
             collider.size = new Vector3(1000f, 0.2f, 1000f);
-            collider.center = new Vector3(0f, -0.1f, 0f);
+            collider.center = new Vector3(0f, -0.5f, 0f);
             collider.sharedMaterial = new PhysicMaterial("Asphalt");
             SceneryData(500f, collider.sharedMaterial);
             Sky();
@@ -329,7 +330,7 @@ namespace Host
             CullingVolume("WorkshopVolume", new Vector3(100f, 5f, 100f), new Vector3(30f, 10f, 30f));
             for (int i = 0; i < 5; i++)
             {
-                UnityEngine.Object.Instantiate(LoadedProp("ConeAGX_PF"), new Vector3(4f, 0f, 20f + 5f * i), Quaternion.identity);
+                UnityEngine.Object.Instantiate(LoadedProp("ConeAGX_PF"), new Vector3(-12f, 0f, 20f + 5f * i), Quaternion.identity);
             }
         }
 
@@ -353,7 +354,7 @@ namespace Host
         {
             var floor = new GameObject("QuarryFloor").AddComponent<BoxCollider>();
             floor.size = new Vector3(600f, 0.2f, 600f);
-            floor.center = new Vector3(0f, -0.1f, 0f);
+            floor.center = new Vector3(0f, -0.5f, 0f);
             floor.sharedMaterial = new PhysicMaterial("Gravel");
             SceneryData(300f, floor.sharedMaterial, new PhysicMaterial("Dirt"));
             Sky();

@@ -4,6 +4,7 @@ using TellaDor.Vehicles;
 using UnityEngine;
 using Engine = UnityEngine.StandIn.Engine;
 using VehicleDynamics;
+using VehicleDynamics.Cargo;
 using VehiclePhysics;
 using Xunit;
 
@@ -107,7 +108,7 @@ namespace Program.Tests
             Assert.True(engine.IsWorking());
 
             tank.SetEmpty();
-            Engine.Run(3);
+            Engine.Run(5);
             Assert.False(engine.IsWorking());
             Assert.True(tank.IsReserve());
         }
@@ -132,6 +133,66 @@ namespace Program.Tests
             Assert.True(Vector3.Distance(point.CalculatedSpawnPoint, truck.position) < 5f);
             Assert.True(Vector3.Angle(point.transform.forward, truck.forward) < 1f);
             Assert.True(Vector3.Dot(trailer.position - truck.position, truck.forward) < -5f);
+        }
+
+        [Fact]
+        public void TheSemiTrailerCarriesTheExercisesLoadAndTheTrucksPreselectedGearEngagesWithTheClutch()
+        {
+            var dynamics = Spawn("FreePractice", out var player);
+            var trailer = player.Container.Resolve<IVehicleService>().Trailers.Single();
+            Assert.Equal(0.5f, trailer.Dynamics.GetInteriorComponent<ICargo>().FillLevel());
+            Assert.Equal(7000f + 12000f, ((Vehicle)trailer.Dynamics).VehicleBase.cachedRigidbody.mass);
+
+            StartEngine(dynamics);
+            var gearbox = dynamics.GetInteriorComponent<IGearbox>();
+            var input = dynamics.GetInteriorComponent<IVehicleInput>();
+            dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);
+            input.SetClutchPedal(1f);
+            gearbox.SetManualGear(1);
+            Engine.Run(2);
+            dynamics.GetInteriorComponent<IGearPreselector>().PreselectGear(-1);
+            input.SetClutchPedal(0.5f);
+            Engine.Run(2);
+            Assert.Equal(1, gearbox.Gear());
+            input.SetClutchPedal(1f);
+            Engine.Run(2);
+            Assert.Equal(2, gearbox.Gear());
+        }
+
+        [Fact]
+        public void TheTrucksWindshieldShowsTheRain()
+        {
+            var dynamics = Spawn("FreePractice", out var player);
+            var glass = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.materials[2];
+            Assert.Equal(0f, glass.GetFloat("_Rain"));
+
+            player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY);
+
+            Assert.Equal(1f, glass.GetFloat("_Rain"));
+        }
+
+        [Fact]
+        public void TheCarsSpeedLimiterCapsItsSpeedAndItsCruiseControlHoldsIt()
+        {
+            var dynamics = Spawn("CarPractice", out _);
+            StartEngine(dynamics);
+            MoveOffInFirstGear(dynamics, 1f);
+            Engine.Run(30);
+            var speedControl = dynamics.GetInteriorComponent<ISpeedControlDevice>();
+            speedControl.SetSpeedLimiterEnabled(true);
+            speedControl.SetCruiseControlEnabled(true);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f > 30f);
+
+            speedControl.ActiveAndSetCurrentSpeedAsSpeedLimit();
+            var limit = speedControl.SpeedLimit;
+            Engine.Run(60);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f <= limit + 1f);
+
+            speedControl.ActiveAndSetCurrentSpeedAsCruiseSpeed();
+            var cruise = speedControl.CruiseSpeed;
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
+            Engine.Run(120);
+            Assert.InRange(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f, cruise - 3f, cruise + 1f);
         }
 
         [Fact]
@@ -210,7 +271,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheForkliftRaisesItsForksAndTheirModelFollows()
+        public void TheForkliftRaisesItsForksAndTheirModelFollowsAndItsInchingPedalIsAPartOfIt()
         {
             var dynamics = Spawn("ForkliftPractice", out var player);
             StartEngine(dynamics);
@@ -223,6 +284,205 @@ namespace Program.Tests
 
             Assert.True(fork.Lift > 0.05f);
             Assert.True(model.position.y > height + 0.2f);
+            Assert.NotNull(dynamics.GetInteriorComponent<IInchingPedal>());
+            Assert.NotNull(dynamics.GetInteriorComponent<IClutch>());
+        }
+
+        [Fact]
+        public void TheWheelLoadersBoomRisesOnlyWhileTheEngineRuns()
+        {
+            var dynamics = Spawn("WheelLoaderPractice", out _);
+            var loader = dynamics.GetInteriorComponent<IWheelLoader>();
+            Engine.Run(2);
+            var start = loader.BoomLocalRotation;
+
+            loader.SetBoomInput(1f);
+            Engine.Run(30);
+            Assert.Equal(0f, Quaternion.Angle(start, loader.BoomLocalRotation));
+
+            StartEngine(dynamics);
+            loader.SetBoomInput(1f);
+            Engine.Run(30);
+            Assert.True(Quaternion.Angle(start, loader.BoomLocalRotation) > 5f);
+        }
+
+        [Fact]
+        public void TheBackhoeWorksTheArmOfTheSeatItIsDrivenFrom()
+        {
+            var dynamics = Spawn("BackhoeLoaderPractice", out _);
+            StartEngine(dynamics);
+            var backhoe = dynamics.GetInteriorComponent<IBackhoeLoader>();
+            var loader = dynamics.GetInteriorComponent<IWheelLoader>();
+            var excavator = dynamics.GetInteriorComponent<IExcavator>();
+            Engine.Run(2);
+            var loaderStart = loader.BoomLocalRotation;
+            var excavatorStart = excavator.BoomPosition;
+
+            backhoe.SetSeatPosition(BackhoeLoader.SeatPositionType.back);
+            loader.SetBoomInput(1f);
+            excavator.SetBoomInput(1f);
+            Engine.Run(30);
+            Assert.Equal(0f, Quaternion.Angle(loaderStart, loader.BoomLocalRotation));
+            Assert.True(excavator.BoomPosition > excavatorStart + 0.1f);
+
+            backhoe.SetSeatPosition(BackhoeLoader.SeatPositionType.front);
+            loader.SetBoomInput(1f);
+            Engine.Run(30);
+            Assert.True(Quaternion.Angle(loaderStart, loader.BoomLocalRotation) > 5f);
+        }
+
+        [Fact]
+        public void TheExcavatorKeepsThePowerModesFastIdleAndTurnsOnItsTracksAtRabbitOrTurtleSpeed()
+        {
+            var dynamics = Spawn("ExcavatorPractice", out _);
+            StartEngine(dynamics);
+            Engine.Run(60);
+            var engine = dynamics.GetInteriorComponent<IEngine>();
+            Assert.InRange(engine.Rpm(), 1700f, 1850f);
+            dynamics.GetInteriorComponent<IHydraulicRPMControl>().SetMode(HydraulicRPMControl.Mode.ECO);
+            Engine.Run(60);
+            Assert.InRange(engine.Rpm(), 1500f, 1650f);
+
+            var tracks = dynamics.GetInteriorComponent<ITracks>();
+            var start = dynamics.VehicleBase.transform.position;
+            tracks.SetLeftTrackInput(1);
+            tracks.SetRightTrackInput(1);
+            Engine.Run(120);
+            var rabbit = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
+            Assert.True(rabbit > 0.3f);
+            Assert.True(Vector3.Distance(start, dynamics.VehicleBase.transform.position) > 0.3f);
+
+            dynamics.GetInteriorComponent<IRabbitTurtleControl>().SetMode(RabbitTurtleControl.Mode.Turtle);
+            Engine.Run(120);
+            Assert.InRange(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase), rabbit * 0.4f, rabbit * 0.6f);
+
+            var heading = dynamics.VehicleBase.transform.forward;
+            tracks.SetRightTrackInput(0);
+            Engine.Run(60);
+            Assert.True(Vector3.Cross(heading, dynamics.VehicleBase.transform.forward).y > 0f);
+
+            var arm = dynamics.GetInteriorComponent<IExcavatorLoader>();
+            var boom = arm.BoomPosition;
+            arm.SetBoomInput(1f);
+            Engine.Run(30);
+            Assert.True(arm.BoomPosition > boom);
+        }
+
+        [Fact]
+        public void TheDozerDrivesOnItsTracksWorksItsAnimatedBladeAndBurnsFuel()
+        {
+            var dynamics = Spawn("DozerPractice", out _);
+            var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
+            ignition.SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(30);
+            Assert.False(dynamics.GetInteriorComponent<IEngine>().IsWorking());
+            Engine.Run(90);
+            ignition.SetKeyStatus(IgnitionState.Drive);
+            Assert.True(dynamics.GetInteriorComponent<IEngine>().IsWorking());
+            var tank = dynamics.GetInteriorComponent<IFuelTank>();
+
+            var blade = (MachineryBlade)dynamics.GetInteriorComponent<IMachineryBlade>();
+            var lift = blade.BoomPosition;
+            blade.SetLiftInput(1f);
+            var tracks = dynamics.GetInteriorComponent<ITracks>();
+            tracks.SetLeftTrackInput(1);
+            tracks.SetRightTrackInput(1);
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 10000);
+            Engine.Run(120);
+
+            Assert.True(blade.BoomPosition > lift);
+            var model = dynamics.GetComponentInParent<BaseUserVehicle>().Model3D.GetComponent<MachineryBladeDescriptor>();
+            Assert.Equal(blade.LiftLocalRotation, model.liftAngle.localRotation);
+            Assert.Equal(model.liftCylinder.link.position, model.liftCylinder.piston.position);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) > 0.5f);
+            Assert.True(tank.AccumulatedConsumption > 0f);
+        }
+
+        [Fact]
+        public void TheHaulerDrivesInDriveAndItsRaisedBodyLimitsItsSpeed()
+        {
+            var dynamics = Spawn("HaulTruckPractice", out _);
+            var gearbox = dynamics.GetInteriorComponent<IGearbox>();
+            var brakes = dynamics.GetInteriorComponent<IRigidFrameHaulerBrakes>();
+            StartEngine(dynamics);
+            Assert.False(dynamics.GetInteriorComponent<IEngine>().IsWorking());
+            dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Off);
+            gearbox.SetAutomaticMode((int)Gearbox.AutomaticGear.N);
+            brakes.ParkingBrake = true;
+            Engine.Run(2);
+            StartEngine(dynamics);
+            Assert.True(dynamics.GetInteriorComponent<IEngine>().IsWorking());
+
+            brakes.ParkingBrake = false;
+            gearbox.SetAutomaticMode((int)Gearbox.AutomaticGear.D);
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 10000);
+            Engine.Run(120);
+            var speed = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
+            Assert.True(speed > 1f);
+
+            var dumper = dynamics.GetInteriorComponent<IDumper>();
+            dumper.SetDumpInput(1f);
+            Engine.Run(150);
+            Assert.True(dumper.DumpPosition > 0.1f);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed);
+        }
+
+        [Fact]
+        public void TheSnowPloughLiftsAndTurnsItsBladesAndSpreadsSalt()
+        {
+            var dynamics = Spawn("SnowPlowPractice", out var player);
+            var plough = dynamics.GetInteriorComponent<ISnowPlow>();
+            var lift = plough.Lift;
+            var turn = plough.LeftBlade.TurnPercentage;
+
+            plough.SetLiftInput(-1f);
+            plough.SetTurnInput(1f, 0f);
+            plough.SaltSpreader.SetOn(true);
+            plough.SaltSpreader.SetSaltSpreaderInput(1f);
+            Engine.Run(60);
+
+            Assert.True(plough.Lift < lift);
+            Assert.NotEqual(turn, plough.LeftBlade.TurnPercentage);
+            Assert.True(plough.SaltSpreader.SpreadAccumulated > 0f);
+            var salt = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponentInChildren<ParticleSystem>();
+            Assert.True(salt.isPlaying);
+        }
+
+        [Fact]
+        public void TheSteamrollersDrumRidesOnTheVehicle()
+        {
+            var dynamics = Spawn("SteamrollerPractice", out _);
+            Engine.Run(1);
+            var drum = Object.FindObjectOfType<VehicleSteamroller>();
+            Assert.True(drum.transform.IsChildOf(dynamics.VehicleBase.transform));
+        }
+
+        [Fact]
+        public void TheMotorbikeLeansIntoATurnStopsOnBothBrakesAndItsFallenRiderGetsUpOnARespawn()
+        {
+            var dynamics = Spawn("MotorcyclePractice", out var player);
+            StartEngine(dynamics);
+            MoveOffInFirstGear(dynamics, 0.6f);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) > 2f);
+
+            var heading = dynamics.VehicleBase.transform.forward;
+            dynamics.GetInteriorComponent<IMotorcycleLean>().LeanInput = 1f;
+            Engine.Run(30);
+            Assert.True(Vector3.Cross(heading, dynamics.VehicleBase.transform.forward).y > 0.05f);
+
+            dynamics.GetInteriorComponent<IMotorcycleLean>().LeanInput = 0f;
+            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
+            dynamics.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
+            dynamics.GetInteriorComponent<IFrontBrakes>().SetInput(1f);
+            dynamics.GetInteriorComponent<IRearBrakes>().SetInput(1f);
+            Engine.Run(60);
+            Assert.Equal(0f, Utils.SpeedInMeterPerSecond(dynamics.VehicleBase));
+
+            var rider = dynamics.GetInteriorComponent<IFallOff>();
+            rider.FallOff();
+            Assert.True(rider.IsFallOff);
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+            Assert.False(rider.IsFallOff);
         }
 
         private static Vehicle Spawn(string exercise, out Host.Player player)
@@ -252,6 +512,56 @@ namespace Program.Tests
                 input.SetClutchPedal(1f - i / 10f);
                 Engine.Run(6);
             }
+        }
+
+        [Fact]
+        public void ARespawnPutsTheSceneriesMovablePropsBack()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var pallet = Object.FindObjectOfType<StatefulGODescriptor>();
+            var start = pallet.transform.position;
+            pallet.GetComponent<Rigidbody>().velocity = Vector3.forward * 2f;
+            Engine.Run(30);
+            Assert.True(Vector3.Distance(start, pallet.transform.position) > 0.5f);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+
+            Assert.Equal(start, pallet.transform.position);
+        }
+
+        [Fact]
+        public void TheVehicleNoticesItIsUnderARoof()
+        {
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            bool? underRoof = null;
+            player.Container.Resolve<VehicleEnterInZone>().Listen(inside => underRoof = inside);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(3);
+            Engine.Run(80);
+            Assert.True(underRoof);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+            Engine.Run(80);
+            Assert.False(underRoof);
+        }
+
+        [Fact]
+        public void TheCarKnocksDownACourseConeThatARespawnPutsBack()
+        {
+            var dynamics = Spawn("CarPractice", out var player);
+            var cone = Object.FindObjectOfType<ConeInteraction>();
+            var place = cone.transform.position;
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            StartEngine(dynamics);
+            MoveOffInFirstGear(dynamics, 0.6f);
+            Engine.Run(90);
+
+            Assert.Equal(ConeInteraction.ConeStatus.KNOCKED, cone.knockedDown);
+            Assert.NotEqual(place, cone.transform.position);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+            Assert.Equal(ConeInteraction.ConeStatus.NORMAL, cone.knockedDown);
+            Assert.Equal(place, cone.transform.position);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using TellaDor;
 using TellaDor.Configuration;
@@ -15,6 +16,7 @@ using TellaDor.Services.Registry;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
+using TrainingManager;
 using UnityEngine;
 using Zenject;
 
@@ -60,6 +62,9 @@ public class SimulatorInstaller : MonoInstaller
         InstallCore();
         InstallInstructor();
         InstallVehicle();
+        InstallReplay();
+        InstallHud();
+        InstallTrainingManager();
         InstallBundles();
     }
 
@@ -77,6 +82,72 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
+    /// The replay and the telemetry: the replay files, their recording in the modes that record and their playback in
+    /// Replay mode, the global telemetry that the scene's telemetry service (TelemetryInstaller) joins, the hardware
+    /// outputs that it feeds, the replays listed from this or another simulator's folder, and the persistent trace of
+    /// the driving events.
+    /// </summary>
+    private void InstallReplay()
+    {
+        Container.Bind<ReplayFileManager>().AsSingle();
+        if (SimulatorMode == Mode.Replay)
+        {
+            Container.BindInterfacesAndSelfTo<SceneReplayService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+        else if (Records())
+        {
+            Container.BindInterfacesAndSelfTo<RecordService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+
+        Container.BindInterfacesTo<TellaDor.Services.Telemetry.GlobalTelemetryService>().AsSingle();
+        Container.BindInterfacesTo<OutputService>().AsSingle();
+        Container.DeclareSignal<ErrorGUIControlSignal>();
+        Container.Bind<TellaDor.Services.RemoteFile.RemoteFileManager>().AsSingle();
+        Container.BindInterfacesTo<TellaDor.Services.RemoteFile.RemoteFileService>().AsSingle();
+        Container.Bind<IPersistentService>().To<BasicPersistentService>().AsSingle();
+        Container.BindInterfacesTo<DrivingEventsService>().AsSingle();
+    }
+
+    /// <summary>
+    /// The simulator records its exercises; the instructor's station and a replay record nothing.
+    /// </summary>
+    private bool Records()
+    {
+        return SimulatorMode != Mode.Instructor && SimulatorMode != Mode.Replay;
+    }
+
+    /// <summary>
+    /// The scene services in their order (with the Training Manager's where it runs), less those that this mode has not:
+    /// the record service where nothing is recorded, the replay service out of Replay mode, the telemetry where
+    /// TelemetryInstaller installs none (TrainingManager mode), and the data bus of the instructor's replay
+    /// (DataBusInstaller gives it the null ReplayDataBusService, which is no scene service).
+    /// </summary>
+    private List<Type> SceneInitializationOrder(IConfiguration configuration)
+    {
+        var order = new List<Type>(TrainingManagerSceneInitializationOrder());
+        if (!Records())
+        {
+            order.Remove(typeof(IRecordService));
+        }
+
+        if (SimulatorMode != Mode.Replay)
+        {
+            order.Remove(typeof(ISceneReplayService));
+        }
+        else if (configuration.ProductModel.IsPI)
+        {
+            order.Remove(typeof(IDataBusService));
+        }
+
+        if (SimulatorMode == Mode.TrainingManager)
+        {
+            order.Remove(typeof(TellaDor.Services.Telemetry.ITelemetryService));
+        }
+
+        return order;
+    }
+
+    /// <summary>
     /// The instructor station's own scene services: the infractions come from the simulator over the network.
     /// </summary>
     private void InstallInstructor()
@@ -85,6 +156,14 @@ public class SimulatorInstaller : MonoInstaller
         {
             Container.BindInterfacesTo<TellaDor.Services.Infraction.PIInfractionService>().AsSingle();
         }
+    }
+
+    /// <summary>
+    /// What the GUI service's screens read: the handlers of their descriptors and the widgets of their lists.
+    /// </summary>
+    private void InstallHud()
+    {
+        HudInstaller.Install(Container);
     }
 
     /// <summary>
@@ -112,6 +191,53 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<NitgenFingerprintService>().AsSingle();
     }
 
+    /// <summary>
+    /// The start runs a Training Manager exercise when ./TrainingManager holds .tm files (as ProductConfigurator sees,
+    /// which then sends "StartTMSimulator").
+    /// </summary>
+    private static bool RunsTrainingManagerExercise
+    {
+        get { return Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0; }
+    }
+
+    /// <summary>
+    /// The Training Manager. When the start runs a .tm exercise, its scene service (Resources prefab
+    /// "TrainingManager/TrainingManagerSceneService", with the MojoSharp manager and main thread helper, the exercise's
+    /// and the user vehicle's smart objects and the prefabs of its objects). Its mode is its exercise editor: the editor's
+    /// global service; in the scene the editor (prefab "TrainingManager/TrainingManagerEditorSceneService", with the
+    /// spawn point and trigger that it places), its camera (made from "TrainingManager/EditorCamera", whose FSM flies
+    /// it) and the scenery's traffic lanes ("TrainingManager/TrainingManagerEditorTrafficService"); and the parts of the
+    /// editor's scene and menu that its parts look up, with the signals of its camera.
+    /// </summary>
+    private void InstallTrainingManager()
+    {
+        if (RunsTrainingManagerExercise)
+        {
+            Container.BindInterfacesTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
+        }
+
+        if (SimulatorMode != Mode.TrainingManager)
+        {
+            return;
+        }
+
+        Container.BindInterfacesTo<TrainingManagerEditorGlobalService>().AsSingle();
+        Container.BindInterfacesTo<TrainingManagerEditorSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorSceneService").AsSingle();
+        // The camera service is made with the scene services, not with the disposables (its Dispose does nothing).
+        Container.Bind(typeof(IAWSCameraService), typeof(ITmEditorCameraService), typeof(ISceneService)).To<TrainingManagerEditorCameraService>().AsSingle();
+        Container.BindInterfacesTo<TrainingManagerEditorTrafficService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorTrafficService").AsSingle();
+        Container.Bind<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>().FromMethod(context =>
+            new LogicCameraFactory(context.Container, Resources.Load<GameObject>("TrainingManager/EditorCamera"), context.Container.Resolve<IGlobalVRService>())).AsSingle();
+        Container.DeclareSignal<TrainingManager.Signals.CameraSliderZoom>();
+        Container.DeclareSignal<TrainingManager.Signals.CameraEnableMovement>();
+        Container.Bind<TMDialogManager>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMGoalsComponentController>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMRuntimeMenu>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMRuntimeDialog>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMInputToEntitiesManager>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<AddItemController>().FromComponentInHierarchy().AsSingle();
+    }
+
     private void InstallGlobalServices()
     {
         Container.Bind<ISimulatorModes>().FromInstance(new SimulatorModes { Mode = SimulatorMode });
@@ -137,14 +263,13 @@ public class SimulatorInstaller : MonoInstaller
         Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
         Container.Bind<IGlobalVRService>().To<DummyGlobalVRService>().AsSingle();
-        Container.Bind<List<Param>>().WithId("typeHudElements").FromInstance(new List<Param>());
         Container.BindInterfacesAndSelfTo<PseudoZallavikGUIService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefab(VehicleDatabasePrefab).AsSingle();
         Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();
         Container.BindInterfacesTo<NetworkMessageService>().AsSingle();
         Container.BindInterfacesAndSelfTo<RegistryService>().FromComponentInNewPrefabResource("RegistryService").AsSingle();
 
-        Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(ServicesInitializationList.GlobalInitializationOrder);
+        Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(SimulatorMode == Mode.TrainingManager ? ServicesInitializationList.TrainingManagerGlobalInitializationOrder : ServicesInitializationList.GlobalInitializationOrder);
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();
         Container.Bind<ProductFsmFactory>().AsSingle();
     }
@@ -152,7 +277,7 @@ public class SimulatorInstaller : MonoInstaller
     private void InstallSceneOrchestrator()
     {
         Container.Bind<List<Type>>().WithId("pluginConfiguration").FromInstance(PluginConfiguration());
-        Container.Bind<List<Type>>().WithId("initializationOrder").FromInstance(ServicesInitializationList.SceneInitializationOrder);
+        Container.Bind<List<Type>>().WithId("initializationOrder").FromMethod(context => SceneInitializationOrder(context.Container.Resolve<IConfiguration>()));
 
         Container.BindInterfacesTo<NetInitializeFirstStepPlugin>().AsSingle();
         Container.BindInterfacesTo<ScenesLoaderPlugin>().AsSingle();
@@ -186,19 +311,22 @@ public class SimulatorInstaller : MonoInstaller
         Container.DeclareSignal<StartSpawnSignal>();
         Container.DeclareSignal<EndSpawnSignal>();
         Container.BindInterfacesTo<SceneGUIService>().AsSingle();
-        Container.Bind<ReplayFileManager>().AsSingle();
-        Container.BindInterfacesAndSelfTo<RecordService>().FromNewComponentOnNewGameObject().AsSingle();
     }
 
     /// <summary>
     /// The trainee's vehicle: the service that spawns it (and respawns it, and hands out its factories), the
-    /// creation of the run-time objects it is built from, and the scenery's spawn points.
+    /// creation of the run-time objects it is built from, the scenery's spawn points, and the movable props that a
+    /// respawn puts back.
     /// </summary>
     private void InstallVehicle()
     {
+        Container.BindInterfacesAndSelfTo<VehicleConfigurationParserService>().AsSingle();
         Container.BindInterfacesTo<GameObjectCreationService>().AsSingle();
         Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
+        Container.BindInterfacesTo<StatefulGOsService>().AsSingle();
+        Container.DeclareSignal<VehicleEnterInZone>();
+        Container.Bind<TellaDor.Vehicles.RaycastUnderRoof>().AsTransient();
     }
 
     /// <summary>
@@ -223,6 +351,19 @@ public class SimulatorInstaller : MonoInstaller
         ExerciseTemplate template;
         container.Resolve<IConfiguration>().ExerciseTemplatesDB.TryGetValue(TestExerciseId ?? string.Empty, out template);
         return template;
+    }
+
+    /// <summary>
+    /// The scene order of the Training Manager's editor in its mode, of a .tm exercise that the start runs, or the usual one.
+    /// </summary>
+    private List<Type> TrainingManagerSceneInitializationOrder()
+    {
+        if (SimulatorMode == Mode.TrainingManager)
+        {
+            return ServicesInitializationList.TrainingManagerEditorSceneInitializationOrder;
+        }
+
+        return RunsTrainingManagerExercise ? ServicesInitializationList.TrainingManagerSceneInitializationOrder : ServicesInitializationList.SceneInitializationOrder;
     }
 
     private List<Type> PluginConfiguration()

@@ -10,12 +10,12 @@ namespace TellaDor.Services.EnvironmentService
     /// <summary>
     /// Binds the environment of the scene: the scenery presets (SceneryService over the ScenesData asset), the
     /// environment's objects (EnvironmentComponents, made from the prefabs of the Settings), one modifiers manager
-    /// for each kind of modifier in the order of EnvironmentParams.TModifiers (the fog's own: FogManagerSim on the
-    /// simulator, FogManagerPI where the fog is mirrored in a replay), the bridge to
+    /// for each kind of modifier in the order of EnvironmentParams.TModifiers (the fog's own, FogManagerSim, on the
+    /// simulator), the bridge to
     /// the scenery's sky (EnviroSkyBridgeManager), the EnvironmentService (a scene service: the orchestrator calls its
     /// InitializeInScene after the SceneryService's), and the physic environment that follows it (grounds and wind:
     /// PhysicEnvironmentService, its ground manager made from groundMaterialManager, the exercise's wind through the
-    /// VehicleConfigurationParserService).
+    /// vehicle's IVehicleConfigurationParserService).
     /// </summary>
     public class EnvironmentInstaller : MonoInstaller
     {
@@ -87,36 +87,35 @@ namespace TellaDor.Services.EnvironmentService
             Container.Bind<IEnvironmentBridgeManager>().To<EnviroSkyBridgeManager>().AsSingle();
             Container.BindInterfacesTo<EnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
 
-            Container.Bind<IVehicleConfigurationParserService>().To<VehicleConfigurationParserService>().AsSingle();
             Container.BindFactory<ExtendedGroundMaterialManager, PhysicEnvironmentService.GroundFactory>().FromComponentInNewPrefab(groundMaterialManager);
             Container.BindInterfacesTo<PhysicEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
             InstallWorld();
         }
 
         /// <summary>
-        /// The world of the exercise around the environment: the scene's props that a respawn puts back, the minimap,
-        /// and the scenery's deformable terrains (their Manager, when the scenery has one) with its cargo accounting.
+        /// The world of the exercise around the environment: the minimap, and the scenery's deformable terrains (their
+        /// Manager, when the scenery has one) with its cargo accounting.
         /// </summary>
         private void InstallWorld()
         {
             Container.BindInterfacesTo<TellaDor.Services.DeformableTerrains.DeformableTerrainService>().FromComponentInNewPrefab(deformableTerrainService).AsSingle();
-            Container.BindInterfacesTo<StatefulGOsService>().AsSingle();
             Container.BindInterfacesTo<MiniMapService>().FromComponentInNewPrefab(minimap).AsSingle();
         }
 
         /// <summary>
-        /// The manager of a kind of modifier: the fog's is the simulator's, or in a replay the mirror of it that follows
-        /// the replayed vehicle's lights. The instructor's station keeps the plain manager of the fog until its vehicle
-        /// service gives the remote vehicle whose lights FogManagerPI follows (RemoteMotorVehicle).
+        /// The manager of a kind of modifier: the fog's is the simulator's where the simulator's own vehicle drives it.
+        /// The instructor's station and a replay keep the plain manager of the fog: the mirror of it (FogManagerPI)
+        /// follows the lights of the remote vehicle (the vehicle service's RemoteMotorVehicle, which it does not give
+        /// yet) or of the replayed one (the replay service's GraphicVehicles, filled after the environment starts).
         /// </summary>
         private static Type ModifiersManagerType(EnvironmentParams.TModifiers modifierType, ISimulatorModes simulatorModes)
         {
-            if (modifierType != EnvironmentParams.TModifiers.FOG || simulatorModes.IsInstructorMode())
+            if (modifierType != EnvironmentParams.TModifiers.FOG || simulatorModes.IsInstructorMode() || simulatorModes.IsReplayMode())
             {
                 return typeof(ModifiersManager);
             }
 
-            return simulatorModes.IsReplayMode() ? typeof(FogManagerPI) : typeof(FogManagerSim);
+            return typeof(FogManagerSim);
         }
     }
 }

@@ -38,6 +38,17 @@ namespace TellaDor.Services
             {typeof (INetworkService)},
             {typeof (INetworkMessageService)},
             {typeof (IRegistryService)},
+            {typeof (IGlobalTelemetryService)},
+            {typeof (IRemoteFileService)},
+        };
+
+        /// <summary>
+        /// The global order of the Training Manager (its mode): its exercise editor comes last, when the GUI that it hides
+        /// and the configuration and localization that fill its lists are ready.
+        /// </summary>
+        public static readonly List<Type> TrainingManagerGlobalInitializationOrder = new List<Type>(GlobalInitializationOrder)
+        {
+            {typeof (ITrainingManagerEditorGlobalService)},
         };
 
         public static readonly List<Type> SceneInitializationOrder = new List<Type>()
@@ -54,6 +65,28 @@ namespace TellaDor.Services
             {typeof (IDeformableMeshesOperationsService)},
             {typeof (IMiniMapService)},
             {typeof (IRecordService)},
+            {typeof (ISceneReplayService)},
+            {typeof (Telemetry.ITelemetryService)},
+        };
+
+        /// <summary>
+        /// The scene order of a Training Manager exercise that the start runs (a .tm in ./TrainingManager): its scene
+        /// service builds the exercise's objects around the spawned vehicle and runs its scripts.
+        /// </summary>
+        public static readonly List<Type> TrainingManagerSceneInitializationOrder = new List<Type>(SceneInitializationOrder)
+        {
+            {typeof (ITrainingManagerSceneService)},
+        };
+
+        /// <summary>
+        /// The scene order of the Training Manager's editor (its mode): its camera over the scenery, the scenery's traffic
+        /// lanes, then the editor's scene service, which moves that camera and places the exercise's items.
+        /// </summary>
+        public static readonly List<Type> TrainingManagerEditorSceneInitializationOrder = new List<Type>(SceneInitializationOrder)
+        {
+            {typeof (IAWSCameraService)},
+            {typeof (ITrafficService)},
+            {typeof (ITrainingManagerEditorSceneService)},
         };
     }
 }

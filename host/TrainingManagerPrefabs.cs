@@ -1,0 +1,372 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using HutongGames.PlayMaker;
+using MojoSharp;
+using MojoSharp.Machine;
+using MojoSharp.SmartObjects;
+using TellaDor.Services;
+using TellaDor.SimulatorModes;
+using TMPro;
+using TrainingManager;
+using TrainingManager.UI;
+using TrainingManager.Utils;
+using UIWidgets;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using UnityEngine.Video;
+using Zenject;
+
+namespace Host
+{
+    /// <summary>
+    /// The Training Manager's Unity assets and scene objects, made from the project's own classes in their plainest
+    /// working form: the scene service that builds and runs a .tm exercise (a Resources prefab, bound when the start runs
+    /// one) and, in its mode, the exercise editor: its scene services' prefabs (the editor with the items it places, its
+    /// camera and its FSM, the traffic lanes' overlay), its scene (the input on the map, the runtime scripts' panel, the
+    /// add-item panel, the script check dialog), the scenery's traffic network that its overlay draws, and the menu in
+    /// which the instructor creates an exercise (the wizard of its parameters, evaluation, title and description, time and
+    /// goals, and the dialogs of its locutions and goals). The editor shows its menu once the global services are ready,
+    /// as its own scene would be loaded after the boot: the menu's lists come from them.
+    /// </summary>
+    public static class TrainingManagerPrefabs
+    {
+        /// <summary>The exercise parameters that the wizard's first page chooses: scenery, vehicle and weather.</summary>
+        private static readonly string[] WizardParameters = { "SCENARIO", "VEHICLE_TYPE", "WEATHER_TYPE" };
+
+        public static void Build(Mode mode, DiContainer container)
+        {
+            GameObject menu = null;
+            var building = Engine.BuildingAsset;
+            Engine.BuildingAsset = true;
+            try
+            {
+                BuildSceneService();
+                if (mode == Mode.TrainingManager)
+                {
+                    BuildEditorServices();
+                    menu = BuildMenu();
+                }
+            }
+            finally
+            {
+                Engine.BuildingAsset = building;
+            }
+
+            SceneManager.sceneLoaded -= AddTrafficNetwork;
+            if (mode == Mode.TrainingManager)
+            {
+                AddEditorScene(container);
+                SceneManager.sceneLoaded += AddTrafficNetwork;
+                container.Resolve<GlobalOrchestratorFromList>().OnInitializationComplete += () => ShowMenu(container, menu);
+            }
+        }
+
+        /// <summary>
+        /// The editor's scene services: the editor (with the spawn point and the trigger that it places, each with its
+        /// options panel and the script tabs of its smart methods), its camera (a logic camera whose FSM, on "Start", flies
+        /// it over the map in 2D, or in 3D on the 3D mode signal) and the traffic lanes' overlay.
+        /// </summary>
+        private static void BuildEditorServices()
+        {
+            var editor = Resources.CreatePrefab("TrainingManager/TrainingManagerEditorSceneService").AddComponent<TrainingManagerEditorSceneService>();
+            editor.SpawnPointPrefab = EditorItem<SmartSpawnPoint, SpawnPointController>("TM_SpawnPoint", "_icon", "_arrow", "_name", "_pX", "_pY", "_pZ", "_angle", "_initial", "_enabled");
+            editor.TriggerPrefab = EditorItem<SmartTrigger, TriggerController>("TM_Trigger", "_name", "_pX", "_pY", "_pZ", "_rX", "_rY", "_rZ", "_sX", "_sY", "_sZ", "_enabled");
+            editor.OptionsPanelOffset = new Vector3(0f, 5f, 0f);
+
+            var traffic = Resources.CreatePrefab("TrainingManager/TrainingManagerEditorTrafficService").AddComponent<TrainingManagerEditorTrafficService>();
+            traffic.LrMaterial = new Material(Shader.Find("Unlit/Color"));
+
+            var camera = Resources.CreatePrefab("TrainingManager/EditorCamera");
+            camera.AddComponent<Camera>();
+            camera.AddComponent<SimpleLogicCamera>();
+            camera.AddComponent<FlyCamera>();
+            camera.AddComponent<OrthoCamera>();
+            var fsm = camera.AddComponent<PlayMakerFSM>().Fsm;
+            fsm.Name = "EditorCamera";
+            fsm.AddState("Idle");
+            fsm.AddState("Fly2D", new Fly2DCameraAction { To3DStateEvent = FsmEvent.GetFsmEvent("TO_3D") });
+            fsm.AddState("Fly3D", new Fly3DCameraAction { To2DStateEvent = FsmEvent.GetFsmEvent("TO_2D") });
+            fsm.AddTransition("Idle", "Start", "Fly2D");
+            fsm.AddTransition("Fly2D", "TO_3D", "Fly3D");
+            fsm.AddTransition("Fly3D", "TO_2D", "Fly2D");
+            camera.AddComponent<FsmInjector>();
+        }
+
+        /// <summary>
+        /// An item that the editor places: its smart object (whose methods are the tabs of its scripts), its options panel
+        /// with the fields that the controller shows and edits, and its world-space canvas.
+        /// </summary>
+        private static GameObject EditorItem<TSmart, TController>(string name, params string[] fields)
+            where TSmart : SmartObject
+            where TController : PanelController
+        {
+            var item = Resources.CreatePrefab("TrainingManager/" + name);
+            item.AddComponent<BoxCollider>().isTrigger = true;
+            item.AddComponent<TSmart>();
+            var controller = item.AddComponent<TController>();
+            Panel(controller, item);
+            foreach (var field in fields)
+            {
+                var child = Child(item, field.TrimStart('_'));
+                var type = Field(controller, field).FieldType;
+                Set(controller, field, type == typeof(GameObject) ? (object)child : child.AddComponent(type));
+            }
+
+            return item;
+        }
+
+        /// <summary>A panel of the editor: its options panel (hidden), its canvas, its script tabs and their template.</summary>
+        private static void Panel(PanelController controller, GameObject owner)
+        {
+            var panel = Child(owner, "Panel");
+            panel.SetActive(false);
+            Set(controller, "panel", panel);
+            Set(controller, "canvas", owner.GetComponent<Canvas>() ?? owner.AddComponent<Canvas>());
+            Set(controller, "_tabs", Child(panel, "Tabs").AddComponent<Tabs>());
+            var tab = Resources.CreatePrefab("TrainingManager/ScriptTab");
+            tab.AddComponent<RectTransform>();
+            tab.AddComponent<InputField>();
+            Set(controller, "tabTemplate", tab);
+        }
+
+        /// <summary>
+        /// The editor's scene: the input that turns clicks on the map into the editor's clicks, the menu of items and of
+        /// the exercise's scripts (its OnStart and OnFinish tabs), the dialog of a script's check, and the panel that adds a
+        /// spawn point or a trigger where the map was right-clicked. Its objects get their dependencies as a scene's do.
+        /// </summary>
+        private static void AddEditorScene(DiContainer container)
+        {
+            var scene = new GameObject("TrainingManagerEditor");
+            scene.SetActive(false);
+            scene.AddComponent<TMInputToEntitiesManager>();
+
+            var dialog = Child(scene, "RuntimeDialog").AddComponent<TMRuntimeDialog>();
+            dialog.DialogPanel = Child(dialog.gameObject, "Panel");
+            dialog.MessagesText = Child(dialog.DialogPanel, "Messages").AddComponent<Text>();
+            dialog.DialogPanel.SetActive(false);
+
+            var menu = Child(scene, "RuntimeMenu").AddComponent<TMRuntimeMenu>();
+            menu.RuntimeScripts = Child(menu.gameObject, "RuntimeScripts").AddComponent<RuntimeController>();
+            Panel(menu.RuntimeScripts, menu.RuntimeScripts.gameObject);
+            menu.Panels.Add(menu.RuntimeScripts);
+
+            var addItem = Child(scene, "AddItem").AddComponent<AddItemController>();
+            Panel(addItem, addItem.gameObject);
+
+            container.InjectGameObject(scene);
+            scene.SetActive(true);
+        }
+
+        /// <summary>
+        /// What the Testland scenery holds for the editor's overlay: its data, with the traffic network of its main road
+        /// (one lane each way), whose spawner waits for its owner to fill it.
+        /// </summary>
+        private static void AddTrafficNetwork(Scene scene, LoadSceneMode mode)
+        {
+            if (scene.name != "Testland")
+            {
+                return;
+            }
+
+            var data = new GameObject("TestlandSceneryData").AddComponent<SceneryData>();
+            data.trafficSpawner = Child(data.gameObject, "TrafficSpawner").AddComponent<SMKTrafficSpawner>();
+            data.trafficSpawner.initializeOnStart = false;
+            data.trafficSpawner.manager = data.gameObject.AddComponent<TSMainManager>();
+            data.trafficSpawner.manager.lanes = new[]
+            {
+                new TSLaneInfo { conectorA = new Vector3(-3f, 0f, -200f), conectorB = new Vector3(-3f, 0f, 200f), laneWidth = 3.5f, maxSpeed = 50f, vehicleType = TSLaneInfo.VehicleType.Light },
+                new TSLaneInfo { conectorA = new Vector3(3f, 0f, 200f), conectorB = new Vector3(3f, 0f, -200f), laneWidth = 3.5f, maxSpeed = 50f, vehicleType = TSLaneInfo.VehicleType.Light },
+            };
+        }
+
+        private static FieldInfo Field(object target, string field)
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (info != null)
+                {
+                    return info;
+                }
+            }
+
+            return null;
+        }
+
+        private static void Set(object target, string field, object value)
+        {
+            Field(target, field).SetValue(target, value);
+        }
+
+        /// <summary>
+        /// The scene service of a Training Manager exercise that the start runs: the MojoSharp manager that keeps the
+        /// scripts' context (with its main thread helper), the exercise's and the user vehicle's smart objects, and the
+        /// prefabs of the spawn points and triggers that the exercise places (a trigger shows its halo around it).
+        /// </summary>
+        private static void BuildSceneService()
+        {
+            var service = Resources.CreatePrefab("TrainingManager/TrainingManagerSceneService");
+            service.AddComponent<MainThreadHelper>();
+            service.AddComponent<MojoManager>();
+            service.AddComponent<SmartExercise>();
+            service.AddComponent<SmartUserVehicle>();
+            var prefabs = service.AddComponent<TrainingManagerScenePrefabs>();
+            service.AddComponent<TrainingManagerSceneService>();
+
+            prefabs.SpawnPointPrefab = Resources.CreatePrefab("TrainingManager/SpawnPoint");
+            prefabs.SpawnPointPrefab.AddComponent<BoxCollider>().isTrigger = true;
+            prefabs.SpawnPointPrefab.AddComponent<SmartSpawnPoint>();
+
+            prefabs.TriggerPrefab = Resources.CreatePrefab("TrainingManager/Trigger");
+            prefabs.TriggerPrefab.AddComponent<BoxCollider>().isTrigger = true;
+            var trigger = prefabs.TriggerPrefab.AddComponent<SmartTrigger>();
+            var halo = Resources.CreatePrefab("TrainingManager/Halo");
+            halo.AddComponent<MeshRenderer>();
+            typeof(SmartTrigger).GetField("Halos", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(trigger, new List<GameObject> { halo });
+        }
+
+        /// <summary>
+        /// Loads the menu as a scene loads: its objects are injected before they wake up, while they are active (the
+        /// toggle groups fill their values from the active hierarchy, so they get theirs once it is awake: they do nothing
+        /// on waking).
+        /// </summary>
+        private static void ShowMenu(DiContainer container, GameObject prefab)
+        {
+            var menu = (GameObject)Object.Instantiate(prefab);
+            var groups = menu.GetComponentsInChildren<ToggleGroupController>(true);
+            foreach (var behaviour in menu.GetComponentsInChildren<MonoBehaviour>(true).Except(groups))
+            {
+                container.Inject(behaviour);
+            }
+
+            menu.SetActive(true);
+            foreach (var group in groups)
+            {
+                container.Inject(group);
+            }
+
+            // The toggle item's persistent call, which Unity keeps on each copy of it: a toggle switched on chooses its value.
+            foreach (var exerciseToggle in menu.GetComponentsInChildren<ExerciseToggle>(true))
+            {
+                exerciseToggle.GetComponent<Toggle>().onValueChanged.AddListener(exerciseToggle.HandleToggleEvent);
+            }
+        }
+
+        private static GameObject BuildMenu()
+        {
+            var menu = Resources.CreatePrefab("TrainingManager/TMConfigMenu");
+            menu.AddComponent<RectTransform>();
+            menu.AddComponent<TMConfigMenu>();
+            var dialogs = menu.AddComponent<TMDialogManager>();
+
+            var wizard = Child(menu, "Wizard").AddComponent<WizardPagesController>();
+            wizard.PreviousButton = Child(wizard.gameObject, "Previous").AddComponent<Button>();
+            wizard.NextButton = Child(wizard.gameObject, "Next").AddComponent<Button>();
+
+            var parameters = Page(wizard, "Parameters");
+            var toggleItem = ToggleItem();
+            foreach (var parameter in WizardParameters)
+            {
+                AddToggleGroup(parameters, parameter, toggleItem);
+            }
+
+            var evaluation = Page(wizard, "Evaluation").AddComponent<StaticExerciseObjetiveController>();
+            evaluation.Objectives = Child(evaluation.gameObject, "Objectives").AddComponent<Toggle>();
+            evaluation.Points = Child(evaluation.gameObject, "Points").AddComponent<Toggle>();
+            evaluation.Evaluation = Child(evaluation.gameObject, "Evaluation").AddComponent<Toggle>();
+
+            var description = Page(wizard, "Description").AddComponent<GlobalExerciseParamsController>();
+            description.TitleText = Child(description.gameObject, "Title").AddComponent<TextMeshProUGUI>();
+            description.DescriptionText = Child(description.gameObject, "Description").AddComponent<TextMeshProUGUI>();
+            var time = Child(description.gameObject, "Time");
+            time.AddComponent<TMP_InputField>();
+            description.Timer = time.AddComponent<TimerController>();
+            dialogs.GlobalExerciseParams = description;
+
+            var goals = Page(wizard, "Goals").AddComponent<TMGoalsComponentController>();
+            goals.TableTmExerciseGoals = Child(goals.gameObject, "Table").AddComponent<TableExerciseGoals>();
+            goals.TableTmExerciseGoals.DefaultItem = GoalRow(goals.TableTmExerciseGoals.gameObject);
+            dialogs.WizardPagesController = wizard;
+
+            // The goal and locution dialogs, closed until their buttons open them.
+            dialogs.GoalsDialogInstance = Child(menu, "GoalsDialog");
+            goals.GoalsDialog = dialogs.GoalsDialogInstance.AddComponent<GoalsDialog>();
+            goals.GoalsDialog.ListViewGoals = Child(dialogs.GoalsDialogInstance, "Goals").AddComponent<ListViewGoals>();
+            var goalItem = Child(goals.GoalsDialog.ListViewGoals.gameObject, "Goal").AddComponent<ListViewGoalComponent>();
+            goalItem.GoalDescription = goalItem.gameObject.AddComponent<Text>();
+            goals.GoalsDialog.ListViewGoals.DefaultItem = goalItem;
+            dialogs.GoalText = Child(dialogs.GoalsDialogInstance, "Text").AddComponent<TMP_InputField>();
+            dialogs.GoalAlias = Child(dialogs.GoalsDialogInstance, "Alias").AddComponent<TMP_InputField>();
+            dialogs.GoalCount = Child(dialogs.GoalsDialogInstance, "Count").AddComponent<TMP_InputField>();
+            dialogs.GoalsDialogInstance.SetActive(false);
+
+            dialogs.LocutionsDialogInstance = Child(menu, "LocutionsDialog");
+            dialogs.LocutionText = Child(dialogs.LocutionsDialogInstance, "Text").AddComponent<TMP_InputField>();
+            dialogs.LocutionAlias = Child(dialogs.LocutionsDialogInstance, "Alias").AddComponent<TMP_InputField>();
+            dialogs.LocutionsDialogInstance.SetActive(false);
+
+            // The previews of the exercise's starting image and video.
+            dialogs.Avatars = new List<Image> { Child(menu, "Avatar").AddComponent<Image>() };
+            dialogs.VideoPreviewerGo = Child(menu, "VideoPreviewer");
+            dialogs.VideoPreviewers = new List<VideoPlayer> { dialogs.VideoPreviewerGo.AddComponent<VideoPlayer>() };
+            dialogs.VideoPreviewerGo.SetActive(false);
+
+            wizard.Pages = wizard.GetComponentsInChildren<WizardPage>(true);
+            menu.SetActive(false);
+            return menu;
+        }
+
+        /// <summary>A wizard page (the wizard shows one of them when it is activated).</summary>
+        private static GameObject Page(WizardPagesController wizard, string name)
+        {
+            var page = Child(wizard.gameObject, name);
+            page.AddComponent<WizardPage>();
+            return page;
+        }
+
+        /// <summary>
+        /// The toggles of a parameter's values: the controller makes one from the item for each value that the product's
+        /// exercise allows, in the group that keeps one of them on.
+        /// </summary>
+        private static void AddToggleGroup(GameObject page, string parameter, Toggle item)
+        {
+            var group = Child(page, parameter).AddComponent<ToggleGroupController>();
+            group.ParamToPopulate = parameter;
+            group.ToggleGroup = group.gameObject.AddComponent<ToggleGroup>();
+            group.ChildPanel = Child(group.gameObject, "Values");
+            group.ToggleItem = item;
+        }
+
+        /// <summary>The prefab of a value's toggle, with its label.</summary>
+        private static Toggle ToggleItem()
+        {
+            var item = Resources.CreatePrefab("TrainingManager/ParamToggle");
+            item.AddComponent<RectTransform>();
+            item.AddComponent<ExerciseToggle>();
+            Child(item, "Label").AddComponent<TextMeshProUGUI>();
+            return item.AddComponent<Toggle>();
+        }
+
+        /// <summary>A row of the goals table: the goal's text, alias and repetitions, and its delete button.</summary>
+        private static TableRowExerciseGoalComponent GoalRow(GameObject table)
+        {
+            var row = Child(table, "Row").AddComponent<TableRowExerciseGoalComponent>();
+            row.GoalTitle = Child(row.gameObject, "Title").AddComponent<Text>();
+            row.GoalVariable = Child(row.gameObject, "Alias").AddComponent<Text>();
+            row.GoalRepetitions = Child(row.gameObject, "Repetitions").AddComponent<InputField>();
+            row.DeleteButton = Child(row.gameObject, "Delete").AddComponent<Button>();
+            return row;
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.AddComponent<RectTransform>();
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+    }
+}

@@ -1,0 +1,231 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using Host;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.TrainingManager;
+using TellaDor.SimulatorModes;
+using TMPro;
+using TrainingManager;
+using TrainingManager.UI;
+using TrainingManager.Utils;
+using UIWidgets;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Program.Tests
+{
+    public class TrainingManagerTests
+    {
+        /// <summary>The exercise's OnStart script, as the instructor writes it in the editor's runtime panel.</summary>
+        private const string OnStart = "Environment.ChangeWeather(\"RAINY\");\nObjective.Increase(\"TM_GOAL\");\nLocution.Play(\"TM_GOAL\", true);\nObjective.Increase(\"TM_GOAL\");";
+
+        [Fact]
+        public void AnExerciseAuthoredInTheEditorsMenuIsSavedWithItsLocutionsButHasNoSpawnPoint()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = Editor();
+                var editor = EditorService(player);
+                try
+                {
+                    AuthorInMenu(editor);
+                    var row = Object.FindObjectsOfType<TableRowExerciseGoalComponent>(true).Single(shown => shown.Index >= 0);
+                    Assert.Equal(new[] { "TM_GOAL", "Cross the line", "2" }, new[] { row.GoalVariable.text, row.GoalTitle.text, row.GoalRepetitions.text });
+                    Object.FindObjectOfType<TMConfigMenu>().SaveExerciseTemplate();
+
+                    var exercise = File.ReadAllText(Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm"));
+                    Assert.Contains("<goal alias=\"TM_GOAL\" repetitions=\"2\" />", exercise);
+                    Assert.Contains("<Param key=\"VEHICLE_TYPE\" value=\"MERCEDES_ACTROS_TRAILER\" />", exercise);
+                    Assert.Contains("<Param key=\"SESSION_TIME\" value=\"150\" />", exercise);
+                    Assert.Contains("<locution alias=\"TM_TITLE\" text=\"Reach the trigger\" />", File.ReadAllText(Path.Combine(editor.ExercisePath, "locutions", editor.Exercise.Id + "_es.loc")));
+                    Assert.Equal((int)TrainingManagerErrors.NoSpawnPoints, editor.ValidateExercise());
+                }
+                finally
+                {
+                    Delete(editor);
+                }
+            });
+        }
+
+        [Fact]
+        public void AnExerciseMadeInTheEditorRunsFromTheTrainingManagerFolderWithItsScriptGoalsAndLocutions()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var editorPlayer = Editor();
+                var editor = EditorService(editorPlayer);
+                string id;
+                try
+                {
+                    id = AuthorInMenu(editor);
+                    AuthorInScene(editorPlayer);
+                    Object.FindObjectOfType<TMConfigMenu>().SaveExerciseTemplate();
+                    Assert.Equal((int)TrainingManagerErrors.NoError, editor.ValidateExercise());
+                    ZipFile.ExtractToDirectory(editor.ExercisePath + ".zip", "TrainingManager");
+                }
+                finally
+                {
+                    Delete(editor);
+                }
+
+                var player = BehindTheChecks.Boot();
+                var trainingManager = player.Container.Resolve<ITrainingManagerGlobalService>();
+                var scene = player.Container.Resolve<ITrainingManagerSceneService>();
+                var spoken = CoreTests.Logged(() =>
+                {
+                    BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1200);
+                    Assert.True(Engine.RunUntil(() => scene.GetObjective(trainingManager.GetObjectives()[0]).CurrentValue == 2, 300));
+                });
+
+                // The exercise is the .tm's, with its goals and locutions.
+                var context = player.Container.Resolve<IContextService>();
+                Assert.Equal(Path.GetFullPath(Path.Combine("TrainingManager", id + ".tm")), context.GetVariableValue<string>("TMFilePath"));
+                Assert.Equal(id, context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
+                Assert.Equal("150", context.OriginalExerciseParameteres["SESSION_TIME"]);
+                Assert.Equal("Cross the line", player.Container.Resolve<ILocalizationService>().Get("TM_GOAL"));
+
+                // Its steps ran: the vehicle at the initial spawn point, the trigger, then the OnStart script: the weather,
+                // the goal counted once before the locution and once after it was spoken, as the goals panel reads it.
+                var vehicle = player.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Transform.position;
+                Assert.True(Vector3.Distance(vehicle, new Vector3(40f, 0f, 10f)) < 5f, vehicle.ToString());
+                Assert.Equal(new Vector3(60f, 0f, 10f), Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartTrigger>().Single().transform.position);
+                Assert.Equal(EnvironmentParams.TWeather.RAINY, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
+                Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Cross the line"));
+                Assert.Equal("TM_GOAL", trainingManager.GetObjectives().Single().Alias);
+                Assert.Equal(2, scene.GetObjective(trainingManager.GetObjectives()[0]).GoalValue);
+            });
+        }
+
+        [Fact]
+        public void WithoutATrainingManagerFolderTheExerciseParseFindsNoneAndTheUsualStartGoesOn()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = BehindTheChecks.Boot();
+                BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
+
+                player.SimulatorFsm.SetState(SimulatorFsm.ParseExercise);
+
+                BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
+                Assert.Null(player.Container.Resolve<IContextService>().GetVariableValue<string>("TMFilePath"));
+            });
+        }
+
+        /// <summary>The editor, booted behind the checks in its mode, with its menu shown.</summary>
+        private static Player Editor()
+        {
+            var player = BehindTheChecks.Boot(Mode.TrainingManager);
+            Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<TMConfigMenu>() != null, 600));
+            return player;
+        }
+
+        private static TrainingManagerEditorGlobalService EditorService(Player player)
+        {
+            return (TrainingManagerEditorGlobalService)player.Container.Resolve<ITrainingManagerEditorGlobalService>();
+        }
+
+        /// <summary>
+        /// What the instructor does in the editor's menu: a new exercise, the first value of each parameter of the wizard,
+        /// its title, its time and a goal.
+        /// </summary>
+        private static string AuthorInMenu(TrainingManagerEditorGlobalService editor)
+        {
+            var dialogs = Object.FindObjectOfType<TMDialogManager>();
+            Object.FindObjectOfType<TMConfigMenu>().CreateExerciseTemplate();
+            dialogs.WizardPagesController.Activate();
+            foreach (var group in Object.FindObjectsOfType<ToggleGroupController>(true))
+            {
+                group.ChildPanel.transform.GetChild(0).GetComponent<Toggle>().isOn = true;
+            }
+
+            dialogs.WizardPagesController.NextButton.onClick.Invoke();
+            dialogs.IsTitle(true);
+            dialogs.LocutionAlias.text = "TM_TITLE";
+            dialogs.LocutionText.text = "Reach the trigger";
+            dialogs.StoreLocution();
+            var time = Object.FindObjectOfType<TimerController>(true);
+            time.GetComponent<TMP_InputField>().text = "02:30";
+            time.Validate();
+            dialogs.GoalAlias.text = "TM_GOAL";
+            dialogs.GoalText.text = "Cross the line";
+            dialogs.GoalCount.text = "2";
+            dialogs.StoreGoal();
+            return editor.Exercise.Id;
+        }
+
+        /// <summary>
+        /// The instructor saves the exercise and launches it into the editor's scene (through the flow, as a trainee's start would),
+        /// right-clicks the map to add the spawn point and then the trigger, and writes the exercise's OnStart script.
+        /// </summary>
+        private static void AuthorInScene(Player player)
+        {
+            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            var menu = Object.FindObjectOfType<TMConfigMenu>();
+            menu.SaveExerciseTemplate();
+            menu.LaunchNewExercise();
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+
+            // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes are drawn.
+            var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
+            Assert.Equal("Fly2D", camera.ActiveStateName);
+            Assert.Equal(2, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
+
+            var editorScene = (TrainingManagerEditorSceneService)player.Container.Resolve<ITrainingManagerEditorSceneService>();
+            var addItem = Object.FindObjectOfType<AddItemController>();
+            editorScene.OnClick(new Vector3(40f, 0f, 10f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_RightMouse);
+            Assert.True(addItem.GetPanelTransform().gameObject.activeSelf);
+            addItem.CreateSpawnPoint();
+            editorScene.OnClick(new Vector3(60f, 0f, 10f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_RightMouse);
+            addItem.CreateTrigger();
+
+            var scripts = Object.FindObjectOfType<TMRuntimeMenu>().RuntimeScripts;
+            var tabs = scripts.GetComponentInChildren<Tabs>(true);
+            tabs.SelectTab("OnStart");
+            var check = Object.FindObjectOfType<TMRuntimeDialog>().MessagesText;
+            tabs.SelectedTab.TabObject.GetComponent<InputField>().text = "Environment.ChangeWeather(;";
+            scripts.ValidateScript();
+            Assert.NotEqual("OK", check.text);
+            tabs.SelectedTab.TabObject.GetComponent<InputField>().text = OnStart;
+            scripts.ValidateScript();
+            Assert.Equal("OK", check.text);
+            scripts.SaveScripts();
+        }
+
+        /// <summary>The exercise's folder and zip, which the editor saves among the application's streaming assets.</summary>
+        private static void Delete(TrainingManagerEditorGlobalService editor)
+        {
+            if (editor.Exercise != null)
+            {
+                Directory.Delete(editor.ExercisePath, true);
+                File.Delete(editor.ExercisePath + ".zip");
+            }
+        }
+
+        /// <summary>The start's ./TrainingManager folder is the working directory's: each test has its own.</summary>
+        private static void InTemporaryDirectory(Action test)
+        {
+            var previous = Directory.GetCurrentDirectory();
+            var temporary = Directory.CreateTempSubdirectory("tm-").FullName;
+            Directory.SetCurrentDirectory(temporary);
+            try
+            {
+                test();
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(previous);
+                Directory.Delete(temporary, true);
+            }
+        }
+    }
+}
