@@ -1,0 +1,152 @@
+using System.Linq;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using VehicleDynamics;
+using Rewired;
+using Obi;
+using TellaDor.Services.DeformableTerrains;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Engine = UnityEngine.StandIn.Engine;
+
+namespace Program.Tests
+{
+    public class WorldTests
+    {
+        [Fact]
+        public void TheExercisesWeatherAndDaytimeAndTheirChangesReachTheSkyTheFogTheGroundsAndTheWind()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryPractice");
+            var environment = player.Container.Resolve<IEnvironmentService>();
+            var sky = EnviroSky.instance;
+            var asphalt = Object.FindObjectOfType<ExtendedGroundMaterialManager>().GetExtendedGroundMaterial("Asphalt");
+            var wind = Object.FindObjectOfType<DragForceManager>();
+            Assert.Equal(19, sky.GameTime.Hours);
+            Assert.Equal("Cloudy", sky.Weather.currentActiveWeatherPreset.name);
+            Assert.Equal(0.0003f, sky.Weather.currentActiveWeatherPreset.fogDensity, 6);
+            Assert.Equal(1f, asphalt.CurrentGrip, 3);
+            Assert.Equal(Vector3.forward * 10f, wind.mainVelocity);
+
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            environment.SetModifier(EnvironmentParams.TModifier.FOG, true);
+            environment.NextDaytime();
+            environment.SetWindIntensity(EnvironmentParams.TIntensity.HIGH);
+
+            Assert.Equal("Light Rain", sky.Weather.currentActiveWeatherPreset.name);
+            Assert.Equal(0.0006f + 0.004f, sky.Weather.currentActiveWeatherPreset.fogDensity, 6);
+            Assert.Equal(23, sky.GameTime.Hours);
+            Assert.Equal(0.85f, asphalt.CurrentGrip, 3);
+            Assert.Equal(Vector3.forward * 37f, wind.mainVelocity);
+        }
+
+        [Fact]
+        public void ARespawnPutsTheKnockedConesBack()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var cone = Object.FindObjectsOfType<StatefulGODescriptor>().OrderBy(c => c.transform.position.z).First();
+            var place = cone.transform.position;
+            cone.transform.position += new Vector3(1.5f, 0f, 2f);
+            cone.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+            cone.GetComponent<Rigidbody>().velocity = Vector3.forward;
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(2);
+
+            Assert.Equal(place, cone.transform.position);
+            Assert.Equal(Quaternion.identity, cone.transform.rotation);
+            Assert.Equal(Vector3.zero, cone.GetComponent<Rigidbody>().velocity);
+        }
+    
+        [Fact]
+        public void TheMinimapShowsTheVehicleWhereItIsAndThePointsOfInterest()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            // The HUD's minimap panel, as the in-game screen shows it: its canvas is 200 x 200.
+            var panel = new GameObject("MinimapPanel");
+            var descriptor = panel.AddComponent<HDES_IG_MinimapPanel>();
+            descriptor.miniMapCanvas = new GameObject("MinimapCanvas").AddComponent<Canvas>();
+            var canvas = descriptor.miniMapCanvas.gameObject.AddComponent<RectTransform>();
+            canvas.sizeDelta = new Vector2(200f, 200f);
+            player.Container.InstantiateComponent<HCOM_IG_MinimapPanel>(panel).InitializeComponent(null, descriptor);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(10);
+
+            var icons = canvas.GetComponentsInChildren<Image>().Select(i => i.GetComponent<RectTransform>()).ToList();
+            Assert.Equal(2, icons.Count);
+            Assert.Contains(icons, i => (i.anchoredPosition - new Vector2(20f, 20f)).magnitude < 0.1f);
+            var truck = player.Container.Resolve<IVehicleService>().MainVehicle.Transform;
+            var where = new Vector2(truck.position.x, truck.position.z) / 5f;
+            Assert.True((where - new Vector2(40f, 10f)).magnitude < 1f);
+            var vehicle = icons.Single(i => (i.anchoredPosition - where).magnitude < 0.1f);
+            Assert.Equal(360f - truck.eulerAngles.y, vehicle.eulerAngles.z, 1);
+        }
+    
+        [Fact]
+        public void TheSceneryComesFromItsBundleWithThePropsItNeedsAndTheyAreUnloadedWithTheExercise()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var bundles = player.Container.Resolve<IBundleService>();
+            Assert.Equal(new[] { "props", "testland" }, bundles.GetLoadedAssetBundlesName().OrderBy(b => b));
+            Object cone = null;
+            bundles.LoadAsset("assets/props/coneagx_pf.prefab", asset => cone = asset);
+            Assert.NotNull(((GameObject)cone).GetComponent<TellaDor.Cargo.ConeDescriptor>());
+
+            BehindTheChecks.RunTo(player, Host.SimulatorFsm.Exercise);
+            ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+            BehindTheChecks.RunTo(player, Host.SimulatorFsm.Results, 600);
+
+            Assert.Empty(bundles.GetLoadedAssetBundlesName());
+        }
+    
+        [Fact]
+        public void TheQuarrysSandPileIsDugAndTheSandThatFallsOnItBecomesPileAgain()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryPractice");
+            var service = player.Container.Resolve<IDeformableMeshesOperationsService>();
+            var pile = Object.FindObjectOfType<DeformableTerrain>();
+            var emitter = Object.FindObjectOfType<ObiEmitter>();
+            int[] modified = null;
+            service.TileModifiedTerrain += (sender, e) => modified = e.VertexesCompressed;
+            Assert.True(pile.IsInitialized);
+            float top = pile.GetHeight(16, 16, false);
+
+            int particles = pile.Cut(16, 16, top - 1.5f, false);
+            Engine.Run(2);
+
+            Assert.True(particles > 0);
+            Assert.Equal(particles, emitter.ActiveParticles);
+            Assert.Contains((16 * 33 + 16) * 10 * 1000 + Mathf.FloorToInt(pile.GetHeight(16, 16) * 1000), modified);
+            Assert.True(Engine.RunUntil(() => emitter.ActiveParticles == 0, 60));
+            Engine.Run(30);
+            Assert.True(pile.GetTargetHeight(16, 16, false) > top - 1.4f);
+            Assert.True(pile.GetHeight(16, 16, false) > top - 1.45f);
+        }
+    
+        [Fact]
+        public void TheQuarrysZonesCountTheMaterialUnloadedInThemAndTheSandZonesLightsShowItsFill()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryPractice");
+            var cargo = (SceneryCargoManager)player.Container.Resolve<IDeformableMeshesOperationsService>().GetCargoManager();
+            var zones = Object.FindObjectsOfType<UnloadZoneContainer>();
+            var sand = zones.Single(z => z._unloadZone == UnloadZone.Sand);
+            var lights = new[] { "GreenLight", "YellowLight", "RedLight" }.Select(l => sand.transform.Find(l).gameObject).ToArray();
+
+            // A machine tips its load in the zones, as its bucket or body does (UnloadZoneContainer.AddCargo, kg).
+            sand.AddCargo(5000f, CargoType.SAND);
+            zones.Single(z => z._unloadZone == UnloadZone.Crusher).AddCargo(3000f, CargoType.ROCK);
+            zones.Single(z => z._unloadZone == UnloadZone.Rocks).AddCargo(2000f, CargoType.SAND);
+
+            Assert.Equal(5f, cargo.SandUnloadedOnGround);
+            Assert.Equal(3f, cargo.MaterialUnloadedOnCrusher);
+            Assert.Equal(0f, cargo.RocksUnloadedOnGround);
+            Assert.Equal(new[] { true, false, false }, lights.Select(l => l.activeSelf));
+
+            sand.AddCargo(10000f, CargoType.SAND);
+            Assert.Equal(15f, cargo.SandUnloadedOnGround);
+            Assert.Equal(new[] { false, true, false }, lights.Select(l => l.activeSelf));
+        }
+    }
+}
