@@ -22,7 +22,7 @@ namespace Host
 
         public static void Build(VehiclePiecesCollection collection)
         {
-            Truck("Actros", 600, 2100, "VehicleWrongGear", "ReverseGear", "AirBrake", "ExpansionJoint", "VehicleSkid", "Movement", "VehicleInterior", "Wipers");
+            Truck("Actros", 600, 2100, "ReverseGear", "AirBrake", "ExpansionJoint", "VehicleSkid", "Movement", "VehicleInterior", "Wipers");
             Sounds("Leon", Cab.Concat(new[] { "VehicleIgnition", "Gear", "VehicleWrongGear", "ParkingSensor", "ExpansionJoint", "VehicleSkid", "VehicleInterior", "Wipers" }));
             Truck("Citaro", 600, 2300, "ReverseGear", "AirBrake", "OpenBusDoor", "ExpansionJoint", "VehicleSkid", "Movement", "Wipers").GetComponent<MovementAudioManager>().isBus = true;
             Sounds("Hilux", Cab.Concat(new[] { "PickupIgnition", "VehicleSkid", "Gear", "VehicleWrongGear", "VehicleInterior", "Wipers" }));

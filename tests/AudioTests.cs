@@ -86,12 +86,6 @@ namespace Program.Tests
             gearbox.SetManualGear(1);
             Engine.Run(1);
             Assert.Single(Playing(truck.Model3D), Event.Marcha_In.Id);
-            Assert.DoesNotContain(Event.Gear.Id, Playing(truck.Model3D));
-            input.SetClutchPedal(0f);
-            gearbox.SetManualGear(2);
-            Engine.Run(1);
-            Assert.Contains(Event.Gear.Id, Playing(truck.Model3D));
-            input.SetClutchPedal(1f);
             gearbox.SetManualGear(-1);
             Engine.Run(1);
             Assert.Contains(Event.Reverse_On.Id, Playing(truck.Model3D));

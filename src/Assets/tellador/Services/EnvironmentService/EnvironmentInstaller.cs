@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TellaDor.Services.SceneryService;
+using TellaDor.SimulatorModes;
 using UnityEngine;
 using Zenject;
 
@@ -9,8 +10,12 @@ namespace TellaDor.Services.EnvironmentService
     /// <summary>
     /// Binds the environment of the scene: the scenery presets (SceneryService over the ScenesData asset), the
     /// environment's objects (EnvironmentComponents, made from the prefabs of the Settings), one modifiers manager
-    /// for each kind of modifier in the order of EnvironmentParams.TModifiers, and the EnvironmentService (a scene
-    /// service: the orchestrator calls its InitializeInScene after the SceneryService's).
+    /// for each kind of modifier in the order of EnvironmentParams.TModifiers (the fog's own, FogManagerSim, on the
+    /// simulator), the bridge to
+    /// the scenery's sky (EnviroSkyBridgeManager), the EnvironmentService (a scene service: the orchestrator calls its
+    /// InitializeInScene after the SceneryService's), and the physic environment that follows it (grounds and wind:
+    /// PhysicEnvironmentService, its ground manager made from groundMaterialManager, the exercise's wind through the
+    /// vehicle's IVehicleConfigurationParserService).
     /// </summary>
     public class EnvironmentInstaller : MonoInstaller
     {
@@ -41,6 +46,22 @@ namespace TellaDor.Services.EnvironmentService
         /// </summary>
         public ScenesData scenesData;
 
+        /// <summary>
+        /// Prefab of the grounds and wind of the scenery (ExtendedGroundMaterialManager with its DragForceManager).
+        /// </summary>
+        public GameObject groundMaterialManager;
+
+        /// <summary>
+        /// Prefab of the minimap (MiniMapService with its LogicMinimap camera and its icons' prefab).
+        /// </summary>
+        public GameObject minimap;
+
+        /// <summary>
+        /// Prefab of the deformable terrains' service (DeformableTerrainService with the scenery's SceneryCargoManager
+        /// beside it).
+        /// </summary>
+        public GameObject deformableTerrainService;
+
         public override void InstallBindings()
         {
             Container.BindInstance(settings);
@@ -56,12 +77,45 @@ namespace TellaDor.Services.EnvironmentService
                 }
 
                 Container.Bind<IModifiersManager>().FromMethod(context =>
-                    context.Container.Instantiate<ModifiersManager>(new object[] { modifierType })).AsCached();
+                {
+                    Type managerType = ModifiersManagerType(modifierType, context.Container.Resolve<ISimulatorModes>());
+                    return (IModifiersManager)context.Container.Instantiate(managerType,
+                        managerType == typeof(ModifiersManager) ? new object[] { modifierType } : new object[0]);
+                }).AsCached();
             }
 
-            // The bridges to the sky and weather renderer are not part of these scripts: the service waits for none.
-            Container.Bind<List<IEnvironmentBridgeManager>>().FromInstance(new List<IEnvironmentBridgeManager>());
+            Container.Bind<IEnvironmentBridgeManager>().To<EnviroSkyBridgeManager>().AsSingle();
             Container.BindInterfacesTo<EnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+
+            Container.BindFactory<ExtendedGroundMaterialManager, PhysicEnvironmentService.GroundFactory>().FromComponentInNewPrefab(groundMaterialManager);
+            Container.BindInterfacesTo<PhysicEnvironmentService>().FromNewComponentOnNewGameObject().AsSingle();
+            InstallWorld();
+        }
+
+        /// <summary>
+        /// The world of the exercise around the environment: the minimap, and the scenery's deformable terrains (their
+        /// Manager, when the scenery has one) with its cargo accounting.
+        /// </summary>
+        private void InstallWorld()
+        {
+            Container.BindInterfacesTo<TellaDor.Services.DeformableTerrains.DeformableTerrainService>().FromComponentInNewPrefab(deformableTerrainService).AsSingle();
+            Container.BindInterfacesTo<MiniMapService>().FromComponentInNewPrefab(minimap).AsSingle();
+        }
+
+        /// <summary>
+        /// The manager of a kind of modifier: the fog's is the simulator's where the simulator's own vehicle drives it.
+        /// The instructor's station and a replay keep the plain manager of the fog: the mirror of it (FogManagerPI)
+        /// follows the lights of the remote vehicle (the vehicle service's RemoteMotorVehicle, which it does not give
+        /// yet) or of the replayed one (the replay service's GraphicVehicles, filled after the environment starts).
+        /// </summary>
+        private static Type ModifiersManagerType(EnvironmentParams.TModifiers modifierType, ISimulatorModes simulatorModes)
+        {
+            if (modifierType != EnvironmentParams.TModifiers.FOG || simulatorModes.IsInstructorMode() || simulatorModes.IsReplayMode())
+            {
+                return typeof(ModifiersManager);
+            }
+
+            return typeof(FogManagerSim);
         }
     }
 }
