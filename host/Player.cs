@@ -140,6 +140,7 @@ namespace Host
             context.Install();
             Container = context.Container;
             BuildPrefabs(Container.Resolve<IConfiguration>());
+            ResultsPrefabs.Build(simulatorInstaller, Container.Resolve<IConfiguration>());
             context.Resolve();
             context.Initialize();
 

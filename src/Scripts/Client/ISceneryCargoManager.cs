@@ -8,5 +8,17 @@ namespace TellaDor.Services
         void SubscribeToCargoOperations(UnloadZoneContainer UZContainer);
 
         void UnsubscribeToCargoOperations(UnloadZoneContainer UZContainer);
+
+        float CargoInVehicle { get; }
+
+        float SandUnloadedOnDumper { get; }
+
+        float RocksUnloadedOnDumper { get; }
+
+        float SandUnloadedOnGround { get; }
+
+        float RocksUnloadedOnGround { get; }
+
+        float MaterialUnloadedOnCrusher { get; }
     }
 }

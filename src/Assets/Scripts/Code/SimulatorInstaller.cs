@@ -46,6 +46,11 @@ public class SimulatorInstaller : MonoInstaller
     /// </summary>
     public GameObject VehicleDatabasePrefab;
 
+    /// <summary>
+    /// Prefab of the infractions that the product enables (Infractions with its detectors), made for each exercise.
+    /// </summary>
+    public GameObject InfractionsPrefab;
+
     public override void InstallBindings()
     {
         InstallGlobalServices();
@@ -54,6 +59,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallCore();
         InstallInstructor();
         InstallVehicle();
+        InstallResults();
     }
 
     /// <summary>
@@ -132,7 +138,8 @@ public class SimulatorInstaller : MonoInstaller
     private void InstallSceneOrchestrator()
     {
         Container.Bind<List<Type>>().WithId("pluginConfiguration").FromInstance(PluginConfiguration());
-        Container.Bind<List<Type>>().WithId("initializationOrder").FromInstance(ServicesInitializationList.SceneInitializationOrder);
+        Container.Bind<List<Type>>().WithId("initializationOrder").FromInstance(SimulatorMode == Mode.Instructor
+            ? ServicesInitializationList.InstructorSceneInitializationOrder : ServicesInitializationList.SceneInitializationOrder);
 
         Container.BindInterfacesTo<NetInitializeFirstStepPlugin>().AsSingle();
         Container.BindInterfacesTo<ScenesLoaderPlugin>().AsSingle();
@@ -179,6 +186,32 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<GameObjectCreationService>().AsSingle();
         Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
+    }
+
+    /// <summary>
+    /// The exercise's results: the simulator's infractions (the instructor's come from the simulator), the statistics,
+    /// the event history, the driving-licence points, and the writers that put the vehicle's state on the data bus each
+    /// frame (with the wipers, lights and traffic that they read).
+    /// </summary>
+    private void InstallResults()
+    {
+        if (SimulatorMode != Mode.Instructor)
+        {
+            Container.BindInterfacesTo<TellaDor.Services.Infraction.InfractionService>().AsSingle();
+            Container.Bind<Infractions>().WithId("infractions").FromMethod(_ => InfractionsPrefab.GetComponent<Infractions>());
+            Container.Bind<IFactory<Infractions>>().To<InfractionFactory>().AsSingle();
+            Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInterfacesTo<DriverLicenseService>().AsSingle();
+        }
+
+        if (SimulatorMode != Mode.Instructor && SimulatorMode != Mode.Replay)
+        {
+            Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+        }
+
+        Container.BindInterfacesTo<VehicleWiperManager>().AsSingle();
+        Container.BindInterfacesTo<VehicleLightsController>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesTo<FakeTrafficService>().AsSingle();
     }
 
     /// <summary>

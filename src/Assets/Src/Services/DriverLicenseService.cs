@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using TellaDor.Configuration;
 using TellaDor.Services.Infraction;
 using Zenject;
 
@@ -8,9 +9,13 @@ namespace TellaDor.Services
     {
         [Inject]
         IInfractionService infractionService;
+        [Inject]
+        IConfiguration configuration;
 
         private Dictionary<InfractionId, int> infractionToPoints = new Dictionary<InfractionId, int>();
         private int licensePoints;
+
+        public int LicensePoints { get { return licensePoints; } }
 
         public string ServiceName { get { return this.GetType().ToString(); } }
         public bool IsServiceReady { get; private set; }
@@ -35,6 +40,9 @@ namespace TellaDor.Services
 
         private void LoadInfractions()
         {
+            ResultsParam infractions = configuration.ResultsParametersDB.GetParamByID(ResultsParam.ResultParamKeys.RESULTS_INFRACTIONS.ToString());
+            foreach (ResultsParamValue infraction in infractions.Values)
+                infractionToPoints[(InfractionId)int.Parse(infraction.ID)] = 1;
         }
 
 

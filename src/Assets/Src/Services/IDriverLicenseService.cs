@@ -5,5 +5,7 @@ namespace TellaDor.Services
     /// </summary>
     public interface IDriverLicenseService : ISceneService
     {
+        /// <summary>The points left of the exercise's driving licence.</summary>
+        int LicensePoints { get; }
     }
 }

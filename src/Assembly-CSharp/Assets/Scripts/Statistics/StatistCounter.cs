@@ -13,7 +13,7 @@ public class StatistCounter : Statist
     {
         cda = obj.Value;
 
-        if (obj.Id.key.Equals(StatisticId.GearNumberOfChanges.Header)
+        if (obj.Id.key.Equals(StatisticId.GearNumberOfChanges.DataBusId.key)
             && (int)obj.Value == 0)
             return;
 

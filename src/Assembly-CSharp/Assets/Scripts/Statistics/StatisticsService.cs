@@ -105,6 +105,8 @@ public class StatisticsService : TellaDor.Services.MonoService, IStatisticServic
             foreach (Statist statist in statists.Values)
             {
                 statist.OnFinalValue();
+                if (statist.GetResponse() == null)
+                    continue;
                 context.CurrentExerciseStatistics.Add(statist.Header, statist.GetResponse().ToString());
                 xmlStatistics += statist.BuildXmlNode();
             }

@@ -7,6 +7,12 @@ namespace TellaDor.Services
     public enum InfractionId
     {
         None = 0,
-        WrongGearShift = 1
+        WrongGearShift = 1,
+        NeutralGearDriving = 2,
+        FreeAcceleration = 3,
+        EngineStartInGear = 4,
+
+        /// <summary>An infraction that the exercise's own script declares (an FSM-scripted infraction).</summary>
+        ExerciseRule = 5
     }
 }

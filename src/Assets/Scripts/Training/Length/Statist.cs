@@ -24,8 +24,8 @@ public class EndExerciseStatist: Statist
         if (ObjectUtil.IsNotNull(busService) && busService.IsServiceReady)
         {
             DataBusObject tempObject;
-            busService.TryRead(_key.key, out tempObject);
-            finalStatistic = (object) tempObject.Value;
+            if (busService.TryRead(_key.key, out tempObject))
+                finalStatistic = (object) tempObject.Value;
         }
     }
 

@@ -33,5 +33,14 @@ namespace VehicleDynamics.Sensor
 
         /// <summary>The suspension has settled since the vehicle was placed (the readings can be trusted).</summary>
         bool IsSuspensionStable { get; }
+
+        /// <summary>Kilometres travelled since the vehicle was placed (the odometer's trip).</summary>
+        float TravelledKilometers { get; }
+
+        /// <summary>The odometer's reading, kilometres.</summary>
+        float OdometerKilometers { get; }
+
+        /// <summary>Seconds spent moving since the vehicle was placed.</summary>
+        float TravelTimeInSeconds { get; }
     }
 }

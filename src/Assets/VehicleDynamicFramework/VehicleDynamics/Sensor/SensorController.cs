@@ -18,6 +18,7 @@ namespace VehicleDynamics.Sensor
         const float AbsSlipThreshold = 0.15f;
         const float AbsPulseFrequency = 12f;
         const float IdleEngineVibration = 0.2f;
+        const float MovingSpeed = 0.1f;
 
         [SerializeField]
         private Accelerometer accelerometer = new Accelerometer();
@@ -55,6 +56,12 @@ namespace VehicleDynamics.Sensor
 
         public bool IsSuspensionStable { get; private set; }
 
+        public float TravelledKilometers { get { return odometer.kilometers; } }
+
+        public float OdometerKilometers { get { return odometer.distanceRecorder; } }
+
+        public float TravelTimeInSeconds { get; private set; }
+
         public void SetVehicle(Vehicle v)
         {
             vehicle = v;
@@ -71,6 +78,7 @@ namespace VehicleDynamics.Sensor
 
             stableTime = 0f;
             IsSuspensionStable = false;
+            TravelTimeInSeconds = 0f;
         }
 
         private void FixedUpdate()
@@ -88,6 +96,7 @@ namespace VehicleDynamics.Sensor
             float speed = Utils.SpeedInMeterPerSecond(vehicleBase);
             SpeedInKmPerHour = Mathf.Abs(speed) * 3.6f;
             SpeedNormalized = Mathf.Clamp01(SpeedInKmPerHour / maxSpeedInKmPerHour);
+            if (Mathf.Abs(speed) > MovingSpeed) TravelTimeInSeconds += Time.deltaTime;
 
             EngineVibrationNormalized = SampleEngineVibration();
             GroundVibrationNormalized = SampleGroundVibration();

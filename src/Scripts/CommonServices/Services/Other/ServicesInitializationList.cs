@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Services.Audio;
 using TellaDor.Services.EnvironmentService;
@@ -50,6 +51,16 @@ namespace TellaDor.Services
             {typeof (ISpawnPointService)},
             {typeof (VehicleDynamics.IVehicleService)},
             {typeof (IRecordService)},
+            {typeof (Infraction.IInfractionService)},
+            {typeof (IStatisticService)},
+            {typeof (IDriverLicenseService)},
         };
+
+        /// <summary>
+        /// The instructor station's scene order: the scene services but the simulator's own results (statistics and
+        /// driving-licence points), which the instructor's product has no results configuration for.
+        /// </summary>
+        public static readonly List<Type> InstructorSceneInitializationOrder = SceneInitializationOrder
+            .Where(type => type != typeof(IStatisticService) && type != typeof(IDriverLicenseService)).ToList();
     }
 }

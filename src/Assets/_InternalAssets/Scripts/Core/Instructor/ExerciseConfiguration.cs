@@ -19,6 +19,7 @@ namespace TellaDor
         public ExerciseConfiguration(IExerciseTemplate exerciseTemplate)
         {
             this._exerciseTemplate = exerciseTemplate;
+            this.TrainingManagerExercise = exerciseTemplate.TrainingManagerExercise;
         }
 
         /// <summary>

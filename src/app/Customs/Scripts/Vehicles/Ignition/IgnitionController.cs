@@ -42,6 +42,9 @@ namespace VehicleDynamics
                     Status = KeyStatus;
 
                 SetBus(Status);
+
+                if (OnKeyStatusChange != null)
+                    OnKeyStatusChange(KeyStatus);
             }
         }
 

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Reflection;
+using HutongGames.PlayMaker;
+using TellaDor.Configuration;
+using TellaDor.PlayMaker.Actions;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using TellaDor.Services.Statistics;
+using UnityEngine;
+using StandInEngine = UnityEngine.StandIn.Engine;
+
+namespace Host
+{
+    /// <summary>
+    /// The assets of the exercise's results, in their plainest working form: the "infractions" prefab that the
+    /// infraction service instantiates for each exercise (the rule-based detectors of a road vehicle's driving errors,
+    /// and an FSM-scripted infraction that the exercise's script declares through its FSM), and the product's
+    /// statistics filter (the statistics that the product keeps of each exercise).
+    /// </summary>
+    public static class ResultsPrefabs
+    {
+        /// <summary>The FSM-scripted infraction's FSM variable: true while the exercise's script sees it committed.</summary>
+        public const string IsInfraction = "IsInfraction";
+
+        public static void Build(SimulatorInstaller installer, IConfiguration configuration)
+        {
+            installer.InfractionsPrefab = Infractions();
+            if (!string.IsNullOrEmpty(configuration.ProductModel.ProductStatisticsFilter))
+            {
+                Resources.Register(configuration.ProductModel.ProductStatisticsFilter, StatisticsFilter());
+            }
+        }
+
+        private static GameObject Infractions()
+        {
+            var building = StandInEngine.BuildingAsset;
+            StandInEngine.BuildingAsset = true;
+            try
+            {
+                var prefab = new GameObject("Infractions");
+                prefab.AddComponent<Infractions>();
+                Detector<GearShiftAccelerationInfraction>(prefab, InfractionId.WrongGearShift, Category.Praxis);
+                Detector<NeutralGearDrivingInfraction>(prefab, InfractionId.NeutralGearDriving, Category.Praxis).SpeedInMetersPerSec = 1f;
+                Detector<FreeAccelerationInfraction>(prefab, InfractionId.FreeAcceleration, Category.Praxis);
+                Detector<EngineStartWithActivatedTransmissionInfraction>(prefab, InfractionId.EngineStartInGear, Category.Praxis);
+
+                var scripted = new GameObject("ExerciseRule");
+                scripted.transform.SetParent(prefab.transform);
+                Detector<ContinuousInfraction>(scripted, InfractionId.ExerciseRule, Category.Infraction);
+                var fsm = scripted.AddComponent<PlayMakerFSM>().Fsm;
+                fsm.Name = "ExerciseRule";
+                fsm.AddState("Watch", new TellaDor.PlayMaker.Actions.Infraction { isInfraction = new FsmBool(IsInfraction), everyFrame = true });
+                return prefab;
+            }
+            finally
+            {
+                StandInEngine.BuildingAsset = building;
+            }
+        }
+
+        private static T Detector<T>(GameObject owner, InfractionId id, Category category) where T : InfractionMonobehaviour
+        {
+            var detector = owner.AddComponent<T>();
+            typeof(InfractionMonobehaviour).GetField("id", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(detector, id);
+            typeof(InfractionMonobehaviour).GetField("category", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(detector, category);
+            return detector;
+        }
+
+        /// <summary>The statistics of a road vehicle's drive, as the LMS takes them.</summary>
+        private static StatisticsFilter StatisticsFilter()
+        {
+            var filter = ScriptableObject.CreateInstance<StatisticsFilter>();
+            filter.IdsToAdd = new List<StatisticId>
+            {
+                StatisticId.GearNumberOfChanges, StatisticId.Clutches, StatisticId.WrongGearShifts,
+                StatisticId.AverageFuelConsumption, StatisticId.AverageSpeed, StatisticId.DistanceTraveled, StatisticId.DrivingTime,
+                StatisticId.Emissions, StatisticId.Range, StatisticId.AccumulateEmissions, StatisticId.FuelRate, StatisticId.AccumulatedConsumption,
+                StatisticId.GasTime, StatisticId.ClutchTime, StatisticId.BrakeTime, StatisticId.HandBrakeTime,
+                StatisticId.GearBack1Time, StatisticId.Gear0Time, StatisticId.Gear1Time, StatisticId.Gear2Time, StatisticId.Gear3Time,
+                StatisticId.Gear4Time, StatisticId.Gear5Time, StatisticId.Gear6Time, StatisticId.Gear7Time, StatisticId.Gear8Time,
+                StatisticId.Gear9Time, StatisticId.Gear10Time, StatisticId.Gear11Time, StatisticId.Gear12Time,
+            };
+            return filter;
+        }
+    }
+}

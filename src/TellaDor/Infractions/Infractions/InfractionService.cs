@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using TellaDor.Configuration;
+using TellaDor.Services.Network;
+using TellaDor.Services.Network.Messages;
+using UnityEngine;
+using Zenject;
+
+namespace TellaDor.Services.Infraction
+{
+    /// <summary>
+    /// The simulator's infraction service. For each exercise it creates the infractions that the product enables (the
+    /// "infractions" prefab, through its factory: rule-based detectors and FSM-scripted ones), starts each detector
+    /// once the trainee's vehicle is in the scene, counts what they report by category and tells its subscribers (the
+    /// statistics, the event history, the data bus, the driving licence) each infraction committed; when the product
+    /// notifies infractions, the instructor station gets each one too (INFRACTION_EVENT).
+    /// </summary>
+    public class InfractionService : AbstractService, IInfractionService
+    {
+        [Inject] private IFactory<Infractions> infractionsFactory;
+        [Inject] private IConfiguration configuration;
+        [Inject] private INetworkMessageService netService;
+        [Inject] private SMKTimeManager timeManager;
+
+        private Infractions infractions;
+        private readonly List<IInfraction> detectors = new List<IInfraction>();
+        private readonly Dictionary<Category, int> counts = new Dictionary<Category, int>();
+        private bool notify;
+
+        public override event ServiceReady OnServiceReady;
+        public override event ServiceInitializationFailed OnServiceFailed;
+
+        private event Action<InfractionEventData> OnAnyInfraction;
+
+        public InfractionService(ServiceHelper serviceHelper) : base(serviceHelper)
+        {
+        }
+
+        public void InitializeInScene(IExerciseConfiguration exerciseConfiguration)
+        {
+            if (CheckInstance())
+            {
+                if (ObjectUtil.IsNotNull(OnServiceFailed))
+                    OnServiceFailed.Invoke(this, Fault.ModuleAlreadyInitialized, FaultType.Error,
+                        string.Format(SERVICE_INITIALIZED_TWICE_ERRMSG, ServiceName));
+                return;
+            }
+
+            counts.Clear();
+            notify = configuration.ProductModel.ProductInfractionsNotification;
+            if (notify)
+            {
+                netService.RegisterServerBroadcastOthers<InfractionNetMessage>(NetMessageType.INFRACTION_EVENT);
+            }
+
+            infractions = infractionsFactory.Create();
+            infractions.Initialize();
+            foreach (IInfraction infraction in infractions.GetComponentsInChildren<IInfraction>())
+            {
+                infractions.AddInfractionEnabled(infraction.infractionId);
+                infraction.Init();
+                infraction.OnInfraction += OnInfraction;
+                detectors.Add(infraction);
+            }
+
+            logger.Log(ServiceName, string.Format("{0} infractions enabled: {1}", detectors.Count, string.Join(", ", infractions.InfractionsEnabled)));
+            IsServiceReady = true;
+            if (ObjectUtil.IsNotNull(OnServiceReady))
+                OnServiceReady.Invoke(this);
+        }
+
+        private void OnInfraction(IInfraction infraction)
+        {
+            int count;
+            counts.TryGetValue(infraction.Category, out count);
+            counts[infraction.Category] = count + 1;
+
+            string locution = infraction.infractionId.ToString();
+            var data = new InfractionEventData(infraction.infractionId, infraction.Category, infraction.EventCount, locution, timeManager.GetCurrentTime());
+            logger.Log(ServiceName, data.ToString());
+            if (notify)
+            {
+                netService.ClientSendMessageToServer(NetMessageType.INFRACTION_EVENT, new InfractionNetMessage((int)infraction.infractionId, (int)infraction.Category, locution));
+            }
+
+            if (ObjectUtil.IsNotNull(OnAnyInfraction))
+                OnAnyInfraction.Invoke(data);
+        }
+
+        public int Count(Category category)
+        {
+            int count;
+            counts.TryGetValue(category, out count);
+            return count;
+        }
+
+        public void SubscribeAnyInfraction(Action<InfractionEventData> callback)
+        {
+            OnAnyInfraction += callback;
+        }
+
+        public void UnSubscribeAnyInfraction(Action<InfractionEventData> callback)
+        {
+            OnAnyInfraction -= callback;
+        }
+
+        public void OnExerciseEndInScene()
+        {
+            IsServiceReady = false;
+        }
+
+        public void FinalizeInScene()
+        {
+            foreach (IInfraction infraction in detectors)
+            {
+                infraction.OnInfraction -= OnInfraction;
+                infraction.Dispose();
+            }
+
+            detectors.Clear();
+            if (notify)
+            {
+                netService.UnRegisterServerMessageHandler(NetMessageType.INFRACTION_EVENT);
+            }
+
+            if (ObjectUtil.IsNotNull(infractions))
+            {
+                UnityEngine.Object.Destroy(infractions.gameObject);
+                infractions = null;
+            }
+        }
+    }
+}

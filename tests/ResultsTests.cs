@@ -1,0 +1,131 @@
+using System.Linq;
+using Host;
+using Rewired;
+using SMKsocratesCOMDLL;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using UnityEngine;
+using Engine = UnityEngine.StandIn.Engine;
+using VehicleDynamics;
+using VehiclePhysics;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class ResultsTests
+    {
+        [Fact]
+        public void ADriveWithDrivingErrorsAndAScriptedInfractionEndsWithThemCountedInTheResultsAtTheLmsAndCostsLicencePoints()
+        {
+            var player = BehindTheChecks.LoadExercise("DrivingTest");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            var infractions = player.Container.Resolve<IInfractionService>();
+            var licence = player.Container.Resolve<IDriverLicenseService>();
+            Assert.Equal(12, licence.LicensePoints);
+            var car = Car(player);
+            var gearbox = car.GetInteriorComponent<IGearbox>();
+
+            // Started in first gear; moved off, and shifted up and to neutral, with the throttle down.
+            car.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
+            gearbox.SetManualGear(1);
+            Engine.Run(2);
+            StartEngine(car);
+            MoveOff(car);
+            gearbox.SetManualGear(2);
+            Engine.Run(30);
+            gearbox.SetManualGear(0);
+            Engine.Run(70);
+            Assert.Equal(0, infractions.Count(Category.Infraction));
+            Assert.Equal(6, infractions.Count(Category.Praxis));
+
+            // The exercise's script declares its rule broken: a blip is not an infraction, a lasting one is, once.
+            var rule = Object.FindObjectOfType<ContinuousInfraction>().GetComponent<PlayMakerFSM>().FsmVariables.FindFsmBool(ResultsPrefabs.IsInfraction);
+            rule.Value = true;
+            Engine.Run(3);
+            rule.Value = false;
+            Engine.Run(3);
+            Assert.Equal(0, infractions.Count(Category.Infraction));
+            rule.Value = true;
+            Engine.Run(20);
+            Assert.Equal(1, infractions.Count(Category.Infraction));
+            Assert.Equal(11, licence.LicensePoints);
+
+            EndExercise(player);
+            var statistics = player.Container.Resolve<IContextService>().CurrentExerciseStatistics;
+            Assert.Equal("3", statistics["WRONG_GEARSHIFTS"]);
+            Assert.Equal("2", statistics["GEARSHIFTS"]);
+            Assert.True(float.Parse(statistics["DISTANCE_TRAVELED"]) > 0.005f);
+        }
+
+        [Fact]
+        public void ACleanDriveReachesTheBusEachFrameAndEndsWithItsStatisticsAndNoInfraction()
+        {
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            var car = Car(player);
+            var gearbox = car.GetInteriorComponent<IGearbox>();
+            var input = car.GetInteriorComponent<IVehicleInput>();
+            var bus = player.Container.Resolve<IDataBusService>();
+
+            StartEngine(car);
+            input.SetClutchPedal(1f);
+            gearbox.SetManualGear(1);
+            Engine.Run(15);
+            MoveOff(car);
+            Assert.Equal(1, bus.Read<int>(DataBusKey.Gear));
+            Assert.True(bus.Read<float>(DataBusKey.RPM) > 0f && bus.Read<float>(DataBusKey.GasPedal) > 0f);
+            Assert.True(bus.Read<float>(DataBusKey.DistanceTraveled) > 0f);
+
+            car.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
+            input.SetClutchPedal(1f);
+            gearbox.SetManualGear(2);
+            Engine.Run(15);
+            MoveOff(car);
+            float distance = bus.Read<float>(DataBusKey.DistanceTraveled);
+
+            EndExercise(player);
+            Assert.Equal(0, player.Container.Resolve<IInfractionService>().Count(Category.Praxis));
+            var statistics = player.Container.Resolve<IContextService>().CurrentExerciseStatistics;
+            Assert.Equal("2", statistics["GEARSHIFTS"]);
+            Assert.Equal("2", statistics["CLUTCHES"]);
+            Assert.Equal("0", statistics["WRONG_GEARSHIFTS"]);
+            Assert.Equal(distance, float.Parse(statistics["DISTANCE_TRAVELED"]), 3);
+            Assert.True(float.Parse(statistics["DRIVING_TIME"]) > 0f && float.Parse(statistics["ACCUMULATED_CONSUMPTION"]) > 0f);
+            Assert.True(float.Parse(statistics["GEAR_1_TIME"]) > 0.5f && float.Parse(statistics["GEAR_2_TIME"]) > 0.5f);
+            Assert.Equal("10", SocratesServer.Sessions.Last().Calification);
+        }
+
+        private static Vehicle Car(Host.Player player)
+        {
+            return (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+        }
+
+        private static void StartEngine(Vehicle car)
+        {
+            var ignition = car.GetInteriorComponent<IIgnitionController>();
+            ignition.SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(2);
+            ignition.SetKeyStatus(IgnitionState.Drive);
+            Engine.Run(2);
+        }
+
+        /// <summary>Half throttle, and the clutch let out over a second.</summary>
+        private static void MoveOff(Vehicle car)
+        {
+            var input = car.GetInteriorComponent<IVehicleInput>();
+            car.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 5000);
+            for (int i = 0; i <= 10; i++)
+            {
+                input.SetClutchPedal(1f - i / 10f);
+                Engine.Run(6);
+            }
+        }
+
+        /// <summary>The trainee's Escape: the exercise ends, its results go to the LMS and the results are shown.</summary>
+        private static void EndExercise(Host.Player player)
+        {
+            ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+            BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600);
+        }
+    }
+}
