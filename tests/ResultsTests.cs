@@ -1,5 +1,7 @@
 using System.Linq;
 using Host;
+using HutongGames.PlayMaker;
+using TellaDor.PlayMaker.Actions;
 using Rewired;
 using SMKsocratesCOMDLL;
 using TellaDor.Services;
@@ -93,6 +95,59 @@ namespace Program.Tests
             Assert.True(float.Parse(statistics["DRIVING_TIME"]) > 0f && float.Parse(statistics["ACCUMULATED_CONSUMPTION"]) > 0f);
             Assert.True(float.Parse(statistics["GEAR_1_TIME"]) > 0.5f && float.Parse(statistics["GEAR_2_TIME"]) > 0.5f);
             Assert.Equal("10", SocratesServer.Sessions.Last().Calification);
+        }
+
+        [Fact]
+        public void AnExercisesScriptReadsTheClutchTheWeatherAndTheKeyAndSeesTheTrainees()
+        {
+            // The exercise's script: states of the exercise FSM (its prefab), run through the start's container.
+            var player = BehindTheChecks.Boot();
+            var script = Resources.Load<GameObject>("ExerciseFSM").GetComponent<PlayMakerFSM>().Fsm;
+            script.AddState("Script", new GetClutchLevel { ClutchLevel = new FsmFloat("Clutch"), everyFrame = true },
+                new OnEnvironmentChange { Change = FsmEvent.GetFsmEvent("WEATHER") });
+            script.AddState("Weather", new GetWiperNeeded { WiperNeeded = new FsmBool("Wipers") },
+                new GetWeatherLightsNeeded { LightsNeeded = new FsmBool("WeatherLights") },
+                new GetDayTimeLightsNeeded { LightsNeeded = new FsmBool("DayTimeLights") },
+                new IgnitionStateAction { Ignite = FsmEvent.GetFsmEvent("IGNITE") });
+            script.AddState("Ignited", new CheckVehicleSpeedInfraction
+            {
+                vehicleSpeed = new FsmFloat("Speed"), roadSpeed = new FsmFloat("RoadSpeed"), minVehicleSpeed = 5f, minRoadSpeed = 30f,
+                sendInfractionEvent = FsmEvent.GetFsmEvent("TOO_SLOW"),
+            });
+            script.AddState("TooSlow");
+            script.AddTransition("Run", "SCRIPT", "Script");
+            script.AddTransition("Script", "WEATHER", "Weather");
+            script.AddTransition("Weather", "IGNITE", "Ignited");
+            script.AddTransition("Ignited", "TOO_SLOW", "TooSlow");
+            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+            BehindTheChecks.ChooseExercise(player, "CarPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
+            var exercise = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.Fsm.Name == "Exercise");
+            var car = Car(player);
+
+            exercise.SendEvent("SCRIPT");
+            car.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
+            Engine.Run(2);
+            Assert.Equal(1f, exercise.FsmVariables.FindFsmFloat("Clutch").Value);
+
+            player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY);
+            Assert.Equal("Weather", exercise.ActiveStateName);
+            Assert.True(exercise.FsmVariables.FindFsmBool("Wipers").Value && exercise.FsmVariables.FindFsmBool("WeatherLights").Value);
+            Assert.False(exercise.FsmVariables.FindFsmBool("DayTimeLights").Value);
+
+            car.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(1);
+            Assert.Equal("Ignited", exercise.ActiveStateName);
+
+            exercise.FsmVariables.FindFsmFloat("RoadSpeed").Value = 50f;
+            exercise.FsmVariables.FindFsmFloat("Speed").Value = 30f;
+            Engine.Run(1);
+            Assert.Equal("Ignited", exercise.ActiveStateName);
+            exercise.FsmVariables.FindFsmFloat("Speed").Value = 10f;
+            Engine.Run(1);
+            Assert.Equal("TooSlow", exercise.ActiveStateName);
         }
 
         private static Vehicle Car(Host.Player player)
