@@ -87,6 +87,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorHearsOfEachInfractionTheSimulatorCounts()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            instructor.Call<string[]>(nameof(InfractionsHeard));
+
+            var rule = UnityEngine.Object.FindObjectOfType<ContinuousInfraction>().GetComponent<PlayMakerFSM>();
+            rule.FsmVariables.FindFsmBool(ResultsPrefabs.IsInfraction).Value = true;
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(InfractionsHeard)).Length > 0));
+            Assert.Equal(new[] { "ExerciseRule:Infraction" }, instructor.Call<string[]>(nameof(InfractionsHeard)));
+        }
+
+        [Fact]
         public void AnInstructorWithAWhiteListListsTheSimulatorsOfItsList()
         {
             int port = FreePort();
@@ -209,6 +225,21 @@ namespace Program.Tests
         {
             ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
             return null;
+        }
+
+        private static List<string> infractionsHeard;
+
+        /// <summary>The infractions that the instructor's infraction service has told (it listens from the first call).</summary>
+        private static string[] InfractionsHeard(Player instructor)
+        {
+            if (infractionsHeard == null)
+            {
+                infractionsHeard = new List<string>();
+                instructor.Container.Resolve<TellaDor.Services.Infraction.IInfractionService>()
+                    .SubscribeAnyInfraction(infraction => infractionsHeard.Add(infraction.Id + ":" + infraction.Category));
+            }
+
+            return infractionsHeard.ToArray();
         }
 
         private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();
