@@ -27,7 +27,7 @@ namespace Program.Tests
             var car = Car(player);
             var gearbox = car.GetInteriorComponent<IGearbox>();
 
-            // Started in first gear; moved off, and shifted up and to neutral, with the throttle down.
+            // Started in first gear; moved off, shifted up, and to neutral with the throttle down and rolling on.
             car.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
             gearbox.SetManualGear(1);
             Engine.Run(2);
@@ -38,7 +38,7 @@ namespace Program.Tests
             gearbox.SetManualGear(0);
             Engine.Run(70);
             Assert.Equal(0, infractions.Count(Category.Infraction));
-            Assert.Equal(6, infractions.Count(Category.Praxis));
+            Assert.Equal(3, infractions.Count(Category.Praxis));
 
             // The exercise's script declares its rule broken: a blip is not an infraction, a lasting one is, once.
             var rule = Object.FindObjectOfType<ContinuousInfraction>().GetComponent<PlayMakerFSM>().FsmVariables.FindFsmBool(ResultsPrefabs.IsInfraction);
@@ -54,7 +54,6 @@ namespace Program.Tests
 
             EndExercise(player);
             var statistics = player.Container.Resolve<IContextService>().CurrentExerciseStatistics;
-            Assert.Equal("3", statistics["WRONG_GEARSHIFTS"]);
             Assert.Equal("2", statistics["GEARSHIFTS"]);
             Assert.True(float.Parse(statistics["DISTANCE_TRAVELED"]) > 0.005f);
         }

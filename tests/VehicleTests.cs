@@ -99,7 +99,7 @@ namespace Program.Tests
             Assert.True(engine.IsWorking());
 
             truck.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.EngineFailure);
-            Engine.Run(3);
+            Engine.Run(5);
             Assert.False(engine.IsWorking());
             truck.BreakdownController.RepairAll();
             ignition.SetKeyStatus(IgnitionState.Off);

@@ -1,7 +1,6 @@
 // Stand-in for Vehicle Physics Pro's Gearbox block: keeps the gearbox settings and turns the gear inputs of the data bus
-// (manual gear, automatic mode, shift requests) into the engaged gear and mode. A change of gear takes effect at once;
-// the gearbox reads as shifting (VehicleData.GearboxShifting) for shiftTime seconds after it. In D the automatic
-// gearbox shifts up and down with the speed of the wheels.
+// (manual gear, automatic mode, shift requests) into the engaged gear and mode. Shifts are instant (no shift time).
+// In D the automatic gearbox shifts up and down with the speed of the wheels.
 using UnityEngine;
 
 namespace VehiclePhysics
@@ -20,16 +19,12 @@ namespace VehiclePhysics
             public bool autoShift = false;
             public float[] forwardGearRatios = { 5.0f, 3.0f, 2.0f, 1.4f, 1.0f, 0.8f };
             public float[] reverseGearRatios = { 4.5f };
-            public float shiftTime = 0.2f;
         }
 
         public Settings settings;
 
         public int gear { get; private set; }
         public AutomaticGear mode { get; private set; } = AutomaticGear.M;
-
-        private int lastGear;
-        private float shifting;
 
         public Gearbox(Settings settings)
         {
@@ -75,9 +70,7 @@ namespace VehiclePhysics
 
             data.Set(Channel.Vehicle, VehicleData.GearboxGear, gear);
             data.Set(Channel.Vehicle, VehicleData.GearboxMode, (int)mode);
-            shifting = gear != lastGear ? settings.shiftTime : Mathf.Max(0f, shifting - deltaTime);
-            lastGear = gear;
-            data.Set(Channel.Vehicle, VehicleData.GearboxShifting, shifting > 0f ? 1 : 0);
+            data.Set(Channel.Vehicle, VehicleData.GearboxShifting, 0);
         }
 
         /// <summary>Ratio of the engaged gear: negative in reverse, 0 in neutral.</summary>

@@ -4,6 +4,7 @@ using TellaDor.Configuration;
 using TellaDor.Services.Network;
 using TellaDor.Services.Network.Messages;
 using UnityEngine;
+using VehicleDynamics;
 using Zenject;
 
 namespace TellaDor.Services.Infraction
@@ -21,6 +22,7 @@ namespace TellaDor.Services.Infraction
         [Inject] private IConfiguration configuration;
         [Inject] private INetworkMessageService netService;
         [Inject] private SMKTimeManager timeManager;
+        [Inject] private IVehicleService vehicleService;
 
         private Infractions infractions;
         private readonly List<IInfraction> detectors = new List<IInfraction>();
@@ -55,8 +57,14 @@ namespace TellaDor.Services.Infraction
 
             infractions = infractionsFactory.Create();
             infractions.Initialize();
+            IVehicle vehicle = vehicleService.MainVehicle.Dynamics;
             foreach (IInfraction infraction in infractions.GetComponentsInChildren<IInfraction>())
             {
+                if (!CanCommit(infraction, vehicle))
+                {
+                    continue;
+                }
+
                 infractions.AddInfractionEnabled(infraction.infractionId);
                 infraction.Init();
                 infraction.OnInfraction += OnInfraction;
@@ -67,6 +75,17 @@ namespace TellaDor.Services.Infraction
             IsServiceReady = true;
             if (ObjectUtil.IsNotNull(OnServiceReady))
                 OnServiceReady.Invoke(this);
+        }
+
+        /// <summary>
+        /// Whether the exercise's vehicle can commit the infraction: the driving errors of a gearbox (shifting while
+        /// accelerating, driving or accelerating in neutral, starting in gear) are for a vehicle that has one.
+        /// </summary>
+        private static bool CanCommit(IInfraction infraction, IVehicle vehicle)
+        {
+            bool gearboxError = infraction is GearShiftAccelerationInfraction || infraction is NeutralGearDrivingInfraction
+                || infraction is FreeAccelerationInfraction || infraction is EngineStartWithActivatedTransmissionInfraction;
+            return !gearboxError || vehicle.GetInteriorComponent<IGearbox>() != null;
         }
 
         private void OnInfraction(IInfraction infraction)
