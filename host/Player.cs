@@ -142,6 +142,7 @@ namespace Host
             Container = context.Container;
             BuildPrefabs(Container.Resolve<IConfiguration>());
             ResultsPrefabs.Build(simulatorInstaller, Container.Resolve<IConfiguration>());
+            TrainingManagerPrefabs.Build(mode, Container);
             context.Resolve();
             context.Initialize();
 
@@ -228,6 +229,7 @@ namespace Host
             Host.SimulatorFsm.BuildSimulator(fsmName);
             Host.SimulatorFsm.BuildLogin(loginFsmName);
             Host.SimulatorFsm.BuildExercise();
+            HudPrefabs.Build(configuration);
         }
     }
 }

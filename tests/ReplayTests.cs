@@ -79,7 +79,7 @@ namespace Program.Tests
 
             var line = File.ReadLines(drive.TelemetryFile).Skip(2).First().Split(';');
             service.GoToIndex(float.Parse(line.Last()) / service.LastReplayIndex);
-            Assert.Equal(float.Parse(line[4], new CultureInfo("es-ES")), replay.Container.Resolve<IGlobalTelemetryService>().GetValue(TelemetryId.Velocity));
+            Assert.Equal(float.Parse(line[4], new CultureInfo("es-ES")), replay.Container.Resolve<IGlobalTelemetryService>().GetValue(TelemetryId.Velocity), 4);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using TellaDor;
 using TellaDor.Configuration;
@@ -15,6 +16,7 @@ using TellaDor.Services.Registry;
 using TellaDor.Services.TrainingManager;
 using TellaDor.Services.VR;
 using TellaDor.SimulatorModes;
+using TrainingManager;
 using UnityEngine;
 using Zenject;
 
@@ -60,6 +62,8 @@ public class SimulatorInstaller : MonoInstaller
         InstallInstructor();
         InstallVehicle();
         InstallReplay();
+        InstallHud();
+        InstallTrainingManager();
         InstallResults();
     }
 
@@ -99,15 +103,16 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
-    /// The scene services in their order, less those that this mode has not: the record service where nothing is
-    /// recorded, the replay service out of Replay mode, the telemetry where TelemetryInstaller installs none
-    /// (TrainingManager mode), the data bus of the instructor's replay (DataBusInstaller gives it the null
-    /// ReplayDataBusService, which is no scene service), and the simulator's own results (statistics and
-    /// driving-licence points) where the product is the instructor's, which has no results configuration.
+    /// The scene services in their order (with the Training Manager's where it runs), less those that this mode has not:
+    /// the record service where nothing is recorded, the replay service out of Replay mode, the telemetry where
+    /// TelemetryInstaller installs none (TrainingManager mode), the data bus of the instructor's replay
+    /// (DataBusInstaller gives it the null ReplayDataBusService, which is no scene service), and the simulator's own
+    /// results (statistics and driving-licence points) where the product is the instructor's, which has no results
+    /// configuration.
     /// </summary>
     private List<Type> SceneInitializationOrder(IConfiguration configuration)
     {
-        var order = new List<Type>(ServicesInitializationList.SceneInitializationOrder);
+        var order = new List<Type>(TrainingManagerSceneInitializationOrder());
         if (!Records())
         {
             order.Remove(typeof(IRecordService));
@@ -148,6 +153,14 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
+    /// What the GUI service's screens read: the handlers of their descriptors and the widgets of their lists.
+    /// </summary>
+    private void InstallHud()
+    {
+        HudInstaller.Install(Container);
+    }
+
+    /// <summary>
     /// What the simulator FSM's actions use: the licence checks (SimFleet, the error descriptions), the interop with
     /// the training-management server and the signals that end the exercise or the net session.
     /// </summary>
@@ -170,6 +183,53 @@ public class SimulatorInstaller : MonoInstaller
     private void InstallCore()
     {
         Container.BindInterfacesTo<NitgenFingerprintService>().AsSingle();
+    }
+
+    /// <summary>
+    /// The start runs a Training Manager exercise when ./TrainingManager holds .tm files (as ProductConfigurator sees,
+    /// which then sends "StartTMSimulator").
+    /// </summary>
+    private static bool RunsTrainingManagerExercise
+    {
+        get { return Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0; }
+    }
+
+    /// <summary>
+    /// The Training Manager. When the start runs a .tm exercise, its scene service (Resources prefab
+    /// "TrainingManager/TrainingManagerSceneService", with the MojoSharp manager and main thread helper, the exercise's
+    /// and the user vehicle's smart objects and the prefabs of its objects). Its mode is its exercise editor: the editor's
+    /// global service; in the scene the editor (prefab "TrainingManager/TrainingManagerEditorSceneService", with the
+    /// spawn point and trigger that it places), its camera (made from "TrainingManager/EditorCamera", whose FSM flies
+    /// it) and the scenery's traffic lanes ("TrainingManager/TrainingManagerEditorTrafficService"); and the parts of the
+    /// editor's scene and menu that its parts look up, with the signals of its camera.
+    /// </summary>
+    private void InstallTrainingManager()
+    {
+        if (RunsTrainingManagerExercise)
+        {
+            Container.BindInterfacesTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
+        }
+
+        if (SimulatorMode != Mode.TrainingManager)
+        {
+            return;
+        }
+
+        Container.BindInterfacesTo<TrainingManagerEditorGlobalService>().AsSingle();
+        Container.BindInterfacesTo<TrainingManagerEditorSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorSceneService").AsSingle();
+        // The camera service is made with the scene services, not with the disposables (its Dispose does nothing).
+        Container.Bind(typeof(IAWSCameraService), typeof(ITmEditorCameraService), typeof(ISceneService)).To<TrainingManagerEditorCameraService>().AsSingle();
+        Container.BindInterfacesTo<TrainingManagerEditorTrafficService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerEditorTrafficService").AsSingle();
+        Container.Bind<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>().FromMethod(context =>
+            new LogicCameraFactory(context.Container, Resources.Load<GameObject>("TrainingManager/EditorCamera"), context.Container.Resolve<IGlobalVRService>())).AsSingle();
+        Container.DeclareSignal<TrainingManager.Signals.CameraSliderZoom>();
+        Container.DeclareSignal<TrainingManager.Signals.CameraEnableMovement>();
+        Container.Bind<TMDialogManager>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMGoalsComponentController>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMRuntimeMenu>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMRuntimeDialog>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<TMInputToEntitiesManager>().FromComponentInHierarchy().AsSingle();
+        Container.Bind<AddItemController>().FromComponentInHierarchy().AsSingle();
     }
 
     private void InstallGlobalServices()
@@ -197,14 +257,13 @@ public class SimulatorInstaller : MonoInstaller
         Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
         Container.Bind<IGlobalVRService>().To<DummyGlobalVRService>().AsSingle();
-        Container.Bind<List<Param>>().WithId("typeHudElements").FromInstance(new List<Param>());
         Container.BindInterfacesAndSelfTo<PseudoZallavikGUIService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefab(VehicleDatabasePrefab).AsSingle();
         Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();
         Container.BindInterfacesTo<NetworkMessageService>().AsSingle();
         Container.BindInterfacesAndSelfTo<RegistryService>().FromComponentInNewPrefabResource("RegistryService").AsSingle();
 
-        Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(ServicesInitializationList.GlobalInitializationOrder);
+        Container.Bind<List<Type>>().WithId("globalInitializationOrder").FromInstance(SimulatorMode == Mode.TrainingManager ? ServicesInitializationList.TrainingManagerGlobalInitializationOrder : ServicesInitializationList.GlobalInitializationOrder);
         Container.Bind<GlobalOrchestratorFromList>().AsSingle();
         Container.Bind<ProductFsmFactory>().AsSingle();
     }
@@ -250,19 +309,25 @@ public class SimulatorInstaller : MonoInstaller
 
     /// <summary>
     /// The trainee's vehicle: the service that spawns it (and respawns it, and hands out its factories), the
-    /// creation of the run-time objects it is built from, and the scenery's spawn points.
+    /// creation of the run-time objects it is built from, the scenery's spawn points, and the movable props that a
+    /// respawn puts back.
     /// </summary>
     private void InstallVehicle()
     {
+        Container.BindInterfacesAndSelfTo<VehicleConfigurationParserService>().AsSingle();
         Container.BindInterfacesTo<GameObjectCreationService>().AsSingle();
         Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
+        Container.BindInterfacesTo<StatefulGOsService>().AsSingle();
+        Container.DeclareSignal<VehicleEnterInZone>();
+        Container.Bind<TellaDor.Vehicles.RaycastUnderRoof>().AsTransient();
     }
 
     /// <summary>
     /// The exercise's results: the simulator's infractions (the instructor's come from the simulator), the statistics,
     /// the event history, the driving-licence points, and the writers that put the vehicle's state on the data bus each
-    /// frame (with the wipers, lights and traffic that they read).
+    /// frame (with the wipers, lights and traffic that they read: the product's scenery has no traffic, and the Training
+    /// Manager's editor brings its own traffic service).
     /// </summary>
     private void InstallResults()
     {
@@ -282,7 +347,10 @@ public class SimulatorInstaller : MonoInstaller
 
         Container.BindInterfacesTo<VehicleWiperManager>().AsSingle();
         Container.BindInterfacesTo<VehicleLightsController>().FromNewComponentOnNewGameObject().AsSingle();
-        Container.BindInterfacesTo<FakeTrafficService>().AsSingle();
+        if (SimulatorMode != Mode.TrainingManager)
+        {
+            Container.BindInterfacesTo<FakeTrafficService>().AsSingle();
+        }
     }
 
     /// <summary>
@@ -307,6 +375,19 @@ public class SimulatorInstaller : MonoInstaller
         ExerciseTemplate template;
         container.Resolve<IConfiguration>().ExerciseTemplatesDB.TryGetValue(TestExerciseId ?? string.Empty, out template);
         return template;
+    }
+
+    /// <summary>
+    /// The scene order of the Training Manager's editor in its mode, of a .tm exercise that the start runs, or the usual one.
+    /// </summary>
+    private List<Type> TrainingManagerSceneInitializationOrder()
+    {
+        if (SimulatorMode == Mode.TrainingManager)
+        {
+            return ServicesInitializationList.TrainingManagerEditorSceneInitializationOrder;
+        }
+
+        return RunsTrainingManagerExercise ? ServicesInitializationList.TrainingManagerSceneInitializationOrder : ServicesInitializationList.SceneInitializationOrder;
     }
 
     private List<Type> PluginConfiguration()
