@@ -1,41 +1,44 @@
 namespace TellaDor.Services.Bus
 {
     /// <summary>
-    /// The cargo accounting of the scenery (mining scenes) on the bus: what is in the vehicle and what has been
-    /// unloaded on the ground, in the dumpers and in the crusher.
+    /// Writes the scenery's cargo accounting to the bus each frame: the material unloaded on the ground, on the dumpers
+    /// and in the crusher (tons), as the scenery's cargo manager of the deformable terrains or meshes service sums it.
+    /// None when the exercise has no such service.
     /// </summary>
     public class SceneryCargoManagerWriter : IBusWriter
     {
-        private IDataBusService bus;
-        private ISceneryCargoManager cargoManager;
+        private readonly IDataBusService bus;
+        private readonly IDeformableMeshesOperationsService service;
 
-        public static SceneryCargoManagerWriter Create(IDataBusService bus, IDeformableMeshesOperationsService miningOperationService)
+        public static SceneryCargoManagerWriter Create(IDataBusService bus, IDeformableMeshesOperationsService service)
         {
-            ISceneryCargoManager cargoManager = miningOperationService == null ? null : miningOperationService.GetCargoManager();
-            if (ObjectUtil.IsNull(cargoManager))
-                return null;
-            return new SceneryCargoManagerWriter(bus, cargoManager);
+            if (null != service)
+                return new SceneryCargoManagerWriter(bus, service);
+            return null;
         }
 
-        private SceneryCargoManagerWriter(IDataBusService bus, ISceneryCargoManager cargoManager)
+        private SceneryCargoManagerWriter(IDataBusService bus, IDeformableMeshesOperationsService service)
         {
             this.bus = bus;
-            this.cargoManager = cargoManager;
+            this.service = service;
         }
 
         public void Write()
         {
-            bus.Write(DataBusKey.CargoInVehicle, cargoManager.CargoInVehicle);
-            bus.Write(DataBusKey.SandUnloadedOnDumper, cargoManager.SandUnloadedOnDumper);
-            bus.Write(DataBusKey.RocksUnloadedOnDumper, cargoManager.RocksUnloadedOnDumper);
+            var cargoManager = service.GetCargoManager() as SceneryCargoManager;
+            if (cargoManager == null)
+                return;
+
             bus.Write(DataBusKey.SandUnloadedOnGround, cargoManager.SandUnloadedOnGround);
             bus.Write(DataBusKey.RocksUnloadedOnGround, cargoManager.RocksUnloadedOnGround);
+            bus.Write(DataBusKey.SandUnloadedOnDumper, cargoManager.SandUnloadedOnDumper);
+            bus.Write(DataBusKey.RocksUnloadedOnDumper, cargoManager.RocksUnloadedOnDumper);
             bus.Write(DataBusKey.MaterialUnloadedOnCrusher, cargoManager.MaterialUnloadedOnCrusher);
+            bus.Write(DataBusKey.CargoInVehicle, cargoManager.CargoInVehicle);
         }
 
         public void Dispose()
         {
-
         }
     }
 }
