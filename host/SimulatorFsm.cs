@@ -158,7 +158,9 @@ namespace Host
             fsm.AddState(Exercise);
             fsm.AddTransition(Exercise, ExerciseEnd, "FinalizeExercise");
             fsm.AddState("FinalizeExercise", new OrchestratorFinalizeExerciseAction());
-            fsm.AddTransition("FinalizeExercise", FsmEvent.Finished.Name, "EndExercise");
+            fsm.AddTransition("FinalizeExercise", FsmEvent.Finished.Name, "ConsolidateResult");
+            fsm.AddState("ConsolidateResult", new ConsolidateExerciseResultAction { ResultObject = exerciseResult });
+            fsm.AddTransition("ConsolidateResult", FsmEvent.Finished.Name, "EndExercise");
             fsm.AddState("EndExercise", new EndExerciseAction
             {
                 EventContinue = Event(Continue), EventError = Event(Error), storeInteropResultsIn = popup, ExerciseResult = exerciseResult,

@@ -56,6 +56,19 @@ namespace Program.Tests
             var statistics = player.Container.Resolve<IContextService>().CurrentExerciseStatistics;
             Assert.Equal("2", statistics["GEARSHIFTS"]);
             Assert.True(float.Parse(statistics["DISTANCE_TRAVELED"]) > 0.005f);
+            var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
+            Assert.Equal(new[] { "004", "003", "002", "005" }, history.Select(log => log.InfractionErrorId));
+            Assert.IsType<InfractionHistoryLog>(history.Last());
+            var results = player.Container.Resolve<IContextService>().GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults");
+            Assert.Same(history, results.Infractions);
+            Assert.Same(statistics, results.Statistics);
+            var session = SocratesServer.Sessions.Last();
+            Assert.Equal(4, session.Results.Descendants("INFRACTION_ERROR").Count());
+            Assert.Equal(statistics["DISTANCE_TRAVELED"], session.Results.Element("DISTANCE_TRAVELED").Value);
+            Assert.Equal("6", session.Calification);
+            var shown = player.Container.Resolve<TellaDor.Configuration.IConfiguration>().ResultsParametersDB;
+            Assert.Equal("1", shown.GetParamByID("RESULTS_INFRACTIONS").value);
+            Assert.Equal("3", shown.GetParamByID("RESULTS_PRAXIS_ERROR").value);
         }
 
         [Fact]

@@ -360,6 +360,7 @@ public class SimulatorInstaller : MonoInstaller
             Container.BindInterfacesTo<DriverLicenseService>().AsSingle();
         }
 
+        Container.Bind<TellaDor.EventLog.EventHistoryLogger>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
         if (SimulatorMode != Mode.Instructor && SimulatorMode != Mode.Replay)
         {
             Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();

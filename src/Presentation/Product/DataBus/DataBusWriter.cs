@@ -173,6 +173,7 @@ public class DataBusWriter : MonoBehaviour, IInitializeInScene, IFinalizeInScene
 	}
 	public void FinalizeInScene()
 	{
+		if (writers == null) return;
 		infractionService.UnSubscribeAnyInfraction(OnInfraction);
 		breakdownController.OnBrokendown -= OnVehicleBreakdown;
         breakdownController.OnRepaired -= OnVehicleBreakdown;
