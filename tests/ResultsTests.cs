@@ -96,6 +96,9 @@ namespace Program.Tests
             Engine.Run(15);
             MoveOff(car);
             float distance = bus.Read<float>(DataBusKey.DistanceTraveled);
+            var breakdowns = player.Container.Resolve<IVehicleService>().MainVehicle.BreakdownController;
+            breakdowns.Toogle(VehicleDynamics.Breakdown.Id.Puncture);
+            breakdowns.RepairAll();
 
             EndExercise(player);
             Assert.Equal(0, player.Container.Resolve<IInfractionService>().Count(Category.Praxis));
@@ -106,7 +109,13 @@ namespace Program.Tests
             Assert.Equal(distance, float.Parse(statistics["DISTANCE_TRAVELED"]), 3);
             Assert.True(float.Parse(statistics["DRIVING_TIME"]) > 0f && float.Parse(statistics["ACCUMULATED_CONSUMPTION"]) > 0f);
             Assert.True(float.Parse(statistics["GEAR_1_TIME"]) > 0.5f && float.Parse(statistics["GEAR_2_TIME"]) > 0.5f);
-            Assert.Equal("10", SocratesServer.Sessions.Last().Calification);
+            var events = player.Container.Resolve<IContextService>().GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults").Events;
+            Assert.Contains(events, log => log is BreakdownHistoryLog && log.Id == "010" && log.Body == "Puncture");
+            Assert.Contains(events, log => log is EventHistoryLog && log.Id == "026");
+            var session = SocratesServer.Sessions.Last();
+            Assert.Equal(events.Count, session.Results.Descendants("EVENT").Count());
+            Assert.Empty(session.Results.Descendants("INFRACTION_ERROR"));
+            Assert.Equal("10", session.Calification);
         }
 
         [Fact]
