@@ -49,6 +49,11 @@ public class SimulatorInstaller : MonoInstaller
     public GameObject VehicleDatabasePrefab;
 
     /// <summary>
+    /// Prefab of the infractions that the product enables (Infractions with its detectors), made for each exercise.
+    /// </summary>
+    public GameObject InfractionsPrefab;
+
+    /// <summary>
     /// Prefab of the asset-bundle system (AssetBundleManager, its load, manifest, map and variant managers, and the
     /// raw loader of the bundle folder).
     /// </summary>
@@ -66,6 +71,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallHud();
         InstallTrainingManager();
         InstallBundles();
+        InstallResults();
         InstallAudio();
     }
 
@@ -130,8 +136,10 @@ public class SimulatorInstaller : MonoInstaller
     /// <summary>
     /// The scene services in their order (with the Training Manager's where it runs), less those that this mode has not:
     /// the record service where nothing is recorded, the replay service out of Replay mode, the telemetry where
-    /// TelemetryInstaller installs none (TrainingManager mode), and the data bus of the instructor's replay
-    /// (DataBusInstaller gives it the null ReplayDataBusService, which is no scene service).
+    /// TelemetryInstaller installs none (TrainingManager mode), the data bus of the instructor's replay
+    /// (DataBusInstaller gives it the null ReplayDataBusService, which is no scene service), and the simulator's own
+    /// results (statistics and driving-licence points) where the product is the instructor's, which has no results
+    /// configuration.
     /// </summary>
     private List<Type> SceneInitializationOrder(IConfiguration configuration)
     {
@@ -153,6 +161,12 @@ public class SimulatorInstaller : MonoInstaller
         if (SimulatorMode == Mode.TrainingManager)
         {
             order.Remove(typeof(TellaDor.Services.Telemetry.ITelemetryService));
+        }
+
+        if (configuration.ProductModel.IsPI)
+        {
+            order.Remove(typeof(IStatisticService));
+            order.Remove(typeof(IDriverLicenseService));
         }
 
         return order;
@@ -338,6 +352,37 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<StatefulGOsService>().AsSingle();
         Container.DeclareSignal<VehicleEnterInZone>();
         Container.Bind<TellaDor.Vehicles.RaycastUnderRoof>().AsTransient();
+    }
+
+    /// <summary>
+    /// The exercise's results: the simulator's infractions (the instructor's come from the simulator), the statistics,
+    /// the event history, the driving-licence points, and the writers that put the vehicle's state on the data bus each
+    /// frame (with the wipers, lights and traffic that they read: the product's scenery has no traffic, and the Training
+    /// Manager's editor brings its own traffic service).
+    /// </summary>
+    private void InstallResults()
+    {
+        if (SimulatorMode != Mode.Instructor)
+        {
+            Container.BindInterfacesTo<TellaDor.Services.Infraction.InfractionService>().AsSingle();
+            Container.Bind<Infractions>().WithId("infractions").FromMethod(_ => InfractionsPrefab.GetComponent<Infractions>());
+            Container.Bind<IFactory<Infractions>>().To<InfractionFactory>().AsSingle();
+            Container.BindInterfacesTo<StatisticsService>().FromNewComponentOnNewGameObject().AsSingle();
+            Container.BindInterfacesTo<DriverLicenseService>().AsSingle();
+        }
+
+        Container.Bind<TellaDor.EventLog.EventHistoryLogger>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+        if (SimulatorMode != Mode.Instructor && SimulatorMode != Mode.Replay)
+        {
+            Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+        }
+
+        Container.BindInterfacesTo<VehicleWiperManager>().AsSingle();
+        Container.BindInterfacesTo<VehicleLightsController>().FromNewComponentOnNewGameObject().AsSingle();
+        if (SimulatorMode != Mode.TrainingManager)
+        {
+            Container.BindInterfacesTo<FakeTrafficService>().AsSingle();
+        }
     }
 
     /// <summary>

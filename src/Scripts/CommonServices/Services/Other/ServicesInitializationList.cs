@@ -68,6 +68,9 @@ namespace TellaDor.Services
             {typeof (IRecordService)},
             {typeof (ISceneReplayService)},
             {typeof (Telemetry.ITelemetryService)},
+            {typeof (Infraction.IInfractionService)},
+            {typeof (IStatisticService)},
+            {typeof (IDriverLicenseService)},
         };
 
         /// <summary>

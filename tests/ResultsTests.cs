@@ -1,0 +1,207 @@
+using System.Linq;
+using Host;
+using HutongGames.PlayMaker;
+using TellaDor.PlayMaker.Actions;
+using Rewired;
+using SMKsocratesCOMDLL;
+using TellaDor.Services;
+using TellaDor.Services.Infraction;
+using UnityEngine;
+using Engine = UnityEngine.StandIn.Engine;
+using VehicleDynamics;
+using VehiclePhysics;
+using Xunit;
+
+namespace Program.Tests
+{
+    public class ResultsTests
+    {
+        [Fact]
+        public void ADriveWithDrivingErrorsAndAScriptedInfractionEndsWithThemCountedInTheResultsAtTheLmsAndCostsLicencePoints()
+        {
+            var player = BehindTheChecks.LoadExercise("DrivingTest");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            var infractions = player.Container.Resolve<IInfractionService>();
+            var licence = player.Container.Resolve<IDriverLicenseService>();
+            Assert.Equal(12, licence.LicensePoints);
+            var car = Car(player);
+            var gearbox = car.GetInteriorComponent<IGearbox>();
+
+            // Started in first gear; moved off, shifted up, and to neutral with the throttle down and rolling on.
+            car.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
+            gearbox.SetManualGear(1);
+            Engine.Run(2);
+            StartEngine(car);
+            MoveOff(car);
+            gearbox.SetManualGear(2);
+            Engine.Run(30);
+            gearbox.SetManualGear(0);
+            Engine.Run(70);
+            Assert.Equal(0, infractions.Count(Category.Infraction));
+            Assert.Equal(3, infractions.Count(Category.Praxis));
+
+            // The exercise's script declares its rule broken: a blip is not an infraction, a lasting one is, once.
+            var rule = Object.FindObjectOfType<ContinuousInfraction>().GetComponent<PlayMakerFSM>().FsmVariables.FindFsmBool(ResultsPrefabs.IsInfraction);
+            rule.Value = true;
+            Engine.Run(3);
+            rule.Value = false;
+            Engine.Run(3);
+            Assert.Equal(0, infractions.Count(Category.Infraction));
+            rule.Value = true;
+            Engine.Run(20);
+            Assert.Equal(1, infractions.Count(Category.Infraction));
+            Assert.Equal(11, licence.LicensePoints);
+
+            EndExercise(player);
+            var statistics = player.Container.Resolve<IContextService>().CurrentExerciseStatistics;
+            Assert.Equal("2", statistics["GEARSHIFTS"]);
+            Assert.True(float.Parse(statistics["DISTANCE_TRAVELED"]) > 0.005f);
+            var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
+            Assert.Equal(new[] { "004", "003", "002", "005" }, history.Select(log => log.InfractionErrorId));
+            Assert.IsType<InfractionHistoryLog>(history.Last());
+            var results = player.Container.Resolve<IContextService>().GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults");
+            Assert.Same(history, results.Infractions);
+            Assert.Same(statistics, results.Statistics);
+            var session = SocratesServer.Sessions.Last();
+            Assert.Equal(4, session.Results.Descendants("INFRACTION_ERROR").Count());
+            Assert.Equal(statistics["DISTANCE_TRAVELED"], session.Results.Element("DISTANCE_TRAVELED").Value);
+            Assert.Equal("6", session.Calification);
+            var shown = player.Container.Resolve<TellaDor.Configuration.IConfiguration>().ResultsParametersDB;
+            Assert.Equal("1", shown.GetParamByID("RESULTS_INFRACTIONS").value);
+            Assert.Equal("3", shown.GetParamByID("RESULTS_PRAXIS_ERROR").value);
+        }
+
+        [Fact]
+        public void ACleanDriveReachesTheBusEachFrameAndEndsWithItsStatisticsAndNoInfraction()
+        {
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            var car = Car(player);
+            var gearbox = car.GetInteriorComponent<IGearbox>();
+            var input = car.GetInteriorComponent<IVehicleInput>();
+            var bus = player.Container.Resolve<IDataBusService>();
+
+            StartEngine(car);
+            input.SetClutchPedal(1f);
+            gearbox.SetManualGear(1);
+            Engine.Run(15);
+            MoveOff(car);
+            Assert.Equal(1, bus.Read<int>(DataBusKey.Gear));
+            Assert.True(bus.Read<float>(DataBusKey.RPM) > 0f && bus.Read<float>(DataBusKey.GasPedal) > 0f);
+            Assert.True(bus.Read<float>(DataBusKey.DistanceTraveled) > 0f);
+
+            car.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
+            input.SetClutchPedal(1f);
+            gearbox.SetManualGear(2);
+            Engine.Run(15);
+            MoveOff(car);
+            float distance = bus.Read<float>(DataBusKey.DistanceTraveled);
+            var breakdowns = player.Container.Resolve<IVehicleService>().MainVehicle.BreakdownController;
+            breakdowns.Toogle(VehicleDynamics.Breakdown.Id.Puncture);
+            breakdowns.RepairAll();
+
+            EndExercise(player);
+            Assert.Equal(0, player.Container.Resolve<IInfractionService>().Count(Category.Praxis));
+            var statistics = player.Container.Resolve<IContextService>().CurrentExerciseStatistics;
+            Assert.Equal("2", statistics["GEARSHIFTS"]);
+            Assert.Equal("2", statistics["CLUTCHES"]);
+            Assert.Equal("0", statistics["WRONG_GEARSHIFTS"]);
+            Assert.Equal(distance, float.Parse(statistics["DISTANCE_TRAVELED"]), 3);
+            Assert.True(float.Parse(statistics["DRIVING_TIME"]) > 0f && float.Parse(statistics["ACCUMULATED_CONSUMPTION"]) > 0f);
+            Assert.True(float.Parse(statistics["GEAR_1_TIME"]) > 0.5f && float.Parse(statistics["GEAR_2_TIME"]) > 0.5f);
+            var events = player.Container.Resolve<IContextService>().GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults").Events;
+            Assert.Contains(events, log => log is BreakdownHistoryLog && log.Id == "010" && log.Body == "Puncture");
+            Assert.Contains(events, log => log is EventHistoryLog && log.Id == "026");
+            var session = SocratesServer.Sessions.Last();
+            Assert.Equal(events.Count, session.Results.Descendants("EVENT").Count());
+            Assert.Empty(session.Results.Descendants("INFRACTION_ERROR"));
+            Assert.Equal("10", session.Calification);
+        }
+
+        [Fact]
+        public void AnExercisesScriptReadsTheClutchTheWeatherAndTheKeyAndSeesTheTrainees()
+        {
+            // The exercise's script: states of the exercise FSM (its prefab), run through the start's container.
+            var player = BehindTheChecks.Boot();
+            var script = Resources.Load<GameObject>("ExerciseFSM").GetComponent<PlayMakerFSM>().Fsm;
+            script.AddState("Script", new GetClutchLevel { ClutchLevel = new FsmFloat("Clutch"), everyFrame = true },
+                new OnEnvironmentChange { Change = FsmEvent.GetFsmEvent("WEATHER") });
+            script.AddState("Weather", new GetWiperNeeded { WiperNeeded = new FsmBool("Wipers") },
+                new GetWeatherLightsNeeded { LightsNeeded = new FsmBool("WeatherLights") },
+                new GetDayTimeLightsNeeded { LightsNeeded = new FsmBool("DayTimeLights") },
+                new IgnitionStateAction { Ignite = FsmEvent.GetFsmEvent("IGNITE") });
+            script.AddState("Ignited", new CheckVehicleSpeedInfraction
+            {
+                vehicleSpeed = new FsmFloat("Speed"), roadSpeed = new FsmFloat("RoadSpeed"), minVehicleSpeed = 5f, minRoadSpeed = 30f,
+                sendInfractionEvent = FsmEvent.GetFsmEvent("TOO_SLOW"),
+            });
+            script.AddState("TooSlow");
+            script.AddTransition("Run", "SCRIPT", "Script");
+            script.AddTransition("Script", "WEATHER", "Weather");
+            script.AddTransition("Weather", "IGNITE", "Ignited");
+            script.AddTransition("Ignited", "TOO_SLOW", "TooSlow");
+            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+            BehindTheChecks.ChooseExercise(player, "CarPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
+            var exercise = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.Fsm.Name == "Exercise");
+            var car = Car(player);
+
+            exercise.SendEvent("SCRIPT");
+            car.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
+            Engine.Run(2);
+            Assert.Equal(1f, exercise.FsmVariables.FindFsmFloat("Clutch").Value);
+
+            player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY);
+            Assert.Equal("Weather", exercise.ActiveStateName);
+            Assert.True(exercise.FsmVariables.FindFsmBool("Wipers").Value && exercise.FsmVariables.FindFsmBool("WeatherLights").Value);
+            Assert.False(exercise.FsmVariables.FindFsmBool("DayTimeLights").Value);
+
+            car.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(1);
+            Assert.Equal("Ignited", exercise.ActiveStateName);
+
+            exercise.FsmVariables.FindFsmFloat("RoadSpeed").Value = 50f;
+            exercise.FsmVariables.FindFsmFloat("Speed").Value = 30f;
+            Engine.Run(1);
+            Assert.Equal("Ignited", exercise.ActiveStateName);
+            exercise.FsmVariables.FindFsmFloat("Speed").Value = 10f;
+            Engine.Run(1);
+            Assert.Equal("TooSlow", exercise.ActiveStateName);
+        }
+
+        private static Vehicle Car(Host.Player player)
+        {
+            return (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+        }
+
+        private static void StartEngine(Vehicle car)
+        {
+            var ignition = car.GetInteriorComponent<IIgnitionController>();
+            ignition.SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(2);
+            ignition.SetKeyStatus(IgnitionState.Drive);
+            Engine.Run(2);
+        }
+
+        /// <summary>Half throttle, and the clutch let out over a second.</summary>
+        private static void MoveOff(Vehicle car)
+        {
+            var input = car.GetInteriorComponent<IVehicleInput>();
+            car.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 5000);
+            for (int i = 0; i <= 10; i++)
+            {
+                input.SetClutchPedal(1f - i / 10f);
+                Engine.Run(6);
+            }
+        }
+
+        /// <summary>The trainee's Escape: the exercise ends, its results go to the LMS and the results are shown.</summary>
+        private static void EndExercise(Host.Player player)
+        {
+            ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+            BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600);
+        }
+    }
+}
