@@ -8,7 +8,6 @@ using UnityEngine.StandIn;
 using Engine = UnityEngine.StandIn.Engine;
 using VehicleDynamics;
 using VehiclePhysics;
-using VehiclePhysics.Specialized;
 using Xunit;
 using Event = TellaDor.Services.Audio.AudioConstants.Event;
 using Parameters = TellaDor.Services.Audio.AudioConstants.Parameters;
@@ -139,7 +138,6 @@ namespace Program.Tests
         public void TheWheelLoadersArmAndBucketSoundWhileTheyMove()
         {
             var loader = BehindTheChecks.LoadExercise("WheelLoaderPractice").Container.Resolve<IVehicleService>().MainVehicle;
-            var control = loader.GetComponentInVehicle<WheelLoaderControl>();
             StartEngine(loader.Dynamics);
             var wheelLoader = loader.Dynamics.GetInteriorComponent<IWheelLoader>();
 
@@ -158,9 +156,10 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheCarsHornSoundsWhileItsKeyIsHeldAndItsParkingSensorBeepsInReverse()
+        public void TheCarsHornBlinkersAndWarningsSoundFromItsControlsAndItsFailures()
         {
             var car = BehindTheChecks.LoadExercise("CarPractice").Container.Resolve<IVehicleService>().MainVehicle;
+            StartEngine(car.Dynamics);
             Input.SetKey(KeyCode.H, true);
             Engine.Run(2);
             Assert.Contains(Event.Horn_On.Id, Playing(car.Model3D));
@@ -168,7 +167,19 @@ namespace Program.Tests
             Engine.Run(2);
             Assert.Contains(Event.Horn_Off.Id, Playing(car.Model3D));
 
+            int offs = Count(car.Model3D, Event.Indicadores_Off);
+            Tap(KeyCode.Z);
+            Assert.Equal(1, Count(car.Model3D, Event.Indicadores_On));
+            Assert.Equal(offs, Count(car.Model3D, Event.Indicadores_Off));
+            Tap(KeyCode.Z);
+            Assert.Equal(offs + 1, Count(car.Model3D, Event.Indicadores_Off));
+
+            car.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.EngineFailure);
+            Engine.Run(1);
+            Assert.Contains(Event.Piloto_Error.Id, Playing(car.Model3D));
+
             var sensor = Object.FindObjectOfType<ParkingSensorAudioManager>();
+            car.BreakdownController.RepairAll();
             StartEngine(car.Dynamics);
             car.Dynamics.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
             car.Dynamics.GetInteriorComponent<IGearbox>().SetManualGear(-1);
@@ -215,6 +226,11 @@ namespace Program.Tests
             var ids = new uint[count];
             AkSoundEngine.GetPlayingIDsFromGameObject(gameObject, ref count, ids);
             return ids.Take((int)count).Select(AkSoundEngine.GetEventIDFromPlayingID).ToArray();
+        }
+
+        private static int Count(GameObject gameObject, AudioID sound)
+        {
+            return Playing(gameObject).Count(id => id == sound.Id);
         }
 
         /// <summary>The value of the game parameter on the game object (the global one when null or unset there).</summary>
