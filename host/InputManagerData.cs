@@ -82,6 +82,8 @@ namespace Host
             (KeyCode.Alpha8, RewiredActions.Lights_Full_Beam_Headlights, Pole.Positive),
             (KeyCode.Alpha9, RewiredActions.Lights_Front_Fog_Lamps, Pole.Positive), (KeyCode.Alpha0, RewiredActions.Lights_Rear_Fog_Lamps, Pole.Positive),
             (KeyCode.F, RewiredActions.Lights_LightsBurst, Pole.Positive),
+            (KeyCode.LeftAlt, RewiredActions.Special_Systems_MainDoor, Pole.Positive),
+            (KeyCode.RightAlt, RewiredActions.Special_Systems_SecondaryDoors, Pole.Positive),
             (KeyCode.U, RewiredActions.Special_Systems_ABS, Pole.Positive), (KeyCode.I, RewiredActions.Special_Systems_ASR, Pole.Positive),
             (KeyCode.O, RewiredActions.Special_Systems_ESP, Pole.Positive), (KeyCode.Y, RewiredActions.Special_Systems_DifferentialLock, Pole.Positive),
 
@@ -102,11 +104,14 @@ namespace Host
             (KeyCode.Keypad9, RewiredActions.Machinery_Stick, Pole.Positive), (KeyCode.Keypad7, RewiredActions.Machinery_Stick, Pole.Negative),
             (KeyCode.Keypad3, RewiredActions.Machinery_Bucket, Pole.Positive), (KeyCode.Keypad1, RewiredActions.Machinery_Bucket, Pole.Negative),
             (KeyCode.KeypadPlus, RewiredActions.Machinery_Dump, Pole.Positive), (KeyCode.KeypadMinus, RewiredActions.Machinery_Dump, Pole.Negative),
+            (KeyCode.KeypadPlus, RewiredActions.Machinery_FixDumpUp, Pole.Positive),
+            (KeyCode.KeypadMinus, RewiredActions.Machinery_FixDumpDown, Pole.Positive),
             (KeyCode.KeypadMultiply, RewiredActions.Machinery_HandAccelerator, Pole.Positive),
             (KeyCode.KeypadDivide, RewiredActions.Machinery_HandAccelerator, Pole.Negative),
 
             (KeyCode.Keypad0, RewiredActions.Machinery_RabbitMode, Pole.Positive), (KeyCode.Keypad5, RewiredActions.Machinery_TurtleMode, Pole.Positive),
             (KeyCode.KeypadPeriod, RewiredActions.Machinery_BlockSticks, Pole.Positive),
+            (KeyCode.Backspace, RewiredActions.Machinery_BackhoeMode, Pole.Positive),
             (KeyCode.KeypadEnter, RewiredActions.Machinery_RpmHandler, Pole.Positive),
             (KeyCode.LeftBracket, RewiredActions.Machinery_StabilizerLeftUp, Pole.Positive),
             (KeyCode.Semicolon, RewiredActions.Machinery_StabilizerLeftDown, Pole.Positive),

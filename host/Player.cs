@@ -119,6 +119,7 @@ namespace Host
             simulatorInstaller.NetworkManagerPrefab = network;
             var vehicleDatabase = Resources.CreatePrefab("VehicleDatabase");
             VehiclePrefabs.Build(vehicleDatabase.AddComponent<VehiclePiecesCollection>());
+            VehicleInputPrefabs.Build(vehicleDatabase.GetComponent<VehiclePiecesCollection>());
             typeof(VehicleDatabaseService).GetField("dataModelManager", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(vehicleDatabase.AddComponent<VehicleDatabaseService>(), ScriptableObject.CreateInstance<VehicleDatabase.DataModelManager>());
             simulatorInstaller.VehicleDatabasePrefab = vehicleDatabase;

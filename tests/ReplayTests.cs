@@ -168,6 +168,12 @@ namespace Program.Tests
             var record = player.Container.Resolve<IRecordService>();
             var dynamics = (Vehicle)truck.Dynamics;
             var input = dynamics.GetInteriorComponent<IVehicleInput>();
+            // Driven through its components: the trainee's controls (which set the pedals and the key) are off.
+            foreach (var controls in truck.Transform.root.GetComponentsInChildren<VehicleDynamics.Input.BaseInput>())
+            {
+                controls.enabled = false;
+            }
+
             dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Ignite);
             Engine.Run(2);
             dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Drive);

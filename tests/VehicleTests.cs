@@ -19,6 +19,7 @@ namespace Program.Tests
             var service = player.Container.Resolve<IVehicleService>();
             var truck = service.MainVehicle;
             var trailer = service.Trailers.Single();
+            SwitchOffTheControls(truck);
             Assert.True(truck.IsReady && trailer.IsReady);
             var spawnPoint = player.Container.Resolve<ISpawnPointService>().GetSpawnPointByIndex(1).CalculatedSpawnPoint;
             Assert.True(Vector3.Distance(spawnPoint, truck.Transform.position) < 5f);
@@ -72,6 +73,7 @@ namespace Program.Tests
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");
             var truck = player.Container.Resolve<IVehicleService>().MainVehicle;
+            SwitchOffTheControls(truck);
             var dynamics = (Vehicle)truck.Dynamics;
             var engine = dynamics.GetInteriorComponent<IEngine>();
             var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
@@ -335,6 +337,8 @@ namespace Program.Tests
         public void TheExcavatorKeepsThePowerModesFastIdleAndTurnsOnItsTracksAtRabbitOrTurtleSpeed()
         {
             var dynamics = Spawn("ExcavatorPractice", out _);
+            // Its controls blocked the ignition while they ran: the sticks were not locked.
+            dynamics.GetInteriorComponent<IIgnitionController>().SetBlocked(false);
             StartEngine(dynamics);
             Engine.Run(60);
             var engine = dynamics.GetInteriorComponent<IEngine>();
@@ -402,6 +406,8 @@ namespace Program.Tests
         public void TheHaulerDrivesInDriveAndItsRaisedBodyLimitsItsSpeed()
         {
             var dynamics = Spawn("HaulTruckPractice", out _);
+            // Its controls left the safety speed control on while they ran (its switch was not turned off).
+            dynamics.GetInteriorComponent<ISafetySpeedLimiter>().IsSpeedControlEnabled = false;
             var gearbox = dynamics.GetInteriorComponent<IGearbox>();
             var brakes = dynamics.GetInteriorComponent<IRigidFrameHaulerBrakes>();
             StartEngine(dynamics);
@@ -488,7 +494,18 @@ namespace Program.Tests
         private static Vehicle Spawn(string exercise, out Host.Player player)
         {
             player = BehindTheChecks.LoadExercise(exercise);
+            SwitchOffTheControls(player.Container.Resolve<IVehicleService>().MainVehicle);
             return (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+        }
+
+        /// <summary>These tests drive the vehicle's components themselves: the trainee's controls (the input hosts,
+        /// which set the pedals, the steering and the key each step) are switched off.</summary>
+        private static void SwitchOffTheControls(IUserVehicle vehicle)
+        {
+            foreach (var controls in vehicle.Transform.root.GetComponentsInChildren<VehicleDynamics.Input.BaseInput>())
+            {
+                controls.enabled = false;
+            }
         }
 
         private static void StartEngine(Vehicle dynamics)

@@ -1,0 +1,333 @@
+using System;
+using System.IO;
+using System.Linq;
+using TellaDor.Services;
+using UnityEngine;
+using VehicleDynamics;
+using VehicleDynamics.Breakdown;
+using VehiclePhysics;
+using Xunit;
+using Engine = UnityEngine.StandIn.Engine;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The trainee's keys drive each kind of vehicle through the input modules on its prefab: the keys of
+    /// UnityEngine.Input (as the start sets them from its standard input) reach the Rewired actions, the filters and
+    /// the vehicle's input hosts.
+    /// </summary>
+    public class VehicleInputTests : IDisposable
+    {
+        private Vehicle vehicle;
+
+        public void Dispose()
+        {
+            foreach (KeyCode key in Enum.GetValues(typeof(KeyCode)))
+            {
+                Input.SetKey(key, false);
+            }
+        }
+
+        [Fact]
+        public void KeyLinesStartTheCarDriveItOffInFirstGearSteerItAndItsBrakeStopsIt()
+        {
+            var player = Load("CarPractice");
+            var engine = vehicle.GetInteriorComponent<IEngine>();
+            var gearbox = vehicle.GetInteriorComponent<IGearbox>();
+            var heading = vehicle.VehicleBase.transform.forward;
+            using (new Host.KeyboardLines(new StringReader(
+                "press K\nwait 2\nrelease K\npress Return\nwait 3\nrelease Return\npress LeftShift\npress Alpha1\nwait 2\nrelease Alpha1\n" +
+                "press W\nwait 2\nrelease LeftShift\nwait 40\npress D\nwait 20\nrelease D\nrelease W\npress LeftShift\npress S\n")))
+            {
+                Assert.True(Engine.RunUntil(engine.IsWorking, 10));
+                Assert.True(Engine.RunUntil(() => gearbox.Gear() == 1, 10));
+                Assert.True(Engine.RunUntil(() => Speed() > 5f, 60));
+                Assert.True(Engine.RunUntil(() => Input.GetKey(KeyCode.D), 45));
+                Assert.True(Engine.RunUntil(() => Vector3.Cross(heading, vehicle.VehicleBase.transform.forward).y > 0.1f, 20));
+                Assert.True(Engine.RunUntil(() => Speed() == 0f, 90));
+            }
+
+            Assert.True(engine.IsWorking());
+            Assert.Equal(IgnitionState.Drive, vehicle.GetInteriorComponent<IIgnitionController>().KeyStatus);
+            Assert.Equal(1, gearbox.Gear());
+        }
+
+        [Fact]
+        public void TheSwitchesLatchTheAidsTurnOffTheTransferEngagesAndAKeyNoMapHoldsChangesNothing()
+        {
+            // The trainee chose the exercise's options with ABS and ASR (the parameters screen leaves them so).
+            var player = BehindTheChecks.Boot();
+            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+            BehindTheChecks.ChooseExercise(player, "PickupPractice");
+            BehindTheChecks.RunTo(player, Host.SimulatorFsm.ExerciseConfirmation);
+            var parameters = player.Container.Resolve<IContextService>().OriginalExerciseParameteres;
+            parameters["ABS"] = parameters["ASR"] = "ACTIVATE";
+            player.SimulatorFsm.SendEvent(Host.SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => player.Ready, 1800));
+            vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+            var aids = vehicle.GetInteriorComponent<IAids>();
+            var transfer = vehicle.GetInteriorComponent<ITransfer>();
+            Assert.True(aids.IsAbsActive && aids.IsAsrActive);
+            Assert.Equal(TransferState.TwoH, transfer.TransferPosition);
+
+            Tap(KeyCode.U);
+            Assert.False(aids.IsAbsActive);
+            Assert.True(aids.IsAsrActive);
+            Tap(KeyCode.Y);
+            Tap(KeyCode.F9);
+            Assert.True(aids.IsDifferentialLockActive && transfer.DifferentialBlock);
+            Assert.Equal(TransferState.FourH, transfer.TransferPosition);
+
+            var inputs = Enumerable.Range(0, InputData.Count).Select(id => vehicle.VehicleBase.data.Get(Channel.Input, id)).ToArray();
+            Input.SetKey(KeyCode.F13, true);
+            Engine.Run(3);
+            Assert.Equal(inputs, Enumerable.Range(0, InputData.Count).Select(id => vehicle.VehicleBase.data.Get(Channel.Input, id)));
+            Assert.False(aids.IsAbsActive);
+            Assert.Equal(TransferState.FourH, transfer.TransferPosition);
+            Assert.False(vehicle.GetInteriorComponent<IEngine>().IsWorking());
+
+            Tap(KeyCode.U);
+            Assert.True(aids.IsAbsActive);
+        }
+
+        [Fact]
+        public void TheBusGoesIntoDriveOnItsSelectorAndItsDoorButtonsOpenTheDoorsAndTheRamp()
+        {
+            var player = Load("BusPractice");
+            var gearbox = vehicle.GetInteriorComponent<IGearbox>();
+            var doors = vehicle.GetInteriorComponent<IDoorCollection>();
+            TurnTheKey();
+            Tap(KeyCode.G);
+            Assert.Equal(GearboxAutomaticGear.D, gearbox.GetAutomaticMode());
+            Hold(KeyCode.W, 60);
+            Assert.True(Speed() > 1f);
+            Hold(KeyCode.S, 90);
+            Tap(KeyCode.P);
+            Assert.Equal(GearboxAutomaticGear.P, gearbox.GetAutomaticMode());
+
+            Tap(KeyCode.LeftAlt);
+            Assert.True(doors.IsMainDoorOpen());
+            Hold(KeyCode.RightAlt, 125);
+            Assert.True(doors.IsSecondaryDoorsOpen());
+            Assert.True(vehicle.GetInteriorComponent<IRampControl>().IsMoving);
+        }
+
+        [Fact]
+        public void ABreakdownKeyTogglesItsBreakdownTheRepairKeyRepairsThemAllAndTheTrailerBrakesWithThePedal()
+        {
+            var player = Load("FreePractice");
+            var breakdowns = (BaseBreakdownController)player.Container.Resolve<IVehicleService>().MainVehicle.BreakdownController;
+            Tap(KeyCode.F7);
+            Tap(KeyCode.F2);
+            Assert.True(breakdowns.IsBrokenDown(Id.EngineFailure) && breakdowns.IsBrokenDown(Id.Puncture));
+            Tap(KeyCode.F7);
+            Assert.False(breakdowns.IsBrokenDown(Id.EngineFailure));
+            Tap(KeyCode.F12);
+            Assert.False(breakdowns.IsBrokenDown(Id.Puncture));
+
+            var trailer = ((Vehicle)player.Container.Resolve<IVehicleService>().Trailers.Single().Dynamics).VehicleBase;
+            Input.SetKey(KeyCode.S, true);
+            Engine.Run(2);
+            Assert.Equal(10000, trailer.data.Get(Channel.Input, InputData.Brake));
+        }
+
+        [Fact]
+        public void TheMotorbikesKillSwitchAndKickstandBlockItsKeyItLeansIntoATurnItsBrakesStopItAndItsRiderFallsOff()
+        {
+            Load("MotorcyclePractice");
+            var ignition = vehicle.GetInteriorComponent<IIgnitionController>();
+            var engine = vehicle.GetInteriorComponent<IEngine>();
+            Input.SetKey(KeyCode.T, true);
+            TurnTheKey();
+            Assert.True(ignition.IsBlocked, "gear " + vehicle.GetInteriorComponent<IGearbox>().Gear() + " " + ignition.Status + " " + Speed());
+            Assert.False(engine.IsWorking());
+            Input.SetKey(KeyCode.T, false);
+            Hold(KeyCode.Return, 3);
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.E);
+            Assert.True(engine.IsWorking());
+            Assert.Equal(1, vehicle.GetInteriorComponent<IGearbox>().Gear());
+
+            Input.SetKey(KeyCode.W, true);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Engine.Run(40);
+            var heading = vehicle.VehicleBase.transform.forward;
+            Input.SetKey(KeyCode.D, true);
+            Engine.Run(20);
+            Assert.True(Vector3.Cross(heading, vehicle.VehicleBase.transform.forward).y > 0.05f);
+            Assert.NotEqual(0f, UnityEngine.Object.FindObjectOfType<MotorbikeDriverCameraPivotBehaviour>().transform.localRotation.z);
+
+            Input.SetKey(KeyCode.W, false);
+            Input.SetKey(KeyCode.D, false);
+            Input.SetKey(KeyCode.LeftShift, true);
+            Input.SetKey(KeyCode.S, true);
+            Input.SetKey(KeyCode.LeftControl, true);
+            Engine.Run(60);
+            Assert.Equal(0f, Speed());
+            Input.SetKey(KeyCode.J, true);
+            Engine.Run(4);
+            Assert.True(vehicle.GetInteriorComponent<IKickstand>().IsMounted && ignition.IsBlocked);
+            Tap(KeyCode.Minus);
+            Assert.True(vehicle.GetInteriorComponent<IFallOff>().IsFallOff);
+        }
+
+        [Fact]
+        public void TheForkliftsLeversLiftAndTiltItsForksAndItsInchingPedalWorksItsClutch()
+        {
+            Load("ForkliftPractice");
+            var fork = vehicle.GetInteriorComponent<IFork>();
+            TurnTheKey();
+            var lift = fork.Lift;
+            var tilt = fork.Tilt;
+            Input.SetKey(KeyCode.PageUp, true);
+            Input.SetKey(KeyCode.Home, true);
+            Input.SetKey(KeyCode.LeftShift, true);
+            Engine.Run(30);
+
+            Assert.True(fork.Lift > lift);
+            Assert.True(fork.Tilt > tilt);
+            Assert.Equal(1f, vehicle.GetInteriorComponent<IInchingPedal>().InchingPedalValue);
+            Assert.Equal(0f, vehicle.GetInteriorComponent<IClutch>().NormalizedClutch);
+        }
+
+        [Fact]
+        public void TheExcavatorStartsOnlyWithItsSticksBlockedThenItsKeysWorkItsArmTracksAndSpeedMode()
+        {
+            Load("ExcavatorPractice");
+            var engine = vehicle.GetInteriorComponent<IEngine>();
+            var arm = vehicle.GetInteriorComponent<IExcavatorLoader>();
+            TurnTheKey();
+            Assert.False(engine.IsWorking());
+            Tap(KeyCode.K);
+            Tap(KeyCode.KeypadPeriod);
+            TurnTheKey();
+            Assert.True(engine.IsWorking());
+
+            Tap(KeyCode.KeypadPeriod);
+            Tap(KeyCode.Keypad5);
+            Assert.Equal(RabbitTurtleControl.Mode.Turtle, vehicle.GetInteriorComponent<IRabbitTurtleControl>().CurrentMode);
+            var boom = arm.BoomPosition;
+            var start = vehicle.VehicleBase.transform.position;
+            Input.SetKey(KeyCode.Keypad8, true);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(70);
+            Assert.True(arm.BoomPosition > boom);
+            Assert.True(Vector3.Dot(vehicle.VehicleBase.transform.position - start, vehicle.VehicleBase.transform.forward) > 0.05f);
+        }
+
+        [Fact]
+        public void TheDozersKeyTracksAndBladeLeversDriveIt()
+        {
+            Load("DozerPractice");
+            Tap(KeyCode.K);
+            Hold(KeyCode.Return, 120);
+            Assert.True(vehicle.GetInteriorComponent<IEngine>().IsWorking());
+            var blade = vehicle.GetInteriorComponent<IMachineryBlade>();
+            var lift = blade.BoomPosition;
+            Input.SetKey(KeyCode.W, true);
+            Input.SetKey(KeyCode.PageUp, true);
+            Engine.Run(60);
+
+            Assert.True(blade.BoomPosition > lift);
+            Assert.True(Speed() > 0.5f);
+        }
+
+        [Fact]
+        public void TheBackhoeWorksItsLoaderFromTheFrontSeatAndItsArmFromTheBackSeat()
+        {
+            Load("BackhoeLoaderPractice");
+            var loader = vehicle.GetInteriorComponent<IWheelLoader>();
+            var excavator = vehicle.GetInteriorComponent<IExcavator>();
+            TurnTheKey();
+            var loaderBoom = loader.BoomLocalRotation;
+            var excavatorBoom = excavator.BoomPosition;
+            Hold(KeyCode.Keypad8, 30);
+            Assert.True(Quaternion.Angle(loaderBoom, loader.BoomLocalRotation) > 1f);
+            Assert.Equal(excavatorBoom, excavator.BoomPosition);
+
+            Input.SetKey(KeyCode.Backspace, true);
+            Engine.Run(1);
+            loaderBoom = loader.BoomLocalRotation;
+            Hold(KeyCode.Keypad8, 30);
+            Assert.Equal(BackhoeLoader.SeatPositionType.back, vehicle.GetInteriorComponent<IBackhoeLoader>().SeatPosition);
+            Assert.True(excavator.BoomPosition > excavatorBoom);
+            Assert.Equal(0f, Quaternion.Angle(loaderBoom, loader.BoomLocalRotation));
+        }
+
+        [Fact]
+        public void TheHaulerStartsInNeutralWithItsParkingBrakeOnAndRaisesItsBodyOnItsKey()
+        {
+            Load("HaulTruckPractice");
+            var engine = vehicle.GetInteriorComponent<IEngine>();
+            TurnTheKey();
+            Assert.False(engine.IsWorking());
+            Tap(KeyCode.K);
+            Tap(KeyCode.N);
+            Tap(KeyCode.Space);
+            TurnTheKey();
+            Assert.True(engine.IsWorking());
+            Assert.True(vehicle.GetInteriorComponent<IRigidFrameHaulerBrakes>().ParkingBrake);
+
+            Hold(KeyCode.KeypadPlus, 60);
+            Assert.True(vehicle.GetInteriorComponent<IDumper>().DumpPosition > 0.05f);
+        }
+
+        [Fact]
+        public void TheSnowPloughsKeysLowerAndTurnItsBladesAndSwitchItsSaltSpreaderOn()
+        {
+            Load("SnowPlowPractice");
+            var plough = vehicle.GetInteriorComponent<ISnowPlow>();
+            var lift = plough.Lift;
+            var turn = plough.LeftBlade.TurnPercentage;
+            Input.SetKey(KeyCode.PageDown, true);
+            Input.SetKey(KeyCode.Home, true);
+            Tap(KeyCode.Slash);
+
+            Assert.True(plough.Lift < lift);
+            Assert.NotEqual(turn, plough.LeftBlade.TurnPercentage);
+            Assert.True(plough.SaltSpreader.IsOn);
+        }
+
+        [Fact]
+        public void TheCarsCockpitShowsThePieceOfTheProductsVariant()
+        {
+            var player = Load("CarPractice");
+            var pieces = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponentsInChildren<InterchangeablePiece>(true);
+
+            Assert.Equal(new[] { "SteeringWheel" }, pieces.Where(piece => piece.gameObject.activeSelf).Select(piece => piece.name));
+            Assert.Equal(2, pieces.Length);
+        }
+
+        private Host.Player Load(string exercise)
+        {
+            var player = BehindTheChecks.LoadExercise(exercise);
+            vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+            return player;
+        }
+
+        private float Speed()
+        {
+            return Utils.SpeedInMeterPerSecond(vehicle.VehicleBase);
+        }
+
+        /// <summary>The key to contact (it latches) and held to start for a moment.</summary>
+        private static void TurnTheKey()
+        {
+            Tap(KeyCode.K);
+            Hold(KeyCode.Return, 3);
+        }
+
+        private static void Tap(KeyCode key)
+        {
+            Hold(key, 2);
+        }
+
+        private static void Hold(KeyCode key, int frames)
+        {
+            Input.SetKey(key, true);
+            Engine.Run(frames);
+            Input.SetKey(key, false);
+            Engine.Run(2);
+        }
+    }
+}
