@@ -138,8 +138,6 @@ namespace TellaDor.Services
 
             pieces.Clear();
             vehicleReadyCallbacks.Clear();
-            mainVehicle = null;
-            trailers = new BaseUserVehicle[0];
             isVehicleReady = false;
             IsServiceReady = false;
         }
