@@ -29,7 +29,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void KeyLinesStartTheCarDriveItOffInFirstGearSteerItAndItsBrakeStopsIt()
+        public void KeyLinesStartTheCarDriveItOffInFirstGearSteerItItsBrakeStopsItAndEscapeEndsTheExercise()
         {
             var player = Load("CarPractice");
             var engine = vehicle.GetInteriorComponent<IEngine>();
@@ -37,7 +37,8 @@ namespace Program.Tests
             var heading = vehicle.VehicleBase.transform.forward;
             using (new Host.KeyboardLines(new StringReader(
                 "press K\nwait 2\nrelease K\npress Return\nwait 3\nrelease Return\npress LeftShift\npress Alpha1\nwait 2\nrelease Alpha1\n" +
-                "press W\nwait 2\nrelease LeftShift\nwait 40\npress D\nwait 20\nrelease D\nrelease W\npress LeftShift\npress S\n")))
+                "press W\nwait 2\nrelease LeftShift\nwait 40\npress D\nwait 20\nrelease D\nrelease W\npress LeftShift\npress S\nwait 90\n" +
+                "press Escape\nwait 2\nrelease Escape\n")))
             {
                 Assert.True(Engine.RunUntil(engine.IsWorking, 10));
                 Assert.True(Engine.RunUntil(() => gearbox.Gear() == 1, 10));
@@ -45,11 +46,12 @@ namespace Program.Tests
                 Assert.True(Engine.RunUntil(() => Input.GetKey(KeyCode.D), 45));
                 Assert.True(Engine.RunUntil(() => Vector3.Cross(heading, vehicle.VehicleBase.transform.forward).y > 0.1f, 20));
                 Assert.True(Engine.RunUntil(() => Speed() == 0f, 90));
-            }
+                Assert.True(engine.IsWorking());
+                Assert.Equal(IgnitionState.Drive, vehicle.GetInteriorComponent<IIgnitionController>().KeyStatus);
+                Assert.Equal(1, gearbox.Gear());
 
-            Assert.True(engine.IsWorking());
-            Assert.Equal(IgnitionState.Drive, vehicle.GetInteriorComponent<IIgnitionController>().KeyStatus);
-            Assert.Equal(1, gearbox.Gear());
+                BehindTheChecks.RunTo(player, Host.SimulatorFsm.Results);
+            }
         }
 
         [Fact]
