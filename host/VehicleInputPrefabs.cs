@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using VehicleDynamics;
 using VehicleDynamics.Breakdown;
 using VehicleDynamics.Input;
 using VehicleFactory;
@@ -17,7 +16,7 @@ namespace Host
     /// root (<see cref="EveryInputController"/>, and the hosts of a kind's own modules) with the modules that the kind
     /// uses switched on, as the prefab's author would have ticked them. A module reads the interior component of its
     /// kind, so only the modules whose component the vehicle has are on. The rider's camera pivot of the motorbike rolls
-    /// with the lean.
+    /// with the lean, and the car's cockpit has the piece of each variant of the product.
     /// </summary>
     public static class VehicleInputPrefabs
     {
@@ -52,7 +51,7 @@ namespace Host
 
         #region Vehicle kinds
 
-        /// <summary>A manual truck: the road controls, the retarder lever and the load.</summary>
+        /// <summary>The truck: the road controls and the retarder lever (its semi-trailer has its own).</summary>
         private static void Truck(MotorVehiclePieceCollection pieces)
         {
             var input = Road(pieces.rootPrefab.prefab);
