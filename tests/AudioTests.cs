@@ -7,14 +7,13 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Engine = UnityEngine.StandIn.Engine;
 using VehicleDynamics;
-using VehiclePhysics;
 using Xunit;
 using Event = TellaDor.Services.Audio.AudioConstants.Event;
 using Parameters = TellaDor.Services.Audio.AudioConstants.Parameters;
 
 namespace Program.Tests
 {
-    public class AudioTests
+    public class AudioTests : System.IDisposable
     {
         [Fact]
         public void TheDebuggersAudioWindowShowsTheProductsBankAndTheExercisesManagersAndPlaysItsTestSound()
@@ -43,15 +42,14 @@ namespace Program.Tests
             var player = BehindTheChecks.LoadExercise("FreePractice");
             var truck = player.Container.Resolve<IVehicleService>().MainVehicle;
             Assert.All(Object.FindObjectsOfType<BaseAudioManager>(), m => Assert.NotNull(m.GetComponentInParent<SceneAudioService>()));
-            StartEngine(truck.Dynamics);
-            Assert.Single(Playing(truck.Model3D), Event.Motor_On.Id);
+            TurnTheKey();
+            Assert.Equal(1, Count(truck.Model3D, Event.Motor_On));
 
             player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
-            Assert.DoesNotContain(Event.Motor_On.Id, Playing(truck.Model3D));
-            truck.Dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Off);
-            Engine.Run(2);
-            StartEngine(truck.Dynamics);
-            Assert.Single(Playing(truck.Model3D), Event.Motor_On.Id);
+            Assert.Equal(0, Count(truck.Model3D, Event.Motor_On));
+            Tap(KeyCode.K);
+            TurnTheKey();
+            Assert.Equal(1, Count(truck.Model3D, Event.Motor_On));
 
             player.Orchestrator.InvokeEndExercise();
             Engine.Run(2);
@@ -64,33 +62,26 @@ namespace Program.Tests
         public void TheTrucksEngineSoundsFollowItsKeyItsRpmItsGearsAndItsReverse()
         {
             var truck = BehindTheChecks.LoadExercise("FreePractice").Container.Resolve<IVehicleService>().MainVehicle;
-            var dynamics = truck.Dynamics;
-            var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
-            var engine = dynamics.GetInteriorComponent<IEngine>();
-            var gearbox = dynamics.GetInteriorComponent<IGearbox>();
-            var input = dynamics.GetInteriorComponent<IVehicleInput>();
-            StartEngine(dynamics);
+            var engine = truck.Dynamics.GetInteriorComponent<IEngine>();
+            TurnTheKey();
             Assert.Contains(Event.Motor_On.Id, Playing(truck.Model3D));
             Assert.Contains(Event.Retarder_On.Id, Playing(truck.Model3D));
             var idle = Parameter(Parameters.Rpm);
             Assert.Equal((engine.Rpm() - 600f) / 1500f * 100f, idle, 1);
 
-            ((Vehicle)dynamics).VehicleBase.data.Set(Channel.Input, InputData.Throttle, 10000);
+            Input.SetKey(KeyCode.W, true);
             Engine.Run(20);
             Assert.Equal((engine.Rpm() - 600f) / 1500f * 100f, Parameter(Parameters.Rpm), 1);
             Assert.True(Parameter(Parameters.Rpm) > idle + 10f);
-            ((Vehicle)dynamics).VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
+            Input.SetKey(KeyCode.W, false);
 
-            input.SetClutchPedal(1f);
-            gearbox.SetManualGear(1);
-            Engine.Run(1);
-            Assert.Single(Playing(truck.Model3D), Event.Marcha_In.Id);
-            gearbox.SetManualGear(-1);
-            Engine.Run(1);
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.Alpha1);
+            Assert.Equal(1, Count(truck.Model3D, Event.Marcha_In));
+            Tap(KeyCode.R);
             Assert.Contains(Event.Reverse_On.Id, Playing(truck.Model3D));
 
-            ignition.SetKeyStatus(IgnitionState.Off);
-            Engine.Run(2);
+            Tap(KeyCode.K);
             Assert.DoesNotContain(Event.Motor_On.Id, Playing(truck.Model3D));
             Assert.Contains(Event.Motor_Off.Id, Playing(truck.Model3D));
             Assert.Contains(Event.Reverse_Off.Id, Playing(truck.Model3D));
@@ -100,37 +91,31 @@ namespace Program.Tests
         public void TheTrucksRoadSoundsFollowItsSpeedAndItsBrakesAndABlowOutBangs()
         {
             var truck = BehindTheChecks.LoadExercise("FreePractice").Container.Resolve<IVehicleService>().MainVehicle;
-            var dynamics = (Vehicle)truck.Dynamics;
-            StartEngine(dynamics);
-            var input = dynamics.GetInteriorComponent<IVehicleInput>();
-            input.SetClutchPedal(1f);
-            dynamics.GetInteriorComponent<IGearbox>().SetManualGear(1);
-            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 6000);
-            for (int i = 0; i < 12; i++)
-            {
-                input.SetClutchPedal(1f - i / 11f);
-                Engine.Run(5);
-            }
+            TurnTheKey();
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.Alpha1);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Engine.Run(60);
+            Input.SetKey(KeyCode.W, false);
 
-            var speed = dynamics.VehicleRigidbody.SpeedInKilometersPerHour();
+            var speed = truck.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour();
             Assert.True(speed > 3f);
             Assert.Equal(speed, Parameter(Parameters.Velocidad), 1);
             Assert.Equal(speed / 130f, Parameter(Parameters.Velocity, truck.Model3D), 2);
             Assert.Contains(Event.Movement.Id, Playing(truck.Model3D));
 
-            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
-            dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);
+            Input.SetKey(KeyCode.S, true);
             Engine.Run(2);
             Assert.DoesNotContain(Event.Air_Brake.Id, Playing(truck.Model3D));
-            dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(0f);
+            Input.SetKey(KeyCode.S, false);
             Engine.Run(2);
             Assert.Contains(Event.Air_Brake.Id, Playing(truck.Model3D));
 
             truck.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.BlowoutLeftTire);
-            Engine.Run(1);
             Assert.Contains(Event.Blowout.Id, Playing(truck.Model3D));
-            truck.BreakdownController.RepairAll();
-            Engine.Run(1);
+            Tap(KeyCode.F12);
             Assert.Contains(Event.Blowout_Off.Id, Playing(truck.Model3D));
         }
 
@@ -138,20 +123,17 @@ namespace Program.Tests
         public void TheWheelLoadersArmAndBucketSoundWhileTheyMove()
         {
             var loader = BehindTheChecks.LoadExercise("WheelLoaderPractice").Container.Resolve<IVehicleService>().MainVehicle;
-            StartEngine(loader.Dynamics);
-            var wheelLoader = loader.Dynamics.GetInteriorComponent<IWheelLoader>();
-
-            wheelLoader.SetBoomInput(1f);
+            TurnTheKey();
+            Input.SetKey(KeyCode.Keypad8, true);
             Engine.Run(2);
             Assert.Contains(Event.Arm_Pull_On.Id, Playing(loader.Model3D));
-            wheelLoader.SetBoomInput(0f);
-            wheelLoader.SetBucketInput(-1f);
+            Input.SetKey(KeyCode.Keypad8, false);
+            Input.SetKey(KeyCode.Keypad1, true);
             Engine.Run(2);
             Assert.DoesNotContain(Event.Arm_Pull_On.Id, Playing(loader.Model3D));
             Assert.Contains(Event.Sholve_On_Push.Id, Playing(loader.Model3D));
 
-            loader.Dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Off);
-            Engine.Run(2);
+            Tap(KeyCode.K);
             Assert.Contains(Event.SholveArm_Stop.Id, Playing(loader.Model3D));
         }
 
@@ -159,7 +141,7 @@ namespace Program.Tests
         public void TheCarsHornBlinkersAndWarningsSoundFromItsControlsAndItsFailures()
         {
             var car = BehindTheChecks.LoadExercise("CarPractice").Container.Resolve<IVehicleService>().MainVehicle;
-            StartEngine(car.Dynamics);
+            TurnTheKey();
             Input.SetKey(KeyCode.H, true);
             Engine.Run(2);
             Assert.Contains(Event.Horn_On.Id, Playing(car.Model3D));
@@ -174,27 +156,24 @@ namespace Program.Tests
             Tap(KeyCode.Z);
             Assert.Equal(offs + 1, Count(car.Model3D, Event.Indicadores_Off));
 
-            car.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.EngineFailure);
-            Engine.Run(1);
+            Tap(KeyCode.F7);
             Assert.Contains(Event.Piloto_Error.Id, Playing(car.Model3D));
 
-            var sensor = Object.FindObjectOfType<ParkingSensorAudioManager>();
-            car.BreakdownController.RepairAll();
-            StartEngine(car.Dynamics);
-            car.Dynamics.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
-            car.Dynamics.GetInteriorComponent<IGearbox>().SetManualGear(-1);
-            Engine.Run(2);
-            Assert.Contains(Event.Reverse_On.Id, Playing(sensor.gameObject));
+            Tap(KeyCode.F12);
+            Tap(KeyCode.K);
+            TurnTheKey();
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.R);
+            Assert.Contains(Event.Reverse_On.Id, Playing(Object.FindObjectOfType<ParkingSensorAudioManager>().gameObject));
         }
 
         [Fact]
         public void TheCabinHumsWhileTheEngineRunsAndTheMineHasItsAmbience()
         {
             var car = BehindTheChecks.LoadExercise("CarPractice").Container.Resolve<IVehicleService>().MainVehicle;
-            var interior = Object.FindObjectOfType<VehicleInteriorAudioManager>();
             Engine.Run(1);
-            Assert.Contains(Event.Interior_Off.Id, Playing(interior.gameObject));
-            StartEngine(car.Dynamics);
+            Assert.Contains(Event.Interior_Off.Id, Playing(Object.FindObjectOfType<VehicleInteriorAudioManager>().gameObject));
+            TurnTheKey();
             Assert.Contains(Event.Interior_On.Id, Playing(car.Model3D));
 
             var excavator = BehindTheChecks.LoadExercise("ExcavatorPractice").Container.Resolve<IVehicleService>().MainVehicle;
@@ -202,12 +181,21 @@ namespace Program.Tests
             Assert.Contains(Event.Amb_On.Id, Playing(excavator.Model3D));
         }
 
-        private static void StartEngine(IVehicle dynamics)
+        public void Dispose()
         {
-            var ignition = dynamics.GetInteriorComponent<IIgnitionController>();
-            ignition.SetKeyStatus(IgnitionState.Ignite);
-            Engine.Run(2);
-            ignition.SetKeyStatus(IgnitionState.Drive);
+            foreach (KeyCode key in System.Enum.GetValues(typeof(KeyCode)))
+            {
+                Input.SetKey(key, false);
+            }
+        }
+
+        /// <summary>Key contact, then the starter held.</summary>
+        private static void TurnTheKey()
+        {
+            Tap(KeyCode.K);
+            Input.SetKey(KeyCode.Return, true);
+            Engine.Run(3);
+            Input.SetKey(KeyCode.Return, false);
             Engine.Run(2);
         }
 
