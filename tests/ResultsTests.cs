@@ -171,9 +171,17 @@ namespace Program.Tests
             Assert.Equal("TooSlow", exercise.ActiveStateName);
         }
 
+        /// <summary>The car, driven by the test through its components: the trainee's controls (the input hosts, which
+        /// set the pedals and the key each step) are switched off.</summary>
         private static Vehicle Car(Host.Player player)
         {
-            return (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+            var vehicle = player.Container.Resolve<IVehicleService>().MainVehicle;
+            foreach (var controls in vehicle.Transform.root.GetComponentsInChildren<VehicleDynamics.Input.BaseInput>())
+            {
+                controls.enabled = false;
+            }
+
+            return (Vehicle)vehicle.Dynamics;
         }
 
         private static void StartEngine(Vehicle car)
