@@ -351,6 +351,13 @@ namespace Host
             descriptor.snowplowContainer.LiftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "PloughArm", new Vector3(0f, 0.8f, 4.2f)).gameObject, RotationA = 0f, RotationB = 15f });
             descriptor.snowplowContainer.RotateLeftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "LeftBladeModel", new Vector3(-0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f });
             descriptor.snowplowContainer.RotateRightBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "RightBladeModel", new Vector3(0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f, Invert = true });
+
+            // Its beacons on the cab roof, turned by the model's animator, and its rear emergency lights.
+            truck.Pieces.lightsPrefab = Piece(Lights("TgsSnowPlowLights", 2));
+            var beacons = truck.Model.AddComponent<SelectionRotatingLightContainerDescriptor>();
+            beacons.selectionRotatingLightContainers.Add(Child(truck.Model, "LeftBeacon", new Vector3(-0.8f, 3.4f, 2.6f)));
+            beacons.selectionRotatingLightContainers.Add(Child(truck.Model, "RightBeacon", new Vector3(0.8f, 3.4f, 2.6f)));
+            truck.Model.AddComponent<Animator>();
         }
 
         /// <summary>BOMAG_BW213: a single-drum road roller (hydrostatic drive) whose drum flattens the deformable
@@ -672,8 +679,9 @@ namespace Host
             return new WheelsDescriptor.WheelDescriptor { wheel = wheel };
         }
 
-        /// <summary>The light set of a vehicle: one light of each kind, and the lights material of its body.</summary>
-        private static GameObject Lights(string name)
+        /// <summary>The light set of a vehicle: one light of each kind, and the lights material of its body; with beacons,
+        /// as many rotating lights (and rear emergency lights).</summary>
+        private static GameObject Lights(string name, int beacons = 0)
         {
             var lights = new GameObject(name);
             var descriptor = lights.AddComponent<VehicleLightsDescriptor>();
@@ -688,8 +696,8 @@ namespace Host
             descriptor.rightBlinkerLights = One("RightBlinker");
             descriptor.rearGearLights = One("Reverse");
             descriptor.brakeLights = One("Brake");
-            descriptor.rearEmergencyLights = new Light[0];
-            descriptor.rotatingLights = new Light[0];
+            descriptor.rearEmergencyLights = Enumerable.Range(0, beacons).SelectMany(i => One("RearEmergency" + i)).ToArray();
+            descriptor.rotatingLights = Enumerable.Range(0, beacons).SelectMany(i => One("Rotating" + i)).ToArray();
             descriptor.frontWorkLights = new Light[0];
             descriptor.backWorkLights = new Light[0];
             return lights;

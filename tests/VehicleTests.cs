@@ -485,6 +485,66 @@ namespace Program.Tests
             Assert.False(rider.IsFallOff);
         }
 
+        [Fact]
+        public void TheCarsLightsFollowTheirSwitchesTheBrakeAndTheReverseGearAndItsBlinkerBlinks()
+        {
+            var dynamics = Spawn("CarPractice", out var player);
+            var controller = player.Container.Resolve<IVehicleLightsController>();
+            var set = dynamics.VehicleBase.GetComponentInChildren<VehicleLightsDescriptor>();
+            var body = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh;
+            var block = new MaterialPropertyBlock();
+            Assert.False(set.positionLights[0].enabled);
+
+            Input.SetKey(KeyCode.L, true);
+            Input.SetKey(KeyCode.Z, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.L, false);
+            Input.SetKey(KeyCode.Z, false);
+            Engine.Run(2);
+            Assert.True(controller.GetLightStatus(VehicleLightsController.LightID.SideLight));
+            Assert.True(set.positionLights[0].enabled);
+            body.GetPropertyBlock(block);
+            Assert.Equal(1f, block.GetFloat("_Position"));
+            var blinks = 0;
+            var shown = set.leftBlinkerLights[0].enabled;
+            for (int frame = 0; frame < 60; frame++)
+            {
+                Engine.Run(1);
+                blinks += set.leftBlinkerLights[0].enabled != shown ? 1 : 0;
+                shown = set.leftBlinkerLights[0].enabled;
+            }
+
+            Assert.InRange(blinks, 1, 4);
+            Assert.False(set.rightBlinkerLights[0].enabled);
+
+            dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);
+            dynamics.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
+            dynamics.GetInteriorComponent<IGearbox>().SetManualGear(-1);
+            Engine.Run(2);
+            Assert.True(set.brakeLights[0].enabled);
+            Assert.True(set.rearGearLights[0].enabled);
+        }
+
+        [Fact]
+        public void TheSnowPloughsBeaconsTurnOnTheirContainersWhileTheirButtonIsHeld()
+        {
+            var dynamics = Spawn("SnowPlowPractice", out var player);
+            var model = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D;
+            var beacons = dynamics.VehicleBase.GetComponentInChildren<VehicleLightsDescriptor>().rotatingLights;
+            Assert.Equal(model.GetComponent<SelectionRotatingLightContainerDescriptor>().selectionRotatingLightContainers[1], beacons[1].transform.parent);
+            var onGui = Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
+
+            onGui.SetButtonValue("RotaryLights", true);
+            Engine.Run(2);
+            Assert.True(model.GetComponent<Animator>().GetBool("Rotate"));
+            Assert.True(beacons.All(beacon => beacon.enabled));
+
+            onGui.SetButtonValue("RotaryLights", false);
+            Engine.Run(2);
+            Assert.False(model.GetComponent<Animator>().GetBool("Rotate"));
+            Assert.False(beacons[0].enabled);
+        }
+
         private static Vehicle Spawn(string exercise, out Host.Player player)
         {
             player = BehindTheChecks.LoadExercise(exercise);

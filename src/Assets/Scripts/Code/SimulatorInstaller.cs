@@ -295,8 +295,8 @@ public class SimulatorInstaller : MonoInstaller
 
     /// <summary>
     /// The trainee's vehicle: the service that spawns it (and respawns it, and hands out its factories), the
-    /// creation of the run-time objects it is built from, the scenery's spawn points, and the movable props that a
-    /// respawn puts back.
+    /// creation of the run-time objects it is built from, the scenery's spawn points, the movable props that a
+    /// respawn puts back, and the lights controller (made at start, it fits the light sets once the exercise loads).
     /// </summary>
     private void InstallVehicle()
     {
@@ -305,6 +305,7 @@ public class SimulatorInstaller : MonoInstaller
         Container.BindInterfacesTo<SpawnPointService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleService>().AsSingle();
         Container.BindInterfacesTo<StatefulGOsService>().AsSingle();
+        Container.BindInterfacesTo<VehicleLightsController>().FromNewComponentOnNewGameObject().AsSingle();
         Container.DeclareSignal<VehicleEnterInZone>();
         Container.Bind<TellaDor.Vehicles.RaycastUnderRoof>().AsTransient();
     }
