@@ -193,6 +193,17 @@ namespace Host
             control.boomJoint = VehicleJoint(loader.Physics, "Boom", new Vector3(0f, 2.0f, 1.2f));
             control.bucketJoint = VehicleJoint(control.boomJoint.gameObject, "Bucket", new Vector3(0f, -0.5f, 3.2f));
             control.steeringJoint = VehicleJoint(loader.Physics, "Articulation", Vector3.zero);
+            Behaviours(loader.Root, loader.Root.GetComponent<VehicleInZoneVehicleBehaviour>(), loader.Root.AddComponent<VehiclePartsBehaviour>(),
+                loader.Root.AddComponent<WheelLoaderAnimationHandler>());
+            var model = loader.Model.AddComponent<WheelLoaderDescriptor>();
+            model.steeringAxis = Child(loader.Model, "FrontFrame", Vector3.zero);
+            model.boomAxis = Child(model.steeringAxis.gameObject, "BoomModel", control.boomJoint.transform.localPosition);
+            model.bucketAxis = Child(model.boomAxis.gameObject, "BucketModel", control.bucketJoint.transform.localPosition);
+            model.boomCylinder = Cylinder(model.steeringAxis.gameObject, model.boomAxis, "Boom");
+            model.bucketCylinder = Cylinder(model.boomAxis.gameObject, model.bucketAxis, "Bucket");
+            model.bellcrank = Bellcrank(model.boomAxis, model.bucketAxis, "Bucket");
+            model.leftSteeringCylinder = new MachineryDescriptor.Cylinder();
+            model.rightSteeringCylinder = new MachineryDescriptor.Cylinder();
             loader.Pieces.gadget0Prefab = Piece(new GameObject("Cat950MBucket"));
             loader.Pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = true };
         }
@@ -210,6 +221,32 @@ namespace Host
             loader.bucketJoint = VehicleJoint(loader.boomJoint.gameObject, "LoaderBucket", new Vector3(0f, -0.6f, 2.3f));
             var excavator = backhoe.Physics.AddComponent<ExcavatorControl>();
             ExcavatorArm(excavator, backhoe.Physics, new Vector3(0f, 1.5f, -2.8f), 180f);
+            var stabilizers = backhoe.Physics.AddComponent<StabilizersControl>();
+            stabilizers.leftStabilizer = new StabilizersControl.Stabilizer { joint = VehicleJoint(backhoe.Physics, "LeftStabilizer", new Vector3(-1.1f, 0.8f, -2.4f)) };
+            stabilizers.rightStabilizer = new StabilizersControl.Stabilizer { joint = VehicleJoint(backhoe.Physics, "RightStabilizer", new Vector3(1.1f, 0.8f, -2.4f)) };
+            Behaviours(backhoe.Root, backhoe.Root.GetComponent<VehicleInZoneVehicleBehaviour>(), backhoe.Root.AddComponent<VehiclePartsBehaviour>(),
+                backhoe.Root.AddComponent<BackhoeLoaderAnimationHandler>());
+
+            // The model of both arms: each axis where its joint is, the cylinders and bellcranks between the parts.
+            var model = backhoe.Model.AddComponent<BackhoeLoaderDescriptor>();
+            Transform Axis(Transform parent, VPVehicleJoint joint) => Child(parent.gameObject, joint.name + "Model", joint.transform.localPosition);
+            model.ExcavatorSideshiftAxis = Axis(backhoe.Model.transform, excavator.sideshiftJoint);
+            model.ExcavatorSwingAxis = Axis(model.ExcavatorSideshiftAxis, excavator.swingJoint);
+            model.ExcavatorBoomAxis = Axis(model.ExcavatorSwingAxis, excavator.boomJoint);
+            model.ExcavatorStickAxis = Axis(model.ExcavatorBoomAxis, excavator.stickJoint);
+            model.ExcavatorBucketAxis = Axis(model.ExcavatorStickAxis, excavator.bucketJoint);
+            model.LoaderBoomAxis = Axis(backhoe.Model.transform, loader.boomJoint);
+            model.LoaderBucketAxis = Axis(model.LoaderBoomAxis, loader.bucketJoint);
+            model.LeftStabilizerAxis = Axis(backhoe.Model.transform, stabilizers.leftStabilizer.joint);
+            model.RightStabilizerAxis = Axis(backhoe.Model.transform, stabilizers.rightStabilizer.joint);
+            model.ExcavatorSwingCylinder = Cylinder(model.ExcavatorSideshiftAxis.gameObject, model.ExcavatorSwingAxis, "ExcavatorSwing");
+            model.ExcavatorStickCylinder = Cylinder(model.ExcavatorBoomAxis.gameObject, model.ExcavatorStickAxis, "ExcavatorStick");
+            model.ExcavatorBucketCylinder = Cylinder(model.ExcavatorStickAxis.gameObject, model.ExcavatorBucketAxis, "ExcavatorBucket");
+            model.ExcavatorBellcrank = Bellcrank(model.ExcavatorStickAxis, model.ExcavatorBucketAxis, "ExcavatorBucket");
+            model.LoaderBoomCylinder = Cylinder(backhoe.Model, model.LoaderBoomAxis, "LoaderBoom");
+            model.LoaderBucketCylinder = Cylinder(model.LoaderBoomAxis.gameObject, model.LoaderBucketAxis, "LoaderBucket");
+            model.LoaderBoomBellcrank = Bellcrank(model.LoaderBoomAxis, model.LoaderBucketAxis, "LoaderBoom");
+            model.LoaderShovelBellcrank = Bellcrank(model.LoaderBoomAxis, model.LoaderBucketAxis, "LoaderShovel");
             var cargo = new GameObject("Cat432FCargo");
             Set(cargo.AddComponent<CargoManager>(), "maxLoadInKg", 1500f);
             backhoe.Pieces.cargoPrefab = Piece(cargo);
@@ -237,7 +274,21 @@ namespace Host
 
             var root = MachineRoot<HydraulicTrackVehicle>("EX5500");
             root.AddComponent<TrackVehicleRabbitTurtleControl>();
-            var pieces = MotorCollection(id, "EX5500", root, physics, Model("EX5500Model", physics, true), FuelTank("EX5500FuelTank", 12000f));
+            Behaviours(root, root.GetComponent<VehicleInZoneVehicleBehaviour>(), root.AddComponent<VehiclePartsBehaviour>(),
+                root.AddComponent<ExcavatorLoaderAnimationHandler>(), root.AddComponent<TracksAnimationHandler>());
+            var model = Model("EX5500Model", physics, true);
+            var arm = model.AddComponent<ExcavatorLoaderDescriptor>();
+            arm.swingAxis = Child(model, "SwingModel", control.swingJoint.transform.localPosition);
+            arm.boomAxis = Child(arm.swingAxis.gameObject, "BoomModel", control.boomJoint.transform.localPosition);
+            arm.armAxis = Child(arm.boomAxis.gameObject, "ArmModel", control.armJoint.transform.localPosition);
+            arm.frontBucketAxis = Child(arm.armAxis.gameObject, "FrontBucketModel", control.frontBucketJoint.transform.localPosition);
+            arm.rearBucketAxis = Child(arm.frontBucketAxis.gameObject, "RearBucketModel", control.rearBucketJoint.transform.localPosition);
+            arm.boomToSwingCylinder = Cylinder(arm.swingAxis.gameObject, arm.boomAxis, "BoomToSwing");
+            arm.boomToArmUpCylinder = Cylinder(arm.boomAxis.gameObject, arm.armAxis, "BoomToArmUp");
+            arm.boomToArmDownCylinder = Cylinder(arm.boomAxis.gameObject, arm.armAxis, "BoomToArmDown");
+            arm.bucketToBoomCylinder = Cylinder(arm.boomAxis.gameObject, arm.frontBucketAxis, "BucketToBoom");
+            Tracks(model, 1.2f);
+            var pieces = MotorCollection(id, "EX5500", root, physics, model, FuelTank("EX5500FuelTank", 12000f));
             pieces.gadget0Prefab = Piece(new GameObject("EX5500Shovel"));
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
             collection.MotorVehicles.Add(pieces);
@@ -262,7 +313,7 @@ namespace Host
 
             var root = MachineRoot<TrackVehicle>("D6");
             Behaviours(root, root.GetComponent<VehicleInZoneVehicleBehaviour>(), root.AddComponent<VehiclePartsBehaviour>(),
-                root.AddComponent<MachineryBladeAnimatoinHandler>(), root.AddComponent<RipperAnimationHandler>());
+                root.AddComponent<MachineryBladeAnimatoinHandler>(), root.AddComponent<RipperAnimationHandler>(), root.AddComponent<TracksAnimationHandler>());
             var tank = new GameObject("D6FuelTank");
             var fuelTank = tank.AddComponent<NoEngineFuelTank>();
             Set(fuelTank, "fuel", Diesel());
@@ -284,6 +335,7 @@ namespace Host
             ripper.tiltAngle = Child(ripper.liftAngle.gameObject, "RipperShank", new Vector3(0f, -0.5f, -0.8f));
             ripper.liftCylinder = Cylinder(model, ripper.liftAngle, "RipperLift");
             ripper.tiltCylinder = Cylinder(model, ripper.tiltAngle, "RipperTilt");
+            Tracks(model, 0.5f);
             var pieces = MotorCollection(id, "D6", root, physics, model, tank);
             pieces.gadget0Prefab = Piece(new GameObject("D6Blade"));
             pieces.gadget1Prefab = Piece(new GameObject("D6Ripper"));
@@ -453,11 +505,13 @@ namespace Host
             return Child(parent, name, localPosition).gameObject.AddComponent<VPVehicleJoint>();
         }
 
-        /// <summary>An excavator arm (swing, boom, stick and bucket joints) at the position given, facing the heading.</summary>
+        /// <summary>An excavator arm (sideshift, swing, boom, stick and bucket joints) at the position given, facing the
+        /// heading.</summary>
         private static void ExcavatorArm(ExcavatorControl control, GameObject physics, Vector3 position, float heading)
         {
-            control.swingJoint = VehicleJoint(physics, "Swing", position);
-            control.swingJoint.transform.localRotation = Quaternion.Euler(0f, heading, 0f);
+            control.sideshiftJoint = VehicleJoint(physics, "Sideshift", position);
+            control.sideshiftJoint.transform.localRotation = Quaternion.Euler(0f, heading, 0f);
+            control.swingJoint = VehicleJoint(control.sideshiftJoint.gameObject, "Swing", Vector3.zero);
             control.boomJoint = VehicleJoint(control.swingJoint.gameObject, "Boom", new Vector3(0f, 0.3f, 0.5f));
             control.stickJoint = VehicleJoint(control.boomJoint.gameObject, "Stick", new Vector3(0f, 1.5f, 2.5f));
             control.bucketJoint = VehicleJoint(control.stickJoint.gameObject, "Bucket", new Vector3(0f, -1.8f, 0.5f));
@@ -475,6 +529,33 @@ namespace Host
                 piston = Child(axis.gameObject, name + "Rod", new Vector3(0f, 0f, 0.5f)),
                 link = Child(movingPart.gameObject, name + "Link", new Vector3(0f, 0.3f, 0f))
             };
+        }
+
+        /// <summary>A bellcrank of a machine's model: its lever turns on the part, its link on the bucket, and they meet
+        /// where their lengths reach.</summary>
+        private static MachineryDescriptor.Bellcrank Bellcrank(Transform part, Transform bucket, string name)
+        {
+            var axis = Child(part.gameObject, name + "Bellcrank", bucket.localPosition + new Vector3(0f, 0.8f, -0.8f));
+            var bucketAxis = Child(bucket.gameObject, name + "BellcrankLink", new Vector3(0f, 0.5f, 0f));
+            return new MachineryDescriptor.Bellcrank
+            {
+                axis = axis,
+                front = Child(axis.gameObject, name + "BellcrankFront", new Vector3(0f, 0f, 0.8f)),
+                bucketAxis = bucketAxis,
+                bucketLink = Child(bucketAxis.gameObject, name + "BellcrankLinkEnd", new Vector3(0f, 0f, 0.6f)),
+                bellcrankLength = 0.8f,
+                bellcrankBucketLength = 0.6f
+            };
+        }
+
+        /// <summary>The animated tracks of a tracked machine's model (their move clip runs a track of the sprocket's
+        /// circumference).</summary>
+        private static void Tracks(GameObject model, float sprocketRadius)
+        {
+            var tracks = model.AddComponent<TracksDescriptor>();
+            tracks.leftTrack = Child(model, "LeftTrack", Vector3.zero).gameObject.AddComponent<Animator>();
+            tracks.rightTrack = Child(model, "RightTrack", Vector3.zero).gameObject.AddComponent<Animator>();
+            tracks.trackLength = 2f * Mathf.PI * sprocketRadius;
         }
 
         /// <summary>A bucket that can hold the machine's cargo (a cargo anchor).</summary>

@@ -289,7 +289,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheWheelLoadersBoomRisesOnlyWhileTheEngineRuns()
+        public void TheWheelLoadersAnimatedBoomRisesOnlyWhileTheEngineRuns()
         {
             var dynamics = Spawn("WheelLoaderPractice", out _);
             var loader = dynamics.GetInteriorComponent<IWheelLoader>();
@@ -304,10 +304,13 @@ namespace Program.Tests
             loader.SetBoomInput(1f);
             Engine.Run(30);
             Assert.True(Quaternion.Angle(start, loader.BoomLocalRotation) > 5f);
+            var model = dynamics.GetComponentInParent<BaseUserVehicle>().Model3D.GetComponent<WheelLoaderDescriptor>();
+            Assert.Equal(loader.BoomLocalRotation, model.boomAxis.localRotation);
+            Assert.Equal(model.bucketCylinder.link.position, model.bucketCylinder.piston.position);
         }
 
         [Fact]
-        public void TheBackhoeWorksTheArmOfTheSeatItIsDrivenFrom()
+        public void TheBackhoeWorksTheAnimatedArmOfTheSeatItIsDrivenFromAndItsStabilizers()
         {
             var dynamics = Spawn("BackhoeLoaderPractice", out _);
             StartEngine(dynamics);
@@ -318,21 +321,29 @@ namespace Program.Tests
             var loaderStart = loader.BoomLocalRotation;
             var excavatorStart = excavator.BoomPosition;
 
+            var stabilizers = dynamics.GetInteriorComponent<IStabilizers>();
+            var stabilizerStart = stabilizers.LeftPosition;
             backhoe.SetSeatPosition(BackhoeLoader.SeatPositionType.back);
             loader.SetBoomInput(1f);
             excavator.SetBoomInput(1f);
+            stabilizers.SetLeftInput(1f);
             Engine.Run(30);
             Assert.Equal(0f, Quaternion.Angle(loaderStart, loader.BoomLocalRotation));
             Assert.True(excavator.BoomPosition > excavatorStart + 0.1f);
+            var model = dynamics.GetComponentInParent<BaseUserVehicle>().Model3D.GetComponent<BackhoeLoaderDescriptor>();
+            Assert.Equal(excavator.BoomLocalRotation, model.ExcavatorBoomAxis.localRotation);
+            Assert.NotEqual(stabilizerStart, stabilizers.LeftPosition);
+            Assert.Equal(stabilizers.LeftPosition, model.LeftStabilizerAxis.position);
 
             backhoe.SetSeatPosition(BackhoeLoader.SeatPositionType.front);
             loader.SetBoomInput(1f);
             Engine.Run(30);
             Assert.True(Quaternion.Angle(loaderStart, loader.BoomLocalRotation) > 5f);
+            Assert.Equal(loader.BoomLocalRotation, model.LoaderBoomAxis.localRotation);
         }
 
         [Fact]
-        public void TheExcavatorKeepsThePowerModesFastIdleAndTurnsOnItsTracksAtRabbitOrTurtleSpeed()
+        public void TheExcavatorKeepsThePowerModesFastIdleAndTurnsOnItsAnimatedTracksAtRabbitOrTurtleSpeed()
         {
             var dynamics = Spawn("ExcavatorPractice", out _);
             StartEngine(dynamics);
@@ -351,6 +362,8 @@ namespace Program.Tests
             var rabbit = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
             Assert.True(rabbit > 0.3f);
             Assert.True(Vector3.Distance(start, dynamics.VehicleBase.transform.position) > 0.3f);
+            var model = dynamics.GetComponentInParent<BaseUserVehicle>().Model3D;
+            Assert.True(model.GetComponent<TracksDescriptor>().leftTrack.GetFloat("Speed") > 0f);
 
             dynamics.GetInteriorComponent<IRabbitTurtleControl>().SetMode(RabbitTurtleControl.Mode.Turtle);
             Engine.Run(120);
@@ -366,6 +379,7 @@ namespace Program.Tests
             arm.SetBoomInput(1f);
             Engine.Run(30);
             Assert.True(arm.BoomPosition > boom);
+            Assert.Equal(arm.BoomLocalRotation, model.GetComponent<ExcavatorLoaderDescriptor>().boomAxis.localRotation);
         }
 
         [Fact]

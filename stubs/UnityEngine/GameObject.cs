@@ -70,7 +70,7 @@ namespace UnityEngine
                 return rt;
             }
 
-            var c = (Component)Activator.CreateInstance(componentType, true);
+            var c = NewComponent(componentType);
             Serializer.FillDefaults(c);
             c.gameObject = this;
             components.Add(c);
@@ -83,6 +83,29 @@ namespace UnityEngine
             }
 
             Engine.ComponentAdded(c);
+            return c;
+        }
+
+        /// <summary>
+        /// A new component, as the engine makes it: through its parameterless constructor, or, for a script that declares
+        /// only constructors with parameters, without one (the constructor of the nearest base class that has one runs).
+        /// </summary>
+        static Component NewComponent(Type componentType)
+        {
+            const BindingFlags Constructors = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            if (componentType.GetConstructor(Constructors, null, Type.EmptyTypes, null) != null)
+            {
+                return (Component)Activator.CreateInstance(componentType, true);
+            }
+
+            var c = (Component)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(componentType);
+            var type = componentType.BaseType;
+            while (type.GetConstructor(Constructors, null, Type.EmptyTypes, null) == null)
+            {
+                type = type.BaseType;
+            }
+
+            type.GetConstructor(Constructors, null, Type.EmptyTypes, null).Invoke(c, null);
             return c;
         }
 

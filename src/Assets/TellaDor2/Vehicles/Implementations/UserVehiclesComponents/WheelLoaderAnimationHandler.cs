@@ -19,6 +19,13 @@ namespace VehicleDynamics
             triangleSolver = new TriangleSolver(sign: -1);
         }
 
+        public override void InitWithDependencies(IContainer container)
+        {
+            wheelLoaderController = container.GetVehicleComponent<IWheelLoader>();
+            descriptor = container.GetVehicleComponent<WheelLoaderDescriptor>();
+            triangleSolver = new TriangleSolver(sign: -1);
+        }
+
         public void Update()
         {
             RotateMainAxes();
