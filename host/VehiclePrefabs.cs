@@ -456,6 +456,7 @@ namespace Host
             root.AddComponent<SensorController>();
             root.AddComponent<ManeuverController>();
             root.AddComponent<FallOffGenerator>();
+            root.AddComponent(typeof(VehicleDynamics.Motorcycle).Assembly.GetType("VehicleDynamics.MotorcycleForcefeedbackHardwareConnection"));
 
             var model = new GameObject("CB500Model");
             var body = Child(model, "Body", Vector3.zero);
@@ -495,6 +496,7 @@ namespace Host
             root.AddComponent<UserVehicleBehaviourManager>();
             root.AddComponent<BreakdownController>();
             root.AddComponent<SensorController>();
+            root.AddComponent<ForcefeedbackHardwareConnection>();
             Behaviours(root, root.AddComponent<VehicleInZoneVehicleBehaviour>());
             return root;
         }
@@ -624,7 +626,7 @@ namespace Host
         }
 
         /// <summary>The root of a motor vehicle: its user vehicle of kind T, the motor vehicle dynamics, the behaviour
-        /// manager, the breakdown controller, the sensors and the speed control device.</summary>
+        /// manager, the breakdown controller, the sensors, the speed control device and the force feedback.</summary>
         private static GameObject MotorRoot<T>(string name) where T : BaseUserVehicle
         {
             var root = new GameObject(name);
@@ -635,6 +637,7 @@ namespace Host
             root.AddComponent<SensorController>();
             root.AddComponent<VehicleDynamics.SpeedControlDevice>();
             root.AddComponent<MotorVehicleRootValidator>();
+            root.AddComponent<ForcefeedbackHardwareConnection>();
             Behaviours(root, root.AddComponent<VehicleInZoneVehicleBehaviour>());
             return root;
         }

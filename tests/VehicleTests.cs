@@ -559,6 +559,26 @@ namespace Program.Tests
             Assert.False(beacons[0].enabled);
         }
 
+        [Fact]
+        public void TheCarsMovesAndBreakdownsReachTheMotionPlatformAndTheForceFeedback()
+        {
+            var dynamics = Spawn("CarPractice", out var player);
+            Assert.True(MotionPlatform.Started);
+            StartEngine(dynamics);
+            MoveOffInFirstGear(dynamics, 1f);
+            Assert.True(MotionPlatform.Acceleration.z > 0f);
+            Assert.True(MotionPlatform.Rumble > 0f);
+
+            var car = player.Container.Resolve<IVehicleService>().MainVehicle;
+            car.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.SteeringBroken);
+            Assert.True(ForceFeedback.SteeringLocked);
+            car.BreakdownController.RepairAll();
+            Assert.False(ForceFeedback.SteeringLocked);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+            Assert.Equal(0f, MotionPlatform.Rumble);
+        }
+
         private static Vehicle Spawn(string exercise, out Host.Player player)
         {
             player = BehindTheChecks.LoadExercise(exercise);
