@@ -579,6 +579,27 @@ namespace Program.Tests
             Assert.Equal(0f, MotionPlatform.Rumble);
         }
 
+        [Fact]
+        public void TheDebuggersUserVehicleWindowShowsWhereTheVehicleIsAndRespawnsItAtThePositionTyped()
+        {
+            var dynamics = Spawn("CarPractice", out var player);
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            var onGui = Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
+            onGui.SetButtonValue("ProfilingWindow", true);
+            Engine.Run(2);
+            onGui.SetButtonValue("ProfilingWindow", false);
+            UnityEngine.StandIn.IMGUIPass.Click("Services");
+            Engine.Run(1);
+            UnityEngine.StandIn.IMGUIPass.Click("UserVehicle");
+            Engine.Run(2);
+            Assert.Contains("User Position", UnityEngine.StandIn.IMGUIPass.Drawn);
+            Assert.Contains("X: " + dynamics.VehicleBase.transform.position.x, UnityEngine.StandIn.IMGUIPass.Drawn);
+
+            UnityEngine.StandIn.IMGUIPass.Click("Respawn");
+            Engine.Run(2);
+            Assert.True(Vector3.Distance(Vector3.zero, dynamics.VehicleBase.transform.position) < 5f);
+        }
+
         private static Vehicle Spawn(string exercise, out Host.Player player)
         {
             player = BehindTheChecks.LoadExercise(exercise);
