@@ -245,7 +245,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ThePickupsTransferLowersItsGearingAndItsChainsAreRefusedOutOfTheSnow()
+        public void ThePickupsTransferLowersItsGearingAndItsChainsGripInTheSnowAndAreRefusedOutOfIt()
         {
             var dynamics = Spawn("PickupPractice", out var player);
             var transfer = dynamics.GetInteriorComponent<ITransfer>();
@@ -260,8 +260,10 @@ namespace Program.Tests
             var pickup = (UserVehiclePickup)player.Container.Resolve<IVehicleService>().MainVehicle;
             var environment = player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>();
             environment.SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.SNOW);
+            var grip = vpp.tireFriction.settings.peak.y;
             transfer.SetChains();
             Assert.True(pickup.activeChains);
+            Assert.True(vpp.tireFriction.settings.peak.y > grip);
 
             environment.SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY);
             Assert.False(pickup.activeChains);

@@ -35,6 +35,7 @@ namespace TellaDor.Vehicles
             activeChains = parsedSettings.chains;
 
             chain = motorVehicleFactory.InstantiateChains();
+            p.AddChildAndResetItsLocalPositionAndRotation(chain.transform);
             chain.GetVisualLeft[0].enabled = activeChains;
             chain.GetVisualLeft[1].enabled = activeChains;
             chain.GetVisualRight[0].enabled = activeChains;
