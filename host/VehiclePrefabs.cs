@@ -835,8 +835,8 @@ namespace Host
             return joint;
         }
 
-        /// <summary>The pieces of a motor vehicle: the root, physics, model and fuel tank given, and the perception,
-        /// windshield and driving camera pivot every motor vehicle has.</summary>
+        /// <summary>The pieces of a motor vehicle: the root, physics, model (a networked object) and fuel tank given, and
+        /// the perception, windshield and driving camera pivot every motor vehicle has.</summary>
         private static MotorVehiclePieceCollection MotorCollection(int id, string name, GameObject root, GameObject physics, GameObject model, GameObject fuelTank)
         {
             var perception = new GameObject(name + "Perception");
@@ -845,6 +845,10 @@ namespace Host
             windshield.AddComponent<WindshieldManager>();
             var cameraPivot = new GameObject(name + "CameraPivot");
             cameraPivot.AddComponent<CameraPivotDescritor>();
+            // The model is spawned on the network, where the instructor's station sees it move.
+            model.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+            model.AddComponent<UnityEngine.Networking.NetworkTransform>();
+            Resources.Load<GameObject>("NetworkManager").GetComponent<UnityEngine.Networking.NetworkManager>().spawnPrefabs.Add(model);
 
             return new MotorVehiclePieceCollection
             {

@@ -100,6 +100,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorSeesTheTraineesVehicleWhereTheSimulatorPutsIt()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(RemoteVehicle)) == "MERCEDES_ACTROS_TRAILER"));
+
+            simulator.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            var model = simulator.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Model3D.transform.position;
+            Assert.True(RunUntil(instructor, () => Vector3.Distance(model, ToVector(instructor.Call<float[]>(nameof(RemoteVehiclePosition)))) < 0.01f));
+        }
+
+        [Fact]
         public void AnInstructorWithAWhiteListListsTheSimulatorsOfItsList()
         {
             int port = FreePort();
@@ -230,6 +244,18 @@ namespace Program.Tests
             float value;
             return instructor.Container.Resolve<IGlobalTelemetryService>().TryGetValue(TelemetryId.GetTelemetryById(id), out value) ? value : (float?)null;
         }
+
+        /// <summary>The trainee's vehicle that the instructor's vehicle service sees, once it has seen it.</summary>
+        private static string RemoteVehicle(Player instructor) =>
+            instructor.Container.Resolve<VehicleDynamics.IVehicleService>().RemoteMotorVehicle == null ? null : instructor.Container.Resolve<VehicleDynamics.IVehicleService>().RemoteStaticInfo.MenuKey;
+
+        private static float[] RemoteVehiclePosition(Player instructor)
+        {
+            var position = instructor.Container.Resolve<VehicleDynamics.IVehicleService>().RemoteMotorVehicle.Position;
+            return new[] { position.x, position.y, position.z };
+        }
+
+        private static Vector3 ToVector(float[] xyz) => new Vector3(xyz[0], xyz[1], xyz[2]);
 
         private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();
 

@@ -1,7 +1,8 @@
 // Stand-in for UNET's ClientScene: the client side's scene state: the ready connection, the local players, the
 // registered spawnable prefabs (by asset id) and the networked objects known to this process. A client of a server
 // in another process builds the objects that server spawns: a registered prefab's copy (ObjectSpawn) or the scene's
-// own object with that scene id (ObjectSpawnScene), and destroys them when told (ObjectDestroy).
+// own object with that scene id (ObjectSpawnScene), moves them where their NetworkTransform says (UpdateVars), and
+// destroys them when told (ObjectDestroy).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -150,6 +151,7 @@ namespace UnityEngine.Networking
             client.RegisterHandler(MsgType.ObjectSpawn, OnObjectSpawn);
             client.RegisterHandler(MsgType.ObjectSpawnScene, OnObjectSpawnScene);
             client.RegisterHandler(MsgType.ObjectDestroy, OnObjectDestroy);
+            client.RegisterHandler(MsgType.UpdateVars, OnUpdateVars);
         }
 
         static void OnObjectSpawn(NetworkMessage netMsg)
@@ -185,6 +187,17 @@ namespace UnityEngine.Networking
         {
             remoteObjects[netId] = identity;
             identity.StartOnRemoteClient(netId);
+        }
+
+        /// <summary>The pose that a networked object's NetworkTransform sent.</summary>
+        static void OnUpdateVars(NetworkMessage netMsg)
+        {
+            var msg = netMsg.ReadMessage<ObjectSpawnMessage>();
+            if (remoteObjects.TryGetValue(msg.netId, out var identity) && identity != null && identity.GetComponent<NetworkTransform>() != null)
+            {
+                identity.transform.position = msg.position;
+                identity.transform.rotation = msg.rotation;
+            }
         }
 
         static void OnObjectDestroy(NetworkMessage netMsg)

@@ -7,6 +7,7 @@ using TellaDor.Exceptions;
 using TellaDor.Services.Replay;
 using TellaDor.Vehicles;
 using UnityEngine;
+using UnityEngine.Networking;
 using VehicleDatabase;
 using VehicleDynamics;
 using VehicleFactory;
@@ -19,9 +20,10 @@ namespace TellaDor.Services
     /// the vehicle database gives the vehicle and its piece collections, the factories build the motor vehicle and
     /// then each trailer with the exercise's vehicle options (ParsedSettings), and the vehicle is put at the
     /// exercise's SPAWN_POINT with its physics on. The services are told when it is ready; a respawn puts it
-    /// somewhere else the same way.
+    /// somewhere else the same way. On a station joined to the trainee's simulator (the instructor's), the trainee's
+    /// vehicle is the remote one: the model that the simulator spawns on the network.
     /// </summary>
-    public class VehicleService : AbstractService, IVehicleService, IVehicleSpawnerService, IVehicleFactoryService
+    public class VehicleService : AbstractService, IVehicleService, IVehicleSpawnerService, IVehicleFactoryService, ITickable
     {
         private const string LogTag = "VehicleService";
         private const string DefaultSpawnPoint = "1";
@@ -138,6 +140,8 @@ namespace TellaDor.Services
 
             pieces.Clear();
             vehicleReadyCallbacks.Clear();
+            RemoteMotorVehicle = null;
+            RemoteStaticInfo = null;
             isVehicleReady = false;
             IsServiceReady = false;
         }
@@ -176,6 +180,33 @@ namespace TellaDor.Services
         }
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        #endregion
+
+        #region Remote vehicle
+
+        /// <summary>
+        /// On a client of another station's server, the trainee's vehicle arrives over the network once the exercise
+        /// is loaded: the networked model that its simulator spawned, of the exercise's vehicle.
+        /// </summary>
+        public void Tick()
+        {
+            if (!IsServiceReady || RemoteMotorVehicle != null || NetworkServer.active)
+            {
+                return;
+            }
+
+            NetworkIdentity model = ClientScene.objects.Values.FirstOrDefault(identity => identity != null && identity.GetComponent<VehicleMeshDescriptor>() != null);
+            if (model == null)
+            {
+                return;
+            }
+
+            RemoteStaticInfo = StaticInfo;
+            RemoteMotorVehicle = new RemoteVehicleHelper(model.transform, model.gameObject, new List<VehicleDynamics.Breakdown.Id>());
+            logger.Log(LogTag, "Remote vehicle: " + RemoteStaticInfo.MenuKey);
+            OnRemoteVehicle?.Invoke();
+        }
 
         #endregion
 
