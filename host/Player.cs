@@ -141,11 +141,11 @@ namespace Host
             context.Install();
             Container = context.Container;
             BuildPrefabs(Container.Resolve<IConfiguration>());
+            TrainingManagerPrefabs.Build(mode, Container);
             context.Resolve();
             context.Initialize();
 
             Container.Resolve<GlobalOrchestratorFromList>().OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);
-            TrainingManagerPrefabs.Build(mode, Container);
             Orchestrator = Container.Resolve<IOrchestrator>();
             Orchestrator.OnLoadComplete += () => Ready = true;
             Orchestrator.OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);
