@@ -247,7 +247,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ThePickupsTransferLowersItsGearingAndItsChainsAreRefusedOutOfTheSnow()
+        public void ThePickupsTransferLowersItsGearingAndItsChainsGripInTheSnowAndAreRefusedOutOfIt()
         {
             var dynamics = Spawn("PickupPractice", out var player);
             var transfer = dynamics.GetInteriorComponent<ITransfer>();
@@ -262,8 +262,10 @@ namespace Program.Tests
             var pickup = (UserVehiclePickup)player.Container.Resolve<IVehicleService>().MainVehicle;
             var environment = player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>();
             environment.SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.SNOW);
+            var grip = vpp.tireFriction.settings.peak.y;
             transfer.SetChains();
             Assert.True(pickup.activeChains);
+            Assert.True(vpp.tireFriction.settings.peak.y > grip);
 
             environment.SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY);
             Assert.False(pickup.activeChains);
@@ -291,7 +293,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheWheelLoadersBoomRisesOnlyWhileTheEngineRuns()
+        public void TheWheelLoadersAnimatedBoomRisesOnlyWhileTheEngineRuns()
         {
             var dynamics = Spawn("WheelLoaderPractice", out _);
             var loader = dynamics.GetInteriorComponent<IWheelLoader>();
@@ -306,10 +308,13 @@ namespace Program.Tests
             loader.SetBoomInput(1f);
             Engine.Run(30);
             Assert.True(Quaternion.Angle(start, loader.BoomLocalRotation) > 5f);
+            var model = dynamics.GetComponentInParent<BaseUserVehicle>().Model3D.GetComponent<WheelLoaderDescriptor>();
+            Assert.Equal(loader.BoomLocalRotation, model.boomAxis.localRotation);
+            Assert.Equal(model.bucketCylinder.link.position, model.bucketCylinder.piston.position);
         }
 
         [Fact]
-        public void TheBackhoeWorksTheArmOfTheSeatItIsDrivenFrom()
+        public void TheBackhoeWorksTheAnimatedArmOfTheSeatItIsDrivenFromAndItsStabilizers()
         {
             var dynamics = Spawn("BackhoeLoaderPractice", out _);
             StartEngine(dynamics);
@@ -320,21 +325,29 @@ namespace Program.Tests
             var loaderStart = loader.BoomLocalRotation;
             var excavatorStart = excavator.BoomPosition;
 
+            var stabilizers = dynamics.GetInteriorComponent<IStabilizers>();
+            var stabilizerStart = stabilizers.LeftPosition;
             backhoe.SetSeatPosition(BackhoeLoader.SeatPositionType.back);
             loader.SetBoomInput(1f);
             excavator.SetBoomInput(1f);
+            stabilizers.SetLeftInput(1f);
             Engine.Run(30);
             Assert.Equal(0f, Quaternion.Angle(loaderStart, loader.BoomLocalRotation));
             Assert.True(excavator.BoomPosition > excavatorStart + 0.1f);
+            var model = dynamics.GetComponentInParent<BaseUserVehicle>().Model3D.GetComponent<BackhoeLoaderDescriptor>();
+            Assert.Equal(excavator.BoomLocalRotation, model.ExcavatorBoomAxis.localRotation);
+            Assert.NotEqual(stabilizerStart, stabilizers.LeftPosition);
+            Assert.Equal(stabilizers.LeftPosition, model.LeftStabilizerAxis.position);
 
             backhoe.SetSeatPosition(BackhoeLoader.SeatPositionType.front);
             loader.SetBoomInput(1f);
             Engine.Run(30);
             Assert.True(Quaternion.Angle(loaderStart, loader.BoomLocalRotation) > 5f);
+            Assert.Equal(loader.BoomLocalRotation, model.LoaderBoomAxis.localRotation);
         }
 
         [Fact]
-        public void TheExcavatorKeepsThePowerModesFastIdleAndTurnsOnItsTracksAtRabbitOrTurtleSpeed()
+        public void TheExcavatorKeepsThePowerModesFastIdleAndTurnsOnItsAnimatedTracksAtRabbitOrTurtleSpeed()
         {
             var dynamics = Spawn("ExcavatorPractice", out _);
             // Its controls blocked the ignition while they ran: the sticks were not locked.
@@ -355,6 +368,8 @@ namespace Program.Tests
             var rabbit = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
             Assert.True(rabbit > 0.3f);
             Assert.True(Vector3.Distance(start, dynamics.VehicleBase.transform.position) > 0.3f);
+            var model = dynamics.GetComponentInParent<BaseUserVehicle>().Model3D;
+            Assert.True(model.GetComponent<TracksDescriptor>().leftTrack.GetFloat("Speed") > 0f);
 
             dynamics.GetInteriorComponent<IRabbitTurtleControl>().SetMode(RabbitTurtleControl.Mode.Turtle);
             Engine.Run(120);
@@ -370,6 +385,7 @@ namespace Program.Tests
             arm.SetBoomInput(1f);
             Engine.Run(30);
             Assert.True(arm.BoomPosition > boom);
+            Assert.Equal(arm.BoomLocalRotation, model.GetComponent<ExcavatorLoaderDescriptor>().boomAxis.localRotation);
         }
 
         [Fact]
@@ -489,6 +505,107 @@ namespace Program.Tests
             Assert.True(rider.IsFallOff);
             player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
             Assert.False(rider.IsFallOff);
+        }
+
+        [Fact]
+        public void TheCarsLightsFollowTheirSwitchesTheBrakeAndTheReverseGearAndItsBlinkerBlinks()
+        {
+            var dynamics = Spawn("CarPractice", out var player);
+            var controller = player.Container.Resolve<IVehicleLightsController>();
+            var set = dynamics.VehicleBase.GetComponentInChildren<VehicleLightsDescriptor>();
+            var body = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh;
+            var block = new MaterialPropertyBlock();
+            Assert.False(set.positionLights[0].enabled);
+
+            Input.SetKey(KeyCode.L, true);
+            Input.SetKey(KeyCode.Z, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.L, false);
+            Input.SetKey(KeyCode.Z, false);
+            Engine.Run(2);
+            Assert.True(controller.GetLightStatus(VehicleLightsController.LightID.SideLight));
+            Assert.True(set.positionLights[0].enabled);
+            body.GetPropertyBlock(block);
+            Assert.Equal(1f, block.GetFloat("_Position"));
+            var blinks = 0;
+            var shown = set.leftBlinkerLights[0].enabled;
+            for (int frame = 0; frame < 60; frame++)
+            {
+                Engine.Run(1);
+                blinks += set.leftBlinkerLights[0].enabled != shown ? 1 : 0;
+                shown = set.leftBlinkerLights[0].enabled;
+            }
+
+            Assert.InRange(blinks, 1, 4);
+            Assert.False(set.rightBlinkerLights[0].enabled);
+
+            dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);
+            dynamics.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
+            dynamics.GetInteriorComponent<IGearbox>().SetManualGear(-1);
+            Engine.Run(2);
+            Assert.True(set.brakeLights[0].enabled);
+            Assert.True(set.rearGearLights[0].enabled);
+        }
+
+        [Fact]
+        public void TheSnowPloughsBeaconsTurnOnTheirContainersWhileTheirButtonIsHeld()
+        {
+            var dynamics = Spawn("SnowPlowPractice", out var player);
+            var model = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D;
+            var beacons = dynamics.VehicleBase.GetComponentInChildren<VehicleLightsDescriptor>().rotatingLights;
+            Assert.Equal(model.GetComponent<SelectionRotatingLightContainerDescriptor>().selectionRotatingLightContainers[1], beacons[1].transform.parent);
+            var onGui = Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
+
+            onGui.SetButtonValue("RotaryLights", true);
+            Engine.Run(2);
+            Assert.True(model.GetComponent<Animator>().GetBool("Rotate"));
+            Assert.True(beacons.All(beacon => beacon.enabled));
+
+            onGui.SetButtonValue("RotaryLights", false);
+            Engine.Run(2);
+            Assert.False(model.GetComponent<Animator>().GetBool("Rotate"));
+            Assert.False(beacons[0].enabled);
+        }
+
+        [Fact]
+        public void TheCarsMovesAndBreakdownsReachTheMotionPlatformAndTheForceFeedback()
+        {
+            var dynamics = Spawn("CarPractice", out var player);
+            Assert.True(MotionPlatform.Started);
+            StartEngine(dynamics);
+            MoveOffInFirstGear(dynamics, 1f);
+            Assert.True(MotionPlatform.Acceleration.z > 0f);
+            Assert.True(MotionPlatform.Rumble > 0f);
+
+            var car = player.Container.Resolve<IVehicleService>().MainVehicle;
+            car.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.SteeringBroken);
+            Assert.True(ForceFeedback.SteeringLocked);
+            car.BreakdownController.RepairAll();
+            Assert.False(ForceFeedback.SteeringLocked);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+            Assert.Equal(0f, MotionPlatform.Rumble);
+        }
+
+        [Fact]
+        public void TheDebuggersUserVehicleWindowShowsWhereTheVehicleIsAndRespawnsItAtThePositionTyped()
+        {
+            var dynamics = Spawn("CarPractice", out var player);
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            var onGui = Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
+            onGui.SetButtonValue("ProfilingWindow", true);
+            Engine.Run(2);
+            onGui.SetButtonValue("ProfilingWindow", false);
+            UnityEngine.StandIn.IMGUIPass.Click("Services");
+            Engine.Run(1);
+            UnityEngine.StandIn.IMGUIPass.Click("UserVehicle");
+            Engine.Run(2);
+            Assert.Contains("User Position", UnityEngine.StandIn.IMGUIPass.Drawn);
+            Assert.Contains("X: " + dynamics.VehicleBase.transform.position.x, UnityEngine.StandIn.IMGUIPass.Drawn);
+
+            UnityEngine.StandIn.IMGUIPass.Click("Respawn");
+            Engine.Run(2);
+            Assert.True(Vector3.Distance(Vector3.zero, dynamics.VehicleBase.transform.position) < 5f);
         }
 
         private static Vehicle Spawn(string exercise, out Host.Player player)
