@@ -120,7 +120,7 @@ namespace Host
             var vehicleDatabase = Resources.CreatePrefab("VehicleDatabase");
             VehiclePrefabs.Build(vehicleDatabase.AddComponent<VehiclePiecesCollection>());
             VehicleInputPrefabs.Build(vehicleDatabase.GetComponent<VehiclePiecesCollection>());
-            VehicleAudioPrefabs.Build(vehicleDatabase.GetComponent<VehiclePiecesCollection>());
+            VehicleAudioPrefabs.Build();
             typeof(VehicleDatabaseService).GetField("dataModelManager", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(vehicleDatabase.AddComponent<VehicleDatabaseService>(), ScriptableObject.CreateInstance<VehicleDatabase.DataModelManager>());
             simulatorInstaller.VehicleDatabasePrefab = vehicleDatabase;

@@ -2,25 +2,20 @@ using System;
 using System.Linq;
 using TellaDor.Services.Audio.Managers;
 using UnityEngine;
-using VehicleFactory;
-using StandInEngine = UnityEngine.StandIn.Engine;
-using VehiclePhysics;
-using VehiclePhysics.Specialized;
 
 namespace Host
 {
     /// <summary>
     /// The vehicles' sounds, in their plainest working form: for each vehicle kind the prefab of the audio managers that
     /// its "vehicleSounds" asset names in configuration/data/VehicleDatabase.json (Resources "VehicleSounds/&lt;name&gt;"),
-    /// which the scene audio service makes once the exercise has loaded; and the backhoe's stabilizers, which its
-    /// stabilizer sounds follow.
+    /// which the scene audio service makes once the exercise has loaded.
     /// </summary>
     public static class VehicleAudioPrefabs
     {
         /// <summary>The sounds every motor vehicle with a cab has: horn, warnings, collisions, breakdowns.</summary>
         private static readonly string[] Cab = { "Horn", "Blinkers", "Belt", "SpeedLimit", "ErrorPanel", "VehicleCollision", "TireBlast" };
 
-        public static void Build(VehiclePiecesCollection collection)
+        public static void Build()
         {
             Truck("Actros", 600, 2100, "ReverseGear", "AirBrake", "ExpansionJoint", "VehicleSkid", "Movement", "VehicleInterior", "Wipers");
             Sounds("Leon", Cab.Concat(new[] { "VehicleIgnition", "Gear", "VehicleWrongGear", "ParkingSensor", "ExpansionJoint", "VehicleSkid", "VehicleInterior", "Wipers" }));
@@ -35,21 +30,6 @@ namespace Host
             Truck("TgsSnowPlow", 600, 2200, "VehicleWrongGear", "ReverseGear", "BladeDragging", "AirBrake", "VehicleSkid", "VehicleInterior", "Wipers");
             Sounds("BW213", "MachineryEngine", "MachineryRolling", "ReverseGear", "Horn", "Belt", "VehicleCollision");
             Sounds("CB500", Cab.Concat(new[] { "VehicleIgnition", "ThrottleMotorbike", "VehicleSkid", "Gear" }));
-
-            // The backhoe's stabilizers, whose legs its sounds follow.
-            var building = StandInEngine.BuildingAsset;
-            StandInEngine.BuildingAsset = true;
-            try
-            {
-                var backhoe = collection.MotorVehicles.First(v => v.id == 6).physicsPrefab.prefab;
-                var stabilizers = backhoe.AddComponent<StabilizersControl>();
-                stabilizers.leftStabilizer = new StabilizersControl.Stabilizer { joint = Joint(backhoe, "LeftStabilizer", new Vector3(-1.1f, 0.8f, -2.2f)) };
-                stabilizers.rightStabilizer = new StabilizersControl.Stabilizer { joint = Joint(backhoe, "RightStabilizer", new Vector3(1.1f, 0.8f, -2.2f)) };
-            }
-            finally
-            {
-                StandInEngine.BuildingAsset = building;
-            }
         }
 
         /// <summary>A truck's sounds (its ignition scaled to its engine's rpm range, gears) and those of its cab.</summary>
@@ -77,14 +57,6 @@ namespace Host
             }
 
             return sounds;
-        }
-
-        private static VPVehicleJoint Joint(GameObject parent, string name, Vector3 localPosition)
-        {
-            var joint = new GameObject(name);
-            joint.transform.SetParent(parent.transform, false);
-            joint.transform.localPosition = localPosition;
-            return joint.AddComponent<VPVehicleJoint>();
         }
 
         private static Type Manager(string className)
