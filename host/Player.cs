@@ -137,15 +137,16 @@ namespace Host
             new GameObject("DustCloud").AddComponent<DustCloudEnvironment>().transform.SetParent(environmentInstaller.settings._envEvents.transform);
             context.Installers.Add(environmentInstaller);
             ReplayPrefabs.Build(installers, context, vehicleDatabase.GetComponent<VehiclePiecesCollection>());
+            CameraPrefabs.Build(simulatorInstaller, vehicleDatabase.GetComponent<VehiclePiecesCollection>());
             SceneContext.ExtraBindingsInstallMethod = extraBindings;
             context.Install();
             Container = context.Container;
             BuildPrefabs(Container.Resolve<IConfiguration>());
+            TrainingManagerPrefabs.Build(mode, Container);
             context.Resolve();
             context.Initialize();
 
             Container.Resolve<GlobalOrchestratorFromList>().OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);
-            TrainingManagerPrefabs.Build(mode, Container);
             Orchestrator = Container.Resolve<IOrchestrator>();
             Orchestrator.OnLoadComplete += () => Ready = true;
             Orchestrator.OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);
@@ -206,12 +207,7 @@ namespace Host
         /// </summary>
         private static void BuildPrefabs(IConfiguration configuration)
         {
-            var screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
-            screens.screens.Add(new ScreenConfiguration { screenPosition = ScreenConfiguration.ScreenPosition.Center, displayIndex = 0, resolution = new Vector2(1920, 1080) });
-            Resources.Register(configuration.ProductModel.ScreenConfigurations, screens);
-            var hud = ScriptableObject.CreateInstance<HudScreenConfiguration>();
-            hud.hudPositions.Add(ScreenConfiguration.ScreenPosition.Center);
-            Resources.Register(configuration.ProductModel.HudPositionConfiguration, hud);
+            CameraPrefabs.BuildScreens(configuration);
 
             var fsmName = configuration.ProductModel.ProductSimulatorFsmPrefabName;
             if (string.IsNullOrEmpty(fsmName))

@@ -151,7 +151,7 @@ namespace Host
             fsm.AddState("LoadExercise", Screen("InterludeScreen"), new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
             fsm.AddTransition("LoadExercise", "LOADED", "StartExercise");
             fsm.AddState("StartExercise", new HeadTrackingAction { EnableHT = new FsmBool(HeadTracking) }, new SetKeyboardModeAction(),
-                new StartExerciseAction { startExerciseEvent = Event("STARTED") });
+                new EnableCamerasAction { enableCamera = true }, new StartExerciseAction { startExerciseEvent = Event("STARTED") });
             fsm.AddTransition("StartExercise", "STARTED", Exercise);
 
             // The exercise FSM runs the exercise and tells its end.

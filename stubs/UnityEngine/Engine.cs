@@ -37,6 +37,7 @@ namespace UnityEngine.StandIn
         public static void Reset()
         {
             foreach (var go in objects.ToList()) if (!go.destroyed) go.DestroyNow();
+            CullingGroup.DisposeAll();
             objects.Clear(); awoken.Clear(); enabledSent.Clear(); started.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear();
             Time.Reset();
             Application.ResetQuit();
@@ -81,6 +82,7 @@ namespace UnityEngine.StandIn
             RunInvokes();
             StepCoroutines(c => c.Ready(false));
             foreach (var b in LiveBehaviours()) if (started.Contains(b)) Send(b, "LateUpdate");
+            foreach (var camera in LiveCameras()) camera.Draw();
             IMGUIPass.Begin();
             foreach (var b in LiveBehaviours()) if (started.Contains(b)) Send(b, "OnGUI");
             IMGUIPass.End();
@@ -97,6 +99,10 @@ namespace UnityEngine.StandIn
         static List<Behaviour> LiveBehaviours() =>
             objects.Where(o => !o.destroyed && !o.dormant && o.activeInHierarchy).SelectMany(o => o.AllComponents()).OfType<Behaviour>()
                 .Where(b => b.enabled && b is MonoBehaviour).ToList();
+
+        static List<Camera> LiveCameras() =>
+            objects.Where(o => !o.destroyed && !o.dormant && o.activeInHierarchy).SelectMany(o => o.AllComponents()).OfType<Camera>()
+                .Where(c => c.enabled).OrderBy(c => c.depth).ToList();
 
         internal static HashSet<Behaviour> ActiveBehaviours(GameObject root) =>
             new HashSet<Behaviour>(root.GetComponentsInChildren<Behaviour>(true).Where(b => b.isActiveAndEnabled && !root.dormant));

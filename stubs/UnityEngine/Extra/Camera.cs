@@ -1,8 +1,18 @@
-// Stand-in for Unity's Camera: a component holding the settings set on it (display, viewport, headset eyes, culling mask, clear flags, target texture...) and projecting between screen and world points; nothing is rendered.
+// Stand-in for Unity's Camera: a component holding the settings set on it (display, viewport, headset eyes, culling mask, clear flags, target texture...) and projecting between screen and world points; nothing is drawn. A camera renders
+// each frame while it is enabled and active (the player loop, after LateUpdate, by depth) and when Render() is called:
+// it culls (onPreCull, OnPreCull, its culling groups), then onPreRender / OnPreRender and onPostRender / OnPostRender.
+using System.Linq;
+
 namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+        public delegate void CameraCallback(Camera cam);
+
+        public static CameraCallback onPreCull;
+        public static CameraCallback onPreRender;
+        public static CameraCallback onPostRender;
+
         public int targetDisplay { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public float depth { get; set; }
@@ -64,9 +74,30 @@ namespace UnityEngine
             set => m_Aspect = value;
         }
 
-        // Renders the camera once by hand; nothing is drawn here
+        // Renders the camera once by hand
         public void Render()
         {
+            Draw();
+        }
+
+        // One render of the camera: its callbacks and messages and its culling groups' pass; nothing is drawn
+        internal void Draw()
+        {
+            onPreCull?.Invoke(this);
+            Send("OnPreCull");
+            CullingGroup.Cull(this);
+            onPreRender?.Invoke(this);
+            Send("OnPreRender");
+            onPostRender?.Invoke(this);
+            Send("OnPostRender");
+        }
+
+        void Send(string message)
+        {
+            foreach (var behaviour in GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled).ToList())
+            {
+                StandIn.Engine.Invoke(behaviour, message, null);
+            }
         }
 
         // Point at pixel (x, y) of the screen, position.z world units in front of the camera (perspective)

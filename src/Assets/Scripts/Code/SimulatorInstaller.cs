@@ -48,6 +48,30 @@ public class SimulatorInstaller : MonoInstaller
     /// </summary>
     public GameObject VehicleDatabasePrefab;
 
+    /// <summary>
+    /// Prefab of the trainee's logic camera (LogicCamera with its behaviours' FSM, "Cameras" and "Canvas" children).
+    /// </summary>
+    public GameObject LogicCameraPrefab;
+
+    /// <summary>
+    /// Prefabs of one camera of a logic camera's environment and global layers.
+    /// </summary>
+    public GameObject EnvironmentCameraPrefab;
+
+    public GameObject GlobalCameraPrefab;
+
+    /// <summary>
+    /// The logic camera settings (driving, external, VR) and camera behaviours of the exercise's cameras.
+    /// </summary>
+    public LogicCameraSetting[] CameraSettings;
+
+    public TellaDor.Services.AWSCamera.AbstractCameraBehaviourData[] CameraBehaviours;
+
+    /// <summary>
+    /// Prefab of the camera of one rearview mirror (RearviewCameras), made for each mirror of the vehicle.
+    /// </summary>
+    public GameObject RearviewCameraPrefab;
+
     public override void InstallBindings()
     {
         InstallGlobalServices();
@@ -59,6 +83,62 @@ public class SimulatorInstaller : MonoInstaller
         InstallReplay();
         InstallHud();
         InstallTrainingManager();
+        InstallCameras();
+    }
+
+    /// <summary>
+    /// The exercise's cameras: the VR service (with the tracked devices' root), and out of the Training Manager's editor
+    /// (which has its own camera) the camera service (the instructor's PI/PO one on the instructor's station) with its
+    /// configurator, the camera system and its logic camera factory, the pivots, the rearview mirrors (none on the
+    /// instructor's station or in a replay, which has no mirror pivots of its own), the frame rate of the mirrors'
+    /// cameras, the culling (the Core culling manager in the scene, and the trees' and snow's) and the scene's VR service.
+    /// </summary>
+    private void InstallCameras()
+    {
+        Container.BindInterfacesTo<GlobalVRService>().AsSingle();
+        Container.Bind<GameObject>().WithId("TrackedDevices").FromInstance(new GameObject("TrackedDevices"));
+        if (SimulatorMode == Mode.TrainingManager)
+        {
+            return;
+        }
+
+        var cameraService = new GameObject("AWSCameraService");
+        cameraService.AddComponent<AWSCameraConfigurator>();
+        if (SimulatorMode == Mode.Instructor)
+        {
+            Container.BindInterfacesTo<AWSPIPOCameraService>().FromNewComponentOn(cameraService).AsSingle();
+        }
+        else
+        {
+            Container.BindInterfacesTo<AWSCameraService>().FromNewComponentOn(cameraService).AsSingle();
+        }
+
+        Container.Bind<IAWSCameraSystem>().To<AWSCameraSystem>().AsSingle();
+        Container.Bind<IFactory<LogicCameraSetting, CamParams, ILogicCamera>>().FromMethod(context =>
+            new LogicCameraFactory(context.Container, LogicCameraPrefab, context.Container.Resolve<IGlobalVRService>())).AsSingle();
+        Container.Bind<GameObject>().WithId("environmentCameraTemplate").FromInstance(EnvironmentCameraPrefab);
+        Container.Bind<GameObject>().WithId("globalCameraTemplate").FromInstance(GlobalCameraPrefab);
+        Container.Bind<LogicCameraSetting[]>().FromInstance(CameraSettings);
+        Container.Bind<TellaDor.Services.AWSCamera.AbstractCameraBehaviourData[]>().FromInstance(CameraBehaviours);
+        Container.Bind<PivotHandler>().AsSingle();
+        Container.DeclareSignal<TrainingManager.Signals.CameraSliderZoom>();
+        Container.DeclareSignal<TrainingManager.Signals.CameraEnableMovement>();
+
+        if (SimulatorMode == Mode.Instructor || SimulatorMode == Mode.Replay)
+        {
+            Container.BindInterfacesTo<DummyRearviewService>().AsSingle();
+        }
+        else
+        {
+            Container.BindInterfacesTo<RearviewService>().AsSingle();
+            Container.Bind<RearviewCameras>().FromComponentInNewPrefab(RearviewCameraPrefab).AsTransient();
+        }
+
+        Container.BindInterfacesTo<FrameRateService>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.Bind<Core.CullingSystem.CullingManager>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.BindInterfacesTo<CullingService>().AsSingle();
+        Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
+        Container.BindInterfacesTo<SceneVRService>().AsSingle();
     }
 
     /// <summary>
@@ -122,6 +202,10 @@ public class SimulatorInstaller : MonoInstaller
         if (SimulatorMode == Mode.TrainingManager)
         {
             order.Remove(typeof(TellaDor.Services.Telemetry.ITelemetryService));
+            foreach (var camera in ServicesInitializationList.CameraSceneServices)
+            {
+                order.Remove(camera);
+            }
         }
 
         return order;
@@ -242,7 +326,6 @@ public class SimulatorInstaller : MonoInstaller
         InputInstaller.Install(Container, globalServices);
         Container.Bind<IEventHUB>().To<EventHUB>().AsSingle();
         Container.Bind<IPOFactory>().To<POFactory>().AsSingle();
-        Container.Bind<IGlobalVRService>().To<DummyGlobalVRService>().AsSingle();
         Container.BindInterfacesAndSelfTo<PseudoZallavikGUIService>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<VehicleDatabaseService>().FromComponentInNewPrefab(VehicleDatabasePrefab).AsSingle();
         Container.BindInterfacesTo<SimNetworkManager>().FromComponentInNewPrefab(NetworkManagerPrefab).AsSingle();

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Zenject;
+using AWSCamera = TellaDor.Services.AWSCamera;
 
 namespace Legacy.Culling
 {

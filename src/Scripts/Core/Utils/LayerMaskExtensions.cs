@@ -11,7 +11,7 @@ public static class LayerMaskExtensions
     /// <param name="mask">The layer mask.</param>
     /// <param name="layer">The layer number.</param>
     /// <returns><c>true</c> if the mask holds the layer.</returns>
-    public static bool IsLayerInLayerMask(LayerMask mask, int layer)
+    public static bool IsLayerInLayerMask(this LayerMask mask, int layer)
     {
         if (layer < 0 || layer > 31)
         {

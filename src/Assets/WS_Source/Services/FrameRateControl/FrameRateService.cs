@@ -136,6 +136,7 @@ public class FrameRateService : MonoService, IFrameRateService
             return;
         }
         _camerasToRender = new List<Camera>();
+        StartCoroutine(UpdateCameras());
         IsServiceReady = true;
 
         if (OnServiceReady != null)

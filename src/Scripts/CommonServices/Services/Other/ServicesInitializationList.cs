@@ -31,6 +31,7 @@ namespace TellaDor.Services
             {typeof (IFingerprintService)},
             {typeof (IBundleService)},
             {typeof (IGlobalSceneryService)},
+            {typeof (VR.IGlobalVRService)},
             {typeof (IGlobalCameraService)},
             {typeof (IGUIService)},
             {typeof (IInputService)},
@@ -61,9 +62,26 @@ namespace TellaDor.Services
             {typeof (ISpawnPointService)},
             {typeof (VehicleDynamics.IVehicleService)},
             {typeof (IStatefulGOsService)},
+            {typeof (IAWSCameraService)},
+            {typeof (IRearviewService)},
+            {typeof (IFrameRateService)},
+            {typeof (ICullingService)},
+            {typeof (VR.ISceneVRService)},
             {typeof (IRecordService)},
             {typeof (ISceneReplayService)},
             {typeof (Telemetry.ITelemetryService)},
+        };
+
+        /// <summary>
+        /// The camera services of the scene order, which the Training Manager's editor, with a camera of its own, has not.
+        /// </summary>
+        public static readonly List<Type> CameraSceneServices = new List<Type>()
+        {
+            {typeof (IAWSCameraService)},
+            {typeof (IRearviewService)},
+            {typeof (IFrameRateService)},
+            {typeof (ICullingService)},
+            {typeof (VR.ISceneVRService)},
         };
 
         /// <summary>

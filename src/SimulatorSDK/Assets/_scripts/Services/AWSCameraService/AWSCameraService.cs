@@ -112,7 +112,7 @@ namespace TellaDor.Services
         
         protected virtual void InitializeSettingsAndBehaviours()
         {
-            if (ObjectUtil.IsNotNull(_vehicleService.StaticInfo.CameraSettings))
+            if (_vehicleService != null && _vehicleService.StaticInfo != null && ObjectUtil.IsNotNull(_vehicleService.StaticInfo.CameraSettings))
             {
                 if (_vehicleService.StaticInfo.CameraSettings.CameraSettings.Count > 0)
                 {

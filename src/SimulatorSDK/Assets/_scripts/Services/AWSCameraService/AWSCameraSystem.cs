@@ -32,9 +32,15 @@ namespace TellaDor.Services
             }
         }
 
+        /// <summary>
+        /// Makes the camera and lays out its cameras for the setting, now that they are active (while the factory
+        /// injected it, its prefab was not).
+        /// </summary>
         public ILogicCamera CreateCamera(LogicCameraSetting setting, CamParams camParams)
         {
-            return _cameraFactory.Create(setting, camParams);
+            ILogicCamera camera = _cameraFactory.Create(setting, camParams);
+            camera.ChangeRenderMode(setting, null);
+            return camera;
         }
 
         public void ChangeBehaviour(ILogicCamera camera, ICameraBehaviourData behaviour)
@@ -55,7 +61,7 @@ namespace TellaDor.Services
 
         public void ChangeRenderMode(ILogicCamera camera, LogicCameraSetting setting)
         {
-            if (setting == null || camera.Setting == setting)
+            if (setting == null)
             {
                 return;
             }

@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using System.Linq;
+using TellaDor.HUD;
+using TellaDor.Services;
+using TellaDor.Services.AWSCamera;
+using UnityEngine;
+using UnityEngine.UI;
+using VehicleDynamics;
+using Xunit;
+using Engine = UnityEngine.StandIn.Engine;
+
+namespace Program.Tests
+{
+    public class CameraTests
+    {
+        [Fact]
+        public void TheDrivingCameraHangsFromTheDriversHeadOverThreeScreensAndFollowsTheVehicle()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var cameras = player.Container.Resolve<IAWSCameraService>();
+            var vehicles = player.Container.Resolve<IVehicleService>();
+            var head = vehicles.MainVehicle.GetComponentInVehicle<CameraPivotDescritor>().transform.GetChild(0);
+            var camera = cameras.MainLogicCamera;
+
+            Assert.Same(head.gameObject, cameras.CurrentPivot);
+            Assert.Same(head, camera.CameraGameObject.transform.parent);
+            Assert.Equal("SIM_DRIVER", camera.CameraGameObject.GetComponent<PlayMakerFSM>().ActiveStateName);
+            Assert.Equal(new[] { 1, 0, 2 }, camera.EnvironmentCameras.Select(c => c.targetDisplay));
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(2);
+            Assert.Equal(head.position, camera.CameraGameObject.transform.position);
+            Assert.True(Vector3.Distance(new Vector3(200f, 0f, 50f), head.position) < 5f);
+        }
+
+        [Fact]
+        public void TheCameraKeysSwitchBetweenTheExternalPivotsAndTheDriversView()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var cameras = player.Container.Resolve<IAWSCameraService>();
+            var camera = cameras.MainLogicCamera;
+            var fsm = camera.CameraGameObject.GetComponent<PlayMakerFSM>();
+
+            Tap(KeyCode.Tab);
+            Assert.Equal("ExternalBehind", cameras.CurrentPivot.name);
+            Assert.Equal("PARENT", fsm.ActiveStateName);
+            Assert.Equal(0, Assert.Single(Active(camera.EnvironmentCameras)).targetDisplay);
+            Tap(KeyCode.Tab);
+            Assert.Equal("ExternalAhead", cameras.CurrentPivot.name);
+            Assert.Same(cameras.CurrentPivot.transform, camera.CameraGameObject.transform.parent);
+
+            Tap(KeyCode.C);
+            Assert.Same(cameras.NextPivot(PIVOT_TYPE.DRIVING).gameObject, cameras.CurrentPivot);
+            Assert.Equal("SIM_DRIVER", fsm.ActiveStateName);
+            Assert.Equal(3, Active(camera.EnvironmentCameras).Count());
+        }
+
+        [Fact]
+        public void EachMirrorRendersFromItsPivotIntoItsGlassAndTheTraineeAdjustsTheOneHePicks()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var rearviews = player.Container.Resolve<IRearviewService>();
+            var vehicle = player.Container.Resolve<IVehicleService>().MainVehicle;
+            var glasses = vehicle.GetComponentInVehicle<VehicleRearviewsDescriptor>();
+            var mirrors = rearviews.GetRearviewCameras();
+
+            Assert.Equal(2, mirrors.Count);
+            foreach (var mirror in mirrors)
+            {
+                var descriptor = mirror.GetComponentInParent<RearviewDescriptor>();
+                Assert.Equal(descriptor.transform.position, mirror.transform.position);
+                Assert.Contains(mirror.targetTexture, glasses.rearviews);
+                Assert.Equal(30f, mirror.fieldOfView);
+            }
+
+            var left = mirrors.Single(m => m.GetComponentInParent<RearviewDescriptor>().name == "RearviewLeft");
+            var rest = left.transform.localRotation;
+            Tap(KeyCode.M);
+            Input.SetKey(KeyCode.RightArrow, true);
+            Engine.Run(30);
+            Assert.False(player.Container.Resolve<IInputService>().GetButton(RewiredActions.Camera_HeadRight));
+            Input.SetKey(KeyCode.RightArrow, false);
+            Assert.NotEqual(rest, left.transform.localRotation);
+
+            bool? switchedOn = null;
+            rearviews.OnLeftSwitched += on => switchedOn = on;
+            rearviews.SwitchLeftRearviews(false);
+            Assert.False(switchedOn);
+            Assert.Equal(1f, vehicle.GetComponentInVehicle<SelectionRearviewsDescriptor>().rearviewsObjects[0].sharedMaterial.GetFloat("_State"));
+        }
+
+        [Fact]
+        public void TheMirrorsRenderEveryThirdFrameOnTheirOwnDisplaysWhileTheDrivingCamerasRenderEveryFrame()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var mirrors = player.Container.Resolve<IRearviewService>().GetRearviewCameras();
+            var driving = player.Container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras[1];
+            var renders = new Dictionary<Camera, int>();
+            Camera.CameraCallback count = c => renders[c] = renders.TryGetValue(c, out var n) ? n + 1 : 1;
+            Engine.Run(6);
+            Camera.onPostRender += count;
+            try
+            {
+                Engine.Run(6);
+            }
+            finally
+            {
+                Camera.onPostRender -= count;
+            }
+
+            Assert.Equal(new[] { 1, 2 }, mirrors.Select(m => m.targetDisplay).OrderBy(d => d));
+            Assert.All(mirrors, m => Assert.Equal(2, renders[m]));
+            Assert.Equal(6, renders[driving]);
+        }
+
+        [Fact]
+        public void TheBlindSpotWarningLightsInTheMirrorOfTheSideWhereAVehicleIsAndBlinksRedWithThatBlinker()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var truck = player.Container.Resolve<IVehicleService>().MainVehicle;
+            var bus = player.Container.Resolve<IDataBusService>();
+            var panels = Object.FindObjectsOfType<IG_RearviewPanelHandler>();
+            var left = panels.Single(p => !p.isRightRearview);
+            var right = panels.Single(p => p.isRightRearview);
+            Assert.False(left.BlindSpotImage.gameObject.activeSelf);
+
+            // What the engine's and the lights' bus writers tell.
+            bus.Write(DataBusKey.EngineRunning, true);
+            Assert.True(left.BlindSpotImage.gameObject.activeSelf);
+            Assert.Equal(HUDDefaultConstants.GreenColor, left.BlindSpotImage.color);
+
+            var car = new GameObject("Car").AddComponent<BoxCollider>();
+            car.size = new Vector3(1.8f, 1.5f, 4.5f);
+            car.transform.position = truck.Transform.position - truck.Transform.right * 3f + Vector3.up;
+            Engine.Run(2);
+            Assert.Equal(HUDDefaultConstants.OrangeColor, left.BlindSpotImage.color);
+            Assert.Equal(HUDDefaultConstants.GreenColor, right.BlindSpotImage.color);
+
+            bus.Write(DataBusKey.LeftBlinkerLights, true);
+            Engine.Run(2);
+            Assert.Equal(HUDDefaultConstants.RedColor, left.BlindSpotImage.color);
+        }
+
+        private static IEnumerable<Camera> Active(Camera[] cameras)
+        {
+            return cameras.Where(c => c.gameObject.activeInHierarchy);
+        }
+
+        private static void Tap(KeyCode key)
+        {
+            Input.SetKey(key, true);
+            Engine.Run(2);
+            Input.SetKey(key, false);
+            Engine.Run(2);
+        }
+    }
+}
