@@ -25,9 +25,9 @@ namespace Host
     /// global layers, the logic camera settings (driving: three cameras over the three screens; external and VR: one)
     /// and camera behaviours, the mirrors' camera and their configurations (Resources/RearviewsConfigurations), the VR
     /// tracked devices (Resources/TrackedDevices); on the vehicles the head of the driving camera pivot (its Pivot), the
-    /// external camera pivots, the two side mirrors with their glasses, selection meshes and blind spot panel, and the
-    /// blind spot sensor points; in Testland the scenery's data, a tunnel, lampposts with culling spheres, trees and a
-    /// snow surface.
+    /// external camera pivots, the two side mirrors with their glasses, selection meshes and blind spot panel, the
+    /// blind spot sensor points and the steering wheel that the VR calibration places; in Testland the scenery's data, a
+    /// tunnel, lampposts with culling spheres, trees and a snow surface.
     /// </summary>
     public static class CameraPrefabs
     {
@@ -58,6 +58,7 @@ namespace Host
                     DrivingPivot(motor);
                     Mirrors(motor, canvas);
                     BlindSpotPoints(motor.perceptionPrefab.prefab, Size(motor));
+                    SteeringWheel(motor.model3DPrefab.prefab, Size(motor));
                     Networked(motor.model3DPrefab.prefab);
                 }
 
@@ -147,6 +148,7 @@ namespace Host
             new GameObject("Cameras").transform.SetParent(camera.transform, false);
             new GameObject("Canvas").AddComponent<Canvas>().transform.SetParent(camera.transform, false);
             var vrHud = new GameObject("VRHudCamera").AddComponent<Camera>();
+            vrHud.cullingMask = LayerMask.GetMask("UI");
             vrHud.transform.SetParent(camera.transform, false);
             new GameObject("HudPivot").transform.SetParent(vrHud.transform, false);
             Set(camera.AddComponent<LogicCamera>(), "_VRHudCameraForBothEyes", vrHud);
@@ -413,6 +415,14 @@ namespace Host
         #endregion
 
         #region VR
+
+        /// <summary>
+        /// The steering wheel before the driver: a cockpit piece that the VR calibration lines up with the real one.
+        /// </summary>
+        private static void SteeringWheel(GameObject model, Vector3 size)
+        {
+            Child(model, "SteeringWheel", new Vector3(-size.x * 0.2f, size.y * 0.6f, size.z * 0.38f)).gameObject.AddComponent<CalibrableObject>().piece = CalibrableObject.CalibrablePiece.Wheel;
+        }
 
         /// <summary>
         /// The tracked devices of the VR rig: the two base stations, which the VR service shows for debugging.

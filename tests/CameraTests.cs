@@ -1,13 +1,18 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Core.CullingSystem;
+using Rewired;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
+using TellaDor.Services.VR;
 using UnityEngine;
 using UnityEngine.UI;
 using VehicleDynamics;
 using Xunit;
 using Engine = UnityEngine.StandIn.Engine;
+using IMGUIPass = UnityEngine.StandIn.IMGUIPass;
 
 namespace Program.Tests
 {
@@ -139,6 +144,107 @@ namespace Program.Tests
             bus.Write(DataBusKey.LeftBlinkerLights, true);
             Engine.Run(2);
             Assert.Equal(HUDDefaultConstants.RedColor, left.BlindSpotImage.color);
+        }
+
+        [Fact]
+        public void TheCullingSpheresSwitchTheirObjectsWithTheDistanceToTheCameraAndOffOutOfItsView()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var camera = player.Container.Resolve<IAWSCameraService>().MainLogicCamera;
+            var near = GameObject.Find("TestlandLamppostNear");
+            var far = GameObject.Find("TestlandLamppostFar");
+            Engine.Run(3);
+
+            Assert.All(camera.EnvironmentCameras, c => Assert.Equal(CullingCamera.OverrideDistance.Scriptable, c.GetComponent<CullingCamera>().overrideMode));
+            Assert.Equal(LodLevel.Near, near.GetComponent<CullingSphere>().CurrentCullingStatus.lodLevel);
+            Assert.True(near.GetComponent<MeshRenderer>().enabled);
+            Assert.Equal(LodLevel.MidFar, far.GetComponent<CullingSphere>().CurrentCullingStatus.lodLevel);
+            Assert.False(far.GetComponent<MeshRenderer>().enabled);
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(3);
+            Assert.False(near.GetComponent<CullingSphere>().CurrentCullingStatus.isFrustumVisible);
+            Assert.False(near.GetComponent<MeshRenderer>().enabled);
+        }
+
+        [Fact]
+        public void TheTreesAndTheSnowAreCulledForTheDrivingCamerasOnceTheyHaveSettledOnTheirPivot()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var legacy = player.Container.Resolve<Legacy.Culling.CullingManager>();
+            var snow = Object.FindObjectOfType<DeformableSurface>();
+            Engine.Run(80);
+
+            Assert.True(GameObject.Find("TestlandTreeAhead").GetComponent<MeshRenderer>().enabled);
+            Assert.False(GameObject.Find("TestlandTreeBehind").GetComponent<MeshRenderer>().enabled);
+            Assert.Contains(snow, legacy.CurrentDeformableSurfaces());
+
+            // At spawn point 2 the snow is too far, and the tree behind is in the view of the right mirror.
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(80);
+            Assert.True(GameObject.Find("TestlandTreeBehind").GetComponent<MeshRenderer>().enabled);
+            Assert.False(snow.gameObject.activeSelf);
+            Assert.DoesNotContain(snow, legacy.CurrentDeformableSurfaces());
+        }
+
+        [Fact]
+        public void TheCameraGoesUnderTheRoofAtTheTunnelsMouthAndOutWhenTheVehicleRespawns()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var spawner = player.Container.Resolve<IVehicleSpawnerService>();
+            var camera = (LogicCamera)player.Container.Resolve<IAWSCameraService>().MainLogicCamera;
+            var mouth = GameObject.Find("TestlandTunnelEntrance").transform.position;
+            var heading = Quaternion.Euler(0f, 90f, 0f);
+            var before = new Vector3(200f, 0f, 50f);
+            spawner.RequestSpawnAt(before, heading);
+            Engine.Run(1);
+            var head = camera.transform.position;
+            spawner.RequestSpawnAt(before + new Vector3(mouth.x - head.x, 0f, mouth.z - head.z), heading);
+            Engine.Run(3);
+            Assert.True(camera.PerceptionController.IsRoofed);
+
+            spawner.RequestSpawnAt(1);
+            Engine.Run(3);
+            Assert.False(camera.PerceptionController.IsRoofed);
+        }
+
+        [Fact]
+        public void WithoutAHeadsetTheCalibrationWindowFindsNoControllerAndSavesTheCockpitPiecesWhereTheyAre()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var vr = player.Container.Resolve<IGlobalVRService>();
+            var wheel = player.Container.Resolve<IVehicleService>().MainVehicle.GetComponentInVehicle<CalibrableObject>();
+            var calibration = Path.Combine(Application.dataPath, "..", "Temp", "calibration.vrc");
+            Assert.False(vr.IsVR());
+            Assert.False(((LogicCamera)player.Container.Resolve<IAWSCameraService>().MainLogicCamera).VRHudCamera.enabled);
+            Assert.False(Object.FindObjectsOfType<Transform>(true).Single(t => t.name == "TrackedDevices(Clone)").gameObject.activeSelf);
+
+            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
+            onGui.SetButtonValue("ProfilingWindow", true);
+            Engine.Run(2);
+            onGui.SetButtonValue("ProfilingWindow", false);
+            Directory.CreateDirectory(Path.GetDirectoryName(calibration));
+            try
+            {
+                foreach (var click in new[] { "Others", "VRCalibration", "Calibrate Wheel" })
+                {
+                    IMGUIPass.Click(click);
+                    Engine.Run(2);
+                }
+
+                Assert.Contains("Error: There are 0 controllers connected. There must be only one.", IMGUIPass.Drawn);
+                IMGUIPass.Click("Stop Calibration");
+                Engine.Run(2);
+                wheel.transform.localPosition += Vector3.up * 0.1f;
+                IMGUIPass.Click("Save Current Calibration");
+                Engine.Run(2);
+                vr.LoadCalibration();
+                Assert.Equal(wheel.transform.localPosition, vr.GetCalibratedPosition(CalibrableObject.CalibrablePiece.Wheel));
+            }
+            finally
+            {
+                File.Delete(calibration);
+            }
         }
 
         private static IEnumerable<Camera> Active(Camera[] cameras)
