@@ -22,7 +22,7 @@ namespace Host
     /// The cameras' Unity assets in their plainest working form: the screens of the product (three screens, the centre
     /// one on the main display, the HUD on the centre one; one for both eyes in VR), the trainee's logic camera (its
     /// behaviours' FSM: the camera hangs from its pivot, or flies free in 3D or 2D), the cameras of its environment and
-    /// global layers, the logic camera settings (driving: three cameras over the three screens; external and VR: one)
+    /// global layers, the instructor's screen of camera buttons, the logic camera settings (driving: three cameras over the three screens; external and VR: one)
     /// and camera behaviours, the mirrors' camera and their configurations (Resources/RearviewsConfigurations), the VR
     /// tracked devices (Resources/TrackedDevices); on the vehicles the head of the driving camera pivot (its Pivot), the
     /// external camera pivots, the two side mirrors with their glasses, selection meshes and blind spot panel, the
@@ -51,6 +51,7 @@ namespace Host
                 installer.RearviewCameraPrefab = RearviewCamera();
                 Resources.Register("RearviewsConfigurations", RearviewsConfiguration());
                 TrackedDevices();
+                InstructorScreen();
 
                 var canvas = RearviewCanvas();
                 foreach (var motor in vehicles.MotorVehicles)
@@ -235,6 +236,44 @@ namespace Host
             data.name = behaviour + "BehaviourData";
             data.Behaviour = behaviour;
             return data;
+        }
+
+        #endregion
+
+        #region Instructor
+
+        /// <summary>
+        /// The instructor's in-game screen (InGamePIScreen): its camera buttons show on the instructor's panel (PI) the
+        /// trainee's driving or next external camera, the instructor's own next external camera or the free camera, one
+        /// shows the trainee's driving camera on the second monitor (PO), and a toggle clones the view on both.
+        /// </summary>
+        private static void InstructorScreen()
+        {
+            var screen = Resources.CreatePrefab("InGamePIScreen");
+            screen.AddComponent<RectTransform>();
+            screen.AddComponent<CanvasGroup>();
+            screen.AddComponent<HSCR_InGamePIScreen>();
+            CameraButton(screen, "StudentDrivingCamera", CAMERA_TYPES.DRIVING_CAMERA, true, APPLY_ON_CAMERA.PI_CAMERA);
+            CameraButton(screen, "StudentExternalCamera", CAMERA_TYPES.EXTERNAL_CAMERA, true, APPLY_ON_CAMERA.PI_CAMERA);
+            CameraButton(screen, "InstructorExternalCamera", CAMERA_TYPES.EXTERNAL_CAMERA, false, APPLY_ON_CAMERA.PI_CAMERA);
+            CameraButton(screen, "FreeCamera", CAMERA_TYPES.FREE_CAMERA, false, APPLY_ON_CAMERA.PI_CAMERA);
+            CameraButton(screen, "StudentDrivingCameraOnPO", CAMERA_TYPES.DRIVING_CAMERA, true, APPLY_ON_CAMERA.PO_CAMERA);
+            var clone = CameraButton(screen, "CloneView", CAMERA_TYPES.DRIVING_CAMERA, false, APPLY_ON_CAMERA.BOTH);
+            clone.IsCloneButton = true;
+            UnityEngine.Object.DestroyImmediate(clone.GetComponent<Button>());
+            clone.gameObject.AddComponent<Toggle>();
+        }
+
+        private static HDES_PI_CameraButton CameraButton(GameObject screen, string name, CAMERA_TYPES type, bool student, APPLY_ON_CAMERA applyOn)
+        {
+            var button = Child(screen, name, Vector3.zero).gameObject;
+            button.AddComponent<RectTransform>();
+            button.AddComponent<Button>();
+            var descriptor = button.AddComponent<HDES_PI_CameraButton>();
+            descriptor.CameraButtonType = type;
+            descriptor.ShowStudentCamera = student;
+            descriptor.ApplyOnCamera = applyOn;
+            return descriptor;
         }
 
         #endregion

@@ -9,8 +9,8 @@ namespace Host
     /// itself on the LAN (discovery): waiting in its main menu, in simulation while its exercise runs; once the exercise
     /// has been finalized (the instructor has left) its network node stops. The instructor station lists the
     /// simulators that announce themselves, joins the one chosen (its session button sends CONNECT), loads the
-    /// simulator's exercise and follows it until it ends or the simulator goes ("gDisconnected"), then leaves the
-    /// session and lists the simulators again.
+    /// simulator's exercise and follows it (on its in-game screen, with its camera buttons) until it ends or the
+    /// simulator goes ("gDisconnected"), then leaves the session and lists the simulators again.
     /// </summary>
     public static class NetworkFsm
     {
@@ -39,7 +39,7 @@ namespace Host
             fsm.AddTransition("PILoadExercise", "LOADED", "PIStartExercise");
             fsm.AddState("PIStartExercise", new StartExerciseAction { startExerciseEvent = FsmEvent.GetFsmEvent("STARTED") });
             fsm.AddTransition("PIStartExercise", "STARTED", InstructorExercise);
-            fsm.AddState(InstructorExercise);
+            fsm.AddState(InstructorExercise, new ChangeScreenAction { screenName = "InGamePIScreen" });
             fsm.AddTransition(InstructorExercise, SimulatorFsm.ExerciseEnd, "PIFinalizeExercise");
             fsm.AddTransition(InstructorExercise, Disconnected, "PIFinalizeExercise");
             fsm.AddState("PIFinalizeExercise", new OrchestratorFinalizeExerciseAction());

@@ -12,12 +12,14 @@ using Host;
 using CustomController = Rewired.CustomController;
 using ReInput = Rewired.ReInput;
 using TellaDor.Configuration;
+using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Orchestrator.Plugins;
 using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Networking;
 using UnityEngine.StandIn;
 using Xunit;
@@ -142,6 +144,22 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void TheInstructorsCameraButtonsShowItsCamerasOnItsPanelAndCloneTheViewOnTheSecondMonitor()
+        {
+            int port = FreePort();
+            StartSimulator(port);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.Equal("PI SIM_DRIVER ActrosCameraPivotHead, PO SIM_DRIVER ActrosCameraPivotHead", instructor.Call<string>(nameof(Cameras)));
+            Assert.Equal("PI PARENT ExternalBehind, PO SIM_DRIVER ActrosCameraPivotHead", instructor.Call<string>(nameof(ClickCameraButton), "InstructorExternalCamera"));
+            Assert.Equal("PI FREE , PO SIM_DRIVER ActrosCameraPivotHead", instructor.Call<string>(nameof(ClickCameraButton), "FreeCamera"));
+            Assert.Equal("PI FREE_2D , PO SIM_DRIVER ActrosCameraPivotHead", instructor.Call<string>(nameof(FreeCameraIn2D)));
+            instructor.Call<string>(nameof(ClickCameraButton), "CloneView");
+            Assert.Equal("PI PARENT ExternalAhead, PO PARENT ExternalAhead", instructor.Call<string>(nameof(ClickCameraButton), "InstructorExternalCamera"));
+        }
+
         private static Player StartSimulator(int port)
         {
             var simulator = BehindTheChecks.LoadExercise(null, Mode.Simulation, Overrides(port));
@@ -229,6 +247,39 @@ namespace Program.Tests
         {
             float value;
             return instructor.Container.Resolve<IGlobalTelemetryService>().TryGetValue(TelemetryId.GetTelemetryById(id), out value) ? value : (float?)null;
+        }
+
+        /// <summary>Where the instructor's panel (PI) and second monitor (PO) cameras are: their behaviour and pivot.</summary>
+        private static string Cameras(Player instructor)
+        {
+            var cameras = instructor.Container.Resolve<IAWSPIPOCameraService>();
+            return "PI " + Camera(cameras.PILogicCamera) + ", PO " + Camera(cameras.POLogicCamera);
+        }
+
+        private static string Camera(ILogicCamera camera)
+        {
+            if (camera == null) return "null";
+            var parent = camera.CameraGameObject.transform.parent;
+            return camera.CameraGameObject.GetComponent<PlayMakerFSM>().ActiveStateName + " " + (parent == null ? string.Empty : parent.name);
+        }
+
+        /// <summary>A click on a button of the instructor's in-game screen (what the event system sends to its click handlers).</summary>
+        private static string ClickCameraButton(Player instructor, string name)
+        {
+            var button = UnityEngine.Object.FindObjectsOfType<HCOM_PI_CameraButton>().Single(b => b.name == name).gameObject;
+            foreach (var handler in button.GetComponents<IPointerClickHandler>())
+            {
+                handler.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+            }
+
+            return Cameras(instructor);
+        }
+
+        /// <summary>The free camera's 2D mode (the signal of the camera's 2D mode button).</summary>
+        private static string FreeCameraIn2D(Player instructor)
+        {
+            instructor.Container.Resolve<TrainingManager.Signals.Camera2DModeSignal>().Fire();
+            return Cameras(instructor);
         }
 
         private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();

@@ -75,6 +75,30 @@ namespace UnityEngine
     {
         public bool useGUILayout { get; set; } = true;
 
+        // Unity makes a script's copy as a new instance with the serialized fields of the original: the fields that
+        // are not serialized (of the project's scripts, not of these stand-ins) keep what the new instance's own
+        // initializers give them.
+        internal override Object CloneObject()
+        {
+            var clone = base.CloneObject();
+            object fresh = null;
+            for (var type = GetType(); type != null && type.Assembly != typeof(MonoBehaviour).Assembly; type = type.BaseType)
+            {
+                foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (Serializer.IsSerialized(f))
+                    {
+                        continue;
+                    }
+
+                    fresh = fresh ?? Activator.CreateInstance(GetType(), true);
+                    f.SetValue(clone, f.GetValue(fresh));
+                }
+            }
+
+            return clone;
+        }
+
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null) throw new NullReferenceException("routine is null");

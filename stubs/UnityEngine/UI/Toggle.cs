@@ -1,10 +1,12 @@
 // Stand-in for Unity's UI Toggle: an on/off Selectable that raises onValueChanged when isOn changes (a toggle of
-// a ToggleGroup switches the others of the group off).
+// a ToggleGroup switches the others of the group off); a left click (or submit) while active and interactable
+// switches it.
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Toggle : Selectable
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [System.Serializable]
         public class ToggleEvent : UnityEvent<bool> { }
@@ -33,6 +35,19 @@ namespace UnityEngine.UI
         }
 
         public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
+            InternalToggle();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
+
+        private void InternalToggle()
+        {
+            if (isActiveAndEnabled && IsInteractable()) isOn = !isOn;
+        }
 
         private void Set(bool value, bool notify)
         {

@@ -87,16 +87,17 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
-    /// The exercise's cameras: the VR service (with the tracked devices' root), and out of the Training Manager's editor
-    /// (which has its own camera) the camera service (the instructor's PI/PO one on the instructor's station) with its
+    /// The exercise's cameras: the VR services (the global one with the tracked devices' root, and the scene's), and out
+    /// of the Training Manager's editor (which has its own camera) the camera service (the instructor's PI/PO one on the instructor's station) with its
     /// configurator, the camera system and its logic camera factory, the pivots, the rearview mirrors (none on the
     /// instructor's station or in a replay, which has no mirror pivots of its own), the frame rate of the mirrors'
-    /// cameras, the culling (the Core culling manager in the scene, and the trees' and snow's) and the scene's VR service.
+    /// cameras and the culling (the Core culling manager in the scene, and the trees' and snow's).
     /// </summary>
     private void InstallCameras()
     {
         Container.BindInterfacesTo<GlobalVRService>().AsSingle();
         Container.Bind<GameObject>().WithId("TrackedDevices").FromInstance(new GameObject("TrackedDevices"));
+        Container.BindInterfacesTo<SceneVRService>().AsSingle();
         if (SimulatorMode == Mode.TrainingManager)
         {
             return;
@@ -138,7 +139,6 @@ public class SimulatorInstaller : MonoInstaller
         Container.Bind<Core.CullingSystem.CullingManager>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<CullingService>().AsSingle();
         Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
-        Container.BindInterfacesTo<SceneVRService>().AsSingle();
     }
 
     /// <summary>

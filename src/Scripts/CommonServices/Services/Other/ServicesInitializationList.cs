@@ -81,7 +81,6 @@ namespace TellaDor.Services
             {typeof (IRearviewService)},
             {typeof (IFrameRateService)},
             {typeof (ICullingService)},
-            {typeof (VR.ISceneVRService)},
         };
 
         /// <summary>
