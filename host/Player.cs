@@ -138,6 +138,7 @@ namespace Host
             new GameObject("DustCloud").AddComponent<DustCloudEnvironment>().transform.SetParent(environmentInstaller.settings._envEvents.transform);
             context.Installers.Add(environmentInstaller);
             ReplayPrefabs.Build(installers, context, vehicleDatabase.GetComponent<VehiclePiecesCollection>());
+            CameraPrefabs.Build(simulatorInstaller, vehicleDatabase.GetComponent<VehiclePiecesCollection>());
             SceneContext.ExtraBindingsInstallMethod = extraBindings;
             context.Install();
             Container = context.Container;
@@ -189,12 +190,7 @@ namespace Host
         /// </summary>
         private static void BuildPrefabs(IConfiguration configuration)
         {
-            var screens = ScriptableObject.CreateInstance<ScreensConfiguration>();
-            screens.screens.Add(new ScreenConfiguration { screenPosition = ScreenConfiguration.ScreenPosition.Center, displayIndex = 0, resolution = new Vector2(1920, 1080) });
-            Resources.Register(configuration.ProductModel.ScreenConfigurations, screens);
-            var hud = ScriptableObject.CreateInstance<HudScreenConfiguration>();
-            hud.hudPositions.Add(ScreenConfiguration.ScreenPosition.Center);
-            Resources.Register(configuration.ProductModel.HudPositionConfiguration, hud);
+            CameraPrefabs.BuildScreens(configuration);
 
             var fsmName = configuration.ProductModel.ProductSimulatorFsmPrefabName;
             if (string.IsNullOrEmpty(fsmName))

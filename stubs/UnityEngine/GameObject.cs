@@ -90,7 +90,7 @@ namespace UnityEngine
         /// A new component, as the engine makes it: through its parameterless constructor, or, for a script that declares
         /// only constructors with parameters, without one (the constructor of the nearest base class that has one runs).
         /// </summary>
-        static Component NewComponent(Type componentType)
+        internal static Component NewComponent(Type componentType)
         {
             const BindingFlags Constructors = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
             if (componentType.GetConstructor(Constructors, null, Type.EmptyTypes, null) != null)

@@ -23,6 +23,9 @@ namespace UnityEngine.SceneManagement
     {
         static readonly List<Scene> loaded = new List<Scene> { new Scene { name = "Boot" } };
 
+        // A new start holds the boot scene only.
+        internal static void Reset() => loaded.RemoveRange(1, loaded.Count - 1);
+
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
         public static event Action<Scene, Scene> activeSceneChanged;
