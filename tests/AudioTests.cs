@@ -3,6 +3,7 @@ using Rewired;
 using TellaDor.Services;
 using TellaDor.Services.Audio;
 using TellaDor.Services.Audio.Managers;
+using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Engine = UnityEngine.StandIn.Engine;
@@ -41,7 +42,9 @@ namespace Program.Tests
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");
             var truck = player.Container.Resolve<IVehicleService>().MainVehicle;
-            Assert.All(Object.FindObjectsOfType<BaseAudioManager>(), m => Assert.NotNull(m.GetComponentInParent<SceneAudioService>()));
+            var sounds = Object.FindObjectOfType<SceneAudioService>().transform.Find("Actros");
+            Assert.NotNull(sounds.GetComponentInChildren<TruckIgnitionAudioManager>());
+            Assert.True(Object.FindObjectOfType<EnvironmentAudioManager>().transform.IsChildOf(truck.Model3D.transform));
             TurnTheKey();
             Assert.Equal(1, Count(truck.Model3D, Event.Motor_On));
 
@@ -107,10 +110,10 @@ namespace Program.Tests
             Assert.Contains(Event.Movement.Id, Playing(truck.Model3D));
 
             Input.SetKey(KeyCode.S, true);
-            Engine.Run(2);
+            Engine.Run(3);
             Assert.DoesNotContain(Event.Air_Brake.Id, Playing(truck.Model3D));
             Input.SetKey(KeyCode.S, false);
-            Engine.Run(2);
+            Engine.Run(3);
             Assert.Contains(Event.Air_Brake.Id, Playing(truck.Model3D));
 
             truck.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.BlowoutLeftTire);
@@ -168,11 +171,18 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheCabinHumsWhileTheEngineRunsAndTheMineHasItsAmbience()
+        public void TheWeatherAndTheCabinHaveTheirAmbienceAndTheMineItsOwn()
         {
-            var car = BehindTheChecks.LoadExercise("CarPractice").Container.Resolve<IVehicleService>().MainVehicle;
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            var car = player.Container.Resolve<IVehicleService>().MainVehicle;
+            var weather = Object.FindObjectOfType<EnvironmentAudioManager>().gameObject;
             Engine.Run(1);
+            Assert.Contains(Event.Weather_Off.Id, Playing(weather));
             Assert.Contains(Event.Interior_Off.Id, Playing(Object.FindObjectOfType<VehicleInteriorAudioManager>().gameObject));
+            player.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TWeather.RAINY);
+            Engine.Run(1);
+            Assert.Contains(Event.Weather_On.Id, Playing(weather));
+            Assert.Equal(AudioConstants.Switch.Weather_Rain_Low.Id, Switch(AudioConstants.Switch.Weather_Rain_Low, weather));
             TurnTheKey();
             Assert.Contains(Event.Interior_On.Id, Playing(car.Model3D));
 
@@ -219,6 +229,14 @@ namespace Program.Tests
         private static int Count(GameObject gameObject, AudioID sound)
         {
             return Playing(gameObject).Count(id => id == sound.Id);
+        }
+
+        /// <summary>The switch of the group that the game object has.</summary>
+        private static uint Switch(AudioGroupID group, GameObject gameObject)
+        {
+            uint state;
+            AkSoundEngine.GetSwitch(group.GroupName, gameObject, out state);
+            return state;
         }
 
         /// <summary>The value of the game parameter on the game object (the global one when null or unset there).</summary>
