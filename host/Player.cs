@@ -136,6 +136,7 @@ namespace Host
             environmentInstaller.settings._envEvents = Resources.CreatePrefab("EnvEvents");
             new GameObject("DustCloud").AddComponent<DustCloudEnvironment>().transform.SetParent(environmentInstaller.settings._envEvents.transform);
             context.Installers.Add(environmentInstaller);
+            TrafficScene.Build(environmentInstaller.scenesData);
             ReplayPrefabs.Build(installers, context, vehicleDatabase.GetComponent<VehiclePiecesCollection>());
             SceneContext.ExtraBindingsInstallMethod = extraBindings;
             context.Install();

@@ -245,6 +245,7 @@ namespace Host
             fsm.AddTransition("Run", "TIME_END", "End");
             fsm.AddTransition("Run", "ESCAPE", "End");
             prefab.AddComponent<FsmInjector>();
+            TrafficScene.AddPassengersFsm(prefab);
         }
 
         /// <summary>The screen of the GUI shown in a state, with the screen data of a variable.</summary>

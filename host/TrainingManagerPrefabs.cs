@@ -13,7 +13,6 @@ using TrainingManager.UI;
 using TrainingManager.Utils;
 using UIWidgets;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using UnityEngine.Video;
@@ -26,9 +25,9 @@ namespace Host
     /// working form: the scene service that builds and runs a .tm exercise (a Resources prefab, bound when the start runs
     /// one) and, in its mode, the exercise editor: its scene services' prefabs (the editor with the items it places, its
     /// camera and its FSM, the traffic lanes' overlay), its scene (the input on the map, the runtime scripts' panel, the
-    /// add-item panel, the script check dialog), the scenery's traffic network that its overlay draws, and the menu in
-    /// which the instructor creates an exercise (the wizard of its parameters, evaluation, title and description, time and
-    /// goals, and the dialogs of its locutions and goals). The editor shows its menu once the global services are ready,
+    /// add-item panel, the script check dialog), and the menu in which the instructor creates an exercise (the wizard of its
+    /// parameters, evaluation, title and description, time and goals, and the dialogs of its locutions and goals). The
+    /// scenery's traffic network that its overlay draws is Testland's (TrafficScene). The editor shows its menu once the global services are ready,
     /// as its own scene would be loaded after the boot: the menu's lists come from them.
     /// </summary>
     public static class TrainingManagerPrefabs
@@ -55,11 +54,9 @@ namespace Host
                 Engine.BuildingAsset = building;
             }
 
-            SceneManager.sceneLoaded -= AddTrafficNetwork;
             if (mode == Mode.TrainingManager)
             {
                 AddEditorScene(container);
-                SceneManager.sceneLoaded += AddTrafficNetwork;
                 container.Resolve<GlobalOrchestratorFromList>().OnInitializationComplete += () => ShowMenu(container, menu);
             }
         }
@@ -158,28 +155,6 @@ namespace Host
 
             container.InjectGameObject(scene);
             scene.SetActive(true);
-        }
-
-        /// <summary>
-        /// What the Testland scenery holds for the editor's overlay: its data, with the traffic network of its main road
-        /// (one lane each way), whose spawner waits for its owner to fill it.
-        /// </summary>
-        private static void AddTrafficNetwork(Scene scene, LoadSceneMode mode)
-        {
-            if (scene.name != "Testland")
-            {
-                return;
-            }
-
-            var data = new GameObject("TestlandSceneryData").AddComponent<SceneryData>();
-            data.trafficSpawner = Child(data.gameObject, "TrafficSpawner").AddComponent<SMKTrafficSpawner>();
-            data.trafficSpawner.initializeOnStart = false;
-            data.trafficSpawner.manager = data.gameObject.AddComponent<TSMainManager>();
-            data.trafficSpawner.manager.lanes = new[]
-            {
-                new TSLaneInfo { conectorA = new Vector3(-3f, 0f, -200f), conectorB = new Vector3(-3f, 0f, 200f), laneWidth = 3.5f, maxSpeed = 50f, vehicleType = TSLaneInfo.VehicleType.Light },
-                new TSLaneInfo { conectorA = new Vector3(3f, 0f, 200f), conectorB = new Vector3(3f, 0f, -200f), laneWidth = 3.5f, maxSpeed = 50f, vehicleType = TSLaneInfo.VehicleType.Light },
-            };
         }
 
         private static FieldInfo Field(object target, string field)

@@ -126,6 +126,16 @@ namespace Host
                 new DoorsHandler.DoorDescriptor { animator = Child(bus.Model, "FrontDoor", new Vector3(1.2f, 1.2f, 5.2f)).gameObject.AddComponent<Animator>() },
                 new DoorsHandler.DoorDescriptor { animator = Child(bus.Model, "MiddleDoor", new Vector3(1.2f, 1.2f, 0.5f)).gameObject.AddComponent<Animator>() }
             };
+
+            // The passengers' seats, and the perception's consciousness, where the bus stops it nears are perceived.
+            bus.Model.AddComponent<TellaDor.Services.Passengers.PlaceManager>();
+            for (int i = 0; i < 4; i++)
+            {
+                var seat = Child(bus.Model, "Seat" + i, new Vector3(i % 2 == 0 ? -0.7f : 0.7f, 1.2f, 2f - 1.2f * (i / 2))).gameObject;
+                Set(seat.AddComponent<TellaDor.Services.Passengers.Place>(), "pose", TellaDor.Services.Passengers.Pose.SitDown);
+            }
+
+            bus.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
         }
 
         /// <summary>TOYOTA_HILUX: a 4x4 pickup (transfer case, differential lock, inclinometer) with snow chains.</summary>

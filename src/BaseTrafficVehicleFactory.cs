@@ -55,27 +55,27 @@ namespace VehicleFactory
 
 		#region PROTECTED
 
-		/// <summary>Root piece, injected before anything is put under it.</summary>
+		/// <summary>Root piece (the creation service has injected it before anything is put under it).</summary>
 		protected GameObject InstantiateRoot()
 		{
 			GameObject root = vehicle.RootPrefab.Get<GameObject>();
 			root.name = vehicle.Id.ToString();
-			container.InjectGameObject(root);
 			return root;
 		}
 
-		/// <summary>Physics piece, injected before it is put under the root.</summary>
+		/// <summary>Physics piece (the creation service has injected it before it is put under the root).</summary>
 		protected GameObject InstantiatePhysics()
 		{
-			GameObject physics = vehicle.PhysicsPrefab.Get<GameObject>();
-			container.InjectGameObject(physics);
-			return physics;
+			return vehicle.PhysicsPrefab.Get<GameObject>();
 		}
 
-		/// <summary>3D model piece; the caller injects it once it is under the root.</summary>
+		/// <summary>3D model piece, dressed up by its descriptors' creators (its lights, dust and minimap icon); the caller
+		/// injects it once it is under the root.</summary>
 		protected GameObject InstantiateGraphics()
 		{
-			return vehicle.Model3DPrefab.Get<GameObject>();
+			GameObject graphics = vehicle.Model3DPrefab.Get<GameObject>();
+			CreatorTemplates.Instantiate(graphics, TellaDor.SimulatorModes.Mode.Simulation);
+			return graphics;
 		}
 
 		#endregion PROTECTED

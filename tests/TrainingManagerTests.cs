@@ -175,10 +175,10 @@ namespace Program.Tests
             player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
             Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
 
-            // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes are drawn.
+            // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes and their connectors are drawn.
             var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
             Assert.Equal("Fly2D", camera.ActiveStateName);
-            Assert.Equal(2, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
+            Assert.Equal(6, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
 
             var editorScene = (TrainingManagerEditorSceneService)player.Container.Resolve<ITrainingManagerEditorSceneService>();
             var addItem = Object.FindObjectOfType<AddItemController>();

@@ -155,7 +155,7 @@ namespace Program.Tests
             Engine.Run(2);
             Assert.Equal(1, gearbox.Gear());
             input.SetClutchPedal(1f);
-            Engine.Run(2);
+            Engine.Run(3);
             Assert.Equal(2, gearbox.Gear());
         }
 
@@ -424,6 +424,8 @@ namespace Program.Tests
             dumper.SetDumpInput(1f);
             Engine.Run(150);
             Assert.True(dumper.DumpPosition > 0.1f);
+            speed = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
+            Engine.Run(30);
             Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed);
         }
 

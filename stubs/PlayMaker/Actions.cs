@@ -1,6 +1,6 @@
 // Stand-in for PlayMaker's built-in actions (namespace HutongGames.PlayMaker.Actions, which src imports): the small
-// working ones a host puts in an FSM: Wait (sends an event after some seconds), NextFrameEvent, SendEvent and
-// ApplicationQuit.
+// working ones a host puts in an FSM: Wait (sends an event after some seconds), NextFrameEvent, SendEvent,
+// ApplicationQuit and MoveTowards.
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -89,6 +89,48 @@ namespace HutongGames.PlayMaker.Actions
         {
             Fsm.Event(eventTarget, sendEvent);
             Finish();
+        }
+    }
+}
+
+namespace HutongGames.PlayMaker.Actions
+{
+    [ActionCategory("Transform")]
+    [Tooltip("Moves a GameObject towards a target position at a top speed; sends the finish event once it is within the finish distance.")]
+    public class MoveTowards : FsmStateAction
+    {
+        [RequiredField]
+        public FsmOwnerDefault gameObject;
+        public FsmGameObject targetObject;
+        public FsmVector3 targetPosition;
+        public FsmBool ignoreVertical;
+        public FsmFloat maxSpeed = 10f;
+        public FsmFloat finishDistance = 1f;
+        public FsmEvent finishEvent;
+
+        public override void Reset()
+        {
+            gameObject = null;
+            targetObject = null;
+            targetPosition = null;
+            ignoreVertical = null;
+            maxSpeed = 10f;
+            finishDistance = 1f;
+            finishEvent = null;
+        }
+
+        public override void OnUpdate()
+        {
+            var go = Fsm.GetOwnerDefaultTarget(gameObject);
+            if (go == null) return;
+            var target = targetObject != null && targetObject.Value != null ? targetObject.Value.transform.position : targetPosition.Value;
+            if (ignoreVertical != null && ignoreVertical.Value) target.y = go.transform.position.y;
+            var toTarget = target - go.transform.position;
+            float step = maxSpeed.Value * Time.deltaTime;
+            go.transform.position = toTarget.magnitude <= step ? target : go.transform.position + toTarget.normalized * step;
+            if (Vector3.Distance(go.transform.position, target) > finishDistance.Value) return;
+            Finish();
+            Fsm.Event(finishEvent);
         }
     }
 }

@@ -59,6 +59,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallReplay();
         InstallHud();
         InstallTrainingManager();
+        InstallTraffic();
     }
 
     /// <summary>
@@ -122,9 +123,68 @@ public class SimulatorInstaller : MonoInstaller
         if (SimulatorMode == Mode.TrainingManager)
         {
             order.Remove(typeof(TellaDor.Services.Telemetry.ITelemetryService));
+            order.Remove(typeof(VehicleFactory.ITrafficVehicleFactoryService));
+        }
+
+        if (!HasPassengers())
+        {
+            order.Remove(typeof(IPassengerFactoryService));
+            order.Remove(typeof(IPassengersService));
+        }
+
+        if (!ProductHasTraffic(configuration))
+        {
+            order.Remove(typeof(VehicleFactory.ITrafficVehicleFactoryService));
+            order.Remove(typeof(ITrafficService));
         }
 
         return order;
+    }
+
+    /// <summary>
+    /// The traffic: the factory of the traffic cars and the service that fills the scenery's lanes with them, runs its
+    /// traffic lights and tells where the trainee's vehicle is on the lanes (the do-nothing FakeTrafficService, left out of
+    /// the scene order, where none of the product's sceneries has traffic; in its mode the Training Manager's editor only
+    /// draws the lanes, see InstallTrainingManager). Where the simulator runs the exercise, the passengers of the bus: the
+    /// pool of their bodies and the service that runs the bus stops and their boarding and unboarding.
+    /// </summary>
+    private void InstallTraffic()
+    {
+        if (SimulatorMode == Mode.TrainingManager)
+        {
+            return;
+        }
+
+        Container.BindInterfacesTo<TrafficVehicleFactoryService>().FromComponentInNewPrefabResource("Traffic/TrafficVehicleFactoryService").AsSingle();
+        Container.Bind<ITrafficService>().FromMethod(context => ProductHasTraffic(context.Container.Resolve<IConfiguration>())
+            ? (ITrafficService)context.Container.InstantiateComponentOnNewGameObject<TrafficService>()
+            : new FakeTrafficService()).AsSingle();
+        Container.Bind<ISceneService>().To<ITrafficService>().FromResolve();
+        Container.BindFactory<EncapsulateColliderUtility, TrafficService.ColliderFactory>().FromNewComponentOnNewGameObject();
+        Container.BindFactory<SMKTrafficPlayerFinder, TrafficService.PlayerFinderFactory>().FromNewComponentOnNewGameObject();
+        if (HasPassengers())
+        {
+            Container.BindInterfacesTo<PassengerFactoryService>().FromComponentInNewPrefabResource("Passengers/PassengerFactoryService").AsSingle();
+            Container.BindInterfacesTo<PassengersService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+    }
+
+    /// <summary>
+    /// The passengers run where the simulator runs the exercise: not on the instructor's station, in a replay or in the
+    /// Training Manager's editor.
+    /// </summary>
+    private bool HasPassengers()
+    {
+        return SimulatorMode != Mode.Instructor && SimulatorMode != Mode.Replay && SimulatorMode != Mode.TrainingManager;
+    }
+
+    /// <summary>
+    /// Some scenery of the product has traffic (its SCENARIO parameter's hasTraffic).
+    /// </summary>
+    private static bool ProductHasTraffic(IConfiguration configuration)
+    {
+        var scenario = configuration.SimulationParametersDB.GetParamByID("SCENARIO");
+        return scenario != null && scenario.Values.Any(value => value.HasTraffic == "1");
     }
 
     /// <summary>

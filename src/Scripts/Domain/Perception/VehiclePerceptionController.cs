@@ -5,13 +5,17 @@ using Perception.Sensor;
 using Perception.Stimulus;
 using TellaDor.Services.Passengers;
 using UnityEngine;
+using VehicleDynamics;
+using Zenject;
 
 namespace Perception
 {
     /// <summary>
     /// The perception piece of a user vehicle. It reads what the vehicle's ConsciousnessController has perceived
     /// (road, priority signals, traffic vehicles, reserved nodes, sight entities) and the bus stop sensor, and runs
-    /// the blind spot and parking sensors itself with ray casts from the sensor points placed on the prefab.
+    /// the blind spot and parking sensors itself with ray casts from the sensor points placed on the prefab. With a
+    /// consciousness it perceives the bus stops in its bus stop sensor's range (their areas, tagged BusStop), for the
+    /// sensor to tell which one is ahead.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
@@ -52,8 +56,12 @@ namespace Perception
         [SerializeField]
         private float powerLineCheckHeight = 15f;
 
-        private ConsciousnessController consciousness;
+        [Header("Bus stops")]
+        [SerializeField]
         private BusStopSensor busStopSensor;
+
+        private ConsciousnessController consciousness;
+        private bool sensingBusStops;
         private Rigidbody vehicleRigidbody;
         private bool inEmergencyArea;
 
@@ -124,7 +132,6 @@ namespace Perception
         private void Awake()
         {
             consciousness = GetComponentInChildren<ConsciousnessController>(true);
-            busStopSensor = GetComponentInChildren<BusStopSensor>(true);
             vehicleRigidbody = GetComponentInParent<Rigidbody>();
 
             if (busStopSensor != null)
@@ -136,8 +143,28 @@ namespace Perception
             }
         }
 
+        [Inject]
+        private void InitBusStopSensor(IVehicleService vehicleService)
+        {
+            var mind = GetComponentInChildren<ConsciousnessController>(true);
+            if (mind == null || busStopSensor == null)
+            {
+                return;
+            }
+
+            mind.Init();
+            busStopSensor.Init(mind.GetBusStopStimuli(), vehicleService);
+            sensingBusStops = true;
+        }
+
         private void Update()
         {
+            if (sensingBusStops)
+            {
+                PerceiveBusStops();
+                busStopSensor.Update();
+            }
+
             if (consciousness != null)
             {
                 if (roadSensorEnabled) UpdateRoad();
@@ -147,6 +174,19 @@ namespace Perception
 
             UpdateBlindSpot();
             UpdateParkingSensor();
+        }
+
+        /// <summary>Each bus stop area in the sensor's range is a stimulus of its distance to the vehicle.</summary>
+        private void PerceiveBusStops()
+        {
+            foreach (var area in Physics.OverlapSphere(transform.position, busStopSensor.maxDistance, 1 << LayerMask.NameToLayer("P_Obstacle"), QueryTriggerInteraction.Collide))
+            {
+                var multiTag = area.GetComponent<MultiTag>();
+                if (multiTag != null && multiTag.ContainsTag(Tags.BusStop))
+                {
+                    consciousness.RefreshStimulus(new BusStopStimulus(area.transform, Vector3.Distance(transform.position, area.transform.position)));
+                }
+            }
         }
 
         /// <summary>The vehicle's wheels went onto or off an expansion joint (called by the bridge triggers).</summary>

@@ -23,16 +23,9 @@ namespace VehicleDynamics
         /// <summary>Centre of the front face of the vehicle, in vehicle space.</summary>
         public Vector3 LocalFrontPosition => new Vector3(localBounds.center.x, localBounds.center.y, localBounds.max.z);
 
-        /// <summary>World box around the vehicle as it stands now.</summary>
-        public Bounds Bounds
-        {
-            get
-            {
-                var world = new Bounds(vehicleTransform.TransformPoint(localBounds.center), Vector3.zero);
-                foreach (var corner in Corners(localBounds)) world.Encapsulate(vehicleTransform.TransformPoint(corner));
-                return world;
-            }
-        }
+        /// <summary>Box around the vehicle in its own space (its transform's), as CheckStopPosition tests it against a
+        /// bus stop's area.</summary>
+        public Bounds Bounds => localBounds;
 
         private void Measure(VehicleBase vehicle, LayerMask layerMask)
         {

@@ -61,6 +61,10 @@ namespace TellaDor.Services
             {typeof (ISpawnPointService)},
             {typeof (VehicleDynamics.IVehicleService)},
             {typeof (IStatefulGOsService)},
+            {typeof (VehicleFactory.ITrafficVehicleFactoryService)},
+            {typeof (ITrafficService)},
+            {typeof (IPassengerFactoryService)},
+            {typeof (IPassengersService)},
             {typeof (IRecordService)},
             {typeof (ISceneReplayService)},
             {typeof (Telemetry.ITelemetryService)},
@@ -76,13 +80,13 @@ namespace TellaDor.Services
         };
 
         /// <summary>
-        /// The scene order of the Training Manager's editor (its mode): its camera over the scenery, the scenery's traffic
-        /// lanes, then the editor's scene service, which moves that camera and places the exercise's items.
+        /// The scene order of the Training Manager's editor (its mode): the scenery's traffic lanes (the usual order's traffic
+        /// service), its camera over the scenery, then the editor's scene service, which moves that camera and places the
+        /// exercise's items.
         /// </summary>
         public static readonly List<Type> TrainingManagerEditorSceneInitializationOrder = new List<Type>(SceneInitializationOrder)
         {
             {typeof (IAWSCameraService)},
-            {typeof (ITrafficService)},
             {typeof (ITrainingManagerEditorSceneService)},
         };
     }

@@ -475,6 +475,7 @@ namespace TellaDor.Services
 
             _playerReservePoints.StopConnectorFound += OnStopConnectorFound;
             _playerReservePoints.TrafficLightFound += OnTrafficLightFound;
+            OnCompletedVehicleSpawned();
             StartCoroutine(FindVehicleBehind());
         }
 

@@ -1,0 +1,122 @@
+using System.Linq;
+using Host;
+using Rewired;
+using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
+using TellaDor.Services.Passengers;
+using UnityEngine;
+using UnityEngine.StandIn;
+using VehicleDynamics;
+using Xunit;
+using Engine = UnityEngine.StandIn.Engine;
+
+namespace Program.Tests
+{
+    public class TrafficTests
+    {
+        [Fact]
+        public void TrafficCarsDriveAlongTheScenerysLanesWithTheirLights()
+        {
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            var spawner = player.Container.Resolve<ITrafficService>().TrafficSpawner;
+            var cars = spawner.TrafficCars.Where(car => car.gameObject.activeInHierarchy).ToList();
+            Assert.Equal(4, cars.Count);
+            var start = cars.ToDictionary(car => car, car => car.transform.position);
+
+            Engine.Run(90);
+
+            foreach (var car in cars)
+            {
+                Assert.True(car.CarSpeed > 10f);
+                Assert.True(Vector3.Dot(car.transform.position - start[car], car.transform.forward) > 3f);
+                Assert.Contains(spawner.manager.lanes, lane => Mathf.Abs(lane.conectorA.x - car.transform.position.x) < 0.01f);
+            }
+
+            // By day the cars drive with their dipped lights off; at night they switch them on.
+            var chassis = cars.Select(car => car.GetComponent<JALTALORTrafficSimpleCar>().GraphicsDescriptor.ChasisRenderer).ToList();
+            Assert.All(chassis, renderer => Assert.Equal(0f, Property(renderer, TrafficScene.DipLightsProperty)));
+            player.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TDaytime.NIGHT);
+            Assert.All(chassis, renderer => Assert.Equal(8f, Property(renderer, TrafficScene.DipLightsProperty)));
+        }
+
+        [Fact]
+        public void TheDebugTrafficWindowSpawnsAnAmbulanceBehindAnAccidentAheadAndClearsTheTraffic()
+        {
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            var spawner = player.Container.Resolve<ITrafficService>().TrafficSpawner;
+            var vehicle = player.Container.Resolve<IVehicleService>().MainVehicle.Transform;
+            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
+            Press(onGui, "ProfilingWindow");
+            foreach (var click in new[] { "Services", "Traffic", "Emergency", "Accident" })
+            {
+                IMGUIPass.Click(click);
+                Engine.Run(1);
+            }
+
+            // The ambulance drives up behind the vehicle on its lane, its emergency lights flashing.
+            var ambulance = Object.FindObjectsOfType<SMKTrafficAI>().Single(car => car.name == "Ambulance");
+            Assert.True(ambulance.transform.position.z < vehicle.position.z - 40f && Mathf.Abs(ambulance.transform.position.x - vehicle.position.x) < 0.1f);
+            var lights = ambulance.GetComponent<JALTALORTrafficSimpleCar>().GraphicsDescriptor.ChasisRenderer;
+            var flashes = Enumerable.Range(0, 4).Select(i => { Engine.Run(24); return Property(lights, "_Emergency"); }).ToList();
+            Assert.Contains(8f, flashes);
+            Assert.Contains(0f, flashes);
+
+            // The accident lies on the lane ahead of the vehicle.
+            var crash = GameObject.Find("Crash(Clone)");
+            Assert.True(crash.transform.position.z > vehicle.position.z + 10f && Mathf.Abs(crash.transform.position.x - vehicle.position.x) < 0.1f);
+
+            // No traffic: the cars leave the road.
+            IMGUIPass.Click("Intensity: None");
+            Engine.Run(1);
+            Assert.DoesNotContain(spawner.TrafficCars, car => car.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void PassengersWaitAtTheStopBoardAndGetOffTheBusStandingThereWithADoorOpen()
+        {
+            var player = BehindTheChecks.LoadExercise("BusPractice");
+            var passengers = player.Container.Resolve<IPassengersService>();
+            var flow = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == TrafficScene.PassengersFsm);
+            var instructor = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
+
+            // The instructor asks for passengers to board at the next stop: they wait at the stop where the bus stands.
+            Press(instructor, "UploadRequestedByCommon");
+            Assert.Equal("Requested", flow.ActiveStateName);
+            Assert.True(Engine.RunUntil(() => passengers.GetSelectedBusStop() != null, 10));
+            var stop = passengers.GetSelectedBusStop();
+            Assert.All(stop.boardPassengers, spot => Assert.NotNull(spot.GetComponentInChildren<Passenger>()));
+
+            // The driver opens the door: they board, each to a seat.
+            var bus = player.Container.Resolve<IVehicleService>().MainVehicle;
+            bus.Dynamics.GetInteriorComponent<IDoorCollection>().ToogleMainDoor();
+            Engine.Run(2);
+            Assert.Equal("Boarding", flow.ActiveStateName);
+            Assert.True(Engine.RunUntil(() => flow.ActiveStateName == "Idle", 300));
+            var seats = bus.GetComponentInVehicle<PlaceManager>().Places;
+            Assert.Equal(3, seats.Count(seat => !seat.IsFree && seat.GetComponentInChildren<Passenger>() != null));
+
+            // One asks to stop: at this stop, with the door open, they get off to the stop's pavement.
+            Press(instructor, "StopRequestedByCommon");
+            Assert.True(Engine.RunUntil(() => flow.ActiveStateName == "Unboarding", 5));
+            Assert.True(Engine.RunUntil(() => flow.ActiveStateName == "Idle", 300));
+            Assert.All(seats, seat => Assert.True(seat.IsFree));
+            Assert.False(passengers.AnyRequest());
+        }
+
+        private static float Property(Renderer renderer, string property)
+        {
+            var block = new MaterialPropertyBlock();
+            renderer.GetPropertyBlock(block);
+            return block.GetFloat(property);
+        }
+
+        /// <summary>Presses the action for a frame, as the instructor station's button does.</summary>
+        private static void Press(CustomController controller, string action)
+        {
+            controller.SetButtonValue(action, true);
+            Engine.Run(1);
+            controller.SetButtonValue(action, false);
+            Engine.Run(1);
+        }
+    }
+}
