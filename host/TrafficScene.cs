@@ -20,12 +20,12 @@ namespace Host
     /// <summary>
     /// The traffic and the passengers of the exercises, in their plainest working form: the traffic cars' piece collections
     /// (a car and an ambulance: the root with its AI, navigator and simple car with its lights; the physics with its
-    /// wheels and collider; the model with its chassis renderer, whose shader properties are the lights) in the prefab of
-    /// the traffic vehicle factory service; the scenery presets' traffic (which cars and in which proportions); the
+    /// wheels and collider; the model with its chassis renderer, whose shader properties are the lights; and a pedestrian,
+    /// whose model's descriptor makes its body) in the prefab of the traffic vehicle factory service; the scenery presets' traffic (which cars and in which proportions); the
     /// passengers' bodies (with their hair and shirt pieces), the wheelchair and the passenger's logic (whose FSM walks it
     /// into and out of the bus) in the prefab of the passenger factory service; the exercise's bus stop FSM (from the
     /// bus-passengers actions); and what Testland holds: its traffic network (one lane each way, a traffic light half way,
-    /// turning at both ends), its spawner with the entities it spawns on request, and a bus stop at spawn point 1.
+    /// turning at both ends, and a pavement), its spawner with the entities it spawns on request, and a bus stop at spawn point 1.
     /// </summary>
     public static class TrafficScene
     {
@@ -57,6 +57,7 @@ namespace Host
                 {
                     TrafficVehicle(TrafficVehicleInfo.Id.Car, "TrafficCar", 50f, false),
                     TrafficVehicle(TrafficVehicleInfo.Id.Ambulance, "TrafficAmbulance", 70f, true),
+                    TrafficPedestrian(),
                 });
                 BuildPassengerFactory();
             }
@@ -72,7 +73,8 @@ namespace Host
                 Set(scenesData.Data[0], "_trafficSetting", traffic);
             }
 
-            traffic.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = TrafficVehicleInfo.Id.Car, Proportion = 100 });
+            traffic.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = TrafficVehicleInfo.Id.Car, Proportion = 75 });
+            traffic.VehiclesIds.Add(new TrafficSetting.AIVehicleProportion { Id = TrafficVehicleInfo.Id.Pedestrian, Proportion = 25 });
 
             // The project's physics layer of the obstacles the vehicles perceive (the bus stops' areas).
             LayerMask.SetLayerName(9, "P_Obstacle");
@@ -130,6 +132,32 @@ namespace Host
 
             var collection = new TrafficVehiclePieceCollection();
             Set(collection, "_id", id);
+            Set(collection, "_rootPrefab", Piece(root));
+            Set(collection, "_physicsPrefab", Piece(physics));
+            Set(collection, "_model3DPrefab", Piece(model));
+            return collection;
+        }
+
+        /// <summary>A pedestrian of the pavements: its root walks the pedestrians' lanes; its model's descriptor makes its
+        /// body, one of its meshes taken at random.</summary>
+        private static TrafficVehiclePieceCollection TrafficPedestrian()
+        {
+            var root = new GameObject("TrafficPedestrian");
+            var ai = root.AddComponent<SMKTrafficAI>();
+            ai.myVehicleType = TSLaneInfo.VehicleType.Pedestrians;
+            ai.MaxCarSpeed = 5f;
+            ai.acceleration = 5f;
+            root.AddComponent<SMKTrafficNavigator>();
+            var physics = new GameObject("TrafficPedestrianPhysics");
+            physics.AddComponent<CapsuleCollider>();
+            var model = new GameObject("TrafficPedestrianModel");
+            var mesh = new GameObject("PedestrianMesh");
+            mesh.AddComponent<NetworkIdentity>();
+            mesh.AddComponent<Animator>();
+            Set(model.AddComponent<SMKTrafficPedestrianGraphicsDescriptor>(), "_pedestrianMeshes", new List<GameObject> { mesh });
+
+            var collection = new TrafficVehiclePieceCollection();
+            Set(collection, "_id", TrafficVehicleInfo.Id.Pedestrian);
             Set(collection, "_rootPrefab", Piece(root));
             Set(collection, "_physicsPrefab", Piece(physics));
             Set(collection, "_model3DPrefab", Piece(model));
@@ -356,7 +384,8 @@ namespace Host
 
         /// <summary>
         /// The main road: lane 0 north (x = 0, the lane of spawn point 1) to the junction at z = 50, lane 1 north on from
-        /// it, lane 2 south (x = -4); each end of the road turns into the other way. Points every 5 m.
+        /// it, lane 2 south (x = -4); each end of the road turns into the other way. Lane 3 is the east pavement, for
+        /// pedestrians. Points every 5 m.
         /// </summary>
         private static TSMainManager TrafficNetwork()
         {
@@ -366,14 +395,17 @@ namespace Host
                 Lane(new Vector3(0f, 0f, -200f), new Vector3(0f, 0f, 50f), Connector(1, TSLaneConnector.Direction.Straight, new Vector3(0f, 0f, 50f), new Vector3(0f, 0f, 52.5f), new Vector3(0f, 0f, 55f))),
                 Lane(new Vector3(0f, 0f, 55f), new Vector3(0f, 0f, 200f), Connector(2, TSLaneConnector.Direction.Left, new Vector3(0f, 0f, 200f), new Vector3(-2f, 0f, 202f), new Vector3(-4f, 0f, 200f))),
                 Lane(new Vector3(-4f, 0f, 200f), new Vector3(-4f, 0f, -200f), Connector(0, TSLaneConnector.Direction.Left, new Vector3(-4f, 0f, -200f), new Vector3(-2f, 0f, -202f), new Vector3(0f, 0f, -200f))),
+                Lane(new Vector3(6f, 0f, -200f), new Vector3(6f, 0f, 200f)),
             };
+            manager.lanes[3].vehicleType = (TSLaneInfo.VehicleType)(1 << (int)TSLaneInfo.VehicleType.Pedestrians);
+            manager.lanes[3].maxSpeed = 5f;
             return manager;
         }
 
-        private static TSLaneInfo Lane(Vector3 from, Vector3 to, TSLaneConnector connector)
+        private static TSLaneInfo Lane(Vector3 from, Vector3 to, params TSLaneConnector[] connectors)
         {
             int count = Mathf.RoundToInt(Vector3.Distance(from, to) / 5f);
-            var lane = new TSLaneInfo { conectorA = from, conectorB = to, laneWidth = 3.5f, maxSpeed = 50f, connectors = new[] { connector } };
+            var lane = new TSLaneInfo { conectorA = from, conectorB = to, laneWidth = 3.5f, maxSpeed = 50f, connectors = connectors };
             lane.points = Enumerable.Range(0, count + 1).Select(i => new TSPoints(Vector3.Lerp(from, to, (float)i / count))).ToArray();
             lane.UpdateDistances();
             return lane;

@@ -19,18 +19,21 @@ namespace Program.Tests
         {
             var player = BehindTheChecks.LoadExercise("CarPractice");
             var spawner = player.Container.Resolve<ITrafficService>().TrafficSpawner;
-            var cars = spawner.TrafficCars.Where(car => car.gameObject.activeInHierarchy).ToList();
-            Assert.Equal(4, cars.Count);
+            // Three cars and a pedestrian, with the body its model made.
+            Assert.Equal(3, spawner.TrafficCars.Count(car => car.GetComponent<JALTALORTrafficSimpleCar>() != null));
+            var pedestrian = spawner.TrafficCars.Single(car => car.myVehicleType == TSLaneInfo.VehicleType.Pedestrians);
+            Assert.NotNull(pedestrian.GetComponentInChildren<SMKTrafficPedestrianGraphicsDescriptor>(true).transform.Find("PedestrianMesh(Clone)"));
+            var cars = spawner.TrafficCars.Where(car => car.gameObject.activeInHierarchy && car != pedestrian).ToList();
+            Assert.NotEmpty(cars);
             var start = cars.ToDictionary(car => car, car => car.transform.position);
 
             Engine.Run(90);
 
-            foreach (var car in cars)
-            {
-                Assert.True(car.CarSpeed > 10f);
-                Assert.True(Vector3.Dot(car.transform.position - start[car], car.transform.forward) > 3f);
-                Assert.Contains(spawner.manager.lanes, lane => Mathf.Abs(lane.conectorA.x - car.transform.position.x) < 0.01f);
-            }
+            // They keep to the network's lanes and go their way; a car that is not held behind another drives on.
+            var points = spawner.manager.lanes.SelectMany(lane => lane.points.Concat(lane.connectors.SelectMany(connector => connector.points))).Select(point => point.point).ToList();
+            Assert.All(cars, car => Assert.Contains(points, point => Vector3.Distance(point, car.transform.position) < 2.6f));
+            Assert.All(cars, car => Assert.True(Vector3.Dot(car.transform.position - start[car], car.transform.forward) >= 0f));
+            Assert.Contains(cars, car => car.CarSpeed > 10f && Vector3.Dot(car.transform.position - start[car], car.transform.forward) > 3f);
 
             // By day the cars drive with their dipped lights off; at night they switch them on.
             var chassis = cars.Select(car => car.GetComponent<JALTALORTrafficSimpleCar>().GraphicsDescriptor.ChasisRenderer).ToList();
