@@ -27,8 +27,8 @@ namespace Host
     /// camera and its FSM, the traffic lanes' overlay), its scene (the input on the map, the runtime scripts' panel, the
     /// add-item panel, the script check dialog), and the menu in which the instructor creates an exercise (the wizard of its
     /// parameters, evaluation, title and description, time and goals, and the dialogs of its locutions and goals). The
-    /// scenery's traffic network that its overlay draws is Testland's (TrafficScene). The editor shows its menu once the global services are ready,
-    /// as its own scene would be loaded after the boot: the menu's lists come from them.
+    /// scenery's traffic network that its overlay draws is Testland's (TrafficScene). The editor shows its menu once the
+    /// global services are ready, as its own scene would be loaded after the boot: the menu's lists come from them.
     /// </summary>
     public static class TrainingManagerPrefabs
     {

@@ -91,19 +91,14 @@ namespace HutongGames.PlayMaker.Actions
             Finish();
         }
     }
-}
 
-namespace HutongGames.PlayMaker.Actions
-{
     [ActionCategory("Transform")]
     [Tooltip("Moves a GameObject towards a target position at a top speed; sends the finish event once it is within the finish distance.")]
     public class MoveTowards : FsmStateAction
     {
         [RequiredField]
         public FsmOwnerDefault gameObject;
-        public FsmGameObject targetObject;
         public FsmVector3 targetPosition;
-        public FsmBool ignoreVertical;
         public FsmFloat maxSpeed = 10f;
         public FsmFloat finishDistance = 1f;
         public FsmEvent finishEvent;
@@ -111,9 +106,7 @@ namespace HutongGames.PlayMaker.Actions
         public override void Reset()
         {
             gameObject = null;
-            targetObject = null;
             targetPosition = null;
-            ignoreVertical = null;
             maxSpeed = 10f;
             finishDistance = 1f;
             finishEvent = null;
@@ -123,8 +116,7 @@ namespace HutongGames.PlayMaker.Actions
         {
             var go = Fsm.GetOwnerDefaultTarget(gameObject);
             if (go == null) return;
-            var target = targetObject != null && targetObject.Value != null ? targetObject.Value.transform.position : targetPosition.Value;
-            if (ignoreVertical != null && ignoreVertical.Value) target.y = go.transform.position.y;
+            var target = targetPosition.Value;
             var toTarget = target - go.transform.position;
             float step = maxSpeed.Value * Time.deltaTime;
             go.transform.position = toTarget.magnitude <= step ? target : go.transform.position + toTarget.normalized * step;

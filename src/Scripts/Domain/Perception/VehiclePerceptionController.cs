@@ -147,7 +147,7 @@ namespace Perception
         private void InitBusStopSensor(IVehicleService vehicleService)
         {
             var mind = GetComponentInChildren<ConsciousnessController>(true);
-            if (mind == null || busStopSensor == null)
+            if (mind == null)
             {
                 return;
             }
