@@ -1,6 +1,6 @@
 // Stand-in for PlayMaker's built-in actions (namespace HutongGames.PlayMaker.Actions, which src imports): the small
-// working ones a host puts in an FSM: Wait (sends an event after some seconds), NextFrameEvent, SendEvent and
-// ApplicationQuit.
+// working ones a host puts in an FSM: Wait (sends an event after some seconds), NextFrameEvent, SendEvent,
+// ApplicationQuit and MoveTowards.
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -89,6 +89,40 @@ namespace HutongGames.PlayMaker.Actions
         {
             Fsm.Event(eventTarget, sendEvent);
             Finish();
+        }
+    }
+
+    [ActionCategory("Transform")]
+    [Tooltip("Moves a GameObject towards a target position at a top speed; sends the finish event once it is within the finish distance.")]
+    public class MoveTowards : FsmStateAction
+    {
+        [RequiredField]
+        public FsmOwnerDefault gameObject;
+        public FsmVector3 targetPosition;
+        public FsmFloat maxSpeed = 10f;
+        public FsmFloat finishDistance = 1f;
+        public FsmEvent finishEvent;
+
+        public override void Reset()
+        {
+            gameObject = null;
+            targetPosition = null;
+            maxSpeed = 10f;
+            finishDistance = 1f;
+            finishEvent = null;
+        }
+
+        public override void OnUpdate()
+        {
+            var go = Fsm.GetOwnerDefaultTarget(gameObject);
+            if (go == null) return;
+            var target = targetPosition.Value;
+            var toTarget = target - go.transform.position;
+            float step = maxSpeed.Value * Time.deltaTime;
+            go.transform.position = toTarget.magnitude <= step ? target : go.transform.position + toTarget.normalized * step;
+            if (Vector3.Distance(go.transform.position, target) > finishDistance.Value) return;
+            Finish();
+            Fsm.Event(finishEvent);
         }
     }
 }
