@@ -4,8 +4,8 @@ using UnityEngine;
 namespace VehicleDynamics
 {
     /// <summary>
-    /// Collider of a moving part (a loading ramp, a shovel) that tells whether it is touching something other than its
-    /// own vehicle, and which transform the part's controller moves.
+    /// Collider of a moving part (a loading ramp, a shovel) that tells whether it is touching something solid (not a sensor's
+    /// trigger volume) other than its own vehicle, and which transform the part's controller moves.
     /// </summary>
     public class RampCollider : MonoBehaviour
     {
@@ -52,7 +52,7 @@ namespace VehicleDynamics
 
         private void Add(Collider other)
         {
-            if (other == null || other.transform.root == transform.root) return;
+            if (other == null || other.isTrigger || other.transform.root == transform.root) return;
             contacts.Add(other);
         }
     }

@@ -70,6 +70,10 @@ namespace TellaDor.Services
             {typeof (IFrameRateService)},
             {typeof (ICullingService)},
             {typeof (VR.ISceneVRService)},
+            {typeof (VehicleFactory.ITrafficVehicleFactoryService)},
+            {typeof (ITrafficService)},
+            {typeof (IPassengerFactoryService)},
+            {typeof (IPassengersService)},
             {typeof (ISceneAudioService)},
             {typeof (IRecordService)},
             {typeof (ISceneReplayService)},
@@ -100,13 +104,13 @@ namespace TellaDor.Services
         };
 
         /// <summary>
-        /// The scene order of the Training Manager's editor (its mode): its camera over the scenery, the scenery's traffic
-        /// lanes, then the editor's scene service, which moves that camera and places the exercise's items.
+        /// The scene order of the Training Manager's editor (its mode): the scenery's traffic lanes (the usual order's traffic
+        /// service), its camera over the scenery, then the editor's scene service, which moves that camera and places the
+        /// exercise's items.
         /// </summary>
         public static readonly List<Type> TrainingManagerEditorSceneInitializationOrder = new List<Type>(SceneInitializationOrder)
         {
             {typeof (IAWSCameraService)},
-            {typeof (ITrafficService)},
             {typeof (ITrainingManagerEditorSceneService)},
         };
     }
