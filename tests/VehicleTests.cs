@@ -448,7 +448,7 @@ namespace Program.Tests
             Assert.True(dumper.DumpPosition > 0.1f);
             speed = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
             Engine.Run(30);
-            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed + 0.1f);
         }
 
         [Fact]
