@@ -21,14 +21,14 @@ namespace Program.Tests
             BehindTheChecks.EnterCpf(player, "22222222222");
             BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
             var context = player.Container.Resolve<IContextService>();
-            Assert.Equal("60", context.OriginalExerciseParameteres["SESSION_TIME"]);
+            Assert.Equal("5", context.OriginalExerciseParameteres["SESSION_TIME"]);
             player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
             var session = SocratesServer.Sessions.Last();
             Assert.Equal("T-2", session.StudentID);
             Assert.True(player.SimulatorFsm.FsmVariables.FindFsmBool(SimulatorFsm.HeadTracking).Value);
 
-            BehindTheChecks.RunTo(player, SimulatorFsm.Results, 3600 + 600);
+            BehindTheChecks.RunTo(player, SimulatorFsm.Results, 300 + 600);
 
             Assert.True(session.Ended);
             Assert.Equal("10", context.GetVariableValue<string>("ExerciseCalification"));

@@ -50,7 +50,7 @@ namespace SMKsocratesCOMDLL
             new Exercise
             {
                 ID = "EX-1", Name = "Truck on the test track",
-                Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "WEATHER_TYPE", "SUNNY" }, { "SESSION_TIME", "60" } }
+                Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "WEATHER_TYPE", "SUNNY" }, { "SESSION_TIME", "5" } }
             },
         };
 
