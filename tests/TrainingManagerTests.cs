@@ -214,6 +214,8 @@ namespace Program.Tests
         /// <summary>The start's ./TrainingManager folder is the working directory's: each test has its own.</summary>
         private static void InTemporaryDirectory(Action test)
         {
+            // The persistent data path (the process's log) stays in the tests' own folder, whichever test runs first.
+            Assert.NotNull(UnityEngine.Application.persistentDataPath);
             var previous = Directory.GetCurrentDirectory();
             var temporary = Directory.CreateTempSubdirectory("tm-").FullName;
             Directory.SetCurrentDirectory(temporary);

@@ -50,6 +50,7 @@ namespace UnityEngine
             Engine.ComponentDestroyed(this);
             base.DestroyNow();
             go?.components.Remove(this);
+            Engine.Changed();
         }
     }
 

@@ -29,8 +29,14 @@ namespace UnityEngine.StandIn
         /// <summary>Raised at the end of each frame.</summary>
         public static event Action FrameEnded;
 
-        internal static void Register(GameObject go) => objects.Add(go);
-        internal static void Unregister(GameObject go) => objects.Remove(go);
+        internal static void Register(GameObject go) { objects.Add(go); Changed(); }
+        internal static void Unregister(GameObject go) { objects.Remove(go); Changed(); }
+
+        /// <summary>Counts the changes of what the scene holds: objects, their components, active and enabled states and
+        /// parents (what Object.FindObjectsOfType answers from).</summary>
+        internal static int SceneVersion { get; private set; }
+
+        internal static void Changed() => SceneVersion++;
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(o => !o.destroyed && !o.dormant).ToList();
 
         /// <summary>Destroys every scene object and resets time: a new, empty scene.</summary>
@@ -111,6 +117,7 @@ namespace UnityEngine.StandIn
 
         internal static void ActivationChanged(GameObject root, HashSet<Behaviour> before)
         {
+            Changed();
             var all = root.GetComponentsInChildren<Behaviour>(true);
             foreach (var b in all)
             {
@@ -140,6 +147,7 @@ namespace UnityEngine.StandIn
 
         internal static void EnabledChanged(Behaviour b)
         {
+            Changed();
             if (b.go == null || !b.go.activeInHierarchy) return;
             if (!awoken.Contains(b)) Awake(b);
             if (b.enabled) SendEnable(b);

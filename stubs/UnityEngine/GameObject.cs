@@ -74,6 +74,7 @@ namespace UnityEngine
             Serializer.FillDefaults(c);
             c.gameObject = this;
             components.Add(c);
+            Engine.Changed();
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
@@ -279,6 +280,7 @@ namespace UnityEngine
                 var cc = (Component)c.CloneObject();
                 cc.gameObject = copy;
                 copy.components.Add(cc);
+                Engine.Changed();
                 map[c] = cc;
             }
 
@@ -362,6 +364,7 @@ namespace UnityEngine
         internal void ActivateClone()
         {
             foreach (var g in Descendants(true).ToList()) g.dormant = false;
+            Engine.Changed();
             Engine.ActivationChanged(this, new HashSet<Behaviour>());
         }
     }

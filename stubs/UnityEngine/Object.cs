@@ -116,7 +116,27 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray();
         public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
 
+        // What the scene held at its last change, by type asked for (the engine counts the changes).
+        static readonly Dictionary<(Type, bool), Object[]> found = new Dictionary<(Type, bool), Object[]>();
+        static int foundVersion = -1;
+
         public static Object[] FindObjectsOfType(Type type, bool includeInactive)
+        {
+            if (foundVersion != Engine.SceneVersion)
+            {
+                found.Clear();
+                foundVersion = Engine.SceneVersion;
+            }
+
+            if (!found.TryGetValue((type, includeInactive), out var objects))
+            {
+                objects = found[(type, includeInactive)] = Find(type, includeInactive);
+            }
+
+            return (Object[])objects.Clone();
+        }
+
+        static Object[] Find(Type type, bool includeInactive)
         {
             var found = new List<Object>();
             foreach (var go in Engine.SceneObjects())

@@ -58,6 +58,7 @@ namespace UnityEngine
             parentTransform?.children.Remove(this);
             parentTransform = p;
             p?.children.Add(this);
+            StandIn.Engine.Changed();
             if (worldPositionStays)
             {
                 position = pos;

@@ -14,18 +14,20 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled)
+                .Select(c => (collider: c, body: c.attachedRigidbody, bounds: c.bounds)).ToList();
             var now = new HashSet<(Collider, Collider)>();
-            for (int i = 0; i < colliders.Count; i++)
+            foreach (var a in colliders.Where(c => c.collider.isTrigger))
             {
-                for (int j = i + 1; j < colliders.Count; j++)
+                foreach (var b in colliders)
                 {
-                    Collider a = colliders[i], b = colliders[j];
-                    if (!a.isTrigger && !b.isTrigger) continue;
-                    if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
-                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (Physics.GetIgnoreCollision(a, b) || Physics.GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
-                    if (a.bounds.Intersects(b.bounds)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
+                    // Each pair once: a trigger with every other collider, two triggers only in one order.
+                    if (b.collider == a.collider || (b.collider.isTrigger && b.collider.GetInstanceID() < a.collider.GetInstanceID())) continue;
+                    if (a.body == null && b.body == null) continue;
+                    if (a.body != null && a.body == b.body) continue;
+                    if (!a.bounds.Intersects(b.bounds)) continue;
+                    if (Physics.GetIgnoreCollision(a.collider, b.collider) || Physics.GetIgnoreLayerCollision(a.collider.gameObject.layer, b.collider.gameObject.layer)) continue;
+                    now.Add(a.collider.GetInstanceID() < b.collider.GetInstanceID() ? (a.collider, b.collider) : (b.collider, a.collider));
                 }
             }
 
