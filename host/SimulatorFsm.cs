@@ -102,7 +102,8 @@ namespace Host
             fsm.AddTransition("Configuration", Accept, LoginMenu);
             fsm.AddTransition("Configuration", Back, LoginMenu);
             fsm.AddState("ReadCPF", new NextFrameEvent { sendEvent = Event(Continue) });
-            fsm.AddTransition("ReadCPF", Continue, "Login");
+            fsm.AddTransition("ReadCPF", Continue, "ReadFingerprint");
+            AddFingerprint(fsm);
             fsm.AddState("Login", new LoginAction
             {
                 SuccessEvent = Event("MAIN_MENU"), LoginErrorEvent = Event(Error), ScheduledEvent = Event("SCHEDULED"),
@@ -213,6 +214,28 @@ namespace Host
             {
                 fsm.AddTransition(prefix + state, Error, ValidationError);
             }
+        }
+
+        /// <summary>
+        /// The trainee's fingerprint, read on the reader after the CPF and stored in the context, which the LMS's login
+        /// sends with the CPF; when no finger is read the login goes with the CPF alone, for the LMS to judge.
+        /// </summary>
+        private static void AddFingerprint(Fsm fsm)
+        {
+            var fir = new FsmString("FingerprintFIR");
+            var wsq = new FsmString("FingerprintWSQ");
+            var jpg = new FsmString("FingerprintJPG");
+            fsm.AddState("ReadFingerprint", new ReadFingerprintAction
+            {
+                EventSuccess = Event("FINGERPRINT_READ"), EventError = Event(Error), FingerprintFIR = fir, Fingerprint64WSQ = wsq, FingerprintBase64JPG = jpg,
+            });
+            fsm.AddTransition("ReadFingerprint", "FINGERPRINT_READ", "StudentFingerprint");
+            fsm.AddTransition("ReadFingerprint", Error, "Login");
+            fsm.AddState("StudentFingerprint", new SetContextFingerprintInfo
+            {
+                IsStudentFingerPrint = true, FingerprintTextFIR = fir, FingerprintBase64WSQ = wsq, FingerprintBase64JPG = jpg,
+            });
+            fsm.AddTransition("StudentFingerprint", FsmEvent.Finished.Name, "Login");
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using Host;
 using Rewired;
 using TellaDor.Services;
 using TellaDor.Services.Registry;
@@ -53,6 +54,25 @@ namespace Program.Tests
 
             Assert.False(working.Value);
             Assert.DoesNotContain(logged, line => line.StartsWith("Error"));
+        }
+
+        [Fact]
+        public void TheLoginReadsTheTraineesFingerAndWithNoFingerReadLogsInWithTheCpfAlone()
+        {
+            var player = BehindTheChecks.Boot();
+            var student = player.Container.Resolve<IContextService>().CurrentStudent;
+
+            var logged = Logged(() =>
+            {
+                BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+                BehindTheChecks.RunTo(player, "ReadFingerprint", 2);
+                Assert.True(RunUntil(() => player.SimulatorFsm.ActiveStateName != "ReadFingerprint"));
+                BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            });
+
+            Assert.Contains(logged, line => line.StartsWith("Error") && line.Contains("Fingerprint Reading Failed"));
+            Assert.True(string.IsNullOrEmpty(student.FingerprintTextFIR));
+            Assert.Equal("Ana Free", student.Name);
         }
 
         [Fact]
