@@ -73,6 +73,7 @@ namespace Host
             cpf.CPFConfirmReadEventName = SimulatorFsm.CpfRead;
             Label(login, "Title", "hud_login_title");
             FsmButton(login.GetComponentInChildren<HDES_LoginMenu>(true).configurationButton, "CONFIGURATION", "menu_configuration");
+            FsmButton(login.GetComponentInChildren<HDES_LoginMenu>(true).updateButton, SimulatorFsm.Update, "menu_update");
             var configuration = Screen<HSCR_ConfigurationScreen>("ConfigurationScreen", typeof(HDES_Configuration)).GetComponentInChildren<HDES_Configuration>(true);
             FsmButton(configuration.AcceptButton, SimulatorFsm.Accept, "menu_accept");
             FsmButton(configuration.CancelButton, SimulatorFsm.Back, "menu_back");

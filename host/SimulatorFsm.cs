@@ -22,6 +22,7 @@ namespace Host
         public const string Exit = "EXIT";
         public const string CpfRead = "CPF_READ";
         public const string ExerciseEnd = "EXERCISE_END";
+        public const string Update = "UPDATE";
 
         // States of the simulator FSM
         public const string ValidationError = "ValidationError";
@@ -98,6 +99,8 @@ namespace Host
             fsm.AddState(LoginMenu, Screen("LoginScreen", cpfScreenData));
             fsm.AddTransition(LoginMenu, CpfRead, "ReadCPF");
             fsm.AddTransition(LoginMenu, "CONFIGURATION", "Configuration");
+            fsm.AddTransition(LoginMenu, Update, "LaunchUpdate");
+            fsm.AddState("LaunchUpdate", new LaunchUpdateAction());
             fsm.AddState("Configuration", Screen("ConfigurationScreen"));
             fsm.AddTransition("Configuration", Accept, LoginMenu);
             fsm.AddTransition("Configuration", Back, LoginMenu);

@@ -54,6 +54,18 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheLoginMenusUpdateButtonHandsOverToTheUpdaterAndQuits()
+        {
+            var player = BehindTheChecks.Boot();
+            BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
+
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Update);
+
+            Assert.True(player.Run(2));
+            Assert.Equal("LaunchUpdate", player.SimulatorFsm.ActiveStateName);
+        }
+
+        [Fact]
         public void WithoutTheLmsTheInteropAnswersFromItsFilesAndAGuestPractises()
         {
             var overrides = new List<Param> { new Param("Configuration_EnableWebservices", "0") };
