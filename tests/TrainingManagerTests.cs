@@ -25,6 +25,9 @@ namespace Program.Tests
         /// <summary>The exercise's OnStart script, as the instructor writes it in the editor's runtime panel.</summary>
         private const string OnStart = "Environment.ChangeWeather(\"RAINY\");\nObjective.Increase(\"TM_GOAL\");\nLocution.Play(\"TM_GOAL\", true);\nObjective.Increase(\"TM_GOAL\");";
 
+        /// <summary>The trigger's OnHit script, run when the vehicle enters it.</summary>
+        private const string OnHit = "Environment.ChangeDayTime(\"NIGHT\");";
+
         [Fact]
         public void AnExerciseAuthoredInTheEditorsMenuIsSavedWithItsLocutionsButHasNoSpawnPoint()
         {
@@ -94,7 +97,8 @@ namespace Program.Tests
                 // the goal counted once before the locution and once after it was spoken, as the goals panel reads it.
                 var vehicle = player.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Transform.position;
                 Assert.True(Vector3.Distance(vehicle, new Vector3(40f, 0f, 10f)) < 5f, vehicle.ToString());
-                Assert.Equal(new Vector3(60f, 0f, 10f), Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartTrigger>().Single().transform.position);
+                Assert.Equal(new Vector3(45f, 0f, 10f), Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartTrigger>().Single().transform.position);
+                Assert.Equal(EnvironmentParams.TDaytime.NIGHT, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentDaytime);
                 Assert.Equal(EnvironmentParams.TWeather.RAINY, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
                 Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Cross the line"));
                 Assert.Equal("TM_GOAL", trainingManager.GetObjectives().Single().Alias);
@@ -185,8 +189,13 @@ namespace Program.Tests
             editorScene.OnClick(new Vector3(40f, 0f, 10f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_RightMouse);
             Assert.True(addItem.GetPanelTransform().gameObject.activeSelf);
             addItem.CreateSpawnPoint();
-            editorScene.OnClick(new Vector3(60f, 0f, 10f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_RightMouse);
+            editorScene.OnClick(new Vector3(45f, 0f, 10f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_RightMouse);
             addItem.CreateTrigger();
+            var trigger = Object.FindObjectOfType<TriggerController>();
+            var triggerTabs = trigger.GetComponentInChildren<Tabs>(true);
+            triggerTabs.SelectTab("OnHit");
+            triggerTabs.SelectedTab.TabObject.GetComponent<InputField>().text = OnHit;
+            trigger.SaveScripts();
 
             var scripts = Object.FindObjectOfType<TMRuntimeMenu>().RuntimeScripts;
             var tabs = scripts.GetComponentInChildren<Tabs>(true);
