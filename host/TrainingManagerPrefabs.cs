@@ -6,6 +6,7 @@ using MojoSharp;
 using MojoSharp.Machine;
 using MojoSharp.SmartObjects;
 using TellaDor.Services;
+using TellaDor.Services.Registry;
 using TellaDor.SimulatorModes;
 using TMPro;
 using TrainingManager;
@@ -23,10 +24,11 @@ namespace Host
     /// <summary>
     /// The Training Manager's Unity assets and scene objects, made from the project's own classes in their plainest
     /// working form: the scene service that builds and runs a .tm exercise (a Resources prefab, bound when the start runs
-    /// one) and, in its mode, the exercise editor: its scene services' prefabs (the editor with the items it places, its
-    /// camera and its FSM, the traffic lanes' overlay), its scene (the input on the map, the runtime scripts' panel, the
-    /// add-item panel, the script check dialog), and the menu in which the instructor creates an exercise (the wizard of its
-    /// parameters, evaluation, title and description, time and goals, and the dialogs of its locutions and goals). The
+    /// one), the assets of its registry, and, in its mode, the exercise editor: its scene services' prefabs (the editor
+    /// with the items it places, its camera and its FSM, the traffic lanes' overlay), its scene (the input on the map, the
+    /// runtime scripts' panel, the assets menu, the add-item panel, the script check dialog), and the menu in which the
+    /// instructor creates an exercise (the wizard of its parameters, evaluation, title and description, time and goals,
+    /// and the dialogs of its locutions and goals). The
     /// scenery's traffic network that its overlay draws is Testland's (TrafficScene). The editor shows its menu once the
     /// global services are ready, as its own scene would be loaded after the boot: the menu's lists come from them.
     /// </summary>
@@ -38,15 +40,18 @@ namespace Host
         public static void Build(Mode mode, DiContainer container)
         {
             GameObject menu = null;
+            AssetsPanelController assets = null;
             var building = Engine.BuildingAsset;
             Engine.BuildingAsset = true;
             try
             {
                 BuildSceneService();
+                var assetsList = BuildAssets();
                 if (mode == Mode.TrainingManager)
                 {
                     BuildEditorServices();
                     menu = BuildMenu();
+                    assets = BuildAssetsMenu(assetsList);
                 }
             }
             finally
@@ -56,7 +61,7 @@ namespace Host
 
             if (mode == Mode.TrainingManager)
             {
-                AddEditorScene(container);
+                AddEditorScene(container, assets);
                 container.Resolve<GlobalOrchestratorFromList>().OnInitializationComplete += () => ShowMenu(container, menu);
             }
         }
@@ -72,6 +77,7 @@ namespace Host
             editor.SpawnPointPrefab = EditorItem<SmartSpawnPoint, SpawnPointController>("TM_SpawnPoint", "_icon", "_arrow", "_name", "_pX", "_pY", "_pZ", "_angle", "_initial", "_enabled");
             editor.TriggerPrefab = EditorItem<SmartTrigger, TriggerController>("TM_Trigger", "_name", "_pX", "_pY", "_pZ", "_rX", "_rY", "_rZ", "_sX", "_sY", "_sZ", "_enabled");
             editor.OptionsPanelOffset = new Vector3(0f, 5f, 0f);
+            editor.AssetsPanelGo = OptionsPanel<SmartAsset, AssetController>("TM_AssetOptions", "_name", "_pX", "_pY", "_pZ", "_rX", "_rY", "_rZ", "_sX", "_sY", "_sZ", "_collisionable", "_transparency", "_enabled");
 
             var traffic = Resources.CreatePrefab("TrainingManager/TrainingManagerEditorTrafficService").AddComponent<TrainingManagerEditorTrafficService>();
             traffic.LrMaterial = new Material(Shader.Find("Unlit/Color"));
@@ -115,6 +121,81 @@ namespace Host
             return item;
         }
 
+        /// <summary>
+        /// The options panel that the editor hangs on an item it places from the menu (AddOptionsPanel): its smart object
+        /// (whose methods are the tabs of the item's scripts) and its fields, on a canvas under the panel's object, so that
+        /// the panel's parents reach the item.
+        /// </summary>
+        private static GameObject OptionsPanel<TSmart, TController>(string name, params string[] fields)
+            where TSmart : SmartObject
+            where TController : PanelController
+        {
+            var options = Resources.CreatePrefab("TrainingManager/" + name);
+            options.AddComponent<TSmart>();
+            var controller = options.AddComponent<TController>();
+            var canvas = Child(options, "Canvas");
+            canvas.AddComponent<Canvas>();
+            Panel(controller, canvas);
+            foreach (var field in fields)
+            {
+                var child = Child(canvas.transform.Find("Panel").gameObject, field.TrimStart('_'));
+                Set(controller, field, child.AddComponent(Field(controller, field).FieldType));
+            }
+
+            return options;
+        }
+
+        /// <summary>
+        /// The assets that the editor's menu offers, by list (the scenery's signals: a cone), each a prefab of the Training
+        /// Manager's registry (its GUID is what the exercise keeps, for the run to make it from), with the smart object of
+        /// its scripts.
+        /// </summary>
+        private static AssetsList BuildAssets()
+        {
+            var cone = Resources.CreatePrefab("TrainingManager/Assets/Cone");
+            cone.AddComponent<MeshRenderer>();
+            cone.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.7f, 0.4f);
+            cone.AddComponent<SmartAsset>();
+            cone.AddComponent<RegistrableIdentity>().GUID = "5d1c7a4e-tm-asset-cone";
+            RegistryService.GetRegistry().Add(cone, RegistryType.TrainingManager);
+
+            var item = ScriptableObject.CreateInstance<ScriptableUI>();
+            item.name = item.Name = "Cone";
+            item.Prefab = cone;
+            var signals = ScriptableObject.CreateInstance<AssetsList>();
+            signals.Description = "Signals";
+            signals.list = new List<ScriptableUI> { item };
+            var assets = ScriptableObject.CreateInstance<AssetsList>();
+            assets.Sublists = new List<AssetsList> { signals };
+            return assets;
+        }
+
+        /// <summary>
+        /// The assets menu of the editor's scene: a button for each list, which opens its items' buttons; an item's button
+        /// places the asset at the next click on the map.
+        /// </summary>
+        private static AssetsPanelController BuildAssetsMenu(AssetsList assetsList)
+        {
+            var assets = Resources.CreatePrefab("TrainingManager/AssetsMenu").AddComponent<AssetsPanelController>();
+            assets.gameObject.AddComponent<RectTransform>();
+            Panel(assets, assets.gameObject);
+            assets.assetsList = assetsList;
+            assets.panelToModify = (RectTransform)assets.GetPanelTransform();
+            assets.ItemsParent = assets.GetPanelTransform();
+
+            var button = Resources.CreatePrefab("TrainingManager/AssetButton");
+            button.AddComponent<RectTransform>();
+            button.AddComponent<Image>();
+            button.AddComponent<Button>();
+            Child(button, "Label").AddComponent<TextMeshProUGUI>();
+            var items = Child(button, "Items").AddComponent<AssetsPanelController>();
+            Panel(items, items.gameObject);
+            items.panelToModify = (RectTransform)items.GetPanelTransform();
+            items.ItemsParent = items.GetPanelTransform();
+            assets.buttonPrefab = button;
+            return assets;
+        }
+
         /// <summary>A panel of the editor: its options panel (hidden), its canvas, its script tabs and their template.</summary>
         private static void Panel(PanelController controller, GameObject owner)
         {
@@ -134,7 +215,7 @@ namespace Host
         /// the exercise's scripts (its OnStart and OnFinish tabs), the dialog of a script's check, and the panel that adds a
         /// spawn point or a trigger where the map was right-clicked. Its objects get their dependencies as a scene's do.
         /// </summary>
-        private static void AddEditorScene(DiContainer container)
+        private static void AddEditorScene(DiContainer container, AssetsPanelController assets)
         {
             var scene = new GameObject("TrainingManagerEditor");
             scene.SetActive(false);
@@ -149,6 +230,8 @@ namespace Host
             menu.RuntimeScripts = Child(menu.gameObject, "RuntimeScripts").AddComponent<RuntimeController>();
             Panel(menu.RuntimeScripts, menu.RuntimeScripts.gameObject);
             menu.Panels.Add(menu.RuntimeScripts);
+            var assetsMenu = ((GameObject)Object.Instantiate(assets.gameObject, menu.transform)).GetComponent<AssetsPanelController>();
+            menu.Panels.Add(assetsMenu);
 
             var addItem = Child(scene, "AddItem").AddComponent<AddItemController>();
             Panel(addItem, addItem.gameObject);

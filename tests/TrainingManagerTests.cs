@@ -26,7 +26,7 @@ namespace Program.Tests
         private const string OnStart = "Environment.ChangeWeather(\"RAINY\");\nObjective.Increase(\"TM_GOAL\");\nLocution.Play(\"TM_GOAL\", true);\nObjective.Increase(\"TM_GOAL\");";
 
         /// <summary>The trigger's OnHit script, run when the vehicle enters it.</summary>
-        private const string OnHit = "Environment.ChangeDayTime(\"NIGHT\");";
+        private const string OnHit = "Environment.ChangeDayTime(\"NIGHT\");\nAsset.Enable(\"Cone_0\", false);";
 
         [Fact]
         public void AnExerciseAuthoredInTheEditorsMenuIsSavedWithItsLocutionsButHasNoSpawnPoint()
@@ -99,6 +99,9 @@ namespace Program.Tests
                 Assert.True(Vector3.Distance(vehicle, new Vector3(40f, 0f, 10f)) < 5f, vehicle.ToString());
                 Assert.Equal(new Vector3(45f, 0f, 10f), Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartTrigger>().Single().transform.position);
                 Assert.Equal(EnvironmentParams.TDaytime.NIGHT, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentDaytime);
+                var cone = Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartAsset>(true).Single();
+                Assert.Equal(new Vector3(40f, 0f, 30f), cone.transform.position);
+                Assert.False(cone.gameObject.activeSelf);
                 Assert.Equal(EnvironmentParams.TWeather.RAINY, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
                 Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Cross the line"));
                 Assert.Equal("TM_GOAL", trainingManager.GetObjectives().Single().Alias);
@@ -165,7 +168,8 @@ namespace Program.Tests
 
         /// <summary>
         /// The instructor saves the exercise and launches it into the editor's scene (through the flow, as a trainee's start would),
-        /// right-clicks the map to add the spawn point and then the trigger, and writes the exercise's OnStart script.
+        /// right-clicks the map to add the spawn point and then the trigger (with its OnHit script), places a cone from the
+        /// assets menu, and writes the exercise's OnStart script.
         /// </summary>
         private static void AuthorInScene(Player player)
         {
@@ -196,6 +200,14 @@ namespace Program.Tests
             triggerTabs.SelectTab("OnHit");
             triggerTabs.SelectedTab.TabObject.GetComponent<InputField>().text = OnHit;
             trigger.SaveScripts();
+
+            // The menu's assets: the signals' button opens the list, the cone's button places one at the next click on the map.
+            var assets = Object.FindObjectOfType<TMRuntimeMenu>().Panels.OfType<AssetsPanelController>().Single();
+            assets.TogglePanel();
+            var signals = assets.GetPanelTransform().Find("Signals");
+            signals.GetComponent<Button>().onClick.Invoke();
+            signals.GetComponentInChildren<AssetsPanelController>().ItemsParent.Find("Cone").GetComponent<Button>().onClick.Invoke();
+            editorScene.OnClick(new Vector3(40f, 0f, 30f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_LeftMouse);
 
             var scripts = Object.FindObjectOfType<TMRuntimeMenu>().RuntimeScripts;
             var tabs = scripts.GetComponentInChildren<Tabs>(true);
