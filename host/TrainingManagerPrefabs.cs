@@ -24,13 +24,13 @@ namespace Host
     /// <summary>
     /// The Training Manager's Unity assets and scene objects, made from the project's own classes in their plainest
     /// working form: the scene service that builds and runs a .tm exercise (a Resources prefab, bound when the start runs
-    /// one), the assets of its registry, and, in its mode, the exercise editor: its scene services' prefabs (the editor
-    /// with the items it places, its camera and its FSM, the traffic lanes' overlay), its scene (the input on the map, the
-    /// runtime scripts' panel, the assets menu, the add-item panel, the script check dialog), and the menu in which the
-    /// instructor creates an exercise (the wizard of its parameters, evaluation, title and description, time and goals,
-    /// and the dialogs of its locutions and goals). The
-    /// scenery's traffic network that its overlay draws is Testland's (TrafficScene). The editor shows its menu once the
-    /// global services are ready, as its own scene would be loaded after the boot: the menu's lists come from them.
+    /// one), the assets and entities of its registry, and, in its mode, the exercise editor: its scene services' prefabs
+    /// (the editor with the items it places, its camera and its FSM, the traffic lanes' overlay), its scene (the input on
+    /// the map, the runtime scripts' panel, the assets and entities menus, the add-item panel, the script check dialog),
+    /// and the menu in which the instructor creates an exercise (the wizard of its parameters, evaluation, title and
+    /// description, time and goals, and the dialogs of its locutions and goals). The scenery's traffic network that its
+    /// overlay draws is Testland's (TrafficScene). The editor shows its menu once the global services are ready, as its
+    /// own scene would be loaded after the boot: the menu's lists come from them.
     /// </summary>
     public static class TrainingManagerPrefabs
     {
@@ -41,17 +41,20 @@ namespace Host
         {
             GameObject menu = null;
             AssetsPanelController assets = null;
+            EntitiesPanelController entities = null;
             var building = Engine.BuildingAsset;
             Engine.BuildingAsset = true;
             try
             {
                 BuildSceneService();
                 var assetsList = BuildAssets();
+                var entitiesList = BuildEntities();
                 if (mode == Mode.TrainingManager)
                 {
                     BuildEditorServices();
                     menu = BuildMenu();
                     assets = BuildAssetsMenu(assetsList);
+                    entities = BuildEntitiesMenu(entitiesList);
                 }
             }
             finally
@@ -61,7 +64,7 @@ namespace Host
 
             if (mode == Mode.TrainingManager)
             {
-                AddEditorScene(container, assets);
+                AddEditorScene(container, assets, entities);
                 container.Resolve<GlobalOrchestratorFromList>().OnInitializationComplete += () => ShowMenu(container, menu);
             }
         }
@@ -78,6 +81,8 @@ namespace Host
             editor.TriggerPrefab = EditorItem<SmartTrigger, TriggerController>("TM_Trigger", "_name", "_pX", "_pY", "_pZ", "_rX", "_rY", "_rZ", "_sX", "_sY", "_sZ", "_enabled");
             editor.OptionsPanelOffset = new Vector3(0f, 5f, 0f);
             editor.AssetsPanelGo = OptionsPanel<SmartAsset, AssetController>("TM_AssetOptions", "_name", "_pX", "_pY", "_pZ", "_rX", "_rY", "_rZ", "_sX", "_sY", "_sZ", "_collisionable", "_transparency", "_enabled");
+            editor.EntitiesPanelGo = OptionsPanel<SmartAsset, EntityController>("TM_EntityOptions", "_name", "_pX", "_pY", "_pZ", "_rX", "_rY", "_rZ", "_sX", "_sY", "_sZ", "_collisionable", "_transparency",
+                "_trafficRoute", "_initialSpeed", "_finalSpeed", "_speed", "_acceleration", "_enabled");
 
             var traffic = Resources.CreatePrefab("TrainingManager/TrainingManagerEditorTrafficService").AddComponent<TrainingManagerEditorTrafficService>();
             traffic.LrMaterial = new Material(Shader.Find("Unlit/Color"));
@@ -171,6 +176,60 @@ namespace Host
         }
 
         /// <summary>
+        /// The entities that the editor's menu offers: a parked car of the traffic, a prefab of the Training Manager's
+        /// registry whose graphics descriptor dresses it where it is placed (its minimap icon, dust and dipped light), with
+        /// the smart object of its scripts.
+        /// </summary>
+        private static AssetsList BuildEntities()
+        {
+            var car = Resources.CreatePrefab("TrainingManager/Entities/Car");
+            car.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.5f, 4.5f);
+            car.AddComponent<SmartAsset>();
+            car.AddComponent<RegistrableIdentity>().GUID = "9b3e61f2-tm-entity-car";
+            RegistryService.GetRegistry().Add(car, RegistryType.TrainingManager);
+            var graphics = car.AddComponent<SMKTrafficVehicleGraphicsDescriptor>();
+            graphics.ChasisRenderer = Part(car, "Chassis").AddComponent<MeshRenderer>();
+            graphics.VehicleAnimator = car.AddComponent<Animator>();
+            graphics.MinimapIconPivot = Part(car, "MinimapIconPivot").transform;
+            graphics.MinimapIcon = new GameObject("CarMinimapIcon");
+            graphics.DustParticleSystemPivot = Part(car, "DustPivot").transform;
+            graphics.DustParticleSystem = new GameObject("CarDust").AddComponent<ParticleSystem>();
+            graphics.DipLightPivot = Part(car, "DipLightPivot").transform;
+            graphics.DipLight = new GameObject("CarDipLight").AddComponent<Light>();
+
+            var item = ScriptableObject.CreateInstance<ScriptableUI>();
+            item.name = item.Name = "Car";
+            item.Prefab = car;
+            var entities = ScriptableObject.CreateInstance<AssetsList>();
+            entities.list = new List<ScriptableUI> { item };
+            return entities;
+        }
+
+        /// <summary>The entities menu of the editor's scene: an entity's button places it at the next click on the map.</summary>
+        private static EntitiesPanelController BuildEntitiesMenu(AssetsList entitiesList)
+        {
+            var entities = Resources.CreatePrefab("TrainingManager/EntitiesMenu").AddComponent<EntitiesPanelController>();
+            entities.gameObject.AddComponent<RectTransform>();
+            Panel(entities, entities.gameObject);
+            entities.listToUse = entitiesList;
+            var button = Resources.CreatePrefab("TrainingManager/EntityButton");
+            button.AddComponent<RectTransform>();
+            button.AddComponent<Image>();
+            button.AddComponent<Button>();
+            Child(button, "Label").AddComponent<TextMeshProUGUI>();
+            entities.buttonPrefab = button;
+            return entities;
+        }
+
+        /// <summary>A part of a 3D object.</summary>
+        private static GameObject Part(GameObject parent, string name)
+        {
+            var part = new GameObject(name);
+            part.transform.SetParent(parent.transform, false);
+            return part;
+        }
+
+        /// <summary>
         /// The assets menu of the editor's scene: a button for each list, which opens its items' buttons; an item's button
         /// places the asset at the next click on the map.
         /// </summary>
@@ -215,7 +274,7 @@ namespace Host
         /// the exercise's scripts (its OnStart and OnFinish tabs), the dialog of a script's check, and the panel that adds a
         /// spawn point or a trigger where the map was right-clicked. Its objects get their dependencies as a scene's do.
         /// </summary>
-        private static void AddEditorScene(DiContainer container, AssetsPanelController assets)
+        private static void AddEditorScene(DiContainer container, AssetsPanelController assets, EntitiesPanelController entities)
         {
             var scene = new GameObject("TrainingManagerEditor");
             scene.SetActive(false);
@@ -232,6 +291,7 @@ namespace Host
             menu.Panels.Add(menu.RuntimeScripts);
             var assetsMenu = ((GameObject)Object.Instantiate(assets.gameObject, menu.transform)).GetComponent<AssetsPanelController>();
             menu.Panels.Add(assetsMenu);
+            menu.Panels.Add(((GameObject)Object.Instantiate(entities.gameObject, menu.transform)).GetComponent<EntitiesPanelController>());
 
             var addItem = Child(scene, "AddItem").AddComponent<AddItemController>();
             Panel(addItem, addItem.gameObject);

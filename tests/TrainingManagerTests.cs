@@ -99,9 +99,13 @@ namespace Program.Tests
                 Assert.True(Vector3.Distance(vehicle, new Vector3(40f, 0f, 10f)) < 5f, vehicle.ToString());
                 Assert.Equal(new Vector3(45f, 0f, 10f), Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartTrigger>().Single().transform.position);
                 Assert.Equal(EnvironmentParams.TDaytime.NIGHT, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentDaytime);
-                var cone = Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartAsset>(true).Single();
+                var assets = Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartAsset>(true);
+                var cone = assets.Single(asset => asset.name == "Cone_0");
                 Assert.Equal(new Vector3(40f, 0f, 30f), cone.transform.position);
                 Assert.False(cone.gameObject.activeSelf);
+                var car = assets.Single(asset => asset.name == "Car_0");
+                Assert.Equal(new Vector3(30f, 0f, 30f), car.transform.position);
+                Assert.Equal(1, car.transform.Find("MinimapIconPivot").childCount);
                 Assert.Equal(EnvironmentParams.TWeather.RAINY, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
                 Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Cross the line"));
                 Assert.Equal("TM_GOAL", trainingManager.GetObjectives().Single().Alias);
@@ -169,7 +173,7 @@ namespace Program.Tests
         /// <summary>
         /// The instructor saves the exercise and launches it into the editor's scene (through the flow, as a trainee's start would),
         /// right-clicks the map to add the spawn point and then the trigger (with its OnHit script), places a cone from the
-        /// assets menu, and writes the exercise's OnStart script.
+        /// assets menu and a car from the entities menu, and writes the exercise's OnStart script.
         /// </summary>
         private static void AuthorInScene(Player player)
         {
@@ -208,6 +212,12 @@ namespace Program.Tests
             signals.GetComponent<Button>().onClick.Invoke();
             signals.GetComponentInChildren<AssetsPanelController>().ItemsParent.Find("Cone").GetComponent<Button>().onClick.Invoke();
             editorScene.OnClick(new Vector3(40f, 0f, 30f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_LeftMouse);
+
+            // The menu's entities: the car's button places a parked car at the next click on the map.
+            var entities = Object.FindObjectOfType<TMRuntimeMenu>().Panels.OfType<EntitiesPanelController>().Single();
+            entities.TogglePanel();
+            entities.GetPanelTransform().Find("Car").GetComponent<Button>().onClick.Invoke();
+            editorScene.OnClick(new Vector3(30f, 0f, 30f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_LeftMouse);
 
             var scripts = Object.FindObjectOfType<TMRuntimeMenu>().RuntimeScripts;
             var tabs = scripts.GetComponentInChildren<Tabs>(true);
