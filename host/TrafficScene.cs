@@ -46,7 +46,9 @@ namespace Host
             try
             {
                 crash = NetEntity("Crash");
+                Body(crash, new Vector3(3.6f, 1.5f, 4.5f));
                 brokenCar = NetEntity("BrokenCar");
+                Body(brokenCar, new Vector3(1.8f, 1.5f, 4.5f));
                 crossingPedestrian = NetEntity("CrossingPedestrian");
                 Part(crossingPedestrian, "Body").AddComponent<Animator>();
                 var crossing = crossingPedestrian.AddComponent<CrossingEntityMovement>();
@@ -471,6 +473,15 @@ namespace Host
             var spot = Part(stop.gameObject, name).transform;
             spot.position = position;
             spots.Add(spot);
+        }
+
+        /// <summary>The body of an entity that stands on the road (the cars of an accident, a broken car): a vehicle
+        /// that drives into it collides with it.</summary>
+        private static void Body(GameObject entity, Vector3 size)
+        {
+            var body = entity.AddComponent<BoxCollider>();
+            body.size = size;
+            body.center = new Vector3(0f, size.y * 0.5f, 0f);
         }
 
         private static GameObject NetEntity(string name)

@@ -123,6 +123,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheCarHittingABrokenDownCarSoundsAtTheContactByTheImpactsSpeedAndMaterial()
+        {
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            var car = player.Container.Resolve<IVehicleService>().MainVehicle;
+            player.Container.Resolve<ITrafficService>().SpawnBrokenCarByDistance(10f);
+            CollisionData hit = null;
+            car.Dynamics.VehicleRigidbody.OnVehicleCollision += data => hit = data;
+
+            // Driven off in first gear at full throttle into the broken car, 10 m ahead on its lane.
+            TurnTheKey();
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.Alpha1);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Assert.True(Engine.RunUntil(() => hit != null, 150));
+            Assert.Equal("BrokenCar(Clone)", hit.LastContactedCollider.name);
+            Assert.InRange(hit.SpeedInKmPerHour, 20f, 40f);
+
+            // The sound of a mid-speed impact on metal, where the car's front met the broken car's rear (z = 7.75).
+            var pivot = GameObject.Find("Collision Sound Pivot");
+            Assert.Equal(hit.ContactPoint, pivot.transform.position);
+            Assert.InRange(pivot.transform.position.z, 7.75f, 8.25f);
+            Assert.Contains(Event.Collision_Mid.Id, Playing(pivot));
+            Assert.Equal(AudioConstants.Switch.Collisions_Materials_Metal.Id, Switch(AudioConstants.Switch.Collisions_Materials_Metal, pivot));
+        }
+
+        [Fact]
         public void TheWheelLoadersArmAndBucketSoundWhileTheyMove()
         {
             var loader = BehindTheChecks.LoadExercise("WheelLoaderPractice").Container.Resolve<IVehicleService>().MainVehicle;

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Collision and ContactPoint: the data of a contact passed to OnCollisionEnter/Stay/Exit.
-// Nothing raises collisions here unless code builds one; it keeps the values it is made with.
+// The physics step's collision events (Collisions) make them; a Collision keeps the values it is made with.
 namespace UnityEngine
 {
     public struct ContactPoint

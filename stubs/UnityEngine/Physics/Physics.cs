@@ -1,7 +1,7 @@
 // Stand-in for Unity's Physics queries: rays, lines and spheres tested against the enabled colliders of active
 // GameObjects by their world bounds (boxes; spheres as their enclosing box). Ignored collider pairs and layer pairs
 // are kept as set. Simulate (run by the player loop after each FixedUpdate while autoSimulation is on) moves the
-// rigidbodies (Rigidbody.Step) and sends the trigger events (Triggers).
+// rigidbodies (Rigidbody.Step) and sends the trigger events (Triggers) and the collision events (Collisions).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -30,7 +30,9 @@ namespace UnityEngine
         public static void Simulate(float step)
         {
             Rigidbody.Step(step);
-            Triggers.Step();
+            var colliders = Triggers.Colliders();
+            Triggers.Step(colliders);
+            Collisions.Step(colliders);
         }
 
         public static void IgnoreCollision(Collider collider1, Collider collider2) => IgnoreCollision(collider1, collider2, true);

@@ -1,8 +1,8 @@
 // Stand-in for Unity's Rigidbody: a body that keeps the values set on it (mass, velocities, constraints...).
 // Forces change the velocities they would give in one fixed step, and position and rotation are its transform's.
 // Each fixed step (Physics.Simulate) a non-kinematic body moves by its velocity and turns by its angular velocity,
-// less its drag; there is no gravity, contact or collision (nothing would hold a body up), and a joint brings the
-// body it is on back onto the body it connects (Joint.Follow).
+// less its drag; there is no gravity and no contact force (nothing would hold a body up; collisions are reported by
+// Collisions but push nothing), and a joint brings the body it is on back onto the body it connects (Joint.Follow).
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -12,10 +12,13 @@ namespace UnityEngine
     {
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
-        internal static void Step()
-        {
-            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled)
+        /// <summary>The enabled colliders of the scene with their rigidbodies and world bounds, taken once a step.</summary>
+        internal static List<(Collider collider, Rigidbody body, Bounds bounds)> Colliders() =>
+            Object.FindObjectsOfType<Collider>().Where(c => c.enabled)
                 .Select(c => (collider: c, body: c.attachedRigidbody, bounds: c.bounds)).ToList();
+
+        internal static void Step(List<(Collider collider, Rigidbody body, Bounds bounds)> colliders)
+        {
             var now = new HashSet<(Collider, Collider)>();
             foreach (var a in colliders.Where(c => c.collider.isTrigger))
             {
