@@ -50,6 +50,7 @@ namespace Host
                 var fsm = scripted.AddComponent<PlayMakerFSM>().Fsm;
                 fsm.Name = "ExerciseRule";
                 fsm.AddState("Watch", new TellaDor.PlayMaker.Actions.Infraction { isInfraction = new FsmBool(IsInfraction), everyFrame = true });
+                TrafficScene.AddTrafficInfractions(prefab);
                 return prefab;
             }
             finally

@@ -6,6 +6,7 @@ using HutongGames.PlayMaker.Actions;
 using Perception;
 using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
+using TellaDor.Services.Infraction;
 using TellaDor.Services.Passengers;
 using TellaDor.Services.Passengers.FSM;
 using TellaDor.Services.SceneryService;
@@ -323,6 +324,33 @@ namespace Host
             fsm.AddTransition("WrongPosition", "REQUEST", "Requested");
             fsm.AddTransition("Moving", "REQUEST", "Requested");
             child.AddComponent<FsmInjector>();
+        }
+
+        /// <summary>
+        /// The traffic infractions of the "infractions" prefab, from the traffic-infraction actions: a red or yellow light
+        /// ahead that the driver has not yet gone through leads to AtRedLight; going through it while still red or yellow
+        /// is the infraction, declared once; waiting for the green, or no light ahead any more, leads back to Watch.
+        /// </summary>
+        public static void AddTrafficInfractions(GameObject infractionsPrefab)
+        {
+            var redLight = new GameObject("RedTrafficLight");
+            redLight.transform.SetParent(infractionsPrefab.transform);
+            var detector = redLight.AddComponent<DiscreteInfraction>();
+            Set(detector, "id", InfractionId.RedTrafficLight);
+            Set(detector, "category", Category.Infraction);
+            var fsm = redLight.AddComponent<PlayMakerFSM>().Fsm;
+            fsm.Name = "RedTrafficLight";
+            fsm.AddState("Watch", new HasRedTrafficLight { sendEvent = Event("RED"), everyFrame = true });
+            fsm.AddState("AtRedLight", new DoStopAtTrafficLight
+            {
+                sendInfractionEvent = Event("PASSED"), sendContinueEvent = Event("CONTINUE"), speed = new FsmFloat("Speed"), everyFrame = true,
+            });
+            fsm.AddState("Passed", new TellaDor.PlayMaker.Actions.Infraction { isInfraction = new FsmBool("Passed") { Value = true } });
+            fsm.AddTransition("Watch", "RED", "AtRedLight");
+            fsm.AddTransition("AtRedLight", "CONTINUE", "Watch");
+            fsm.AddTransition("AtRedLight", "PASSED", "Passed");
+            fsm.AddTransition("Passed", FsmEvent.Finished.Name, "Watch");
+            redLight.AddComponent<FsmInjector>();
         }
 
         private static PassengersFlowStart FlowStart(PassengerEvent passengerEvent, string flowEvent)

@@ -101,6 +101,8 @@ namespace Host
             Gears(car.Vpp, 3.9f, new[] { 3.4f }, 3.6f, 2.1f, 1.4f, 1.05f, 0.85f, 0.7f);
             Brakes(car.Vpp, 1500f, 1500f, 0.012f);
             car.Pieces.lightsPrefab = Piece(Lights("LeonLights"));
+            // The perception's consciousness, where the stops and traffic lights of its lane are perceived.
+            car.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
         }
 
         /// <summary>MERCEDES_CITARO: a city bus with an automatic gearbox, passenger doors and a wheelchair ramp.</summary>

@@ -75,6 +75,47 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void DrivingThroughTheTrafficLightOnRedIsAnInfractionInTheEventHistory()
+        {
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            var car = player.Container.Resolve<IVehicleService>().MainVehicle;
+            var infractions = player.Container.Resolve<TellaDor.Services.Infraction.IInfractionService>();
+            // The light at z = 50 is set to red, as the instructor's station sets it.
+            Object.FindObjectOfType<LogicTrafficLight>().SetTrafficLightOn(TSTrafficLight.LightType.Red, 0, 0);
+            try
+            {
+                // Driven off in first gear at full throttle: the red light ahead is perceived, not yet gone through.
+                foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1 })
+                {
+                    Input.SetKey(key, true);
+                    Engine.Run(3);
+                }
+
+                Input.SetKey(KeyCode.Return, false);
+                Input.SetKey(KeyCode.LeftShift, false);
+                Input.SetKey(KeyCode.W, true);
+                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 45f, 400));
+                var perception = car.PerceptionController;
+                Assert.True(perception.HasTrafficLight && perception.TrafficLightColor == TSTrafficLight.LightType.Red);
+                Assert.Equal(Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.NotExecuting, perception.CurrentTrafficLightStatus);
+                Assert.Equal(0, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
+
+                // Through it on red: the infraction, once.
+                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 60f, 100));
+                Assert.Equal(1, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
+                var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
+                Assert.Equal("006", history.Single().InfractionErrorId);
+            }
+            finally
+            {
+                foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1, KeyCode.W })
+                {
+                    Input.SetKey(key, false);
+                }
+            }
+        }
+
+        [Fact]
         public void PassengersWaitAtTheStopBoardAndGetOffTheBusStandingThereWithADoorOpen()
         {
             var player = BehindTheChecks.LoadExercise("BusPractice");

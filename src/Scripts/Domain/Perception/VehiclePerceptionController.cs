@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Perception.Sensor;
 using Perception.Stimulus;
+using TellaDor.Services;
 using TellaDor.Services.Passengers;
 using UnityEngine;
 using VehicleDynamics;
@@ -15,7 +16,9 @@ namespace Perception
     /// (road, priority signals, traffic vehicles, reserved nodes, sight entities) and the bus stop sensor, and runs
     /// the blind spot and parking sensors itself with ray casts from the sensor points placed on the prefab. With a
     /// consciousness it perceives the bus stops in its bus stop sensor's range (their areas, tagged BusStop), for the
-    /// sensor to tell which one is ahead.
+    /// sensor to tell which one is ahead. With a consciousness it also perceives the priority signals that the traffic
+    /// service tells at the end of the vehicle's lane (its stop and its traffic light, with the light's colour), while
+    /// the vehicle is on that lane or its connectors: a signal crossed is being done, then finished.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
@@ -62,6 +65,8 @@ namespace Perception
 
         private ConsciousnessController consciousness;
         private bool sensingBusStops;
+        private ITrafficService trafficService;
+        private readonly Dictionary<object, PrioritySignalStimulus> watchedSignals = new Dictionary<object, PrioritySignalStimulus>();
         private Rigidbody vehicleRigidbody;
         private bool inEmergencyArea;
 
@@ -157,6 +162,24 @@ namespace Perception
             sensingBusStops = true;
         }
 
+        [Inject]
+        private void InitPrioritySensor([InjectOptional] ITrafficService traffic)
+        {
+            trafficService = traffic;
+            if (trafficService == null)
+            {
+                return;
+            }
+
+            trafficService.StopWatched += OnStopWatched;
+            trafficService.StopCrossed += OnSignalCrossed;
+            trafficService.StopFinished += OnSignalFinished;
+            trafficService.TrafficLightWatched += OnTrafficLightWatched;
+            trafficService.TrafficLightCrossed += OnSignalCrossed;
+            trafficService.TrafficLightFinished += OnSignalFinished;
+            trafficService.NewNodeReached += ForgetSignalsBehind;
+        }
+
         private void Update()
         {
             if (sensingBusStops)
@@ -168,6 +191,7 @@ namespace Perception
             if (consciousness != null)
             {
                 if (roadSensorEnabled) UpdateRoad();
+                PerceiveSignals();
                 if (prioritySensorEnabled) UpdatePriority();
                 UpdateEmergencyVehicles();
             }
@@ -193,6 +217,61 @@ namespace Perception
         public void SetExpansionJoint(bool onJoint)
         {
             if (OnExpansionJointSensorActivated != null) OnExpansionJointSensorActivated(onJoint);
+        }
+
+        private void OnStopWatched(TSPoints stop)
+        {
+            watchedSignals[stop] = new PrioritySignalStimulus(stop, PrioritySignalStimulus.SignalType.Stop);
+        }
+
+        private void OnTrafficLightWatched(TSTrafficLight light)
+        {
+            watchedSignals[light] = new PrioritySignalStimulus(light, PrioritySignalStimulus.SignalType.TrafficLight);
+        }
+
+        private void OnSignalCrossed(object signal)
+        {
+            SetSignalStatus(signal, PrioritySignalStimulus.IntersectionStatus.Doing);
+        }
+
+        private void OnSignalFinished(object signal)
+        {
+            SetSignalStatus(signal, PrioritySignalStimulus.IntersectionStatus.Finished);
+        }
+
+        private void SetSignalStatus(object signal, PrioritySignalStimulus.IntersectionStatus status)
+        {
+            PrioritySignalStimulus watched;
+            if (watchedSignals.TryGetValue(signal, out watched) && status > watched.Status)
+            {
+                watched.Status = status;
+            }
+        }
+
+        /// <summary>A signal is watched while the vehicle is on the lane it rules (the lane's light, a stop at the start
+        /// of one of the lane's connectors).</summary>
+        private void ForgetSignalsBehind(LaneInfo laneInfo)
+        {
+            TSLaneInfo lane = laneInfo.Lane;
+            foreach (var signal in watchedSignals.Keys.ToList())
+            {
+                bool onItsLane = signal is TSTrafficLight
+                    ? lane.trafficLight == (TSTrafficLight)signal
+                    : lane.connectors.Any(c => c.points.Length > 0 && c.points[0] == signal);
+                if (!onItsLane) watchedSignals.Remove(signal);
+            }
+        }
+
+        /// <summary>The watched signals are refreshed in the consciousness each frame, the lights with their colour.</summary>
+        private void PerceiveSignals()
+        {
+            foreach (var watched in watchedSignals.Values)
+            {
+                var light = watched.Source as TSTrafficLight;
+                if (light != null) watched.LightColor = light.CurrentLight;
+                var stimulus = new PrioritySignalStimulus(watched.Source, watched.signalType) { Status = watched.Status, LightColor = watched.LightColor };
+                consciousness.RefreshStimulus(stimulus);
+            }
         }
 
         private void UpdateRoad()
@@ -297,6 +376,22 @@ namespace Perception
                     return true;
             }
             return false;
+        }
+
+        private void OnDestroy()
+        {
+            if (trafficService == null)
+            {
+                return;
+            }
+
+            trafficService.StopWatched -= OnStopWatched;
+            trafficService.StopCrossed -= OnSignalCrossed;
+            trafficService.StopFinished -= OnSignalFinished;
+            trafficService.TrafficLightWatched -= OnTrafficLightWatched;
+            trafficService.TrafficLightCrossed -= OnSignalCrossed;
+            trafficService.TrafficLightFinished -= OnSignalFinished;
+            trafficService.NewNodeReached -= ForgetSignalsBehind;
         }
 
         private static void Raise(Action<BusStopPassengersDescriptor> handler, BusStopPassengersDescriptor descriptor)

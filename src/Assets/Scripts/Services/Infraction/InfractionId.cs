@@ -13,6 +13,9 @@ namespace TellaDor.Services
         EngineStartInGear = 4,
 
         /// <summary>An infraction that the exercise's own script declares (an FSM-scripted infraction).</summary>
-        ExerciseRule = 5
+        ExerciseRule = 5,
+
+        /// <summary>A traffic light passed on red or yellow (the exercise's traffic script sees it from the perception).</summary>
+        RedTrafficLight = 6
     }
 }
