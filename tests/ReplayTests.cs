@@ -6,6 +6,7 @@ using System.Linq;
 using Host;
 using TellaDor.Configuration;
 using TellaDor.Services;
+using TellaDor.Services.Replay;
 using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -80,6 +81,25 @@ namespace Program.Tests
             var line = File.ReadLines(drive.TelemetryFile).Skip(2).First().Split(';');
             service.GoToIndex(float.Parse(line.Last()) / service.LastReplayIndex);
             Assert.Equal(float.Parse(line[4], new CultureInfo("es-ES")), replay.Container.Resolve<IGlobalTelemetryService>().GetValue(TelemetryId.Velocity), 4);
+        }
+
+        [Fact]
+        public void TheReplayedTrucksDippedBeamComesOnWhereTheTraineeSwitchedItOn()
+        {
+            var drive = Driven.Value;
+            Assert.InRange(drive.DippedOn, 1, drive.LastIndex - 4);
+            var service = LoadReplay(drive).Container.Resolve<ISceneReplayService>();
+            var truck = service.GraphicVehicles[0];
+            var dipped = truck.GetComponentInChildren<VehicleLightsDescriptor>().BeamLights[0];
+            var switched = new List<object>();
+            truck.GetComponentInChildren<ReplayUserVehicleLightsPlayer>().OnDipLights += light => switched.Add(light.Value);
+
+            Assert.False(dipped.enabled);
+            service.GoToIndex((drive.DippedOn + 4f) / service.LastReplayIndex);
+            Assert.True(dipped.enabled);
+            service.GoToIndex((drive.DippedOn - 1f) / service.LastReplayIndex);
+            Assert.False(dipped.enabled);
+            Assert.Equal(new object[] { true, false }, switched);
         }
 
         [Fact]
@@ -182,10 +202,17 @@ namespace Program.Tests
             dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 6000);
 
             var drive = new Drive();
+            var dipped = truck.Transform.GetComponentInChildren<VehicleLightsDescriptor>().BeamLights[0];
             for (int frame = 0; frame < 130; frame++)
             {
                 input.SetClutchPedal(Mathf.Clamp01(1f - frame / 60f));
+                // The dipped beam's switch, tapped on the keyboard halfway.
+                UnityEngine.Input.SetKey(KeyCode.Alpha7, frame == 60 || frame == 61);
                 Engine.Run(1);
+                if (drive.DippedOn < 0 && dipped.enabled)
+                {
+                    drive.DippedOn = record.CurrentIndex - 1;
+                }
                 if ((record.CurrentIndex - 1) % 4 == 0)
                 {
                     drive.Path[record.CurrentIndex - 1] = truck.Transform.position;
@@ -205,6 +232,7 @@ namespace Program.Tests
         {
             public readonly Dictionary<int, Vector3> Path = new Dictionary<int, Vector3>();
             public int LastIndex;
+            public int DippedOn = -1;
             public string ReplayFile;
             public string TelemetryFile;
         }

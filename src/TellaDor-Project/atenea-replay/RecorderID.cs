@@ -13,6 +13,7 @@ namespace TellaDor.Services.Replay
         CROSSING_ENTITY_ANIMATOR = 5,
         TRAFFIC_CRASH = 6,
         CYCLIST_ANIMATION = 7,
-        TRANSFORM = 8
+        TRANSFORM = 8,
+        USER_VEHICLE_LIGHTS = 9
     }
 }

@@ -33,6 +33,7 @@ namespace TellaDor.Services.Replay
             { RecorderID.TRAFFIC_CRASH, typeof(ReplayTrafficCrashPlayer) },
             { RecorderID.CYCLIST_ANIMATION, typeof(ReplayCyclistAnimationPlayer) },
             { RecorderID.TRANSFORM, typeof(ReplayTransformPlayer) },
+            { RecorderID.USER_VEHICLE_LIGHTS, typeof(ReplayUserVehicleLightsPlayer) },
         };
 
         [Inject]
