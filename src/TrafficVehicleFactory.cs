@@ -142,6 +142,7 @@ public class TrafficVehicleFactory : BaseTrafficVehicleFactory
 
 	void OnVehicleCreatedCallback(GameObject root)
 	{
+        TellaDor.Services.Replay.ReplayBaseRecorder.AddRecorder<TellaDor.Services.Replay.ReplayTrafficVehicleRecorder>(root, container);
         if (_onVehicleCreatedAction != null)
         {
             _onVehicleCreatedAction(root);

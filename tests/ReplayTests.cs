@@ -103,6 +103,38 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheTrafficCarsAreBuiltAgainForTheReplayAndDriveWhereTheyDrove()
+        {
+            var simulation = BehindTheChecks.LoadExercise("CarPractice");
+            var record = simulation.Container.Resolve<IRecordService>();
+            var cars = simulation.Container.Resolve<ITrafficService>().TrafficSpawner.TrafficCars;
+            var driven = new Dictionary<int, List<Vector3>>();
+            while (driven.Count < 2)
+            {
+                Engine.Run(driven.Count == 0 ? 1 : 30);
+                if ((record.CurrentIndex - 1) % 4 == 0)
+                {
+                    driven[record.CurrentIndex - 1] = cars.Where(car => car.gameObject.activeInHierarchy).Select(car => car.transform.position).ToList();
+                }
+            }
+            var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
+            simulation.Orchestrator.InvokeEndExercise();
+
+            var replay = BehindTheChecks.LoadExercise(recorded, Mode.Replay);
+            File.Delete(recorded);
+            var service = replay.Container.Resolve<ISceneReplayService>();
+            foreach (var pair in driven)
+            {
+                service.GoToIndex((float)pair.Key / service.LastReplayIndex);
+                // The cars drive after the record in the frame: within a frame's drive of where they were recorded.
+                var replayed = UnityEngine.Object.FindObjectsOfType<ReplayTrafficVehiclePlayer>().Select(car => car.transform.position).ToList();
+                Assert.Equal(pair.Value.Count, replayed.Count);
+                Assert.All(pair.Value, position => Assert.Contains(replayed, car => Vector3.Distance(car, position) < 0.25f));
+            }
+            Assert.NotEqual(driven.First().Value, driven.Last().Value);
+        }
+
+        [Fact]
         public void TheInstructorsReplayReadsNoDataBusAndPlaysTheTruck()
         {
             var drive = Driven.Value;

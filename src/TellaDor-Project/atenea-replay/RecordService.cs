@@ -126,7 +126,7 @@ namespace TellaDor.Services.Replay
 
         private void FindNewRecorders()
         {
-            foreach (var recorder in FindObjectsOfType<ReplayBaseRecorder>())
+            foreach (var recorder in FindObjectsOfType<ReplayBaseRecorder>(true))
             {
                 if (recorder.enabled && ObjectUtil.IsNotNull(recorder.RecordStream) && !recorders.Contains(recorder))
                 {

@@ -14,6 +14,7 @@ namespace TellaDor.Services.Replay
         TRAFFIC_CRASH = 6,
         CYCLIST_ANIMATION = 7,
         TRANSFORM = 8,
-        USER_VEHICLE_LIGHTS = 9
+        USER_VEHICLE_LIGHTS = 9,
+        TRAFFIC_VEHICLE = 10
     }
 }

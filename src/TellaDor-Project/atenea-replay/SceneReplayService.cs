@@ -40,9 +40,12 @@ namespace TellaDor.Services.Replay
         private DiContainer container;
         [Inject]
         private ReplayFileManager replayFile;
+        [Inject]
+        private VehicleFactory.ITrafficVehicleFactoryService trafficVehicleFactory;
 
         private readonly List<IReplayPlayer> players = new List<IReplayPlayer>();
         private readonly List<GameObject> graphicVehicles = new List<GameObject>();
+        private readonly List<GameObject> trafficVehicles = new List<GameObject>();
         private float secondsPerIndex;
 
         public override event ServiceReady OnServiceReady;
@@ -125,6 +128,11 @@ namespace TellaDor.Services.Replay
             }
             players.Clear();
             graphicVehicles.Clear();
+            foreach (var vehicle in trafficVehicles)
+            {
+                Destroy(vehicle);
+            }
+            trafficVehicles.Clear();
             IsServiceReady = false;
         }
 
@@ -206,11 +214,12 @@ namespace TellaDor.Services.Replay
 
         /// <summary>
         /// Each recording to the next recorder of its kind in the scene, whose player takes its place; the recorders
-        /// are removed, as a replay records nothing.
+        /// are removed, as a replay records nothing. A traffic vehicle, which only the simulator's traffic drives, is
+        /// built for its recording by the traffic vehicle factory, as one of the kind that was recorded.
         /// </summary>
         private void LoadPlayers(List<byte[]> recordings)
         {
-            var recorders = FindObjectsOfType<ReplayBaseRecorder>().ToList();
+            var recorders = FindObjectsOfType<ReplayBaseRecorder>(true).ToList();
             foreach (var recorder in recorders)
             {
                 Destroy(recorder);
@@ -220,6 +229,12 @@ namespace TellaDor.Services.Replay
             {
                 var reader = new BinaryReader(new MemoryStream(recording));
                 var id = (RecorderID)reader.ReadInt16();
+                if (id == RecorderID.TRAFFIC_VEHICLE)
+                {
+                    BuildTrafficVehicle(reader);
+                    continue;
+                }
+
                 var recorder = recorders.FirstOrDefault(candidate => candidate.ID == id);
                 Type playerType;
                 if (!PlayerTypes.TryGetValue(id, out playerType) || ObjectUtil.IsNull(recorder))
@@ -229,16 +244,37 @@ namespace TellaDor.Services.Replay
                 }
                 recorders.Remove(recorder);
 
-                var player = (IReplayPlayer)container.InstantiateComponent(playerType, recorder.gameObject);
-                player.InitPlayer();
-                player.LoadData(reader, LastReplayIndex);
-                player.FinishInitialization();
-                players.Add(player);
+                AddPlayer(playerType, recorder.gameObject, reader);
                 if (id == RecorderID.TRANSFORM)
                 {
                     graphicVehicles.Add(recorder.gameObject);
                 }
             }
+        }
+
+        private void BuildTrafficVehicle(BinaryReader reader)
+        {
+            var vehicleId = (VehicleFactory.TrafficVehicleInfo.Id)reader.ReadInt16();
+            reader.BaseStream.Position -= sizeof(short);
+            trafficVehicleFactory.Create(vehicleId, vehicle =>
+            {
+                foreach (var recorder in vehicle.GetComponents<ReplayBaseRecorder>())
+                {
+                    Destroy(recorder);
+                }
+                trafficVehicles.Add(vehicle);
+                AddPlayer(typeof(ReplayTrafficVehiclePlayer), vehicle, reader).Play(CurrentReplayIndex);
+            });
+        }
+
+        private IReplayPlayer AddPlayer(Type playerType, GameObject go, BinaryReader reader)
+        {
+            var player = (IReplayPlayer)container.InstantiateComponent(playerType, go);
+            player.InitPlayer();
+            player.LoadData(reader, LastReplayIndex);
+            player.FinishInitialization();
+            players.Add(player);
+            return player;
         }
     }
 }
