@@ -5,11 +5,13 @@ using System.IO;
 using System.Linq;
 using Host;
 using TellaDor.Configuration;
+using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Replay;
 using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Engine = UnityEngine.StandIn.Engine;
 using VehicleDynamics;
 using VehiclePhysics;
@@ -132,6 +134,40 @@ namespace Program.Tests
                 Assert.All(pair.Value, position => Assert.Contains(replayed, car => Vector3.Distance(car, position) < 0.25f));
             }
             Assert.NotEqual(driven.First().Value, driven.Last().Value);
+        }
+
+        [Fact]
+        public void TheReplayScreensControlsPlayPauseAndMoveTheReplayAndItsExitGoesBackToTheList()
+        {
+            var drive = Driven.Value;
+            var replay = LoadReplay(drive);
+            BehindTheChecks.RunTo(replay, SimulatorFsm.Replay);
+            var service = replay.Container.Resolve<ISceneReplayService>();
+            var screen = (AbstractHScreen)replay.Container.Resolve<IGUIService>().CurrentScreen;
+            var controls = screen.GetComponentInChildren<HDES_Replay>();
+            var header = screen.GetComponentInChildren<HDES_Replay_GeneralPanel>();
+            var click = new PointerEventData(EventSystem.current);
+            Assert.Equal(service.CurrentReplayHeader.Date, header.DateText.text);
+            Assert.Equal("00:00 / " + TimeUtils.GetTimeAsMMSString(service.LastReplayTime), controls.replayTime.text);
+
+            controls.playButton.OnPointerClick(click);
+            Engine.Run(30);
+            Assert.True(service.IsPlaying && controls.pauseButton.gameObject.activeSelf && !controls.playButton.gameObject.activeSelf);
+            Assert.Equal(30f / service.LastReplayIndex, controls.slider.normalizedValue, 3);
+            controls.pauseButton.OnPointerClick(click);
+            Engine.Run(5);
+            Assert.Equal(30, service.CurrentReplayIndex);
+            Assert.True(controls.playButton.gameObject.activeSelf);
+
+            // The slider dragged to the middle: the replay is there, paused.
+            controls.slider.OnPointerDown(click);
+            controls.slider.value = 0.5f;
+            controls.slider.OnPointerUp(click);
+            Assert.False(service.IsPlaying);
+            Assert.Equal(Mathf.RoundToInt(service.LastReplayIndex / 2f), service.CurrentReplayIndex);
+
+            header.ExitSession.onClick.Invoke();
+            BehindTheChecks.RunTo(replay, SimulatorFsm.ReplayMenu);
         }
 
         [Fact]
