@@ -1,3 +1,4 @@
+using System.Linq;
 using TellaDor.Services.Telemetry;
 using UnityEngine;
 using VehicleFactory;
@@ -8,8 +9,9 @@ namespace Host
 {
     /// <summary>
     /// What the boot scene holds for the telemetry and the replay, in its plainest working form: the telemetry installer
-    /// with the prefabs of its simulator and instructor services, and under the driving camera pivot of each vehicle
-    /// its moving head (the pivot's first child), which the camera hangs from and the replay records.
+    /// with the prefabs of its simulator and instructor services, under the driving camera pivot of each vehicle
+    /// its moving head (the pivot's first child), which the camera hangs from and the replay records, and on the
+    /// physics of each vehicle its on-screen telemetry (the legacy overlay that TelemetryGUIController cycles).
     /// </summary>
     public static class ReplayPrefabs
     {
@@ -32,6 +34,15 @@ namespace Host
                     if (pivot != null && pivot.transform.childCount == 0)
                     {
                         new GameObject(pivot.name + "Head").transform.SetParent(pivot.transform, false);
+                    }
+                }
+
+                foreach (var vehicle in vehicles.MotorVehicles.Cast<VehiclePieceCollection>().Concat(vehicles.Trailers))
+                {
+                    var physics = vehicle.physicsPrefab == null || vehicle.physicsPrefab.prefab == null ? null : vehicle.physicsPrefab.prefab.GetComponentInChildren<VehiclePhysics.VehicleBase>(true);
+                    if (physics != null && physics.GetComponent<VehicleDynamics.ExtendedTelemetryGUI>() == null)
+                    {
+                        physics.gameObject.AddComponent<VehicleDynamics.ExtendedTelemetryGUI>();
                     }
                 }
             }

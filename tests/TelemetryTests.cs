@@ -1,8 +1,11 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Host;
+using Rewired;
 using TellaDor.Services;
 using TellaDor.Services.RemoteFile;
+using VehicleDynamics;
 using Xunit;
 using Engine = UnityEngine.StandIn.Engine;
 
@@ -27,6 +30,28 @@ namespace Program.Tests
             var indexes = lines.Skip(1).Select(line => int.Parse(line.Last())).ToList();
             Assert.InRange(indexes[1] - indexes[0], 60, 61);
             Assert.InRange(record.CurrentIndex - indexes[2], 0, 60);
+        }
+
+        [Fact]
+        public void TheDynamicsInfoButtonShowsTheTrucksThenTheTrailersTelemetryThenNone()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var vehicles = player.Container.Resolve<IVehicleService>();
+            var truck = vehicles.MainVehicle.Transform.GetComponentInChildren<ExtendedTelemetryGUI>();
+            var trailer = vehicles.Trailers[0].Transform.GetComponentInChildren<ExtendedTelemetryGUI>();
+            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
+            var shown = new List<string>();
+            for (int i = 0; i < 3; i++)
+            {
+                onGui.SetButtonValue("ShowDynamicsInfo", true);
+                Engine.Run(1);
+                onGui.SetButtonValue("ShowDynamicsInfo", false);
+                Engine.Run(1);
+                shown.Add((truck.IsShowingData ? "truck" : "") + (trailer.IsShowingData ? "trailer" : ""));
+            }
+
+            Assert.Equal(new[] { "truck", "trailer", "" }, shown);
+            Assert.StartsWith(vehicles.MainVehicle.Transform.name, truck.GetTelemetryText());
         }
 
         [Fact]

@@ -301,6 +301,8 @@ namespace TellaDor.Services
             {
                 StartSpawn();
                 root = new GameObject("UserVehicle");
+                // The legacy on-screen telemetry of the vehicle and its trailers, cycled by its debug button.
+                container.InstantiateComponent<TelemetryGUIController>(root);
 
                 mainVehicle = MotorVehicleFactory.InstantiateRoot();
                 mainVehicle.Create(root.transform, MotorVehicleFactory, null, null);
