@@ -5,10 +5,13 @@ using System.IO;
 using System.Linq;
 using Host;
 using TellaDor.Configuration;
+using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.Services.Replay;
 using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Engine = UnityEngine.StandIn.Engine;
 using VehicleDynamics;
 using VehiclePhysics;
@@ -80,6 +83,91 @@ namespace Program.Tests
             var line = File.ReadLines(drive.TelemetryFile).Skip(2).First().Split(';');
             service.GoToIndex(float.Parse(line.Last()) / service.LastReplayIndex);
             Assert.Equal(float.Parse(line[4], new CultureInfo("es-ES")), replay.Container.Resolve<IGlobalTelemetryService>().GetValue(TelemetryId.Velocity), 4);
+        }
+
+        [Fact]
+        public void TheReplayedTrucksDippedBeamComesOnWhereTheTraineeSwitchedItOn()
+        {
+            var drive = Driven.Value;
+            Assert.InRange(drive.DippedOn, 1, drive.LastIndex - 4);
+            var service = LoadReplay(drive).Container.Resolve<ISceneReplayService>();
+            var truck = service.GraphicVehicles[0];
+            var dipped = truck.GetComponentInChildren<VehicleLightsDescriptor>().BeamLights[0];
+            var switched = new List<object>();
+            truck.GetComponentInChildren<ReplayUserVehicleLightsPlayer>().OnDipLights += light => switched.Add(light.Value);
+
+            Assert.False(dipped.enabled);
+            service.GoToIndex((drive.DippedOn + 4f) / service.LastReplayIndex);
+            Assert.True(dipped.enabled);
+            service.GoToIndex((drive.DippedOn - 1f) / service.LastReplayIndex);
+            Assert.False(dipped.enabled);
+            Assert.Equal(new object[] { true, false }, switched);
+        }
+
+        [Fact]
+        public void TheTrafficCarsAreBuiltAgainForTheReplayAndDriveWhereTheyDrove()
+        {
+            var simulation = BehindTheChecks.LoadExercise("CarPractice");
+            var record = simulation.Container.Resolve<IRecordService>();
+            var cars = simulation.Container.Resolve<ITrafficService>().TrafficSpawner.TrafficCars;
+            var driven = new Dictionary<int, List<Vector3>>();
+            while (driven.Count < 2)
+            {
+                Engine.Run(driven.Count == 0 ? 1 : 30);
+                if ((record.CurrentIndex - 1) % 4 == 0)
+                {
+                    driven[record.CurrentIndex - 1] = cars.Where(car => car.gameObject.activeInHierarchy).Select(car => car.transform.position).ToList();
+                }
+            }
+            var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
+            simulation.Orchestrator.InvokeEndExercise();
+
+            var replay = BehindTheChecks.LoadExercise(recorded, Mode.Replay);
+            File.Delete(recorded);
+            var service = replay.Container.Resolve<ISceneReplayService>();
+            foreach (var pair in driven)
+            {
+                service.GoToIndex((float)pair.Key / service.LastReplayIndex);
+                // The cars drive after the record in the frame: within a frame's drive of where they were recorded.
+                var replayed = UnityEngine.Object.FindObjectsOfType<ReplayTrafficVehiclePlayer>().Select(car => car.transform.position).ToList();
+                Assert.Equal(pair.Value.Count, replayed.Count);
+                Assert.All(pair.Value, position => Assert.Contains(replayed, car => Vector3.Distance(car, position) < 0.25f));
+            }
+            Assert.NotEqual(driven.First().Value, driven.Last().Value);
+        }
+
+        [Fact]
+        public void TheReplayScreensControlsPlayPauseAndMoveTheReplayAndItsExitGoesBackToTheList()
+        {
+            var drive = Driven.Value;
+            var replay = LoadReplay(drive);
+            BehindTheChecks.RunTo(replay, SimulatorFsm.Replay);
+            var service = replay.Container.Resolve<ISceneReplayService>();
+            var screen = (AbstractHScreen)replay.Container.Resolve<IGUIService>().CurrentScreen;
+            var controls = screen.GetComponentInChildren<HDES_Replay>();
+            var header = screen.GetComponentInChildren<HDES_Replay_GeneralPanel>();
+            var click = new PointerEventData(EventSystem.current);
+            Assert.Equal(service.CurrentReplayHeader.Date, header.DateText.text);
+            Assert.Equal("00:00 / " + TimeUtils.GetTimeAsMMSString(service.LastReplayTime), controls.replayTime.text);
+
+            controls.playButton.OnPointerClick(click);
+            Engine.Run(30);
+            Assert.True(service.IsPlaying && controls.pauseButton.gameObject.activeSelf && !controls.playButton.gameObject.activeSelf);
+            Assert.Equal(30f / service.LastReplayIndex, controls.slider.normalizedValue, 3);
+            controls.pauseButton.OnPointerClick(click);
+            Engine.Run(5);
+            Assert.Equal(30, service.CurrentReplayIndex);
+            Assert.True(controls.playButton.gameObject.activeSelf);
+
+            // The slider dragged to the middle: the replay is there, paused.
+            controls.slider.OnPointerDown(click);
+            controls.slider.value = 0.5f;
+            controls.slider.OnPointerUp(click);
+            Assert.False(service.IsPlaying);
+            Assert.Equal(Mathf.RoundToInt(service.LastReplayIndex / 2f), service.CurrentReplayIndex);
+
+            header.ExitSession.onClick.Invoke();
+            BehindTheChecks.RunTo(replay, SimulatorFsm.ReplayMenu);
         }
 
         [Fact]
@@ -182,10 +270,17 @@ namespace Program.Tests
             dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 6000);
 
             var drive = new Drive();
+            var dipped = truck.Transform.GetComponentInChildren<VehicleLightsDescriptor>().BeamLights[0];
             for (int frame = 0; frame < 130; frame++)
             {
                 input.SetClutchPedal(Mathf.Clamp01(1f - frame / 60f));
+                // The dipped beam's switch, tapped on the keyboard halfway.
+                UnityEngine.Input.SetKey(KeyCode.Alpha7, frame == 60 || frame == 61);
                 Engine.Run(1);
+                if (drive.DippedOn < 0 && dipped.enabled)
+                {
+                    drive.DippedOn = record.CurrentIndex - 1;
+                }
                 if ((record.CurrentIndex - 1) % 4 == 0)
                 {
                     drive.Path[record.CurrentIndex - 1] = truck.Transform.position;
@@ -205,6 +300,7 @@ namespace Program.Tests
         {
             public readonly Dictionary<int, Vector3> Path = new Dictionary<int, Vector3>();
             public int LastIndex;
+            public int DippedOn = -1;
             public string ReplayFile;
             public string TelemetryFile;
         }

@@ -301,6 +301,8 @@ namespace TellaDor.Services
             {
                 StartSpawn();
                 root = new GameObject("UserVehicle");
+                // The legacy on-screen telemetry of the vehicle and its trailers, cycled by its debug button.
+                container.InstantiateComponent<TelemetryGUIController>(root);
 
                 mainVehicle = MotorVehicleFactory.InstantiateRoot();
                 mainVehicle.Create(root.transform, MotorVehicleFactory, null, null);
@@ -354,10 +356,11 @@ namespace TellaDor.Services
             }
         }
 
-        /// <summary>The replay's recorders of a vehicle: its pose, and the pivot of its driving camera.</summary>
+        /// <summary>The replay's recorders of a vehicle: its pose, its lights, and the pivot of its driving camera.</summary>
         private void AddRecorders(BaseUserVehicle vehicle)
         {
             ReplayBaseRecorder.AddRecorder<ReplayTransformRecorder>(vehicle.Transform.gameObject, container);
+            ReplayBaseRecorder.AddRecorder<ReplayUserVehicleLightsRecorder>(vehicle.Transform.gameObject, container);
             foreach (var pivot in vehicle.GetComponentsInChildren<CameraPivotDescritor>(true))
             {
                 ReplayBaseRecorder.AddRecorder<ReplayCameraPivotRecorder>(pivot.gameObject, container);
