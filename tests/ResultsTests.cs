@@ -27,10 +27,10 @@ namespace Program.Tests
             var car = Car(player);
             var gearbox = car.GetInteriorComponent<IGearbox>();
 
-            // Started in first gear; moved off, shifted up, and to neutral with the throttle down and rolling on.
+            // Started in first gear; moved off, shifted up, and to neutral with the throttle down (each shift lasts 0.2 s) and rolling on.
             car.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
             gearbox.SetManualGear(1);
-            Engine.Run(2);
+            Engine.Run(12);
             StartEngine(car);
             MoveOff(car);
             gearbox.SetManualGear(2);
@@ -38,7 +38,7 @@ namespace Program.Tests
             gearbox.SetManualGear(0);
             Engine.Run(70);
             Assert.Equal(0, infractions.Count(Category.Infraction));
-            Assert.Equal(3, infractions.Count(Category.Praxis));
+            Assert.Equal(5, infractions.Count(Category.Praxis));
 
             // The exercise's script declares its rule broken: a blip is not an infraction, a lasting one is, once.
             var rule = Object.FindObjectOfType<ContinuousInfraction>().GetComponent<PlayMakerFSM>().FsmVariables.FindFsmBool(ResultsPrefabs.IsInfraction);
@@ -55,20 +55,21 @@ namespace Program.Tests
             EndExercise(player);
             var statistics = player.Container.Resolve<IContextService>().CurrentExerciseStatistics;
             Assert.Equal("2", statistics["GEARSHIFTS"]);
+            Assert.Equal("2", statistics["WRONG_GEARSHIFTS"]);
             Assert.True(float.Parse(statistics["DISTANCE_TRAVELED"]) > 0.005f);
             var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
-            Assert.Equal(new[] { "004", "003", "002", "005" }, history.Select(log => log.InfractionErrorId));
+            Assert.Equal(new[] { "004", "001", "001", "003", "002", "005" }, history.Select(log => log.InfractionErrorId));
             Assert.IsType<InfractionHistoryLog>(history.Last());
             var results = player.Container.Resolve<IContextService>().GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults");
             Assert.Same(history, results.Infractions);
             Assert.Same(statistics, results.Statistics);
             var session = SocratesServer.Sessions.Last();
-            Assert.Equal(4, session.Results.Descendants("INFRACTION_ERROR").Count());
+            Assert.Equal(6, session.Results.Descendants("INFRACTION_ERROR").Count());
             Assert.Equal(statistics["DISTANCE_TRAVELED"], session.Results.Element("DISTANCE_TRAVELED").Value);
-            Assert.Equal("6", session.Calification);
+            Assert.Equal("4", session.Calification);
             var shown = player.Container.Resolve<TellaDor.Configuration.IConfiguration>().ResultsParametersDB;
             Assert.Equal("1", shown.GetParamByID("RESULTS_INFRACTIONS").value);
-            Assert.Equal("3", shown.GetParamByID("RESULTS_PRAXIS_ERROR").value);
+            Assert.Equal("5", shown.GetParamByID("RESULTS_PRAXIS_ERROR").value);
         }
 
         [Fact]

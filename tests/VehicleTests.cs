@@ -151,7 +151,7 @@ namespace Program.Tests
             dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);
             input.SetClutchPedal(1f);
             gearbox.SetManualGear(1);
-            Engine.Run(2);
+            Engine.Run(15);
             dynamics.GetInteriorComponent<IGearPreselector>().PreselectGear(-1);
             input.SetClutchPedal(0.5f);
             Engine.Run(2);

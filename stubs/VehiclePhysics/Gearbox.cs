@@ -1,5 +1,6 @@
 // Stand-in for Vehicle Physics Pro's Gearbox block: keeps the gearbox settings and turns the gear inputs of the data bus
-// (manual gear, automatic mode, shift requests) into the engaged gear and mode. Shifts are instant (no shift time).
+// (manual gear, automatic mode, shift requests) into the engaged gear and mode. Each change of the engaged gear is a
+// shift in progress for the settings' gear shift time (VehicleData.GearboxShifting is 1 meanwhile).
 // In D the automatic gearbox shifts up and down with the speed of the wheels.
 using UnityEngine;
 
@@ -19,12 +20,17 @@ namespace VehiclePhysics
             public bool autoShift = false;
             public float[] forwardGearRatios = { 5.0f, 3.0f, 2.0f, 1.4f, 1.0f, 0.8f };
             public float[] reverseGearRatios = { 4.5f };
+            /// <summary>Seconds that a gear shift lasts.</summary>
+            public float gearShiftTime = 0.2f;
         }
 
         public Settings settings;
 
         public int gear { get; private set; }
         public AutomaticGear mode { get; private set; } = AutomaticGear.M;
+
+        int m_lastGear;
+        float m_shiftTimeLeft;
 
         public Gearbox(Settings settings)
         {
@@ -70,7 +76,15 @@ namespace VehiclePhysics
 
             data.Set(Channel.Vehicle, VehicleData.GearboxGear, gear);
             data.Set(Channel.Vehicle, VehicleData.GearboxMode, (int)mode);
-            data.Set(Channel.Vehicle, VehicleData.GearboxShifting, 0);
+            if (gear != m_lastGear) Shift();
+            else m_shiftTimeLeft -= deltaTime;
+            data.Set(Channel.Vehicle, VehicleData.GearboxShifting, m_shiftTimeLeft > 0.0f ? 1 : 0);
+        }
+
+        void Shift()
+        {
+            m_lastGear = gear;
+            m_shiftTimeLeft = settings.gearShiftTime;
         }
 
         /// <summary>Ratio of the engaged gear: negative in reverse, 0 in neutral.</summary>
@@ -89,7 +103,9 @@ namespace VehiclePhysics
             if (engineRpm > 0.85f * engine.maxRpm && gear < settings.forwardGearRatios.Length) gear++;
             else if (engineRpm < 1.3f * engine.idleRpm && gear > 1) gear--;
             else return;
+            Shift();
             data.Set(Channel.Vehicle, VehicleData.GearboxGear, gear);
+            data.Set(Channel.Vehicle, VehicleData.GearboxShifting, 1);
         }
     }
 }
