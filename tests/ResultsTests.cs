@@ -39,6 +39,9 @@ namespace Program.Tests
             Engine.Run(70);
             Assert.Equal(0, infractions.Count(Category.Infraction));
             Assert.Equal(5, infractions.Count(Category.Praxis));
+            var bar = Object.FindObjectOfType<TellaDor.HUD.HDES_IG_InfractionsBar>();
+            Assert.Equal("x5", bar.counterError.text);
+            Assert.Equal("x0", bar.counterInfraction.text);
 
             // The exercise's script declares its rule broken: a blip is not an infraction, a lasting one is, once.
             var rule = Object.FindObjectOfType<ContinuousInfraction>().GetComponent<PlayMakerFSM>().FsmVariables.FindFsmBool(ResultsPrefabs.IsInfraction);
@@ -50,6 +53,7 @@ namespace Program.Tests
             rule.Value = true;
             Engine.Run(20);
             Assert.Equal(1, infractions.Count(Category.Infraction));
+            Assert.Equal("x1", bar.counterInfraction.text);
             Assert.Equal(11, licence.LicensePoints);
 
             EndExercise(player);
