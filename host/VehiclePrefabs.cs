@@ -299,7 +299,7 @@ namespace Host
             arm.bucketToBoomCylinder = Cylinder(arm.boomAxis.gameObject, arm.frontBucketAxis, "BucketToBoom");
             Tracks(model, 1.2f);
             var pieces = MotorCollection(id, "EX5500", root, physics, model, FuelTank("EX5500FuelTank", 12000f));
-            pieces.gadget0Prefab = Piece(new GameObject("EX5500Shovel"));
+            pieces.gadget0Prefab = Piece(QuarryMachinery.Shovel("EX5500Shovel"));
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
             collection.MotorVehicles.Add(pieces);
             collection.UserVehicles.Add(UserCollection(id, "EX5500"));
@@ -366,8 +366,9 @@ namespace Host
 
             var root = MachineRoot<RigidFrameHaulerVehicle>("EH5000");
             var pieces = MotorCollection(id, "EH5000", root, physics, Model("EH5000Model", physics, true), FuelTank("EH5000FuelTank", 4500f));
-            pieces.gadget0Prefab = Piece(new GameObject("EH5000Body"));
-            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false };
+            pieces.gadget0Prefab = Piece(QuarryMachinery.DumpBody("EH5000Body", physics, 100000f, 4.5f));
+            pieces.cargoPrefab = Piece(Cargo("EH5000Cargo", 100000f, new Vector3(0f, 5.5f, -2.0f), new Vector3(3f, 1f, 4f)));
+            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, CargoSettings = new CargoSettings { hasCargo = true } };
             collection.MotorVehicles.Add(pieces);
             collection.UserVehicles.Add(UserCollection(id, "EH5000"));
         }

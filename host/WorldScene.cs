@@ -74,7 +74,7 @@ namespace Host
             }
 
             var vegetation = ScriptableObject.CreateInstance<VegetationSetting>();
-            vegetation.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.NONE)] = 0.5f;
+            vegetation.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.NONE)] = 0f;
             vegetation.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.LOW)] = 0.3f;
             vegetation.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.MODERATE)] = 0.6f;
             vegetation.Setting[new VegetationSetting.VegetationKey(EnvironmentParams.TIntensity.HIGH)] = 1f;
@@ -348,7 +348,8 @@ namespace Host
         /// The mass-excavation quarry: a gravel floor, a sand pile that tools dig into and that sand falls on (a
         /// deformable terrain run by the scene's Manager with its particle solver and emitter), the zones where the
         /// material is unloaded (sand, rocks, the crusher; the sand zone's load-weight lights), the zone where the
-        /// trainee calls a dumper, two spawn points and a line of cones.
+        /// trainee calls a dumper, spawn points (the third where a hauler tips into the crusher, the fourth where an
+        /// excavator's shovel reaches into the sand pile) and a line of cones.
         /// </summary>
         private static void Quarry()
         {
@@ -360,6 +361,8 @@ namespace Host
             Sky();
             SpawnPoint("Quarry", 1, new Vector3(0f, 0f, -30f), 0f);
             SpawnPoint("Quarry", 2, new Vector3(30f, 0f, -30f), 270f);
+            SpawnPoint("Quarry", 3, new Vector3(70f, 0f, 6f), 0f);
+            SpawnPoint("Quarry", 4, new Vector3(16f, 0f, 8f), 0f);
             DeformableTerrains();
             UnloadZone("SandUnloadZone", new Vector3(50f, 0f, 0f), global::UnloadZone.Sand, 20000f);
             UnloadZone("RockUnloadZone", new Vector3(50f, 0f, 20f), global::UnloadZone.Rocks, 20000f);

@@ -42,6 +42,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheVegetationRendersForTheCamerasAndMirrorsAndIsCoveredBySnowWhileItSnows()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var environment = player.Container.Resolve<IEnvironmentService>();
+            var vegetation = Object.FindObjectOfType<AwesomeTechnologies.VegetationSystem.VegetationSystemPro>();
+            var cameras = player.Container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras
+                .Concat(player.Container.Resolve<IRearviewService>().GetRearviewCameras());
+            Assert.All(cameras, c => Assert.Contains(c, vegetation.VegetationStudioCameraList));
+            Assert.Equal(150f, vegetation.VegetationSettings.PlantDistance);
+            Assert.Equal(0f, vegetation.EnvironmentSettings.SnowAmount);
+
+            environment.SetModifier(EnvironmentParams.TWeather.SNOW);
+            Assert.Equal(0.3f, vegetation.EnvironmentSettings.SnowAmount);
+            environment.SetIntensity(EnvironmentParams.TIntensity.HIGH);
+            Assert.Equal(1f, vegetation.EnvironmentSettings.SnowAmount);
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            Assert.Equal(0f, vegetation.EnvironmentSettings.SnowAmount);
+        }
+
+        [Fact]
         public void ARespawnPutsTheKnockedConesBack()
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");
@@ -125,6 +145,82 @@ namespace Program.Tests
             Assert.True(pile.GetHeight(16, 16, false) > top - 1.45f);
         }
     
+        [Fact]
+        public void TheExcavatorsShovelDigsTheQuarrysSandPileAsItsBoomLiftsItThroughThePile()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryExcavatorPractice");
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(4);
+            var pile = Object.FindObjectOfType<DeformableTerrain>();
+            var emitter = Object.FindObjectOfType<ObiEmitter>();
+            int[] modified = null;
+            player.Container.Resolve<IDeformableMeshesOperationsService>().TileModifiedTerrain += (sender, e) => modified = e.VertexesCompressed;
+            float top = pile.GetHeight(16, 13, false);
+            // The sticks blocked to start the engine, then free; the shovel starts low in the pile.
+            Tap(KeyCode.K);
+            Tap(KeyCode.KeypadPeriod);
+            Hold(KeyCode.Return, 3);
+            Tap(KeyCode.KeypadPeriod);
+            Assert.Equal(0, emitter.ActiveParticles);
+
+            Hold(KeyCode.Keypad2, 64);
+
+            Assert.True(emitter.ActiveParticles > 0);
+            Assert.True(pile.GetHeight(16, 13, false) < top - 1f);
+            Assert.NotEmpty(modified);
+        }
+
+        [Fact]
+        public void TheHaulerTipsItsLoadIntoTheCrusherAsItsBodyRisesAndTheBusShowsTheTons()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(3);
+            var bus = player.Container.Resolve<IDataBusService>();
+            var body = Object.FindObjectOfType<VehicleCargoContainer>();
+            Tap(KeyCode.N);
+            Tap(KeyCode.Space);
+            Tap(KeyCode.K);
+            Hold(KeyCode.Return, 3);
+            body.SetCargo(body.MaxCargo);
+            Assert.Equal(100000f, body.GetCargo());
+
+            Hold(KeyCode.KeypadPlus, 180);
+
+            float tons = (100000f - body.GetCargo()) / 1000f;
+            Assert.True(tons > 1f);
+            // The bus has the tons of the frame before: the body tips at most 2 t a frame.
+            Assert.InRange(bus.Read<float>(DataBusKey.MaterialUnloadedOnCrusher), tons - 2f, tons);
+            Assert.Equal(0f, bus.Read<float>(DataBusKey.SandUnloadedOnGround));
+            Assert.Equal(0f, bus.Read<float>(DataBusKey.RocksUnloadedOnGround));
+        }
+
+        [Fact]
+        public void TheExercisesParametersFollowTheHaulersLoadAndTheWindWhileItRuns()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");
+            var parameters = player.Container.Resolve<IContextService>().ModifiedExerciseParameteres;
+            Assert.Equal("0.00", parameters["WEIGHT_CHARGE"]);
+            Assert.Equal("NORTH", parameters["WIND_DIRECTION"]);
+
+            Object.FindObjectOfType<VehicleCargoContainer>().SetCargo(50000f);
+            player.Container.Resolve<IPhysicEnvironmentService>().SetWindDirection(PhysicEnvironmentService.WindDirection.RIGHT);
+
+            Assert.Equal("0.50", parameters["WEIGHT_CHARGE"]);
+            Assert.Equal("RIGHT", parameters["WIND_DIRECTION"]);
+        }
+
+        private static void Tap(KeyCode key)
+        {
+            Hold(key, 2);
+        }
+
+        private static void Hold(KeyCode key, int frames)
+        {
+            Input.SetKey(key, true);
+            Engine.Run(frames);
+            Input.SetKey(key, false);
+            Engine.Run(2);
+        }
+
         [Fact]
         public void TheQuarrysZonesCountTheMaterialUnloadedInThemAndTheSandZonesLightsShowItsFill()
         {

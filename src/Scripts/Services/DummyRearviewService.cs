@@ -56,7 +56,7 @@ namespace TellaDor.Services
 
         public List<Camera> GetRearviewCameras()
         {
-            return null;
+            return new List<Camera>();
         }
 
         public void Dispose()

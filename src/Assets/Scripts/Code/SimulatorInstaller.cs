@@ -99,6 +99,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallCameras();
         InstallTraffic();
         InstallAudio();
+        InstallVegetation();
     }
 
     /// <summary>
@@ -167,6 +168,24 @@ public class SimulatorInstaller : MonoInstaller
         Container.Bind<Core.CullingSystem.CullingManager>().FromNewComponentOnNewGameObject().AsSingle();
         Container.BindInterfacesTo<CullingService>().AsSingle();
         Container.Bind<Legacy.Culling.CullingManager>().AsSingle().NonLazy();
+    }
+
+    /// <summary>
+    /// The scenery's vegetation (VegetationService): it renders for the cameras and mirrors and snows by the weather. Not in
+    /// the Training Manager's editor, which has no mirrors. Where the simulator drives its own vehicle, the exercise's
+    /// parameters follow its cargo and the wind while it runs (ContextManagerScene).
+    /// </summary>
+    private void InstallVegetation()
+    {
+        if (SimulatorMode != Mode.TrainingManager)
+        {
+            Container.BindInterfacesTo<VegetationService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+
+        if (SimulatorMode == Mode.Simulation || SimulatorMode == Mode.TestScene)
+        {
+            Container.Bind<ContextManagerScene>().AsSingle().NonLazy();
+        }
     }
 
     /// <summary>
@@ -248,6 +267,7 @@ public class SimulatorInstaller : MonoInstaller
         {
             order.Remove(typeof(TellaDor.Services.Telemetry.ITelemetryService));
             order.Remove(typeof(VehicleFactory.ITrafficVehicleFactoryService));
+            order.Remove(typeof(IVegetationService));
             foreach (var camera in ServicesInitializationList.CameraSceneServices)
             {
                 order.Remove(camera);

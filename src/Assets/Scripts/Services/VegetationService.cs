@@ -148,7 +148,7 @@ public class VegetationService : MonoService, IVegetationService
         if (VegetationStudioManager.Instance == null || _vegetationSystemList == null) return;
 
         bool snowChange = environmentConfiguration.CurrentWeather.Equals(EnvironmentParams.TWeather.SNOW);
-        if (!snowChange.Equals(_snowEnabled) || snowChange.Equals(true))
+        if (snowChange.Equals(true))
         {
             key.Intensity = _environmentService.EnvironmentConfig.CurrentIntensity;
             SetSnowValue(_vegetationSetting.Setting[key]);

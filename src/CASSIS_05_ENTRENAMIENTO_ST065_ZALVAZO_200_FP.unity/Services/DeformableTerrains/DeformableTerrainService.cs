@@ -151,7 +151,7 @@ namespace TellaDor.Services.DeformableTerrains
 
         public void RegisterTerrainModifier(TerrainModifier modifier)
         {
-            _manager.RegisterTerrainModifier(modifier);
+            _manager?.RegisterTerrainModifier(modifier);
         }
 
         public void UnregisterTerrain(DeformableTerrain terrain)
@@ -161,7 +161,7 @@ namespace TellaDor.Services.DeformableTerrains
 
         public void UnregisterTerrainModifier(TerrainModifier modifier)
         {
-            _manager.UnregisterTerrainModifier(modifier);
+            _manager?.UnregisterTerrainModifier(modifier);
         }
 
 

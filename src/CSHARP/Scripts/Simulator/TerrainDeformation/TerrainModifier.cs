@@ -36,6 +36,9 @@ namespace TellaDor.Services.DeformableTerrains
 
             DeformableTerrain collidingTerrain = _manager.GetCollidingTerrain(colliderComp);
 
+            if (collidingTerrain == null)
+                return;
+
             ActivateAndCutTerrain(collidingTerrain);
         }
 

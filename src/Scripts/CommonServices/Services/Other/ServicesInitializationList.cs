@@ -67,6 +67,7 @@ namespace TellaDor.Services
             {typeof (IMiniMapService)},
             {typeof (IAWSCameraService)},
             {typeof (IRearviewService)},
+            {typeof (IVegetationService)},
             {typeof (IFrameRateService)},
             {typeof (ICullingService)},
             {typeof (VR.ISceneVRService)},
