@@ -99,7 +99,7 @@ public class SimulatorInstaller : MonoInstaller
         InstallCameras();
         InstallTraffic();
         InstallAudio();
-        InstallVegetation();
+        InstallWorld();
     }
 
     /// <summary>
@@ -175,7 +175,7 @@ public class SimulatorInstaller : MonoInstaller
     /// the Training Manager's editor, which has no mirrors. Where the simulator drives its own vehicle, the exercise's
     /// parameters follow its cargo and the wind while it runs (ContextManagerScene).
     /// </summary>
-    private void InstallVegetation()
+    private void InstallWorld()
     {
         if (SimulatorMode != Mode.TrainingManager)
         {
