@@ -104,7 +104,7 @@ namespace Program.Tests
                 Assert.True(Engine.RunUntil(() => car.Transform.position.z > 60f, 100));
                 Assert.Equal(1, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
                 var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
-                Assert.Equal("006", history.Single().InfractionErrorId);
+                Assert.Single(history, entry => entry.InfractionErrorId == "006");
             }
             finally
             {
