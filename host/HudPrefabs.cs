@@ -264,7 +264,7 @@ namespace Host
         }
 
         /// <summary>Adds the component to the object and makes what its serialized fields reference.</summary>
-        private static Component Fill(GameObject owner, Type type, int depth)
+        internal static Component Fill(GameObject owner, Type type, int depth)
         {
             if (typeof(Selectable).IsAssignableFrom(type) || typeof(HWidget).IsAssignableFrom(type) || type == typeof(HDialogButton))
             {

@@ -147,6 +147,7 @@ namespace Host
             BuildPrefabs(Container.Resolve<IConfiguration>());
             ResultsPrefabs.Build(simulatorInstaller, Container.Resolve<IConfiguration>());
             TrainingManagerPrefabs.Build(mode, Container);
+            InstructorPrefabs.Build();
             context.Resolve();
             context.Initialize();
 
@@ -208,7 +209,7 @@ namespace Host
 
             Host.SimulatorFsm.BuildSimulator(fsmName);
             Host.SimulatorFsm.BuildLogin(loginFsmName);
-            Host.SimulatorFsm.BuildExercise();
+            Host.SimulatorFsm.BuildExercise(configuration.ProductModel.IsPI ? "InGamePIScreen" : "InGameScreen");
             HudPrefabs.Build(configuration);
         }
     }

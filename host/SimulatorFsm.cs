@@ -232,14 +232,15 @@ namespace Host
 
         /// <summary>
         /// The exercise FSM: the exercise runs on its clock (SESSION_TIME) until the time is up, Escape is pressed or the
-        /// instructor closes the session; then the exercise ends and the simulator FSM is told.
+        /// instructor closes the session; then the exercise ends and the simulator FSM is told. It shows the in-game
+        /// screen (the instructor's, on the instructor's station).
         /// </summary>
-        public static void BuildExercise()
+        public static void BuildExercise(string inGameScreen = "InGameScreen")
         {
             var prefab = Resources.CreatePrefab("ExerciseFSM");
             var fsm = prefab.AddComponent<PlayMakerFSM>().Fsm;
             fsm.Name = "Exercise";
-            fsm.AddState("Run", new ExerciseTimeAction(), Screen("InGameScreen"), new WaitForFSMToEndAction { TimeEndEvent = Event("TIME_END"), EscapeEndEvent = Event("ESCAPE") });
+            fsm.AddState("Run", new ExerciseTimeAction(), Screen(inGameScreen), new WaitForFSMToEndAction { TimeEndEvent = Event("TIME_END"), EscapeEndEvent = Event("ESCAPE") });
             fsm.AddState("End", new OnExerciseEnd(), new SendEvent
             {
                 eventTarget = new FsmEventTarget { target = FsmEventTarget.EventTarget.BroadcastAll, excludeSelf = true }, sendEvent = Event(ExerciseEnd),

@@ -190,6 +190,48 @@ namespace Program.Tests
             Assert.Equal("PI PARENT ExternalAhead, PO PARENT ExternalAhead", instructor.Call<string>(nameof(ClickCameraButton), "InstructorExternalCamera"));
         }
 
+        [Fact]
+        public void TheInstructorsEnvironmentAndTrafficButtonsSetTheSimulatorsWeatherDaytimeAndTraffic()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            var environment = simulator.Container.Resolve<IEnvironmentService>();
+            var traffic = simulator.Container.Resolve<ITrafficService>();
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "Rainy")));
+            instructor.Call<bool>(nameof(ClickPanelButton), "Night");
+            instructor.Call<bool>(nameof(ClickPanelButton), "FewTraffic");
+
+            Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentWeather == EnvironmentParams.TWeather.RAINY
+                && environment.EnvironmentConfig.CurrentDaytime == EnvironmentParams.TDaytime.NIGHT && traffic.TrafficIntensity == 0.33f));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
+        }
+
+        [Fact]
+        public void TheInstructorsSpawnFailureAndPhysicsButtonsReachTheTraineesVehicle()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            var vehicle = simulator.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            var breakdowns = new List<VehicleDynamics.Breakdown.Id>();
+            vehicle.BreakdownController.OnBrokendown += breakdown => breakdowns.Add(breakdown.Id);
+            var start = vehicle.Transform.position;
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "SpawnPoint2")));
+            instructor.Call<bool>(nameof(ClickPanelButton), "BrokenBrakes");
+
+            Assert.True(RunUntil(instructor, () => breakdowns.Count > 0 && Vector3.Distance(start, vehicle.Transform.position) > 1f));
+            Assert.Equal(new[] { VehicleDynamics.Breakdown.Id.BrakeFailure }, breakdowns);
+            instructor.Call<bool>(nameof(ClickPanelButton), "PhysicsOff");
+            Assert.True(RunUntil(instructor, () => !((TellaDor.Vehicles.BaseUserVehicle)vehicle).PhysicsEnabled));
+            instructor.Call<bool>(nameof(ClickPanelButton), "PhysicsOn");
+            Assert.True(RunUntil(instructor, () => ((TellaDor.Vehicles.BaseUserVehicle)vehicle).PhysicsEnabled));
+        }
+
         private static Player StartSimulator(int port)
         {
             var simulator = BehindTheChecks.LoadExercise(null, Mode.Simulation, Overrides(port));
@@ -330,6 +372,27 @@ namespace Program.Tests
             }
 
             return Cameras(instructor);
+        }
+
+        /// <summary>
+        /// A click on a button of the instructor's panel of commands (InstructorScreen), once the panel is shown; tells
+        /// whether it was there.
+        /// </summary>
+        private static bool ClickPanelButton(Player instructor, string name)
+        {
+            var screen = UnityEngine.Object.FindObjectOfType<HSCR_InstructorScreen>();
+            var button = screen == null ? null : screen.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name);
+            if (button == null)
+            {
+                return false;
+            }
+
+            foreach (var handler in button.GetComponents<IPointerClickHandler>())
+            {
+                handler.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+            }
+
+            return true;
         }
 
         /// <summary>The free camera's 2D mode (the signal of the camera's 2D mode button).</summary>

@@ -4,7 +4,10 @@ using System.Collections.Generic;
 using System.Linq;
 using TellaDor.Common.ScenarioCommon;
 using TellaDor.Exceptions;
+using TellaDor.HUD;
+using TellaDor.Services.Network.Messages;
 using TellaDor.Services.Replay;
+using TellaDor.SimulatorModes;
 using TellaDor.Vehicles;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -40,6 +43,22 @@ namespace TellaDor.Services
         [Inject] private VehicleConfigurationParserService configurationParser;
         [Inject] private StartSpawnSignal startSpawnSignal;
         [Inject] private EndSpawnSignal endSpawnSignal;
+        [Inject] private ISimulatorModes simulatorModes;
+        [Inject] private IInputService inputService;
+        [Inject] private INetworkMessageService netMessageService;
+
+        /// <summary>
+        /// The respawn actions at each spawn point (index 1 first): the instructor's spawn panel presses them on the
+        /// simulator (PI_EVENT, the "Net" controller).
+        /// </summary>
+        private static readonly int[] SpawnActions =
+        {
+            RewiredActions.Debug_SpawnStudentOn1, RewiredActions.Debug_SpawnStudentOn2, RewiredActions.Debug_SpawnStudentOn3,
+            RewiredActions.Debug_SpawnStudentOn4, RewiredActions.Debug_SpawnStudentOn5, RewiredActions.Debug_SpawnStudentOn6,
+            RewiredActions.Debug_SpawnStudentOn7, RewiredActions.Debug_SpawnStudentOn8,
+        };
+
+        private readonly Dictionary<int, Action<InputEventData>> spawnActions = new Dictionary<int, Action<InputEventData>>();
 
         private readonly List<Action> vehicleReadyCallbacks = new List<Action>();
         private readonly List<VehiclePiece> pieces = new List<VehiclePiece>();
@@ -87,6 +106,7 @@ namespace TellaDor.Services
                 return;
             }
 
+            InitInstructorRequests();
             Dictionary<string, string> parameters = contextService.OriginalExerciseParameteres;
             string vehicleType;
             parameters.TryGetValue(ExerciseParamKeys.PARAM_VEHICLE_TYPE, out vehicleType);
@@ -118,6 +138,7 @@ namespace TellaDor.Services
 
         public void FinalizeInScene()
         {
+            DisposeInstructorRequests();
             foreach (var trailer in trailers.Reverse())
             {
                 trailer.Dispose();
@@ -214,6 +235,16 @@ namespace TellaDor.Services
 
         public void RequestSpawnAt(int spawnPointIndex)
         {
+            if (RemoteMotorVehicle != null)
+            {
+                if (spawnPointIndex >= 1 && spawnPointIndex <= SpawnActions.Length)
+                {
+                    netMessageService.ClientSendMessageToServer(NetMessageType.PI_EVENT, new PIEventNetMessage(SpawnActions[spawnPointIndex - 1]));
+                }
+
+                return;
+            }
+
             SpawnPointDescriptor spawnPoint = spawnPointService.GetSpawnPointByIndex(spawnPointIndex);
             if (spawnPoint == null)
             {
@@ -234,6 +265,70 @@ namespace TellaDor.Services
             StartSpawn();
             Place(position, rotation);
             EndSpawn();
+        }
+
+        #endregion
+
+        #region The instructor's requests
+
+        /// <summary>
+        /// Where the simulator runs the exercise, the instructor's requests on the trainee's vehicle: a respawn at a spawn
+        /// point (its action), and the physics turned off or on (PIPhysicsChangeNetMessage, NetServicesPorts.PI_ACTIONS).
+        /// On the instructor's station the trainee's vehicle is the remote one, which its requests are about.
+        /// </summary>
+        private void InitInstructorRequests()
+        {
+            if (simulatorModes.IsInstructorMode())
+            {
+                return;
+            }
+
+            for (int i = 0; i < SpawnActions.Length; i++)
+            {
+                int spawnPointIndex = i + 1;
+                spawnActions[SpawnActions[i]] = data => RequestSpawnAt(spawnPointIndex);
+                inputService.SubscribeButtonPressed(spawnActions[SpawnActions[i]], SpawnActions[i]);
+            }
+
+            netMessageService.RegisterServerMessageHandler((NetMessageType)NetServicesPorts.PI_ACTIONS, OnPhysicsChange);
+        }
+
+        private void DisposeInstructorRequests()
+        {
+            if (spawnActions.Count == 0)
+            {
+                return;
+            }
+
+            foreach (var action in spawnActions)
+            {
+                inputService.UnsubscribeButtonPressed(action.Value, action.Key);
+            }
+
+            spawnActions.Clear();
+            netMessageService.UnRegisterServerMessageHandler((NetMessageType)NetServicesPorts.PI_ACTIONS);
+        }
+
+        private void OnPhysicsChange(NetworkMessage message)
+        {
+            var change = message.ReadMessage<PIPhysicsChangeNetMessage>();
+            if (mainVehicle == null || !isVehicleReady)
+            {
+                return;
+            }
+
+            logger.Log(LogTag, "Physics " + (change.activatePhysics ? "on" : "off") + " as the instructor asks");
+            foreach (BaseUserVehicle vehicle in new[] { mainVehicle }.Concat(trailers))
+            {
+                if (change.activatePhysics)
+                {
+                    vehicle.EnablePhysics();
+                }
+                else
+                {
+                    vehicle.DisablePhysics();
+                }
+            }
         }
 
         #endregion

@@ -12,7 +12,7 @@ using Zenject;
 
 namespace TellaDor.Services.EnvironmentService
 {
-    public class EnvironmentService : MonoService, IEnvironmentService
+    public partial class EnvironmentService : MonoService, IEnvironmentService
     {
         private const string LogTag = "EnvironmentService";
         [Inject] private IContextService _contextService;
@@ -729,6 +729,7 @@ namespace TellaDor.Services.EnvironmentService
 
             OnValidateFail += NetModifierNotAvailable;
             OnEnvConfiguration += OnConfigChanged;
+            InitInput();
         }
 
         private void NetDispose()
@@ -740,6 +741,7 @@ namespace TellaDor.Services.EnvironmentService
 
             OnValidateFail -= NetModifierNotAvailable;
             OnEnvConfiguration -= OnConfigChanged;
+            DisposeInput();
         }
 
         private void OnConfigChanged(IEnvironmentConfiguration environmentConfiguration)

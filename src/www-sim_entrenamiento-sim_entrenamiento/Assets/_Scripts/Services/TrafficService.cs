@@ -165,10 +165,12 @@ namespace TellaDor.Services
         private void NetInitialize()
         {
             NetTrafficLightsInit();
+            InitInput();
         }
 
         public void NetDispose()
         {
+            DisposeInput();
             StopAllCoroutines();
             netService.UnRegisterClientMessageHandler(trafficLightMessage);
         }

@@ -1,3 +1,5 @@
+using System.Reflection;
+using System.Text.Json;
 using TellaDor.HUD;
 using TellaDor.Services.Statistics;
 using TellaDor.Services.Telemetry;
@@ -160,8 +162,28 @@ namespace VehicleDatabase
 
             T asset = ScriptableObject.CreateInstance<T>();
             JsonUtility.FromJsonOverwrite(json, asset);
+            LoadPrefabs(json, asset);
             asset.name = UserVehicle.key + "/" + assetName;
             return asset;
+        }
+
+        /// <summary>
+        /// The prefabs that the asset references (a panel of the HUD data...): the database names each by its Resources
+        /// path, which is also the name that the screens instantiate it by.
+        /// </summary>
+        private static void LoadPrefabs(string json, ScriptableObject asset)
+        {
+            using (JsonDocument document = JsonDocument.Parse(json))
+            {
+                foreach (JsonProperty member in document.RootElement.EnumerateObject())
+                {
+                    FieldInfo field = asset.GetType().GetField(member.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (field != null && field.FieldType == typeof(GameObject) && member.Value.ValueKind == JsonValueKind.String)
+                    {
+                        field.SetValue(asset, Resources.Load<GameObject>(member.Value.GetString()));
+                    }
+                }
+            }
         }
     }
 }

@@ -1,0 +1,87 @@
+using TellaDor.HUD;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host
+{
+    /// <summary>
+    /// The instructor station's screen of commands (a Unity asset, in its plainest working form): "InstructorScreen"
+    /// (HSCR_InstructorScreen, shown with the in-game PI screen) and the panel that it adds once the trainee's vehicle
+    /// has arrived, "InstructorEventsPanel", which each vehicle's HUD data names. Its buttons send the simulator the
+    /// actions of its panels (weather, daytime, precipitation, traffic intensity, breakdowns: HDES_PI_Value), ask for a
+    /// respawn at a spawn point (HDES_PI_SpawnValue) or turn the trainee's vehicle's physics off and on
+    /// (HDES_PI_PhysicsButton); its observer panel shows the trainee's gear, rpm and speed from the telemetry.
+    /// </summary>
+    public static class InstructorPrefabs
+    {
+        public static void Build()
+        {
+            var building = Engine.BuildingAsset;
+            Engine.BuildingAsset = true;
+            try
+            {
+                var screen = Resources.CreatePrefab("InstructorScreen");
+                screen.AddComponent<RectTransform>();
+                screen.AddComponent<CanvasGroup>();
+                screen.AddComponent<HSCR_InstructorScreen>();
+
+                var panel = Resources.CreatePrefab("InstructorEventsPanel");
+                panel.AddComponent<RectTransform>();
+                panel.AddComponent<CanvasGroup>();
+                Value(panel, "Sunny", RewiredActions.Environment_SetWeatherSunny);
+                Value(panel, "Rainy", RewiredActions.Environment_SetWeatherRainy);
+                Value(panel, "Cloudy", RewiredActions.Environment_SetWeatherCloudy);
+                Value(panel, "Snow", RewiredActions.Environment_SetWeatherSnow);
+                Value(panel, "Day", RewiredActions.Environment_SetTimeDay);
+                Value(panel, "Dusk", RewiredActions.Environment_SetTimeDusk);
+                Value(panel, "Night", RewiredActions.Environment_SetTimeNight);
+                Value(panel, "Dawn", RewiredActions.Environment_SetTimeDawn);
+                Value(panel, "LowIntensity", RewiredActions.Environment_SetIntensityLow);
+                Value(panel, "MediumIntensity", RewiredActions.Environment_SetIntensityMid);
+                Value(panel, "HighIntensity", RewiredActions.Environment_SetIntensityHigh);
+                Value(panel, "NoTraffic", RewiredActions.Traffic_TrafficIntensityNone);
+                Value(panel, "FewTraffic", RewiredActions.Traffic_TrafficIntensityLow);
+                Value(panel, "MediumTraffic", RewiredActions.Traffic_TrafficIntensityMid);
+                Value(panel, "ManyTraffic", RewiredActions.Traffic_TrafficIntensityHigh);
+                Value(panel, "NoFuel", RewiredActions.Breakdown_No_Fuel);
+                Value(panel, "BrokenBrakes", RewiredActions.Breakdown_Break_Brakes);
+                Value(panel, "BrokenEngine", RewiredActions.Breakdown_Break_Motor);
+                Value(panel, "RepairAll", RewiredActions.Breakdown_FixAll);
+                for (int index = 1; index <= 2; index++)
+                {
+                    Button(panel, "SpawnPoint" + index).AddComponent<HDES_PI_SpawnValue>().SpawnPointIndex = index;
+                }
+
+                Button(panel, "PhysicsOn").AddComponent<HDES_PI_PhysicsButton>().activatePhysics = true;
+                Button(panel, "PhysicsOff").AddComponent<HDES_PI_PhysicsButton>().activatePhysics = false;
+                HudPrefabs.Fill(Child(panel, "ObserverPanel"), typeof(HDES_IG_ObserverPanel), 0);
+            }
+            finally
+            {
+                Engine.BuildingAsset = building;
+            }
+        }
+
+        private static void Value(GameObject panel, string name, int actionId)
+        {
+            Button(panel, name).AddComponent<HDES_PI_Value>().actionId = actionId;
+        }
+
+        private static GameObject Button(GameObject panel, string name)
+        {
+            var button = Child(panel, name);
+            button.AddComponent<Image>();
+            button.AddComponent<Button>();
+            return button;
+        }
+
+        private static GameObject Child(GameObject parent, string name)
+        {
+            var child = new GameObject(name);
+            child.AddComponent<RectTransform>();
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using Zenject;
+
+namespace TellaDor.Services.EnvironmentService
+{
+    /// <summary>
+    /// The actions of the "Environment" category (RewiredActions.Environment_*) that the simulator's environment
+    /// follows: the instructor's environment panel presses them on the simulator (PI_EVENT, the "Net" controller), as
+    /// its own devices may; each sets the daytime, the weather or its intensity, toggles a modifier or cycles them.
+    /// </summary>
+    public partial class EnvironmentService
+    {
+        [Inject]
+        private IInputService _inputService;
+
+        private Dictionary<int, Action<InputEventData>> _environmentActions;
+
+        private void InitInput()
+        {
+            if (_simMode.IsInstructorMode())
+            {
+                return;
+            }
+
+            _environmentActions = new Dictionary<int, Action<InputEventData>>
+            {
+                { RewiredActions.Environment_SetTimeDay, data => SetModifier(EnvironmentParams.TDaytime.DAY) },
+                { RewiredActions.Environment_SetTimeDusk, data => SetModifier(EnvironmentParams.TDaytime.DUSK) },
+                { RewiredActions.Environment_SetTimeNight, data => SetModifier(EnvironmentParams.TDaytime.NIGHT) },
+                { RewiredActions.Environment_SetTimeDawn, data => SetModifier(EnvironmentParams.TDaytime.DAWN) },
+                { RewiredActions.Environment_SetWeatherSunny, data => SetModifier(EnvironmentParams.TWeather.SUNNY) },
+                { RewiredActions.Environment_SetWeatherRainy, data => SetModifier(EnvironmentParams.TWeather.RAINY) },
+                { RewiredActions.Environment_SetWeatherCloudy, data => SetModifier(EnvironmentParams.TWeather.CLOUDY) },
+                { RewiredActions.Environment_SetWeatherIcy, data => SetModifier(EnvironmentParams.TWeather.ICY) },
+                { RewiredActions.Environment_SetWeatherHail, data => SetModifier(EnvironmentParams.TWeather.HAIL) },
+                { RewiredActions.Environment_SetWeatherSnow, data => SetModifier(EnvironmentParams.TWeather.SNOW) },
+                { RewiredActions.Environment_SetIntensityLow, data => SetIntensity(EnvironmentParams.TIntensity.LOW) },
+                { RewiredActions.Environment_SetIntensityMid, data => SetIntensity(EnvironmentParams.TIntensity.MODERATE) },
+                { RewiredActions.Environment_SetIntensityHigh, data => SetIntensity(EnvironmentParams.TIntensity.HIGH) },
+                { RewiredActions.Environment_Fog, data => SetModifier(EnvironmentParams.TModifier.FOG) },
+                { RewiredActions.Environment_Oil, data => SetModifier(EnvironmentParams.TModifier.OIL) },
+                { RewiredActions.Environment_DegradedAsphalt, data => SetModifier(EnvironmentParams.TModifier.DEGRADEDASPHALT) },
+                { RewiredActions.Environment_Aquaplaning, data => SetModifier(EnvironmentParams.TModifier.AQUAPLANING) },
+                { RewiredActions.Environment_Lateral_Adherence, data => SetModifier(EnvironmentParams.TModifier.ICYADHERENCE) },
+                { RewiredActions.Environment_ChangeDaytime, data => NextDaytime() },
+                { RewiredActions.Environment_ChangeWeather, data => NextWeather() },
+            };
+
+            foreach (var action in _environmentActions)
+            {
+                _inputService.SubscribeButtonPressed(action.Value, action.Key);
+            }
+        }
+
+        private void DisposeInput()
+        {
+            if (_environmentActions == null)
+            {
+                return;
+            }
+
+            foreach (var action in _environmentActions)
+            {
+                _inputService.UnsubscribeButtonPressed(action.Value, action.Key);
+            }
+
+            _environmentActions = null;
+        }
+    }
+}
