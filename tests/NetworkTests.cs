@@ -232,6 +232,24 @@ namespace Program.Tests
             Assert.True(RunUntil(instructor, () => ((TellaDor.Vehicles.BaseUserVehicle)vehicle).PhysicsEnabled));
         }
 
+        [Fact]
+        public void TheInstructorsObserverPanelShowsTheTraineesGearAndSpeed()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            var telemetry = simulator.Container.Resolve<IGlobalTelemetryService>();
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            using (new KeyboardLines(new StringReader("press K\nwait 2\nrelease K\npress Return\nwait 3\nrelease Return\npress LeftShift\npress Alpha1\n" +
+                "wait 2\nrelease Alpha1\npress W\nwait 2\nrelease LeftShift\nwait 40\nrelease W\n")))
+            {
+                Assert.True(RunUntil(instructor, () => telemetry.GetValue(TelemetryId.Velocity) > 5f));
+                Assert.True(RunUntil(instructor, () => instructor.Call<int[]>(nameof(ObserverPanel)) is var shown && shown[0] == 1 && shown[1] > 5),
+                    string.Join(",", instructor.Call<int[]>(nameof(ObserverPanel))));
+            }
+        }
+
         private static Player StartSimulator(int port)
         {
             var simulator = BehindTheChecks.LoadExercise(null, Mode.Simulation, Overrides(port));
@@ -393,6 +411,20 @@ namespace Program.Tests
             }
 
             return true;
+        }
+
+        /// <summary>The gear and the km/h that the instructor's observer panel shows (its lit digits).</summary>
+        private static int[] ObserverPanel(Player instructor)
+        {
+            var screen = UnityEngine.Object.FindObjectOfType<HSCR_InstructorScreen>();
+            var panel = screen == null ? null : screen.GetComponentInChildren<HDES_IG_ObserverPanel>();
+            if (panel == null)
+            {
+                return new[] { -1, -1 };
+            }
+
+            int Lit(UnityEngine.UI.Image[] digits) => Array.FindIndex(digits, digit => digit.gameObject.activeSelf);
+            return new[] { Lit(panel.littleGear.Numbers), Lit(panel.velocity.NumbersHundred) * 100 + Lit(panel.velocity.NumbersTen) * 10 + Lit(panel.velocity.NumbersUnit) };
         }
 
         /// <summary>The free camera's 2D mode (the signal of the camera's 2D mode button).</summary>
