@@ -9,7 +9,7 @@ namespace Host
     /// The instructor station's screen of commands (a Unity asset, in its plainest working form): "InstructorScreen"
     /// (HSCR_InstructorScreen, shown with the in-game PI screen) and the panel that it adds once the trainee's vehicle
     /// has arrived, "InstructorEventsPanel", which each vehicle's HUD data names. Its buttons send the simulator the
-    /// actions of its panels (weather, daytime, precipitation, traffic intensity, breakdowns: HDES_PI_Value), ask for a
+    /// actions of its panels (weather, daytime, precipitation, traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
     /// respawn at a spawn point (HDES_PI_SpawnValue) or turn the trainee's vehicle's physics off and on
     /// (HDES_PI_PhysicsButton); its observer panel shows the trainee's gear, rpm and speed from the telemetry.
     /// </summary>
@@ -44,6 +44,7 @@ namespace Host
                 Value(panel, "FewTraffic", RewiredActions.Traffic_TrafficIntensityLow);
                 Value(panel, "MediumTraffic", RewiredActions.Traffic_TrafficIntensityMid);
                 Value(panel, "ManyTraffic", RewiredActions.Traffic_TrafficIntensityHigh);
+                Value(panel, "Accident", RewiredActions.Traffic_Accident);
                 Value(panel, "NoFuel", RewiredActions.Breakdown_No_Fuel);
                 Value(panel, "BrokenBrakes", RewiredActions.Breakdown_Break_Brakes);
                 Value(panel, "BrokenEngine", RewiredActions.Breakdown_Break_Motor);

@@ -191,7 +191,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsEnvironmentAndTrafficButtonsSetTheSimulatorsWeatherDaytimeAndTraffic()
+        public void TheInstructorsEnvironmentAndTrafficButtonsSetTheSimulatorsWeatherDaytimeAndTrafficAndSpawnAnAccident()
         {
             int port = FreePort();
             var simulator = StartSimulator(port);
@@ -203,9 +203,11 @@ namespace Program.Tests
             Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "Rainy")));
             instructor.Call<bool>(nameof(ClickPanelButton), "Night");
             instructor.Call<bool>(nameof(ClickPanelButton), "FewTraffic");
+            instructor.Call<bool>(nameof(ClickPanelButton), "Accident");
 
             Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentWeather == EnvironmentParams.TWeather.RAINY
-                && environment.EnvironmentConfig.CurrentDaytime == EnvironmentParams.TDaytime.NIGHT && traffic.TrafficIntensity == 0.33f));
+                && environment.EnvironmentConfig.CurrentDaytime == EnvironmentParams.TDaytime.NIGHT && traffic.TrafficIntensity == 0.33f
+                && GameObject.Find("Crash(Clone)") != null));
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
         }
 

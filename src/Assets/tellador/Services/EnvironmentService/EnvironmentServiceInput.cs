@@ -7,7 +7,8 @@ namespace TellaDor.Services.EnvironmentService
     /// <summary>
     /// The actions of the "Environment" category (RewiredActions.Environment_*) that the simulator's environment
     /// follows: the instructor's environment panel presses them on the simulator (PI_EVENT, the "Net" controller), as
-    /// its own devices may; each sets the daytime, the weather or its intensity, toggles a modifier or cycles them.
+    /// its own devices may; each sets the daytime, the weather or its intensity, the wind's direction or intensity,
+    /// toggles a modifier or cycles them.
     /// </summary>
     public partial class EnvironmentService
     {
@@ -45,6 +46,18 @@ namespace TellaDor.Services.EnvironmentService
                 { RewiredActions.Environment_Lateral_Adherence, data => SetModifier(EnvironmentParams.TModifier.ICYADHERENCE) },
                 { RewiredActions.Environment_ChangeDaytime, data => NextDaytime() },
                 { RewiredActions.Environment_ChangeWeather, data => NextWeather() },
+                { RewiredActions.Environment_UpIntensityWeather, data => UpIntensity() },
+                { RewiredActions.Environment_DownIntensityWeather, data => DownIntensity() },
+                { RewiredActions.Environment_SetNorthWind, data => SetWindDirection(EnvironmentParams.TDirection.NORTH) },
+                { RewiredActions.Environment_SetEastWind, data => SetWindDirection(EnvironmentParams.TDirection.EAST) },
+                { RewiredActions.Environment_SetSouthWind, data => SetWindDirection(EnvironmentParams.TDirection.SOUTH) },
+                { RewiredActions.Environment_SetWestWind, data => SetWindDirection(EnvironmentParams.TDirection.WEST) },
+                { RewiredActions.Environment_SetNoneIntensityWind, data => SetWindIntensity(EnvironmentParams.TIntensity.NONE) },
+                { RewiredActions.Environment_SetLowIntensityWind, data => SetWindIntensity(EnvironmentParams.TIntensity.LOW) },
+                { RewiredActions.Environment_SetMediumIntensityWind, data => SetWindIntensity(EnvironmentParams.TIntensity.MODERATE) },
+                { RewiredActions.Environment_SetHighIntensityWind, data => SetWindIntensity(EnvironmentParams.TIntensity.HIGH) },
+                { RewiredActions.Environment_UpIntensityWind, data => UpWindIntensity() },
+                { RewiredActions.Environment_DownIntensityWind, data => DownWindIntensity() },
             };
 
             foreach (var action in _environmentActions)

@@ -4,13 +4,14 @@ using System.Collections.Generic;
 namespace TellaDor.Services
 {
     /// <summary>
-    /// The traffic intensity actions (RewiredActions.Traffic_TrafficIntensity*) that the simulator's traffic follows:
-    /// the instructor's traffic panel presses them on the simulator (PI_EVENT, the "Net" controller); each sets the
-    /// intensity that the panel's buttons stand for (none, few, medium, many: 0, 0.33, 0.66, 1).
+    /// The traffic actions (RewiredActions.Traffic_*) that the simulator's traffic follows: the instructor's traffic
+    /// panels press them on the simulator (PI_EVENT, the "Net" controller). The intensity buttons set the intensity they
+    /// stand for (none, few, medium, many: 0, 0.33, 0.66, 1); the events spawn what the debugger's traffic window spawns
+    /// (an accident or a broken car ahead, an ambulance behind, a crossing pedestrian, animal or bike) or clear them.
     /// </summary>
     public partial class TrafficService
     {
-        private Dictionary<int, Action<InputEventData>> _intensityActions;
+        private Dictionary<int, Action<InputEventData>> _trafficActions;
 
         private void InitInput()
         {
@@ -19,15 +20,23 @@ namespace TellaDor.Services
                 return;
             }
 
-            _intensityActions = new Dictionary<int, Action<InputEventData>>
+            _trafficActions = new Dictionary<int, Action<InputEventData>>
             {
                 { RewiredActions.Traffic_TrafficIntensityNone, data => TrafficIntensity = 0f },
                 { RewiredActions.Traffic_TrafficIntensityLow, data => TrafficIntensity = 0.33f },
                 { RewiredActions.Traffic_TrafficIntensityMid, data => TrafficIntensity = 0.66f },
                 { RewiredActions.Traffic_TrafficIntensityHigh, data => TrafficIntensity = 1f },
+                { RewiredActions.Traffic_Accident, data => SpawnAccidentByDifficulty(TDifficulty.Medium) },
+                { RewiredActions.Traffic_Broken_Car, data => SpawnBrokenCarByDifficulty(TDifficulty.Medium) },
+                { RewiredActions.Traffic_Emcy_Car, data => SpawnVehicleByDistance(TVehicleType.emergency, 50) },
+                { RewiredActions.Traffic_Pedestrian, data => SpawnCrossingEntityByDifficulty(TCrossingEntityType.pedestrian, TDifficulty.Medium) },
+                { RewiredActions.Traffic_Animal, data => SpawnCrossingEntityByDifficulty(TCrossingEntityType.animal, TDifficulty.Medium) },
+                { RewiredActions.Traffic_Bicycle, data => SpawnCrossingEntityByDifficulty(TCrossingEntityType.bike, TDifficulty.Medium) },
+                { RewiredActions.Traffic_Clean_Traffic, data => ClearTraffic() },
+                { RewiredActions.Traffic_CrossingEntityClean, data => ClearCrossingEntities() },
             };
 
-            foreach (var action in _intensityActions)
+            foreach (var action in _trafficActions)
             {
                 _inputService.SubscribeButtonPressed(action.Value, action.Key);
             }
@@ -35,17 +44,17 @@ namespace TellaDor.Services
 
         private void DisposeInput()
         {
-            if (_intensityActions == null)
+            if (_trafficActions == null)
             {
                 return;
             }
 
-            foreach (var action in _intensityActions)
+            foreach (var action in _trafficActions)
             {
                 _inputService.UnsubscribeButtonPressed(action.Value, action.Key);
             }
 
-            _intensityActions = null;
+            _trafficActions = null;
         }
     }
 }
