@@ -11,7 +11,8 @@ namespace Host
     /// has arrived, "InstructorEventsPanel", which each vehicle's HUD data names. Its buttons send the simulator the
     /// actions of its panels (weather, daytime, precipitation, traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
     /// respawn at a spawn point (HDES_PI_SpawnValue) or turn the trainee's vehicle's physics off and on
-    /// (HDES_PI_PhysicsButton); its observer panel shows the trainee's gear, rpm and speed from the telemetry.
+    /// (HDES_PI_PhysicsButton); its observer panel shows the trainee's gear, rpm and speed from the telemetry, its
+    /// message panel the infractions that the simulator tells as they happen.
     /// </summary>
     public static class InstructorPrefabs
     {
@@ -57,6 +58,9 @@ namespace Host
                 Button(panel, "PhysicsOn").AddComponent<HDES_PI_PhysicsButton>().activatePhysics = true;
                 Button(panel, "PhysicsOff").AddComponent<HDES_PI_PhysicsButton>().activatePhysics = false;
                 HudPrefabs.Fill(Child(panel, "ObserverPanel"), typeof(HDES_IG_ObserverPanel), 0);
+                var messages = (HDES_IG_MessagePanel)HudPrefabs.Fill(Child(panel, "MessagePanel"), typeof(HDES_IG_MessagePanel), 0);
+                Object.DestroyImmediate(messages.messagePanelPrefab);
+                messages.messagePanelPrefab = Resources.Load<GameObject>("IGMessagePanel");
             }
             finally
             {

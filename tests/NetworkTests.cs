@@ -115,6 +115,7 @@ namespace Program.Tests
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(InfractionsHeard)).Length > 0));
             Assert.Equal(new[] { "ExerciseRule:Infraction" }, instructor.Call<string[]>(nameof(InfractionsHeard)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<int>(nameof(InfractionMessagesShown)) == 1));
         }
 
         [Fact]
@@ -427,6 +428,14 @@ namespace Program.Tests
 
             int Lit(UnityEngine.UI.Image[] digits) => Array.FindIndex(digits, digit => digit.gameObject.activeSelf);
             return new[] { Lit(panel.littleGear.Numbers), Lit(panel.velocity.NumbersHundred) * 100 + Lit(panel.velocity.NumbersTen) * 10 + Lit(panel.velocity.NumbersUnit) };
+        }
+
+        /// <summary>How many infraction messages the instructor's message panel shows.</summary>
+        private static int InfractionMessagesShown(Player instructor)
+        {
+            var screen = UnityEngine.Object.FindObjectOfType<HSCR_InstructorScreen>();
+            var panel = screen == null ? null : screen.GetComponentInChildren<HDES_IG_MessagePanel>();
+            return panel == null ? 0 : panel.verticalLayout.GetComponentsInChildren<HDES_IG_MessagePanelPrefab>().Length;
         }
 
         /// <summary>The free camera's 2D mode (the signal of the camera's 2D mode button).</summary>

@@ -507,7 +507,8 @@ public class SimulatorInstaller : MonoInstaller
     /// The exercise's results: the simulator's infractions (the instructor's come from the simulator), the statistics,
     /// the event history, the driving-licence points, and the writers that put the vehicle's state on the data bus each
     /// frame (with the wipers, lights and traffic that they read: the product's scenery has no traffic, and the Training
-    /// Manager's editor brings its own traffic service).
+    /// Manager's editor brings its own traffic service; on the instructor's station they put there the infractions that
+    /// the simulator tells, which its message panel shows; a replay's bus is played back).
     /// </summary>
     private void InstallResults()
     {
@@ -521,7 +522,7 @@ public class SimulatorInstaller : MonoInstaller
         }
 
         Container.Bind<TellaDor.EventLog.EventHistoryLogger>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-        if (SimulatorMode != Mode.Instructor && SimulatorMode != Mode.Replay)
+        if (SimulatorMode != Mode.Replay)
         {
             Container.Bind<DataBusWriter>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
         }
