@@ -115,6 +115,7 @@ namespace Program.Tests
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(InfractionsHeard)).Length > 0));
             Assert.Equal(new[] { "ExerciseRule:Infraction" }, instructor.Call<string[]>(nameof(InfractionsHeard)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<int>(nameof(InfractionMessagesShown)) == 1));
         }
 
         [Fact]
@@ -188,6 +189,68 @@ namespace Program.Tests
             Assert.Equal("PI FREE_2D , PO SIM_DRIVER ActrosCameraPivotHead", instructor.Call<string>(nameof(FreeCameraIn2D)));
             instructor.Call<string>(nameof(ClickCameraButton), "CloneView");
             Assert.Equal("PI PARENT ExternalAhead, PO PARENT ExternalAhead", instructor.Call<string>(nameof(ClickCameraButton), "InstructorExternalCamera"));
+        }
+
+        [Fact]
+        public void TheInstructorsEnvironmentAndTrafficButtonsSetTheSimulatorsWeatherDaytimeAndTrafficAndSpawnAnAccident()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            var environment = simulator.Container.Resolve<IEnvironmentService>();
+            var traffic = simulator.Container.Resolve<ITrafficService>();
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "Rainy")));
+            instructor.Call<bool>(nameof(ClickPanelButton), "Night");
+            instructor.Call<bool>(nameof(ClickPanelButton), "FewTraffic");
+            instructor.Call<bool>(nameof(ClickPanelButton), "Accident");
+
+            Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentWeather == EnvironmentParams.TWeather.RAINY
+                && environment.EnvironmentConfig.CurrentDaytime == EnvironmentParams.TDaytime.NIGHT && traffic.TrafficIntensity == 0.33f
+                && GameObject.Find("Crash(Clone)") != null));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
+        }
+
+        [Fact]
+        public void TheInstructorsSpawnFailureAndPhysicsButtonsReachTheTraineesVehicle()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            var vehicle = simulator.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
+            var breakdowns = new List<VehicleDynamics.Breakdown.Id>();
+            vehicle.BreakdownController.OnBrokendown += breakdown => breakdowns.Add(breakdown.Id);
+            var start = vehicle.Transform.position;
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "SpawnPoint2")));
+            instructor.Call<bool>(nameof(ClickPanelButton), "BrokenBrakes");
+
+            Assert.True(RunUntil(instructor, () => breakdowns.Count > 0 && Vector3.Distance(start, vehicle.Transform.position) > 1f));
+            Assert.Equal(new[] { VehicleDynamics.Breakdown.Id.BrakeFailure }, breakdowns);
+            instructor.Call<bool>(nameof(ClickPanelButton), "PhysicsOff");
+            Assert.True(RunUntil(instructor, () => !((TellaDor.Vehicles.BaseUserVehicle)vehicle).PhysicsEnabled));
+            instructor.Call<bool>(nameof(ClickPanelButton), "PhysicsOn");
+            Assert.True(RunUntil(instructor, () => ((TellaDor.Vehicles.BaseUserVehicle)vehicle).PhysicsEnabled));
+        }
+
+        [Fact]
+        public void TheInstructorsObserverPanelShowsTheTraineesGearAndSpeed()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            var telemetry = simulator.Container.Resolve<IGlobalTelemetryService>();
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            using (new KeyboardLines(new StringReader("press K\nwait 2\nrelease K\npress Return\nwait 3\nrelease Return\npress LeftShift\npress Alpha1\n" +
+                "wait 2\nrelease Alpha1\npress W\nwait 2\nrelease LeftShift\nwait 40\nrelease W\n")))
+            {
+                Assert.True(RunUntil(instructor, () => telemetry.GetValue(TelemetryId.Velocity) > 5f));
+                Assert.True(RunUntil(instructor, () => instructor.Call<int[]>(nameof(ObserverPanel)) is var shown && shown[0] == 1 && shown[1] > 5),
+                    string.Join(",", instructor.Call<int[]>(nameof(ObserverPanel))));
+            }
         }
 
         private static Player StartSimulator(int port)
@@ -330,6 +393,49 @@ namespace Program.Tests
             }
 
             return Cameras(instructor);
+        }
+
+        /// <summary>
+        /// A click on a button of the instructor's panel of commands (InstructorScreen), once the panel is shown; tells
+        /// whether it was there.
+        /// </summary>
+        private static bool ClickPanelButton(Player instructor, string name)
+        {
+            var screen = UnityEngine.Object.FindObjectOfType<HSCR_InstructorScreen>();
+            var button = screen == null ? null : screen.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name);
+            if (button == null)
+            {
+                return false;
+            }
+
+            foreach (var handler in button.GetComponents<IPointerClickHandler>())
+            {
+                handler.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+            }
+
+            return true;
+        }
+
+        /// <summary>The gear and the km/h that the instructor's observer panel shows (its lit digits).</summary>
+        private static int[] ObserverPanel(Player instructor)
+        {
+            var screen = UnityEngine.Object.FindObjectOfType<HSCR_InstructorScreen>();
+            var panel = screen == null ? null : screen.GetComponentInChildren<HDES_IG_ObserverPanel>();
+            if (panel == null)
+            {
+                return new[] { -1, -1 };
+            }
+
+            int Lit(UnityEngine.UI.Image[] digits) => Array.FindIndex(digits, digit => digit.gameObject.activeSelf);
+            return new[] { Lit(panel.littleGear.Numbers), Lit(panel.velocity.NumbersHundred) * 100 + Lit(panel.velocity.NumbersTen) * 10 + Lit(panel.velocity.NumbersUnit) };
+        }
+
+        /// <summary>How many infraction messages the instructor's message panel shows.</summary>
+        private static int InfractionMessagesShown(Player instructor)
+        {
+            var screen = UnityEngine.Object.FindObjectOfType<HSCR_InstructorScreen>();
+            var panel = screen == null ? null : screen.GetComponentInChildren<HDES_IG_MessagePanel>();
+            return panel == null ? 0 : panel.verticalLayout.GetComponentsInChildren<HDES_IG_MessagePanelPrefab>().Length;
         }
 
         /// <summary>The free camera's 2D mode (the signal of the camera's 2D mode button).</summary>
