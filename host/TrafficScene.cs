@@ -128,6 +128,14 @@ namespace Host
             var wheels = model.AddComponent<WheelsPivotDescriptor>();
             Set(wheels, "_frontWheels", new List<Transform> { Part(model, "FrontLeftWheel").transform, Part(model, "FrontRightWheel").transform });
             Set(wheels, "_backWheels", new List<Transform> { Part(model, "BackLeftWheel").transform, Part(model, "BackRightWheel").transform });
+            // Each visible wheel is a pivot of the wheel model, whose look (the atlas row) its creator picks at random.
+            var wheel = new GameObject(name + "Wheel");
+            wheel.AddComponent<MeshRenderer>();
+            wheels.GosToInstiantate.Add(wheel);
+            foreach (var pivot in wheels.FrontWheels.Concat(wheels.BackWheels))
+            {
+                wheels.TransformPivots.Add(new WheelsPivotDescriptor.TransformPivotItem { TransformPivot = pivot, RandomPositionEnable = true });
+            }
             if (emergency)
             {
                 model.AddComponent<EmergencyCarLightsController>();

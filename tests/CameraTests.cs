@@ -254,6 +254,25 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void EachTrafficCarsWheelTakesTheWheelModelInOneLookPickedAtRandom()
+        {
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            var car = player.Container.Resolve<ITrafficService>().TrafficSpawner.TrafficCars.First(c => c.GetComponent<JALTALORTrafficSimpleCar>() != null);
+            var wheels = car.GetComponentInChildren<WheelsPivotDescriptor>(true);
+
+            var looks = wheels.FrontWheels.Concat(wheels.BackWheels).Select(pivot =>
+            {
+                var block = new MaterialPropertyBlock();
+                pivot.GetChild(0).GetComponent<Renderer>().GetPropertyBlock(block);
+                Assert.Equal(WheelsPivotDescriptor.OffsetTextures.OffsetY, block.GetVector("_Offset"));
+                return block.GetVector("_RandomValue");
+            }).ToList();
+            var look = Assert.Single(looks.Distinct());
+            Assert.Equal(1f, look.x);
+            Assert.InRange(look.y, 0f, 3f);
+        }
+
         private static IEnumerable<Camera> Active(Camera[] cameras)
         {
             return cameras.Where(c => c.gameObject.activeInHierarchy);
