@@ -110,7 +110,27 @@ namespace Host
             messages.messagePanelPrefab = Prefab("IGMessagePanel");
             Fill(messages.messagePanelPrefab, typeof(HDES_IG_MessagePanelPrefab), 0);
             BuildTruckDashboard();
-            Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel));
+            BuildVehiclePanels();
+        }
+
+        /// <summary>
+        /// The vehicle's panels of the in-game screen ("InGameScreen", HSCR_InGameScreen): the indications, the cargo's
+        /// fill rate and the parking sensor, whose header and body slide in and out.
+        /// </summary>
+        private static void BuildVehiclePanels()
+        {
+            var panels = Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel));
+            panels.GetComponentInChildren<HDES_IG_LoadPanel>(true).Data = HDES_IG_LoadPanel.DataType.PercentageOfCargoFilled;
+            var parkingSensor = panels.GetComponentInChildren<HDES_IG_ParkingSensorPanel>(true);
+            Sliding(parkingSensor.ParkingSensorHeader, "sliding_parkingSensor");
+            Sliding(parkingSensor.ParkingSensorBody, "slidingBody_parkingSensor");
+            Sprites("HUD/Atlases/HUD_InGameAtlas", new[] { "IG_IconParkingSensorOn", "IG_IconParkingSensorOff", "IG_-" }.Concat(Enumerable.Range(0, 10).Select(i => "TP_" + i)).ToArray());
+        }
+
+        private static void Sliding(Component part, string clipName)
+        {
+            var clip = new AnimationClip { name = clipName, length = 0.5f, legacy = true };
+            part.gameObject.AddComponent<Animation>().AddClip(clip, clipName);
         }
 
         /// <summary>
@@ -171,11 +191,16 @@ namespace Host
             var rpm = (HDES_TP_RPM)Fill(panel, typeof(HDES_TP_RPM), 0);
             rpm.RPMNeedle = Needle(rpm.RPMNeedle, 0, 3000, 120f, -120f);
             var fuel = (HDES_TP_Gasoline)Fill(panel, typeof(HDES_TP_Gasoline), 0);
-            fuel.FuelNeedle = Needle(fuel.FuelNeedle, 0, 100, 60f, -60f);
+            fuel.FuelNeedle = Needle(fuel.FuelNeedle, 0, 1, 150f, 30f);
             fuel.EngineTemperatureNeedle = Needle(fuel.EngineTemperatureNeedle, 40, 120, 60f, -60f);
             Fill(panel, typeof(HDES_TP_Gear), 0);
             Fill(panel, typeof(HDES_TP_Lights), 0);
             Fill(panel, typeof(HDES_TP_RetarderAbsAsrOthers), 0);
+
+            // The truck's HUD data (Resources "<vehicle>/hudData", which the vehicle database's data completes) names it
+            var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
+            typeof(HUDVehicleData).GetField("_additionalIGPanel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hudData, panel);
+            Resources.Register("MERCEDES_ACTROS_TRAILER/hudData", hudData);
         }
 
         private static AbstractHComponentDescriptor.Needle Needle(AbstractHComponentDescriptor.Needle needle, int min, int max, float minRotation, float maxRotation)

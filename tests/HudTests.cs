@@ -157,9 +157,55 @@ namespace Program.Tests
             Assert.True(Object.FindObjectOfType<COM_Popup>() == null);
         }
 
+        [Fact]
+        public void TheTrucksPanelsJoinTheInGameScreenAndShowItsSpeedRpmGearFuelAndCargoFromTheDrive()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var bus = player.Container.Resolve<IDataBusService>();
+            var velocity = Object.FindObjectOfType<HDES_TP_Velocity>();
+            Assert.NotNull(velocity.GetComponentInParent<HSCR_InGameScreen>());
+            var cargo = Object.FindObjectOfType<HDES_IG_LoadPanel>().cargoInGamePanel.CargoPercent;
+            Assert.Equal(1f, cargo.NumbersTen[5].color.a);
+
+            Hold(KeyCode.K, 2);
+            Hold(KeyCode.Return, 3);
+            Input.SetKey(KeyCode.LeftShift, true);
+            Hold(KeyCode.Alpha1, 2);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.LeftShift, false);
+            var rpm = Object.FindObjectOfType<HDES_TP_RPM>().RPMNeedle;
+            var fuel = Object.FindObjectOfType<HDES_TP_Gasoline>().FuelNeedle;
+            var gear = Object.FindObjectOfType<HDES_TP_Gear>();
+            var shown = Engine.RunUntil(() => bus.Read<float>(DataBusKey.Velocity) > 5f
+                && Shows(velocity.VelocityNeedle, bus.Read<float>(DataBusKey.Velocity)) && Shows(rpm, bus.Read<float>(DataBusKey.RPM)) && Shows(fuel, bus.Read<float>(DataBusKey.FillRate)), 300);
+            Input.SetKey(KeyCode.W, false);
+
+            Assert.True(shown);
+            Assert.Equal(1f, gear.BigGear.Numbers[1].color.a);
+            Assert.Equal(1f, gear.Manual.color.a);
+        }
+
         private static AbstractHScreen Screen(Host.Player player)
         {
             return (AbstractHScreen)player.Container.Resolve<IGUIService>().CurrentScreen;
+        }
+
+        /// <summary>The needle points at the value (within a degree).</summary>
+        private static bool Shows(AbstractHComponentDescriptor.Needle needle, float value)
+        {
+            var angle = needle.MinValueRotation + (needle.MaxValueRotation - needle.MinValueRotation) / (needle.MaxValue - needle.MinValue) * (Mathf.Clamp(value, needle.MinValue, needle.MaxValue) - needle.MinValue);
+            return Mathf.Abs(Mathf.DeltaAngle(needle.Pivot.localEulerAngles.z, angle)) < 1f;
+        }
+
+        private static void Hold(KeyCode key, int frames)
+        {
+            Input.SetKey(key, true);
+            Engine.Run(frames);
+            Input.SetKey(key, false);
+            Engine.Run(2);
         }
 
         private static void Click(Component button)

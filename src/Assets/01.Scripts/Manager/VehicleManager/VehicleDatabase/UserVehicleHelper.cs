@@ -149,7 +149,10 @@ namespace VehicleDatabase
             return ObjectUtil.IsNotNull(HudConfigurationParameters);
         }
 
-        /// <summary>The vehicle's asset of that name, made from its serialized data; null when it has none.</summary>
+        /// <summary>
+        /// The vehicle's asset of that name, made from its serialized data over the vehicle's asset of Resources
+        /// ("KEY/assetName", which holds the prefabs it references); null when it has no data.
+        /// </summary>
         private T CreateAsset<T>(string assetName) where T : ScriptableObject
         {
             string json;
@@ -158,7 +161,8 @@ namespace VehicleDatabase
                 return null;
             }
 
-            T asset = ScriptableObject.CreateInstance<T>();
+            T resource = Resources.Load<T>(UserVehicle.key + "/" + assetName);
+            T asset = resource != null ? Object.Instantiate(resource) : ScriptableObject.CreateInstance<T>();
             JsonUtility.FromJsonOverwrite(json, asset);
             asset.name = UserVehicle.key + "/" + assetName;
             return asset;
