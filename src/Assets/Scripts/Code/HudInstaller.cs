@@ -88,6 +88,7 @@ public class HudInstaller : Installer<HudInstaller>
 
         // The instructor station
         { typeof(HDES_PI_Telemetry), new[] { typeof(HCOM_PI_Telemetry) } },
+        { typeof(HDES_PI_VehicleTelemetry), new[] { typeof(HCOM_PI_VehicleTelemetry) } },
         { typeof(HDES_PI_GeneralPanel), new[] { typeof(HCOM_PI_GeneralPanel) } },
         { typeof(HDES_PI_Value), new[] { typeof(HCOM_PI_Value) } },
         { typeof(HDES_PI_SpawnValue), new[] { typeof(HCOM_PI_SpawnValue) } },

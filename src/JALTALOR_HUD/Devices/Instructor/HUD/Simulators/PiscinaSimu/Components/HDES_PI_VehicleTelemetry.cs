@@ -115,6 +115,7 @@ namespace TellaDor.HUD
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Height Text"), ChildGameObjectsOnly] public Text BucketHeightIndicatorValueText;
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Height Min Value"), ChildGameObjectsOnly] public float BucketHeightMinValue;
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Height Max Value"), ChildGameObjectsOnly] public float BucketHeightMaxValue;
+            [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Height Initial Value"), ChildGameObjectsOnly] public float BucketHeightInitialValue;
 
             [BoxGroup("Sliders/Bucket Inclination"), LabelText("Side"), ChildGameObjectsOnly] public Image BucketSideView;
             [BoxGroup("Sliders/Bucket Inclination"), LabelText("Rotation Min Value"), ChildGameObjectsOnly] public float BucketRotationMinValue;
@@ -152,8 +153,13 @@ namespace TellaDor.HUD
 
             [BoxGroup("Sliders/Rotation Degrees View"), LabelText("High View Rotation"), ChildGameObjectsOnly] public Image HighViewRotationImage;
             [BoxGroup("Sliders/Rotation Degrees View"), LabelText("Rotation Degrees"), ChildGameObjectsOnly] public Text RotationDegreesValueText;
+            [BoxGroup("Sliders/Rotation Degrees View"), LabelText("Initial Position"), ChildGameObjectsOnly] public float HighViewRotationImageInitialPosition;
+            [BoxGroup("Sliders/Rotation Degrees View"), LabelText("Min Value"), ChildGameObjectsOnly] public float HighViewRotationMinValue;
+            [BoxGroup("Sliders/Rotation Degrees View"), LabelText("Max Value"), ChildGameObjectsOnly] public float HighViewRotationMaxValue;
 
             [BoxGroup("Sliders/Fumar View"), LabelText("Fumar"), ChildGameObjectsOnly] public Image PlumeImage;
+            [BoxGroup("Sliders/Fumar View"), LabelText("Fumar"), ChildGameObjectsOnly] public float PlumeRotationMinValue;
+            [BoxGroup("Sliders/Fumar View"), LabelText("Fumar"), ChildGameObjectsOnly] public float PlumeRotationMaxValue;
 
             [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Boom"), ChildGameObjectsOnly] public float BoomRotationMinValue;
             [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Boom"), ChildGameObjectsOnly] public float BoomRotationMaxValue;
@@ -161,10 +167,13 @@ namespace TellaDor.HUD
             [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Arm"), ChildGameObjectsOnly] public Image ArmImage;
             [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Arm"), ChildGameObjectsOnly] public float ArmRotationMinValue;
             [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Arm"), ChildGameObjectsOnly] public float ArmRotationMaxValue;
+            [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Arm"), ChildGameObjectsOnly] public float ArmRotationInitialValue;
 
             [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Rear Bucket"), ChildGameObjectsOnly] public Image RearBucketImage;
             [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Rear Bucket"), ChildGameObjectsOnly] public float RearBucketRotationMinValue;
             [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Rear Bucket"), ChildGameObjectsOnly] public float RearBucketRotationMaxValue;
+            [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Rear Bucket"), ChildGameObjectsOnly] public float RearBucketPositionInitialValue;
+            [BoxGroup("Sliders/Boom Outsourcing"), LabelText("Rear Bucket"), ChildGameObjectsOnly] public float RearBucketPositionMaxValue;
             
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Bucket"), ChildGameObjectsOnly] public Image FrontBucketImage;
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Opening Text"), ChildGameObjectsOnly] public Text BucketOpeningValueText;
@@ -177,10 +186,14 @@ namespace TellaDor.HUD
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Length Indicator"), ChildGameObjectsOnly] public Image LengthIndicator;
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Highest Point Min Value"), ChildGameObjectsOnly] public float BucketHighestPointMinValue;
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Highest Point Max Value"), ChildGameObjectsOnly] public float BucketHighestPointMaxValue;
+            [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Highest Point Aligment Min Value"), ChildGameObjectsOnly] public float BucketHighestPointAligmentMinValue;
+            [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Highest Point Aligment Max Value"), ChildGameObjectsOnly] public float BucketHighestPointAligmentMaxValue;
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Highest Point Value Text"), ChildGameObjectsOnly] public Text BucketHighestPointValueText;
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Lowest Point Value Text"), ChildGameObjectsOnly] public Text BucketLowestPointValueText;
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Length Min Value"), ChildGameObjectsOnly] public float LengthMinValue;
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Length Max Value"), ChildGameObjectsOnly] public float LengthMaxValue;
+            [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Length Aligment Min Value"), ChildGameObjectsOnly] public float LengthAligmentMinValue;
+            [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Length Aligment Max Value"), ChildGameObjectsOnly] public float LengthAligmentMaxValue;
             [BoxGroup("Sliders/Bucket Outsourcing"), LabelText("Length Value Text"), ChildGameObjectsOnly] public Text LengthValueText;
         }
 
@@ -197,6 +210,16 @@ namespace TellaDor.HUD
             [BoxGroup("StillF and Toyota"), LabelText("Fork Side Shift On"), ChildGameObjectsOnly] public Image ForkSideShiftImage;
             [BoxGroup("StillF and Toyota"), LabelText("Fork Lift On"), ChildGameObjectsOnly] public Image ForkLiftImage;
             [BoxGroup("StillF and Toyota"), LabelText("Fork Tilt On"), ChildGameObjectsOnly] public Image ForkTiltImage;
+
+            [BoxGroup("StillF and Toyota"), LabelText("Tilt Min Value")] public float TiltMinValue;
+            [BoxGroup("StillF and Toyota"), LabelText("Tilt Max Value")] public float TiltMaxValue;
+            [BoxGroup("StillF and Toyota"), LabelText("Lift Min Value")] public float LiftMinValue;
+            [BoxGroup("StillF and Toyota"), LabelText("Lift Max Value")] public float LiftMaxValue;
+            [BoxGroup("StillF and Toyota"), LabelText("Side Shift Min Value")] public float LeftRightMinValue;
+            [BoxGroup("StillF and Toyota"), LabelText("Side Shift Max Value")] public float LeftRightMaxValue;
+            [BoxGroup("StillF and Toyota"), LabelText("Side Shift Image Min Value")] public float LeftRightImageMinValue;
+            [BoxGroup("StillF and Toyota"), LabelText("Side Shift Image Max Value")] public float LeftRightImageMaxValue;
+            [BoxGroup("StillF and Toyota"), LabelText("Fork Tilt Min Fill Amount")] public float ForkTiltImageFillAmountMinValue;
         }
 
         [Serializable]
