@@ -199,8 +199,37 @@ namespace Host
 
             // The truck's HUD data (Resources "<vehicle>/hudData", which the vehicle database's data completes) names it
             var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
-            typeof(HUDVehicleData).GetField("_additionalIGPanel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hudData, panel);
+            SetHudData(hudData, "_additionalIGPanel", panel);
             Resources.Register("MERCEDES_ACTROS_TRAILER/hudData", hudData);
+            BuildInstructorPanels(hudData);
+        }
+
+        /// <summary>
+        /// The instructor's panels ("InstructorScreen", HSCR_InstructorScreen): a static screen, shown with the session
+        /// list and kept through the exercise that the instructor joins, which adds the events panel that the vehicle's
+        /// HUD data names once the trainee's vehicle reaches the station. The truck's: its general panel (vehicle and
+        /// scenario) and the telemetry's frame, which hears of the vehicle service when the exercise's services load
+        /// (HCOM_PI_Telemetry puts there, in place of its placeholder, the vehicle's telemetry panel: lamps, gear,
+        /// speed, rpm and steering).
+        /// </summary>
+        private static void BuildInstructorPanels(HUDVehicleData hudData)
+        {
+            Screen<HSCR_InstructorScreen>("InstructorScreen").GetComponent<HSCR_InstructorScreen>().StaticScreen = true;
+
+            var events = Prefab("PITruckEventsPanel");
+            Fill(Child(events, typeof(HDES_PI_GeneralPanel).Name), typeof(HDES_PI_GeneralPanel), 0);
+            var frame = (HDES_PI_Telemetry)Fill(Child(events, typeof(HDES_PI_Telemetry).Name), typeof(HDES_PI_Telemetry), 0);
+            Child(frame.TelemetryCanvasGroup.gameObject, "Placeholder");
+            SetHudData(hudData, "_instructorEventsPanel", events);
+
+            var telemetry = Prefab("PITruckTelemetryPanel");
+            ((HDES_PI_VehicleTelemetry)Fill(telemetry, typeof(HDES_PI_VehicleTelemetry), 0)).TruckPanel.Available = true;
+            SetHudData(hudData, "_telemetryPanel", telemetry);
+        }
+
+        private static void SetHudData(HUDVehicleData hudData, string field, GameObject prefab)
+        {
+            typeof(HUDVehicleData).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hudData, prefab);
         }
 
         private static AbstractHComponentDescriptor.Needle Needle(AbstractHComponentDescriptor.Needle needle, int min, int max, float minRotation, float maxRotation)

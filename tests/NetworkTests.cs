@@ -102,6 +102,27 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsPanelsNameTheTraineesVehicleAndShowItsTelemetry()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            foreach (var key in new[] { KeyCode.K, KeyCode.Return })
+            {
+                int frames = 0;
+                Input.SetKey(key, true);
+                RunUntil(instructor, () => ++frames > 3);
+                Input.SetKey(key, false);
+            }
+
+            var rpm = simulator.Container.Resolve<IGlobalTelemetryService>();
+            Func<string> expected = () => "MERCEDES ACTROS CON REMOLQUE - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation));
+            Assert.True(RunUntil(instructor, () => rpm.GetValue(TelemetryId.MotorRotation) > 0f && instructor.Call<string>(nameof(InstructorPanels)) == expected()), instructor.Call<string>(nameof(InstructorPanels)));
+        }
+
+        [Fact]
         public void TheInstructorHearsOfEachInfractionTheSimulatorCounts()
         {
             int port = FreePort();
@@ -337,6 +358,14 @@ namespace Program.Tests
         {
             instructor.Container.Resolve<TrainingManager.Signals.Camera2DModeSignal>().Fire();
             return Cameras(instructor);
+        }
+
+        /// <summary>The title of the instructor's general panel and the rpm of its vehicle's telemetry panel.</summary>
+        private static string InstructorPanels(Player instructor)
+        {
+            var title = UnityEngine.Object.FindObjectOfType<HDES_PI_GeneralPanel>();
+            var telemetry = UnityEngine.Object.FindObjectOfType<HDES_PI_VehicleTelemetry>();
+            return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : telemetry.TruckPanel.BasicSliders.RPMValueText.text);
         }
 
         private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();
