@@ -9,6 +9,7 @@ using TellaDor.Services;
 using TellaDor.Services.Telemetry;
 using TellaDor.SimulatorModes;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Engine = UnityEngine.StandIn.Engine;
 using VehicleDynamics;
 using VehiclePhysics;
@@ -80,6 +81,29 @@ namespace Program.Tests
             var line = File.ReadLines(drive.TelemetryFile).Skip(2).First().Split(';');
             service.GoToIndex(float.Parse(line.Last()) / service.LastReplayIndex);
             Assert.Equal(float.Parse(line[4], new CultureInfo("es-ES")), replay.Container.Resolve<IGlobalTelemetryService>().GetValue(TelemetryId.Velocity), 4);
+        }
+
+        [Fact]
+        public void TheReplayScreensPanelTellsTheRecordingPlaysItAlongItsSliderAndItsExitGoesBackToTheList()
+        {
+            var replay = LoadReplay(Driven.Value);
+            BehindTheChecks.RunTo(replay, SimulatorFsm.Replay);
+            Engine.Run(2);
+            var service = replay.Container.Resolve<ISceneReplayService>();
+            var screen = (TellaDor.HUD.AbstractHScreen)replay.Container.Resolve<IGUIService>().CurrentScreen;
+            var general = screen.GetComponentInChildren<TellaDor.HUD.HDES_Replay_GeneralPanel>();
+            var panel = screen.GetComponentInChildren<TellaDor.HUD.HDES_Replay>();
+            Assert.Equal("Ana Free", general.StudentNameText.text);
+            Assert.Equal("00:00 / 00:02", panel.replayTime.text);
+
+            panel.playButton.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(service.IsPlaying && panel.pauseButton.gameObject.activeSelf);
+            Engine.Run(70);
+            Assert.Equal("00:01 / 00:02", panel.replayTime.text);
+            Assert.True(panel.slider.value > 0.5f);
+
+            general.ExitSession.OnPointerClick(new PointerEventData(EventSystem.current));
+            BehindTheChecks.RunTo(replay, SimulatorFsm.ReplayMenu);
         }
 
         [Fact]
