@@ -91,6 +91,8 @@ namespace Host
             var description = (HCOM_ParameterDescription)Fill(Child(menu, "ParameterDescription"), typeof(HCOM_ParameterDescription), 0);
             description.ParamDataButton.AddComponent<Text>();
 
+            BuildTeachingPlan();
+
             var confirmation = Screen<HSCR_FreePractice>("ExerciseConfirmationScreen", typeof(HDES_ExerciseConfirm), typeof(HDES_StudentInfo));
             var confirm = confirmation.GetComponentInChildren<HDES_ExerciseConfirm>(true);
             FsmButton(confirm.acceptButton, SimulatorFsm.Accept, "menu_accept");
@@ -131,6 +133,27 @@ namespace Host
         {
             var clip = new AnimationClip { name = clipName, length = 0.5f, legacy = true };
             part.gameObject.AddComponent<Animation>().AddClip(clip, clipName);
+        }
+
+        /// <summary>
+        /// The teaching plan's screens: the trainee's courses, then the chosen course's exercises, each list in its grid
+        /// (UIGrid) under its header, with a back button.
+        /// </summary>
+        private static void BuildTeachingPlan()
+        {
+            var courses = Screen<HSCR_FreePractice>("TeachingPlanScreen", typeof(HDES_CoursesTeachingPlan)).GetComponentInChildren<HDES_CoursesTeachingPlan>(true);
+            courses.GridGameObject = Grid(courses.GridGameObject);
+            FsmButton(courses.BackButton, SimulatorFsm.Back, "menu_back");
+            var exercises = Screen<HSCR_FreePractice>("TeachingPlanExercisesScreen", typeof(HDES_ExercisesTeachingPlan)).GetComponentInChildren<HDES_ExercisesTeachingPlan>(true);
+            exercises.GridGameObject = Grid(exercises.GridGameObject);
+            FsmButton(exercises.BackButton, SimulatorFsm.Back, "menu_back");
+        }
+
+        private static UIGrid Grid(VerticalLayoutGroup group)
+        {
+            var owner = group.gameObject;
+            UnityEngine.Object.DestroyImmediate(group);
+            return owner.AddComponent<UIGrid>();
         }
 
         /// <summary>

@@ -194,6 +194,7 @@ namespace Host
             fsm.AddTransition("SessionBatch", FsmEvent.Finished.Name, "Quit");
             fsm.AddState("Quit", new ApplicationQuit());
             NetworkFsm.Add(fsm);
+            TeachingPlanFsm.Add(fsm, loginResponse);
             prefab.AddComponent<FsmInjector>();
         }
 

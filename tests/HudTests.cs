@@ -60,6 +60,28 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheTeachingPlanListsTheTraineesCoursesThenACoursesExercisesAndTheExerciseChosenIsConfirmed()
+        {
+            var player = BehindTheChecks.Boot();
+            TypeCpf(player, "33333333333");
+            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            Click(Screen(player).GetComponentInChildren<HDES_MainMenu>().TeachingPlanSelectable);
+
+            BehindTheChecks.RunTo(player, TeachingPlanFsm.Courses);
+            var course = Screen(player).GetComponentInChildren<HButtonCourseAction>();
+            Assert.Contains("Heavy vehicles", course.GetComponentsInChildren<Text>().Select(t => t.text));
+            Click(course);
+
+            BehindTheChecks.RunTo(player, TeachingPlanFsm.CourseExercises);
+            var exercise = Screen(player).GetComponentInChildren<HButtonExerciseAction>();
+            Assert.Contains("Truck on the test track", exercise.GetComponentsInChildren<Text>().Select(t => t.text));
+            Click(exercise);
+
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            Assert.Equal("EX-1", player.Container.Resolve<IContextService>().GetVariableValue<string>("ExerciseID"));
+        }
+
+        [Fact]
         public void TheLoginMenusConfigurationButtonOpensTheProductsParametersAndItsAcceptGoesBack()
         {
             var player = BehindTheChecks.Boot();

@@ -1,8 +1,8 @@
 // Stand-in for the Socrates training-management server (LMS) that the COM DLL talks SOAP to: it can't be had here,
 // so this small replacement answers each request (LOGIN, LOGOUT, EXERCISE_INFO, SESSION_BEGIN, SESSION_END) from what
 // the request holds and the little data it keeps: a few trainees (CPF, fingerprint, profile, the exercise scheduled
-// for them), the exercises they can be given, who is logged in at each simulator, and the sessions it was told of,
-// with the results sent at their end.
+// for them, the courses of their teaching plan), the exercises they can be given, who is logged in at each simulator,
+// and the sessions it was told of, with the results sent at their end.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,6 +24,14 @@ namespace SMKsocratesCOMDLL
         {
             public string CPF, ID, Name, Gender, Age, Fingerprint, ScheduledExercise;
             public bool FreePractice = true;
+            public List<Course> TeachingPlan = new List<Course>();
+        }
+
+        /// <summary>A course of a teaching plan: the exercises it gives, by id.</summary>
+        public class Course
+        {
+            public string ID, Name, Description;
+            public List<string> Exercises = new List<string>();
         }
 
         public class Exercise
@@ -43,6 +51,11 @@ namespace SMKsocratesCOMDLL
         {
             new Trainee { CPF = "11111111111", ID = "T-1", Name = "Ana Free", Gender = "1", Age = "24", Fingerprint = "FIR-ANA" },
             new Trainee { CPF = "22222222222", ID = "T-2", Name = "Bruno Scheduled", Gender = "0", Age = "31", ScheduledExercise = "EX-1", FreePractice = false },
+            new Trainee
+            {
+                CPF = "33333333333", ID = "T-3", Name = "Carla Plan", Gender = "1", Age = "27", FreePractice = false,
+                TeachingPlan = { new Course { ID = "C-1", Name = "Heavy vehicles", Description = "The truck on the test track", Exercises = { "EX-1" } } },
+            },
         };
 
         public static readonly List<Exercise> Exercises = new List<Exercise>
@@ -126,6 +139,15 @@ namespace SMKsocratesCOMDLL
                     new XElement("STUDENT_AGE", trainee.Age),
                     new XElement("STUDENT_ID", trainee.ID)),
                 new XElement("FREE_EXERCISE", new XElement("FREE_EXERCISE_STATE", trainee.FreePractice ? "0" : "1")));
+            if (trainee.TeachingPlan.Count > 0)
+            {
+                response.Add(new XElement("EXERCISES", new XElement("EXERCISE_STATE", "0"), new XElement("COURSES", trainee.TeachingPlan.Select(course =>
+                    new XElement("COURSE", new XElement("COURSE_ID", course.ID), new XElement("COURSE_NAME", course.Name), new XElement("COURSE_DESCRIPTION", course.Description),
+                        new XElement("EXERCISES", Exercises.Where(e => course.Exercises.Contains(e.ID)).Select(e => new XElement("EXERCISE",
+                            new XElement("EXERCISE_ID", e.ID), new XElement("EXERCISE_NAME", e.Name), new XElement("EXERCISE_DESCRIPTION", e.Name),
+                            new XElement("EXERCISE_TYPE", e.Type), new XElement("EXERCISE_CALIFICATION", "-1")))))))));
+            }
+
             Exercise scheduled = Exercises.FirstOrDefault(e => e.ID == trainee.ScheduledExercise);
             if (scheduled != null)
             {
