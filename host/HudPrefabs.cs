@@ -231,7 +231,7 @@ namespace Host
         /// The instructor's panels ("InstructorScreen", HSCR_InstructorScreen): a static screen, shown with the session
         /// list and kept through the exercise that the instructor joins, which adds the events panel that the vehicle's
         /// HUD data names once the trainee's vehicle reaches the station. The truck's: its general panel (vehicle and
-        /// scenario) and the telemetry's frame, which hears of the vehicle service when the exercise's services load
+        /// scenario), the weather modifiers', the traffic's and the trainee's behaviour's panels, and the telemetry's frame, which hears of the vehicle service when the exercise's services load
         /// (HCOM_PI_Telemetry puts there, in place of its placeholder, the vehicle's telemetry panel: lamps, gear,
         /// speed, rpm and steering).
         /// </summary>
@@ -240,7 +240,11 @@ namespace Host
             Screen<HSCR_InstructorScreen>("InstructorScreen").GetComponent<HSCR_InstructorScreen>().StaticScreen = true;
 
             var events = Prefab("PITruckEventsPanel");
-            Fill(Child(events, typeof(HDES_PI_GeneralPanel).Name), typeof(HDES_PI_GeneralPanel), 0);
+            foreach (var panel in new[] { typeof(HDES_PI_GeneralPanel), typeof(HDES_PI_WeatherModifiers), typeof(HDES_PI_TrafficIntensity), typeof(HDES_PI_UserBehavior) })
+            {
+                Fill(Child(events, panel.Name), panel, 0);
+            }
+
             var frame = (HDES_PI_Telemetry)Fill(Child(events, typeof(HDES_PI_Telemetry).Name), typeof(HDES_PI_Telemetry), 0);
             Child(frame.TelemetryCanvasGroup.gameObject, "Placeholder");
             SetHudData(hudData, "_instructorEventsPanel", events);
