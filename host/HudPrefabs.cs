@@ -92,6 +92,8 @@ namespace Host
             var description = (HCOM_ParameterDescription)Fill(Child(menu, "ParameterDescription"), typeof(HCOM_ParameterDescription), 0);
             description.ParamDataButton.AddComponent<Text>();
 
+            BuildTeachingPlan();
+
             var confirmation = Screen<HSCR_FreePractice>("ExerciseConfirmationScreen", typeof(HDES_ExerciseConfirm), typeof(HDES_StudentInfo));
             var confirm = confirmation.GetComponentInChildren<HDES_ExerciseConfirm>(true);
             FsmButton(confirm.acceptButton, SimulatorFsm.Accept, "menu_accept");
@@ -111,7 +113,48 @@ namespace Host
             messages.messagePanelPrefab = Prefab("IGMessagePanel");
             Fill(messages.messagePanelPrefab, typeof(HDES_IG_MessagePanelPrefab), 0);
             BuildTruckDashboard();
-            Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel));
+            BuildVehiclePanels();
+        }
+
+        /// <summary>
+        /// The vehicle's panels of the in-game screen ("InGameScreen", HSCR_InGameScreen): the indications, the cargo's
+        /// fill rate and the parking sensor, whose header and body slide in and out.
+        /// </summary>
+        private static void BuildVehiclePanels()
+        {
+            var panels = Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel));
+            panels.GetComponentInChildren<HDES_IG_LoadPanel>(true).Data = HDES_IG_LoadPanel.DataType.PercentageOfCargoFilled;
+            var parkingSensor = panels.GetComponentInChildren<HDES_IG_ParkingSensorPanel>(true);
+            Sliding(parkingSensor.ParkingSensorHeader, "sliding_parkingSensor");
+            Sliding(parkingSensor.ParkingSensorBody, "slidingBody_parkingSensor");
+            Sprites("HUD/Atlases/HUD_InGameAtlas", new[] { "IG_IconParkingSensorOn", "IG_IconParkingSensorOff", "IG_-" }.Concat(Enumerable.Range(0, 10).Select(i => "TP_" + i)).ToArray());
+        }
+
+        private static void Sliding(Component part, string clipName)
+        {
+            var clip = new AnimationClip { name = clipName, length = 0.5f, legacy = true };
+            part.gameObject.AddComponent<Animation>().AddClip(clip, clipName);
+        }
+
+        /// <summary>
+        /// The teaching plan's screens: the trainee's courses, then the chosen course's exercises, each list in its grid
+        /// (UIGrid) under its header, with a back button.
+        /// </summary>
+        private static void BuildTeachingPlan()
+        {
+            var courses = Screen<HSCR_FreePractice>("TeachingPlanScreen", typeof(HDES_CoursesTeachingPlan)).GetComponentInChildren<HDES_CoursesTeachingPlan>(true);
+            courses.GridGameObject = Grid(courses.GridGameObject);
+            FsmButton(courses.BackButton, SimulatorFsm.Back, "menu_back");
+            var exercises = Screen<HSCR_FreePractice>("TeachingPlanExercisesScreen", typeof(HDES_ExercisesTeachingPlan)).GetComponentInChildren<HDES_ExercisesTeachingPlan>(true);
+            exercises.GridGameObject = Grid(exercises.GridGameObject);
+            FsmButton(exercises.BackButton, SimulatorFsm.Back, "menu_back");
+        }
+
+        private static UIGrid Grid(VerticalLayoutGroup group)
+        {
+            var owner = group.gameObject;
+            UnityEngine.Object.DestroyImmediate(group);
+            return owner.AddComponent<UIGrid>();
         }
 
         /// <summary>
@@ -172,11 +215,50 @@ namespace Host
             var rpm = (HDES_TP_RPM)Fill(panel, typeof(HDES_TP_RPM), 0);
             rpm.RPMNeedle = Needle(rpm.RPMNeedle, 0, 3000, 120f, -120f);
             var fuel = (HDES_TP_Gasoline)Fill(panel, typeof(HDES_TP_Gasoline), 0);
-            fuel.FuelNeedle = Needle(fuel.FuelNeedle, 0, 100, 60f, -60f);
+            fuel.FuelNeedle = Needle(fuel.FuelNeedle, 0, 1, 150f, 30f);
             fuel.EngineTemperatureNeedle = Needle(fuel.EngineTemperatureNeedle, 40, 120, 60f, -60f);
             Fill(panel, typeof(HDES_TP_Gear), 0);
             Fill(panel, typeof(HDES_TP_Lights), 0);
             Fill(panel, typeof(HDES_TP_RetarderAbsAsrOthers), 0);
+
+            // The truck's HUD data (Resources "<vehicle>/hudData", which the vehicle database's data completes) names it
+            var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
+            SetHudData(hudData, "_additionalIGPanel", panel);
+            Resources.Register("MERCEDES_ACTROS_TRAILER/hudData", hudData);
+            BuildInstructorPanels(hudData);
+        }
+
+        /// <summary>
+        /// The instructor's panels ("InstructorScreen", HSCR_InstructorScreen): a static screen, shown with the session
+        /// list and kept through the exercise that the instructor joins, which adds the events panel that the vehicle's
+        /// HUD data names once the trainee's vehicle reaches the station. The truck's: its general panel (vehicle and
+        /// scenario), the weather modifiers', the traffic's and the trainee's behaviour's panels, and the telemetry's frame, which hears of the vehicle service when the exercise's services load
+        /// (HCOM_PI_Telemetry puts there, in place of its placeholder, the vehicle's telemetry panel: lamps, gear,
+        /// speed, rpm and steering).
+        /// </summary>
+        private static void BuildInstructorPanels(HUDVehicleData hudData)
+        {
+            Screen<HSCR_InstructorScreen>("InstructorScreen").GetComponent<HSCR_InstructorScreen>().StaticScreen = true;
+
+            var events = Prefab("PITruckEventsPanel");
+            foreach (var panel in new[] { typeof(HDES_PI_GeneralPanel), typeof(HDES_PI_WeatherModifiers), typeof(HDES_PI_TrafficIntensity), typeof(HDES_PI_UserBehavior) })
+            {
+                Fill(Child(events, panel.Name), panel, 0);
+            }
+
+            var frame = (HDES_PI_Telemetry)Fill(Child(events, typeof(HDES_PI_Telemetry).Name), typeof(HDES_PI_Telemetry), 0);
+            Child(frame.TelemetryCanvasGroup.gameObject, "Placeholder");
+            InstructorPrefabs.Commands(events);
+            SetHudData(hudData, "_instructorEventsPanel", events);
+
+            var telemetry = Prefab("PITruckTelemetryPanel");
+            ((HDES_PI_VehicleTelemetry)Fill(telemetry, typeof(HDES_PI_VehicleTelemetry), 0)).TruckPanel.Available = true;
+            SetHudData(hudData, "_telemetryPanel", telemetry);
+        }
+
+        private static void SetHudData(HUDVehicleData hudData, string field, GameObject prefab)
+        {
+            typeof(HUDVehicleData).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hudData, prefab);
         }
 
         private static AbstractHComponentDescriptor.Needle Needle(AbstractHComponentDescriptor.Needle needle, int min, int max, float minRotation, float maxRotation)

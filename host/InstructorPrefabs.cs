@@ -6,9 +6,9 @@ using UnityEngine.UI;
 namespace Host
 {
     /// <summary>
-    /// The instructor station's screen of commands (a Unity asset, in its plainest working form): "InstructorScreen"
-    /// (HSCR_InstructorScreen, shown with the in-game PI screen) and the panel that it adds once the trainee's vehicle
-    /// has arrived, "InstructorEventsPanel", which each vehicle's HUD data names. Its buttons send the simulator the
+    /// The instructor station's commands (a Unity asset, in its plainest working form): the panel that the instructor's
+    /// screen (HSCR_InstructorScreen, host/HudPrefabs.cs) adds once the trainee's vehicle has arrived,
+    /// "InstructorEventsPanel", which each vehicle's HUD data names (the truck's own panel holds the same commands). Its buttons send the simulator the
     /// actions of its panels (weather, daytime, precipitation, traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
     /// respawn at a spawn point (HDES_PI_SpawnValue) or turn the trainee's vehicle's physics off and on
     /// (HDES_PI_PhysicsButton); its observer panel shows the trainee's gear, rpm and speed from the telemetry, its
@@ -22,50 +22,51 @@ namespace Host
             Engine.BuildingAsset = true;
             try
             {
-                var screen = Resources.CreatePrefab("InstructorScreen");
-                screen.AddComponent<RectTransform>();
-                screen.AddComponent<CanvasGroup>();
-                screen.AddComponent<HSCR_InstructorScreen>();
-
                 var panel = Resources.CreatePrefab("InstructorEventsPanel");
                 panel.AddComponent<RectTransform>();
                 panel.AddComponent<CanvasGroup>();
-                Value(panel, "Sunny", RewiredActions.Environment_SetWeatherSunny);
-                Value(panel, "Rainy", RewiredActions.Environment_SetWeatherRainy);
-                Value(panel, "Cloudy", RewiredActions.Environment_SetWeatherCloudy);
-                Value(panel, "Snow", RewiredActions.Environment_SetWeatherSnow);
-                Value(panel, "Day", RewiredActions.Environment_SetTimeDay);
-                Value(panel, "Dusk", RewiredActions.Environment_SetTimeDusk);
-                Value(panel, "Night", RewiredActions.Environment_SetTimeNight);
-                Value(panel, "Dawn", RewiredActions.Environment_SetTimeDawn);
-                Value(panel, "LowIntensity", RewiredActions.Environment_SetIntensityLow);
-                Value(panel, "MediumIntensity", RewiredActions.Environment_SetIntensityMid);
-                Value(panel, "HighIntensity", RewiredActions.Environment_SetIntensityHigh);
-                Value(panel, "NoTraffic", RewiredActions.Traffic_TrafficIntensityNone);
-                Value(panel, "FewTraffic", RewiredActions.Traffic_TrafficIntensityLow);
-                Value(panel, "MediumTraffic", RewiredActions.Traffic_TrafficIntensityMid);
-                Value(panel, "ManyTraffic", RewiredActions.Traffic_TrafficIntensityHigh);
-                Value(panel, "Accident", RewiredActions.Traffic_Accident);
-                Value(panel, "NoFuel", RewiredActions.Breakdown_No_Fuel);
-                Value(panel, "BrokenBrakes", RewiredActions.Breakdown_Break_Brakes);
-                Value(panel, "BrokenEngine", RewiredActions.Breakdown_Break_Motor);
-                Value(panel, "RepairAll", RewiredActions.Breakdown_FixAll);
-                for (int index = 1; index <= 2; index++)
-                {
-                    Button(panel, "SpawnPoint" + index).AddComponent<HDES_PI_SpawnValue>().SpawnPointIndex = index;
-                }
-
-                Button(panel, "PhysicsOn").AddComponent<HDES_PI_PhysicsButton>().activatePhysics = true;
-                Button(panel, "PhysicsOff").AddComponent<HDES_PI_PhysicsButton>().activatePhysics = false;
-                HudPrefabs.Fill(Child(panel, "ObserverPanel"), typeof(HDES_IG_ObserverPanel), 0);
-                var messages = (HDES_IG_MessagePanel)HudPrefabs.Fill(Child(panel, "MessagePanel"), typeof(HDES_IG_MessagePanel), 0);
-                Object.DestroyImmediate(messages.messagePanelPrefab);
-                messages.messagePanelPrefab = Resources.Load<GameObject>("IGMessagePanel");
+                Commands(panel);
             }
             finally
             {
                 Engine.BuildingAsset = building;
             }
+        }
+
+        /// <summary>The panel's commands, observer and message panels (also on the truck's own events panel).</summary>
+        public static void Commands(GameObject panel)
+        {
+            Value(panel, "Sunny", RewiredActions.Environment_SetWeatherSunny);
+            Value(panel, "Rainy", RewiredActions.Environment_SetWeatherRainy);
+            Value(panel, "Cloudy", RewiredActions.Environment_SetWeatherCloudy);
+            Value(panel, "Snow", RewiredActions.Environment_SetWeatherSnow);
+            Value(panel, "Day", RewiredActions.Environment_SetTimeDay);
+            Value(panel, "Dusk", RewiredActions.Environment_SetTimeDusk);
+            Value(panel, "Night", RewiredActions.Environment_SetTimeNight);
+            Value(panel, "Dawn", RewiredActions.Environment_SetTimeDawn);
+            Value(panel, "LowIntensity", RewiredActions.Environment_SetIntensityLow);
+            Value(panel, "MediumIntensity", RewiredActions.Environment_SetIntensityMid);
+            Value(panel, "HighIntensity", RewiredActions.Environment_SetIntensityHigh);
+            Value(panel, "NoTraffic", RewiredActions.Traffic_TrafficIntensityNone);
+            Value(panel, "FewTraffic", RewiredActions.Traffic_TrafficIntensityLow);
+            Value(panel, "MediumTraffic", RewiredActions.Traffic_TrafficIntensityMid);
+            Value(panel, "ManyTraffic", RewiredActions.Traffic_TrafficIntensityHigh);
+            Value(panel, "Accident", RewiredActions.Traffic_Accident);
+            Value(panel, "NoFuel", RewiredActions.Breakdown_No_Fuel);
+            Value(panel, "BrokenBrakes", RewiredActions.Breakdown_Break_Brakes);
+            Value(panel, "BrokenEngine", RewiredActions.Breakdown_Break_Motor);
+            Value(panel, "RepairAll", RewiredActions.Breakdown_FixAll);
+            for (int index = 1; index <= 2; index++)
+            {
+                Button(panel, "SpawnPoint" + index).AddComponent<HDES_PI_SpawnValue>().SpawnPointIndex = index;
+            }
+
+            Button(panel, "PhysicsOn").AddComponent<HDES_PI_PhysicsButton>().activatePhysics = true;
+            Button(panel, "PhysicsOff").AddComponent<HDES_PI_PhysicsButton>().activatePhysics = false;
+            HudPrefabs.Fill(Child(panel, "ObserverPanel"), typeof(HDES_IG_ObserverPanel), 0);
+            var messages = (HDES_IG_MessagePanel)HudPrefabs.Fill(Child(panel, "MessagePanel"), typeof(HDES_IG_MessagePanel), 0);
+            Object.DestroyImmediate(messages.messagePanelPrefab);
+            messages.messagePanelPrefab = Resources.Load<GameObject>("IGMessagePanel");
         }
 
         private static void Value(GameObject panel, string name, int actionId)

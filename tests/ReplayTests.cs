@@ -148,6 +148,7 @@ namespace Program.Tests
             var header = screen.GetComponentInChildren<HDES_Replay_GeneralPanel>();
             var click = new PointerEventData(EventSystem.current);
             Assert.Equal(service.CurrentReplayHeader.Date, header.DateText.text);
+            Assert.Equal("Ana Free", header.StudentNameText.text);
             Assert.Equal("00:00 / " + TimeUtils.GetTimeAsMMSString(service.LastReplayTime), controls.replayTime.text);
 
             controls.playButton.OnPointerClick(click);
