@@ -228,8 +228,9 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             var t = transform;
-            foreach (Transform child in t.Cast<Transform>().ToList()) child.gameObject.DestroyNow();
+            // As Unity does: the object's own components go first (their OnDestroy still sees the children), then the children
             foreach (var c in AllComponents().Where(c => !(c is Transform)).Reverse().ToList()) c.DestroyNow();
+            foreach (Transform child in t.Cast<Transform>().ToList()) child.gameObject.DestroyNow();
             t.SetParent(null, false);
             t.destroyed = true;
             base.DestroyNow();
