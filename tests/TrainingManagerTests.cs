@@ -133,6 +133,7 @@ namespace Program.Tests
         {
             var player = BehindTheChecks.Boot(Mode.TrainingManager);
             Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<TMConfigMenu>() != null, 600));
+            Assert.False(player.Container.Resolve<TellaDor.Services.Audio.ISceneAudioService>().IsServiceReady);
             return player;
         }
 

@@ -237,7 +237,8 @@ public class SimulatorInstaller : MonoInstaller
     /// The scene services in their order (with the Training Manager's where it runs), less those that this mode has not:
     /// the record service where nothing is recorded, the replay service out of Replay mode, the sound in Replay mode (a
     /// replay plays back the recorded poses, with no driving camera for the sound to follow), the telemetry where
-    /// TelemetryInstaller installs none (TrainingManager mode), the data bus of the instructor's replay
+    /// TelemetryInstaller installs none (TrainingManager mode, whose editor's own camera is no driving camera for the sound
+    /// either), the data bus of the instructor's replay
     /// (DataBusInstaller gives it the null ReplayDataBusService, which is no scene service), and the simulator's own
     /// results (statistics and driving-licence points) where the product is the instructor's, which has no results
     /// configuration.
@@ -268,6 +269,7 @@ public class SimulatorInstaller : MonoInstaller
             order.Remove(typeof(TellaDor.Services.Telemetry.ITelemetryService));
             order.Remove(typeof(VehicleFactory.ITrafficVehicleFactoryService));
             order.Remove(typeof(IVegetationService));
+            order.Remove(typeof(ISceneAudioService));
             foreach (var camera in ServicesInitializationList.CameraSceneServices)
             {
                 order.Remove(camera);
