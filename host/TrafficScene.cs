@@ -46,8 +46,9 @@ namespace Host
             StandInEngine.BuildingAsset = true;
             try
             {
-                crash = NetEntity("Crash");
-                Body(crash, new Vector3(3.6f, 1.5f, 4.5f));
+                // The accident's vehicles are its children (what ReplayTrafficCrashRecorder records); its name is the one that recorder takes
+                crash = NetEntity("TrafficCrash");
+                Body(Part(crash, "Vehicle"), new Vector3(3.6f, 1.5f, 4.5f));
                 brokenCar = NetEntity("BrokenCar");
                 Body(brokenCar, new Vector3(1.8f, 1.5f, 4.5f));
                 crossingPedestrian = NetEntity("CrossingPedestrian");

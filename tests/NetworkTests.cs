@@ -208,7 +208,7 @@ namespace Program.Tests
 
             Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentWeather == EnvironmentParams.TWeather.RAINY
                 && environment.EnvironmentConfig.CurrentDaytime == EnvironmentParams.TDaytime.NIGHT && traffic.TrafficIntensity == 0.33f
-                && GameObject.Find("Crash(Clone)") != null));
+                && GameObject.Find("TrafficCrash(Clone)") != null));
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
         }
 

@@ -110,6 +110,10 @@ namespace Program.Tests
             var simulation = BehindTheChecks.LoadExercise("CarPractice");
             var record = simulation.Container.Resolve<IRecordService>();
             var cars = simulation.Container.Resolve<ITrafficService>().TrafficSpawner.TrafficCars;
+            // An accident spawned ahead, which the record service finds within its search period
+            simulation.Container.Resolve<ITrafficService>().SpawnAccidentByDistance(20f);
+            Engine.Run(70);
+            var crashed = GameObject.Find("TrafficCrash(Clone)").transform.GetChild(0).position;
             var driven = new Dictionary<int, List<Vector3>>();
             while (driven.Count < 2)
             {
@@ -134,6 +138,8 @@ namespace Program.Tests
                 Assert.All(pair.Value, position => Assert.Contains(replayed, car => Vector3.Distance(car, position) < 0.25f));
             }
             Assert.NotEqual(driven.First().Value, driven.Last().Value);
+            service.GoToIndex(1f);
+            Assert.Equal(crashed, UnityEngine.Object.FindObjectOfType<ReplayTrafficCrashPlayer>().transform.GetChild(0).position);
         }
 
         [Fact]

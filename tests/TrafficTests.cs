@@ -65,7 +65,7 @@ namespace Program.Tests
             Assert.Contains(0f, flashes);
 
             // The accident lies on the lane ahead of the vehicle.
-            var crash = GameObject.Find("Crash(Clone)");
+            var crash = GameObject.Find("TrafficCrash(Clone)");
             Assert.True(crash.transform.position.z > vehicle.position.z + 10f && Mathf.Abs(crash.transform.position.x - vehicle.position.x) < 0.1f);
 
             // No traffic: the cars leave the road.

@@ -22,6 +22,10 @@ namespace TellaDor.Services.Replay
         private IContextService context;
         [Inject]
         private ReplayFileManager replayFile;
+        [Inject]
+        private IGameObjectCreationService gameObjectCreation;
+        [Inject]
+        private DiContainer container;
 
         /// <summary>
         /// Seconds between two searches of new recorders in the scene.
@@ -56,6 +60,7 @@ namespace TellaDor.Services.Replay
             this.exerciseConfiguration = exerciseConfiguration;
             CurrentIndex = 0;
             orchestrator.OnLoadComplete += StartRecording;
+            gameObjectCreation.OnNetGameObjectCreation += AddNetObjectRecorder;
 
             IsServiceReady = true;
             if (OnServiceReady != null)
@@ -77,6 +82,7 @@ namespace TellaDor.Services.Replay
         public void FinalizeInScene()
         {
             orchestrator.OnLoadComplete -= StartRecording;
+            gameObjectCreation.OnNetGameObjectCreation -= AddNetObjectRecorder;
             recording = false;
             foreach (var recorder in recorders)
             {
@@ -122,6 +128,15 @@ namespace TellaDor.Services.Replay
                 }
             }
             CurrentIndex++;
+        }
+
+        /// <summary>
+        /// An object that the exercise spawns on the network records itself where a recorder takes it: a traffic accident
+        /// (ReplayTrafficCrashRecorder takes the objects named for it) records its vehicles.
+        /// </summary>
+        private void AddNetObjectRecorder(GameObject go)
+        {
+            ReplayBaseRecorder.AddRecorder<ReplayTrafficCrashRecorder>(go, container);
         }
 
         private void FindNewRecorders()

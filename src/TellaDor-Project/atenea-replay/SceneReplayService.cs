@@ -42,6 +42,8 @@ namespace TellaDor.Services.Replay
         private ReplayFileManager replayFile;
         [Inject]
         private VehicleFactory.ITrafficVehicleFactoryService trafficVehicleFactory;
+        [Inject]
+        private IGlobalSceneryService globalScenery;
 
         private readonly List<IReplayPlayer> players = new List<IReplayPlayer>();
         private readonly List<GameObject> graphicVehicles = new List<GameObject>();
@@ -215,7 +217,8 @@ namespace TellaDor.Services.Replay
         /// <summary>
         /// Each recording to the next recorder of its kind in the scene, whose player takes its place; the recorders
         /// are removed, as a replay records nothing. A traffic vehicle, which only the simulator's traffic drives, is
-        /// built for its recording by the traffic vehicle factory, as one of the kind that was recorded.
+        /// built for its recording by the traffic vehicle factory, as one of the kind that was recorded; a traffic accident from
+        /// the scenery's traffic spawner's.
         /// </summary>
         private void LoadPlayers(List<byte[]> recordings)
         {
@@ -232,6 +235,11 @@ namespace TellaDor.Services.Replay
                 if (id == RecorderID.TRAFFIC_VEHICLE)
                 {
                     BuildTrafficVehicle(reader);
+                    continue;
+                }
+                if (id == RecorderID.TRAFFIC_CRASH)
+                {
+                    BuildTrafficCrash(reader);
                     continue;
                 }
 
@@ -265,6 +273,14 @@ namespace TellaDor.Services.Replay
                 trafficVehicles.Add(vehicle);
                 AddPlayer(typeof(ReplayTrafficVehiclePlayer), vehicle, reader).Play(CurrentReplayIndex);
             });
+        }
+
+        /// <summary>A traffic accident, which only the simulator's traffic spawns, is built for its recording from the scenery's.</summary>
+        private void BuildTrafficCrash(BinaryReader reader)
+        {
+            var crash = container.InstantiatePrefab(globalScenery.SceneryData.trafficSpawner.CrashPrefab);
+            trafficVehicles.Add(crash);
+            AddPlayer(typeof(ReplayTrafficCrashPlayer), crash, reader);
         }
 
         private IReplayPlayer AddPlayer(Type playerType, GameObject go, BinaryReader reader)
