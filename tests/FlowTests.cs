@@ -43,7 +43,8 @@ namespace Program.Tests
             var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
 
             onGui.SetButtonValue("EscapePressed", true);
-            BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600);
+            var ended = CoreTests.Logged(() => BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600));
+            Assert.DoesNotContain(ended, line => line.StartsWith("Exception"));
             player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
             BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
             player.SimulatorFsm.SendEvent(SimulatorFsm.Exit);
