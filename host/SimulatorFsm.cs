@@ -161,7 +161,7 @@ namespace Host
             // The exercise FSM runs the exercise and tells its end.
             fsm.AddState(Exercise);
             fsm.AddTransition(Exercise, ExerciseEnd, "FinalizeExercise");
-            fsm.AddState("FinalizeExercise", new OrchestratorFinalizeExerciseAction());
+            fsm.AddState("FinalizeExercise", Screen("InterludeScreen"), new OrchestratorFinalizeExerciseAction());
             fsm.AddTransition("FinalizeExercise", FsmEvent.Finished.Name, "ConsolidateResult");
             fsm.AddState("ConsolidateResult", new ConsolidateExerciseResultAction { ResultObject = exerciseResult });
             fsm.AddTransition("ConsolidateResult", FsmEvent.Finished.Name, "EndExercise");

@@ -27,6 +27,12 @@ namespace UnityEngine
 
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
+        // A new start of the player: no key held, no axis moved.
+        internal static void Reset()
+        {
+            held.Clear(); changedFrame.Clear(); axes.Clear();
+        }
+
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKey(string name) => GetKey(FromName(name));
         public static bool GetKeyDown(KeyCode key) => held.Contains(key) && ChangedNow(key);
