@@ -39,7 +39,8 @@ namespace Host
 
         /// <summary>
         /// The Resources "RegistryService" prefab (RegistryService.GetRegistry, the installer's binding): its lists
-        /// hold the project's prefabs that carry a RegistrableIdentity; none is built here yet.
+        /// hold the project's prefabs that carry a RegistrableIdentity (the Training Manager's assets and entities, which
+        /// host/TrainingManagerPrefabs.cs registers).
         /// </summary>
         private static void BuildRegistryPrefab()
         {
