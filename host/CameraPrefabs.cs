@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Core.CullingSystem;
 using Core.CullingSystem.Behaviours;
 using HutongGames.PlayMaker;
@@ -15,6 +14,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using VehicleFactory;
 using StandInEngine = UnityEngine.StandIn.Engine;
+using static Host.Fields;
 
 namespace Host
 {
@@ -552,21 +552,6 @@ namespace Host
             child.SetParent(parent.transform, false);
             child.localPosition = localPosition;
             return child;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-
-            throw new MissingFieldException(target.GetType().Name, field);
         }
     }
 }

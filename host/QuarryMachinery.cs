@@ -1,7 +1,7 @@
-using System.Reflection;
 using TellaDor.Services.DeformableTerrains;
 using UnityEngine;
 using VehiclePhysics.Utility;
+using static Host.Fields;
 
 namespace Host
 {
@@ -54,11 +54,6 @@ namespace Host
             // The body turns about its x axis with its front going up: its up leans backwards.
             Set(sender, "angleSign", Vector3.down);
             return body;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

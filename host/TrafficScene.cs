@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using Perception;
@@ -15,6 +14,7 @@ using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using VehicleFactory;
 using StandInEngine = UnityEngine.StandIn.Engine;
+using static Host.Fields;
 
 namespace Host
 {
@@ -535,21 +535,6 @@ namespace Host
             var part = new GameObject(name);
             part.transform.SetParent(parent.transform, false);
             return part;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-
-            throw new System.MissingFieldException(target.GetType().Name, field);
         }
     }
 }

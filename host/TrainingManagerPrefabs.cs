@@ -18,6 +18,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Zenject;
+using static Host.Fields;
 
 namespace Host
 {
@@ -298,25 +299,6 @@ namespace Host
 
             container.InjectGameObject(scene);
             scene.SetActive(true);
-        }
-
-        private static FieldInfo Field(object target, string field)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    return info;
-                }
-            }
-
-            return null;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            Field(target, field).SetValue(target, value);
         }
 
         /// <summary>

@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using VehicleDynamics.Breakdown;
 using VehicleDynamics.Input;
 using VehicleFactory;
 using VehiclePhysics;
 using StandInEngine = UnityEngine.StandIn.Engine;
+using static Host.Fields;
 
 namespace Host
 {
@@ -304,11 +304,6 @@ namespace Host
         {
             module.enabled = true;
             return module;
-        }
-
-        private static void Set(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
 
         #endregion

@@ -16,6 +16,7 @@ using VehicleDynamics.Sensor;
 using VehicleFactory;
 using VehiclePhysics;
 using VehiclePhysics.Specialized;
+using static Host.Fields;
 
 namespace Host
 {
@@ -955,20 +956,5 @@ namespace Host
         }
 
         #endregion
-
-        private static void Set(object target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
-
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
     }
 }
