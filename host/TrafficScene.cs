@@ -140,6 +140,7 @@ namespace Host
             if (emergency)
             {
                 model.AddComponent<EmergencyCarLightsController>();
+                root.AddComponent<MultiTag>().AddTag(Tags.Emergency);
             }
 
             var collection = new TrafficVehiclePieceCollection();

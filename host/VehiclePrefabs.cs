@@ -511,6 +511,7 @@ namespace Host
             root.AddComponent<BreakdownController>();
             root.AddComponent<SensorController>();
             root.AddComponent<ForcefeedbackHardwareConnection>();
+            root.AddComponent<BrakingAreaForce>();
             Behaviours(root, root.AddComponent<VehicleInZoneVehicleBehaviour>());
             return root;
         }
@@ -640,7 +641,8 @@ namespace Host
         }
 
         /// <summary>The root of a motor vehicle: its user vehicle of kind T, the motor vehicle dynamics, the behaviour
-        /// manager, the breakdown controller, the sensors, the speed control device and the force feedback.</summary>
+        /// manager, the breakdown controller, the sensors, the speed control device, the force feedback and the braking
+        /// of an emergency vehicle's area.</summary>
         private static GameObject MotorRoot<T>(string name) where T : BaseUserVehicle
         {
             var root = new GameObject(name);
@@ -652,6 +654,7 @@ namespace Host
             root.AddComponent<VehicleDynamics.SpeedControlDevice>();
             root.AddComponent<MotorVehicleRootValidator>();
             root.AddComponent<ForcefeedbackHardwareConnection>();
+            root.AddComponent<BrakingAreaForce>();
             Behaviours(root, root.AddComponent<VehicleInZoneVehicleBehaviour>());
             return root;
         }

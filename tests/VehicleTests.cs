@@ -198,6 +198,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnAmbulanceRightBehindTheCarHoldsItBack()
+        {
+            var dynamics = Spawn("CarPractice", out var player);
+            var perception = player.Container.Resolve<IVehicleService>().MainVehicle.PerceptionController;
+            StartEngine(dynamics);
+
+            // The instructor's emergency car, 50 m behind on the car's lane, drives up behind the standing car.
+            player.Container.Resolve<ITrafficService>().SpawnVehicleByDistance(TVehicleType.emergency, 50);
+            Assert.True(Engine.RunUntil(() => perception.HasEmergencyVehicleBehind, 600));
+            Assert.InRange(perception.EmergencyVehicleDistance, 0f, 10f);
+
+            // Moving off at full throttle, the car is braked harder the faster it goes.
+            MoveOffInFirstGear(dynamics, 1f);
+            Engine.Run(30);
+            Assert.True(perception.HasEmergencyVehicleBehind);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f < 5f, "speed " + Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f);
+        }
+
+        [Fact]
         public void TheCarSteersAroundACorner()
         {
             var dynamics = Spawn("CarPractice", out _);

@@ -178,6 +178,7 @@ namespace Perception
             trafficService.TrafficLightCrossed += OnSignalCrossed;
             trafficService.TrafficLightFinished += OnSignalFinished;
             trafficService.NewNodeReached += ForgetSignalsBehind;
+            trafficService.VehicleBehind += OnVehicleBehind;
         }
 
         private void Update()
@@ -217,6 +218,12 @@ namespace Perception
         public void SetExpansionJoint(bool onJoint)
         {
             if (OnExpansionJointSensorActivated != null) OnExpansionJointSensorActivated(onJoint);
+        }
+
+        /// <summary>The traffic vehicle that the traffic service finds behind on the lane, as it tells each second.</summary>
+        private void OnVehicleBehind(VehicleAroundEventsArg behind)
+        {
+            consciousness?.RefreshStimulus(new TrafficVehicleStimulus(behind.Point, behind.Vehicle.VehicleType, behind.Distance, behind.IsEmergencyCar, 2f));
         }
 
         private void OnStopWatched(TSPoints stop)
@@ -392,6 +399,7 @@ namespace Perception
             trafficService.TrafficLightCrossed -= OnSignalCrossed;
             trafficService.TrafficLightFinished -= OnSignalFinished;
             trafficService.NewNodeReached -= ForgetSignalsBehind;
+            trafficService.VehicleBehind -= OnVehicleBehind;
         }
 
         private static void Raise(Action<BusStopPassengersDescriptor> handler, BusStopPassengersDescriptor descriptor)
