@@ -21,7 +21,8 @@ namespace Host
     /// <summary>
     /// The traffic and the passengers of the exercises, in their plainest working form: the traffic cars' piece collections
     /// (a car and an ambulance: the root with its AI, navigator and simple car with its lights; the physics with its
-    /// wheels and collider; the model with its chassis renderer, whose shader properties are the lights; and a pedestrian,
+    /// wheels and collider; the model with its chassis renderer, whose shader properties are the lights and, for the car,
+    /// the body's colour picked from its colour mask; and a pedestrian,
     /// whose model's descriptor makes its body) in the prefab of the traffic vehicle factory service; the scenery presets' traffic (which cars and in which proportions); the
     /// passengers' bodies (with their hair and shirt pieces), the wheelchair and the passenger's logic (whose FSM walks it
     /// into and out of the bus) in the prefab of the passenger factory service; the exercise's bus stop FSM (from the
@@ -137,7 +138,15 @@ namespace Host
             {
                 wheels.TransformPivots.Add(new WheelsPivotDescriptor.TransformPivotItem { TransformPivot = pivot, RandomPositionEnable = true });
             }
-            if (emergency)
+            if (!emergency)
+            {
+                var paint = graphics.ChasisRenderer.gameObject.AddComponent<TellaDor.Graphics.MaterialDescriptor>();
+                paint.Renderer = graphics.ChasisRenderer;
+                paint.RandomColor = true;
+                paint.RChannel.ChannelEnabled = true;
+                paint.RChannel.ColorMask = BodyColours.ToList();
+            }
+            else
             {
                 model.AddComponent<EmergencyCarLightsController>();
                 root.AddComponent<MultiTag>().AddTag(Tags.Emergency);
@@ -441,6 +450,9 @@ namespace Host
             manager.lanes[3].maxSpeed = 5f;
             return manager;
         }
+
+        /// <summary>The colours a traffic car's body may have (the red channel of its colour mask).</summary>
+        public static readonly Color[] BodyColours = { Color.white, Color.red, Color.blue, Color.black };
 
         private static TSLaneInfo Lane(Vector3 from, Vector3 to, params TSLaneConnector[] connectors)
         {

@@ -40,6 +40,15 @@ namespace Program.Tests
             Assert.All(chassis, renderer => Assert.Equal(0f, Property(renderer, TrafficScene.DipLightsProperty)));
             player.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TDaytime.NIGHT);
             Assert.All(chassis, renderer => Assert.Equal(8f, Property(renderer, TrafficScene.DipLightsProperty)));
+
+            // Each car's body has one of the colours of its colour mask, picked when it was made.
+            Assert.All(chassis, renderer =>
+            {
+                var block = new MaterialPropertyBlock();
+                renderer.GetPropertyBlock(block);
+                Assert.Equal(1f, block.GetFloat("_ChannelR"));
+                Assert.Contains(block.GetColor("_ColorMask0"), TrafficScene.BodyColours);
+            });
         }
 
         [Fact]
