@@ -5,7 +5,7 @@
 // disk that slips up to its torque, or a torque converter) and the engaged gear and final drive to the wheels; the
 // brakes, the handbrake and the rolling resistance hold it back; the result is the speed along the vehicle's forward
 // axis, which it gives the rigidbody (pulling the mass of the bodies jointed to it too), turning it as the steered
-// front wheels say (no tire or suspension model).
+// front wheels say (no tire or suspension model: each wheel's longitudinal tire force is its share of the drive force).
 using UnityEngine;
 
 namespace VehiclePhysics
@@ -134,6 +134,7 @@ namespace VehiclePhysics
                 {
                     ws.brakeTorque = brakeTorque;
                     ws.driveTorque = force * radius / wheels;
+                    ws.tireForce = new Vector2(0.0f, force / wheels);
                 }
             }
 
