@@ -339,6 +339,8 @@ namespace Host
         /// The traffic infractions of the "infractions" prefab, from the traffic-infraction actions: a red or yellow light
         /// ahead that the driver has not yet gone through leads to AtRedLight; going through it while still red or yellow
         /// is the infraction, declared once; waiting for the green, or no light ahead any more, leads back to Watch.
+        /// A stop ahead leads to AtStop; going through it without having stopped is the infraction. The vehicle's speed
+        /// (m/s) is read from its body (tagged "Player") with PlayMaker's GetSpeed.
         /// </summary>
         public static void AddTrafficInfractions(GameObject infractionsPrefab)
         {
@@ -350,16 +352,37 @@ namespace Host
             var fsm = redLight.AddComponent<PlayMakerFSM>().Fsm;
             fsm.Name = "RedTrafficLight";
             fsm.AddState("Watch", new HasRedTrafficLight { sendEvent = Event("RED"), everyFrame = true });
-            fsm.AddState("AtRedLight", new DoStopAtTrafficLight
-            {
-                sendInfractionEvent = Event("PASSED"), sendContinueEvent = Event("CONTINUE"), speed = new FsmFloat("Speed"), everyFrame = true,
-            });
+            fsm.AddState("AtRedLight", new FindGameObject { withTag = "Player", store = new FsmGameObject("Vehicle") }, Speed(),
+                new DoStopAtTrafficLight { sendInfractionEvent = Event("PASSED"), sendContinueEvent = Event("CONTINUE"), speed = new FsmFloat("Speed"), everyFrame = true });
             fsm.AddState("Passed", new TellaDor.PlayMaker.Actions.Infraction { isInfraction = new FsmBool("Passed") { Value = true } });
             fsm.AddTransition("Watch", "RED", "AtRedLight");
             fsm.AddTransition("AtRedLight", "CONTINUE", "Watch");
             fsm.AddTransition("AtRedLight", "PASSED", "Passed");
             fsm.AddTransition("Passed", FsmEvent.Finished.Name, "Watch");
             redLight.AddComponent<FsmInjector>();
+
+            var stop = new GameObject("StopSign");
+            stop.transform.SetParent(infractionsPrefab.transform);
+            detector = stop.AddComponent<DiscreteInfraction>();
+            Set(detector, "id", InfractionId.StopSign);
+            Set(detector, "category", Category.Infraction);
+            fsm = stop.AddComponent<PlayMakerFSM>().Fsm;
+            fsm.Name = "StopSign";
+            fsm.AddState("Watch", new HasStop { sendEvent = Event("STOP"), everyFrame = true });
+            fsm.AddState("AtStop", new FindGameObject { withTag = "Player", store = new FsmGameObject("Vehicle") }, Speed(),
+                new DoStop { sendInfractionEvent = Event("PASSED"), sendContinueEvent = Event("CONTINUE"), speed = new FsmFloat("Speed"), everyFrame = true });
+            fsm.AddState("Passed", new TellaDor.PlayMaker.Actions.Infraction { isInfraction = new FsmBool("Passed") { Value = true } });
+            fsm.AddTransition("Watch", "STOP", "AtStop");
+            fsm.AddTransition("AtStop", "CONTINUE", "Watch");
+            fsm.AddTransition("AtStop", "PASSED", "Passed");
+            fsm.AddTransition("Passed", FsmEvent.Finished.Name, "Watch");
+            stop.AddComponent<FsmInjector>();
+        }
+
+        private static GetSpeed Speed()
+        {
+            var vehicle = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject("Vehicle") };
+            return new GetSpeed { gameObject = vehicle, storeResult = new FsmFloat("Speed"), everyFrame = true };
         }
 
         private static PassengersFlowStart FlowStart(PassengerEvent passengerEvent, string flowEvent)
@@ -424,7 +447,8 @@ namespace Host
         /// <summary>
         /// The main road: lane 0 north (x = 0, the lane of spawn point 1) to the junction at z = 50, lane 1 north on from
         /// it, lane 2 south (x = -4); each end of the road turns into the other way. Lane 3 is the east pavement, for
-        /// pedestrians. Points every 5 m.
+        /// pedestrians. Lanes 4 to 6: the course road of spawn point 3 (x = -200, north, no traffic on it), with a stop
+        /// at z = 60 and another at z = 150. Points every 5 m.
         /// </summary>
         private static TSMainManager TrafficNetwork()
         {
@@ -435,9 +459,16 @@ namespace Host
                 Lane(new Vector3(0f, 0f, 55f), new Vector3(0f, 0f, 200f), Connector(2, TSLaneConnector.Direction.Left, new Vector3(0f, 0f, 200f), new Vector3(-2f, 0f, 202f), new Vector3(-4f, 0f, 200f))),
                 Lane(new Vector3(-4f, 0f, 200f), new Vector3(-4f, 0f, -200f), Connector(0, TSLaneConnector.Direction.Left, new Vector3(-4f, 0f, -200f), new Vector3(-2f, 0f, -202f), new Vector3(0f, 0f, -200f))),
                 Lane(new Vector3(6f, 0f, -200f), new Vector3(6f, 0f, 200f)),
+                Lane(new Vector3(-200f, 0f, -20f), new Vector3(-200f, 0f, 60f), Stop(5, new Vector3(-200f, 0f, 60f))),
+                Lane(new Vector3(-200f, 0f, 65f), new Vector3(-200f, 0f, 150f), Stop(6, new Vector3(-200f, 0f, 150f))),
+                Lane(new Vector3(-200f, 0f, 155f), new Vector3(-200f, 0f, 200f)),
             };
             manager.lanes[3].vehicleType = (TSLaneInfo.VehicleType)(1 << (int)TSLaneInfo.VehicleType.Pedestrians);
             manager.lanes[3].maxSpeed = 5f;
+            for (int lane = 4; lane < manager.lanes.Length; lane++)
+            {
+                manager.lanes[lane].vehicleType = 0;
+            }
             return manager;
         }
 
@@ -448,6 +479,14 @@ namespace Host
             lane.points = Enumerable.Range(0, count + 1).Select(i => new TSPoints(Vector3.Lerp(from, to, (float)i / count))).ToArray();
             lane.UpdateDistances();
             return lane;
+        }
+
+        /// <summary>A stop at the given end of a lane: its straight connector to the next lane, 5 m on.</summary>
+        private static TSLaneConnector Stop(int nextLane, Vector3 at)
+        {
+            var connector = Connector(nextLane, TSLaneConnector.Direction.Straight, at, at + new Vector3(0f, 0f, 2.5f), at + new Vector3(0f, 0f, 5f));
+            connector.userForcedStop = true;
+            return connector;
         }
 
         private static TSLaneConnector Connector(int nextLane, TSLaneConnector.Direction direction, params Vector3[] points)

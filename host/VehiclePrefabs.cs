@@ -682,7 +682,8 @@ namespace Host
 
         private static GameObject Physics<T>(string name, float mass, Vector3 size, float wheelRadius, params float[] axlesZ) where T : VehicleBase
         {
-            var physics = new GameObject(name);
+            // The user vehicle's body is tagged "Player" (what the scenery's zones and the exercise's scripts look for).
+            var physics = new GameObject(name) { tag = "Player" };
             physics.AddComponent<Rigidbody>().mass = mass;
             var vehicle = physics.AddComponent<T>();
             var body = physics.AddComponent<BoxCollider>();

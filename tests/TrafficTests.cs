@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Host;
 using Rewired;
@@ -109,6 +110,61 @@ namespace Program.Tests
             finally
             {
                 foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1, KeyCode.W })
+                {
+                    Input.SetKey(key, false);
+                }
+            }
+        }
+
+        [Fact]
+        public void PassingAStopWithoutStoppingIsAnInfractionStoppingAtItIsNot()
+        {
+            // The trainee chooses spawn point 3: the course road, with a stop at z = 60 and another at z = 150.
+            var player = BehindTheChecks.Boot();
+            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+            BehindTheChecks.ChooseExercise(player, "CarPractice");
+            var context = player.Container.Resolve<IContextService>();
+            context.ValidateParameters(new Dictionary<string, string>(context.OriginalExerciseParameteres) { ["SPAWN_POINT"] = "3" });
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+            var car = player.Container.Resolve<IVehicleService>().MainVehicle;
+            var infractions = player.Container.Resolve<TellaDor.Services.Infraction.IInfractionService>();
+            try
+            {
+                foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1 })
+                {
+                    Input.SetKey(key, true);
+                    Engine.Run(3);
+                }
+
+                Input.SetKey(KeyCode.Return, false);
+                Input.SetKey(KeyCode.LeftShift, false);
+                Input.SetKey(KeyCode.W, true);
+                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 40f, 400));
+                Assert.True(car.PerceptionController.HasStop);
+
+                // Stopped at the first (clutch down and braking), then off again through it: no infraction.
+                Input.SetKey(KeyCode.W, false);
+                Input.SetKey(KeyCode.LeftShift, true);
+                Input.SetKey(KeyCode.S, true);
+                Assert.True(Engine.RunUntil(() => car.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour() < 0.1f, 300));
+                Assert.True(car.Transform.position.z < 60f);
+                Input.SetKey(KeyCode.S, false);
+                Input.SetKey(KeyCode.LeftShift, false);
+                Input.SetKey(KeyCode.W, true);
+                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 70f, 300));
+                Assert.Equal(0, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
+
+                // Through the second without stopping: the infraction, once.
+                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 160f, 900));
+                Assert.Equal(1, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
+                var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
+                Assert.Single(history, entry => entry.InfractionErrorId == "007");
+            }
+            finally
+            {
+                foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1, KeyCode.W, KeyCode.S })
                 {
                     Input.SetKey(key, false);
                 }

@@ -191,7 +191,7 @@ namespace Program.Tests
             // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes and their connectors are drawn.
             var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
             Assert.Equal("Fly2D", camera.ActiveStateName);
-            Assert.Equal(7, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
+            Assert.Equal(12, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
 
             var editorScene = (TrainingManagerEditorSceneService)player.Container.Resolve<ITrainingManagerEditorSceneService>();
             var addItem = Object.FindObjectOfType<AddItemController>();

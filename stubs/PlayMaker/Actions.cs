@@ -1,6 +1,6 @@
 // Stand-in for PlayMaker's built-in actions (namespace HutongGames.PlayMaker.Actions, which src imports): the small
 // working ones a host puts in an FSM: Wait (sends an event after some seconds), NextFrameEvent, SendEvent,
-// ApplicationQuit and MoveTowards.
+// ApplicationQuit, MoveTowards, FindGameObject and GetSpeed.
 using HutongGames.PlayMaker;
 using UnityEngine;
 
@@ -123,6 +123,64 @@ namespace HutongGames.PlayMaker.Actions
             if (Vector3.Distance(go.transform.position, target) > finishDistance.Value) return;
             Finish();
             Fsm.Event(finishEvent);
+        }
+    }
+}
+
+namespace HutongGames.PlayMaker.Actions
+{
+    [ActionCategory("GameObject")]
+    [Tooltip("Finds a Game Object by name and/or tag and stores it.")]
+    public class FindGameObject : FsmStateAction
+    {
+        public FsmString objectName;
+        public FsmString withTag = "Untagged";
+        [RequiredField]
+        public FsmGameObject store;
+
+        public override void OnEnter()
+        {
+            string name = objectName == null ? "" : objectName.Value;
+            string tag = withTag == null ? "Untagged" : withTag.Value;
+            if (tag != "Untagged")
+            {
+                store.Value = System.Linq.Enumerable.FirstOrDefault(GameObject.FindGameObjectsWithTag(tag), go => string.IsNullOrEmpty(name) || go.name == name);
+            }
+            else
+            {
+                store.Value = GameObject.Find(name);
+            }
+
+            Finish();
+        }
+    }
+
+    [ActionCategory("Physics")]
+    [Tooltip("Gets the speed (m/s) of a Game Object's rigidbody and stores it in a Float Variable.")]
+    public class GetSpeed : FsmStateAction
+    {
+        [RequiredField]
+        public FsmOwnerDefault gameObject;
+        [RequiredField]
+        public FsmFloat storeResult;
+        public bool everyFrame;
+
+        public override void OnEnter()
+        {
+            DoGetSpeed();
+            if (!everyFrame) Finish();
+        }
+
+        public override void OnUpdate()
+        {
+            DoGetSpeed();
+        }
+
+        void DoGetSpeed()
+        {
+            var go = Fsm.GetOwnerDefaultTarget(gameObject);
+            var body = go == null ? null : go.GetComponent<Rigidbody>();
+            if (body != null) storeResult.Value = body.velocity.magnitude;
         }
     }
 }

@@ -242,10 +242,19 @@ namespace Perception
         private void SetSignalStatus(object signal, PrioritySignalStimulus.IntersectionStatus status)
         {
             PrioritySignalStimulus watched;
-            if (watchedSignals.TryGetValue(signal, out watched) && status > watched.Status)
+            if (watchedSignals.TryGetValue(StopOf(signal), out watched) && status > watched.Status)
             {
                 watched.Status = status;
             }
+        }
+
+        /// <summary>A stop is watched as its connector's first point; the traffic service tells it crossed and finished
+        /// with the later points of the connector the vehicle is on.</summary>
+        private object StopOf(object signal)
+        {
+            var point = signal as TSPoints;
+            var connector = point != null ? trafficService.CurrentLaneInfo().Connector : null;
+            return connector != null && connector.points.Contains(point) ? connector.points[0] : signal;
         }
 
         /// <summary>A signal is watched while the vehicle is on the lane it rules (the lane's light, a stop at the start

@@ -16,6 +16,9 @@ namespace TellaDor.Services
         ExerciseRule = 5,
 
         /// <summary>A traffic light passed on red or yellow (the exercise's traffic script sees it from the perception).</summary>
-        RedTrafficLight = 6
+        RedTrafficLight = 6,
+
+        /// <summary>A stop sign passed without stopping (the exercise's traffic script sees it from the perception).</summary>
+        StopSign = 7
     }
 }
