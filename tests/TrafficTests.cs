@@ -69,6 +69,10 @@ namespace Program.Tests
             var crash = GameObject.Find("TrafficCrash(Clone)");
             Assert.True(crash.transform.position.z > vehicle.position.z + 10f && Mathf.Abs(crash.transform.position.x - vehicle.position.x) < 0.1f);
 
+            // The exercise's event history has the vehicle spawned (113) and the obstacle (020).
+            var events = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().eventHistoryLog;
+            Assert.Equal(new[] { "113", "020" }, events.Where(log => log.Id == "113" || log.Id == "020").Select(log => log.Id));
+
             // No traffic: the cars leave the road.
             IMGUIPass.Click("Intensity: None");
             Engine.Run(1);
