@@ -436,11 +436,23 @@ namespace Host
             Networked(pivots);
         }
 
+        /// <summary>A networked object that follows its vehicle, one of the network manager's spawnable prefabs.</summary>
         private static void Networked(GameObject shared)
         {
             if (shared.GetComponent<NetworkIdentity>() == null)
             {
                 shared.AddComponent<NetworkIdentity>();
+            }
+
+            if (shared.GetComponent<NetworkTransform>() == null)
+            {
+                shared.AddComponent<NetworkTransform>();
+            }
+
+            var spawnable = Resources.Load<GameObject>("NetworkManager").GetComponent<NetworkManager>().spawnPrefabs;
+            if (!spawnable.Contains(shared))
+            {
+                spawnable.Add(shared);
             }
         }
 

@@ -213,6 +213,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsStudentCameraButtonShowsTheTraineesViewFromTheSimulatorsPivot()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            simulator.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            var behind = GameObject.Find("ExternalBehind").transform;
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(RemoteVehicle)) != null));
+
+            Assert.Equal("PI PARENT ExternalBehind, PO SIM_DRIVER ActrosCameraPivotHead", instructor.Call<string>(nameof(ClickCameraButton), "StudentExternalCamera"));
+            Assert.True(RunUntil(instructor, () => Vector3.Distance(behind.position, ToVector(instructor.Call<float[]>(nameof(PICameraPosition)))) < 0.01f));
+        }
+
+        [Fact]
         public void TheInstructorsEnvironmentAndTrafficButtonsSetTheSimulatorsWeatherDaytimeAndTrafficAndSpawnAnAccident()
         {
             int port = FreePort();
@@ -395,6 +410,12 @@ namespace Program.Tests
         {
             var cameras = instructor.Container.Resolve<IAWSPIPOCameraService>();
             return "PI " + Camera(cameras.PILogicCamera) + ", PO " + Camera(cameras.POLogicCamera);
+        }
+
+        private static float[] PICameraPosition(Player instructor)
+        {
+            var position = instructor.Container.Resolve<IAWSPIPOCameraService>().PILogicCamera.CameraGameObject.transform.position;
+            return new[] { position.x, position.y, position.z };
         }
 
         private static string Camera(ILogicCamera camera)

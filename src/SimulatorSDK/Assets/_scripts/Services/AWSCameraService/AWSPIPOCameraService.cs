@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using Perception;
 using TellaDor.Services.AWSCamera;
+using TellaDor.Services.Network.Messages;
 using UnityEngine;
+using UnityEngine.Networking;
 
 namespace TellaDor.Services
 {
@@ -78,6 +81,30 @@ namespace TellaDor.Services
             {
                 shadowTunnelTrigger.InitializeInScene(this, _vehicleService, _environmentService);
             }
+
+            if (_vehicleService.RemoteMotorVehicle != null)
+            {
+                ReceiveRemoteCameras();
+            }
+            else
+            {
+                _vehicleService.OnRemoteVehicle += ReceiveRemoteCameras;
+            }
+        }
+
+        /// <summary>
+        /// The trainee's camera pivots: the simulator announced them (VEHICLE_CAMERA_PIVOTS) before this station
+        /// joined, and this station's own announcement names no object the simulator knows (a client spawns none), so
+        /// once the trainee's vehicle has arrived the simulator's networked objects that hold pivots are taken as
+        /// announced.
+        /// </summary>
+        private void ReceiveRemoteCameras()
+        {
+            _vehicleService.OnRemoteVehicle -= ReceiveRemoteCameras;
+            foreach (var identity in ClientScene.objects.Values.Where(i => i != null && !i.hasAuthority && i.GetComponentInChildren<Pivot>() != null).ToList())
+            {
+                ReceiveCameraPivots(new NetIdentityNetMessage(identity.netId));
+            }
         }
 
         public override void FinalizeInScene()
@@ -88,6 +115,7 @@ namespace TellaDor.Services
             }
 
             poCamera = null;
+            _vehicleService.OnRemoteVehicle -= ReceiveRemoteCameras;
             base.FinalizeInScene();
         }
 
