@@ -246,6 +246,21 @@ namespace Host
                 Fill(Child(events, panel.Name), panel, 0);
             }
 
+            // The traffic intensities are toggles (HCOM_PI_TrafficIntensity switches on the exercise's).
+            var traffic = events.GetComponentInChildren<HDES_PI_TrafficIntensity>();
+            foreach (var field in typeof(HDES_PI_TrafficIntensity).GetFields().Where(f => f.FieldType == typeof(Selectable)))
+            {
+                var option = ((Selectable)field.GetValue(traffic)).gameObject;
+                UnityEngine.Object.DestroyImmediate(option.GetComponent<Button>());
+                field.SetValue(traffic, option.AddComponent<Toggle>());
+            }
+
+            // Each weather modifier in a row of its own: the panel hides the row of one that the vehicle or scenario lacks.
+            foreach (var option in events.GetComponentInChildren<HDES_PI_WeatherModifiers>().GetComponentsInChildren<Selectable>(true))
+            {
+                option.transform.SetParent(Child(option.transform.parent.gameObject, option.name + "Row").transform, false);
+            }
+
             var frame = (HDES_PI_Telemetry)Fill(Child(events, typeof(HDES_PI_Telemetry).Name), typeof(HDES_PI_Telemetry), 0);
             Child(frame.TelemetryCanvasGroup.gameObject, "Placeholder");
             InstructorPrefabs.Commands(events);

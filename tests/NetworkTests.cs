@@ -249,6 +249,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsWeatherModifiersPanelLightsTheFogThatTheSimulatorTurnsOn()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)) != null));
+            Assert.DoesNotContain("FogButton", instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)));
+
+            simulator.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TModifier.FOG, true);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)).Contains("FogButton")));
+        }
+
+        [Fact]
+        public void TheInstructorsTrafficPanelShowsTheTrafficIntensityOfTheSimulatorsExercise()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            simulator.Container.Resolve<IContextService>().OriginalExerciseParameteres["TRAFFIC_INTENSITY"] = "0.33";
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_TrafficIntensity)) != null));
+            Assert.Equal(new[] { "fewTrafficButton" }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_TrafficIntensity)));
+        }
+
+        [Fact]
         public void TheInstructorsSpawnFailureAndPhysicsButtonsReachTheTraineesVehicle()
         {
             int port = FreePort();
@@ -470,6 +498,24 @@ namespace Program.Tests
 
             int Lit(UnityEngine.UI.Image[] digits) => Array.FindIndex(digits, digit => digit.gameObject.activeSelf);
             return new[] { Lit(panel.littleGear.Numbers), Lit(panel.velocity.NumbersHundred) * 100 + Lit(panel.velocity.NumbersTen) * 10 + Lit(panel.velocity.NumbersUnit) };
+        }
+
+        /// <summary>
+        /// The options that a panel of the instructor's screen shows on (a toggle on, another selectable lit), by the
+        /// descriptor's field; null until the panel is shown.
+        /// </summary>
+        private static string[] LitOptions(Player instructor, string descriptor)
+        {
+            var screen = UnityEngine.Object.FindObjectOfType<HSCR_InstructorScreen>();
+            var panel = screen == null ? null : screen.GetComponentsInChildren<AbstractHComponentDescriptor>(true).FirstOrDefault(d => d.GetType().Name == descriptor);
+            if (panel == null)
+            {
+                return null;
+            }
+
+            bool Lit(UnityEngine.UI.Selectable option) => option is UnityEngine.UI.Toggle toggle ? toggle.isOn : option.targetGraphic != null && option.targetGraphic.color.a == 1f;
+            return panel.GetType().GetFields().Where(f => typeof(UnityEngine.UI.Selectable).IsAssignableFrom(f.FieldType))
+                .Where(f => f.GetValue(panel) is UnityEngine.UI.Selectable option && option != null && Lit(option)).Select(f => f.Name).ToArray();
         }
 
         /// <summary>How many infraction messages the instructor's message panel shows.</summary>
