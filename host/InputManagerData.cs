@@ -13,7 +13,7 @@ namespace Host
     /// <see cref="RewiredActions"/> exports (axis or button as the code reads it), the map categories ("Default" and
     /// "Camera", which RearviewService switches off while a mirror is adjusted) with the keyboard's "Default" layout,
     /// the custom controllers that the code looks up by tag and the player "Automotive" (SetKeyboardModeAction's
-    /// PlayerInput) with the keyboard map that a trainee drives with.
+    /// PlayerInput) with the keyboard map that a trainee drives with and the mouse map of the editor's clicks.
     /// </summary>
     internal static class InputManagerData
     {
@@ -278,6 +278,9 @@ namespace Host
             {
                 camera.MapKey(action, key, pole);
             }
+
+            // The mouse clicks on the map of the Training Manager's editor.
+            player.AddMouseMap().Map(RewiredActions.TrainingManager_LeftClick, "Left Mouse Button").Map(RewiredActions.TrainingManager_RightClick, "Right Mouse Button");
 
             manager.SetActive(true);
         }

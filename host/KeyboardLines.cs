@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -8,11 +9,13 @@ using UnityEngine.StandIn;
 namespace Host
 {
     /// <summary>
-    /// The player's keyboard: lines typed on (or piped to) the start's standard input press and release the keys of
-    /// UnityEngine.Input, which the Rewired keyboard reads through its maps. One line a step, at the end of a frame:
-    /// "press KEY", "release KEY" (a KeyCode name: W, Space, LeftShift, Alpha1, F1...), "wait N" (N frames pass before
-    /// the next line is taken); empty lines and lines starting with '#' are skipped. The lines are read as they come,
-    /// while the frames run: a piped file is read whole before the first frame, so its "wait" lines time it.
+    /// The player's keyboard and mouse: lines typed on (or piped to) the start's standard input press and release the keys
+    /// and mouse buttons of UnityEngine.Input, which the Rewired keyboard and mouse read through their maps, and move the
+    /// mouse. One line a step, at the end of a frame: "press KEY", "release KEY" (a KeyCode name: W, Space, LeftShift,
+    /// Alpha1, F1..., Mouse0 and Mouse1 for the left and right buttons), "mouse X Y" (the pointer's pixel on the screen),
+    /// "wait N" (N frames pass before the next line is taken); empty lines and lines starting with '#' are skipped. The
+    /// lines are read as they come, while the frames run: a piped file is read whole before the first frame, so its "wait"
+    /// lines time it.
     /// </summary>
     public sealed class KeyboardLines : IDisposable
     {
@@ -64,6 +67,7 @@ namespace Host
             var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             KeyCode key;
             int frames;
+            float x, y;
             if (words.Length == 2 && (words[0] == "press" || words[0] == "release") && Enum.TryParse(words[1], true, out key) && key != KeyCode.None &&
                 !int.TryParse(words[1], out frames))
             {
@@ -73,9 +77,14 @@ namespace Host
             {
                 framesToWait = frames;
             }
+            else if (words.Length == 3 && words[0] == "mouse" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x) &&
+                     float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+            {
+                Input.mousePosition = new Vector3(x, y, 0f);
+            }
             else
             {
-                Debug.LogWarning("Keyboard: [" + line + "] is not \"press KEY\", \"release KEY\" or \"wait FRAMES\"; it is ignored");
+                Debug.LogWarning("Keyboard: [" + line + "] is not \"press KEY\", \"release KEY\", \"mouse X Y\" or \"wait FRAMES\"; it is ignored");
             }
         }
     }

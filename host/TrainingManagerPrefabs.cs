@@ -153,12 +153,13 @@ namespace Host
 
         /// <summary>
         /// The assets that the editor's menu offers, by list (the scenery's signals: a cone), each a prefab of the Training
-        /// Manager's registry (its GUID is what the exercise keeps, for the run to make it from), with the smart object of
-        /// its scripts.
+        /// Manager's registry (its GUID is what the exercise keeps, for the run to make it from), tagged as an editor's
+        /// asset (a right-click on it opens its options), with the smart object of its scripts.
         /// </summary>
         private static AssetsList BuildAssets()
         {
             var cone = Resources.CreatePrefab("TrainingManager/Assets/Cone");
+            cone.tag = NameTemplates.EditorAssetTag;
             cone.AddComponent<MeshRenderer>();
             cone.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.7f, 0.4f);
             cone.AddComponent<SmartAsset>();
@@ -178,12 +179,13 @@ namespace Host
 
         /// <summary>
         /// The entities that the editor's menu offers: a parked car of the traffic, a prefab of the Training Manager's
-        /// registry whose graphics descriptor dresses it where it is placed (its minimap icon, dust and dipped light), with
-        /// the smart object of its scripts.
+        /// registry (tagged as an editor's asset) whose graphics descriptor dresses it where it is placed (its minimap icon,
+        /// dust and dipped light), with the smart object of its scripts.
         /// </summary>
         private static AssetsList BuildEntities()
         {
             var car = Resources.CreatePrefab("TrainingManager/Entities/Car");
+            car.tag = NameTemplates.EditorAssetTag;
             car.AddComponent<BoxCollider>().size = new Vector3(1.8f, 1.5f, 4.5f);
             car.AddComponent<SmartAsset>();
             car.AddComponent<RegistrableIdentity>().GUID = "9b3e61f2-tm-entity-car";

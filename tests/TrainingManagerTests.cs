@@ -28,6 +28,9 @@ namespace Program.Tests
         /// <summary>The trigger's OnHit script, run when the vehicle enters it.</summary>
         private const string OnHit = "Environment.ChangeDayTime(\"NIGHT\");\nAsset.Enable(\"Cone_0\", false);";
 
+        /// <summary>The cone's OnHit script, run when the vehicle hits it.</summary>
+        private const string ConeOnHit = "Environment.SetIntensity(\"HIGH\");";
+
         [Fact]
         public void AnExerciseAuthoredInTheEditorsMenuIsSavedWithItsLocutionsButHasNoSpawnPoint()
         {
@@ -101,7 +104,8 @@ namespace Program.Tests
                 Assert.Equal(EnvironmentParams.TDaytime.NIGHT, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentDaytime);
                 var assets = Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartAsset>(true);
                 var cone = assets.Single(asset => asset.name == "Cone_0");
-                Assert.Equal(new Vector3(40f, 0f, 30f), cone.transform.position);
+                Assert.Equal(new Vector3(40f, 0f, 9f), cone.transform.position);
+                Assert.Equal(EnvironmentParams.TIntensity.HIGH, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentIntensity);
                 Assert.False(cone.gameObject.activeSelf);
                 var car = assets.Single(asset => asset.name == "Car_0");
                 Assert.Equal(new Vector3(30f, 0f, 30f), car.transform.position);
@@ -174,7 +178,8 @@ namespace Program.Tests
         /// <summary>
         /// The instructor saves the exercise and launches it into the editor's scene (through the flow, as a trainee's start would),
         /// right-clicks the map to add the spawn point and then the trigger (with its OnHit script), places a cone from the
-        /// assets menu and a car from the entities menu, and writes the exercise's OnStart script.
+        /// assets menu (right-clicked with the mouse, its OnHit script) and a car from the entities menu, and writes the
+        /// exercise's OnStart script.
         /// </summary>
         private static void AuthorInScene(Player player)
         {
@@ -191,6 +196,8 @@ namespace Program.Tests
             // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes and their connectors are drawn.
             var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
             Assert.Equal("Fly2D", camera.ActiveStateName);
+            // The zoom slider (whose component is not among the project's files) holds the camera 40 m over the map.
+            player.Container.Resolve<TrainingManager.Signals.CameraSliderZoom>().Fire(40f);
             Assert.Equal(7, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
 
             var editorScene = (TrainingManagerEditorSceneService)player.Container.Resolve<ITrainingManagerEditorSceneService>();
@@ -212,7 +219,22 @@ namespace Program.Tests
             var signals = assets.GetPanelTransform().Find("Signals");
             signals.GetComponent<Button>().onClick.Invoke();
             signals.GetComponentInChildren<AssetsPanelController>().ItemsParent.Find("Cone").GetComponent<Button>().onClick.Invoke();
-            editorScene.OnClick(new Vector3(40f, 0f, 30f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_LeftMouse);
+            editorScene.OnClick(new Vector3(40f, 0f, 9f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_LeftMouse);
+
+            // A right-click on the cone (the mouse's lines fed as the keyboard's are) opens its options, with the tabs of its scripts.
+            var cone = Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartAsset>().Single(asset => asset.name.StartsWith("Cone_")).transform;
+            var options = cone.GetComponentInChildren<AssetController>(true);
+            Assert.True(Engine.RunUntil(() => Mathf.Abs(camera.transform.position.y - 40f) < 0.01f, 300));
+            var view = player.Container.Resolve<IAWSCameraService>().MainCamera.GetComponent<Camera>().WorldToViewportPoint(cone.position);
+            using (new KeyboardLines(new StringReader(FormattableString.Invariant($"mouse {view.x * Screen.width} {view.y * Screen.height}\npress Mouse1\nwait 2\nrelease Mouse1\n"))))
+            {
+                Assert.True(Engine.RunUntil(() => options.GetPanelTransform().gameObject.activeSelf, 60));
+            }
+
+            var coneTabs = options.GetComponentInChildren<Tabs>(true);
+            coneTabs.SelectTab("OnHit");
+            coneTabs.SelectedTab.TabObject.GetComponent<InputField>().text = ConeOnHit;
+            options.SaveScripts();
 
             // The menu's entities: the car's button places a parked car at the next click on the map.
             var entities = Object.FindObjectOfType<TMRuntimeMenu>().Panels.OfType<EntitiesPanelController>().Single();

@@ -1,6 +1,6 @@
 // Stand-in for Rewired's controllers and maps: a Controller has elements (axes and buttons) that report values;
 // a Joystick is a hardware device and reports nothing pressed here, the Keyboard reports the keys that
-// UnityEngine.Input holds, a CustomController reports what code sets into it. A ControllerMap ties the elements of a
+// UnityEngine.Input holds, the Mouse its mouse buttons, a CustomController reports what code sets into it. A ControllerMap ties the elements of a
 // player's controller to actions (ActionElementMap); it belongs to a map category and a layout (InputMapCategory,
 // InputLayout), by which code enables and disables maps.
 using System.Collections.Generic;
@@ -77,6 +77,24 @@ namespace Rewired
         {
             UnityEngine.KeyCode key;
             return System.Enum.TryParse(elementName, out key) && key != UnityEngine.KeyCode.None ? new ControllerElementIdentifier((int)key, key.ToString(), ControllerElementType.Button) : null;
+        }
+    }
+
+    /// <summary>The mouse: its buttons (ids 0, 1, 2: left, right, middle), pressed while UnityEngine.Input holds them.</summary>
+    public sealed class Mouse : Controller
+    {
+        private static readonly string[] Buttons = { "Left Mouse Button", "Right Mouse Button", "Middle Mouse Button" };
+
+        internal Mouse(int id) : base(id, "Mouse", ControllerType.Mouse)
+        {
+        }
+
+        internal override float GetElementValue(int elementIdentifierId) => UnityEngine.Input.GetMouseButton(elementIdentifierId) ? 1f : 0f;
+
+        internal override ControllerElementIdentifier FindElement(string elementName)
+        {
+            int button = System.Array.IndexOf(Buttons, elementName);
+            return button >= 0 ? new ControllerElementIdentifier(button, elementName, ControllerElementType.Button) : null;
         }
     }
 

@@ -1,8 +1,8 @@
 // Stand-in for the Rewired Input Manager (the component of the "Rewired Input Manager" GameObject) and its data
 // (Rewired.Data.UserData, what the Rewired editor stores): the actions, the map categories and layouts, the custom
 // controllers and their elements, and the players with the custom controllers they get at start and the maps that tie
-// the elements of those controllers, or the keys of the keyboard, to actions. A player with a keyboard map gets the
-// keyboard at start.
+// the elements of those controllers, or the keys of the keyboard and the mouse's buttons, to actions. A player with a
+// keyboard (mouse) map gets the keyboard (mouse) at start.
 // The host fills userData before the component wakes (add it to an inactive GameObject, then activate it); on Awake
 // it initializes ReInput, on Update it reads the frame's input, on destroy it shuts Rewired down.
 using System.Collections.Generic;
@@ -195,6 +195,14 @@ namespace Rewired.Data
             maps.Add(map);
             return map;
         }
+
+        /// <summary>Adds a mouse map, in a map category; the player gets the mouse.</summary>
+        public ControllerMapData AddMouseMap(bool enabled = true, string category = "Default")
+        {
+            var map = new ControllerMapData(ControllerType.Mouse, null, enabled, category, "Default");
+            maps.Add(map);
+            return map;
+        }
     }
 
     public class ControllerMapData
@@ -212,7 +220,7 @@ namespace Rewired.Data
 
         public ControllerType controllerType { get; }
 
-        /// <summary>The custom controller the map is for; null for a keyboard map.</summary>
+        /// <summary>The custom controller the map is for; null for a keyboard or mouse map.</summary>
         public CustomControllerData Controller { get; }
 
         public string categoryName { get; }

@@ -50,6 +50,7 @@ namespace Rewired
             int controllerId = 0;
             int mapId = 0;
             var keyboard = new Keyboard(controllerId++);
+            var mouse = new Mouse(controllerId++);
             foreach (var playerData in data.Players)
             {
                 var player = new Player(playerData.id, playerData.name, actions);
@@ -80,7 +81,7 @@ namespace Rewired
                         continue;
                     }
 
-                    Controller controller = custom ?? (Controller)keyboard;
+                    Controller controller = custom ?? (mapData.controllerType == ControllerType.Mouse ? mouse : (Controller)keyboard);
                     player.controllers.AddController(controller, false);
                     player.controllers.maps.AddMap(new ControllerMap(mapId++, controller, mapData, actions, category.id, layout.id));
                 }

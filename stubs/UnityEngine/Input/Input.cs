@@ -1,6 +1,6 @@
 // Stand-in for Unity's legacy Input: this machine has no keyboard, mouse or joystick for the player, so no key or
-// button is held and axes read 0 unless a host feeds a state in with the Set methods; "down" and "up" last the
-// frame in which the state changed.
+// button is held, the mouse stays at its position and axes read 0 unless a host feeds a state in (the Set methods, the
+// mouse buttons as KeyCode.Mouse0.., mousePosition); "down" and "up" last the frame in which the state changed.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,10 +27,10 @@ namespace UnityEngine
 
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
-        // A new start of the player: no key held, no axis moved.
+        // A new start of the player: no key held, no axis or mouse moved.
         internal static void Reset()
         {
-            held.Clear(); changedFrame.Clear(); axes.Clear();
+            held.Clear(); changedFrame.Clear(); axes.Clear(); mousePosition = Vector3.zero;
         }
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
