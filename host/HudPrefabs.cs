@@ -114,6 +114,25 @@ namespace Host
             Fill(messages.messagePanelPrefab, typeof(HDES_IG_MessagePanelPrefab), 0);
             BuildTruckDashboard();
             BuildVehiclePanels();
+            BuildGoalsPanel();
+        }
+
+        /// <summary>
+        /// The goals panel of a Training Manager exercise's in-game screen ("InGameTMScreen"): a row for each of its first
+        /// goals, with the goal's name, its count and a check shown once it is reached.
+        /// </summary>
+        private static void BuildGoalsPanel()
+        {
+            var panel = Child(Screen<HSCR_Empty>("InGameGoalsPanel"), nameof(HDES_IG_GoalsPanel)).AddComponent<HDES_IG_GoalsPanel>();
+            for (int i = 0; i < HDES_IG_GoalsPanel.MaxObjectives; i++)
+            {
+                var row = Child(panel.gameObject, "Goal" + i);
+                panel.goals.Add(new UIGoal
+                {
+                    root = row, goalName = Child(row, "Name").AddComponent<Text>(), goalValue = Child(row, "Value").AddComponent<Text>(),
+                    check = Child(row, "Check").AddComponent<Image>(),
+                });
+            }
         }
 
         /// <summary>

@@ -183,13 +183,16 @@ namespace Host
             TellaDor.Log.LogManager.Instance.GetLogger().HWID = BehindTheChecks.HWID;
             var fsm = SimulatorFsm;
             fsm.FsmVariables.GetFsmObject(Host.SimulatorFsm.SimulatorInfo).Value = BehindTheChecks;
-            var trainingManager = Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0;
-            fsm.Fsm.SetState(trainingManager ? Host.SimulatorFsm.ParseExercise : Host.SimulatorFsm.Mode);
+            fsm.Fsm.SetState(RunsTrainingManagerExercise ? Host.SimulatorFsm.ParseExercise : Host.SimulatorFsm.Mode);
         }
+
+        /// <summary>The start runs a Training Manager exercise when ./TrainingManager holds .tm files.</summary>
+        private static bool RunsTrainingManagerExercise => Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0;
 
         /// <summary>
         /// The prefabs that the code instantiates from Resources, in their plainest working form: the simulator FSM
-        /// (it loads the exercise through the orchestrator on "StartSimulator") and the exercise FSM.
+        /// (it loads the exercise through the orchestrator on "StartSimulator") and the exercise FSM (whose in-game screen
+        /// has the goals panel in a Training Manager exercise).
         /// </summary>
         private static void BuildPrefabs(IConfiguration configuration)
         {
@@ -209,7 +212,7 @@ namespace Host
 
             Host.SimulatorFsm.BuildSimulator(fsmName);
             Host.SimulatorFsm.BuildLogin(loginFsmName);
-            Host.SimulatorFsm.BuildExercise(configuration.ProductModel.IsPI ? "InGamePIScreen" : "InGameScreen");
+            Host.SimulatorFsm.BuildExercise(configuration.ProductModel.IsPI ? "InGamePIScreen" : RunsTrainingManagerExercise ? "InGameTMScreen" : "InGameScreen");
             HudPrefabs.Build(configuration);
         }
     }

@@ -114,6 +114,13 @@ namespace Program.Tests
                 Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Cross the line"));
                 Assert.Equal("TM_GOAL", trainingManager.GetObjectives().Single().Alias);
                 Assert.Equal(2, scene.GetObjective(trainingManager.GetObjectives()[0]).GoalValue);
+
+                // The in-game screen's goals panel shows the goal reached, and no other.
+                Engine.Run(1);
+                var goals = Object.FindObjectOfType<TellaDor.HUD.HDES_IG_GoalsPanel>().goals;
+                Assert.Equal(new[] { "Cross the line", "02/02" }, new[] { goals[0].goalName.text, goals[0].goalValue.text });
+                Assert.True(goals[0].check.gameObject.activeSelf);
+                Assert.False(goals[1].root.activeSelf);
             });
         }
 
