@@ -105,6 +105,7 @@ namespace Program.Tests
                 var assets = Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartAsset>(true);
                 var cone = assets.Single(asset => asset.name == "Cone_0");
                 Assert.Equal(new Vector3(40f, 0f, 9f), cone.transform.position);
+                // The cone stands by the vehicle's nose: its OnHit ran as the vehicle hit it.
                 Assert.Equal(EnvironmentParams.TIntensity.HIGH, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentIntensity);
                 Assert.False(cone.gameObject.activeSelf);
                 var car = assets.Single(asset => asset.name == "Car_0");
