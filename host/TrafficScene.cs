@@ -61,6 +61,7 @@ namespace Host
                 {
                     TrafficVehicle(TrafficVehicleInfo.Id.Car, "TrafficCar", 50f, false),
                     TrafficVehicle(TrafficVehicleInfo.Id.Ambulance, "TrafficAmbulance", 70f, true),
+                    Dumper(),
                     TrafficPedestrian(),
                 });
                 BuildPassengerFactory();
@@ -148,6 +149,18 @@ namespace Host
             Set(collection, "_physicsPrefab", Piece(physics));
             Set(collection, "_model3DPrefab", Piece(model));
             return collection;
+        }
+
+        /// <summary>The AI dumper that a mine's loading zone calls (DeformableMeshesOperationsService pools three): a
+        /// traffic vehicle whose root has the body that waits kinematic while it is loaded, and no dust emitter (the
+        /// pool waits switched off).</summary>
+        private static TrafficVehiclePieceCollection Dumper()
+        {
+            var dumper = TrafficVehicle(TrafficVehicleInfo.Id.Dumper, "TrafficDumper", 30f, false);
+            var root = dumper.RootPrefab.prefab;
+            Object.DestroyImmediate(root.GetComponent<TrafficParticleEmmiter>());
+            root.AddComponent<Rigidbody>();
+            return dumper;
         }
 
         /// <summary>A pedestrian of the pavements: its root walks the pedestrians' lanes; its model's descriptor makes its

@@ -682,7 +682,7 @@ namespace Host
 
         private static GameObject Physics<T>(string name, float mass, Vector3 size, float wheelRadius, params float[] axlesZ) where T : VehicleBase
         {
-            var physics = new GameObject(name);
+            var physics = new GameObject(name) { tag = "Player" };
             physics.AddComponent<Rigidbody>().mass = mass;
             var vehicle = physics.AddComponent<T>();
             var body = physics.AddComponent<BoxCollider>();

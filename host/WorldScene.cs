@@ -29,7 +29,7 @@ namespace Host
     /// the scene's objects): its SceneryData, its sky (EnviroSky), its vegetation, its roads and the props that a
     /// respawn puts back.
     /// </summary>
-    public static class WorldScene
+    public static partial class WorldScene
     {
         /// <summary>The sky's weather presets, by weather and intensity (EnviroSkySetting), and their fog.</summary>
         private static readonly List<EnviroSkySetting.WeatherPreset> WeatherPresets = new List<EnviroSkySetting.WeatherPreset>();
@@ -44,6 +44,7 @@ namespace Host
                 installer.groundMaterialManager = GroundMaterialManager();
                 installer.minimap = Minimap();
                 installer.deformableTerrainService = DeformableTerrainService();
+                installer.deformableMeshesService = DeformableMeshesService();
                 simulatorInstaller.AssetBundleSystemPrefab = AssetBundleSystem();
                 Bundles();
             }
@@ -245,6 +246,7 @@ namespace Host
                 Prop<PalletTallPackagesDescriptor>(500f, 1.8f)));
             Bundle(manifest, "testland", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Testland.unity" }, "props");
             Bundle(manifest, "quarry", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Quarry.unity" }, "props");
+            Bundle(manifest, "mine", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Mine.unity" });
             AssetBundle.Register(Path.Combine(Application.streamingAssetsPath, "StreamingAssets"), Assets(string.Empty, manifest));
         }
 
@@ -307,6 +309,9 @@ namespace Host
                     break;
                 case "Quarry":
                     Quarry();
+                    break;
+                case "Mine":
+                    Mine();
                     break;
             }
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using TellaDor.HUD;
 using TellaDor.Services;
@@ -206,6 +207,65 @@ namespace Program.Tests
 
             Assert.Equal("0.50", parameters["WEIGHT_CHARGE"]);
             Assert.Equal("RIGHT", parameters["WIND_DIRECTION"]);
+        }
+
+        [Fact]
+        public void InTheMinesLoadingZoneTheHornSendsTheLoadedDumperAwayAlongItsLaneAndTheNextOneComes()
+        {
+            var player = LoadMine();
+            var cargo = (SceneryCargoManager)player.Container.Resolve<IDeformableMeshesOperationsService>().GetCargoManager();
+            Assert.Equal(3, GameObject.Find("CargoDumpers").transform.childCount);
+            Assert.Empty(Object.FindObjectsOfType<SMKTrafficAI>());
+
+            // The loader drives into the loading zone: the first dumper of the pool waits at the loading place.
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(150);
+            var dumper = Object.FindObjectsOfType<SMKTrafficAI>().Single();
+            Assert.Equal(Host.WorldScene.MineLoadingPlace, dumper.transform.position);
+            dumper.GetComponentInChildren<UnloadZoneContainer>().AddCargo(30000f, CargoType.SAND);
+            Assert.Equal(30f, cargo.SandUnloadedOnDumper);
+
+            Tap(KeyCode.H);
+            Engine.Run(60);
+            Assert.True(dumper.transform.position.z > Host.WorldScene.MineLoadingPlace.z + 1f);
+            Assert.True(Engine.RunUntil(() => !dumper.gameObject.activeSelf, 1200));
+            Engine.Run(30);
+
+            Assert.Equal(new Vector3(5000f, 5000f, 5000f), dumper.transform.position);
+            var next = Object.FindObjectsOfType<SMKTrafficAI>().Single();
+            Assert.NotSame(dumper, next);
+            Assert.Equal(Host.WorldScene.MineLoadingPlace, next.transform.position);
+        }
+
+        [Fact]
+        public void TheHornDoesNotSendTheDumperAwayWhileTheLoaderStandsInItsSecurityZone()
+        {
+            var player = LoadMine();
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(150);
+            var dumper = Object.FindObjectsOfType<SMKTrafficAI>().Single();
+            var loader = Object.FindObjectsOfType<Rigidbody>().Single(body => body.CompareTag("Player")).transform;
+            var outside = loader.position;
+
+            // Beside the dumper: in the security zone and still in the loading zone.
+            loader.position = outside + Vector3.right * 6f;
+            Engine.Run(2);
+            Tap(KeyCode.H);
+            Engine.Run(60);
+            Assert.Equal(Host.WorldScene.MineLoadingPlace, dumper.transform.position);
+
+            loader.position = outside;
+            Engine.Run(2);
+            Tap(KeyCode.H);
+            Engine.Run(60);
+            Assert.True(dumper.transform.position.z > Host.WorldScene.MineLoadingPlace.z + 1f);
+        }
+
+        /// <summary>The mine's exercise, in a start whose deformables' service is the deformable meshes'.</summary>
+        private static Host.Player LoadMine()
+        {
+            var meshes = new List<TellaDor.Configuration.Param> { new TellaDor.Configuration.Param(EnvironmentInstaller.DeformableMeshesKey, "1") };
+            return BehindTheChecks.LoadExercise("MinePractice", TellaDor.SimulatorModes.Mode.Simulation, c => c.Bind<List<TellaDor.Configuration.Param>>().WithId("overrideParams").FromInstance(meshes));
         }
 
         private static void Tap(KeyCode key)

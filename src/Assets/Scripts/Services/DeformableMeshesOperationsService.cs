@@ -111,10 +111,10 @@ namespace TellaDor.Services
                 
                 if (FindObjectOfType<DumperCallZoneDescriptor>() != null)
                 {
-                    _cargoVehiclesManager = new MiningCargoVehiclesManager(_trafficService, this);
                     _cargoDumperSpawner = gameObject.AddComponent<CargoDumperSpawnerManager>();
                     _container.Inject( _cargoDumperSpawner);
                     _cargoDumperSpawner.Initialize(this, _vehicleService);
+                    _cargoVehiclesManager = new MiningCargoVehiclesManager(_trafficService, this);
                 }
                 _remoteUnloadZone = gameObject.AddComponent<RemoteUnloadZone>();
                 _cargoManager.InitializedByService(this);

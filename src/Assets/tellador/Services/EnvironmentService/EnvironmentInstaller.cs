@@ -62,6 +62,18 @@ namespace TellaDor.Services.EnvironmentService
         /// </summary>
         public GameObject deformableTerrainService;
 
+        /// <summary>
+        /// Prefab of the deformable meshes' service (DeformableMeshesOperationsService, with the piece it adds to each
+        /// AI dumper), bound in its place where the configuration's DeformableMeshesKey is 1.
+        /// </summary>
+        public GameObject deformableMeshesService;
+
+        /// <summary>
+        /// The configuration key of a start whose sceneries are made of deformable meshes (a mine whose AI dumpers are
+        /// called to its loading zones), not of deformable terrains.
+        /// </summary>
+        public const string DeformableMeshesKey = "Configuration_DeformableMeshes";
+
         public override void InstallBindings()
         {
             Container.BindInstance(settings);
@@ -94,11 +106,17 @@ namespace TellaDor.Services.EnvironmentService
 
         /// <summary>
         /// The world of the exercise around the environment: the minimap, and the scenery's deformable terrains (their
-        /// Manager, when the scenery has one) with its cargo accounting.
+        /// Manager, when the scenery has one) with its cargo accounting, or its deformable meshes (the LOD of their zones)
+        /// with its cargo accounting and its AI dumpers. One service of the two stands for IDeformableMeshesOperationsService
+        /// in a start: the scene services are made with the boot scene, before the exercise and its scenery are chosen.
         /// </summary>
         private void InstallWorld()
         {
-            Container.BindInterfacesTo<TellaDor.Services.DeformableTerrains.DeformableTerrainService>().FromComponentInNewPrefab(deformableTerrainService).AsSingle();
+            Container.Bind<DeformableMeshCollider.DeformableMeshLODFactory>().AsSingle();
+            Container.Bind<IDeformableMeshesOperationsService>().FromMethod(context => context.Container.Resolve<Configuration.IConfiguration>().GetIntValue(DeformableMeshesKey) == 1
+                ? (IDeformableMeshesOperationsService)context.Container.InstantiatePrefabForComponent<DeformableMeshesOperationsService>(deformableMeshesService)
+                : context.Container.InstantiatePrefabForComponent<DeformableTerrains.DeformableTerrainService>(deformableTerrainService)).AsSingle();
+            Container.Bind<ISceneService>().To<IDeformableMeshesOperationsService>().FromResolve();
             Container.BindInterfacesTo<MiniMapService>().FromComponentInNewPrefab(minimap).AsSingle();
         }
 

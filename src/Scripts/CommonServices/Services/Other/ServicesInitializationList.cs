@@ -52,6 +52,10 @@ namespace TellaDor.Services
             {typeof (ITrainingManagerEditorGlobalService)},
         };
 
+        /// <summary>
+        /// The scene order of an exercise: the deformables' service after the traffic, whose spawner and vehicle factory
+        /// its AI dumpers come from (MiningCargoVehiclesManager takes them when it is made).
+        /// </summary>
         public static readonly List<Type> SceneInitializationOrder = new List<Type>()
         {
             {typeof (ISceneGUIService)},
@@ -63,7 +67,6 @@ namespace TellaDor.Services
             {typeof (ISpawnPointService)},
             {typeof (VehicleDynamics.IVehicleService)},
             {typeof (IStatefulGOsService)},
-            {typeof (IDeformableMeshesOperationsService)},
             {typeof (IMiniMapService)},
             {typeof (IAWSCameraService)},
             {typeof (IRearviewService)},
@@ -73,6 +76,7 @@ namespace TellaDor.Services
             {typeof (VR.ISceneVRService)},
             {typeof (VehicleFactory.ITrafficVehicleFactoryService)},
             {typeof (ITrafficService)},
+            {typeof (IDeformableMeshesOperationsService)},
             {typeof (IPassengerFactoryService)},
             {typeof (IPassengersService)},
             {typeof (ISceneAudioService)},
