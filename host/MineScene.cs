@@ -61,7 +61,6 @@ namespace Host
 
             var security = Trigger("DumperSecurityZone", MineLoadingPlace, new Vector3(6f, 4f, 10f)).AddComponent<RigidBodyObservable>();
             var call = Trigger("DumperCallZone", new Vector3(0f, 0f, 20f), new Vector3(12f, 4f, 12f));
-            call.AddComponent<RigidBodyObservable>();
             var zone = call.AddComponent<DumperCallZoneDescriptor>();
             zone.LaneID = 0;
             zone.securityTrigger = security;
