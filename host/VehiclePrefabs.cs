@@ -368,8 +368,13 @@ namespace Host
             dumper.dumpBodyJoint = VehicleJoint(physics, "DumpBody", new Vector3(0f, 4.5f, -2.0f));
 
             var root = MachineRoot<RigidFrameHaulerVehicle>("EH5000");
-            var pieces = MotorCollection(id, "EH5000", root, physics, Model("EH5000Model", physics, true), FuelTank("EH5000FuelTank", 4500f));
-            pieces.gadget0Prefab = Piece(QuarryMachinery.DumpBody("EH5000Body", physics, 100000f, 4.5f));
+            var model = Model("EH5000Model", physics, true);
+            var pieces = MotorCollection(id, "EH5000", root, physics, model, FuelTank("EH5000FuelTank", 4500f));
+            var body = QuarryMachinery.DumpBody("EH5000Body", physics, 100000f, 4.5f);
+            MachineryEffects.Dust(body, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 1.5f, 0f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -1f, -5f)),
+                (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -3.2f)));
+            MachineryEffects.Load(body, model, SandCargoDescriptor.VisualContainerType.DumperBucket);
+            pieces.gadget0Prefab = Piece(body);
             pieces.cargoPrefab = Piece(Cargo("EH5000Cargo", 100000f, new Vector3(0f, 5.5f, -2.0f), new Vector3(3f, 1f, 4f)));
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, CargoSettings = new CargoSettings { hasCargo = true } };
             collection.MotorVehicles.Add(pieces);

@@ -208,6 +208,54 @@ namespace Program.Tests
             Assert.Equal("RIGHT", parameters["WIND_DIRECTION"]);
         }
 
+        [Fact]
+        public void TheHaulersLoadShowsInItsBodyAndLightsAndItsDustRisesAsItLoadsTipsAndDrives()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(3);
+            var environment = player.Container.Resolve<IEnvironmentService>();
+            var body = Object.FindObjectOfType<VehicleCargoContainer>();
+            var model = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.transform;
+            var dust = Object.FindObjectsOfType<MiningParticleDescriptor>().ToDictionary(d => d.ParticleEmmiterType, d => d.ParticleEmmiter);
+            var lights = new[] { "LoadGreenLight", "LoadYellowLight", "LoadRedLight" }.Select(l => model.Find(l).gameObject).ToArray();
+            var loads = new[] { "NoLoad", "HalfLoad", "FullLoad" }.Select(l => model.Find(l).gameObject).ToArray();
+            Tap(KeyCode.N);
+            Tap(KeyCode.Space);
+            Tap(KeyCode.K);
+            Hold(KeyCode.Return, 3);
+            Assert.Equal(new[] { false, false, false }, lights.Select(l => l.activeSelf));
+
+            body.SetCargo(50000f);
+            Engine.Run(30);
+            Assert.True(dust[TMiningParticleSystem.DIGGER].isPlaying);
+            Assert.False(dust[TMiningParticleSystem.THROWER].isPlaying);
+            Assert.Equal(new[] { true, false, false }, lights.Select(l => l.activeSelf));
+            Assert.Equal(new[] { false, true, false }, loads.Select(l => l.activeSelf));
+            Assert.Equal(0.5f, model.Find("SandLoad").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime, 3);
+            body.SetCargo(90000f);
+            Engine.Run(120);
+            Assert.False(dust[TMiningParticleSystem.DIGGER].isPlaying);
+            Assert.Equal(new[] { false, true, false }, lights.Select(l => l.activeSelf));
+            Assert.Equal(10f, dust[TMiningParticleSystem.THROWER].emissionRate);
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            Assert.Equal(3f, dust[TMiningParticleSystem.THROWER].emissionRate);
+
+            Input.SetKey(KeyCode.KeypadPlus, true);
+            Assert.True(Engine.RunUntil(() => body.GetCargo() < 90000f, 300));
+            Engine.Run(2);
+            Input.SetKey(KeyCode.KeypadPlus, false);
+            Assert.True(dust[TMiningParticleSystem.THROWER].isPlaying);
+            Assert.False(dust[TMiningParticleSystem.MOVEMENT].isPlaying);
+
+            Hold(KeyCode.KeypadMinus, 200);
+            Tap(KeyCode.Space);
+            Tap(KeyCode.G);
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(Engine.RunUntil(() => dust[TMiningParticleSystem.MOVEMENT].isPlaying, 600));
+            Input.SetKey(KeyCode.W, false);
+            Assert.True(player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleRigidbody>().SpeedInKilometersPerHour() > 5f);
+        }
+
         private static void Tap(KeyCode key)
         {
             Hold(key, 2);

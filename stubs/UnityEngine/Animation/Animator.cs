@@ -1,19 +1,19 @@
 // Stand-in for Unity's Animator: a component that keeps its parameters (floats, ints, bools, triggers), speed and
-// the state last played; no clips are evaluated, so the state's normalized time stays at 0.
+// the state last played at the normalized time it was played at; no clips are evaluated, so that time does not run on.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal AnimatorStateInfo(int hash, float length, float speed)
+        internal AnimatorStateInfo(int hash, float length, float speed, float normalizedTime = 0f)
         {
             shortNameHash = hash;
             fullPathHash = hash;
             nameHash = hash;
             this.length = length;
             this.speed = speed;
-            normalizedTime = 0f;
+            this.normalizedTime = normalizedTime;
         }
 
         public int shortNameHash { get; }
@@ -38,6 +38,7 @@ namespace UnityEngine
         readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
         readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
         int currentState;
+        float currentTime;
 
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -80,14 +81,19 @@ namespace UnityEngine
         public void Play(string stateName) => Play(StringToHash(stateName), -1, 0f);
         public void Play(string stateName, int layer) => Play(StringToHash(stateName), layer, 0f);
         public void Play(string stateName, int layer, float normalizedTime) => Play(StringToHash(stateName), layer, normalizedTime);
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) => currentState = stateNameHash;
+        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
+        {
+            currentState = stateNameHash;
+            currentTime = normalizedTime;
+        }
+
         public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = 0f) => Play(stateName, layer);
         public void PlayInFixedTime(int stateNameHash, int layer = -1, float fixedTime = 0f) => Play(stateNameHash, layer);
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = 0f) => Play(stateName, layer, normalizedTimeOffset);
         public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = 0f) => Play(stateHashName, layer, normalizedTimeOffset);
         public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1) => Play(stateName, layer);
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(currentState, 0f, speed);
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(currentState, 0f, speed, currentTime);
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
         public bool IsInTransition(int layerIndex) => false;
         public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out var w) ? w : (layerIndex == 0 ? 1f : 0f);
@@ -101,6 +107,7 @@ namespace UnityEngine
         public void Rebind()
         {
             currentState = 0;
+            currentTime = 0f;
             parameters.Clear();
         }
 

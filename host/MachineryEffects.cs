@@ -1,0 +1,72 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// What the mining machines show of their work, in its plainest working form: the dust emitters
+    /// (MiningParticleDescriptor with its ParticleSystem and ParticleSystemEnvironmentConfiguration) and the
+    /// MiningParticleController beside the tool's VehicleCargoContainer that plays them; the load seen in the tool
+    /// (VisualCargoRepresentation and the model's SandCargoDescriptor, whose animator's "Cargo" state follows it), the
+    /// model's load objects (CargoDescriptor) and the on-board load-weight lights (LoadweightSystemHandler and the
+    /// model's LoadweightSystemDescriptor).
+    /// </summary>
+    public static class MachineryEffects
+    {
+        /// <summary>The controller on the tool (its container's ratio plays the digging and throwing dust) and the
+        /// emitters given: the digging, throwing and pushing ones on the tool, the driving ones on the model.</summary>
+        public static void Dust(GameObject tool, GameObject model, params (TMiningParticleSystem type, Vector3 position)[] emitters)
+        {
+            tool.AddComponent<MiningParticleController>()._vehicleContainer = tool.GetComponent<VehicleCargoContainer>();
+            foreach (var (type, position) in emitters)
+            {
+                var emitter = new GameObject(type + "Dust");
+                emitter.transform.SetParent((type == TMiningParticleSystem.MOVEMENT ? model : tool).transform, false);
+                emitter.transform.localPosition = position;
+                var descriptor = emitter.AddComponent<MiningParticleDescriptor>();
+                descriptor.ParticleEmmiter = emitter.AddComponent<ParticleSystem>();
+                descriptor.ParticleEmmiterType = type;
+                emitter.AddComponent<ParticleSystemEnvironmentConfiguration>();
+            }
+        }
+
+        /// <summary>The load seen in the tool of the kind given, the model's load objects (empty, half, full) and its
+        /// green, yellow and red load-weight lights.</summary>
+        public static void Load(GameObject tool, GameObject model, SandCargoDescriptor.VisualContainerType kind)
+        {
+            tool.AddComponent<VisualCargoRepresentation>().Container = kind;
+            tool.AddComponent<LoadweightSystemHandler>();
+
+            var sand = new GameObject("SandLoad");
+            sand.transform.SetParent(model.transform, false);
+            var sandDescriptor = model.AddComponent<SandCargoDescriptor>();
+            sandDescriptor.ContainerType = kind;
+            sandDescriptor.SandAnimator = sand.AddComponent<Animator>();
+            new GameObject("SandMesh").AddComponent<MeshRenderer>().transform.SetParent(sand.transform, false);
+
+            var loads = new List<GameObject>();
+            foreach (var name in new[] { "NoLoad", "HalfLoad", "FullLoad" })
+            {
+                var load = new GameObject(name);
+                load.transform.SetParent(model.transform, false);
+                load.SetActive(false);
+                loads.Add(load);
+            }
+
+            model.AddComponent<CargoDescriptor>().optionalGameObjects = loads;
+
+            var lights = model.AddComponent<LoadweightSystemDescriptor>();
+            GameObject Light(string name)
+            {
+                var light = new GameObject(name);
+                light.transform.SetParent(model.transform, false);
+                light.SetActive(false);
+                return light;
+            }
+
+            lights.GreenLight = Light("LoadGreenLight");
+            lights.YellowLight = Light("LoadYellowLight");
+            lights.RedLight = Light("LoadRedLight");
+        }
+    }
+}
