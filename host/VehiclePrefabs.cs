@@ -102,8 +102,9 @@ namespace Host
             Gears(car.Vpp, 3.9f, new[] { 3.4f }, 3.6f, 2.1f, 1.4f, 1.05f, 0.85f, 0.7f);
             Brakes(car.Vpp, 1500f, 1500f, 0.012f);
             car.Pieces.lightsPrefab = Piece(Lights("LeonLights"));
-            // The perception's consciousness, where the stops and traffic lights of its lane are perceived.
+            // The perception's consciousness, where the stops and traffic lights of its lane are perceived, and its overlay.
             car.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
+            car.Pieces.perceptionPrefab.prefab.AddComponent<DebugVehiclePerceptionController>();
         }
 
         /// <summary>MERCEDES_CITARO: a city bus with an automatic gearbox, passenger doors and a wheelchair ramp.</summary>
@@ -139,6 +140,7 @@ namespace Host
             }
 
             bus.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
+            bus.Pieces.perceptionPrefab.prefab.AddComponent<DebugVehiclePerceptionController>();
         }
 
         /// <summary>TOYOTA_HILUX: a 4x4 pickup (transfer case, differential lock, inclinometer) with snow chains.</summary>
@@ -941,6 +943,8 @@ namespace Host
             cone.AddComponent<Rigidbody>().isKinematic = true;
             cone.AddComponent<ConeInteraction>();
             cone.AddComponent<MultiTag>().AddTag(Tags.SceneInjectable);
+            cone.GetComponent<MultiTag>().AddTag(Tags.Cone);
+            cone.AddComponent<RigidBodyObservable>();
 
             // A shed over spawn point 3: no weather particles under its roof.
             var roof = new GameObject(scene.name + "ShedRoof") { tag = "NO_WEATHER_PARTICLE_ZONE" };

@@ -217,6 +217,45 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheCarsPerceptionTellsTheConeItTouchesAndTheEscapeLaneBrakesIt()
+        {
+            var dynamics = Spawn("CarPractice", out var player);
+            var perception = (Perception.VehiclePerceptionController)player.Container.Resolve<IVehicleService>().MainVehicle.PerceptionController;
+            int cones = 0;
+            bool braking = false;
+            perception.OnConeCollision += () => cones++;
+            perception.OnEmergencyArea += inArea => braking = inArea;
+            var spawner = player.Container.Resolve<IVehicleSpawnerService>();
+            spawner.RequestSpawnAt(2);
+            Engine.Run(2);
+            StartEngine(dynamics);
+
+            // The course cone 12 m ahead of spawn point 2.
+            MoveOffInFirstGear(dynamics, 0.5f);
+            Assert.True(Engine.RunUntil(() => cones > 0, 300));
+            Engine.Run(30);
+            Assert.Equal(1, cones);
+            Assert.False(braking);
+
+            // Out of the shed of spawn point 3 onto the escape lane, 20 m ahead.
+            spawner.RequestSpawnAt(3);
+            Engine.Run(2);
+            MoveOffInFirstGear(dynamics, 1f);
+            Engine.Run(20);
+            var speed = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
+            Assert.True(Engine.RunUntil(() => braking, 600));
+            Engine.Run(50);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed / 2f);
+
+            // Its debug overlay (the parking button, action 90) lists what it perceives.
+            Input.SetKey(KeyCode.P, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.P, false);
+            Engine.Run(1);
+            Assert.Contains("TestlandEscapeLane : Visible: True", UnityEngine.StandIn.IMGUIPass.Drawn);
+        }
+
+        [Fact]
         public void TheCarSteersAroundACorner()
         {
             var dynamics = Spawn("CarPractice", out _);

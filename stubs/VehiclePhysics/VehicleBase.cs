@@ -3,7 +3,8 @@
 // runs the VehicleBehaviours of the vehicle (OnEnableVehicle / FixedUpdateVehicle / UpdateVehicle / OnDisableVehicle).
 // Each physics step it writes the forward speed of its Rigidbody to the bus and lets its blocks turn the bus inputs
 // into the vehicle state; the controllers then do their plain longitudinal work with the helpers here (speed along
-// the forward axis, holding forces, the mass of the train). There is no tire or suspension simulation.
+// the forward axis, holding forces, the mass of the train). There is no tire or suspension simulation; each wheel keeps
+// the physic material of the ground under it (lastGroundHit), what its ray down first meets besides the vehicle.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -204,6 +205,15 @@ namespace VehiclePhysics
                 float radius = Mathf.Max(ws.wheelCol.radius, 0.01f);
                 ws.angularVelocity = speed / radius;
                 ws.wheelCol.angularPosition = Mathf.Repeat(ws.wheelCol.angularPosition + ws.angularVelocity * Time.fixedDeltaTime, 2.0f * Mathf.PI);
+                float nearest = float.MaxValue;
+                foreach (RaycastHit hit in Physics.RaycastAll(ws.wheelCol.transform.position, -transform.up, radius + 1.0f))
+                {
+                    if (hit.distance < nearest && !hit.collider.transform.IsChildOf(transform))
+                    {
+                        nearest = hit.distance;
+                        ws.lastGroundHit.physicMaterial = hit.collider.sharedMaterial;
+                    }
+                }
             }
         }
 

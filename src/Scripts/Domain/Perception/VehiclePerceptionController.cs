@@ -18,7 +18,10 @@ namespace Perception
     /// consciousness it perceives the bus stops in its bus stop sensor's range (their areas, tagged BusStop), for the
     /// sensor to tell which one is ahead. With a consciousness it also perceives the priority signals that the traffic
     /// service tells at the end of the vehicle's lane (its stop and its traffic light, with the light's colour), while
-    /// the vehicle is on that lane or its connectors: a signal crossed is being done, then finished.
+    /// the vehicle is on that lane or its connectors: a signal crossed is being done, then finished. With a consciousness
+    /// it perceives the tagged entities in its cone and braking area sensors' range (their closest distance, visible when
+    /// ahead): the cone sensor tells a cone touched, and the braking area sensor's escape lane under the wheels is an
+    /// emergency area, as an emergency vehicle close behind is.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
@@ -63,8 +66,15 @@ namespace Perception
         [SerializeField]
         private BusStopSensor busStopSensor;
 
+        [Header("Cones and braking areas")]
+        [SerializeField]
+        private ConeSensor coneSensor = new ConeSensor { maxDistance = 10f };
+        [SerializeField]
+        private BrakingAreaSensor brakingAreaSensor = new BrakingAreaSensor { maxDistance = 5f };
+
         private ConsciousnessController consciousness;
-        private bool sensingBusStops;
+        private bool sensing;
+        private bool onBrakingArea;
         private ITrafficService trafficService;
         private readonly Dictionary<object, PrioritySignalStimulus> watchedSignals = new Dictionary<object, PrioritySignalStimulus>();
         private Rigidbody vehicleRigidbody;
@@ -77,6 +87,7 @@ namespace Perception
         public event Action<BusStopPassengersDescriptor> OnBusStopNearby;
         public event Action<BusStopPassengersDescriptor> OnBusStopEnter;
         public event Action<BusStopPassengersDescriptor> OnBusStopMissing;
+        public event Action OnConeCollision;
 
         public bool IsRoadSensorEnabled { get { return roadSensorEnabled; } }
         public bool IsInCorrectLane { get; private set; } = true;
@@ -146,6 +157,9 @@ namespace Perception
                 busStopSensor.OnBusStopEnter += d => Raise(OnBusStopEnter, d);
                 busStopSensor.OnBusStopMissing += d => Raise(OnBusStopMissing, d);
             }
+
+            coneSensor.ConeCollision += () => OnConeCollision?.Invoke();
+            brakingAreaSensor.OnVehicleDecelerating += decelerating => onBrakingArea = decelerating;
         }
 
         [Inject]
@@ -159,7 +173,9 @@ namespace Perception
 
             mind.Init();
             busStopSensor.Init(mind.GetBusStopStimuli(), vehicleService);
-            sensingBusStops = true;
+            coneSensor.Init(mind.GetSightStimuli());
+            brakingAreaSensor.Init(mind.GetSightStimuli(), vehicleService);
+            sensing = true;
         }
 
         [Inject]
@@ -183,10 +199,13 @@ namespace Perception
 
         private void Update()
         {
-            if (sensingBusStops)
+            if (sensing)
             {
                 PerceiveBusStops();
                 busStopSensor.Update();
+                PerceiveEntities();
+                coneSensor.Update();
+                brakingAreaSensor.Update();
             }
 
             if (consciousness != null)
@@ -210,6 +229,21 @@ namespace Perception
                 if (multiTag != null && multiTag.ContainsTag(Tags.BusStop))
                 {
                     consciousness.RefreshStimulus(new BusStopStimulus(area.transform, Vector3.Distance(transform.position, area.transform.position)));
+                }
+            }
+        }
+
+        /// <summary>Each tagged entity in the range of the cone and braking area sensors is a sight stimulus of its
+        /// closest distance to the vehicle, visible when it is ahead.</summary>
+        private void PerceiveEntities()
+        {
+            var position = transform.position;
+            foreach (var entity in Physics.OverlapSphere(position, Mathf.Max(coneSensor.maxDistance, brakingAreaSensor.maxDistance)))
+            {
+                if (entity.GetComponentInParent<MultiTag>() != null && !entity.transform.IsChildOf(transform.root))
+                {
+                    var closest = entity.ClosestPoint(position);
+                    consciousness.RefreshStimulus(new SightStimulus(entity.transform, Vector3.Distance(position, closest), Vector3.Dot(transform.forward, closest - position) >= 0f));
                 }
             }
         }
@@ -323,7 +357,7 @@ namespace Perception
             HasEmergencyVehicleBehind = distance < float.MaxValue;
             EmergencyVehicleDistance = distance;
 
-            bool inArea = distance <= emergencyAreaDistance;
+            bool inArea = distance <= emergencyAreaDistance || onBrakingArea;
             if (inArea != inEmergencyArea)
             {
                 inEmergencyArea = inArea;

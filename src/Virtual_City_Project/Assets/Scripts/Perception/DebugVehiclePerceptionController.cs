@@ -30,6 +30,15 @@ namespace Perception
             show = !show;
         }
 
+        void OnGUI()
+        {
+            if (show)
+            {
+                PrintConsciousness();
+                PrintController();
+            }
+        }
+
         void PrintConsciousness()
         {
             GUILayout.BeginArea(RuntimeOnGUIUtils
