@@ -479,7 +479,8 @@ namespace Host
 
         /// <summary>
         /// What Testland holds for the cameras: its scenery data (the cameras it overrides: none), a tunnel on the road
-        /// ahead of spawn point 2, lampposts that the culling spheres switch off with the distance, two trees and a snow surface.
+        /// ahead of spawn point 2, lampposts that the culling spheres switch off with the distance, two trees and a snow surface
+        /// with its light.
         /// </summary>
         private static void AddScenery(Scene scene, LoadSceneMode mode)
         {
@@ -505,6 +506,11 @@ namespace Host
             snow.transform.position = new Vector3(-200f, 0f, 30f);
             snow.AddComponent<DeformableSurface>();
             Mesh(snow, new Vector3(20f, 0.2f, 20f));
+            // Its light, on only by a sunny day (DeformableSurfaceLight, injected with the scene).
+            var light = Child(snow, "TestlandSnowLight", new Vector3(0f, 5f, 0f)).gameObject;
+            light.AddComponent<Light>();
+            light.AddComponent<DeformableSurfaceLight>();
+            light.AddComponent<MultiTag>().AddTag(Tags.SceneInjectable);
         }
 
         /// <summary>

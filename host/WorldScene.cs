@@ -334,7 +334,7 @@ namespace Host
                 UnityEngine.Object.Instantiate(LoadedProp("ConeAGX_PF"), new Vector3(-12f, 0f, 20f + 5f * i), Quaternion.identity);
             }
 
-            PerceivedScenery.EscapeLane("TestlandEscapeLane", new Vector3(-200f, 0f, 25f), new Vector3(8f, 0.6f, 60f));
+            PerceivedScenery.EscapeLane("TestlandEscapeLane", new Vector3(-200f, 0f, 45f), new Vector3(8f, 0.6f, 50f));
         }
 
         /// <summary>

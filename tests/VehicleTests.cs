@@ -237,7 +237,7 @@ namespace Program.Tests
             Assert.Equal(1, cones);
             Assert.False(braking);
 
-            // Out of the shed of spawn point 3 onto the escape lane, 20 m ahead.
+            // Out of the shed of spawn point 3 onto the escape lane, 40 m ahead.
             spawner.RequestSpawnAt(3);
             Engine.Run(2);
             MoveOffInFirstGear(dynamics, 1f);

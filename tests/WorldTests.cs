@@ -256,6 +256,23 @@ namespace Program.Tests
             Assert.True(player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleRigidbody>().SpeedInKilometersPerHour() > 5f);
         }
 
+        [Fact]
+        public void TheSnowSurfacesLightIsOnOnlyByASunnyDay()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var environment = player.Container.Resolve<IEnvironmentService>();
+            var light = GameObject.Find("TestlandSnowLight").GetComponent<Light>();
+            environment.SetModifier(EnvironmentParams.TDaytime.DAY);
+            environment.SetModifier(EnvironmentParams.TWeather.SUNNY);
+            Assert.True(light.enabled);
+
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            Assert.False(light.enabled);
+            environment.SetModifier(EnvironmentParams.TWeather.SUNNY);
+            environment.SetModifier(EnvironmentParams.TDaytime.NIGHT);
+            Assert.False(light.enabled);
+        }
+
         private static void Tap(KeyCode key)
         {
             Hold(key, 2);
