@@ -334,7 +334,7 @@ namespace Host
                 UnityEngine.Object.Instantiate(LoadedProp("ConeAGX_PF"), new Vector3(-12f, 0f, 20f + 5f * i), Quaternion.identity);
             }
 
-            PerceivedScenery.EscapeLane("TestlandEscapeLane", new Vector3(-200f, 0f, 45f), new Vector3(8f, 0.6f, 50f));
+            SceneryFeatures.EscapeLane("TestlandEscapeLane", new Vector3(-200f, 0f, 45f), new Vector3(8f, 0.6f, 50f));
         }
 
         /// <summary>
@@ -383,7 +383,7 @@ namespace Host
 
         /// <summary>
         /// The sand pile (a 32 m square terrain from the scenery's origin, 8 m high at most, a mound 4 m high in its
-        /// middle) and its Manager.
+        /// middle), the mouth of a hole into it at its north side, and its Manager.
         /// </summary>
         private static void DeformableTerrains()
         {
@@ -420,6 +420,7 @@ namespace Host
             pile.AddComponent<MultiTag>().AddTag(Tags.SceneInjectable);
             pile.AddComponent<DeformableTerrainWrapper>();
             pile.SetActive(true);
+            SceneryFeatures.TerrainHole("SandPileHole", pile.GetComponent<TerrainCollider>(), new Vector3(16f, 0f, 34f), new Vector3(8f, 5f, 4f));
         }
 
         /// <summary>

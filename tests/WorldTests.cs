@@ -273,6 +273,23 @@ namespace Program.Tests
             Assert.False(light.enabled);
         }
 
+        [Fact]
+        public void TheSandPilesColliderIsAwayWhileTheVehicleIsInTheHoleIntoIt()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryPractice");
+            var spawner = player.Container.Resolve<IVehicleSpawnerService>();
+            var pile = Object.FindObjectOfType<DeformableTerrain>().GetComponent<TerrainCollider>();
+            Assert.True(pile.enabled);
+
+            spawner.RequestSpawnAt(new Vector3(16f, 0f, 35f), Quaternion.Euler(0f, 180f, 0f));
+            Engine.Run(3);
+            Assert.False(pile.enabled);
+
+            spawner.RequestSpawnAt(1);
+            Engine.Run(3);
+            Assert.True(pile.enabled);
+        }
+
         private static void Tap(KeyCode key)
         {
             Hold(key, 2);
