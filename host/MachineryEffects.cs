@@ -13,6 +13,14 @@ namespace Host
     /// </summary>
     public static class MachineryEffects
     {
+        /// <summary>A machine's tool (bucket, shovel, blade) that holds up to payload kg: its VehicleCargoContainer.</summary>
+        public static GameObject Tool(string name, float payload)
+        {
+            var tool = new GameObject(name);
+            tool.AddComponent<VehicleCargoContainer>().vehicleMaxCargo = payload;
+            return tool;
+        }
+
         /// <summary>The controller on the tool (its container's ratio plays the digging and throwing dust) and the
         /// emitters given: the digging, throwing and pushing ones on the tool, the driving ones on the model.</summary>
         public static void Dust(GameObject tool, GameObject model, params (TMiningParticleSystem type, Vector3 position)[] emitters)

@@ -219,8 +219,13 @@ namespace Host
             model.bellcrank = Bellcrank(model.boomAxis, model.bucketAxis, "Bucket");
             model.leftSteeringCylinder = new MachineryDescriptor.Cylinder();
             model.rightSteeringCylinder = new MachineryDescriptor.Cylinder();
-            loader.Pieces.gadget0Prefab = Piece(new GameObject("Cat950MBucket"));
-            loader.Pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = true };
+            var bucket = MachineryEffects.Tool("Cat950MBucket", 5500f);
+            MachineryEffects.Dust(bucket, loader.Model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 1f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -1f, 1f)),
+                (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -1.7f)));
+            MachineryEffects.Load(bucket, loader.Model, SandCargoDescriptor.VisualContainerType.FrontLoaderBucket);
+            loader.Pieces.gadget0Prefab = Piece(bucket);
+            loader.Pieces.cargoPrefab = Piece(Cargo("Cat950MCargo", 5500f, new Vector3(0f, 0.5f, 0f), new Vector3(1.4f, 0.5f, 0.6f)));
+            loader.Pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = true, CargoSettings = new CargoSettings { hasCargo = true } };
         }
 
         /// <summary>CAT_432F: a backhoe loader: a front loader and a back excavator arm, one worked from each seat,
@@ -304,8 +309,14 @@ namespace Host
             arm.bucketToBoomCylinder = Cylinder(arm.boomAxis.gameObject, arm.frontBucketAxis, "BucketToBoom");
             Tracks(model, 1.2f);
             var pieces = MotorCollection(id, "EX5500", root, physics, model, FuelTank("EX5500FuelTank", 12000f));
-            pieces.gadget0Prefab = Piece(QuarryMachinery.Shovel("EX5500Shovel"));
-            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
+            var shovel = QuarryMachinery.Shovel("EX5500Shovel");
+            shovel.AddComponent<VehicleCargoContainer>().vehicleMaxCargo = 50000f;
+            MachineryEffects.Dust(shovel, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)),
+                (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -5f)));
+            MachineryEffects.Load(shovel, model, SandCargoDescriptor.VisualContainerType.ExcavatorBucket);
+            pieces.gadget0Prefab = Piece(shovel);
+            pieces.cargoPrefab = Piece(Cargo("EX5500Cargo", 50000f, new Vector3(0f, 1.5f, 0f), new Vector3(2.2f, 1.5f, 1.5f)));
+            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track, CargoSettings = new CargoSettings { hasCargo = true } };
             collection.MotorVehicles.Add(pieces);
             collection.UserVehicles.Add(UserCollection(id, "EX5500"));
         }
@@ -352,7 +363,9 @@ namespace Host
             ripper.tiltCylinder = Cylinder(model, ripper.tiltAngle, "RipperTilt");
             Tracks(model, 0.5f);
             var pieces = MotorCollection(id, "D6", root, physics, model, tank);
-            pieces.gadget0Prefab = Piece(new GameObject("D6Blade"));
+            var bladeTool = MachineryEffects.Tool("D6Blade", 6000f);
+            MachineryEffects.Dust(bladeTool, model, (TMiningParticleSystem.PUSHER, new Vector3(0f, 0f, 0.5f)), (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -2.5f)));
+            pieces.gadget0Prefab = Piece(bladeTool);
             pieces.gadget1Prefab = Piece(new GameObject("D6Ripper"));
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
             collection.MotorVehicles.Add(pieces);

@@ -257,6 +257,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheDozersDustRisesWhileItsTracksDriveIt()
+        {
+            var player = BehindTheChecks.LoadExercise("DozerPractice");
+            var body = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleRigidbody>();
+            var dust = Object.FindObjectsOfType<MiningParticleDescriptor>().ToDictionary(d => d.ParticleEmmiterType, d => d.ParticleEmmiter);
+            Tap(KeyCode.K);
+            Hold(KeyCode.Return, 120);
+            Assert.False(dust[TMiningParticleSystem.MOVEMENT].isPlaying);
+
+            // Its tracks raise the dust once it goes faster than 5 km/h, and stopping them lays it.
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(Engine.RunUntil(() => body.SpeedInKilometersPerHour() > 5f, 300));
+            Engine.Run(2);
+            Assert.True(dust[TMiningParticleSystem.MOVEMENT].isPlaying);
+            Input.SetKey(KeyCode.W, false);
+            Assert.True(Engine.RunUntil(() => !dust[TMiningParticleSystem.MOVEMENT].isPlaying, 100));
+            Assert.False(dust[TMiningParticleSystem.PUSHER].isPlaying);
+        }
+
+        [Fact]
         public void TheSnowSurfacesLightIsOnOnlyByASunnyDay()
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");
