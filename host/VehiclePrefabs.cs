@@ -102,8 +102,9 @@ namespace Host
             Gears(car.Vpp, 3.9f, new[] { 3.4f }, 3.6f, 2.1f, 1.4f, 1.05f, 0.85f, 0.7f);
             Brakes(car.Vpp, 1500f, 1500f, 0.012f);
             car.Pieces.lightsPrefab = Piece(Lights("LeonLights"));
-            // The perception's consciousness, where the stops and traffic lights of its lane are perceived.
+            // The perception's consciousness, where the stops and traffic lights of its lane are perceived, and its overlay.
             car.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
+            car.Pieces.perceptionPrefab.prefab.AddComponent<DebugVehiclePerceptionController>();
         }
 
         /// <summary>MERCEDES_CITARO: a city bus with an automatic gearbox, passenger doors and a wheelchair ramp.</summary>
@@ -139,6 +140,7 @@ namespace Host
             }
 
             bus.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
+            bus.Pieces.perceptionPrefab.prefab.AddComponent<DebugVehiclePerceptionController>();
         }
 
         /// <summary>TOYOTA_HILUX: a 4x4 pickup (transfer case, differential lock, inclinometer) with snow chains.</summary>
@@ -217,8 +219,13 @@ namespace Host
             model.bellcrank = Bellcrank(model.boomAxis, model.bucketAxis, "Bucket");
             model.leftSteeringCylinder = new MachineryDescriptor.Cylinder();
             model.rightSteeringCylinder = new MachineryDescriptor.Cylinder();
-            loader.Pieces.gadget0Prefab = Piece(new GameObject("Cat950MBucket"));
-            loader.Pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = true };
+            var bucket = MachineryEffects.Tool("Cat950MBucket", 5500f);
+            MachineryEffects.Dust(bucket, loader.Model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 1f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -1f, 1f)),
+                (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -1.7f)));
+            MachineryEffects.Load(bucket, loader.Model, SandCargoDescriptor.VisualContainerType.FrontLoaderBucket);
+            loader.Pieces.gadget0Prefab = Piece(bucket);
+            loader.Pieces.cargoPrefab = Piece(Cargo("Cat950MCargo", 5500f, new Vector3(0f, 0.5f, 0f), new Vector3(1.4f, 0.5f, 0.6f)));
+            loader.Pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = true, CargoSettings = new CargoSettings { hasCargo = true } };
         }
 
         /// <summary>CAT_432F: a backhoe loader: a front loader and a back excavator arm, one worked from each seat,
@@ -302,8 +309,14 @@ namespace Host
             arm.bucketToBoomCylinder = Cylinder(arm.boomAxis.gameObject, arm.frontBucketAxis, "BucketToBoom");
             Tracks(model, 1.2f);
             var pieces = MotorCollection(id, "EX5500", root, physics, model, FuelTank("EX5500FuelTank", 12000f));
-            pieces.gadget0Prefab = Piece(QuarryMachinery.Shovel("EX5500Shovel"));
-            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
+            var shovel = QuarryMachinery.Shovel("EX5500Shovel");
+            shovel.AddComponent<VehicleCargoContainer>().vehicleMaxCargo = 50000f;
+            MachineryEffects.Dust(shovel, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)),
+                (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -5f)));
+            MachineryEffects.Load(shovel, model, SandCargoDescriptor.VisualContainerType.ExcavatorBucket);
+            pieces.gadget0Prefab = Piece(shovel);
+            pieces.cargoPrefab = Piece(Cargo("EX5500Cargo", 50000f, new Vector3(0f, 1.5f, 0f), new Vector3(2.2f, 1.5f, 1.5f)));
+            pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track, CargoSettings = new CargoSettings { hasCargo = true } };
             collection.MotorVehicles.Add(pieces);
             collection.UserVehicles.Add(UserCollection(id, "EX5500"));
         }
@@ -350,7 +363,9 @@ namespace Host
             ripper.tiltCylinder = Cylinder(model, ripper.tiltAngle, "RipperTilt");
             Tracks(model, 0.5f);
             var pieces = MotorCollection(id, "D6", root, physics, model, tank);
-            pieces.gadget0Prefab = Piece(new GameObject("D6Blade"));
+            var bladeTool = MachineryEffects.Tool("D6Blade", 6000f);
+            MachineryEffects.Dust(bladeTool, model, (TMiningParticleSystem.PUSHER, new Vector3(0f, 0f, 0.5f)), (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -2.5f)));
+            pieces.gadget0Prefab = Piece(bladeTool);
             pieces.gadget1Prefab = Piece(new GameObject("D6Ripper"));
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track };
             collection.MotorVehicles.Add(pieces);
@@ -368,8 +383,13 @@ namespace Host
             dumper.dumpBodyJoint = VehicleJoint(physics, "DumpBody", new Vector3(0f, 4.5f, -2.0f));
 
             var root = MachineRoot<RigidFrameHaulerVehicle>("EH5000");
-            var pieces = MotorCollection(id, "EH5000", root, physics, Model("EH5000Model", physics, true), FuelTank("EH5000FuelTank", 4500f));
-            pieces.gadget0Prefab = Piece(QuarryMachinery.DumpBody("EH5000Body", physics, 100000f, 4.5f));
+            var model = Model("EH5000Model", physics, true);
+            var pieces = MotorCollection(id, "EH5000", root, physics, model, FuelTank("EH5000FuelTank", 4500f));
+            var body = QuarryMachinery.DumpBody("EH5000Body", physics, 100000f, 4.5f);
+            MachineryEffects.Dust(body, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 1.5f, 0f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -1f, -5f)),
+                (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -3.2f)));
+            MachineryEffects.Load(body, model, SandCargoDescriptor.VisualContainerType.DumperBucket);
+            pieces.gadget0Prefab = Piece(body);
             pieces.cargoPrefab = Piece(Cargo("EH5000Cargo", 100000f, new Vector3(0f, 5.5f, -2.0f), new Vector3(3f, 1f, 4f)));
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, CargoSettings = new CargoSettings { hasCargo = true } };
             collection.MotorVehicles.Add(pieces);
@@ -937,6 +957,8 @@ namespace Host
             cone.AddComponent<Rigidbody>().isKinematic = true;
             cone.AddComponent<ConeInteraction>();
             cone.AddComponent<MultiTag>().AddTag(Tags.SceneInjectable);
+            cone.GetComponent<MultiTag>().AddTag(Tags.Cone);
+            cone.AddComponent<RigidBodyObservable>();
 
             // A shed over spawn point 3: no weather particles under its roof.
             var roof = new GameObject(scene.name + "ShedRoof") { tag = "NO_WEATHER_PARTICLE_ZONE" };

@@ -319,7 +319,8 @@ namespace Host
         /// <summary>
         /// The road scenery: a kilometre of asphalt around the spawn points (its slab under the ground line that the
         /// vehicles ride on, so that a ramp or a blade lowered to the ground does not count it as an obstacle), the sky,
-        /// the vegetation, a workshop marked on the minimap, and a line of cones beside the road.
+        /// the vegetation, a workshop marked on the minimap, a line of cones beside the road, and an escape lane out of the
+        /// shed of spawn point 3.
         /// </summary>
         private static void Testland()
         {
@@ -337,6 +338,8 @@ namespace Host
             {
                 UnityEngine.Object.Instantiate(LoadedProp("ConeAGX_PF"), new Vector3(-12f, 0f, 20f + 5f * i), Quaternion.identity);
             }
+
+            SceneryFeatures.EscapeLane("TestlandEscapeLane", new Vector3(-200f, 0f, 45f), new Vector3(8f, 0.6f, 50f));
         }
 
         /// <summary>
@@ -385,7 +388,7 @@ namespace Host
 
         /// <summary>
         /// The sand pile (a 32 m square terrain from the scenery's origin, 8 m high at most, a mound 4 m high in its
-        /// middle) and its Manager.
+        /// middle), the mouth of a hole into it at its north side, and its Manager.
         /// </summary>
         private static void DeformableTerrains()
         {
@@ -422,6 +425,7 @@ namespace Host
             pile.AddComponent<MultiTag>().AddTag(Tags.SceneInjectable);
             pile.AddComponent<DeformableTerrainWrapper>();
             pile.SetActive(true);
+            SceneryFeatures.TerrainHole("SandPileHole", pile.GetComponent<TerrainCollider>(), new Vector3(16f, 0f, 34f), new Vector3(8f, 5f, 4f));
         }
 
         /// <summary>

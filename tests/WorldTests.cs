@@ -268,6 +268,108 @@ namespace Program.Tests
             return BehindTheChecks.LoadExercise("MinePractice", TellaDor.SimulatorModes.Mode.Simulation, c => c.Bind<List<TellaDor.Configuration.Param>>().WithId("overrideParams").FromInstance(meshes));
         }
 
+        [Fact]
+        public void TheHaulersLoadShowsInItsBodyAndLightsAndItsDustRisesAsItLoadsTipsAndDrives()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(3);
+            var environment = player.Container.Resolve<IEnvironmentService>();
+            var body = Object.FindObjectOfType<VehicleCargoContainer>();
+            var model = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.transform;
+            var dust = Object.FindObjectsOfType<MiningParticleDescriptor>().ToDictionary(d => d.ParticleEmmiterType, d => d.ParticleEmmiter);
+            var lights = new[] { "LoadGreenLight", "LoadYellowLight", "LoadRedLight" }.Select(l => model.Find(l).gameObject).ToArray();
+            var loads = new[] { "NoLoad", "HalfLoad", "FullLoad" }.Select(l => model.Find(l).gameObject).ToArray();
+            Tap(KeyCode.N);
+            Tap(KeyCode.Space);
+            Tap(KeyCode.K);
+            Hold(KeyCode.Return, 3);
+            Assert.Equal(new[] { false, false, false }, lights.Select(l => l.activeSelf));
+
+            body.SetCargo(50000f);
+            Engine.Run(30);
+            Assert.True(dust[TMiningParticleSystem.DIGGER].isPlaying);
+            Assert.False(dust[TMiningParticleSystem.THROWER].isPlaying);
+            Assert.Equal(new[] { true, false, false }, lights.Select(l => l.activeSelf));
+            Assert.Equal(new[] { false, true, false }, loads.Select(l => l.activeSelf));
+            Assert.Equal(0.5f, model.Find("SandLoad").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime, 3);
+            body.SetCargo(90000f);
+            Engine.Run(120);
+            Assert.False(dust[TMiningParticleSystem.DIGGER].isPlaying);
+            Assert.Equal(new[] { false, true, false }, lights.Select(l => l.activeSelf));
+            Assert.Equal(10f, dust[TMiningParticleSystem.THROWER].emissionRate);
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            Assert.Equal(3f, dust[TMiningParticleSystem.THROWER].emissionRate);
+
+            Input.SetKey(KeyCode.KeypadPlus, true);
+            Assert.True(Engine.RunUntil(() => body.GetCargo() < 90000f, 300));
+            Engine.Run(2);
+            Input.SetKey(KeyCode.KeypadPlus, false);
+            Assert.True(dust[TMiningParticleSystem.THROWER].isPlaying);
+            Assert.False(dust[TMiningParticleSystem.MOVEMENT].isPlaying);
+
+            Hold(KeyCode.KeypadMinus, 200);
+            Tap(KeyCode.Space);
+            Tap(KeyCode.G);
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(Engine.RunUntil(() => dust[TMiningParticleSystem.MOVEMENT].isPlaying, 600));
+            Input.SetKey(KeyCode.W, false);
+            Assert.True(player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleRigidbody>().SpeedInKilometersPerHour() > 5f);
+        }
+
+        [Fact]
+        public void TheDozersDustRisesWhileItsTracksDriveIt()
+        {
+            var player = BehindTheChecks.LoadExercise("DozerPractice");
+            var body = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IVehicleRigidbody>();
+            var dust = Object.FindObjectsOfType<MiningParticleDescriptor>().ToDictionary(d => d.ParticleEmmiterType, d => d.ParticleEmmiter);
+            Tap(KeyCode.K);
+            Hold(KeyCode.Return, 120);
+            Assert.False(dust[TMiningParticleSystem.MOVEMENT].isPlaying);
+
+            // Its tracks raise the dust once it goes faster than 5 km/h, and stopping them lays it.
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(Engine.RunUntil(() => body.SpeedInKilometersPerHour() > 5f, 300));
+            Engine.Run(2);
+            Assert.True(dust[TMiningParticleSystem.MOVEMENT].isPlaying);
+            Input.SetKey(KeyCode.W, false);
+            Assert.True(Engine.RunUntil(() => !dust[TMiningParticleSystem.MOVEMENT].isPlaying, 100));
+            Assert.False(dust[TMiningParticleSystem.PUSHER].isPlaying);
+        }
+
+        [Fact]
+        public void TheSnowSurfacesLightIsOnOnlyByASunnyDay()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var environment = player.Container.Resolve<IEnvironmentService>();
+            var light = GameObject.Find("TestlandSnowLight").GetComponent<Light>();
+            environment.SetModifier(EnvironmentParams.TDaytime.DAY);
+            environment.SetModifier(EnvironmentParams.TWeather.SUNNY);
+            Assert.True(light.enabled);
+
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            Assert.False(light.enabled);
+            environment.SetModifier(EnvironmentParams.TWeather.SUNNY);
+            environment.SetModifier(EnvironmentParams.TDaytime.NIGHT);
+            Assert.False(light.enabled);
+        }
+
+        [Fact]
+        public void TheSandPilesColliderIsAwayWhileTheVehicleIsInTheHoleIntoIt()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryPractice");
+            var spawner = player.Container.Resolve<IVehicleSpawnerService>();
+            var pile = Object.FindObjectOfType<DeformableTerrain>().GetComponent<TerrainCollider>();
+            Assert.True(pile.enabled);
+
+            spawner.RequestSpawnAt(new Vector3(16f, 0f, 35f), Quaternion.Euler(0f, 180f, 0f));
+            Engine.Run(3);
+            Assert.False(pile.enabled);
+
+            spawner.RequestSpawnAt(1);
+            Engine.Run(3);
+            Assert.True(pile.enabled);
+        }
+
         private static void Tap(KeyCode key)
         {
             Hold(key, 2);
