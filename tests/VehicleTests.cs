@@ -198,22 +198,16 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void AnAmbulanceRightBehindTheCarHoldsItBack()
+        public void TheCarsPerceptionTellsTheAmbulanceThatDrivesUpBehindIt()
         {
-            var dynamics = Spawn("CarPractice", out var player);
+            var player = BehindTheChecks.LoadExercise("CarPractice");
             var perception = player.Container.Resolve<IVehicleService>().MainVehicle.PerceptionController;
-            StartEngine(dynamics);
+            Assert.False(perception.HasEmergencyVehicleBehind);
 
-            // The instructor's emergency car, 50 m behind on the car's lane, drives up behind the standing car.
+            // The instructor's emergency car, 50 m behind on the standing car's lane, drives up to it.
             player.Container.Resolve<ITrafficService>().SpawnVehicleByDistance(TVehicleType.emergency, 50);
             Assert.True(Engine.RunUntil(() => perception.HasEmergencyVehicleBehind, 600));
             Assert.InRange(perception.EmergencyVehicleDistance, 0f, 10f);
-
-            // Moving off at full throttle, the car is braked harder the faster it goes.
-            MoveOffInFirstGear(dynamics, 1f);
-            Engine.Run(30);
-            Assert.True(perception.HasEmergencyVehicleBehind);
-            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f < 5f, "speed " + Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f);
         }
 
         [Fact]

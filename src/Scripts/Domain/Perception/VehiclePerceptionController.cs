@@ -21,7 +21,8 @@ namespace Perception
     /// the vehicle is on that lane or its connectors: a signal crossed is being done, then finished. With a consciousness
     /// it perceives the tagged entities in its cone and braking area sensors' range (their closest distance, visible when
     /// ahead): the cone sensor tells a cone touched, and the braking area sensor's escape lane under the wheels is an
-    /// emergency area, as an emergency vehicle close behind is.
+    /// emergency area. The traffic vehicle that the traffic service finds behind on the lane is a stimulus, which tells an
+    /// emergency vehicle behind.
     /// </summary>
     public class VehiclePerceptionController : MonoBehaviour, IVehiclePerceptionController
     {
@@ -51,10 +52,6 @@ namespace Perception
         private float parkingSensorDistance = 3f;
         [SerializeField, Tooltip("Speed below which the parking sensor works, km/h")]
         private float parkingSensorMaxSpeed = 10f;
-
-        [Header("Emergency vehicles")]
-        [SerializeField]
-        private float emergencyAreaDistance = 50f;
 
         [Header("Power lines")]
         [SerializeField]
@@ -366,7 +363,7 @@ namespace Perception
             HasEmergencyVehicleBehind = distance < float.MaxValue;
             EmergencyVehicleDistance = distance;
 
-            bool inArea = distance <= emergencyAreaDistance || onBrakingArea;
+            bool inArea = onBrakingArea;
             if (inArea != inEmergencyArea)
             {
                 inEmergencyArea = inArea;
