@@ -96,14 +96,20 @@ namespace UnityEngine.StandIn
             foreach (var b in LiveBehaviours()) if (started.Contains(b)) Send(b, "OnGUI");
             IMGUIPass.End();
             StepCoroutines(c => c.Waiting is WaitForEndOfFrame);
-            foreach (var (obj, time) in destroyQueue.Where(d => d.time <= Time.time).ToList())
+            // What an OnDestroy destroys goes in the same pass.
+            for (var due = Due(); due.Count > 0; due = Due())
             {
-                destroyQueue.Remove((obj, time));
-                if (Object.IsAlive(obj)) obj.DestroyNow();
+                foreach (var (obj, time) in due)
+                {
+                    destroyQueue.Remove((obj, time));
+                    if (Object.IsAlive(obj)) obj.DestroyNow();
+                }
             }
 
             FrameEnded?.Invoke();
         }
+
+        static List<(Object obj, float time)> Due() => destroyQueue.Where(d => d.time <= Time.time).ToList();
 
         static List<Behaviour> LiveBehaviours() =>
             objects.Where(o => !o.destroyed && !o.dormant && o.activeInHierarchy).SelectMany(o => o.AllComponents()).OfType<Behaviour>()
