@@ -105,22 +105,26 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheTrafficCarsAreBuiltAgainForTheReplayAndDriveWhereTheyDrove()
+        public void TheTrafficCarsAnAccidentAndACrossingPedestrianAreBuiltAgainForTheReplayWhereTheyWere()
         {
             var simulation = BehindTheChecks.LoadExercise("CarPractice");
             var record = simulation.Container.Resolve<IRecordService>();
             var cars = simulation.Container.Resolve<ITrafficService>().TrafficSpawner.TrafficCars;
-            // An accident spawned ahead, which the record service finds within its search period
+            // An accident ahead and a pedestrian crossing further on, spawned on the network
             simulation.Container.Resolve<ITrafficService>().SpawnAccidentByDistance(20f);
+            simulation.Container.Resolve<ITrafficService>().SpawnCrossingEntityByDistance(TCrossingEntityType.pedestrian, 40f);
+            var pedestrian = GameObject.Find("CrossingPedestrian(Clone)").transform;
             Engine.Run(70);
             var crashed = GameObject.Find("TrafficCrash(Clone)").transform.GetChild(0).position;
             var driven = new Dictionary<int, List<Vector3>>();
+            var walked = new Dictionary<int, Vector3>();
             while (driven.Count < 2)
             {
                 Engine.Run(driven.Count == 0 ? 1 : 30);
                 if ((record.CurrentIndex - 1) % 4 == 0)
                 {
                     driven[record.CurrentIndex - 1] = cars.Where(car => car.gameObject.activeInHierarchy).Select(car => car.transform.position).ToList();
+                    walked[record.CurrentIndex - 1] = pedestrian.position;
                 }
             }
             var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
@@ -138,6 +142,13 @@ namespace Program.Tests
                 Assert.All(pair.Value, position => Assert.Contains(replayed, car => Vector3.Distance(car, position) < 0.25f));
             }
             Assert.NotEqual(driven.First().Value, driven.Last().Value);
+            var crossing = UnityEngine.Object.FindObjectOfType<ReplayCrossingEntityPlayer>().transform;
+            Assert.True(Vector3.Distance(walked.First().Value, walked.Last().Value) > 1f);
+            foreach (var pair in walked)
+            {
+                service.GoToIndex((float)pair.Key / service.LastReplayIndex);
+                Assert.True(Vector3.Distance(pair.Value, crossing.position) < 0.05f, "At index " + pair.Key + " the pedestrian is at " + crossing.position + ", not at " + pair.Value);
+            }
             service.GoToIndex(1f);
             Assert.Equal(crashed, UnityEngine.Object.FindObjectOfType<ReplayTrafficCrashPlayer>().transform.GetChild(0).position);
         }

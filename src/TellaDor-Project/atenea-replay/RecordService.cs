@@ -131,12 +131,19 @@ namespace TellaDor.Services.Replay
         }
 
         /// <summary>
-        /// An object that the exercise spawns on the network records itself where a recorder takes it: a traffic accident
-        /// (ReplayTrafficCrashRecorder takes the objects named for it) records its vehicles.
+        /// An object that the exercise spawns on the network records itself, from the next frame, where a recorder takes
+        /// it: a traffic accident (ReplayTrafficCrashRecorder takes the objects named for it) records its vehicles, a
+        /// crossing entity (ReplayCrossingEntityRecorder: its kind and whether it stopped) then its pose, in that order,
+        /// as the replay builds it from the first and gives it the second.
         /// </summary>
         private void AddNetObjectRecorder(GameObject go)
         {
             ReplayBaseRecorder.AddRecorder<ReplayTrafficCrashRecorder>(go, container);
+            if (ReplayBaseRecorder.AddRecorder<ReplayCrossingEntityRecorder>(go, container))
+            {
+                ReplayBaseRecorder.AddRecorder<ReplayTransformRecorder>(go, container);
+            }
+            nextSearch = Time.time;
         }
 
         private void FindNewRecorders()

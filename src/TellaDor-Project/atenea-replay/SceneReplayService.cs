@@ -29,7 +29,6 @@ namespace TellaDor.Services.Replay
             { RecorderID.AGXTRANSFORMS, typeof(ReplayAGXTransformsPlayer) },
             { RecorderID.BACKHOE_TRANSFORMS, typeof(ReplayBackhoeLoaderPlayer) },
             { RecorderID.AGXFORKLIFT, typeof(ReplayAGXForkliftPlayer) },
-            { RecorderID.CROSSING_ENTITY_ANIMATOR, typeof(ReplayCrossingEntityPlayer) },
             { RecorderID.TRAFFIC_CRASH, typeof(ReplayTrafficCrashPlayer) },
             { RecorderID.CYCLIST_ANIMATION, typeof(ReplayCyclistAnimationPlayer) },
             { RecorderID.TRANSFORM, typeof(ReplayTransformPlayer) },
@@ -217,8 +216,8 @@ namespace TellaDor.Services.Replay
         /// <summary>
         /// Each recording to the next recorder of its kind in the scene, whose player takes its place; the recorders
         /// are removed, as a replay records nothing. A traffic vehicle, which only the simulator's traffic drives, is
-        /// built for its recording by the traffic vehicle factory, as one of the kind that was recorded; a traffic accident from
-        /// the scenery's traffic spawner's.
+        /// built for its recording by the traffic vehicle factory, as one of the kind that was recorded; a traffic accident and
+        /// a crossing entity from the scenery's traffic spawner's.
         /// </summary>
         private void LoadPlayers(List<byte[]> recordings)
         {
@@ -228,10 +227,22 @@ namespace TellaDor.Services.Replay
                 Destroy(recorder);
             }
 
+            GameObject crossingEntity = null;
             foreach (var recording in recordings)
             {
                 var reader = new BinaryReader(new MemoryStream(recording));
                 var id = (RecorderID)reader.ReadInt16();
+                if (id == RecorderID.CROSSING_ENTITY_ANIMATOR)
+                {
+                    crossingEntity = BuildCrossingEntity(reader);
+                    continue;
+                }
+                if (id == RecorderID.TRANSFORM && ObjectUtil.IsNotNull(crossingEntity))
+                {
+                    AddPlayer(typeof(ReplayTransformPlayer), crossingEntity, reader);
+                    crossingEntity = null;
+                    continue;
+                }
                 if (id == RecorderID.TRAFFIC_VEHICLE)
                 {
                     BuildTrafficVehicle(reader);
@@ -281,6 +292,20 @@ namespace TellaDor.Services.Replay
             var crash = container.InstantiatePrefab(globalScenery.SceneryData.trafficSpawner.CrashPrefab);
             trafficVehicles.Add(crash);
             AddPlayer(typeof(ReplayTrafficCrashPlayer), crash, reader);
+        }
+
+        /// <summary>
+        /// A crossing entity, which only the simulator's traffic spawns, is built for its recording from the scenery's
+        /// traffic spawner's of the recorded kind; the recording after it is its pose (RecordService).
+        /// </summary>
+        private GameObject BuildCrossingEntity(BinaryReader reader)
+        {
+            var type = (TCrossingEntityType)reader.ReadInt16();
+            reader.BaseStream.Position -= sizeof(short);
+            var entity = container.InstantiatePrefab(globalScenery.SceneryData.trafficSpawner.CrossingEntities.Find(item => item.GetComponent<CrossingEntityMovement>().Type == type));
+            trafficVehicles.Add(entity);
+            AddPlayer(typeof(ReplayCrossingEntityPlayer), entity, reader);
+            return entity;
         }
 
         private IReplayPlayer AddPlayer(Type playerType, GameObject go, BinaryReader reader)

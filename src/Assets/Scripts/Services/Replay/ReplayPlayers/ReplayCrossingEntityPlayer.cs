@@ -19,6 +19,7 @@ namespace TellaDor.Services.Replay
 
         public override void LoadDefaultData(BinaryReader reader)
         {
+            reader.ReadInt16();
         }
 
         public override void Play(int index)

@@ -23,6 +23,7 @@ namespace TellaDor.Services.Replay
 
         protected override void WriteDefaultData()
         {
+            Writer.Write((short)crossingEntityMovement.Type);
         }
 
         protected override void DoRecord()
