@@ -86,21 +86,26 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheReplayedTrucksDippedBeamComesOnWhereTheTraineeSwitchedItOn()
+        public void TheReplayedTrucksDippedBeamComesOnWhereTheTraineeSwitchedItOnAndThickensTheFogAsItDid()
         {
             var drive = Driven.Value;
             Assert.InRange(drive.DippedOn, 1, drive.LastIndex - 4);
+            Assert.True(drive.FogDipped > drive.Fog);
             var service = LoadReplay(drive).Container.Resolve<ISceneReplayService>();
+            var sky = EnviroSky.instance.Weather;
             var truck = service.GraphicVehicles[0];
             var dipped = truck.GetComponentInChildren<VehicleLightsDescriptor>().BeamLights[0];
             var switched = new List<object>();
             truck.GetComponentInChildren<ReplayUserVehicleLightsPlayer>().OnDipLights += light => switched.Add(light.Value);
 
             Assert.False(dipped.enabled);
+            Assert.Equal(drive.Fog, sky.currentActiveWeatherPreset.fogDensity);
             service.GoToIndex((drive.DippedOn + 4f) / service.LastReplayIndex);
             Assert.True(dipped.enabled);
+            Assert.Equal(drive.FogDipped, sky.currentActiveWeatherPreset.fogDensity);
             service.GoToIndex((drive.DippedOn - 1f) / service.LastReplayIndex);
             Assert.False(dipped.enabled);
+            Assert.Equal(drive.Fog, sky.currentActiveWeatherPreset.fogDensity);
             Assert.Equal(new object[] { true, false }, switched);
         }
 
@@ -289,6 +294,7 @@ namespace Program.Tests
 
             var drive = new Drive();
             var dipped = truck.Transform.GetComponentInChildren<VehicleLightsDescriptor>().BeamLights[0];
+            drive.Fog = EnviroSky.instance.Weather.currentActiveWeatherPreset.fogDensity;
             for (int frame = 0; frame < 130; frame++)
             {
                 input.SetClutchPedal(Mathf.Clamp01(1f - frame / 60f));
@@ -306,6 +312,7 @@ namespace Program.Tests
             }
 
             Assert.True(Vector3.Distance(drive.Path.First().Value, drive.Path.Last().Value) > 1f);
+            drive.FogDipped = EnviroSky.instance.Weather.currentActiveWeatherPreset.fogDensity;
             drive.LastIndex = record.CurrentIndex - 1;
             var session = player.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID");
             drive.ReplayFile = Path.Combine("Temp", "replay_" + session + ".smkrz");
@@ -319,6 +326,8 @@ namespace Program.Tests
             public readonly Dictionary<int, Vector3> Path = new Dictionary<int, Vector3>();
             public int LastIndex;
             public int DippedOn = -1;
+            public float Fog;
+            public float FogDipped;
             public string ReplayFile;
             public string TelemetryFile;
         }

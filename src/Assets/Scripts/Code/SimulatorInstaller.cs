@@ -236,7 +236,8 @@ public class SimulatorInstaller : MonoInstaller
     /// <summary>
     /// The scene services in their order (with the Training Manager's where it runs), less those that this mode has not:
     /// the record service where nothing is recorded, the replay service out of Replay mode, the sound in Replay mode (a
-    /// replay plays back the recorded poses, with no driving camera for the sound to follow), the telemetry where
+    /// replay plays back the recorded poses, with no driving camera for the sound to follow; its environment comes after
+    /// the replay service, as its fog follows the replayed vehicle's lights), the telemetry where
     /// TelemetryInstaller installs none (TrainingManager mode, whose editor's own camera is no driving camera for the sound
     /// either), the data bus of the instructor's replay
     /// (DataBusInstaller gives it the null ReplayDataBusService, which is no scene service), and the simulator's own
@@ -258,6 +259,8 @@ public class SimulatorInstaller : MonoInstaller
         else
         {
             order.Remove(typeof(ISceneAudioService));
+            order.Remove(typeof(TellaDor.Services.EnvironmentService.IEnvironmentService));
+            order.Insert(order.IndexOf(typeof(ISceneReplayService)) + 1, typeof(TellaDor.Services.EnvironmentService.IEnvironmentService));
             if (configuration.ProductModel.IsPI)
             {
                 order.Remove(typeof(IDataBusService));

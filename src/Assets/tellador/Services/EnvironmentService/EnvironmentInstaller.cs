@@ -103,19 +103,20 @@ namespace TellaDor.Services.EnvironmentService
         }
 
         /// <summary>
-        /// The manager of a kind of modifier: the fog's is the simulator's where the simulator's own vehicle drives it.
-        /// The instructor's station and a replay keep the plain manager of the fog: the mirror of it (FogManagerPI)
-        /// follows the lights of the remote vehicle (the vehicle service's RemoteMotorVehicle, which it does not give
-        /// yet) or of the replayed one (the replay service's GraphicVehicles, filled after the environment starts).
+        /// The manager of a kind of modifier: the fog's is the simulator's where the simulator's own vehicle drives it,
+        /// its mirror (FogManagerPI) in a replay, where it follows the lights of the replayed vehicle (the replay
+        /// service's GraphicVehicles: the replay's environment starts after it). The instructor's station keeps the
+        /// plain manager of the fog: the mirror would follow the remote vehicle's lights when the environment starts,
+        /// and the vehicle service gives that vehicle only once it has come over the network.
         /// </summary>
         private static Type ModifiersManagerType(EnvironmentParams.TModifiers modifierType, ISimulatorModes simulatorModes)
         {
-            if (modifierType != EnvironmentParams.TModifiers.FOG || simulatorModes.IsInstructorMode() || simulatorModes.IsReplayMode())
+            if (modifierType != EnvironmentParams.TModifiers.FOG || simulatorModes.IsInstructorMode())
             {
                 return typeof(ModifiersManager);
             }
 
-            return typeof(FogManagerSim);
+            return simulatorModes.IsReplayMode() ? typeof(FogManagerPI) : typeof(FogManagerSim);
         }
     }
 }

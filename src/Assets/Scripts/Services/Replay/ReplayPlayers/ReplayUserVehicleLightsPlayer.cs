@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using TellaDor.Services.Replay.DataTypes;
 using UnityEngine;
+using Zenject;
 
 namespace TellaDor.Services.Replay
 {
@@ -10,7 +11,7 @@ namespace TellaDor.Services.Replay
     /// The lights of the replayed user vehicle, as VehicleLightsSync gives them on the instructor's station: it sets
     /// the Light components and the vehicle shader's lenses to what ReplayUserVehicleLightsRecorder recorded, and tells
     /// when the dipped beam, the full beam and the front fog lights are switched (a DataBusObject of the light's key
-    /// and its state).
+    /// and its state, which it writes on the replay's data bus first: FogManagerPI reads them there).
     /// </summary>
     public class ReplayUserVehicleLightsPlayer : ReplayBasePlayer<ReplayMultipleBoolData>
     {
@@ -25,6 +26,9 @@ namespace TellaDor.Services.Replay
         };
 
         private MaterialPropertyBlock block;
+
+        [InjectOptional]
+        private IDataBusService dataBus;
 
         public event Action<DataBusObject> OnDipLights;
 
@@ -107,6 +111,10 @@ namespace TellaDor.Services.Replay
                 return;
             }
             lightsEnabled[key] = on;
+            if (ObjectUtil.IsNotNull(dataBus))
+            {
+                dataBus.Write(key, on);
+            }
             if (ObjectUtil.IsNotNull(changed))
             {
                 changed(new DataBusObject(key, on));
