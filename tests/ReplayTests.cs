@@ -159,6 +159,51 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheReplayedBackhoeLiftsItsArmAsItWasLifted()
+        {
+            var simulation = BehindTheChecks.LoadExercise("BackhoeLoaderPractice");
+            var vehicle = simulation.Container.Resolve<IVehicleService>().MainVehicle;
+            var record = simulation.Container.Resolve<IRecordService>();
+            var dynamics = (Vehicle)vehicle.Dynamics;
+            foreach (var controls in vehicle.Transform.root.GetComponentsInChildren<VehicleDynamics.Input.BaseInput>())
+            {
+                controls.enabled = false;
+            }
+            dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(2);
+            dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Drive);
+            dynamics.GetInteriorComponent<IBackhoeLoader>().SetSeatPosition(BackhoeLoader.SeatPositionType.back);
+            var arm = vehicle.Transform.GetComponentInChildren<BackhoeLoaderDescriptor>().ExcavatorBoomAxis;
+            var rest = arm.rotation;
+            var lifted = new Dictionary<int, Quaternion>();
+            while (lifted.Count < 4)
+            {
+                // The pose that the frame's record takes, before the arm moves in it.
+                if (record.CurrentIndex % 6 == 0)
+                {
+                    lifted[record.CurrentIndex] = arm.rotation;
+                }
+                dynamics.GetInteriorComponent<IExcavator>().SetBoomInput(1f);
+                Engine.Run(1);
+            }
+            Assert.True(Quaternion.Angle(rest, lifted.Last().Value) > 1f);
+            var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
+            simulation.Orchestrator.InvokeEndExercise();
+
+            var replay = BehindTheChecks.LoadExercise(recorded, Mode.Replay);
+            File.Delete(recorded);
+            var service = replay.Container.Resolve<ISceneReplayService>();
+            var replayed = service.GraphicVehicles[0].GetComponentInChildren<BackhoeLoaderDescriptor>().ExcavatorBoomAxis;
+            foreach (var pair in lifted)
+            {
+                service.GoToIndex((float)pair.Key / service.LastReplayIndex);
+                // Paused, the arm stays where the replay put it.
+                Engine.Run(2);
+                Assert.True(Quaternion.Angle(pair.Value, replayed.rotation) < 0.1f, "At index " + pair.Key + " the arm is at " + replayed.rotation.eulerAngles + ", not at " + pair.Value.eulerAngles);
+            }
+        }
+
+        [Fact]
         public void TheReplayScreensControlsPlayPauseAndMoveTheReplayAndItsExitGoesBackToTheList()
         {
             var drive = Driven.Value;

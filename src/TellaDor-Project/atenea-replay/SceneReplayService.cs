@@ -267,6 +267,7 @@ namespace TellaDor.Services.Replay
                 if (id == RecorderID.TRANSFORM)
                 {
                     graphicVehicles.Add(recorder.gameObject);
+                    StopBehaviours(recorder.gameObject);
                 }
             }
         }
@@ -284,6 +285,16 @@ namespace TellaDor.Services.Replay
                 trafficVehicles.Add(vehicle);
                 AddPlayer(typeof(ReplayTrafficVehiclePlayer), vehicle, reader).Play(CurrentReplayIndex);
             });
+        }
+
+        /// <summary>A replayed vehicle only plays back: its own behaviours (the machines' animated arms...) do not run.</summary>
+        private static void StopBehaviours(GameObject vehicle)
+        {
+            var driven = vehicle.GetComponentInParent<TellaDor.Vehicles.BaseUserVehicle>();
+            if (ObjectUtil.IsNotNull(driven))
+            {
+                driven.enabled = false;
+            }
         }
 
         /// <summary>A traffic accident, which only the simulator's traffic spawns, is built for its recording from the scenery's.</summary>

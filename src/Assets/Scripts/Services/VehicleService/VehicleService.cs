@@ -451,11 +451,16 @@ namespace TellaDor.Services
             }
         }
 
-        /// <summary>The replay's recorders of a vehicle: its pose, its lights, and the pivot of its driving camera.</summary>
+        /// <summary>The replay's recorders of a vehicle: its pose, its lights, the pivot of its driving camera, and a
+        /// backhoe loader's arms.</summary>
         private void AddRecorders(BaseUserVehicle vehicle)
         {
             ReplayBaseRecorder.AddRecorder<ReplayTransformRecorder>(vehicle.Transform.gameObject, container);
             ReplayBaseRecorder.AddRecorder<ReplayUserVehicleLightsRecorder>(vehicle.Transform.gameObject, container);
+            foreach (var arms in vehicle.GetComponentsInChildren<BackhoeLoaderDescriptor>(true))
+            {
+                ReplayBaseRecorder.AddRecorder<ReplayBackhoeLoaderRecorder>(arms.gameObject, container);
+            }
             foreach (var pivot in vehicle.GetComponentsInChildren<CameraPivotDescritor>(true))
             {
                 ReplayBaseRecorder.AddRecorder<ReplayCameraPivotRecorder>(pivot.gameObject, container);
