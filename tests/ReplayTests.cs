@@ -117,6 +117,7 @@ namespace Program.Tests
             var cars = simulation.Container.Resolve<ITrafficService>().TrafficSpawner.TrafficCars;
             // An accident ahead and a pedestrian crossing further on, spawned on the network
             simulation.Container.Resolve<ITrafficService>().SpawnAccidentByDistance(20f);
+            Engine.Run(5);
             simulation.Container.Resolve<ITrafficService>().SpawnCrossingEntityByDistance(TCrossingEntityType.pedestrian, 40f);
             var pedestrian = GameObject.Find("CrossingPedestrian(Clone)").transform;
             Engine.Run(70);
@@ -147,12 +148,15 @@ namespace Program.Tests
                 Assert.All(pair.Value, position => Assert.Contains(replayed, car => Vector3.Distance(car, position) < 0.25f));
             }
             Assert.NotEqual(driven.First().Value, driven.Last().Value);
-            var crossing = UnityEngine.Object.FindObjectOfType<ReplayCrossingEntityPlayer>().transform;
+            var crossing = UnityEngine.Object.FindObjectOfType<ReplayCrossingEntityPlayer>(true).transform;
             Assert.True(Vector3.Distance(walked.First().Value, walked.Last().Value) > 1f);
+            // Not there before it was spawned
+            service.GoToIndex(0f);
+            Assert.False(crossing.gameObject.activeSelf);
             foreach (var pair in walked)
             {
                 service.GoToIndex((float)pair.Key / service.LastReplayIndex);
-                Assert.True(Vector3.Distance(pair.Value, crossing.position) < 0.05f, "At index " + pair.Key + " the pedestrian is at " + crossing.position + ", not at " + pair.Value);
+                Assert.True(crossing.gameObject.activeSelf && Vector3.Distance(pair.Value, crossing.position) < 0.05f, "At index " + pair.Key + " the pedestrian is at " + crossing.position + ", not at " + pair.Value);
             }
             service.GoToIndex(1f);
             Assert.Equal(crashed, UnityEngine.Object.FindObjectOfType<ReplayTrafficCrashPlayer>().transform.GetChild(0).position);

@@ -6,7 +6,8 @@ namespace TellaDor.Services.Replay
 {
     /// <summary>
     /// Plays back the world pose that a ReplayTransformRecorder recorded on the same object. The object's rigidbody is
-    /// made kinematic, so that only the replay moves it.
+    /// made kinematic, so that only the replay moves it. An object first recorded after the start (spawned during the
+    /// exercise) is out of the scene before.
     /// </summary>
     public class ReplayTransformPlayer : ReplayBasePlayer<ReplayTransformData>
     {
@@ -33,6 +34,11 @@ namespace TellaDor.Services.Replay
             }
             transform.position = data.Position;
             transform.eulerAngles = data.Rotation;
+            var present = index >= RecordData.FirstIndex;
+            if (gameObject.activeSelf != present)
+            {
+                gameObject.SetActive(present);
+            }
         }
     }
 }

@@ -14,6 +14,9 @@ namespace TellaDor.Services.Replay.DataTypes
 
         public int Count { get { return samples.Count; } }
 
+        /// <summary>The index of the first sample (0 when there is none).</summary>
+        public int FirstIndex { get { return samples.Count == 0 ? 0 : samples.Keys[0]; } }
+
         public void Add(int index, T datum)
         {
             samples[index] = datum;
