@@ -86,41 +86,51 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheReplayedTrucksDippedBeamComesOnWhereTheTraineeSwitchedItOn()
+        public void TheReplayedTrucksDippedBeamComesOnWhereTheTraineeSwitchedItOnAndThickensTheFogAsItDid()
         {
             var drive = Driven.Value;
             Assert.InRange(drive.DippedOn, 1, drive.LastIndex - 4);
+            Assert.True(drive.FogDipped > drive.Fog);
             var service = LoadReplay(drive).Container.Resolve<ISceneReplayService>();
+            var sky = EnviroSky.instance.Weather;
             var truck = service.GraphicVehicles[0];
             var dipped = truck.GetComponentInChildren<VehicleLightsDescriptor>().BeamLights[0];
             var switched = new List<object>();
             truck.GetComponentInChildren<ReplayUserVehicleLightsPlayer>().OnDipLights += light => switched.Add(light.Value);
 
             Assert.False(dipped.enabled);
+            Assert.Equal(drive.Fog, sky.currentActiveWeatherPreset.fogDensity);
             service.GoToIndex((drive.DippedOn + 4f) / service.LastReplayIndex);
             Assert.True(dipped.enabled);
+            Assert.Equal(drive.FogDipped, sky.currentActiveWeatherPreset.fogDensity);
             service.GoToIndex((drive.DippedOn - 1f) / service.LastReplayIndex);
             Assert.False(dipped.enabled);
+            Assert.Equal(drive.Fog, sky.currentActiveWeatherPreset.fogDensity);
             Assert.Equal(new object[] { true, false }, switched);
         }
 
         [Fact]
-        public void TheTrafficCarsAreBuiltAgainForTheReplayAndDriveWhereTheyDrove()
+        public void TheTrafficCarsAnAccidentAndACrossingPedestrianAreBuiltAgainForTheReplayWhereTheyWere()
         {
             var simulation = BehindTheChecks.LoadExercise("CarPractice");
             var record = simulation.Container.Resolve<IRecordService>();
             var cars = simulation.Container.Resolve<ITrafficService>().TrafficSpawner.TrafficCars;
-            // An accident spawned ahead, which the record service finds within its search period
+            // An accident ahead and a pedestrian crossing further on, spawned on the network
             simulation.Container.Resolve<ITrafficService>().SpawnAccidentByDistance(20f);
+            Engine.Run(5);
+            simulation.Container.Resolve<ITrafficService>().SpawnCrossingEntityByDistance(TCrossingEntityType.pedestrian, 40f);
+            var pedestrian = GameObject.Find("CrossingPedestrian(Clone)").transform;
             Engine.Run(70);
             var crashed = GameObject.Find("TrafficCrash(Clone)").transform.GetChild(0).position;
             var driven = new Dictionary<int, List<Vector3>>();
+            var walked = new Dictionary<int, Vector3>();
             while (driven.Count < 2)
             {
                 Engine.Run(driven.Count == 0 ? 1 : 30);
                 if ((record.CurrentIndex - 1) % 4 == 0)
                 {
                     driven[record.CurrentIndex - 1] = cars.Where(car => car.gameObject.activeInHierarchy).Select(car => car.transform.position).ToList();
+                    walked[record.CurrentIndex - 1] = pedestrian.position;
                 }
             }
             var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
@@ -138,8 +148,63 @@ namespace Program.Tests
                 Assert.All(pair.Value, position => Assert.Contains(replayed, car => Vector3.Distance(car, position) < 0.25f));
             }
             Assert.NotEqual(driven.First().Value, driven.Last().Value);
+            var crossing = UnityEngine.Object.FindObjectOfType<ReplayCrossingEntityPlayer>(true).transform;
+            Assert.True(Vector3.Distance(walked.First().Value, walked.Last().Value) > 1f);
+            // Not there before it was spawned
+            service.GoToIndex(0f);
+            Assert.False(crossing.gameObject.activeSelf);
+            foreach (var pair in walked)
+            {
+                service.GoToIndex((float)pair.Key / service.LastReplayIndex);
+                Assert.True(crossing.gameObject.activeSelf && Vector3.Distance(pair.Value, crossing.position) < 0.05f, "At index " + pair.Key + " the pedestrian is at " + crossing.position + ", not at " + pair.Value);
+            }
             service.GoToIndex(1f);
             Assert.Equal(crashed, UnityEngine.Object.FindObjectOfType<ReplayTrafficCrashPlayer>().transform.GetChild(0).position);
+        }
+
+        [Fact]
+        public void TheReplayedBackhoeLiftsItsArmAsItWasLifted()
+        {
+            var simulation = BehindTheChecks.LoadExercise("BackhoeLoaderPractice");
+            var vehicle = simulation.Container.Resolve<IVehicleService>().MainVehicle;
+            var record = simulation.Container.Resolve<IRecordService>();
+            var dynamics = (Vehicle)vehicle.Dynamics;
+            foreach (var controls in vehicle.Transform.root.GetComponentsInChildren<VehicleDynamics.Input.BaseInput>())
+            {
+                controls.enabled = false;
+            }
+            dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Ignite);
+            Engine.Run(2);
+            dynamics.GetInteriorComponent<IIgnitionController>().SetKeyStatus(IgnitionState.Drive);
+            dynamics.GetInteriorComponent<IBackhoeLoader>().SetSeatPosition(BackhoeLoader.SeatPositionType.back);
+            var arm = vehicle.Transform.GetComponentInChildren<BackhoeLoaderDescriptor>().ExcavatorBoomAxis;
+            var rest = arm.rotation;
+            var lifted = new Dictionary<int, Quaternion>();
+            while (lifted.Count < 4)
+            {
+                // The pose that the frame's record takes, before the arm moves in it.
+                if (record.CurrentIndex % 6 == 0)
+                {
+                    lifted[record.CurrentIndex] = arm.rotation;
+                }
+                dynamics.GetInteriorComponent<IExcavator>().SetBoomInput(1f);
+                Engine.Run(1);
+            }
+            Assert.True(Quaternion.Angle(rest, lifted.Last().Value) > 1f);
+            var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
+            simulation.Orchestrator.InvokeEndExercise();
+
+            var replay = BehindTheChecks.LoadExercise(recorded, Mode.Replay);
+            File.Delete(recorded);
+            var service = replay.Container.Resolve<ISceneReplayService>();
+            var replayed = service.GraphicVehicles[0].GetComponentInChildren<BackhoeLoaderDescriptor>().ExcavatorBoomAxis;
+            foreach (var pair in lifted)
+            {
+                service.GoToIndex((float)pair.Key / service.LastReplayIndex);
+                // Paused, the arm stays where the replay put it.
+                Engine.Run(2);
+                Assert.True(Quaternion.Angle(pair.Value, replayed.rotation) < 0.1f, "At index " + pair.Key + " the arm is at " + replayed.rotation.eulerAngles + ", not at " + pair.Value.eulerAngles);
+            }
         }
 
         [Fact]
@@ -278,6 +343,7 @@ namespace Program.Tests
 
             var drive = new Drive();
             var dipped = truck.Transform.GetComponentInChildren<VehicleLightsDescriptor>().BeamLights[0];
+            drive.Fog = EnviroSky.instance.Weather.currentActiveWeatherPreset.fogDensity;
             for (int frame = 0; frame < 130; frame++)
             {
                 input.SetClutchPedal(Mathf.Clamp01(1f - frame / 60f));
@@ -295,6 +361,7 @@ namespace Program.Tests
             }
 
             Assert.True(Vector3.Distance(drive.Path.First().Value, drive.Path.Last().Value) > 1f);
+            drive.FogDipped = EnviroSky.instance.Weather.currentActiveWeatherPreset.fogDensity;
             drive.LastIndex = record.CurrentIndex - 1;
             var session = player.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID");
             drive.ReplayFile = Path.Combine("Temp", "replay_" + session + ".smkrz");
@@ -308,6 +375,8 @@ namespace Program.Tests
             public readonly Dictionary<int, Vector3> Path = new Dictionary<int, Vector3>();
             public int LastIndex;
             public int DippedOn = -1;
+            public float Fog;
+            public float FogDipped;
             public string ReplayFile;
             public string TelemetryFile;
         }
