@@ -59,6 +59,7 @@ namespace Host
                     DrivingPivot(motor);
                     Mirrors(motor, canvas);
                     BlindSpotPoints(motor.perceptionPrefab.prefab, Size(motor));
+                    ParkingPoints(motor.perceptionPrefab.prefab, Size(motor));
                     SteeringWheel(motor.model3DPrefab.prefab, Size(motor));
                     Networked(motor.model3DPrefab.prefab);
                 }
@@ -388,6 +389,17 @@ namespace Host
 
             Set(perception.GetComponent<VehiclePerceptionController>(), "leftBlindSpotPoints", left);
             Set(perception.GetComponent<VehiclePerceptionController>(), "rightBlindSpotPoints", right);
+        }
+
+        /// <summary>The parking sensor's points: at the back of the vehicle, left and right, looking backwards.</summary>
+        private static void ParkingPoints(GameObject perception, Vector3 size)
+        {
+            foreach (var side in new[] { "left", "right" })
+            {
+                var point = Child(perception, side + "ParkingPoint", new Vector3(size.x * (side == "left" ? -0.25f : 0.25f), 0.5f, -size.z * 0.5f - 0.05f));
+                point.localRotation = Quaternion.Euler(0f, 180f, 0f);
+                Set(perception.GetComponent<VehiclePerceptionController>(), side + "ParkingPoint", point);
+            }
         }
 
         #endregion

@@ -210,6 +210,32 @@ namespace Program.Tests
             Assert.Equal(1f, gear.Manual.color.a);
         }
 
+        [Fact]
+        public void ThePickupsParkingSensorPanelShowsInReverseTheSideAndDistanceOfAPostBehindIt()
+        {
+            var player = BehindTheChecks.LoadExercise("PickupPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            var perception = (Component)player.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.PerceptionController;
+            var point = perception.transform.Find("leftParkingPoint");
+            var post = new GameObject("Post").AddComponent<BoxCollider>();
+            post.size = new Vector3(0.4f, 2f, 0.2f);
+            post.transform.rotation = point.rotation;
+            post.transform.position = point.position + point.forward * 1.65f;
+
+            // The trainee starts the engine and puts the reverse gear in.
+            Hold(KeyCode.K, 2);
+            Hold(KeyCode.Return, 3);
+            Input.SetKey(KeyCode.LeftShift, true);
+            Hold(KeyCode.R, 2);
+            Input.SetKey(KeyCode.LeftShift, false);
+
+            var panel = Object.FindObjectOfType<HDES_IG_ParkingSensorPanel>();
+            Assert.Equal("IG_IconParkingSensorOn", panel.LeftSensorImage.sprite.name);
+            Assert.Equal("IG_IconParkingSensorOff", panel.RightSensorImage.sprite.name);
+            Assert.Equal("TP_1", panel.UnitDistanceImage.sprite.name);
+            Assert.Equal("TP_5", panel.DecimalDistanceImage.sprite.name);
+        }
+
         private static AbstractHScreen Screen(Host.Player player)
         {
             return (AbstractHScreen)player.Container.Resolve<IGUIService>().CurrentScreen;

@@ -14,7 +14,8 @@ namespace Perception
     /// <summary>
     /// The perception piece of a user vehicle. It reads what the vehicle's ConsciousnessController has perceived
     /// (road, priority signals, traffic vehicles, reserved nodes, sight entities) and the bus stop sensor, and runs
-    /// the blind spot and parking sensors itself with ray casts from the sensor points placed on the prefab. With a
+    /// the blind spot and parking sensors itself with ray casts from the sensor points placed on the prefab (the parking
+    /// sensor works in reverse, slowly). With a
     /// consciousness it perceives the bus stops in its bus stop sensor's range (their areas, tagged BusStop), for the
     /// sensor to tell which one is ahead. With a consciousness it also perceives the priority signals that the traffic
     /// service tells at the end of the vehicle's lane (its stop and its traffic light, with the light's colour), while
@@ -68,6 +69,7 @@ namespace Perception
         private ITrafficService trafficService;
         private readonly Dictionary<object, PrioritySignalStimulus> watchedSignals = new Dictionary<object, PrioritySignalStimulus>();
         private Rigidbody vehicleRigidbody;
+        private IGearbox gearbox;
         private bool inEmergencyArea;
 
         public event Action<bool> OnEmergencyArea;
@@ -112,7 +114,11 @@ namespace Perception
         public float DistanceDetectedInParkingSensor { get { return Mathf.Min(LeftDistanceDetectedInParkingSensor, RightDistanceDetectedInParkingSensor); } }
         public float LeftDistanceDetectedInParkingSensor { get; private set; } = float.MaxValue;
         public float RightDistanceDetectedInParkingSensor { get; private set; } = float.MaxValue;
-        public float ParkingSensorDistanceComparer { get { return parkingSensorDistance; } }
+        /// <summary>Which side's sensor is nearer: -1 the left, 1 the right, 0 both alike.</summary>
+        public float ParkingSensorDistanceComparer
+        {
+            get { return Mathf.Approximately(LeftDistanceDetectedInParkingSensor, RightDistanceDetectedInParkingSensor) ? 0f : LeftDistanceDetectedInParkingSensor < RightDistanceDetectedInParkingSensor ? -1f : 1f; }
+        }
 
         public bool HasBusStopEntities
         {
@@ -342,7 +348,12 @@ namespace Perception
         private void UpdateParkingSensor()
         {
             float speedKmh = vehicleRigidbody != null ? vehicleRigidbody.velocity.magnitude * 3.6f : 0f;
-            bool active = parkingSensorEnabled && speedKmh <= parkingSensorMaxSpeed;
+            if (gearbox == null && GetComponentInParent<VehicleDynamics.ComponentBasedModel.ConfigurableVehicle>() != null)
+            {
+                gearbox = GetComponentInParent<VehicleDynamics.ComponentBasedModel.ConfigurableVehicle>().GetInteriorComponent<IGearbox>();
+            }
+
+            bool active = parkingSensorEnabled && gearbox != null && gearbox.Gear() < 0 && speedKmh <= parkingSensorMaxSpeed;
 
             LeftDistanceDetectedInParkingSensor = active ? Distance(leftParkingPoint) : float.MaxValue;
             RightDistanceDetectedInParkingSensor = active ? Distance(rightParkingPoint) : float.MaxValue;
