@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using TellaDor.Configuration;
 using TellaDor.HUD;
+using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -113,6 +114,7 @@ namespace Host
             messages.messagePanelPrefab = Prefab("IGMessagePanel");
             Fill(messages.messagePanelPrefab, typeof(HDES_IG_MessagePanelPrefab), 0);
             BuildTruckDashboard();
+            BuildMachineDashboards();
             BuildVehiclePanels();
         }
 
@@ -127,7 +129,7 @@ namespace Host
             var parkingSensor = panels.GetComponentInChildren<HDES_IG_ParkingSensorPanel>(true);
             Sliding(parkingSensor.ParkingSensorHeader, "sliding_parkingSensor");
             Sliding(parkingSensor.ParkingSensorBody, "slidingBody_parkingSensor");
-            Sprites("HUD/Atlases/HUD_InGameAtlas", new[] { "IG_IconParkingSensorOn", "IG_IconParkingSensorOff", "IG_-" }.Concat(Enumerable.Range(0, 10).Select(i => "TP_" + i)).ToArray());
+            Sprites("HUD/Atlases/HUD_InGameAtlas", new[] { "IG_IconParkingSensorOn", "IG_IconParkingSensorOff", "IG_-", "IG_CloudsIcon", "IG_HailIcon", "IG_FrostIcon", "IG_RainIcon", "IG_SunIcon", "IG_SnowIcon" }.Concat(Enumerable.Range(0, 10).Select(i => "TP_" + i)).Concat(Enumerable.Range(1, 4).Select(i => "IG_Hour_" + i)).ToArray());
         }
 
         private static void Sliding(Component part, string clipName)
@@ -226,6 +228,41 @@ namespace Host
             SetHudData(hudData, "_additionalIGPanel", panel);
             Resources.Register("MERCEDES_ACTROS_TRAILER/hudData", hudData);
             BuildInstructorPanels(hudData);
+        }
+
+        /// <summary>
+        /// The machines' dashboards on the HUD, each with its descriptors on its root as the truck's, which the machine's
+        /// HUD data names (its "_additionalIGPanel" in VehicleDatabase.json): the hauler's (EH5000: rpm bar, dump body,
+        /// load, brakes, speed modes, lamps and gauges), the excavator's (EX5500), the pickup's (with its inclinometer), the
+        /// wheel loader's (with the weather and daytime icons) and the backhoe's.
+        /// </summary>
+        private static void BuildMachineDashboards()
+        {
+            var hauler = Dashboard("IGEH5000Panel", typeof(HDES_EH5000_RPM), typeof(HDES_EH5000_Dump), typeof(HDES_EH5000_Load), typeof(HDES_EH5000_Brakes),
+                typeof(HDES_EH5000_AutoSpeedMode), typeof(HDES_EH5000_Failures), typeof(HDES_EH5000_GrillDry), typeof(HDES_EH5000_Indicators), typeof(HDES_EH5000_Needles));
+            hauler.GetComponent<HDES_EH5000_RPM>().maxRPMValue = 1900f;
+            Dashboard("IGEX5500Panel", typeof(HDES_EX5500_Indicators), typeof(HDES_EX5500_Load), typeof(HDES_EX5500_Needles), typeof(HDES_EX5500_PrelubHeavyLoadAndOverRun), typeof(HDES_EX5500_RabbitTurtle));
+            Dashboard("IGPickupPanel", typeof(HDES_PP_Indicators), typeof(HDES_PP_Lights), typeof(HDES_PP_Failures), typeof(HDES_IG_InclinometerPanel));
+            var weather = Dashboard("IGLoaderPanel", typeof(HDES_LSP_LightIndicators), typeof(HDES_LSP_WaterHeatAndFuel), typeof(HDES_LSP_WeatherAndDayTime)).GetComponent<HDES_LSP_WeatherAndDayTime>();
+            weather.DayTimeImages = Enum.GetNames(typeof(EnvironmentParams.TDaytime)).Select(Blank).ToArray();
+            weather.WeatherImages = Enum.GetNames(typeof(EnvironmentParams.TWeather)).Select(Blank).ToArray();
+            Dashboard("IGBackhoePanel", typeof(HDES_BHP_BeltHandbrakePreheating), typeof(HDES_BHP_Failures));
+        }
+
+        private static GameObject Dashboard(string name, params Type[] descriptors)
+        {
+            var panel = Prefab(name);
+            foreach (var descriptor in descriptors)
+            {
+                Fill(panel, descriptor, 0);
+            }
+
+            foreach (var slider in panel.GetComponentsInChildren<VehiclePhysics.UI.SetableSlider>(true))
+            {
+                slider.image = slider.gameObject.AddComponent<Image>();
+            }
+
+            return panel;
         }
 
         /// <summary>
@@ -340,10 +377,15 @@ namespace Host
         {
             foreach (var name in names.Where(n => !string.IsNullOrEmpty(n)))
             {
-                var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-                sprite.name = name;
-                Resources.Register(atlas + "/" + name, sprite);
+                Resources.Register(atlas + "/" + name, Blank(name));
             }
+        }
+
+        private static Sprite Blank(string name)
+        {
+            var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+            sprite.name = name;
+            return sprite;
         }
 
         /// <summary>Adds the component to the object and makes what its serialized fields reference.</summary>

@@ -3,6 +3,7 @@ using Host;
 using Rewired;
 using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
 using TellaDor.SimulatorModes;
 using UnityEngine;
@@ -208,6 +209,51 @@ namespace Program.Tests
             Assert.True(shown);
             Assert.Equal(1f, gear.BigGear.Numbers[1].color.a);
             Assert.Equal(1f, gear.Manual.color.a);
+        }
+
+        [Fact]
+        public void TheHaulersDashboardJoinsTheInGameScreenAndShowsItsRpmLoadAndDumpBodyFromTheDrive()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var bus = player.Container.Resolve<IDataBusService>();
+            var rpm = Object.FindObjectOfType<HDES_EH5000_RPM>();
+            Assert.NotNull(rpm.GetComponentInParent<HSCR_InGameScreen>());
+            Object.FindObjectOfType<VehicleCargoContainer>().SetCargo(50000f);
+
+            Hold(KeyCode.N, 2);
+            Hold(KeyCode.Space, 2);
+            Hold(KeyCode.K, 2);
+            Hold(KeyCode.Return, 3);
+            Engine.Run(150);
+            Assert.Equal(1f - bus.Read<float>(DataBusKey.RPM) / 1900f, rpm.RPMMask.fillAmount, 3);
+            Assert.True(bus.Read<float>(DataBusKey.RPM) > 700f);
+            Assert.Equal("50", Object.FindObjectOfType<HDES_EH5000_Load>().fillRate.text);
+
+            var body = Object.FindObjectOfType<HDES_EH5000_Dump>().DumpUp;
+            Assert.Equal(0f, body.color.a);
+            Hold(KeyCode.KeypadPlus, 2);
+            Assert.Equal(1f, body.color.a);
+        }
+
+        [Fact]
+        public void TheWeatherAndDaytimeIconsOfTheInGameScreenAndOfTheWheelLoadersDashboardFollowTheEnvironment()
+        {
+            var player = BehindTheChecks.LoadExercise("WheelLoaderPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var environment = player.Container.Resolve<IEnvironmentService>();
+            environment.SetModifier(EnvironmentParams.TWeather.RAINY);
+            environment.SetModifier(EnvironmentParams.TDaytime.NIGHT);
+            Engine.Run(2);
+
+            var icons = Object.FindObjectOfType<HDES_IG_WeatherAndTime>();
+            Assert.Equal("IG_RainIcon", icons.weatherIcon.sprite.name);
+            Assert.Equal("IG_Hour_4", icons.timeIcon.sprite.name);
+            var dashboard = Object.FindObjectOfType<HDES_LSP_WeatherAndDayTime>();
+            Assert.Equal("RAINY", dashboard.CurrentWeatherImage.sprite.name);
+            Assert.Equal("NIGHT", dashboard.CurrentDayTimeImage.sprite.name);
         }
 
         [Fact]
