@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TellaDor.HUD;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -10,8 +11,8 @@ namespace Host
     /// screen (HSCR_InstructorScreen, host/HudPrefabs.cs) adds once the trainee's vehicle has arrived,
     /// "InstructorEventsPanel", which each vehicle's HUD data names (the truck's own panel holds the same commands). Its buttons send the simulator the
     /// actions of its panels (weather, daytime, precipitation, traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
-    /// respawn at a spawn point (HDES_PI_SpawnValue) or turn the trainee's vehicle's physics off and on
-    /// (HDES_PI_PhysicsButton); its observer panel shows the trainee's gear, rpm and speed from the telemetry, its
+    /// respawn at a spawn point (HDES_PI_Spawn: the scenery's, with HDES_PI_SpawnValue) or turn the trainee's vehicle's
+    /// physics off and on (HDES_PI_InstructorCollision, with HDES_PI_PhysicsButton), set the wind (HDES_PI_Wind); its observer panel shows the trainee's gear, rpm and speed from the telemetry, its
     /// message panel the infractions that the simulator tells as they happen.
     /// </summary>
     public static class InstructorPrefabs
@@ -56,13 +57,32 @@ namespace Host
             Value(panel, "BrokenBrakes", RewiredActions.Breakdown_Break_Brakes);
             Value(panel, "BrokenEngine", RewiredActions.Breakdown_Break_Motor);
             Value(panel, "RepairAll", RewiredActions.Breakdown_FixAll);
-            for (int index = 1; index <= 2; index++)
+            var spawn = Child(panel, "Spawn").AddComponent<HDES_PI_Spawn>();
+            spawn.SpawnButtons = new List<Selectable>();
+            for (int index = 1; index <= 4; index++)
             {
-                Button(panel, "SpawnPoint" + index).AddComponent<HDES_PI_SpawnValue>().SpawnPointIndex = index;
+                var point = Option(Child(spawn.gameObject, "SpawnItem" + index), "SpawnPoint" + index);
+                point.gameObject.AddComponent<HDES_PI_SpawnValue>().SpawnPointIndex = index;
+                spawn.SpawnButtons.Add(point);
             }
 
-            Button(panel, "PhysicsOn").AddComponent<HDES_PI_PhysicsButton>().activatePhysics = true;
-            Button(panel, "PhysicsOff").AddComponent<HDES_PI_PhysicsButton>().activatePhysics = false;
+            var collision = Child(panel, "InstructorCollision").AddComponent<HDES_PI_InstructorCollision>();
+            collision.EnableButton = Option(collision.gameObject, "PhysicsOn");
+            collision.EnableButton.gameObject.AddComponent<HDES_PI_PhysicsButton>().activatePhysics = true;
+            collision.DisableButton = Option(collision.gameObject, "PhysicsOff");
+            collision.DisableButton.gameObject.AddComponent<HDES_PI_PhysicsButton>().activatePhysics = false;
+
+            // The wind's intensity, and its side on the vehicle (the category of those four, three levels above each).
+            var wind = Child(panel, "Wind").AddComponent<HDES_PI_Wind>();
+            wind.NoneLevelSelectable = Option(wind.gameObject, "NoWind", RewiredActions.Environment_SetNoneIntensityWind);
+            wind.LowLevelSelectable = Option(wind.gameObject, "LowWind", RewiredActions.Environment_SetLowIntensityWind);
+            wind.ModerateLevelSelectable = Option(wind.gameObject, "ModerateWind", RewiredActions.Environment_SetMediumIntensityWind);
+            wind.HighLevelSelectable = Option(wind.gameObject, "HighWind", RewiredActions.Environment_SetHighIntensityWind);
+            var directions = Child(Child(wind.gameObject, "WindDirection"), "Directions");
+            wind.FrontDirectionSelectable = Option(Child(directions, "Front"), "FrontWind", RewiredActions.Vehicle_SetFrontWind);
+            wind.BackDirectionSelectable = Option(Child(directions, "Back"), "BackWind", RewiredActions.Vehicle_SetBackWind);
+            wind.LeftDirectionSelectable = Option(Child(directions, "Left"), "LeftWind", RewiredActions.Vehicle_SetLeftSideWind);
+            wind.RightDirectionSelectable = Option(Child(directions, "Right"), "RightWind", RewiredActions.Vehicle_SetRightSideWind);
             HudPrefabs.Fill(Child(panel, "ObserverPanel"), typeof(HDES_IG_ObserverPanel), 0);
             var messages = (HDES_IG_MessagePanel)HudPrefabs.Fill(Child(panel, "MessagePanel"), typeof(HDES_IG_MessagePanel), 0);
             Object.DestroyImmediate(messages.messagePanelPrefab);
@@ -72,6 +92,18 @@ namespace Host
         private static void Value(GameObject panel, string name, int actionId)
         {
             Button(panel, name).AddComponent<HDES_PI_Value>().actionId = actionId;
+        }
+
+        private static Toggle Option(GameObject parent, string name, int actionId = -1)
+        {
+            var toggle = Child(parent, name);
+            toggle.AddComponent<Image>();
+            if (actionId >= 0)
+            {
+                toggle.AddComponent<HDES_PI_Value>().actionId = actionId;
+            }
+
+            return toggle.AddComponent<Toggle>();
         }
 
         private static GameObject Button(GameObject panel, string name)

@@ -257,6 +257,18 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsWindPanelSetsTheSimulatorsWindIntensity()
+        {
+            int port = FreePort();
+            var environment = StartSimulator(port).Container.Resolve<IEnvironmentService>();
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "HighWind")));
+            Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentIntensityWind == EnvironmentParams.TIntensity.HIGH));
+        }
+
+        [Fact]
         public void TheInstructorsObserverPanelShowsTheTraineesGearAndSpeed()
         {
             int port = FreePort();
