@@ -113,6 +113,12 @@ namespace Host
             UnityEngine.Object.DestroyImmediate(messages.messagePanelPrefab);
             messages.messagePanelPrefab = Prefab("IGMessagePanel");
             Fill(messages.messagePanelPrefab, typeof(HDES_IG_MessagePanelPrefab), 0);
+            if (Player.RunsTrainingManagerExercise)
+            {
+                // A Training Manager exercise's goals (the goals panel reads its scene service, which only such a run has).
+                Fill(Child(inGame, typeof(HDES_IG_GoalsPanel).Name), typeof(HDES_IG_GoalsPanel), 0);
+            }
+
             BuildTruckDashboard();
             BuildMachineDashboards();
             BuildVehiclePanels();

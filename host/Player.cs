@@ -183,8 +183,13 @@ namespace Host
             TellaDor.Log.LogManager.Instance.GetLogger().HWID = BehindTheChecks.HWID;
             var fsm = SimulatorFsm;
             fsm.FsmVariables.GetFsmObject(Host.SimulatorFsm.SimulatorInfo).Value = BehindTheChecks;
-            var trainingManager = Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0;
-            fsm.Fsm.SetState(trainingManager ? Host.SimulatorFsm.ParseExercise : Host.SimulatorFsm.Mode);
+            fsm.Fsm.SetState(RunsTrainingManagerExercise ? Host.SimulatorFsm.ParseExercise : Host.SimulatorFsm.Mode);
+        }
+
+        /// <summary>The start runs a Training Manager exercise: ./TrainingManager holds a .tm.</summary>
+        internal static bool RunsTrainingManagerExercise
+        {
+            get { return Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0; }
         }
 
         /// <summary>

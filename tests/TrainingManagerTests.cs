@@ -92,6 +92,8 @@ namespace Program.Tests
                 Assert.Equal(id, context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
                 Assert.Equal("150", context.OriginalExerciseParameteres["SESSION_TIME"]);
                 Assert.Equal("Cross the line", player.Container.Resolve<ILocalizationService>().Get("TM_GOAL"));
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<TellaDor.HUD.HDES_IG_GoalsPanel>()?.goals[0].goalValue.text == "02/02", 60));
+                Assert.Equal("Cross the line", Object.FindObjectOfType<TellaDor.HUD.HDES_IG_GoalsPanel>().goals[0].goalName.text);
 
                 // Its steps ran: the vehicle at the initial spawn point, the trigger, then the OnStart script: the weather,
                 // the goal counted once before the locution and once after it was spoken, as the goals panel reads it.
