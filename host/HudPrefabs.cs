@@ -263,6 +263,15 @@ namespace Host
                 Fill(panel, descriptor, 0);
             }
 
+            // The machines' gauges read fractions (fuel, and the handlers' own temperatures and pressures).
+            foreach (var descriptor in panel.GetComponents<AbstractHComponentDescriptor>())
+            {
+                foreach (var field in descriptor.GetType().GetFields().Where(f => f.FieldType == typeof(AbstractHComponentDescriptor.Needle)))
+                {
+                    field.SetValue(descriptor, Needle((AbstractHComponentDescriptor.Needle)field.GetValue(descriptor), 0, 1, 120f, -120f));
+                }
+            }
+
             foreach (var slider in panel.GetComponentsInChildren<VehiclePhysics.UI.SetableSlider>(true))
             {
                 slider.image = slider.gameObject.AddComponent<Image>();

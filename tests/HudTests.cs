@@ -212,7 +212,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheHaulersDashboardJoinsTheInGameScreenAndShowsItsRpmLoadAndDumpBodyFromTheDrive()
+        public void TheHaulersDashboardJoinsTheInGameScreenAndShowsItsRpmFuelLoadAndDumpBodyFromTheDrive()
         {
             var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
@@ -230,6 +230,8 @@ namespace Program.Tests
             Assert.Equal(1f - bus.Read<float>(DataBusKey.RPM) / 1900f, rpm.RPMMask.fillAmount, 3);
             Assert.True(bus.Read<float>(DataBusKey.RPM) > 700f);
             Assert.Equal("50", Object.FindObjectOfType<HDES_EH5000_Load>().fillRate.text);
+            var fuel = Object.FindObjectOfType<HDES_EH5000_Needles>().fuelNeedleON;
+            Assert.True(Engine.RunUntil(() => Shows(fuel, bus.Read<float>(DataBusKey.FillRate)), 300));
 
             var body = Object.FindObjectOfType<HDES_EH5000_Dump>().DumpUp;
             Assert.Equal(0f, body.color.a);
