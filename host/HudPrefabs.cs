@@ -231,7 +231,7 @@ namespace Host
 
             // The truck's HUD data (Resources "<vehicle>/hudData", which the vehicle database's data completes) names it
             var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();
-            SetHudData(hudData, "_additionalIGPanel", panel);
+            Fields.Set(hudData, "_additionalIGPanel", panel);
             Resources.Register("MERCEDES_ACTROS_TRAILER/hudData", hudData);
             BuildInstructorPanels(hudData);
         }
@@ -301,16 +301,11 @@ namespace Host
             var frame = (HDES_PI_Telemetry)Fill(Child(events, typeof(HDES_PI_Telemetry).Name), typeof(HDES_PI_Telemetry), 0);
             Child(frame.TelemetryCanvasGroup.gameObject, "Placeholder");
             InstructorPrefabs.Commands(events);
-            SetHudData(hudData, "_instructorEventsPanel", events);
+            Fields.Set(hudData, "_instructorEventsPanel", events);
 
             var telemetry = Prefab("PITruckTelemetryPanel");
             ((HDES_PI_VehicleTelemetry)Fill(telemetry, typeof(HDES_PI_VehicleTelemetry), 0)).TruckPanel.Available = true;
-            SetHudData(hudData, "_telemetryPanel", telemetry);
-        }
-
-        private static void SetHudData(HUDVehicleData hudData, string field, GameObject prefab)
-        {
-            typeof(HUDVehicleData).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(hudData, prefab);
+            Fields.Set(hudData, "_telemetryPanel", telemetry);
         }
 
         private static AbstractHComponentDescriptor.Needle Needle(AbstractHComponentDescriptor.Needle needle, int min, int max, float minRotation, float maxRotation)
