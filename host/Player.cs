@@ -187,7 +187,7 @@ namespace Host
         }
 
         /// <summary>The start runs a Training Manager exercise when ./TrainingManager holds .tm files.</summary>
-        private static bool RunsTrainingManagerExercise => Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0;
+        internal static bool RunsTrainingManagerExercise => Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0;
 
         /// <summary>
         /// The prefabs that the code instantiates from Resources, in their plainest working form: the simulator FSM

@@ -95,6 +95,8 @@ namespace Program.Tests
                 Assert.Equal(id, context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
                 Assert.Equal("150", context.OriginalExerciseParameteres["SESSION_TIME"]);
                 Assert.Equal("Cross the line", player.Container.Resolve<ILocalizationService>().Get("TM_GOAL"));
+                Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<TellaDor.HUD.HDES_IG_GoalsPanel>()?.goals[0].goalValue.text == "02/02", 60));
+                Assert.Equal("Cross the line", Object.FindObjectOfType<TellaDor.HUD.HDES_IG_GoalsPanel>().goals[0].goalName.text);
 
                 // Its steps ran: the vehicle at the initial spawn point, the trigger, then the OnStart script: the weather,
                 // the goal counted once before the locution and once after it was spoken, as the goals panel reads it.
@@ -113,6 +115,7 @@ namespace Program.Tests
                 Assert.Equal(1, car.transform.Find("MinimapIconPivot").childCount);
                 Assert.Equal(EnvironmentParams.TWeather.RAINY, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
                 Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Cross the line"));
+                Assert.Equal("Cross the line", Object.FindObjectOfType<TellaDor.HUD.HDES_IG_IndicationsPanel>().indicationText.text);
                 Assert.Equal("TM_GOAL", trainingManager.GetObjectives().Single().Alias);
                 Assert.Equal(2, scene.GetObjective(trainingManager.GetObjectives()[0]).GoalValue);
 
