@@ -427,19 +427,22 @@ namespace Host
         }
 
         /// <summary>BOMAG_BW213: a single-drum road roller (hydrostatic drive) whose drum flattens the deformable
-        /// ground it rolls over.</summary>
+        /// ground it rolls over; the drum's pivot, which its VehicleSteamroller puts on the physics, holds it over the front
+        /// axle.</summary>
         private static void Steamroller(VehiclePiecesCollection collection, int id)
         {
             var roller = Motor<UserVehicleMotor>(collection, id, "BW213", 12500f, new Vector3(2.3f, 3.0f, 5.8f), 0.75f, 250f, 1.6f, -1.5f);
             EngineSettings(roller.Vpp, idleRpm: 900f, maxRpm: 2300f, torque: 550f, inertia: 0.6f, idleFuelRate: 0.3f);
             Gears(roller.Vpp, 45f, new[] { 1.0f }, 1.0f);
             Brakes(roller.Vpp, 9000f, 9000f, 0.05f);
-            var drum = Child(roller.Model, "Drum", new Vector3(0f, 0.75f, 1.6f)).gameObject;
+            var pivot = Child(roller.Model, "DrumPivot", Vector3.zero);
+            var drum = Child(pivot.gameObject, "Drum", new Vector3(0f, 0.75f, 1.6f)).gameObject;
             drum.AddComponent<BoxCollider>().size = new Vector3(2.1f, 1.5f, 1.5f);
             drum.GetComponent<BoxCollider>().isTrigger = true;
             var steamroller = drum.AddComponent<VehicleSteamroller>();
             Set(steamroller, "steamrollFactor", 0.5f);
             Set(steamroller, "_floorRef", Child(drum, "Floor", new Vector3(0f, -0.75f, 0f)));
+            Set(steamroller, "pivot", pivot);
         }
 
         /// <summary>HONDA_CB500: a motorbike (sequential 6-speed gearbox) that turns by leaning, with a kickstand,

@@ -492,12 +492,15 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheSteamrollersDrumRidesOnTheVehicle()
+        public void TheSteamrollersDrumRidesOnTheVehicleOverItsFrontAxle()
         {
             var dynamics = Spawn("SteamrollerPractice", out _);
             Engine.Run(1);
             var drum = Object.FindObjectOfType<VehicleSteamroller>();
             Assert.True(drum.transform.IsChildOf(dynamics.VehicleBase.transform));
+            var body = dynamics.VehicleBase.transform;
+            float frontAxle = dynamics.VehicleBase.GetComponentsInChildren<VPWheelCollider>().Max(wheel => body.InverseTransformPoint(wheel.transform.position).z);
+            Assert.Equal(frontAxle, body.InverseTransformPoint(drum.transform.position).z, 3);
         }
 
         [Fact]
