@@ -1,5 +1,6 @@
 using TellaDor.Services;
 using UnityEngine;
+using static Host.Fields;
 
 namespace Host
 {
@@ -8,7 +9,8 @@ namespace Host
     /// EnvironmentInstaller.DeformableMeshesKey is 1): a gravel floor, spawn points (the second inside the loading zone)
     /// and the loading zone where the trainee calls an AI dumper with the horn (DumperCallZoneDescriptor, a trigger
     /// observed by RigidBodyObservable): the dumper comes on the traffic's lane 0, whose start is the loading place beside
-    /// the zone, and leaves along it to its dead end, 100 m on; the security trigger around the loading place.
+    /// the zone, and leaves along it to its dead end, 100 m on; the security trigger around the loading place; the road
+    /// roller's zone of deformable tiles ahead of the first spawn point.
     /// </summary>
     public static partial class WorldScene
     {
@@ -65,6 +67,41 @@ namespace Host
             zone.LaneID = 0;
             zone.securityTrigger = security;
             zone.dumperType = DumperType.Sand;
+            RollerZone();
+        }
+
+        /// <summary>
+        /// The BOMAG_BW213's ground (MineSteamrollerPractice): a DeformableMeshZone of 2 x 2 tiles of 10 m whose corner is
+        /// 3 m left of and 5 m ahead of spawn point 1, so the roller driving straight on rolls the left tiles only. Each tile
+        /// (tagged TileMesh, what VehicleSteamroller flattens) has 20 x 20 vertices; the height map is bumpy, 0.2 m and
+        /// 0.3 m by turns.
+        /// </summary>
+        private static void RollerZone()
+        {
+            var tile = Resources.CreatePrefab("DeformableMeshes/Tile");
+            tile.tag = "TileMesh";
+            tile.AddComponent<MeshController>();
+            var zoneObject = new GameObject("RollerZone");
+            zoneObject.transform.position = new Vector3(-33f, 0f, 5f);
+            var zone = zoneObject.AddComponent<DeformableMeshZone>();
+            Set(zone, "_numOfTiles", 2);
+            Set(zone, "_tileSideSize", 10);
+            Set(zone, "_verticesPerTileSide", 20);
+            Set(zone, "_maxHeight", 1f);
+            Set(zone, "_vehicleName", "BOMAG_BW213");
+            Set(zone, "_tilePrefab", tile);
+            var heights = new Texture2D(39, 39);
+            for (int y = 0; y < 39; y++)
+            {
+                for (int x = 0; x < 39; x++)
+                {
+                    float h = 0.2f + 0.1f * ((x + y) % 2);
+                    heights.SetPixel(x, y, new Color(h, h, h));
+                }
+            }
+
+            heights.Apply();
+            Set(zone, "_heightMap", heights);
         }
 
         private static GameObject Trigger(string name, Vector3 position, Vector3 size)

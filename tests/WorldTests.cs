@@ -261,11 +261,61 @@ namespace Program.Tests
             Assert.True(dumper.transform.position.z > Host.WorldScene.MineLoadingPlace.z + 1f);
         }
 
+        [Fact]
+        public void TheRollersDrumFlattensTheMinesTilesItRollsOverWhileItsWheelsDrive()
+        {
+            var player = LoadMine("MineSteamrollerPractice");
+            var tiles = Object.FindObjectOfType<DeformableMeshZone>().ArrayMesh;
+            var drum = Object.FindObjectOfType<VehicleSteamroller>().transform;
+            var start = tiles.Select(tile => tile.vertices.Select(v => v.y).ToArray()).ToArray();
+            // The first tile's rows (along x, 0.5 m apart) that the 2.1 m wide drum rolls over as the roller drives straight on.
+            var path = Enumerable.Range(0, 20).Where(row => Mathf.Abs(tiles[0].transform.position.x + row * 0.5f - drum.position.x) < 1.05f).ToArray();
+            Assert.Equal(new[] { 4, 5, 6, 7, 8 }, path);
+
+            Tap(KeyCode.K);
+            Hold(KeyCode.Return, 3);
+            Tap(KeyCode.G);
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(Engine.RunUntil(() => drum.position.z > 12f, 600));
+            Input.SetKey(KeyCode.W, false);
+            float driven = drum.position.z - 0.75f;
+            Input.SetKey(KeyCode.S, true);
+            Engine.Run(60);
+            Tap(KeyCode.N);
+            Input.SetKey(KeyCode.S, false);
+            Engine.Run(10);
+
+            // Standing on the tile with its wheels not driving, the roller changes nothing.
+            var rolled = tiles.Select(tile => tile.vertices.Select(v => v.y).ToArray()).ToArray();
+            Engine.Run(60);
+            Assert.Equal(rolled, tiles.Select(tile => tile.vertices.Select(v => v.y).ToArray()).ToArray());
+
+            // The bumps it rolled over (0.2 m and 0.3 m by turns) are flattened, the tops lowered; the rest stays.
+            var under = path.SelectMany(row => Enumerable.Range(0, 20).Where(col => tiles[0].transform.position.z + col * 0.5f < driven).Select(col => row * 20 + col)).ToArray();
+            Assert.True(Spread(under.Select(v => rolled[0][v])) < Spread(under.Select(v => start[0][v])) / 4f);
+            Assert.True(under.Select(v => rolled[0][v]).Max() < under.Select(v => start[0][v]).Max() - 0.04f);
+            for (int tile = 0; tile < 4; tile++)
+            {
+                for (int v = 0; v < 400; v++)
+                {
+                    if (tile > 1 || !path.Contains(v / 20))
+                    {
+                        Assert.Equal(start[tile][v], rolled[tile][v]);
+                    }
+                }
+            }
+        }
+
+        private static float Spread(IEnumerable<float> heights)
+        {
+            return heights.Max() - heights.Min();
+        }
+
         /// <summary>The mine's exercise, in a start whose deformables' service is the deformable meshes'.</summary>
-        private static Host.Player LoadMine()
+        private static Host.Player LoadMine(string exercise = "MinePractice")
         {
             var meshes = new List<TellaDor.Configuration.Param> { new TellaDor.Configuration.Param(EnvironmentInstaller.DeformableMeshesKey, "1") };
-            return BehindTheChecks.LoadExercise("MinePractice", TellaDor.SimulatorModes.Mode.Simulation, c => c.Bind<List<TellaDor.Configuration.Param>>().WithId("overrideParams").FromInstance(meshes));
+            return BehindTheChecks.LoadExercise(exercise, TellaDor.SimulatorModes.Mode.Simulation, c => c.Bind<List<TellaDor.Configuration.Param>>().WithId("overrideParams").FromInstance(meshes));
         }
 
         private static void Tap(KeyCode key)

@@ -127,6 +127,8 @@ namespace TellaDor.Services
                 gameObject.AddComponent<MeshRenderer>();
             }
             _highResMeshFilter.sharedMesh = _mesh;
+            // The filter's own copy, so that what reads and draws it through MeshFilter.mesh (VehicleSteamroller) sees the tile
+            _mesh = _highResMeshFilter.mesh;
 
             MeshCollider meshCollider = GetComponent<MeshCollider>();
             if (meshCollider == null)
