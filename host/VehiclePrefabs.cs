@@ -78,7 +78,7 @@ namespace Host
             truck.Vpp.maxSteerAngle = 40f;
             Set(truck.Root.GetComponent<MotorVehicle>(), "fifthWheel", truck.Root.AddComponent<FifthWheel>());
             truck.Pieces.behindJointPrefab = Piece(Joint("ActrosFifthWheel", JointDescriptor.Position.Behind, new Vector3(0f, 1.2f, -1.0f)));
-            truck.Pieces.lightsPrefab = Piece(Lights("ActrosLights"));
+            truck.Pieces.lightsPrefab = Piece(MotorLights("ActrosLights"));
 
             var trailerPhysics = Physics("SemiTrailerPhysics", 7000f, new Vector3(2.5f, 4.0f, 13.6f), 0.5f, -3.5f, -4.8f, -6.1f);
             trailerPhysics.GetComponent<VPVehicleController>().brakes.rollingResistance = 0.007f;
@@ -101,7 +101,7 @@ namespace Host
             EngineSettings(car.Vpp, idleRpm: 800f, maxRpm: 6200f, torque: 250f, inertia: 0.2f, idleFuelRate: 0.15f);
             Gears(car.Vpp, 3.9f, new[] { 3.4f }, 3.6f, 2.1f, 1.4f, 1.05f, 0.85f, 0.7f);
             Brakes(car.Vpp, 1500f, 1500f, 0.012f);
-            car.Pieces.lightsPrefab = Piece(Lights("LeonLights"));
+            car.Pieces.lightsPrefab = Piece(MotorLights("LeonLights"));
             // The perception's consciousness, where the stops and traffic lights of its lane are perceived.
             car.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
         }
@@ -419,7 +419,7 @@ namespace Host
             descriptor.snowplowContainer.RotateRightBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "RightBladeModel", new Vector3(0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f, Invert = true });
 
             // Its beacons on the cab roof, turned by the model's animator, and its rear emergency lights.
-            truck.Pieces.lightsPrefab = Piece(Lights("TgsSnowPlowLights", 2));
+            truck.Pieces.lightsPrefab = Piece(MotorLights("TgsSnowPlowLights", 2));
             var beacons = truck.Model.AddComponent<SelectionRotatingLightContainerDescriptor>();
             beacons.selectionRotatingLightContainers.Add(Child(truck.Model, "LeftBeacon", new Vector3(-0.8f, 3.4f, 2.6f)));
             beacons.selectionRotatingLightContainers.Add(Child(truck.Model, "RightBeacon", new Vector3(0.8f, 3.4f, 2.6f)));
@@ -805,6 +805,17 @@ namespace Host
             return lights;
         }
 
+        /// <summary>The light set of a motor vehicle: spawned on the network beside its model, whose copy on the
+        /// instructor's station it joins and lights as the trainee's (VehicleLightsSync).</summary>
+        private static GameObject MotorLights(string name, int beacons = 0)
+        {
+            var lights = Lights(name, beacons);
+            lights.AddComponent<UnityEngine.Networking.NetworkIdentity>();
+            NetSyncs(lights, typeof(VehicleLightsSync));
+            Resources.Load<GameObject>("NetworkManager").GetComponent<UnityEngine.Networking.NetworkManager>().spawnPrefabs.Add(lights);
+            return lights;
+        }
+
         /// <summary>A diesel fuel tank of the given capacity, full.</summary>
         private static GameObject FuelTank(string name, float capacity)
         {
@@ -863,10 +874,12 @@ namespace Host
             windshield.AddComponent<WindshieldManager>();
             var cameraPivot = new GameObject(name + "CameraPivot");
             cameraPivot.AddComponent<CameraPivotDescritor>();
-            // The model is spawned on the network, where the instructor's station sees it move.
+            // The model is spawned on the network, where the instructor's station sees it move; its syncs copy its
+            // glass and optional objects to the instructor's copy.
             model.AddComponent<UnityEngine.Networking.NetworkIdentity>();
             model.AddComponent<UnityEngine.Networking.NetworkTransform>();
             Resources.Load<GameObject>("NetworkManager").GetComponent<UnityEngine.Networking.NetworkManager>().spawnPrefabs.Add(model);
+            NetSyncs(model, typeof(VehicleGlassSync), typeof(VehicleOptionalSync));
 
             return new MotorVehiclePieceCollection
             {
@@ -899,6 +912,23 @@ namespace Host
                 name = name,
                 externalCameraPivotsPrefab = Piece(new GameObject(name + "ExternalCameraPivots"))
             };
+        }
+
+        /// <summary>Adds to a networked piece each sync (NetAuthorityBehaviour) whose own check finds what it syncs there.</summary>
+        private static void NetSyncs(GameObject piece, params Type[] syncs)
+        {
+            foreach (var type in syncs)
+            {
+                var sync = piece.AddComponent(type);
+                if ((bool)type.GetMethod("ShouldAddBehaviour", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sync, null))
+                {
+                    type.GetMethod("AddBehaviourToGameObject", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(sync, null);
+                }
+                else
+                {
+                    UnityEngine.Object.DestroyImmediate(sync);
+                }
+            }
         }
 
         private static VehiclePiece Piece(GameObject prefab)

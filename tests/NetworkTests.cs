@@ -154,6 +154,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsCopyOfTheTraineesVehicleLightsItsDippedBeamsWhenTheTraineeSwitchesThemOn()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            var dipped = simulator.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Transform.GetComponentInChildren<VehicleLightsDescriptor>().BeamLights[0];
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(RemoteLights)) != null), "no lights");
+            Assert.Equal("ActrosModel(Clone): dipped off, _Dips 0", instructor.Call<string>(nameof(RemoteLights)));
+
+            UnityEngine.Input.SetKey(KeyCode.Alpha7, true);
+            Assert.True(RunUntil(instructor, () => dipped.enabled));
+            UnityEngine.Input.SetKey(KeyCode.Alpha7, false);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(RemoteLights)) == "ActrosModel(Clone): dipped on, _Dips 1"), instructor.Call<string>(nameof(RemoteLights)));
+        }
+
+        [Fact]
         public void AnInstructorWithAWhiteListListsTheSimulatorsOfItsList()
         {
             int port = FreePort();
@@ -429,6 +446,21 @@ namespace Program.Tests
         {
             var position = instructor.Container.Resolve<VehicleDynamics.IVehicleService>().RemoteMotorVehicle.Position;
             return new[] { position.x, position.y, position.z };
+        }
+
+        /// <summary>The trainee's light set as the instructor's station shows it: the model it joined, its dipped beam
+        /// and the model's dipped beams' shader value; null until the lights have joined a model.</summary>
+        private static string RemoteLights(Player instructor)
+        {
+            var lights = UnityEngine.Object.FindObjectsOfType<VehicleLightsSync>().FirstOrDefault(sync => sync.transform.parent != null);
+            if (lights == null)
+            {
+                return null;
+            }
+
+            var block = new MaterialPropertyBlock();
+            lights.transform.parent.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.GetPropertyBlock(block);
+            return lights.transform.parent.name + ": dipped " + (lights.descriptor.BeamLights[0].enabled ? "on" : "off") + ", _Dips " + block.GetFloat("_Dips");
         }
 
         private static Vector3 ToVector(float[] xyz) => new Vector3(xyz[0], xyz[1], xyz[2]);

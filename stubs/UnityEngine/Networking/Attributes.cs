@@ -1,6 +1,6 @@
 // Stand-in for UNET's method attributes: [Command] (a client call run on the server) and [ClientRpc] (a server
-// call run on the clients). Unity's weaver turns such calls into messages; here, the process being the host,
-// they are plain method calls.
+// call run on the clients). Unity's weaver turns such calls into messages; here a command is a plain call (the
+// server is the host) and weaver/ makes a [ClientRpc] send itself to the clients of other processes.
 using System;
 
 namespace UnityEngine.Networking

@@ -2,7 +2,7 @@
 // registered spawnable prefabs (by asset id) and the networked objects known to this process. A client of a server
 // in another process builds the objects that server spawns: a registered prefab's copy (ObjectSpawn) or the scene's
 // own object with that scene id (ObjectSpawnScene), moves them where their NetworkTransform says (UpdateVars), and
-// destroys them when told (ObjectDestroy).
+// destroys them when told (ObjectDestroy), and runs the [ClientRpc] calls made on them (Rpc).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -152,6 +152,7 @@ namespace UnityEngine.Networking
             client.RegisterHandler(MsgType.ObjectSpawnScene, OnObjectSpawnScene);
             client.RegisterHandler(MsgType.ObjectDestroy, OnObjectDestroy);
             client.RegisterHandler(MsgType.UpdateVars, OnUpdateVars);
+            client.RegisterHandler(MsgType.Rpc, OnRpc);
         }
 
         static void OnObjectSpawn(NetworkMessage netMsg)
@@ -197,6 +198,16 @@ namespace UnityEngine.Networking
             {
                 identity.transform.position = msg.position;
                 identity.transform.rotation = msg.rotation;
+            }
+        }
+
+        /// <summary>A [ClientRpc] call that the server made on one of its networked objects.</summary>
+        static void OnRpc(NetworkMessage netMsg)
+        {
+            var msg = netMsg.ReadMessage<RpcMessage>();
+            if (remoteObjects.TryGetValue(msg.netId, out var identity) && identity != null)
+            {
+                identity.GetComponents<NetworkBehaviour>()[msg.behaviourIndex].InvokeRpc(msg.rpcName, msg.payload);
             }
         }
 

@@ -35,6 +35,10 @@ namespace UnityEngine.Networking
             foreach (var field in Fields(target.GetType())) field.SetValue(target, Read(reader, field.FieldType));
         }
 
+        internal static void WriteValue(NetworkWriter writer, Type type, object value) => Write(writer, type, value);
+
+        internal static object ReadValue(NetworkReader reader, Type type) => Read(reader, type);
+
         static void Write(NetworkWriter w, Type type, object value)
         {
             if (type.IsEnum)
