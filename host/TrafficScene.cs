@@ -152,6 +152,13 @@ namespace Host
                 root.AddComponent<MultiTag>().AddTag(Tags.Emergency);
             }
 
+            // Each car's model is spawned on the network, where the instructor's station sees it drive and builds its
+            // graphics with the dust that the simulator's car raises.
+            model.AddComponent<NetworkIdentity>();
+            model.AddComponent<NetworkTransform>();
+            VehiclePrefabs.NetSyncs(model, typeof(TellaDor.Services.Replay.JALTALORTrafficVehicleGraphicsSync));
+            Resources.Load<GameObject>("NetworkManager").GetComponent<NetworkManager>().spawnPrefabs.Add(model);
+
             var collection = new TrafficVehiclePieceCollection();
             Set(collection, "_id", id);
             Set(collection, "_rootPrefab", Piece(root));

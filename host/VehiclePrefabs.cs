@@ -915,7 +915,7 @@ namespace Host
         }
 
         /// <summary>Adds to a networked piece each sync (NetAuthorityBehaviour) whose own check finds what it syncs there.</summary>
-        private static void NetSyncs(GameObject piece, params Type[] syncs)
+        internal static void NetSyncs(GameObject piece, params Type[] syncs)
         {
             foreach (var type in syncs)
             {

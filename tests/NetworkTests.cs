@@ -171,6 +171,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorBuildsTheSimulatorsTrafficCarsAndRaisesTheDustThatACarRaises()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            var cars = UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Replay.JALTALORTrafficVehicleGraphicsSync>().Where(car => car.isServer).ToList();
+            Assert.NotEmpty(cars);
+            Assert.True(RunUntil(instructor, () => cars.All(car => instructor.Call<string>(nameof(TrafficCarCopy), car.netId.Value) == "dust off")));
+
+            // On gravel, by a sunny day, a car that drives raises its dust (TrafficParticleEmmiter).
+            var dust = cars[0]._descriptor.DustParticleClone.emission;
+            dust.enabled = true;
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(TrafficCarCopy), cars[0].netId.Value) == "dust on"));
+            Assert.Equal("dust off", instructor.Call<string>(nameof(TrafficCarCopy), cars[1].netId.Value));
+        }
+
+        [Fact]
         public void AnInstructorWithAWhiteListListsTheSimulatorsOfItsList()
         {
             int port = FreePort();
@@ -461,6 +479,19 @@ namespace Program.Tests
             var block = new MaterialPropertyBlock();
             lights.transform.parent.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.GetPropertyBlock(block);
             return lights.transform.parent.name + ": dipped " + (lights.descriptor.BeamLights[0].enabled ? "on" : "off") + ", _Dips " + block.GetFloat("_Dips");
+        }
+
+        /// <summary>The instructor's copy of a traffic car of the simulator: whether its graphics are built and its dust on.</summary>
+        private static string TrafficCarCopy(Player instructor, uint netId)
+        {
+            var copy = ClientScene.FindLocalObject(new NetworkInstanceId(netId));
+            var graphics = copy == null ? null : copy.GetComponent<SMKTrafficVehicleGraphicsDescriptor>();
+            if (graphics == null || graphics.DustParticleClone == null)
+            {
+                return null;
+            }
+
+            return graphics.DustParticleClone.isEmitting && graphics.DustParticleClone.gameObject.activeInHierarchy ? "dust on" : "dust off";
         }
 
         private static Vector3 ToVector(float[] xyz) => new Vector3(xyz[0], xyz[1], xyz[2]);

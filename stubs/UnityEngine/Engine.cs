@@ -125,6 +125,12 @@ namespace UnityEngine.StandIn
                 if (b.go.activeInHierarchy && !awoken.Contains(b)) Awake(b);
             }
 
+            // A particle system set to play on awake plays when its object comes alive in the scene.
+            foreach (var particles in root.GetComponentsInChildren<ParticleSystem>(true))
+            {
+                if (particles.playOnAwake && particles.go.activeInHierarchy && !root.dormant) particles.Play();
+            }
+
             foreach (var b in all)
             {
                 bool now = b.isActiveAndEnabled;
