@@ -108,11 +108,13 @@ namespace Host
             Screen<HSCR_Empty>("InstructorMenuScreen", typeof(HDES_SimulatorSessions));
             Screen<HSCR_Empty>("ReplayScreen", typeof(HDES_Replay_GeneralPanel), typeof(HDES_Replay));
 
-            var inGame = Screen<HSCR_Empty>("InGameHUD", typeof(HDES_IG_Timer), typeof(HDES_IG_MessagePanel), typeof(HDES_IG_WeatherAndTime), typeof(HDES_IG_InfractionsBar));
+            var inGame = Screen<HSCR_Empty>("InGameHUD", typeof(HDES_IG_Timer), typeof(HDES_IG_MessagePanel), typeof(HDES_IG_WeatherAndTime), typeof(HDES_IG_InfractionsBar), typeof(HDES_IG_MinimapPanel));
             var messages = inGame.GetComponentInChildren<HDES_IG_MessagePanel>(true);
             UnityEngine.Object.DestroyImmediate(messages.messagePanelPrefab);
             messages.messagePanelPrefab = Prefab("IGMessagePanel");
             Fill(messages.messagePanelPrefab, typeof(HDES_IG_MessagePanelPrefab), 0);
+            // The minimap: its root panel, where the icons go, is a square map of 200 x 200.
+            inGame.GetComponentInChildren<HDES_IG_MinimapPanel>(true).RootPanel.GetComponent<RectTransform>().sizeDelta = new Vector2(200f, 200f);
             if (Player.RunsTrainingManagerExercise)
             {
                 // A Training Manager exercise's goals (the goals panel reads its scene service, which only such a run has).

@@ -84,18 +84,14 @@ namespace Program.Tests
         public void TheMinimapShowsTheVehicleWhereItIsAndThePointsOfInterest()
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");
-            // The HUD's minimap panel, as the in-game screen shows it: its canvas is 200 x 200.
-            var panel = new GameObject("MinimapPanel");
-            var descriptor = panel.AddComponent<HDES_IG_MinimapPanel>();
-            descriptor.miniMapCanvas = new GameObject("MinimapCanvas").AddComponent<Canvas>();
-            var canvas = descriptor.miniMapCanvas.gameObject.AddComponent<RectTransform>();
-            canvas.sizeDelta = new Vector2(200f, 200f);
-            player.Container.InstantiateComponent<HCOM_IG_MinimapPanel>(panel).InitializeComponent(null, descriptor);
-
+            BehindTheChecks.RunTo(player, Host.SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var map = Object.FindObjectOfType<HDES_IG_MinimapPanel>().RootPanel.transform;
+            Assert.NotNull(map.GetComponentInParent<HSCR_Empty>());
             player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
             Engine.Run(10);
 
-            var icons = canvas.GetComponentsInChildren<Image>().Select(i => i.GetComponent<RectTransform>()).ToList();
+            var icons = map.GetComponentsInChildren<Image>().Select(i => i.GetComponent<RectTransform>()).ToList();
             Assert.Equal(2, icons.Count);
             Assert.Contains(icons, i => (i.anchoredPosition - new Vector2(20f, 20f)).magnitude < 0.1f);
             var truck = player.Container.Resolve<IVehicleService>().MainVehicle.Transform;

@@ -11,7 +11,8 @@ namespace TellaDor.Services
     /// The minimap of the exercise: a camera high over the scenery looking down (LogicMinimap, north up, seeing the
     /// scenery's radius), an icon that follows the trainee's vehicle and turns with it, and a fixed icon for each point
     /// of interest of the scenery (PointOfInterestDescriptor). The icons (MinimapItem, from itemPrefab) are drawn on the
-    /// canvas of the HUD's minimap panel once it gives its configuration (SetMinimapConfig).
+    /// root panel of the HUD's minimap panel (the map's UI root, whose size they read) once it gives its configuration
+    /// (SetMinimapConfig).
     /// </summary>
     public class MiniMapService : MonoService, IMiniMapService
     {
@@ -87,11 +88,11 @@ namespace TellaDor.Services
         }
 
         /// <summary>
-        /// The HUD's minimap panel: its canvas is where the icons are drawn.
+        /// The HUD's minimap panel: its root panel is where the icons are drawn.
         /// </summary>
         public void SetMinimapConfig(IHComponentDescriptor descriptor)
         {
-            _uiRoot = ((HDES_IG_MinimapPanel)descriptor).miniMapCanvas.GetComponent<RectTransform>();
+            _uiRoot = ((HDES_IG_MinimapPanel)descriptor).RootPanel.GetComponent<RectTransform>();
             DrawItems();
         }
 
