@@ -247,6 +247,7 @@ namespace Host
             Bundle(manifest, "testland", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Testland.unity" }, "props");
             Bundle(manifest, "quarry", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Quarry.unity" }, "props");
             Bundle(manifest, "mine", Assets("Assets/Scenes"), new[] { "Assets/Scenes/Mine.unity" });
+            Bundle(manifest, "excavatorrigs", Assets("Assets/Scenes"), new[] { "Assets/Scenes/ExcavatorRigs.unity" });
             AssetBundle.Register(Path.Combine(Application.streamingAssetsPath, "StreamingAssets"), Assets(string.Empty, manifest));
         }
 
@@ -312,6 +313,9 @@ namespace Host
                     break;
                 case "Mine":
                     Mine();
+                    break;
+                case "ExcavatorRigs":
+                    ExcavatorRigs();
                     break;
             }
         }

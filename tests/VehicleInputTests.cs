@@ -6,6 +6,7 @@ using UnityEngine;
 using VehicleDynamics;
 using VehicleDynamics.Breakdown;
 using VehiclePhysics;
+using VehiclePhysics.Specialized;
 using Xunit;
 using Engine = UnityEngine.StandIn.Engine;
 
@@ -298,6 +299,57 @@ namespace Program.Tests
 
             Assert.Equal(new[] { "SteeringWheel" }, pieces.Where(piece => piece.gameObject.activeSelf).Select(piece => piece.name));
             Assert.Equal(2, pieces.Length);
+        }
+
+        [Fact]
+        public void TheTestScenesVppRigsFollowTheirKeyboardTestControlsAndStopWhenTheKeysAreReleased()
+        {
+            BehindTheChecks.LoadExercise("ExcavatorRigsTest", TellaDor.SimulatorModes.Mode.TestScene);
+            var excavator = GameObject.Find("VPPExcavator").GetComponent<ExcavatorControl>();
+            var stabilizers = excavator.GetComponent<StabilizersControl>();
+            var loader = GameObject.Find("VPPExcavatorLoader").GetComponent<ExcavatorLoaderControl>();
+
+            // Swing left, boom up, stick and bucket down, the left stabilizer down; then with Ctrl the other way round.
+            var keys = new[] { KeyCode.Comma, KeyCode.PageDown, KeyCode.Home, KeyCode.Insert, KeyCode.Keypad2 };
+            Array.ForEach(keys, key => Input.SetKey(key, true));
+            Engine.Run(30);
+            Assert.Equal(new[] { 0f, -1f, 1f, -1f, -1f }, new[] { excavator.sideshiftInput, excavator.swingInput, excavator.boomInput, excavator.stickInput, excavator.bucketInput });
+            Assert.Equal(new[] { -1f, 1f, -1f, -1f, 0f }, new[] { loader.swingInput, loader.boomInput, loader.armInput, loader.rearBucketInput, loader.frontBucketInput });
+            Assert.Equal(new[] { 1f, 0f }, new[] { stabilizers.leftInput, stabilizers.rightInput });
+            Assert.True(excavator.swingPosition < 0f && excavator.boomPosition > 0.5f && excavator.stickPosition < 0.5f && stabilizers.leftPosition > 0f);
+            Array.ForEach(keys, key => Input.SetKey(key, false));
+            keys = new[] { KeyCode.LeftControl, KeyCode.Period, KeyCode.Delete, KeyCode.Keypad3 };
+            Array.ForEach(keys, key => Input.SetKey(key, true));
+            Engine.Run(30);
+            Assert.Equal(new[] { 1f, 0f, 0f, 0f, 1f }, new[] { excavator.sideshiftInput, excavator.swingInput, excavator.boomInput, excavator.stickInput, excavator.bucketInput });
+            Assert.Equal(new[] { 1f, 0f, 0f, 0f, 1f }, new[] { loader.swingInput, loader.boomInput, loader.armInput, loader.rearBucketInput, loader.frontBucketInput });
+            Assert.Equal(new[] { 0f, 1f }, new[] { stabilizers.leftInput, stabilizers.rightInput });
+            Array.ForEach(keys, key => Input.SetKey(key, false));
+            Engine.Run(2);
+
+            // Released, nothing moves; the joints hold the poses of the controls' positions.
+            var positions = new[] { excavator.sideshiftPosition, excavator.swingPosition, excavator.boomPosition, excavator.stickPosition, excavator.bucketPosition,
+                loader.swingPosition, loader.boomPosition, loader.armPosition, loader.rearBucketPosition, loader.frontBucketPosition, stabilizers.leftPosition, stabilizers.rightPosition };
+            Engine.Run(10);
+            Assert.Equal(positions, new[] { excavator.sideshiftPosition, excavator.swingPosition, excavator.boomPosition, excavator.stickPosition, excavator.bucketPosition,
+                loader.swingPosition, loader.boomPosition, loader.armPosition, loader.rearBucketPosition, loader.frontBucketPosition, stabilizers.leftPosition, stabilizers.rightPosition });
+            Assert.True(excavator.sideshiftPosition > 0.5f && loader.rearBucketPosition < 0.5f && loader.frontBucketPosition > 0f && stabilizers.rightPosition > 0f);
+            Assert.Equal(Mathf.Lerp(-0.5f, 0.5f, excavator.sideshiftPosition), excavator.sideshiftJoint.transform.localPosition.x, 4);
+            Assert.Equal(0.5f + Mathf.Lerp(0f, 0.5f, stabilizers.leftPosition), stabilizers.leftStabilizer.joint.transform.localPosition.y, 4);
+            Pose(excavator.swingJoint, Vector3.up, 360f * excavator.swingPosition);
+            Pose(excavator.boomJoint, Vector3.right, 100f * excavator.boomPosition);
+            Pose(excavator.stickJoint, Vector3.right, 100f * excavator.stickPosition);
+            Pose(excavator.bucketJoint, Vector3.right, 150f * excavator.bucketPosition);
+            Pose(loader.swingJoint, Vector3.up, 360f * loader.swingPosition);
+            Pose(loader.boomJoint, Vector3.right, 100f * loader.boomPosition);
+            Pose(loader.armJoint, Vector3.right, 100f * loader.armPosition);
+            Pose(loader.rearBucketJoint, Vector3.right, 150f * loader.rearBucketPosition);
+            Pose(loader.frontBucketJoint, Vector3.right, 60f * loader.frontBucketPosition);
+        }
+
+        private static void Pose(VPVehicleJoint joint, Vector3 axis, float angle)
+        {
+            Assert.True(Quaternion.Angle(Quaternion.AngleAxis(angle, axis), joint.transform.localRotation) < 0.01f, joint.name + " is not at " + angle);
         }
 
         private Host.Player Load(string exercise)
