@@ -33,6 +33,7 @@ namespace Host
                 emitter.transform.localPosition = position;
                 var descriptor = emitter.AddComponent<MiningParticleDescriptor>();
                 descriptor.ParticleEmmiter = emitter.AddComponent<ParticleSystem>();
+                descriptor.ParticleEmmiter.playOnAwake = false;
                 descriptor.ParticleEmmiterType = type;
                 emitter.AddComponent<ParticleSystemEnvironmentConfiguration>();
             }

@@ -980,6 +980,7 @@ namespace Host
             SpawnPoint(scene.name, 1, new Vector3(0f, 0f, 0f), 0f);
             SpawnPoint(scene.name, 2, new Vector3(200f, 0f, 50f), 90f);
             SpawnPoint(scene.name, 3, new Vector3(-200f, 0f, 0f), 0f);
+            SpawnPoint(scene.name, 4, new Vector3(-260f, 0f, 0f), 0f);
 
             // A course cone ahead of spawn point 2.
             var cone = new GameObject(scene.name + "Cone");

@@ -323,8 +323,8 @@ namespace Host
         /// <summary>
         /// The road scenery: a kilometre of asphalt around the spawn points (its slab under the ground line that the
         /// vehicles ride on, so that a ramp or a blade lowered to the ground does not count it as an obstacle), the sky,
-        /// the vegetation, a workshop marked on the minimap, a line of cones beside the road, and an escape lane out of the
-        /// shed of spawn point 3.
+        /// the vegetation, a workshop marked on the minimap, a line of cones beside the road, and an escape lane ahead of
+        /// spawn point 4.
         /// </summary>
         private static void Testland()
         {
@@ -343,7 +343,7 @@ namespace Host
                 UnityEngine.Object.Instantiate(LoadedProp("ConeAGX_PF"), new Vector3(-12f, 0f, 20f + 5f * i), Quaternion.identity);
             }
 
-            SceneryFeatures.EscapeLane("TestlandEscapeLane", new Vector3(-200f, 0f, 45f), new Vector3(8f, 0.6f, 50f));
+            SceneryFeatures.EscapeLane("TestlandEscapeLane", new Vector3(-260f, 0f, 45f), new Vector3(8f, 0.6f, 50f));
         }
 
         /// <summary>

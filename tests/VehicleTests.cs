@@ -234,8 +234,8 @@ namespace Program.Tests
             Assert.Equal(1, cones);
             Assert.False(braking);
 
-            // Out of the shed of spawn point 3 onto the escape lane, 40 m ahead.
-            spawner.RequestSpawnAt(3);
+            // From spawn point 4 onto the escape lane, 40 m ahead.
+            spawner.RequestSpawnAt(4);
             Engine.Run(2);
             MoveOffInFirstGear(dynamics, 1f);
             Engine.Run(20);
