@@ -392,7 +392,8 @@ namespace Host
 
         /// <summary>
         /// The sand pile (a 32 m square terrain from the scenery's origin, 8 m high at most, a mound 4 m high in its
-        /// middle), the mouth of a hole into it at its north side, and its Manager.
+        /// middle), the mouth of a hole into it at its north side, and its Manager, with the renderer that draws the
+        /// simulator's sand particles on an instructor's station.
         /// </summary>
         private static void DeformableTerrains()
         {
@@ -403,6 +404,9 @@ namespace Host
             emitter.numParticles = 2000;
             emitter.EmitterMaterial = ScriptableObject.CreateInstance<Obi.ObiEmitterMaterial>();
             manager.AddComponent<Manager>();
+            var grains = manager.AddComponent<ParticleDataRenderer>();
+            grains.particleMesh = new Mesh { name = "SandGrain" };
+            grains.particleMaterial = new Material(Shader.Find("Standard")) { name = "Sand" };
             manager.SetActive(true);
 
             var pile = new GameObject("SandPile");

@@ -364,9 +364,43 @@ namespace Program.Tests
             }
         }
 
-        private static Player StartSimulator(int port)
+        [Fact]
+        public void TheInstructorsQuarryTakesTheHeightsThatTheTraineesExcavatorDigsInTheSandPileBeforeAndAfterItJoins()
         {
-            var simulator = BehindTheChecks.LoadExercise(null, Mode.Simulation, Overrides(port));
+            int port = FreePort();
+            var simulator = StartSimulator(port, "QuarryExcavatorPractice");
+            simulator.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(4);
+            var heights = SandPileHeights(null);
+            int Dug() => SandPileHeights(null).Zip(heights, (now, before) => Math.Abs(now - before) > 0.001f).Count(dug => dug);
+
+            // The sticks blocked to start the engine, then free; the boom lifts the shovel through the pile.
+            using (new KeyboardLines(new StringReader("press K\nwait 2\nrelease K\nwait 2\npress KeypadPeriod\nwait 2\nrelease KeypadPeriod\nwait 2\n" +
+                "press Return\nwait 3\nrelease Return\nwait 2\npress KeypadPeriod\nwait 2\nrelease KeypadPeriod\nwait 2\npress Keypad2\nwait 64\nrelease Keypad2\n")))
+            {
+                Engine.Run(90);
+            }
+
+            int dug = Dug();
+            Assert.True(dug > 0);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            Assert.True(RunUntil(instructor, () => ShowsTheSimulatorsHeights(instructor)));
+
+            // The boom comes down: the sand in the shovel falls back onto the pile.
+            using (new KeyboardLines(new StringReader("press Keypad8\nwait 40\nrelease Keypad8\n")))
+            {
+                Assert.True(RunUntil(instructor, () => Dug() > dug));
+                Assert.True(RunUntil(instructor, () => ShowsTheSimulatorsHeights(instructor)));
+            }
+        }
+
+        /// <summary>Whether the instructor's sand pile has the simulator's heights (they go on the network to the thousandth of its height).</summary>
+        private static bool ShowsTheSimulatorsHeights(Station instructor) =>
+            instructor.Call<float[]>(nameof(SandPileHeights)) is float[] shown && shown.Zip(SandPileHeights(null), (copy, dug) => Math.Abs(copy - dug) <= 0.001f).All(same => same);
+
+        private static Player StartSimulator(int port, string exerciseId = null)
+        {
+            var simulator = BehindTheChecks.LoadExercise(exerciseId, Mode.Simulation, Overrides(port));
             BehindTheChecks.RunTo(simulator, SimulatorFsm.Exercise);
             return simulator;
         }
@@ -617,6 +651,18 @@ namespace Program.Tests
         }
 
         private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();
+
+        /// <summary>The normalized heights of the quarry's sand pile, sample by sample; null until it is initialized.</summary>
+        private static float[] SandPileHeights(Player station)
+        {
+            var pile = UnityEngine.Object.FindObjectOfType<TellaDor.Services.DeformableTerrains.DeformableTerrain>();
+            if (pile == null || !pile.IsInitialized)
+            {
+                return null;
+            }
+
+            return Enumerable.Range(0, pile.NumSamplesX * pile.NumSamplesZ).Select(i => pile.GetHeight(i % pile.NumSamplesX, i / pile.NumSamplesX)).ToArray();
+        }
 
         private static string ExerciseId(Player instructor) =>
             instructor.Container.Resolve<IExerciseConfigurationPlugin>().ExerciseConfiguration.ExerciseTemplate.Id;

@@ -267,7 +267,7 @@ namespace TellaDor.Services.DeformableTerrains
             if (resultados != null)
             {
                 deformableMeshesStatusMessage.Data = resultados;
-                netService.ClientSendMessageToServer((NetMessageType)NetworkTypes.Server.DEFORMABLEMESH_INITIALSTATUS, deformableMeshesStatusMessage);
+                netService.ServerSendMessageToClient(netmsg.conn, NetMessageType.DEFORMABLEMESH_INITIALSTATUS, deformableMeshesStatusMessage);
             }
             yield return new WaitForSeconds(0.5f);
             InitialStatusSent();
