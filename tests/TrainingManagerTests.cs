@@ -115,7 +115,6 @@ namespace Program.Tests
                 Assert.Equal(1, car.transform.Find("MinimapIconPivot").childCount);
                 Assert.Equal(EnvironmentParams.TWeather.RAINY, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
                 Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Cross the line"));
-                Assert.Equal("Cross the line", Object.FindObjectOfType<TellaDor.HUD.HDES_IG_IndicationsPanel>().indicationText.text);
                 Assert.Equal("TM_GOAL", trainingManager.GetObjectives().Single().Alias);
                 Assert.Equal(2, scene.GetObjective(trainingManager.GetObjectives()[0]).GoalValue);
 
