@@ -57,6 +57,7 @@ namespace Host
             (KeyCode.D, RewiredActions.Vehicle_Wheel, Pole.Positive), (KeyCode.D, RewiredActions.Motorcycle_Lean, Pole.Positive),
             (KeyCode.D, RewiredActions.Machinery_SidewaysTrack, Pole.Positive),
             (KeyCode.LeftShift, RewiredActions.Vehicle_Clutch, Pole.Positive), (KeyCode.LeftShift, RewiredActions.LogSim_InchingPedal, Pole.Positive),
+            (KeyCode.LeftShift, RewiredActions.Machinery_Decelerator, Pole.Positive),
             (KeyCode.Space, RewiredActions.Vehicle_Handbrake, Pole.Positive), (KeyCode.RightShift, RewiredActions.Vehicle_DeadMan, Pole.Positive),
             (KeyCode.K, RewiredActions.Vehicle_Key1, Pole.Positive), (KeyCode.Return, RewiredActions.Vehicle_Key2, Pole.Positive),
             (KeyCode.B, RewiredActions.Vehicle_Belt, Pole.Positive), (KeyCode.H, RewiredActions.Vehicle_Horn, Pole.Positive),

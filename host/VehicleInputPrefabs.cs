@@ -128,15 +128,17 @@ namespace Host
             Breakdowns(input.breakdownInput);
         }
 
-        /// <summary>The dozer: the key, the tracks (one joystick), the throttle, the blade and the ripper.</summary>
+        /// <summary>The dozer: the key, the tracks (one joystick), the blade and the ripper, and its own module: the hand
+        /// accelerator (its idle control), the decelerator, the brakes and the gears.</summary>
         private static void Dozer(MotorVehiclePieceCollection pieces)
         {
-            var input = pieces.rootPrefab.prefab.AddComponent<MachineryInput>();
+            var root = pieces.rootPrefab.prefab;
+            var input = root.AddComponent<MachineryInput>();
             On(input.ignitionInput);
             SingleJoystick(On(input.tracksInput));
-            On(input.twoThrottleModesInput);
             On(input.machineryBladeInput);
             On(input.ripperInput);
+            Set(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[] { On(new BulldozerInput()) });
         }
 
         /// <summary>The mining hauler: the road controls without aids or clutch, its own brakes, the dump body, the

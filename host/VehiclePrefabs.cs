@@ -321,8 +321,8 @@ namespace Host
             collection.UserVehicles.Add(UserCollection(id, "EX5500"));
         }
 
-        /// <summary>CAT_D6: a tracked bulldozer with its front blade and back ripper; its engine has no engine model
-        /// of its own (it follows the ignition) and its tank burns by the ignition state.</summary>
+        /// <summary>CAT_D6: a tracked bulldozer with its front blade and back ripper and its automatic gearbox; its engine
+        /// has no engine model of its own (it follows the ignition) and its tank burns by the ignition state.</summary>
         private static void Dozer(VehiclePiecesCollection collection, int id)
         {
             var physics = Physics<VPBulldozerController>("D6Physics", 21000f, new Vector3(3.3f, 3.2f, 5.5f), 0.5f, 1.4f, -1.4f);
@@ -338,6 +338,9 @@ namespace Host
             }
 
             var root = MachineRoot<TrackVehicle>("D6");
+            // The gearbox that BulldozerInput shifts: the component-based model's, on the controller's (VPPGetter finds it).
+            root.AddComponent<VPPGetter>();
+            Set(root.AddComponent<VehicleDynamics.ComponentBasedModel.Gearbox>(), "gearboxController", new GearboxController());
             Behaviours(root, root.GetComponent<VehicleInZoneVehicleBehaviour>(), root.AddComponent<VehiclePartsBehaviour>(),
                 root.AddComponent<MachineryBladeAnimatoinHandler>(), root.AddComponent<RipperAnimationHandler>(), root.AddComponent<TracksAnimationHandler>());
             var tank = new GameObject("D6FuelTank");

@@ -38,6 +38,13 @@ namespace VehicleDynamics
             Ripper ripper = Ripper.CreateIfRipper(this);
             AddInteriorComponent(typeof(IRipper), ripper);
 
+            if (VehicleBase is VehiclePhysics.Specialized.VPBulldozerController)
+            {
+                Bulldozer bulldozer = new Bulldozer();
+                bulldozer.SetVehiclePhysics(VehicleBase);
+                AddInteriorComponent(typeof(IBulldozer), bulldozer);
+            }
+
             Sensor.SensorController sc = GetComponentInChildren<Sensor.SensorController>(true);
             AddInteriorComponent(typeof(Sensor.ISensorController), sc);
             InjectVehicle(sc);
