@@ -261,7 +261,7 @@ namespace Host
         /// The machines' dashboards on the HUD, each with its descriptors on its root as the truck's, which the machine's
         /// HUD data names (its "_additionalIGPanel" in VehicleDatabase.json): the hauler's (EH5000: rpm bar, dump body,
         /// load, brakes, speed modes, lamps and gauges), the excavator's (EX5500), the pickup's (with its inclinometer), the
-        /// wheel loader's (with the weather and daytime icons) and the backhoe's.
+        /// wheel loader's (with the weather and daytime icons), the backhoe's and the dozer's (its fast and slow idle).
         /// </summary>
         private static void BuildMachineDashboards()
         {
@@ -274,6 +274,7 @@ namespace Host
             weather.DayTimeImages = Enum.GetNames(typeof(EnvironmentParams.TDaytime)).Select(Blank).ToArray();
             weather.WeatherImages = Enum.GetNames(typeof(EnvironmentParams.TWeather)).Select(Blank).ToArray();
             Dashboard("IGBackhoePanel", typeof(HDES_BHP_BeltHandbrakePreheating), typeof(HDES_BHP_Failures));
+            Dashboard("IGBulldozerPanel", typeof(HDES_BDZP_RabbitTurtleMode));
         }
 
         private static GameObject Dashboard(string name, params Type[] descriptors)

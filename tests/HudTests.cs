@@ -240,6 +240,42 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheDozersDashboardShowsItsFastIdleFromItsHandAcceleratorAndItsDeceleratorSlowsItsTracks()
+        {
+            var player = BehindTheChecks.LoadExercise("DozerPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var bus = player.Container.Resolve<IDataBusService>();
+            var idle = Object.FindObjectOfType<HDES_BDZP_RabbitTurtleMode>();
+            Assert.NotNull(idle.GetComponentInParent<HSCR_InGameScreen>());
+            Hold(KeyCode.K, 2);
+            Hold(KeyCode.Return, 150);
+
+            Input.SetKey(KeyCode.KeypadMultiply, true);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(120);
+            Assert.Equal(1f, bus.Read<float>(DataBusKey.IdleControl));
+            Assert.Equal(1f, idle.FastMode.color.a);
+            Assert.Equal(0f, idle.SlowMode.color.a);
+            var speed = bus.Read<float>(DataBusKey.Velocity);
+            Input.SetKey(KeyCode.LeftShift, true);
+            Engine.Run(120);
+            Assert.Equal(1f, bus.Read<float>(DataBusKey.Decelerator));
+            Assert.True(bus.Read<float>(DataBusKey.Velocity) < speed * 0.5f);
+
+            Input.SetKey(KeyCode.LeftShift, false);
+            Input.SetKey(KeyCode.W, false);
+            Input.SetKey(KeyCode.KeypadMultiply, false);
+            Input.SetKey(KeyCode.KeypadDivide, true);
+            var lowered = Engine.RunUntil(() => bus.Read<float>(DataBusKey.IdleControl) < 0.5f, 300);
+            Input.SetKey(KeyCode.KeypadDivide, false);
+            Engine.Run(2);
+            Assert.True(lowered);
+            Assert.Equal(1f, idle.SlowMode.color.a);
+            Assert.Equal(0f, idle.FastMode.color.a);
+        }
+
+        [Fact]
         public void TheWeatherAndDaytimeIconsOfTheInGameScreenAndOfTheWheelLoadersDashboardFollowTheEnvironment()
         {
             var player = BehindTheChecks.LoadExercise("WheelLoaderPractice");
