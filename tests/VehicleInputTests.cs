@@ -383,5 +383,27 @@ namespace Program.Tests
             Input.SetKey(key, false);
             Engine.Run(2);
         }
+
+        [Fact]
+        public void TheLoadButtonsSetTheSemiTrailersLoadAndItsPlaceOnTheBed()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var cargo = player.Container.Resolve<IVehicleService>().Trailers.Single().Dynamics.GetInteriorComponent<ICargo>();
+            var onGui = Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
+            Assert.Equal(0.5f, cargo.FillLevel());
+            // The on-screen (or instructor's) buttons: a weight, a step up and a step down, and the load moved to the front.
+            foreach (var (action, fill) in new[] { ("Weight75", 0.75f), ("IncreaseWeight", 1f), ("DecreaseWeight", 0.75f), ("Weight0", 0f) })
+            {
+                onGui.SetButtonValue(action, true);
+                Engine.Run(1);
+                onGui.SetButtonValue(action, false);
+                Engine.Run(1);
+                Assert.Equal(fill, cargo.FillLevel(), 3);
+            }
+
+            onGui.SetButtonValue("LoadLongitudinalFront", true);
+            Engine.Run(1);
+            Assert.Equal(VehicleDynamics.Cargo.LoadPosition.Superior, cargo.LongitudinalPosition);
+        }
     }
 }
