@@ -391,6 +391,7 @@ namespace Program.Tests
             var cargo = player.Container.Resolve<IVehicleService>().Trailers.Single().Dynamics.GetInteriorComponent<ICargo>();
             var onGui = Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
             Assert.Equal(0.5f, cargo.FillLevel());
+
             // The on-screen (or instructor's) buttons: a weight, a step up and a step down, and the load moved to the front.
             foreach (var (action, fill) in new[] { ("Weight75", 0.75f), ("IncreaseWeight", 1f), ("DecreaseWeight", 0.75f), ("Weight0", 0f) })
             {
