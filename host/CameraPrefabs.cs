@@ -57,6 +57,7 @@ namespace Host
                 foreach (var motor in vehicles.MotorVehicles)
                 {
                     DrivingPivot(motor);
+                    PIDrivingPivot(motor);
                     Mirrors(motor, canvas);
                     BlindSpotPoints(motor.perceptionPrefab.prefab, Size(motor));
                     ParkingPoints(motor.perceptionPrefab.prefab, Size(motor));
@@ -421,6 +422,26 @@ namespace Host
             Transform head = pivot.transform.childCount > 0 ? pivot.transform.GetChild(0) : Child(pivot, pivot.name + "Head", Vector3.zero);
             Vector3 size = Size(motor);
             head.localPosition = new Vector3(-size.x * 0.2f, size.y * 0.8f, size.z * 0.3f);
+            head.gameObject.AddComponent<Pivot>().Pivots.Add(new PivotTypeIsUsed(PIVOT_TYPE.DRIVING, true));
+        }
+
+        /// <summary>
+        /// The instructor's view of the driver (PICameraPivotDescritor): on the networked model, so that the instructor's
+        /// copy of the model carries it, its head where the driving pivot's head is.
+        /// </summary>
+        private static void PIDrivingPivot(MotorVehiclePieceCollection motor)
+        {
+            var driving = motor.cameraPivotPrefab.prefab == null ? null : motor.cameraPivotPrefab.prefab.GetComponentInChildren<Pivot>(true);
+            var model = motor.model3DPrefab.prefab;
+            if (driving == null || model.GetComponentInChildren<PICameraPivotDescritor>(true) != null)
+            {
+                return;
+            }
+
+            var pivot = Child(model, model.name + "PIDrivingCameraPivot", Vector3.zero).gameObject;
+            pivot.AddComponent<PICameraPivotDescritor>();
+            var head = Child(pivot, pivot.name + "Head", driving.transform.localPosition);
+            head.localRotation = driving.transform.localRotation;
             head.gameObject.AddComponent<Pivot>().Pivots.Add(new PivotTypeIsUsed(PIVOT_TYPE.DRIVING, true));
         }
 

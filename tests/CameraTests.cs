@@ -24,7 +24,7 @@ namespace Program.Tests
             var player = BehindTheChecks.LoadExercise("FreePractice");
             var cameras = player.Container.Resolve<IAWSCameraService>();
             var vehicles = player.Container.Resolve<IVehicleService>();
-            var head = vehicles.MainVehicle.GetComponentInVehicle<CameraPivotDescritor>().transform.GetChild(0);
+            var head = vehicles.MainVehicle.GetComponentsInVehicle<CameraPivotDescritor>().Single(d => !(d is PICameraPivotDescritor)).transform.GetChild(0);
             var camera = cameras.MainLogicCamera;
 
             Assert.Same(head.gameObject, cameras.CurrentPivot);
@@ -55,7 +55,7 @@ namespace Program.Tests
             Assert.Same(cameras.CurrentPivot.transform, camera.CameraGameObject.transform.parent);
 
             Tap(KeyCode.C);
-            Assert.Same(cameras.NextPivot(PIVOT_TYPE.DRIVING).gameObject, cameras.CurrentPivot);
+            Assert.Equal("ActrosCameraPivotHead", cameras.CurrentPivot.name);
             Assert.Equal("SIM_DRIVER", fsm.ActiveStateName);
             Assert.Equal(3, Active(camera.EnvironmentCameras).Count());
         }

@@ -263,6 +263,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsStudentDrivingButtonShowsTheViewFromTheTraineesDrivingPositionAsTheVehicleMoves()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            var head = simulator.Container.Resolve<IAWSCameraService>().CurrentPivot.transform;
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(RemoteVehicle)) != null));
+
+            Assert.Equal("PI SIM_DRIVER ActrosModelPIDrivingCameraPivotHead, PO SIM_DRIVER ActrosCameraPivotHead", instructor.Call<string>(nameof(ClickCameraButton), "StudentDrivingCamera"));
+            simulator.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Assert.True(RunUntil(instructor, () => Vector3.Distance(new Vector3(200f, 0f, 50f), head.position) < 5f
+                && Vector3.Distance(head.position, ToVector(instructor.Call<float[]>(nameof(PICameraPosition)))) < 0.01f));
+        }
+
+        [Fact]
         public void TheInstructorsEnvironmentAndTrafficButtonsSetTheSimulatorsWeatherDaytimeAndTrafficAndSpawnAnAccident()
         {
             int port = FreePort();
