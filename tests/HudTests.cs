@@ -169,6 +169,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AMessageToTheInGameScreenShowsLocalisedInItsIndicationsPanelUntilItIsHidden()
+        {
+            var player = BehindTheChecks.LoadExercise();
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            var gui = player.Container.Resolve<IGUIService>();
+            Engine.Run(2);
+            var indications = Object.FindObjectOfType<HDES_IG_IndicationsPanel>();
+
+            // What the orchestrator's progress and the scripts' locutions do: the message, then its hiding.
+            gui.ShowMessage("RESULTS_PRAXIS_ERROR");
+            Assert.Equal("Errores de praxis", indications.indicationText.text);
+            Assert.Equal(1f, indications.indicationBody.alpha);
+            gui.HideMessage();
+            Assert.Equal(0f, indications.indicationBody.alpha);
+        }
+
+        [Fact]
         public void ThePopupOfTheSpawnIsShownWhileTheVehicleSpawns()
         {
             var player = BehindTheChecks.LoadExercise();
