@@ -11,6 +11,7 @@ using VehicleDynamics;
 using Xunit;
 using Event = TellaDor.Services.Audio.AudioConstants.Event;
 using Parameters = TellaDor.Services.Audio.AudioConstants.Parameters;
+using static Program.Tests.Keys;
 
 namespace Program.Tests
 {
@@ -94,12 +95,7 @@ namespace Program.Tests
         public void TheTrucksRoadSoundsFollowItsSpeedAndItsBrakesAndABlowOutBangs()
         {
             var truck = BehindTheChecks.LoadExercise("FreePractice").Container.Resolve<IVehicleService>().MainVehicle;
-            TurnTheKey();
-            Input.SetKey(KeyCode.LeftShift, true);
-            Tap(KeyCode.Alpha1);
-            Input.SetKey(KeyCode.W, true);
-            Engine.Run(2);
-            Input.SetKey(KeyCode.LeftShift, false);
+            DriveOffInFirstGearAtFullThrottle();
             Engine.Run(60);
             Input.SetKey(KeyCode.W, false);
 
@@ -132,12 +128,7 @@ namespace Program.Tests
             car.Dynamics.VehicleRigidbody.OnVehicleCollision += data => hit = data;
 
             // Driven off in first gear at full throttle into the broken car, 10 m ahead on its lane.
-            TurnTheKey();
-            Input.SetKey(KeyCode.LeftShift, true);
-            Tap(KeyCode.Alpha1);
-            Input.SetKey(KeyCode.W, true);
-            Engine.Run(2);
-            Input.SetKey(KeyCode.LeftShift, false);
+            DriveOffInFirstGearAtFullThrottle();
             Assert.True(Engine.RunUntil(() => hit != null, 150));
             Assert.Equal("BrokenCar(Clone)", hit.LastContactedCollider.name);
             Assert.InRange(hit.SpeedInKmPerHour, 20f, 40f);
@@ -227,22 +218,15 @@ namespace Program.Tests
             }
         }
 
-        /// <summary>Key contact, then the starter held.</summary>
-        private static void TurnTheKey()
+        /// <summary>The key turned, first gear in with the clutch down, then the clutch let out with the throttle floored.</summary>
+        private static void DriveOffInFirstGearAtFullThrottle()
         {
-            Tap(KeyCode.K);
-            Input.SetKey(KeyCode.Return, true);
-            Engine.Run(3);
-            Input.SetKey(KeyCode.Return, false);
+            TurnTheKey();
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.Alpha1);
+            Input.SetKey(KeyCode.W, true);
             Engine.Run(2);
-        }
-
-        private static void Tap(KeyCode key)
-        {
-            Input.SetKey(key, true);
-            Engine.Run(2);
-            Input.SetKey(key, false);
-            Engine.Run(2);
+            Input.SetKey(KeyCode.LeftShift, false);
         }
 
         /// <summary>The events playing on the game object, as the sound engine tells them.</summary>

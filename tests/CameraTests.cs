@@ -13,6 +13,7 @@ using VehicleDynamics;
 using Xunit;
 using Engine = UnityEngine.StandIn.Engine;
 using IMGUIPass = UnityEngine.StandIn.IMGUIPass;
+using static Program.Tests.Keys;
 
 namespace Program.Tests
 {
@@ -276,14 +277,6 @@ namespace Program.Tests
         private static IEnumerable<Camera> Active(Camera[] cameras)
         {
             return cameras.Where(c => c.gameObject.activeInHierarchy);
-        }
-
-        private static void Tap(KeyCode key)
-        {
-            Input.SetKey(key, true);
-            Engine.Run(2);
-            Input.SetKey(key, false);
-            Engine.Run(2);
         }
     }
 }

@@ -11,6 +11,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Program.Tests.Keys;
 
 namespace Program.Tests
 {
@@ -347,14 +348,6 @@ namespace Program.Tests
         {
             var angle = needle.MinValueRotation + (needle.MaxValueRotation - needle.MinValueRotation) / (needle.MaxValue - needle.MinValue) * (Mathf.Clamp(value, needle.MinValue, needle.MaxValue) - needle.MinValue);
             return Mathf.Abs(Mathf.DeltaAngle(needle.Pivot.localEulerAngles.z, angle)) < 1f;
-        }
-
-        private static void Hold(KeyCode key, int frames)
-        {
-            Input.SetKey(key, true);
-            Engine.Run(frames);
-            Input.SetKey(key, false);
-            Engine.Run(2);
         }
 
         private static void Click(Component button)

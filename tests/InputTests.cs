@@ -8,6 +8,7 @@ using TellaDor.Services.Network.Messages;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Program.Tests.Keys;
 
 namespace Program.Tests
 {
@@ -142,14 +143,6 @@ namespace Program.Tests
             action.OnEnter();
 
             Assert.True(action.EnableHT.Value);
-        }
-
-        private static void Tap(KeyCode key)
-        {
-            Input.SetKey(key, true);
-            Engine.Run(2);
-            Input.SetKey(key, false);
-            Engine.Run(2);
         }
     }
 }

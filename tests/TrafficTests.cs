@@ -99,15 +99,7 @@ namespace Program.Tests
             try
             {
                 // Driven off in first gear at full throttle: the red light ahead is perceived, not yet gone through.
-                foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1 })
-                {
-                    Input.SetKey(key, true);
-                    Engine.Run(3);
-                }
-
-                Input.SetKey(KeyCode.Return, false);
-                Input.SetKey(KeyCode.LeftShift, false);
-                Input.SetKey(KeyCode.W, true);
+                DriveOffInFirstGearAtFullThrottle();
                 Assert.True(Engine.RunUntil(() => car.Transform.position.z > 45f, 400));
                 var perception = car.PerceptionController;
                 Assert.True(perception.HasTrafficLight && perception.TrafficLightColor == TSTrafficLight.LightType.Red);
@@ -122,10 +114,7 @@ namespace Program.Tests
             }
             finally
             {
-                foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1, KeyCode.W })
-                {
-                    Input.SetKey(key, false);
-                }
+                ReleaseTheDrivingKeys();
             }
         }
 
@@ -145,15 +134,7 @@ namespace Program.Tests
             var infractions = player.Container.Resolve<TellaDor.Services.Infraction.IInfractionService>();
             try
             {
-                foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1 })
-                {
-                    Input.SetKey(key, true);
-                    Engine.Run(3);
-                }
-
-                Input.SetKey(KeyCode.Return, false);
-                Input.SetKey(KeyCode.LeftShift, false);
-                Input.SetKey(KeyCode.W, true);
+                DriveOffInFirstGearAtFullThrottle();
                 Assert.True(Engine.RunUntil(() => car.Transform.position.z > 40f, 400));
                 Assert.True(car.PerceptionController.HasStop);
 
@@ -177,10 +158,7 @@ namespace Program.Tests
             }
             finally
             {
-                foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1, KeyCode.W, KeyCode.S })
-                {
-                    Input.SetKey(key, false);
-                }
+                ReleaseTheDrivingKeys();
             }
         }
 
@@ -224,6 +202,28 @@ namespace Program.Tests
         }
 
         /// <summary>Presses the action for a frame, as the instructor station's button does.</summary>
+        /// <summary>Key contact, the starter, the clutch down into first gear, then the clutch let out with the throttle floored.</summary>
+        private static void DriveOffInFirstGearAtFullThrottle()
+        {
+            foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1 })
+            {
+                Input.SetKey(key, true);
+                Engine.Run(3);
+            }
+
+            Input.SetKey(KeyCode.Return, false);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Input.SetKey(KeyCode.W, true);
+        }
+
+        private static void ReleaseTheDrivingKeys()
+        {
+            foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1, KeyCode.W, KeyCode.S })
+            {
+                Input.SetKey(key, false);
+            }
+        }
+
         private static void Press(CustomController controller, string action)
         {
             controller.SetButtonValue(action, true);

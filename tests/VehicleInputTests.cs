@@ -9,6 +9,7 @@ using VehiclePhysics;
 using VehiclePhysics.Specialized;
 using Xunit;
 using Engine = UnityEngine.StandIn.Engine;
+using static Program.Tests.Keys;
 
 namespace Program.Tests
 {
@@ -362,26 +363,6 @@ namespace Program.Tests
         private float Speed()
         {
             return Utils.SpeedInMeterPerSecond(vehicle.VehicleBase);
-        }
-
-        /// <summary>The key to contact (it latches) and held to start for a moment.</summary>
-        private static void TurnTheKey()
-        {
-            Tap(KeyCode.K);
-            Hold(KeyCode.Return, 3);
-        }
-
-        private static void Tap(KeyCode key)
-        {
-            Hold(key, 2);
-        }
-
-        private static void Hold(KeyCode key, int frames)
-        {
-            Input.SetKey(key, true);
-            Engine.Run(frames);
-            Input.SetKey(key, false);
-            Engine.Run(2);
         }
 
         [Fact]

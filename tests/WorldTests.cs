@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Engine = UnityEngine.StandIn.Engine;
+using static Program.Tests.Keys;
 
 namespace Program.Tests
 {
@@ -414,19 +415,6 @@ namespace Program.Tests
             spawner.RequestSpawnAt(1);
             Engine.Run(3);
             Assert.True(pile.enabled);
-        }
-
-        private static void Tap(KeyCode key)
-        {
-            Hold(key, 2);
-        }
-
-        private static void Hold(KeyCode key, int frames)
-        {
-            Input.SetKey(key, true);
-            Engine.Run(frames);
-            Input.SetKey(key, false);
-            Engine.Run(2);
         }
 
         [Fact]
