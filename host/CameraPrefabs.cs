@@ -15,6 +15,7 @@ using UnityEngine.UI;
 using VehicleFactory;
 using StandInEngine = UnityEngine.StandIn.Engine;
 using static Host.Fields;
+using static Host.Parts;
 
 namespace Host
 {
@@ -597,12 +598,5 @@ namespace Host
 
         #endregion
 
-        private static Transform Child(GameObject parent, string name, Vector3 localPosition)
-        {
-            var child = new GameObject(name).transform;
-            child.SetParent(parent.transform, false);
-            child.localPosition = localPosition;
-            return child;
-        }
     }
 }

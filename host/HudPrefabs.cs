@@ -10,6 +10,7 @@ using TellaDor.Services.EnvironmentService;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -381,14 +382,6 @@ namespace Host
             prefab.AddComponent<RectTransform>();
             prefab.AddComponent<CanvasGroup>();
             return prefab;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.AddComponent<RectTransform>();
-            child.transform.SetParent(parent.transform, false);
-            return child;
         }
 
         /// <summary>A label whose text is a localisation key (HLocalizableLabel translates it).</summary>

@@ -3,6 +3,7 @@ using TellaDor.HUD;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using static Host.Parts;
 
 namespace Host
 {
@@ -112,14 +113,6 @@ namespace Host
             button.AddComponent<Image>();
             button.AddComponent<Button>();
             return button;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.AddComponent<RectTransform>();
-            child.transform.SetParent(parent.transform, false);
-            return child;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using static Host.Parts;
 
 namespace Host
 {
@@ -28,9 +29,7 @@ namespace Host
             tool.AddComponent<MiningParticleController>()._vehicleContainer = tool.GetComponent<VehicleCargoContainer>();
             foreach (var (type, position) in emitters)
             {
-                var emitter = new GameObject(type + "Dust");
-                emitter.transform.SetParent((type == TMiningParticleSystem.MOVEMENT ? model : tool).transform, false);
-                emitter.transform.localPosition = position;
+                var emitter = Child(type == TMiningParticleSystem.MOVEMENT ? model : tool, type + "Dust", position).gameObject;
                 var descriptor = emitter.AddComponent<MiningParticleDescriptor>();
                 descriptor.ParticleEmmiter = emitter.AddComponent<ParticleSystem>();
                 descriptor.ParticleEmmiter.playOnAwake = false;
@@ -46,18 +45,16 @@ namespace Host
             tool.AddComponent<VisualCargoRepresentation>().Container = kind;
             tool.AddComponent<LoadweightSystemHandler>();
 
-            var sand = new GameObject("SandLoad");
-            sand.transform.SetParent(model.transform, false);
+            var sand = Part(model, "SandLoad");
             var sandDescriptor = model.AddComponent<SandCargoDescriptor>();
             sandDescriptor.ContainerType = kind;
             sandDescriptor.SandAnimator = sand.AddComponent<Animator>();
-            new GameObject("SandMesh").AddComponent<MeshRenderer>().transform.SetParent(sand.transform, false);
+            Part(sand, "SandMesh").AddComponent<MeshRenderer>();
 
             var loads = new List<GameObject>();
             foreach (var name in new[] { "NoLoad", "HalfLoad", "FullLoad" })
             {
-                var load = new GameObject(name);
-                load.transform.SetParent(model.transform, false);
+                var load = Part(model, name);
                 load.SetActive(false);
                 loads.Add(load);
             }
@@ -67,8 +64,7 @@ namespace Host
             var lights = model.AddComponent<LoadweightSystemDescriptor>();
             GameObject Light(string name)
             {
-                var light = new GameObject(name);
-                light.transform.SetParent(model.transform, false);
+                var light = Part(model, name);
                 light.SetActive(false);
                 return light;
             }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using VehiclePhysics;
 using VehiclePhysics.Specialized;
+using static Host.Parts;
 
 namespace Host
 {
@@ -61,10 +62,7 @@ namespace Host
 
         private static VPVehicleJoint RigJoint(string name, Transform parent, Vector3 localPosition)
         {
-            var part = new GameObject(name);
-            part.transform.SetParent(parent, false);
-            part.transform.localPosition = localPosition;
-            return part.AddComponent<VPVehicleJoint>();
+            return Child(parent.gameObject, name, localPosition).gameObject.AddComponent<VPVehicleJoint>();
         }
     }
 }

@@ -15,6 +15,7 @@ using UnityEngine.SceneManagement;
 using VehicleFactory;
 using StandInEngine = UnityEngine.StandIn.Engine;
 using static Host.Fields;
+using static Host.Parts;
 
 namespace Host
 {
@@ -602,11 +603,5 @@ namespace Host
 
         #endregion
 
-        private static GameObject Part(GameObject parent, string name)
-        {
-            var part = new GameObject(name);
-            part.transform.SetParent(parent.transform, false);
-            return part;
-        }
     }
 }

@@ -19,6 +19,7 @@ using UnityEngine.UI;
 using UnityEngine.Video;
 using Zenject;
 using static Host.Fields;
+using static Host.Parts;
 
 namespace Host
 {
@@ -222,14 +223,6 @@ namespace Host
             Child(button, "Label").AddComponent<TextMeshProUGUI>();
             entities.buttonPrefab = button;
             return entities;
-        }
-
-        /// <summary>A part of a 3D object.</summary>
-        private static GameObject Part(GameObject parent, string name)
-        {
-            var part = new GameObject(name);
-            part.transform.SetParent(parent.transform, false);
-            return part;
         }
 
         /// <summary>
@@ -461,14 +454,6 @@ namespace Host
             row.GoalRepetitions = Child(row.gameObject, "Repetitions").AddComponent<InputField>();
             row.DeleteButton = Child(row.gameObject, "Delete").AddComponent<Button>();
             return row;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.AddComponent<RectTransform>();
-            child.transform.SetParent(parent.transform, false);
-            return child;
         }
     }
 }

@@ -17,6 +17,7 @@ using VehicleFactory;
 using VehiclePhysics;
 using VehiclePhysics.Specialized;
 using static Host.Fields;
+using static Host.Parts;
 
 namespace Host
 {
@@ -656,14 +657,6 @@ namespace Host
             vpp.brakes.maxBrakeTorque = brakeTorque;
             vpp.brakes.handbrakeTorque = handbrakeTorque;
             vpp.brakes.rollingResistance = rollingResistance;
-        }
-
-        private static Transform Child(GameObject parent, string name, Vector3 localPosition)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            child.transform.localPosition = localPosition;
-            return child.transform;
         }
 
         /// <summary>The root of a motor vehicle: its user vehicle of kind T, the motor vehicle dynamics, the behaviour
