@@ -5,6 +5,7 @@ using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.Infraction;
+using TellaDor.Services.TrainingManager;
 using TellaDor.SimulatorModes;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -81,6 +82,32 @@ namespace Program.Tests
 
             BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
             Assert.Equal("EX-1", player.Container.Resolve<IContextService>().GetVariableValue<string>("ExerciseID"));
+        }
+
+        [Fact]
+        public void ATeachingPlansTrainingManagerExerciseRunsFromTheTmFileThatTheLmsNames()
+        {
+            var player = BehindTheChecks.Boot();
+            TypeCpf(player, "33333333333");
+            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            Click(Screen(player).GetComponentInChildren<HDES_MainMenu>().TeachingPlanSelectable);
+            BehindTheChecks.RunTo(player, TeachingPlanFsm.Courses);
+            Click(Screen(player).GetComponentInChildren<HButtonCourseAction>());
+            BehindTheChecks.RunTo(player, TeachingPlanFsm.CourseExercises);
+            Click(Screen(player).GetComponentsInChildren<HButtonExerciseAction>().Single(button => button.GetComponentsInChildren<Text>().Any(t => t.text == "Round the cones")));
+
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
+
+            // The exercise is the .tm's, with its goal and locutions, on the time that the LMS gave.
+            var context = player.Container.Resolve<IContextService>();
+            Assert.Equal(System.IO.Path.Combine(Application.streamingAssetsPath, "TrainingManager", "TM_PLAN_1", "TM_PLAN_1.tm"), context.GetVariableValue<string>("TMFilePath"));
+            Assert.Equal("TM_PLAN_1", context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
+            Assert.Equal("300", context.OriginalExerciseParameteres["SESSION_TIME"]);
+            var goal = player.Container.Resolve<ITrainingManagerGlobalService>().GetObjectives().Single();
+            Assert.Equal(new object[] { "TM_PLAN_GOAL", 3 }, new object[] { goal.Alias, goal.Repetitions });
+            Assert.Equal("Rodear cada cono", player.Container.Resolve<ILocalizationService>().Get(goal.Alias));
         }
 
         [Fact]

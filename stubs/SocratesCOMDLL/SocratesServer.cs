@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -34,6 +35,7 @@ namespace SMKsocratesCOMDLL
             public List<string> Exercises = new List<string>();
         }
 
+        /// <summary>An exercise; a teaching plan's Training Manager one (Type "1") has its .tm, downloaded under the simulator's StreamingAssets.</summary>
         public class Exercise
         {
             public string ID, Name, Type = "0", TMFilePath;
@@ -54,7 +56,7 @@ namespace SMKsocratesCOMDLL
             new Trainee
             {
                 CPF = "33333333333", ID = "T-3", Name = "Carla Plan", Gender = "1", Age = "27", FreePractice = false,
-                TeachingPlan = { new Course { ID = "C-1", Name = "Heavy vehicles", Description = "The truck on the test track", Exercises = { "EX-1" } } },
+                TeachingPlan = { new Course { ID = "C-1", Name = "Heavy vehicles", Description = "The truck on the test track", Exercises = { "EX-1", "EX-2" } } },
             },
         };
 
@@ -64,6 +66,11 @@ namespace SMKsocratesCOMDLL
             {
                 ID = "EX-1", Name = "Truck on the test track",
                 Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "WEATHER_TYPE", "SUNNY" }, { "SESSION_TIME", "5" } }
+            },
+            new Exercise
+            {
+                ID = "EX-2", Name = "Round the cones", Type = "1", TMFilePath = "TrainingManager/TM_PLAN_1/TM_PLAN_1.tm",
+                Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "SESSION_TIME", "300" } }
             },
         };
 
@@ -178,7 +185,7 @@ namespace SMKsocratesCOMDLL
             }
 
             XElement response = Reply("EXERCISE_INFO_RESPONSE", "0", exercise.Name);
-            response.Add(new XElement("EXERCISE_TYPE", exercise.Type), new XElement("TM_FILEPATH", exercise.TMFilePath ?? string.Empty), Configuration(exercise));
+            response.Add(new XElement("EXERCISE_TYPE", exercise.Type), new XElement("TM_FILEPATH", exercise.TMFilePath == null ? string.Empty : Path.Combine(UnityEngine.Application.streamingAssetsPath, exercise.TMFilePath)), Configuration(exercise));
             return response;
         }
 

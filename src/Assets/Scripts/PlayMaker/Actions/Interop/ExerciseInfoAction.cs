@@ -80,7 +80,7 @@ namespace TellaDor.PlayMaker.Actions
                         {
                             ExerciseTemplate exerciseTemplate =
                                 ExerciseTemplateDB.LoadExerciseTemplateFile(_exerciseInfoResponse.TMFilePath, true)
-                                .GetTemplate(_exerciseInfoResponse.TMFilePath.Split('\\').Last().Replace(".tm", string.Empty));
+                                .GetTemplate(_exerciseInfoResponse.TMFilePath.Split('\\', '/').Last().Replace(".tm", string.Empty));
 
                             TrainingManagerService.LoadExercise(_exerciseInfoResponse.TMFilePath);
                             var eConfiguration = new ExerciseConfiguration(exerciseTemplate);
