@@ -339,11 +339,28 @@ namespace Host
             var frame = (HDES_PI_Telemetry)Fill(Child(events, typeof(HDES_PI_Telemetry).Name), typeof(HDES_PI_Telemetry), 0);
             Child(frame.TelemetryCanvasGroup.gameObject, "Placeholder");
             InstructorPrefabs.Commands(events);
+            SocratesPanel(events);
             Fields.Set(hudData, "_instructorEventsPanel", events);
 
             var telemetry = Prefab("PITruckTelemetryPanel");
             ((HDES_PI_VehicleTelemetry)Fill(telemetry, typeof(HDES_PI_VehicleTelemetry), 0)).TruckPanel.Available = true;
             Fields.Set(hudData, "_telemetryPanel", telemetry);
+        }
+
+        /// <summary>
+        /// The instructor's Socrates and telemetry panel (HDES_PI_SocratesAndTelemetryPanel): its toggles switch between
+        /// the LMS's web site, in an embedded browser (SMKBrowserUI), and the telemetry's window; the downloads popup of
+        /// the browser (BrowserPopup, beside the panel's handler) offers the page's telemetry and replay.
+        /// </summary>
+        private static void SocratesPanel(GameObject events)
+        {
+            var panel = (HDES_PI_SocratesAndTelemetryPanel)Fill(Child(events, nameof(HDES_PI_SocratesAndTelemetryPanel)), typeof(HDES_PI_SocratesAndTelemetryPanel), 0);
+            var page = Child(panel.SocratesBrowserGroup.gameObject, "Browser");
+            page.AddComponent<ZenFulcrum.EmbeddedBrowser.Browser>();
+            var popup = panel.gameObject.AddComponent<BrowserPopup>();
+            popup.browserRender = page.AddComponent<RawImage>();
+            Fill(panel.gameObject, typeof(BrowserPopup), 0);
+            page.AddComponent<SMKBrowserUI>().downloadsPopup = popup;
         }
 
         private static AbstractHComponentDescriptor.Needle Needle(AbstractHComponentDescriptor.Needle needle, int min, int max, float minRotation, float maxRotation)

@@ -315,6 +315,30 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsSocratesPageOffersTheDownloadsOfTheTelemetryAndReplayThatItLists()
+        {
+            int port = FreePort();
+            StartSimulator(port);
+            var folder = Directory.CreateTempSubdirectory("socrates").FullName;
+            try
+            {
+                File.WriteAllText(Path.Combine(folder, "telemetry_S-7.smkt"), "telemetry");
+                File.WriteAllText(Path.Combine(folder, "replay_S-7.smkrz"), "replay");
+                using var instructor = new Station(port);
+                using var web = new SMKsocratesCOMDLL.SocratesWeb(instructor.Call<string>(nameof(SocratesUrl)), folder);
+                JoinExercise(instructor, port);
+                Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(ClickSocratesPage)) != null));
+                Engine.Run(1);
+
+                Assert.Equal(new[] { "telemetryButton", "replayButton" }, instructor.Call<string[]>(nameof(ClickSocratesPage)));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void TheInstructorsTrafficPanelShowsTheTrafficIntensityOfTheSimulatorsExercise()
         {
             int port = FreePort();
@@ -641,6 +665,23 @@ namespace Program.Tests
             bool Lit(UnityEngine.UI.Selectable option) => option is UnityEngine.UI.Toggle toggle ? toggle.isOn : option.targetGraphic != null && option.targetGraphic.color.a == 1f;
             return panel.GetType().GetFields().Where(f => typeof(UnityEngine.UI.Selectable).IsAssignableFrom(f.FieldType))
                 .Where(f => f.GetValue(panel) is UnityEngine.UI.Selectable option && option != null && Lit(option)).Select(f => f.Name).ToArray();
+        }
+
+        private static string SocratesUrl(Player instructor) => instructor.Container.Resolve<IConfiguration>().ProductModel.ProductSocratesURL;
+
+        /// <summary>The instructor turns the Socrates page on and clicks it: the download buttons that its popup then shows.</summary>
+        private static string[] ClickSocratesPage(Player instructor)
+        {
+            var panel = UnityEngine.Object.FindObjectOfType<HDES_PI_SocratesAndTelemetryPanel>();
+            if (panel == null)
+            {
+                return null;
+            }
+
+            panel.SocratesToggle.isOn = true;
+            panel.GetComponentInChildren<SMKBrowserUI>().OnPointerDown(new PointerEventData(EventSystem.current));
+            var popup = panel.GetComponent<BrowserPopup>();
+            return new[] { popup.telemetryButton, popup.replayButton, popup.openFileButton }.Where(b => b.gameObject.activeSelf).Select(b => b.name).ToArray();
         }
 
         /// <summary>How many infraction messages the instructor's message panel shows.</summary>

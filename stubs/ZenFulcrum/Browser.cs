@@ -1,13 +1,20 @@
-// Stand-in for ZenFulcrum Embedded Browser's Browser: a web view component. Here there is no web engine:
-// it remembers the URL and size, renders nothing (a blank texture of the asked size), and answers
-// JavaScript evaluations with an empty result.
+// Stand-in for ZenFulcrum Embedded Browser's Browser: a web view component. Here there is no web engine: it
+// fetches the page of the URL it loads over HTTP (its HTML, no scripts run), remembers the size, renders nothing (a
+// blank texture of the asked size), and answers the one script that src evaluates, "document.body.outerHTML", with
+// the page's body; any other script evaluates to an empty value.
 using System;
+using System.Net.Http;
+using System.Threading.Tasks;
 using UnityEngine;
 
 namespace ZenFulcrum.EmbeddedBrowser
 {
     public class Browser : MonoBehaviour
     {
+        private static readonly HttpClient Http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
+        private Task<string> page = Task.FromResult(string.Empty);
+
         /// <summary>Called with the (blank) page texture after each resize.</summary>
         public event Action<Texture2D> afterResize;
 
@@ -22,6 +29,7 @@ namespace ZenFulcrum.EmbeddedBrowser
         {
             if (!force && Url == url) return;
             Url = url ?? string.Empty;
+            page = Uri.TryCreate(Url, UriKind.Absolute, out var uri) ? Http.GetStringAsync(uri) : Task.FromResult(string.Empty);
         }
 
         public void Resize(int width, int height)
@@ -30,10 +38,27 @@ namespace ZenFulcrum.EmbeddedBrowser
             afterResize?.Invoke(Texture);
         }
 
-        /// <summary>No page is ever loaded, so every script evaluates to an empty value.</summary>
         public IPromise<JSONNode> EvalJS(string script, string scriptURL = "scripted command")
         {
-            return Promise<JSONNode>.Resolved(new JSONNode(string.Empty));
+            return Promise<JSONNode>.Resolved(new JSONNode(script == "document.body.outerHTML" ? Body() : string.Empty));
+        }
+
+        /// <summary>The body element of the page loaded (empty when the page could not be had).</summary>
+        private string Body()
+        {
+            string html;
+            try
+            {
+                html = page.Result;
+            }
+            catch (AggregateException)
+            {
+                return string.Empty;
+            }
+
+            int start = html.IndexOf("<body", StringComparison.OrdinalIgnoreCase);
+            int end = html.LastIndexOf("</body>", StringComparison.OrdinalIgnoreCase);
+            return start < 0 || end < start ? string.Empty : html.Substring(start, end - start + "</body>".Length);
         }
     }
 }
