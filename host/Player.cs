@@ -104,6 +104,8 @@ namespace Host
         {
             Engine.Reset();
             Application.dataPath = Path.Combine(FindRoot(), "src", "Assets");
+            // The installed application's Temp folder, beside its data: the instructor copies the simulators' replays there.
+            Directory.CreateDirectory(Path.Combine(Application.dataPath, "..", "Temp"));
 
             InputManagerData.Build();
             bootScene = new GameObject("Boot");
@@ -150,6 +152,7 @@ namespace Host
             InstructorPrefabs.Build();
             context.Resolve();
             context.Initialize();
+            TelemetryShare.Publish(Container.Resolve<IConfiguration>(), Container.Resolve<TellaDor.Services.RemoteFile.RemoteFileManager>());
 
             Container.Resolve<GlobalOrchestratorFromList>().OnLoadFailed += (group, code, reason) => FailReason = string.Format("[{0}-{1}] {2}", group, code, reason);
             Orchestrator = Container.Resolve<IOrchestrator>();

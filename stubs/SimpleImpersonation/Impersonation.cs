@@ -1,7 +1,7 @@
 // Stand-in for the SimpleImpersonation library's Impersonation: a Windows logon as another user to reach a
-// file share. There is no Windows logon server here, so every logon fails as with an unreachable server.
+// file share. There are no Windows accounts here: the logon to this machine's share succeeds and the share is read
+// with the process's own rights; disposing it ends the logon.
 using System;
-using System.ComponentModel;
 
 namespace SimpleImpersonation
 {
@@ -13,8 +13,7 @@ namespace SimpleImpersonation
 
         public static Impersonation LogonUser(string domain, string username, string password, LogonType logonType)
         {
-            // ERROR_NO_LOGON_SERVERS
-            throw new Win32Exception(1311, "SimpleImpersonation: no logon server is available to log on " + username + " at " + domain);
+            return new Impersonation();
         }
 
         public void Dispose()
