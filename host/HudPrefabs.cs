@@ -107,6 +107,7 @@ namespace Host
 
             Screen<HSCR_Empty>("ReplayMenuScreen", typeof(HDES_SimulatorSessions));
             Screen<HSCR_Empty>("InstructorMenuScreen", typeof(HDES_SimulatorSessions));
+            Screen<HSCR_Empty>("SimulatorReplaysScreen", typeof(HDES_SimulatorReplays));
             Screen<HSCR_Empty>("ReplayScreen", typeof(HDES_Replay_GeneralPanel), typeof(HDES_Replay));
 
             var inGame = Screen<HSCR_Empty>("InGameHUD", typeof(HDES_IG_Timer), typeof(HDES_IG_MessagePanel), typeof(HDES_IG_WeatherAndTime), typeof(HDES_IG_InfractionsBar), typeof(HDES_IG_MinimapPanel));

@@ -10,7 +10,10 @@ namespace Host
     /// has been finalized (the instructor has left) its network node stops. The instructor station lists the
     /// simulators that announce themselves, joins the one chosen (its session button sends CONNECT), loads the
     /// simulator's exercise and follows it (on its in-game screen, with its camera buttons) until it ends or the
-    /// simulator goes ("gDisconnected"), then leaves the session and lists the simulators again.
+    /// simulator goes ("gDisconnected"), then leaves the session and lists the simulators again. A session's replay
+    /// button ("Replay") lists the replays on that simulator's share (HCOM_SimulatorReplays): its update button reloads
+    /// them ("Update", then "Continue" once they are indexed), its back button and a share that can't be read
+    /// (PIError: "gPIError") go back to the simulators.
     /// </summary>
     public static class NetworkFsm
     {
@@ -21,6 +24,8 @@ namespace Host
         public const string Disconnected = "gDisconnected";
 
         public const string InstructorExercise = "PIExercise";
+
+        public const string SimulatorReplays = "SimulatorReplays";
 
         public static void Add(Fsm fsm)
         {
@@ -46,6 +51,19 @@ namespace Host
             fsm.AddTransition("PIFinalizeExercise", finished, "PIStopNetwork");
             fsm.AddState("PIStopNetwork", new StopNetAction());
             fsm.AddTransition("PIStopNetwork", finished, SimulatorFsm.Instructor);
+
+            fsm.AddTransition(SimulatorFsm.Instructor, "Replay", "ShowSimulatorReplays");
+            fsm.AddState("ShowSimulatorReplays", new ChangeScreenAction { screenName = "SimulatorReplaysScreen" });
+            fsm.AddTransition("ShowSimulatorReplays", finished, SimulatorReplays);
+            fsm.AddState(SimulatorReplays);
+            fsm.AddTransition(SimulatorReplays, "Update", "UpdateReplays");
+            fsm.AddState("UpdateReplays");
+            fsm.AddTransition("UpdateReplays", "Continue", SimulatorReplays);
+            foreach (var state in new[] { "ShowSimulatorReplays", SimulatorReplays, "UpdateReplays" })
+            {
+                fsm.AddTransition(state, "Back", SimulatorFsm.Instructor);
+                fsm.AddTransition(state, "gPIError", SimulatorFsm.Instructor);
+            }
         }
     }
 }

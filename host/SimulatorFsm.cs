@@ -200,6 +200,7 @@ namespace Host
             NetworkFsm.Add(fsm);
             TeachingPlanFsm.Add(fsm, loginResponse);
             prefab.AddComponent<FsmInjector>();
+            prefab.AddComponent<PIError>();
         }
 
         /// <summary>The licence checks: the Windows user, the installation (SystemCheck) and SimFleet (CheckSim).</summary>

@@ -1,10 +1,15 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Host;
 using Rewired;
+using TellaDor.Configuration;
+using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.RemoteFile;
+using TellaDor.SimulatorModes;
 using VehicleDynamics;
 using Xunit;
 using Engine = UnityEngine.StandIn.Engine;
@@ -76,6 +81,100 @@ namespace Program.Tests
                 File.Delete(replay);
             }
         }
+
+        [Fact]
+        public void TheInstructorListsASimulatorsReplaysFromItsShareUpdatesTheListAndCopiesTheChosenOne()
+        {
+            var simulator = BehindTheChecks.LoadExercise("FreePractice");
+            var session = simulator.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID");
+            // The address that the simulator announces to the instructors (its session's address on their list).
+            var discovery = ((UnityEngine.Component)simulator.Container.Resolve<INetworkService>()).GetComponent<TellaDor.Services.SimNetworkDiscovery.SimNetworkDiscovery>();
+            Assert.True(Engine.RunUntil(() => discovery.broadcastData.Contains(":"), 120));
+            var address = discovery.broadcastData.Split(':')[0].Trim();
+            simulator.Orchestrator.InvokeEndExercise();
+            var recorded = new[] { "replay_" + session + ".smkrz", "telemetry_" + session + ".smkt" };
+
+            var instructor = BootInstructor();
+            var folder = instructor.Container.Resolve<RemoteFileManager>().GetDirectoryPath(RemoteFileConstants.LOCAL_DIRECTORY);
+            var index = Path.Combine(folder, RemoteFileConstants.INFO_FILENAME);
+            var indexed = File.ReadAllText(index);
+            try
+            {
+                var list = ShowReplays(instructor, address);
+                Assert.Equal(address, list.SimulatorPIText.text);
+                Assert.DoesNotContain(Rows(list), row => row._SessionInfo.SessionId == session);
+
+                // The recording reaches the simulator's replay folder, and the list is updated.
+                foreach (var file in recorded)
+                {
+                    File.Copy(Path.Combine("Temp", file), Path.Combine(folder, file));
+                }
+                list.UpdateButton.onClick.Invoke();
+                Assert.Equal("UpdateReplays", instructor.SimulatorFsm.ActiveStateName);
+                BehindTheChecks.RunTo(instructor, NetworkFsm.SimulatorReplays);
+
+                var first = Rows(list).First();
+                Assert.Equal(session, first._SessionInfo.SessionId);
+                Assert.Single(Rows(list), row => row._SessionInfo.SessionId == session);
+                var recordedAt = DateTime.ParseExact(first.dateText.text + " " + first.hourText.text, "dd/MM/yyyy HH:mm", CultureInfo.InvariantCulture);
+                Assert.InRange(DateTime.Now - recordedAt, TimeSpan.Zero, TimeSpan.FromMinutes(5));
+                Assert.Equal("MERCEDES_ACTROS_TRAILER", first.vehicleText.text);
+
+                // The row's load button copies the session's files from the share.
+                Engine.Run(1);
+                first.loadReplayButton.onClick.Invoke();
+                Assert.All(recorded, file => Assert.Equal(File.ReadAllBytes(Path.Combine("Temp", file)), File.ReadAllBytes(RemoteFileConstants.COPY_PATH + file)));
+
+                list.BackButton.onClick.Invoke();
+                Assert.Equal(SimulatorFsm.Instructor, instructor.SimulatorFsm.ActiveStateName);
+            }
+            finally
+            {
+                foreach (var file in recorded)
+                {
+                    File.Delete(Path.Combine(folder, file));
+                    File.Delete(Path.Combine("Temp", file));
+                    File.Delete(RemoteFileConstants.COPY_PATH + file);
+                }
+                File.WriteAllText(index, indexed);
+            }
+        }
+
+        [Fact]
+        public void AShareThatCannotBeReadIsAnErrorThatTakesTheInstructorBackToTheSimulators()
+        {
+            var instructor = BootInstructor();
+            var errors = new List<string>();
+            instructor.Container.Resolve<ErrorGUIControlSignal>().Listen(errors.Add);
+
+            // An address of this machine where no station shares its replay folder.
+            ShowReplays(instructor, "127.0.0.2");
+
+            Assert.Contains(@"\\127.0.0.2\Telemetry", errors.Single());
+            BehindTheChecks.RunTo(instructor, SimulatorFsm.Instructor);
+        }
+
+        private static Host.Player BootInstructor()
+        {
+            var instructor = BehindTheChecks.Boot(Mode.Instructor, null,
+                c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(new List<Param> { new Param("Configuration_ProductModel", "SIMULATORPI") }));
+            BehindTheChecks.RunTo(instructor, SimulatorFsm.Instructor);
+            return instructor;
+        }
+
+        /// <summary>What the replay button of a simulator's session does (HFsmPISessionButton.LoadReplay); the list it shows.</summary>
+        private static HDES_SimulatorReplays ShowReplays(Host.Player instructor, string address)
+        {
+            var context = instructor.Container.Resolve<IContextService>();
+            context.SetVariableValue("Remote_IP", address);
+            context.SetVariableValue("Remote_Serial_Number", "SN-TEST");
+            instructor.SimulatorFsm.SendEvent("Replay");
+            Engine.Run(1);
+            return UnityEngine.Object.FindObjectOfType<HDES_SimulatorReplays>();
+        }
+
+        private static List<HFsmPIReplays> Rows(HDES_SimulatorReplays list) =>
+            list.Grid.GetComponentsInChildren<HFsmPIReplays>().OrderBy(row => row.transform.GetSiblingIndex()).ToList();
 
         [Fact]
         public void ADrivingEventIsALineOfTheTraceFile()
