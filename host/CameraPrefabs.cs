@@ -156,7 +156,38 @@ namespace Host
             vrHud.transform.SetParent(camera.transform, false);
             new GameObject("HudPivot").transform.SetParent(vrHud.transform, false);
             Set(camera.AddComponent<LogicCamera>(), "_VRHudCameraForBothEyes", vrHud);
+            RainSplashes(camera);
             return camera;
+        }
+
+        /// <summary>
+        /// The rain's splashes around the view (RainDepthCamera): a camera looking down from its offset over the logic
+        /// camera, which it keeps to, renders the depth below into its render texture (cleared to far depth); the
+        /// splashes are emitted where that depth meets something.
+        /// </summary>
+        private static void RainSplashes(GameObject logicCamera)
+        {
+            var rain = Part(logicCamera, "RainDepthCamera");
+            rain.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
+            var depth = new RenderTexture(64, 64, 24, RenderTextureFormat.RFloat) { name = "RainDepth" };
+            var camera = rain.AddComponent<Camera>();
+            camera.targetTexture = depth;
+            camera.clearFlags = CameraClearFlags.SolidColor;
+            camera.backgroundColor = Color.white;
+            camera.cullingMask = LayerMask.GetMask("Default");
+            camera.farClipPlane = 20f;
+            var splashes = Part(rain, "RainSplashes").AddComponent<ParticleSystem>();
+            splashes.simulationSpace = ParticleSystemSimulationSpace.World;
+            splashes.startSize = 0.1f;
+            splashes.startSpeed = 1f;
+            splashes.startLifetime = 0.3f;
+            var effect = rain.AddComponent<RainDepthCamera>();
+            effect.m_RTexture = depth;
+            effect.m_Splash_PSystem = splashes;
+            effect.m_FollowObject = logicCamera.transform;
+            effect.Offset = new Vector3(0f, 10f, 0f);
+            effect.RandomColor1 = new Color(0.8f, 0.85f, 0.9f, 0.6f);
+            effect.RandomColor2 = new Color(0.7f, 0.75f, 0.8f, 0.4f);
         }
 
         private static GameObject LayerCamera(string name, bool environment)

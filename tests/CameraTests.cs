@@ -120,6 +120,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void InTheRainTheRainDepthCameraKeepsAboveTheDrivingCameraAndSplashesOnlyUntilItReadsItsFarDepth()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY);
+            var camera = player.Container.Resolve<IAWSCameraService>().MainLogicCamera.CameraGameObject.transform;
+            var rain = Object.FindObjectOfType<RainDepthCamera>();
+            Engine.Run(1);
+            Assert.Equal(camera.position + rain.Offset, rain.transform.position);
+
+            // Its texture is blank (depth 0) until its first read: splashes; the read brings the camera's far depth (1): none.
+            Assert.True(rain.m_Splash_PSystem.particleCount > 0);
+            Assert.True(Engine.RunUntil(() => rain.m_Texture.GetPixel(0, 0).r == 1f, 90));
+            Assert.All(rain.m_Texture.GetPixels32(), p => Assert.Equal(255, p.r));
+            int splashes = rain.m_Splash_PSystem.particleCount;
+
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Engine.Run(2);
+            Assert.True(Vector3.Distance(new Vector3(200f, 0f, 50f) + rain.Offset, rain.transform.position) < 5f);
+            Assert.Equal(camera.position + rain.Offset, rain.transform.position);
+            Assert.Equal(splashes, rain.m_Splash_PSystem.particleCount);
+        }
+
+        [Fact]
         public void TheBlindSpotWarningLightsInTheMirrorOfTheSideWhereAVehicleIsAndBlinksRedWithThatBlinker()
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");

@@ -46,6 +46,7 @@ namespace UnityEngine.StandIn
             CullingGroup.DisposeAll();
             objects.Clear(); awoken.Clear(); enabledSent.Clear(); started.Clear(); coroutines.Clear(); destroyQueue.Clear(); invokes.Clear();
             Time.Reset();
+            RenderTexture.active = null;
             Input.Reset();
             Application.ResetQuit();
             AssetBundle.UnloadAllAssetBundles(true);

@@ -1,7 +1,10 @@
 // Stand-in for Unity's Camera: a component holding the settings set on it (display, viewport, headset eyes, culling mask, clear flags, target texture...) and projecting between screen and world points; nothing is drawn. A camera renders
 // each frame while it is enabled and active (the player loop, after LateUpdate, by depth) and when Render() is called:
-// it culls (onPreCull, OnPreCull, its culling groups), then onPreRender / OnPreRender and onPostRender / OnPostRender.
+// it culls (onPreCull, OnPreCull, its culling groups), then onPreRender / OnPreRender, "draws" (its image holds its
+// clear value: the background colour, far depth in a depth texture), onPostRender / OnPostRender, and its image effects
+// (OnRenderImage, one after the other, the last into the target texture).
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -86,8 +89,34 @@ namespace UnityEngine
             CullingGroup.Cull(this);
             onPreRender?.Invoke(this);
             Send("OnPreRender");
+            var effects = GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled)
+                .Select(b => (b, m: b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null)))
+                .Where(e => e.m != null).ToList();
+            var image = effects.Count == 0 ? targetTexture : RenderTexture.GetTemporary(targetTexture?.width ?? Screen.width, targetTexture?.height ?? Screen.height);
+            Clear(image);
             onPostRender?.Invoke(this);
             Send("OnPostRender");
+            for (int i = 0; i < effects.Count; i++)
+            {
+                var destination = i == effects.Count - 1 ? targetTexture : RenderTexture.GetTemporary(image.width, image.height);
+                try
+                {
+                    effects[i].m.Invoke(effects[i].b, new object[] { image, destination });
+                }
+                catch (TargetInvocationException e)
+                {
+                    Debug.LogException(e.InnerException);
+                }
+
+                image = destination;
+            }
+        }
+
+        void Clear(RenderTexture image)
+        {
+            if (image == null) return;
+            if (image.format == RenderTextureFormat.Depth) image.Clear(Color.white);
+            else if (clearFlags == CameraClearFlags.SolidColor || clearFlags == CameraClearFlags.Skybox) image.Clear(backgroundColor);
         }
 
         void Send(string message)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Texture2D: an image made in code or loaded from PNG bytes, kept as a real pixel array
 // (rows from the bottom, as Unity's); SetPixels/GetPixels, bilinear sampling, PNG encoding and decoding work.
-// ReadPixels has no GPU to read from, so it leaves the pixels as they are.
+// ReadPixels copies the pixels of RenderTexture.active (with none active, the screen, which holds nothing: it leaves them).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -113,11 +113,13 @@ namespace UnityEngine
 
         public void ReadPixels(Rect source, int destX, int destY)
         {
+            var from = RenderTexture.active;
+            if (from == null) return;
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, from.GetPixel((int)source.x + x, (int)source.y + y));
         }
 
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-        }
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) => ReadPixels(source, destX, destY);
 
         // PNG, 8-bit RGBA, rows written top first.
         public byte[] EncodeToPNG()

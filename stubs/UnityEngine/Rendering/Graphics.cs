@@ -1,19 +1,17 @@
-// Stand-in for Unity's Graphics: drawing and copy calls of the render pipeline; with no GPU they do nothing.
+// Stand-in for Unity's Graphics: drawing and copy calls of the render pipeline. With no GPU no shader runs: a Blit
+// copies the source's pixels into the destination render texture (none: the screen, which holds nothing); drawing does nothing.
 namespace UnityEngine
 {
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest)
         {
+            if (source != null && dest != null) dest.CopyFrom(source);
         }
 
-        public static void Blit(Texture source, RenderTexture dest, Material mat)
-        {
-        }
+        public static void Blit(Texture source, RenderTexture dest, Material mat) => Blit(source, dest);
 
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass)
-        {
-        }
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) => Blit(source, dest);
 
         public static void Blit(Texture source, Material mat)
         {
