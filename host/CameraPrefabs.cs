@@ -22,7 +22,7 @@ namespace Host
     /// <summary>
     /// The cameras' Unity assets in their plainest working form: the screens of the product (three screens, the centre
     /// one on the main display, the HUD on the centre one; one for both eyes in VR), the trainee's logic camera (its
-    /// behaviours' FSM: the camera hangs from its pivot, or flies free in 3D or 2D), the cameras of its environment and
+    /// behaviours' FSM: the camera hangs from its pivot, or flies free in 3D or 2D; the rain's splash camera), the cameras of its environment and
     /// global layers, the instructor's screen of camera buttons, the logic camera settings (driving: three cameras over the three screens; external and VR: one)
     /// and camera behaviours, the mirrors' camera and their configurations (Resources/RearviewsConfigurations), the VR
     /// tracked devices (Resources/TrackedDevices); on the vehicles the head of the driving camera pivot (its Pivot), the
