@@ -22,7 +22,7 @@ namespace Host
     /// <summary>
     /// The cameras' Unity assets in their plainest working form: the screens of the product (three screens, the centre
     /// one on the main display, the HUD on the centre one; one for both eyes in VR), the trainee's logic camera (its
-    /// behaviours' FSM: the camera hangs from its pivot, or flies free in 3D or 2D), the cameras of its environment and
+    /// behaviours' FSM: the camera hangs from its pivot, or flies free in 3D or 2D; the rain's splash camera), the cameras of its environment and
     /// global layers, the instructor's screen of camera buttons, the logic camera settings (driving: three cameras over the three screens; external and VR: one)
     /// and camera behaviours, the mirrors' camera and their configurations (Resources/RearviewsConfigurations), the VR
     /// tracked devices (Resources/TrackedDevices); on the vehicles the head of the driving camera pivot (its Pivot), the
@@ -156,7 +156,38 @@ namespace Host
             vrHud.transform.SetParent(camera.transform, false);
             new GameObject("HudPivot").transform.SetParent(vrHud.transform, false);
             Set(camera.AddComponent<LogicCamera>(), "_VRHudCameraForBothEyes", vrHud);
+            RainSplashes(camera);
             return camera;
+        }
+
+        /// <summary>
+        /// The rain's splashes around the view (RainDepthCamera): a camera looking down from its offset over the logic
+        /// camera, which it keeps to, renders the depth below into its render texture (cleared to far depth); the
+        /// splashes are emitted where that depth meets something.
+        /// </summary>
+        private static void RainSplashes(GameObject logicCamera)
+        {
+            var rain = Part(logicCamera, "RainDepthCamera");
+            rain.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
+            var depth = new RenderTexture(64, 64, 24, RenderTextureFormat.RFloat) { name = "RainDepth" };
+            var camera = rain.AddComponent<Camera>();
+            camera.targetTexture = depth;
+            camera.clearFlags = CameraClearFlags.SolidColor;
+            camera.backgroundColor = Color.white;
+            camera.cullingMask = LayerMask.GetMask("Default");
+            camera.farClipPlane = 20f;
+            var splashes = Part(rain, "RainSplashes").AddComponent<ParticleSystem>();
+            splashes.simulationSpace = ParticleSystemSimulationSpace.World;
+            splashes.startSize = 0.1f;
+            splashes.startSpeed = 1f;
+            splashes.startLifetime = 0.3f;
+            var effect = rain.AddComponent<RainDepthCamera>();
+            effect.m_RTexture = depth;
+            effect.m_Splash_PSystem = splashes;
+            effect.m_FollowObject = logicCamera.transform;
+            effect.Offset = new Vector3(0f, 10f, 0f);
+            effect.RandomColor1 = new Color(0.8f, 0.85f, 0.9f, 0.6f);
+            effect.RandomColor2 = new Color(0.7f, 0.75f, 0.8f, 0.4f);
         }
 
         private static GameObject LayerCamera(string name, bool environment)
