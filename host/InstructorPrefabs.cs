@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TellaDor.HUD;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -28,6 +29,7 @@ namespace Host
                 panel.AddComponent<RectTransform>();
                 panel.AddComponent<CanvasGroup>();
                 Commands(panel);
+                Bus(panel);
             }
             finally
             {
@@ -88,6 +90,32 @@ namespace Host
             var messages = (HDES_IG_MessagePanel)HudPrefabs.Fill(Child(panel, "MessagePanel"), typeof(HDES_IG_MessagePanel), 0);
             Object.DestroyImmediate(messages.messagePanelPrefab);
             messages.messagePanelPrefab = Resources.Load<GameObject>("IGMessagePanel");
+        }
+
+        /// <summary>
+        /// The bus's passengers' requests (HDES_PI_Bus, shown for a bus): each in a row of its own (a bus without
+        /// handicapped access hides those rows), dimmed until asked and lit while the request is on.
+        /// </summary>
+        private static void Bus(GameObject panel)
+        {
+            var bus = Child(panel, "Bus").AddComponent<HDES_PI_Bus>();
+            bus.StopRequestedForCommonSelectable = Request(bus, "StopRequestedByCommon", RewiredActions.Passenger_StopRequestedByCommon);
+            bus.StopRequestedForHandicappedSelectable = Request(bus, "StopRequestedByHandicapped", RewiredActions.Passenger_StopRequestedByHandicapped);
+            bus.UploadRequestedForCommonSelectable = Request(bus, "UploadRequestedByCommon", RewiredActions.Passenger_UploadRequestedByCommon);
+            bus.UploadRequestedForHandicappedSelectable = Request(bus, "UploadRequestedByHandicapped", RewiredActions.Passenger_UploadRequestedByHandicapped);
+            bus.ReleaseRequestsSelectable = Request(bus, "ReleasePassengersRequests", RewiredActions.Passenger_ReleasePassengersRequests);
+            bus.categoryComponent.CategoryOptions = bus.transform.Cast<Transform>().Select(row => row.gameObject).ToArray();
+        }
+
+        private static Selectable Request(HDES_PI_Bus bus, string name, int actionId)
+        {
+            var button = Button(Child(bus.gameObject, name + "Row"), name);
+            button.AddComponent<HDES_PI_Value>().actionId = actionId;
+            var image = button.GetComponent<Image>();
+            image.color = new Color(1f, 1f, 1f, 0.5f);
+            var selectable = button.GetComponent<Button>();
+            selectable.targetGraphic = image;
+            return selectable;
         }
 
         private static void Value(GameObject panel, string name, int actionId)

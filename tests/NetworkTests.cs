@@ -410,6 +410,22 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void TheInstructorsBusPanelAsksTheSimulatorsPassengersToStop()
+        {
+            int port = FreePort();
+            var passengers = (TellaDor.Services.Passengers.IBusPassengers)StartSimulator(port, "BusPractice").Container.Resolve<IPassengersService>();
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)) is string[] lit && lit.Length == 0));
+
+            Assert.True(instructor.Call<bool>(nameof(ClickPanelButton), "StopRequestedByCommon"));
+
+            // The simulator takes the request; the panel shows it lit (until served, which no message tells the instructor).
+            Assert.True(RunUntil(instructor, () => passengers.AnyStopRequest()));
+            Assert.Equal(new[] { nameof(HDES_PI_Bus.StopRequestedForCommonSelectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)));
+        }
+
         /// <summary>Whether the instructor's sand pile has the simulator's heights (they go on the network to the thousandth of its height).</summary>
         private static bool ShowsTheSimulatorsHeights(Station instructor) =>
             instructor.Call<float[]>(nameof(SandPileHeights)) is float[] shown && shown.Zip(SandPileHeights(null), (copy, dug) => Math.Abs(copy - dug) <= 0.001f).All(same => same);

@@ -305,7 +305,8 @@ public class SimulatorInstaller : MonoInstaller
     /// traffic lights and tells where the trainee's vehicle is on the lanes (the do-nothing FakeTrafficService, left out of
     /// the scene order, where none of the product's sceneries has traffic; in its mode the Training Manager's editor only
     /// draws the lanes, see InstallTrainingManager). Where the simulator runs the exercise, the passengers of the bus: the
-    /// pool of their bodies and the service that runs the bus stops and their boarding and unboarding.
+    /// pool of their bodies and the service that runs the bus stops and their boarding and unboarding; on the instructor's
+    /// station, the passengers' side that its bus panel listens to.
     /// </summary>
     private void InstallTraffic()
     {
@@ -325,6 +326,10 @@ public class SimulatorInstaller : MonoInstaller
         {
             Container.BindInterfacesTo<PassengerFactoryService>().FromComponentInNewPrefabResource("Passengers/PassengerFactoryService").AsSingle();
             Container.BindInterfacesTo<PassengersService>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+        else if (SimulatorMode == Mode.Instructor)
+        {
+            Container.Bind<TellaDor.Services.Passengers.IPIPassengersService>().To<TellaDor.Services.Passengers.PIPassengersService>().AsSingle();
         }
     }
 
