@@ -37,7 +37,7 @@ namespace Host
             }
         }
 
-        /// <summary>The panel's commands, observer and message panels (also on the truck's own events panel).</summary>
+        /// <summary>The panel's commands, observer, cab camera and message panels (also on the truck's own events panel).</summary>
         public static void Commands(GameObject panel)
         {
             Value(panel, "Sunny", RewiredActions.Environment_SetWeatherSunny);
@@ -87,6 +87,7 @@ namespace Host
             wind.LeftDirectionSelectable = Option(Child(directions, "Left"), "LeftWind", RewiredActions.Vehicle_SetLeftSideWind);
             wind.RightDirectionSelectable = Option(Child(directions, "Right"), "RightWind", RewiredActions.Vehicle_SetRightSideWind);
             HudPrefabs.Fill(Child(panel, "ObserverPanel"), typeof(HDES_IG_ObserverPanel), 0);
+            HudPrefabs.Fill(Child(panel, "CamStreaming"), typeof(HDES_PI_CamStreaming), 0);
             var messages = (HDES_IG_MessagePanel)HudPrefabs.Fill(Child(panel, "MessagePanel"), typeof(HDES_IG_MessagePanel), 0);
             Object.DestroyImmediate(messages.messagePanelPrefab);
             messages.messagePanelPrefab = Resources.Load<GameObject>("IGMessagePanel");

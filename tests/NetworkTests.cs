@@ -426,6 +426,34 @@ namespace Program.Tests
             Assert.Equal(new[] { nameof(HDES_PI_Bus.StopRequestedForCommonSelectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)));
         }
 
+        [Fact]
+        public void TheInstructorsCabCameraPanelPlaysTheSimulatorsCameraWhileItFollowsItsExercise()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port);
+            using var instructor = new Station(port);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
+
+            // The session button with the simulator's serial number (behind the checks its validation has not read it to announce).
+            instructor.Call<object>(nameof(ConnectAs), "127.0.0.1", port.ToString(), simulator.Container.Resolve<IContextService>().CurrentSimulatorInfo.SerialNumber);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(CamStream)) == "rtsp://admin:admin@127.0.0.1:88/videoSub"));
+
+            instructor.Call<object>(nameof(PressEscape));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(CamStream)) == "Locution_0860"));
+        }
+
+        [Fact]
+        public void TheInstructorsCabCameraPanelTellsThatTheSimulatorHasNoCamera()
+        {
+            int port = FreePort();
+            StartSimulator(port);
+            using var instructor = new Station(port);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(Sessions)).Contains("127.0.0.1:" + port + ":Simulation")));
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(CamStream)) == "Locution_0859"));
+        }
+
         /// <summary>Whether the instructor's sand pile has the simulator's heights (they go on the network to the thousandth of its height).</summary>
         private static bool ShowsTheSimulatorsHeights(Station instructor) =>
             instructor.Call<float[]>(nameof(SandPileHeights)) is float[] shown && shown.Zip(SandPileHeights(null), (copy, dug) => Math.Abs(copy - dug) <= 0.001f).All(same => same);
@@ -501,6 +529,13 @@ namespace Program.Tests
         /// <summary>What the session button of the simulator's session does (HFsmPISessionButton.ConectToPI).</summary>
         private static object Connect(Player instructor, string address, string port)
         {
+            var session = ((SimNetworkManager)instructor.Container.Resolve<INetworkService>()).Sessions.Values.FirstOrDefault(s => s.Port == port);
+            return ConnectAs(instructor, address, port, session == null ? "" : session.SerialNumber);
+        }
+
+        private static object ConnectAs(Player instructor, string address, string port, string serialNumber)
+        {
+            instructor.Container.Resolve<IContextService>().SetVariableValue("Remote_Serial_Number", serialNumber);
             instructor.Container.Resolve<INetworkService>().SetSimulationAddress(address, port);
             instructor.SimulatorFsm.SendEvent(NetworkFsm.Connect);
             return null;
@@ -680,6 +715,13 @@ namespace Program.Tests
             var title = UnityEngine.Object.FindObjectOfType<HDES_PI_GeneralPanel>();
             var telemetry = UnityEngine.Object.FindObjectOfType<HDES_PI_VehicleTelemetry>();
             return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : telemetry.TruckPanel.BasicSliders.RPMValueText.text);
+        }
+
+        /// <summary>The stream that the instructor's cab camera panel plays, else the text that its information shows.</summary>
+        private static string CamStream(Player instructor)
+        {
+            var panel = UnityEngine.Object.FindObjectOfType<HDES_PI_CamStreaming>();
+            return panel == null ? null : panel.PlayVlc.IsPlaying ? panel.PlayVlc.CurrentUrl : panel.infoGO.activeSelf ? panel.infoText.text : "";
         }
 
         private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();

@@ -18,6 +18,9 @@ namespace TellaDor.PlayMaker.Actions
         [Inject]
         private IOrchestrator _orchestrator;
 
+        [Inject]
+        private GlobalOrchestratorFromList _globalOrchestrator;
+
         /// <summary>
         /// A boolean used internally to validate if the action is suscribed to the OnCompleteLoad event of the _orchestrator.
         /// </summary>
@@ -54,6 +57,7 @@ namespace TellaDor.PlayMaker.Actions
         /// </summary>
         private void StartExercise()
         {
+            _globalOrchestrator.OnGoToSimulation();
             // The event to start the exercise
             Fsm.Event(startExerciseEvent);
             Finish();

@@ -19,6 +19,9 @@ namespace TellaDor.PlayMaker.Actions
         [Inject]
         private Services.INetworkMessageService netMessageService;
 
+        [Inject]
+        private Services.GlobalOrchestratorFromList globalOrchestrator;
+
         private bool ackReceived;
         private bool piFinished;
 
@@ -103,6 +106,7 @@ namespace TellaDor.PlayMaker.Actions
         private void OnOrchestratorFinalized()
         {
             netMessageService.UnregisterRemainingMessages();
+            globalOrchestrator.OnBackFromSimulation();
             Finish();
         }
 
