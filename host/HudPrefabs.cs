@@ -148,11 +148,12 @@ namespace Host
 
         /// <summary>
         /// The vehicle's panels of the in-game screen ("InGameScreen", HSCR_InGameScreen): the indications, the cargo's
-        /// fill rate and the parking sensor, whose header and body slide in and out.
+        /// fill rate, the parking sensor, whose header and body slide in and out, and the back instrument panel of an
+        /// instructor seated with the trainee (gear, speed and handbrake of the station's own vehicle).
         /// </summary>
         private static void BuildVehiclePanels()
         {
-            var panels = Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel));
+            var panels = Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel), typeof(HDES_IG_InstructorPanel));
             panels.GetComponentInChildren<HDES_IG_LoadPanel>(true).Data = HDES_IG_LoadPanel.DataType.PercentageOfCargoFilled;
             var parkingSensor = panels.GetComponentInChildren<HDES_IG_ParkingSensorPanel>(true);
             Sliding(parkingSensor.ParkingSensorHeader, "sliding_parkingSensor");

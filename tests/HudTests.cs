@@ -230,6 +230,37 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsBackPanelShowsTheGearSpeedAndHandbrakeOfTheDriveAndIsDarkWhileTheEngineIsOff()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var bus = player.Container.Resolve<IDataBusService>();
+            var panel = Object.FindObjectOfType<HDES_IG_InstructorPanel>();
+            Assert.NotNull(panel.GetComponentInParent<HSCR_InGameScreen>());
+
+            Input.SetKey(KeyCode.Space, true);
+            Engine.Run(2);
+            Assert.Equal(new[] { -1, -111, 0 }, Shown(panel));
+            TurnTheKey();
+            Assert.Equal(new[] { 0, 0, 1 }, Shown(panel));
+            Input.SetKey(KeyCode.Space, false);
+            Input.SetKey(KeyCode.LeftShift, true);
+            Hold(KeyCode.Alpha1, 2);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Assert.True(Engine.RunUntil(() => bus.Read<float>(DataBusKey.Velocity) > 5f, 300));
+            Input.SetKey(KeyCode.W, false);
+            Engine.Run(1);
+            Assert.Equal(new[] { 1, (int)bus.Read<float>(DataBusKey.Velocity), 0 }, Shown(panel));
+
+            Tap(KeyCode.K);
+            Assert.False(bus.Read<bool>(DataBusKey.EngineRunning));
+            Assert.Equal(new[] { -1, -111, 0 }, Shown(panel));
+        }
+
+        [Fact]
         public void TheHaulersDashboardJoinsTheInGameScreenAndShowsItsRpmFuelLoadAndDumpBodyFromTheDrive()
         {
             var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");
@@ -341,6 +372,13 @@ namespace Program.Tests
         private static AbstractHScreen Screen(Host.Player player)
         {
             return (AbstractHScreen)player.Container.Resolve<IGUIService>().CurrentScreen;
+        }
+
+        /// <summary>The instructor's back panel: its lit gear, its lit km/h digits (-111 when none) and its handbrake lamp.</summary>
+        private static int[] Shown(HDES_IG_InstructorPanel panel)
+        {
+            int Lit(Image[] digits) => System.Array.FindIndex(digits, digit => digit.gameObject.activeSelf);
+            return new[] { Lit(panel.littleGear.Numbers), Lit(panel.velocity.NumbersHundred) * 100 + Lit(panel.velocity.NumbersTen) * 10 + Lit(panel.velocity.NumbersUnit), panel.handBrake.gameObject.activeSelf ? 1 : 0 };
         }
 
         /// <summary>The needle points at the value (within a degree).</summary>

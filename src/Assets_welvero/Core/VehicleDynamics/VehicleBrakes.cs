@@ -4,7 +4,7 @@ using VehiclePhysics;
 
 namespace VehicleDynamics
 {
-    public class VehicleBrakes : IBrakes
+    public class VehicleBrakes : IBrakes, IExtendedBrakes
     {
 
         VehicleBase vehicle;
@@ -19,6 +19,10 @@ namespace VehicleDynamics
         public float Effectiveness { get; set; }
 
         public bool IsBlocked => lockList.Count > 0;
+
+        public float NormalizedHandBrakeTorque { get => vehicle.data.Get(0, 3) / 10000f; set => SetHandbrake(value); }
+
+        public bool HandBrakeEngaged { get => vehicle.data.Get(0, 3) > 0; set => SetHandbrake(value ? 1 : 0); }
 
         public void SetBrakesInput(float ratio) {
             ratio = IsBlocked ? 1 : ratio;

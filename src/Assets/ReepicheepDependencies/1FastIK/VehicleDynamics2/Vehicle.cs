@@ -87,6 +87,7 @@ namespace VehicleDynamics
 
             VehicleBrakes vehicleBrakes = new VehicleBrakes();
             AddInteriorComponent(typeof(IBrakes), vehicleBrakes);
+            AddInteriorComponent(typeof(IExtendedBrakes), vehicleBrakes);
             InjectVehiclePhysics(vehicleBrakes);
         }
 
