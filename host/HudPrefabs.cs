@@ -317,18 +317,9 @@ namespace Host
             Screen<HSCR_InstructorScreen>("InstructorScreen").GetComponent<HSCR_InstructorScreen>().StaticScreen = true;
 
             var events = Prefab("PITruckEventsPanel");
-            foreach (var panel in new[] { typeof(HDES_PI_GeneralPanel), typeof(HDES_PI_WeatherModifiers), typeof(HDES_PI_TrafficIntensity), typeof(HDES_PI_UserBehavior) })
+            foreach (var panel in new[] { typeof(HDES_PI_GeneralPanel), typeof(HDES_PI_WeatherModifiers), typeof(HDES_PI_UserBehavior) })
             {
                 Fill(Child(events, panel.Name), panel, 0);
-            }
-
-            // The traffic intensities are toggles (HCOM_PI_TrafficIntensity switches on the exercise's).
-            var traffic = events.GetComponentInChildren<HDES_PI_TrafficIntensity>();
-            foreach (var field in typeof(HDES_PI_TrafficIntensity).GetFields().Where(f => f.FieldType == typeof(Selectable)))
-            {
-                var option = ((Selectable)field.GetValue(traffic)).gameObject;
-                UnityEngine.Object.DestroyImmediate(option.GetComponent<Button>());
-                field.SetValue(traffic, option.AddComponent<Toggle>());
             }
 
             // Each weather modifier in a row of its own: the panel hides the row of one that the vehicle or scenario lacks.

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using TellaDor.HUD;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -11,7 +12,8 @@ namespace Host
     /// The instructor station's commands (a Unity asset, in its plainest working form): the panel that the instructor's
     /// screen (HSCR_InstructorScreen, host/HudPrefabs.cs) adds once the trainee's vehicle has arrived,
     /// "InstructorEventsPanel", which each vehicle's HUD data names (the truck's own panel holds the same commands). Its buttons send the simulator the
-    /// actions of its panels (weather, daytime, precipitation, traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
+    /// actions of its panels (weather, daytime, precipitation, traffic intensity and events, breakdowns: HDES_PI_Value; the traffic's in
+    /// HDES_PI_TrafficIntensity and HDES_PI_Traffic), ask for a
     /// respawn at a spawn point (HDES_PI_Spawn: the scenery's, with HDES_PI_SpawnValue) or turn the trainee's vehicle's
     /// physics off and on (HDES_PI_InstructorCollision, with HDES_PI_PhysicsButton), set the wind (HDES_PI_Wind); its observer panel shows the trainee's gear, rpm and speed from the telemetry, its
     /// message panel the infractions that the simulator tells as they happen.
@@ -49,11 +51,7 @@ namespace Host
             Value(panel, "LowIntensity", RewiredActions.Environment_SetIntensityLow);
             Value(panel, "MediumIntensity", RewiredActions.Environment_SetIntensityMid);
             Value(panel, "HighIntensity", RewiredActions.Environment_SetIntensityHigh);
-            Value(panel, "NoTraffic", RewiredActions.Traffic_TrafficIntensityNone);
-            Value(panel, "FewTraffic", RewiredActions.Traffic_TrafficIntensityLow);
-            Value(panel, "MediumTraffic", RewiredActions.Traffic_TrafficIntensityMid);
-            Value(panel, "ManyTraffic", RewiredActions.Traffic_TrafficIntensityHigh);
-            Value(panel, "Accident", RewiredActions.Traffic_Accident);
+            Traffic(panel);
             Value(panel, "NoFuel", RewiredActions.Breakdown_No_Fuel);
             Value(panel, "BrokenBrakes", RewiredActions.Breakdown_Break_Brakes);
             Value(panel, "BrokenEngine", RewiredActions.Breakdown_Break_Motor);
@@ -90,9 +88,45 @@ namespace Host
             messages.messagePanelPrefab = Resources.Load<GameObject>("IGMessagePanel");
         }
 
-        private static void Value(GameObject panel, string name, int actionId)
+        /// <summary>
+        /// The traffic's intensity (HDES_PI_TrafficIntensity: toggles of one group, hidden where the scenario has no traffic)
+        /// and its events (HDES_PI_Traffic); each option presses its Traffic action on the simulator.
+        /// </summary>
+        private static void Traffic(GameObject panel)
         {
-            Button(panel, name).AddComponent<HDES_PI_Value>().actionId = actionId;
+            var intensity = Child(panel, "TrafficIntensity").AddComponent<HDES_PI_TrafficIntensity>();
+            intensity.noneTrafficButton = Option(intensity.gameObject, "NoTraffic", RewiredActions.Traffic_TrafficIntensityNone);
+            intensity.fewTrafficButton = Option(intensity.gameObject, "FewTraffic", RewiredActions.Traffic_TrafficIntensityLow);
+            intensity.mediumTrafficButton = Option(intensity.gameObject, "MediumTraffic", RewiredActions.Traffic_TrafficIntensityMid);
+            intensity.manyTrafficButton = Option(intensity.gameObject, "ManyTraffic", RewiredActions.Traffic_TrafficIntensityHigh);
+            var group = intensity.gameObject.AddComponent<ToggleGroup>();
+            var options = intensity.GetComponentsInChildren<Toggle>();
+            foreach (var option in options)
+            {
+                option.group = group;
+            }
+
+            intensity.categoryComponent.CategoryOptions = options.Select(option => option.gameObject).ToArray();
+
+            var events = Child(panel, "Traffic").AddComponent<HDES_PI_Traffic>();
+            events.RestoreSelectable = Value(events.gameObject, "RestoreTraffic", RewiredActions.Traffic_Clean_Traffic);
+            events.AccidentSelectable = Value(events.gameObject, "Accident", RewiredActions.Traffic_Accident);
+            events.DamagedVehicleSelectable = Value(events.gameObject, "BrokenCar", RewiredActions.Traffic_Broken_Car);
+            events.EmergencyVehicleSelectable = Value(events.gameObject, "EmergencyCar", RewiredActions.Traffic_Emcy_Car);
+            events.PedestrianSelectable = Value(events.gameObject, "Pedestrian", RewiredActions.Traffic_Pedestrian);
+            events.BikeSelectable = Value(events.gameObject, "Bike", RewiredActions.Traffic_Bicycle);
+            events.PigSelectable = Value(events.gameObject, "Pig", RewiredActions.Traffic_Pig);
+            events.DogSelectable = Value(events.gameObject, "Dog", RewiredActions.Traffic_Dog);
+            events.CowSelectable = Value(events.gameObject, "Cow", RewiredActions.Traffic_Cow);
+            events.HorseSelectable = Value(events.gameObject, "Horse", RewiredActions.Traffic_Horse);
+            events.categoryComponent.CategoryOptions = events.GetComponentsInChildren<Selectable>().Select(option => option.gameObject).ToArray();
+        }
+
+        private static Button Value(GameObject panel, string name, int actionId)
+        {
+            var button = Button(panel, name);
+            button.AddComponent<HDES_PI_Value>().actionId = actionId;
+            return button.GetComponent<Button>();
         }
 
         private static Toggle Option(GameObject parent, string name, int actionId = -1)

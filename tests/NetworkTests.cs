@@ -315,16 +315,33 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsTrafficPanelShowsTheTrafficIntensityOfTheSimulatorsExercise()
+        public void TheInstructorsTrafficPanelShowsTheExercisesTrafficIntensityAndItsTogglesSetTheSimulators()
         {
             int port = FreePort();
             var simulator = StartSimulator(port);
             simulator.Container.Resolve<IContextService>().OriginalExerciseParameteres["TRAFFIC_INTENSITY"] = "0.33";
+            var traffic = simulator.Container.Resolve<ITrafficService>();
             using var instructor = new Station(port);
             JoinExercise(instructor, port);
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_TrafficIntensity)) != null));
             Assert.Equal(new[] { "fewTrafficButton" }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_TrafficIntensity)));
+            instructor.Call<bool>(nameof(ClickPanelButton), "ManyTraffic");
+            Assert.True(RunUntil(instructor, () => traffic.TrafficIntensity == 1f));
+            Assert.Equal(new[] { "manyTrafficButton" }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_TrafficIntensity)));
+        }
+
+        [Fact]
+        public void TheInstructorsTrafficPanelFallsBackToNoTrafficWhenTheSimulatorsIntensityIsLocked()
+        {
+            int port = FreePort();
+            StartSimulator(port).Container.Resolve<ITrafficService>().TrafficIntensityLocked = true;
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "ManyTraffic")));
+            Assert.Equal(new[] { "manyTrafficButton" }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_TrafficIntensity)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_TrafficIntensity)).SequenceEqual(new[] { "noneTrafficButton" })));
         }
 
         [Fact]

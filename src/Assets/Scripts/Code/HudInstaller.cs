@@ -97,6 +97,7 @@ public class HudInstaller : Installer<HudInstaller>
         { typeof(HDES_PI_CameraButton), new[] { typeof(HCOM_PI_CameraButton) } },
         { typeof(HDES_PI_SnowThickness), new[] { typeof(HCOM_PI_SnowThickness) } },
         { typeof(HDES_PI_TrafficIntensity), new[] { typeof(HCOM_PI_TrafficIntensity) } },
+        { typeof(HDES_PI_Traffic), new[] { typeof(HCOM_PI_Traffic) } },
         { typeof(HDES_PI_UserBehavior), new[] { typeof(HCOM_PI_UserBehavior) } },
         { typeof(HDES_PI_WeatherModifiers), new[] { typeof(HCOM_PI_WeatherModifiers) } },
         { typeof(HDES_PI_Wind), new[] { typeof(HCOM_PI_Wind) } },

@@ -7,7 +7,8 @@ namespace TellaDor.Services
     /// The traffic actions (RewiredActions.Traffic_*) that the simulator's traffic follows: the instructor's traffic
     /// panels press them on the simulator (PI_EVENT, the "Net" controller). The intensity buttons set the intensity they
     /// stand for (none, few, medium, many: 0, 0.33, 0.66, 1); the events spawn what the debugger's traffic window spawns
-    /// (an accident or a broken car ahead, an ambulance behind, a crossing pedestrian, animal or bike) or clear them.
+    /// (an accident or a broken car ahead, an ambulance behind, a crossing pedestrian, animal (the panel's pig, dog, cow
+    /// or horse too) or bike) or clear them.
     /// </summary>
     public partial class TrafficService
     {
@@ -31,6 +32,10 @@ namespace TellaDor.Services
                 { RewiredActions.Traffic_Emcy_Car, data => SpawnVehicleByDistance(TVehicleType.emergency, 50) },
                 { RewiredActions.Traffic_Pedestrian, data => SpawnCrossingEntityByDifficulty(TCrossingEntityType.pedestrian, TDifficulty.Medium) },
                 { RewiredActions.Traffic_Animal, data => SpawnCrossingEntityByDifficulty(TCrossingEntityType.animal, TDifficulty.Medium) },
+                { RewiredActions.Traffic_Pig, data => SpawnCrossingEntityByDifficulty(TCrossingEntityType.animal, TDifficulty.Medium) },
+                { RewiredActions.Traffic_Dog, data => SpawnCrossingEntityByDifficulty(TCrossingEntityType.animal, TDifficulty.Medium) },
+                { RewiredActions.Traffic_Cow, data => SpawnCrossingEntityByDifficulty(TCrossingEntityType.animal, TDifficulty.Medium) },
+                { RewiredActions.Traffic_Horse, data => SpawnCrossingEntityByDifficulty(TCrossingEntityType.animal, TDifficulty.Medium) },
                 { RewiredActions.Traffic_Bicycle, data => SpawnCrossingEntityByDifficulty(TCrossingEntityType.bike, TDifficulty.Medium) },
                 { RewiredActions.Traffic_Clean_Traffic, data => ClearTraffic() },
                 { RewiredActions.Traffic_CrossingEntityClean, data => ClearCrossingEntities() },
