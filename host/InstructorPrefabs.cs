@@ -12,8 +12,7 @@ namespace Host
     /// The instructor station's commands (a Unity asset, in its plainest working form): the panel that the instructor's
     /// screen (HSCR_InstructorScreen, host/HudPrefabs.cs) adds once the trainee's vehicle has arrived,
     /// "InstructorEventsPanel", which each vehicle's HUD data names (the truck's own panel holds the same commands). Its buttons send the simulator the
-    /// actions of its panels (weather, daytime, precipitation, traffic intensity and events, breakdowns: HDES_PI_Value; the traffic's in
-    /// HDES_PI_TrafficIntensity and HDES_PI_Traffic), ask for a
+    /// actions of its panels (weather, daytime, precipitation, traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
     /// respawn at a spawn point (HDES_PI_Spawn: the scenery's, with HDES_PI_SpawnValue) or turn the trainee's vehicle's
     /// physics off and on (HDES_PI_InstructorCollision, with HDES_PI_PhysicsButton), set the wind (HDES_PI_Wind); its observer panel shows the trainee's gear, rpm and speed from the telemetry, its
     /// message panel the infractions that the simulator tells as they happen.

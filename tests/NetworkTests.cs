@@ -345,6 +345,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsTrafficIntensityIsHiddenInAScenarioWithoutTraffic()
+        {
+            int port = FreePort();
+            StartSimulator(port, "QuarryHaulTruckPractice");
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_TrafficIntensity)) != null));
+            Assert.False(instructor.Call<bool>(nameof(IsShown), "ManyTraffic"));
+            Assert.True(instructor.Call<bool>(nameof(IsShown), "Accident"));
+        }
+
+        [Fact]
         public void TheInstructorsSpawnFailureAndPhysicsButtonsReachTheTraineesVehicle()
         {
             int port = FreePort();
@@ -627,6 +640,10 @@ namespace Program.Tests
 
             return true;
         }
+
+        /// <summary>Whether an option of the instructor's panel of commands is shown.</summary>
+        private static bool IsShown(Player instructor, string name) =>
+            UnityEngine.Object.FindObjectOfType<HSCR_InstructorScreen>().GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject.activeInHierarchy;
 
         /// <summary>The gear and the km/h that the instructor's observer panel shows (its lit digits).</summary>
         private static int[] ObserverPanel(Player instructor)

@@ -300,7 +300,19 @@ namespace UnityEngine
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     var value = f.GetValue(target);
-                    if (value == null || f.FieldType.IsValueType || value is string) continue;
+                    if (value == null || value is string) continue;
+                    if (f.FieldType.IsValueType)
+                    {
+                        // A serialized struct's references are remapped as its owner's are (the boxed copy goes back).
+                        if (depth < 10 && !f.FieldType.IsPrimitive && !f.FieldType.IsEnum && Serializer.IsSerialized(f))
+                        {
+                            RemapFields(value, map, depth + 1);
+                            f.SetValue(target, value);
+                        }
+
+                        continue;
+                    }
+
                     if (map.TryGetValue(value, out var mapped)) f.SetValue(target, mapped);
                     else if (depth < 10 && Serializer.IsSerialized(f) && Serializer.IsNested(value))
                     {
