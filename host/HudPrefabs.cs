@@ -149,11 +149,12 @@ namespace Host
 
         /// <summary>
         /// The vehicle's panels of the in-game screen ("InGameScreen", HSCR_InGameScreen): the indications, the cargo's
-        /// fill rate and the parking sensor, whose header and body slide in and out.
+        /// fill rate, the parking sensor, whose header and body slide in and out, and the back instrument panel of an
+        /// instructor seated with the trainee (gear, speed and handbrake of the station's own vehicle).
         /// </summary>
         private static void BuildVehiclePanels()
         {
-            var panels = Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel));
+            var panels = Screen<HSCR_InGameScreen>("InGameScreen", typeof(HDES_IG_IndicationsPanel), typeof(HDES_IG_LoadPanel), typeof(HDES_IG_ParkingSensorPanel), typeof(HDES_IG_InstructorPanel));
             panels.GetComponentInChildren<HDES_IG_LoadPanel>(true).Data = HDES_IG_LoadPanel.DataType.PercentageOfCargoFilled;
             var parkingSensor = panels.GetComponentInChildren<HDES_IG_ParkingSensorPanel>(true);
             Sliding(parkingSensor.ParkingSensorHeader, "sliding_parkingSensor");
@@ -317,18 +318,9 @@ namespace Host
             Screen<HSCR_InstructorScreen>("InstructorScreen").GetComponent<HSCR_InstructorScreen>().StaticScreen = true;
 
             var events = Prefab("PITruckEventsPanel");
-            foreach (var panel in new[] { typeof(HDES_PI_GeneralPanel), typeof(HDES_PI_WeatherModifiers), typeof(HDES_PI_TrafficIntensity), typeof(HDES_PI_UserBehavior) })
+            foreach (var panel in new[] { typeof(HDES_PI_GeneralPanel), typeof(HDES_PI_WeatherModifiers), typeof(HDES_PI_UserBehavior) })
             {
                 Fill(Child(events, panel.Name), panel, 0);
-            }
-
-            // The traffic intensities are toggles (HCOM_PI_TrafficIntensity switches on the exercise's).
-            var traffic = events.GetComponentInChildren<HDES_PI_TrafficIntensity>();
-            foreach (var field in typeof(HDES_PI_TrafficIntensity).GetFields().Where(f => f.FieldType == typeof(Selectable)))
-            {
-                var option = ((Selectable)field.GetValue(traffic)).gameObject;
-                UnityEngine.Object.DestroyImmediate(option.GetComponent<Button>());
-                field.SetValue(traffic, option.AddComponent<Toggle>());
             }
 
             // Each weather modifier in a row of its own: the panel hides the row of one that the vehicle or scenario lacks.
