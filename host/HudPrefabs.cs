@@ -225,7 +225,7 @@ namespace Host
         /// <summary>The widgets of the lists (typeHudElements): a row of a remote simulator's session and of a replay.</summary>
         private static void BuildWidgets()
         {
-            Fill(Prefab("SimulatorSessionButton"), typeof(HFsmPISessionButton), 0);
+            Fill(Prefab("SimulatorSessionButton"), typeof(HFsmPISessionButton), 0).GetComponent<HFsmPISessionButton>().fsmEvent = NetworkFsm.Connect;
             Fill(Prefab("ReplayButton"), typeof(HFsmPIReplays), 0);
             Fill(Prefab("ResultsParameterButton"), typeof(HWID_ResultsParameterHSelectionButton), 0);
             Fill(Prefab("ConfigurationParameterButton"), typeof(HWID_ConfigurationParameterHSelectionButton), 0);

@@ -44,7 +44,7 @@ namespace Program.Tests
             using var instructor = new Station(port);
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(Sessions)).Contains("127.0.0.1:" + port + ":Simulation")));
-            JoinExercise(instructor, port);
+            JoinFromTheList(instructor, port);
 
             Assert.Single(NetworkServer.connections, c => c != null && c.address == "127.0.0.1");
             Assert.Equal("FreePractice", instructor.Call<string>(nameof(ExerciseId)));
@@ -503,7 +503,7 @@ namespace Program.Tests
             StartSimulator(port);
             using var instructor = new Station(port);
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(Sessions)).Contains("127.0.0.1:" + port + ":Simulation")));
-            JoinExercise(instructor, port);
+            JoinFromTheList(instructor, port);
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(CamStream)) == "Locution_0859"));
         }
@@ -517,6 +517,14 @@ namespace Program.Tests
             var simulator = BehindTheChecks.LoadExercise(exerciseId, Mode.Simulation, Overrides(port));
             BehindTheChecks.RunTo(simulator, SimulatorFsm.Exercise);
             return simulator;
+        }
+
+        /// <summary>The instructor clicks the simulator's row in its session list and runs until it follows the simulator's exercise.</summary>
+        private static void JoinFromTheList(Station instructor, int port)
+        {
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickSession), port.ToString())));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == NetworkFsm.InstructorExercise), instructor.Call<string>(nameof(State)));
         }
 
         /// <summary>The instructor chooses the simulator's session and runs until it follows the simulator's exercise.</summary>
@@ -579,6 +587,14 @@ namespace Program.Tests
 
         private static string[] Sessions(Player instructor) =>
             ((SimNetworkManager)instructor.Container.Resolve<INetworkService>()).Sessions.Values.Select(s => s.Address + ":" + s.Port + ":" + s.Status).ToArray();
+
+        /// <summary>Clicks the connect button of the simulator's row in the instructor's session list, if the row is there; true once the instructor has left the list.</summary>
+        private static bool ClickSession(Player instructor, string port)
+        {
+            var row = UnityEngine.Object.FindObjectsOfType<HFsmPISessionButton>().FirstOrDefault(r => r.SimulatorNetSession != null && r.SimulatorNetSession.Port == port);
+            row?.conectButton.onClick.Invoke();
+            return instructor.SimulatorFsm.ActiveStateName != SimulatorFsm.Instructor;
+        }
 
         /// <summary>What the session button of the simulator's session does (HFsmPISessionButton.ConectToPI).</summary>
         private static object Connect(Player instructor, string address, string port)
