@@ -106,15 +106,12 @@ namespace Host
 
         private static Selectable Request(HDES_PI_Bus bus, string name, int actionId)
         {
-            var button = Button(Child(bus.gameObject, name + "Row"), name);
-            button.AddComponent<HDES_PI_Value>().actionId = actionId;
-            var image = button.GetComponent<Image>();
+            var request = Value(Child(bus.gameObject, name + "Row"), name, actionId);
+            var image = request.GetComponent<Image>();
             image.color = new Color(1f, 1f, 1f, 0.5f);
-            var selectable = button.GetComponent<Button>();
-            selectable.targetGraphic = image;
-            return selectable;
+            request.targetGraphic = image;
+            return request;
         }
-
 
         /// <summary>
         /// The traffic's intensity (HDES_PI_TrafficIntensity: toggles of one group, hidden where the scenario has no traffic)
