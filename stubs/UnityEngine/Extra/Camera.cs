@@ -90,8 +90,7 @@ namespace UnityEngine
             onPreRender?.Invoke(this);
             Send("OnPreRender");
             var effects = GetComponents<MonoBehaviour>().Where(b => b.isActiveAndEnabled)
-                .Select(b => (b, m: b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null)))
-                .Where(e => e.m != null).ToList();
+                .Select(b => (b, m: ImageEffect(b.GetType()))).Where(e => e.m != null).ToList();
             var image = effects.Count == 0 ? targetTexture : RenderTexture.GetTemporary(targetTexture?.width ?? Screen.width, targetTexture?.height ?? Screen.height);
             Clear(image);
             onPostRender?.Invoke(this);
@@ -110,6 +109,19 @@ namespace UnityEngine
 
                 image = destination;
             }
+        }
+
+        static readonly System.Collections.Generic.Dictionary<System.Type, MethodInfo> imageEffects = new System.Collections.Generic.Dictionary<System.Type, MethodInfo>();
+
+        // The behaviour type's OnRenderImage(source, destination), if it has one (looked up once per type)
+        static MethodInfo ImageEffect(System.Type type)
+        {
+            if (!imageEffects.TryGetValue(type, out var method))
+            {
+                imageEffects[type] = method = type.GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+            }
+
+            return method;
         }
 
         void Clear(RenderTexture image)
