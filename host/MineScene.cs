@@ -61,8 +61,8 @@ namespace Host
             spawner.totalAmountOfCars = 0;
             Object.FindObjectOfType<SceneryData>().trafficSpawner = spawner;
 
-            var security = Trigger("DumperSecurityZone", MineLoadingPlace, new Vector3(6f, 4f, 10f)).AddComponent<RigidBodyObservable>();
-            var call = Trigger("DumperCallZone", new Vector3(0f, 0f, 20f), new Vector3(12f, 4f, 12f));
+            var security = SceneryFeatures.Trigger("DumperSecurityZone", MineLoadingPlace, new Vector3(6f, 4f, 10f)).AddComponent<RigidBodyObservable>();
+            var call = SceneryFeatures.Trigger("DumperCallZone", new Vector3(0f, 0f, 20f), new Vector3(12f, 4f, 12f));
             var zone = call.AddComponent<DumperCallZoneDescriptor>();
             zone.LaneID = 0;
             zone.securityTrigger = security;
@@ -102,17 +102,6 @@ namespace Host
 
             heights.Apply();
             Set(zone, "_heightMap", heights);
-        }
-
-        private static GameObject Trigger(string name, Vector3 position, Vector3 size)
-        {
-            var trigger = new GameObject(name);
-            trigger.transform.position = position;
-            var box = trigger.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = size;
-            box.center = new Vector3(0f, size.y / 2f, 0f);
-            return trigger;
         }
     }
 }

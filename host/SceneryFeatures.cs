@@ -28,13 +28,19 @@ namespace Host
         /// <summary>The mouth of a hole into the terrain, a box of the size given at the position given.</summary>
         public static void TerrainHole(string name, TerrainCollider terrain, Vector3 position, Vector3 size)
         {
-            var hole = new GameObject(name);
-            hole.transform.position = position;
-            var mouth = hole.AddComponent<BoxCollider>();
-            mouth.isTrigger = true;
-            mouth.size = size;
-            mouth.center = new Vector3(0f, size.y / 2f, 0f);
-            hole.AddComponent<MicrosplatEnterHole>().tColliders = new List<TerrainCollider> { terrain };
+            Trigger(name, position, size).AddComponent<MicrosplatEnterHole>().tColliders = new List<TerrainCollider> { terrain };
+        }
+
+        /// <summary>A trigger box of the size given, standing on the ground at the position given.</summary>
+        public static GameObject Trigger(string name, Vector3 position, Vector3 size)
+        {
+            var trigger = new GameObject(name);
+            trigger.transform.position = position;
+            var box = trigger.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = size;
+            box.center = new Vector3(0f, size.y / 2f, 0f);
+            return trigger;
         }
     }
 }
