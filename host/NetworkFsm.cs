@@ -10,7 +10,8 @@ namespace Host
     /// has been finalized (the instructor has left) its network node stops. The instructor station lists the
     /// simulators that announce themselves, joins the one chosen (its session button sends CONNECT), loads the
     /// simulator's exercise and follows it (on its in-game screen, with its camera buttons) until it ends or the
-    /// simulator goes ("gDisconnected"), then leaves the session and lists the simulators again. A session's replay
+    /// simulator goes ("gDisconnected"), then leaves the session and ends the start
+    /// (closes the log, the session batch, the quit: one exercise a start). A session's replay
     /// button ("Replay") lists the replays on that simulator's share (HCOM_SimulatorReplays): its update button reloads
     /// them ("Update", then "Continue" once they are indexed), its back button and a share that can't be read
     /// (PIError: "gPIError") go back to the simulators.
@@ -50,7 +51,7 @@ namespace Host
             fsm.AddState("PIFinalizeExercise", new OrchestratorFinalizeExerciseAction());
             fsm.AddTransition("PIFinalizeExercise", finished, "PIStopNetwork");
             fsm.AddState("PIStopNetwork", new StopNetAction());
-            fsm.AddTransition("PIStopNetwork", finished, SimulatorFsm.Instructor);
+            fsm.AddTransition("PIStopNetwork", finished, "CloseLog");
 
             fsm.AddTransition(SimulatorFsm.Instructor, "Replay", "ShowSimulatorReplays");
             fsm.AddState("ShowSimulatorReplays", new ChangeScreenAction { screenName = "SimulatorReplaysScreen" });

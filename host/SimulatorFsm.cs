@@ -48,7 +48,9 @@ namespace Host
 
         /// <summary>
         /// The simulator FSM: the licence checks first (on "StartSimulator" and "StartTMSimulator"), then the login, the
-        /// exercise's choice and confirmation, its load and run, its end and results, and the logout on exit.
+        /// exercise's choice and confirmation, its load and run, its end and results, and the logout on exit. One exercise
+        /// a start, as the one orchestrator that the FSM's actions hold implies: the results' accept, and a replay's exit, end
+        /// the start through the logout's path (the log closed, the site's session batch, the quit).
         /// </summary>
         public static void BuildSimulator(string prefabName)
         {
@@ -174,9 +176,9 @@ namespace Host
             fsm.AddState(Results, new ContextExercisesStatisticsToScreenData { ScreenDataContainer = screenData },
                 new ContextScreenInformation { ScreenDataContainer = resultsScreenData, StatisticsScreenData = screenData, EndResults = exerciseResult },
                 Screen("ResultsScreen", resultsScreenData));
-            fsm.AddTransition(Results, Accept, MainMenu);
+            fsm.AddTransition(Results, Accept, "Logout");
 
-            // The replay list: the chosen recording is loaded and played until the replay's exit button.
+            // The replay list: the chosen recording is loaded and played until the replay's exit button, which ends the start.
             fsm.AddState(ReplayMenu, Screen("ReplayMenuScreen"));
             fsm.AddTransition(ReplayMenu, Accept, "LoadReplay");
             fsm.AddTransition(ReplayMenu, "LocalReplay", "LoadReplay");
@@ -187,7 +189,7 @@ namespace Host
             fsm.AddState(Replay, Screen("ReplayScreen"), new WaitForExitButtonAction { ButtonEvent = Event(Exit) });
             fsm.AddTransition(Replay, Exit, "FinalizeReplay");
             fsm.AddState("FinalizeReplay", new OrchestratorFinalizeExerciseAction());
-            fsm.AddTransition("FinalizeReplay", FsmEvent.Finished.Name, ReplayMenu);
+            fsm.AddTransition("FinalizeReplay", FsmEvent.Finished.Name, "CloseLog");
 
             fsm.AddState("Logout", new LogoutAction { eventContinue = Event(Continue), eventError = Event(Error), storeInteropResultsIn = popup });
             fsm.AddTransition("Logout", Continue, "CloseLog");

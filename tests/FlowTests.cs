@@ -36,7 +36,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void EscapeEndsTheExerciseAndLeavingTheMenuLogsOutAndQuits()
+        public void EscapeEndsTheExerciseAndTheResultsAcceptLogsOutAndQuitsWithoutASecondLoad()
         {
             var player = BehindTheChecks.LoadExercise();
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
@@ -46,10 +46,9 @@ namespace Program.Tests
             var ended = CoreTests.Logged(() => BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600));
             Assert.DoesNotContain(ended, line => line.StartsWith("Exception"));
             player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Exit);
 
             var logged = CoreTests.Logged(() => Assert.True(player.Run(60), player.SimulatorFsm.ActiveStateName));
+            Assert.Equal("Quit", player.SimulatorFsm.ActiveStateName);
             Assert.Empty(SocratesServer.LoggedIn);
             Assert.Contains(logged, line => line.EndsWith(">>Proceso final batch"));
         }

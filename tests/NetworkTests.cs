@@ -67,7 +67,7 @@ namespace Program.Tests
 
             Assert.True(RunUntil(instructor, () => simulator.SimulatorFsm.ActiveStateName == SimulatorFsm.Results), simulator.SimulatorFsm.ActiveStateName);
             Assert.True(instructorClosed);
-            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == "Quit"));
         }
 
         [Fact]
@@ -85,7 +85,7 @@ namespace Program.Tests
             Assert.True(RunUntil(instructor, () => simulator.SimulatorFsm.ActiveStateName == SimulatorFsm.Results), simulator.SimulatorFsm.ActiveStateName);
             Assert.True(acknowledged);
             Assert.False(NetworkServer.active);
-            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == "Quit"));
             Assert.False(instructor.Call<bool>(nameof(Connected)));
         }
 
@@ -574,6 +574,8 @@ namespace Program.Tests
         private static object BootInstructor(int port, string[] whiteList)
         {
             var product = new Param("Configuration_ProductModel", "SIMULATORPI");
+            // The instructor's machine has its own data folder (its log, which its end closes).
+            Application.persistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "Temp", "instructor");
             return BehindTheChecks.Boot(Mode.Instructor, null, whiteList == null ? Overrides(port, product) : Overrides(port, product, new Param("Debug_NetworkWhiteList", whiteList)));
         }
 

@@ -40,7 +40,7 @@ namespace Program.Tests
 
             replay.Container.Resolve<ExitGUIControlSignal>().Fire();
 
-            BehindTheChecks.RunTo(replay, SimulatorFsm.ReplayMenu, 600);
+            Assert.True(replay.Run(600), replay.SimulatorFsm.ActiveStateName);
         }
 
         [Fact]
@@ -239,7 +239,7 @@ namespace Program.Tests
             Assert.Equal(Mathf.RoundToInt(service.LastReplayIndex / 2f), service.CurrentReplayIndex);
 
             header.ExitSession.onClick.Invoke();
-            BehindTheChecks.RunTo(replay, SimulatorFsm.ReplayMenu);
+            Assert.True(replay.Run(600), replay.SimulatorFsm.ActiveStateName);
         }
 
         [Fact]
