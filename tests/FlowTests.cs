@@ -33,6 +33,7 @@ namespace Program.Tests
             Assert.True(session.Ended);
             Assert.Equal("10", context.GetVariableValue<string>("ExerciseCalification"));
             Assert.IsType<HUDExcerciseStatisticsScreenData>(player.SimulatorFsm.FsmVariables.FindFsmObject("ScreenData").Value);
+            Assert.Equal("APTO", UnityEngine.Object.FindObjectOfType<HDES_Results>().SubtittleText.text);
         }
 
         [Fact]

@@ -32,6 +32,22 @@ namespace Program.Tests
             Assert.Equal("Mujer", student.gender.text);
             Engine.Run(1);
             Assert.True(login == null);
+            Screen(player).GetComponentInChildren<HDES_MainMenu>().DisconnectSelectable.GetComponent<HButton>().OnSelect(new BaseEventData(EventSystem.current));
+            Assert.Equal("Cerrar la sesión del alumno", Screen(player).GetComponentInChildren<HCOM_ParameterDescription>().ParamDescription.text);
+        }
+
+        [Fact]
+        public void AScheduledTraineesConfirmationShowsTheTraineeAndTheExercisesParametersInWords()
+        {
+            var player = BehindTheChecks.Boot();
+            TypeCpf(player, "22222222222");
+
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            var student = Screen(player).GetComponentInChildren<HDES_StudentInfo>();
+            Assert.Equal(new[] { "Bruno Scheduled", "31", "Hombre" }, new[] { student.studentName.text, student.age.text, student.gender.text });
+            var rows = Screen(player).GetComponentsInChildren<HDES_InfoParam>().ToDictionary(row => row.m_Title.text, row => row.transform.Find("m_value").GetComponent<Text>().text);
+            Assert.Equal("Día", rows["Hora del día"]);
+            Assert.Equal("Este", rows["Dirección del viento"]);
         }
 
         [Fact]
@@ -73,6 +89,7 @@ namespace Program.Tests
             BehindTheChecks.RunTo(player, TeachingPlanFsm.Courses);
             var course = Screen(player).GetComponentInChildren<HButtonCourseAction>();
             Assert.Contains("Heavy vehicles", course.GetComponentsInChildren<Text>().Select(t => t.text));
+            Assert.Contains("Cursos", Screen(player).GetComponentsInChildren<Text>().Select(t => t.text));
             Click(course);
 
             BehindTheChecks.RunTo(player, TeachingPlanFsm.CourseExercises);

@@ -493,7 +493,7 @@ namespace Program.Tests
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(CamStream)) == "rtsp://admin:admin@127.0.0.1:88/videoSub"));
 
             instructor.Call<object>(nameof(PressEscape));
-            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(CamStream)) == "Locution_0860"));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(CamStream)) == "No hay simulación en curso"));
         }
 
         [Fact]
@@ -505,7 +505,7 @@ namespace Program.Tests
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(Sessions)).Contains("127.0.0.1:" + port + ":Simulation")));
             JoinFromTheList(instructor, port);
 
-            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(CamStream)) == "Locution_0859"));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(CamStream)) == "El simulador no tiene cámara"));
         }
 
         /// <summary>Whether the instructor's sand pile has the simulator's heights (they go on the network to the thousandth of its height).</summary>
@@ -590,10 +590,10 @@ namespace Program.Tests
         private static string[] Sessions(Player instructor) =>
             ((SimNetworkManager)instructor.Container.Resolve<INetworkService>()).Sessions.Values.Select(s => s.Address + ":" + s.Port + ":" + s.Status).ToArray();
 
-        /// <summary>Clicks the connect button of the simulator's row in the instructor's session list, if the row is there; true once the instructor has left the list.</summary>
+        /// <summary>Clicks the connect button of the simulator's row in the instructor's session list, once the row shows it in simulation; true once the instructor has left the list.</summary>
         private static bool ClickSession(Player instructor, string port)
         {
-            var row = UnityEngine.Object.FindObjectsOfType<HFsmPISessionButton>().FirstOrDefault(r => r.SimulatorNetSession != null && r.SimulatorNetSession.Port == port);
+            var row = UnityEngine.Object.FindObjectsOfType<HFsmPISessionButton>().FirstOrDefault(r => r.SimulatorNetSession != null && r.SimulatorNetSession.Port == port && r.stateText.text == "En simulación");
             row?.conectButton.onClick.Invoke();
             return instructor.SimulatorFsm.ActiveStateName != SimulatorFsm.Instructor;
         }
