@@ -295,6 +295,12 @@ namespace Host
                 {
                     field.SetValue(descriptor, Needle((AbstractHComponentDescriptor.Needle)field.GetValue(descriptor), 0, 1, 120f, -120f));
                 }
+
+                // A filled bar's mask covers what its fraction leaves empty (fillAmount 1 - value).
+                foreach (var bar in descriptor.GetType().GetFields().Where(f => f.FieldType == typeof(FilledBar)).Select(f => (FilledBar)f.GetValue(descriptor)))
+                {
+                    bar.MaxValue = bar.MaxRotationValue = 1;
+                }
             }
 
             foreach (var slider in panel.GetComponentsInChildren<VehiclePhysics.UI.SetableSlider>(true))

@@ -333,6 +333,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheExcavatorsDashboardBarsShowItsOilPressuresAndTemperaturesOnceTheContactIsGiven()
+        {
+            var player = BehindTheChecks.LoadExercise("ExcavatorPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var indicators = Object.FindObjectOfType<HDES_EX5500_Indicators>();
+            Assert.NotNull(indicators.GetComponentInParent<HSCR_InGameScreen>());
+
+            Tap(KeyCode.K);
+            Engine.Run(130);
+
+            // After the lamp test each bar's mask leaves its value (a plausible 0.5 to 0.6) lit.
+            foreach (var bar in new[] { indicators.oilPressureBar, indicators.oilHydrPressureBar, indicators.coolingLiqBar, indicators.oilTemperatureBar })
+            {
+                Assert.InRange(bar.BarMask.fillAmount, 0.4f, 0.5f);
+            }
+        }
+
+        [Fact]
         public void TheDozersDashboardShowsItsFastIdleFromItsHandAcceleratorAndItsDeceleratorSlowsItsTracks()
         {
             var player = BehindTheChecks.LoadExercise("DozerPractice");
