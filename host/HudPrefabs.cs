@@ -117,12 +117,6 @@ namespace Host
             Fill(messages.messagePanelPrefab, typeof(HDES_IG_MessagePanelPrefab), 0);
             // The minimap: its root panel, where the icons go, is a square map of 200 x 200.
             inGame.GetComponentInChildren<HDES_IG_MinimapPanel>(true).RootPanel.GetComponent<RectTransform>().sizeDelta = new Vector2(200f, 200f);
-            if (Player.RunsTrainingManagerExercise)
-            {
-                // A Training Manager exercise's goals (the goals panel reads its scene service, which only such a run has).
-                Fill(Child(inGame, typeof(HDES_IG_GoalsPanel).Name), typeof(HDES_IG_GoalsPanel), 0);
-            }
-
             BuildTruckDashboard();
             BuildMachineDashboards();
             BuildVehiclePanels();

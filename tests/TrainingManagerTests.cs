@@ -128,6 +128,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheGoalsPanelOfAnExerciseWithTwoGoalsShowsTwoRows()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var plan = Path.Combine(Player.FindRoot(), "src", "Assets", "StreamingAssets", "TrainingManager", "TM_PLAN_1");
+                Directory.CreateDirectory(Path.Combine("TrainingManager", "locutions"));
+                File.Copy(Path.Combine(plan, "locutions", "TM_PLAN_1_es.loc"), Path.Combine("TrainingManager", "locutions", "TM_PLAN_1_es.loc"));
+                var goal = "<goal alias=\"TM_PLAN_GOAL\" repetitions=\"3\" />";
+                File.WriteAllText(Path.Combine("TrainingManager", "TM_PLAN_1.tm"), File.ReadAllText(Path.Combine(plan, "TM_PLAN_1.tm")).Replace(goal, goal + "<goal alias=\"TM_PLAN_TITLE\" repetitions=\"1\" />"));
+                var player = BehindTheChecks.Boot();
+
+                BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1200);
+                Engine.Run(2);
+                var rows = Object.FindObjectsOfType<TellaDor.HUD.HDES_IG_GoalsPanel>().SelectMany(panel => panel.goals).Where(row => row.root.activeInHierarchy);
+                Assert.Equal(new[] { "Rodear cada cono", "Rodear los conos" }, rows.Select(row => row.goalName.text));
+            });
+        }
+
+        [Fact]
         public void WithoutATrainingManagerFolderTheExerciseParseFindsNoneAndTheUsualStartGoesOn()
         {
             InTemporaryDirectory(() =>
