@@ -71,17 +71,18 @@ namespace Host
             collision.DisableButton = Option(collision.gameObject, "PhysicsOff");
             collision.DisableButton.gameObject.AddComponent<HDES_PI_PhysicsButton>().activatePhysics = false;
 
-            // The wind's intensity, and its side on the vehicle (the category of those four, three levels above each).
+            // The wind's intensity, and its direction (the category of those four, three levels above each): front is north
+            // (PhysicWindManager pairs FRONT, RIGHT, BACK, LEFT with NORTH, EAST, SOUTH, WEST).
             var wind = Child(panel, "Wind").AddComponent<HDES_PI_Wind>();
             wind.NoneLevelSelectable = Option(wind.gameObject, "NoWind", RewiredActions.Environment_SetNoneIntensityWind);
             wind.LowLevelSelectable = Option(wind.gameObject, "LowWind", RewiredActions.Environment_SetLowIntensityWind);
             wind.ModerateLevelSelectable = Option(wind.gameObject, "ModerateWind", RewiredActions.Environment_SetMediumIntensityWind);
             wind.HighLevelSelectable = Option(wind.gameObject, "HighWind", RewiredActions.Environment_SetHighIntensityWind);
             var directions = Child(Child(wind.gameObject, "WindDirection"), "Directions");
-            wind.FrontDirectionSelectable = Option(Child(directions, "Front"), "FrontWind", RewiredActions.Vehicle_SetFrontWind);
-            wind.BackDirectionSelectable = Option(Child(directions, "Back"), "BackWind", RewiredActions.Vehicle_SetBackWind);
-            wind.LeftDirectionSelectable = Option(Child(directions, "Left"), "LeftWind", RewiredActions.Vehicle_SetLeftSideWind);
-            wind.RightDirectionSelectable = Option(Child(directions, "Right"), "RightWind", RewiredActions.Vehicle_SetRightSideWind);
+            wind.FrontDirectionSelectable = Option(Child(directions, "Front"), "FrontWind", RewiredActions.Environment_SetNorthWind);
+            wind.BackDirectionSelectable = Option(Child(directions, "Back"), "BackWind", RewiredActions.Environment_SetSouthWind);
+            wind.LeftDirectionSelectable = Option(Child(directions, "Left"), "LeftWind", RewiredActions.Environment_SetWestWind);
+            wind.RightDirectionSelectable = Option(Child(directions, "Right"), "RightWind", RewiredActions.Environment_SetEastWind);
             HudPrefabs.Fill(Child(panel, "ObserverPanel"), typeof(HDES_IG_ObserverPanel), 0);
             HudPrefabs.Fill(Child(panel, "CamStreaming"), typeof(HDES_PI_CamStreaming), 0);
             var messages = (HDES_IG_MessagePanel)HudPrefabs.Fill(Child(panel, "MessagePanel"), typeof(HDES_IG_MessagePanel), 0);

@@ -405,7 +405,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsWindPanelSetsTheSimulatorsWindIntensity()
+        public void TheInstructorsWindPanelSetsTheSimulatorsWindIntensityAndDirection()
         {
             int port = FreePort();
             var environment = StartSimulator(port).Container.Resolve<IEnvironmentService>();
@@ -414,6 +414,9 @@ namespace Program.Tests
 
             Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "HighWind")));
             Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentIntensityWind == EnvironmentParams.TIntensity.HIGH));
+            instructor.Call<bool>(nameof(ClickPanelButton), "BackWind");
+            Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentDirectionWind == EnvironmentParams.TDirection.SOUTH));
+            Assert.Equal(Vector3.back * 37f, UnityEngine.Object.FindObjectOfType<DragForceManager>().mainVelocity);
         }
 
         [Fact]

@@ -200,7 +200,7 @@ namespace Program.Tests
             Assert.Equal("NORTH", parameters["WIND_DIRECTION"]);
 
             Object.FindObjectOfType<VehicleCargoContainer>().SetCargo(50000f);
-            player.Container.Resolve<IPhysicEnvironmentService>().SetWindDirection(PhysicEnvironmentService.WindDirection.RIGHT);
+            player.Container.Resolve<IEnvironmentService>().SetWindDirection(EnvironmentParams.TDirection.EAST);
 
             Assert.Equal("0.50", parameters["WEIGHT_CHARGE"]);
             Assert.Equal("RIGHT", parameters["WIND_DIRECTION"]);

@@ -9,11 +9,13 @@ namespace TellaDor.Services
     {
         private readonly Dictionary<TKey1, TValue> byFirst = new Dictionary<TKey1, TValue>();
         private readonly Dictionary<TKey2, TValue> bySecond = new Dictionary<TKey2, TValue>();
+        private readonly Dictionary<TKey2, TKey1> firstBySecond = new Dictionary<TKey2, TKey1>();
 
         public void Add(TKey1 key1, TKey2 key2, TValue value)
         {
             byFirst.Add(key1, value);
             bySecond.Add(key2, value);
+            firstBySecond.Add(key2, key1);
         }
 
         public TValue this[TKey1 key]
@@ -26,10 +28,17 @@ namespace TellaDor.Services
             get { return bySecond[key]; }
         }
 
+        /// <summary>The first key that was added with this second key.</summary>
+        public bool TryGetFirstKey(TKey2 key, out TKey1 first)
+        {
+            return firstBySecond.TryGetValue(key, out first);
+        }
+
         public void Clear()
         {
             byFirst.Clear();
             bySecond.Clear();
+            firstBySecond.Clear();
         }
     }
 }

@@ -476,6 +476,8 @@ namespace TellaDor.Services
             {
                 intensity = intensityDict[value];
                 SetVelocity();
+                if (directionDict.TryGetFirstKey(value1.ToString(), out WindDirection windDirection) && directionDict[windDirection] != direction)
+                    SetWindDirection(windDirection);
             }
 
 
