@@ -724,19 +724,24 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheVehicleNoticesItIsUnderARoof()
+        public void TheVehicleNoticesItIsUnderARoofWhereTheFogClears()
         {
             var player = BehindTheChecks.LoadExercise("CarPractice");
             bool? underRoof = null;
             player.Container.Resolve<VehicleEnterInZone>().Listen(inside => underRoof = inside);
+            var weather = EnviroSky.instance.Weather.currentActiveWeatherPreset;
+            float fog = weather.fogDensity;
+            Assert.True(fog > 0f);
 
             player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(3);
             Engine.Run(80);
             Assert.True(underRoof);
+            Assert.Equal(0f, weather.fogDensity);
 
             player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
             Engine.Run(80);
             Assert.False(underRoof);
+            Assert.Equal(fog, weather.fogDensity);
         }
 
         [Fact]

@@ -713,6 +713,8 @@ namespace TellaDor.Services.EnvironmentService
         private INetworkMessageService _netService;
         [Inject]
         private ISimulatorModes _simMode;
+        [Inject]
+        private VehicleEnterInZone _vehicleEnterInZone;
         private NetworkMessageID _networkMessageId;
 
         private void InitNet()
@@ -729,6 +731,7 @@ namespace TellaDor.Services.EnvironmentService
 
             OnValidateFail += NetModifierNotAvailable;
             OnEnvConfiguration += OnConfigChanged;
+            _vehicleEnterInZone.Listen(OnUnderRoof);
             InitInput();
         }
 
@@ -741,7 +744,13 @@ namespace TellaDor.Services.EnvironmentService
 
             OnValidateFail -= NetModifierNotAvailable;
             OnEnvConfiguration -= OnConfigChanged;
+            _vehicleEnterInZone.Unlisten(OnUnderRoof);
             DisposeInput();
+        }
+
+        private void OnUnderRoof(bool inside)
+        {
+            _modifiersManagers.ForEach(modifiersManager => modifiersManager.UnderRoof = inside);
         }
 
         private void OnConfigChanged(IEnvironmentConfiguration environmentConfiguration)
