@@ -42,13 +42,18 @@ namespace Program.Tests
             player.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TDaytime.NIGHT);
             Assert.All(chassis, renderer => Assert.Equal(8f, Property(renderer, TrafficScene.DipLightsProperty)));
 
-            // Each car's body has one of the colours of its colour mask, picked when it was made.
+            // Each car's body shows the colour of its colour mask that it picked when it was made, its wheels the look picked for them.
             Assert.All(chassis, renderer =>
             {
                 var block = new MaterialPropertyBlock();
                 renderer.GetPropertyBlock(block);
                 Assert.Equal(1f, block.GetFloat("_ChannelR"));
-                Assert.Contains(block.GetColor("_ColorMask0"), TrafficScene.BodyColours);
+                Assert.Equal(TrafficScene.BodyColours[renderer.GetComponent<TellaDor.Graphics.MaterialDescriptor>().BlockColorElement], block.GetColor("_ColorMask0"));
+                Assert.All(renderer.GetComponentInParent<WheelsPivotDescriptor>().TransformPivots, pivot =>
+                {
+                    pivot.TransformPivot.GetComponentsInChildren<Renderer>().Last().GetPropertyBlock(block);
+                    Assert.Equal(pivot.ObjectPositionY, block.GetVector("_RandomValue").y);
+                });
             });
         }
 

@@ -63,7 +63,18 @@ namespace UnityEngine
             GetSharedMaterials(m);
         }
 
-        readonly MaterialPropertyBlock block = new MaterialPropertyBlock();
+        MaterialPropertyBlock block = new MaterialPropertyBlock();
+
+        // A copy (Instantiate) has its own materials' array, the original's shared materials, and no property block
+        // (a block is not serialized), as in Unity: what is set on the copy is not set on the original or its other copies.
+        internal override Object CloneObject()
+        {
+            var copy = (Renderer)base.CloneObject();
+            copy.materialsValue = (Material[])materialsValue.Clone();
+            copy.instanced = false;
+            copy.block = new MaterialPropertyBlock();
+            return copy;
+        }
 
         public void GetPropertyBlock(MaterialPropertyBlock properties) => properties.CopyFrom(block);
         public void GetPropertyBlock(MaterialPropertyBlock properties, int materialIndex) => properties.CopyFrom(block);
