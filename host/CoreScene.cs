@@ -5,18 +5,20 @@ using FENVENIA.PerformanceDebugger.VR;
 using FENVENIA.PerformanceDebugger.Windows;
 using TellaDor.Services.Registry;
 using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
 
 namespace Host
 {
     /// <summary>
     /// The boot scene's debugging and housekeeping objects and what they need from Resources and the machine: the
-    /// performance debugger, the registry prefab, and the fingerprint reader's program.
+    /// performance debugger, the cameras' post-processing volume, the registry prefab, and the fingerprint reader's program.
     /// </summary>
     public static class CoreScene
     {
         public static void Build(GameObject bootScene)
         {
             AddPerformanceDebugger(bootScene);
+            AddPostProcessVolume(bootScene);
             BuildRegistryPrefab();
             InstallFingerprintReaderProgram();
         }
@@ -35,6 +37,23 @@ namespace Host
             manager.vrpd = new GameObject("PerformanceDebuggerVR");
             manager.vrpd.AddComponent<PerformanceDebuggerVR>();
             manager.vrpd.transform.SetParent(debugger.transform);
+        }
+
+        /// <summary>
+        /// The cameras' post-processing: a volume whose profile holds the effects, at their defaults, that the debugger's
+        /// PostProcessV2 window tunes.
+        /// </summary>
+        private static void AddPostProcessVolume(GameObject bootScene)
+        {
+            var volume = new GameObject("PostProcessVolume").AddComponent<PostProcessVolume>();
+            volume.transform.SetParent(bootScene.transform);
+            volume.profile = ScriptableObject.CreateInstance<PostProcessProfile>();
+            volume.profile.settings.AddRange(new PostProcessEffectSettings[]
+            {
+                ScriptableObject.CreateInstance<AmbientOcclusion>(), ScriptableObject.CreateInstance<Bloom>(),
+                ScriptableObject.CreateInstance<ColorGrading>(), ScriptableObject.CreateInstance<ScreenSpaceReflections>(),
+                ScriptableObject.CreateInstance<DepthOfField>(), ScriptableObject.CreateInstance<MotionBlur>()
+            });
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace Program.Tests
             Engine.Run(2);
             onGui.SetButtonValue("ProfilingWindow", false);
             Assert.Contains("Debugger Manager", IMGUIPass.Drawn);
-            foreach (var click in new[] { "System", "FPS", "Services", "Environment", "Debug", "Scenes", "PostProcessV2" })
+            foreach (var click in new[] { "System", "FPS", "Services", "Environment", "Debug", "Scenes", "PostProcessV2", "Others", "VehicleDynamics" })
             {
                 IMGUIPass.Click(click);
                 Engine.Run(1);
@@ -36,7 +36,34 @@ namespace Program.Tests
             Assert.Contains("FPS: 60", IMGUIPass.Drawn);
             Assert.Contains("Weather: SUNNY", IMGUIPass.Drawn);
             Assert.Contains("Testland", IMGUIPass.Drawn);
-            Assert.Contains("Profile not found!", IMGUIPass.Drawn);
+            Assert.Contains("Bloom", IMGUIPass.Drawn);
+            var body = UnityEngine.Object.FindObjectOfType<VehiclePhysics.VehicleBase>().cachedRigidbody;
+            body.inertiaTensor = new Vector3(3f, 4f, 5f);
+            IMGUIPass.Click("Reset Inertia Tensor");
+            Engine.Run(1);
+            Assert.Equal(Vector3.one, body.inertiaTensor);
+        }
+
+        [Fact]
+        public void ThePostProcessingWindowSwitchesTheVolumesBloomOffAndMovesItsIntensity()
+        {
+            BehindTheChecks.Boot();
+            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
+            onGui.SetButtonValue("ProfilingWindow", true);
+            Engine.Run(2);
+            onGui.SetButtonValue("ProfilingWindow", false);
+            foreach (var click in new[] { "Debug", "PostProcessV2", "Bloom" })
+            {
+                IMGUIPass.Click(click);
+                Engine.Run(1);
+            }
+
+            var bloom = UnityEngine.Object.FindObjectOfType<UnityEngine.Rendering.PostProcessing.PostProcessVolume>().profile.GetSetting<UnityEngine.Rendering.PostProcessing.Bloom>();
+            IMGUIPass.Click("Enabled");
+            IMGUIPass.Slide(0, 2.5f);
+            Engine.Run(1);
+            Assert.False(bloom.enabled.value);
+            Assert.Equal(2.5f, bloom.intensity.value);
         }
 
         [Fact]

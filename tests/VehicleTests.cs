@@ -663,9 +663,11 @@ namespace Program.Tests
             Assert.Contains("User Position", UnityEngine.StandIn.IMGUIPass.Drawn);
             Assert.Contains("X: " + dynamics.VehicleBase.transform.position.x, UnityEngine.StandIn.IMGUIPass.Drawn);
 
+            UnityEngine.StandIn.IMGUIPass.Type(0, "20");
+            UnityEngine.StandIn.IMGUIPass.Type(2, "-40");
             UnityEngine.StandIn.IMGUIPass.Click("Respawn");
             Engine.Run(2);
-            Assert.True(Vector3.Distance(Vector3.zero, dynamics.VehicleBase.transform.position) < 5f);
+            Assert.True(Vector3.Distance(new Vector3(20f, 0f, -40f), dynamics.VehicleBase.transform.position) < 5f);
         }
 
         private static Vehicle Spawn(string exercise, out Host.Player player)

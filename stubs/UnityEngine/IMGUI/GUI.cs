@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI (GUI and GUILayout), used by debug windows in OnGUI: there is no screen or
-// mouse here, so controls draw nothing and return the values passed in (fields keep their text); a button is clicked
-// only when a host feeds a click on its text (StandIn.IMGUIPass), which also keeps the texts drawn. A window calls its
+// mouse here, so controls draw nothing and return the values passed in (fields keep their text); a button is clicked,
+// a toggle flipped, a field typed into or a slider moved only when a host feeds that in (StandIn.IMGUIPass), which
+// also keeps the texts drawn. A window calls its
 // function once per call, so its contents run as in Unity's layout pass.
 namespace UnityEngine
 {
@@ -29,11 +30,11 @@ namespace UnityEngine
         public static bool Button(Rect position, string text, GUIStyle style) => StandIn.IMGUIPass.Button(text);
         public static bool Button(Rect position, GUIContent content) => StandIn.IMGUIPass.Button(content?.text);
         public static bool Button(Rect position, Texture image) => false;
-        public static bool Toggle(Rect position, bool value, string text) { StandIn.IMGUIPass.Draw(text); return value; }
-        public static string TextField(Rect position, string text) => text;
-        public static string TextField(Rect position, string text, int maxLength) => text;
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => value;
-        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) => value;
+        public static bool Toggle(Rect position, bool value, string text) => StandIn.IMGUIPass.Toggle(value, text);
+        public static string TextField(Rect position, string text) => StandIn.IMGUIPass.TextField(text);
+        public static string TextField(Rect position, string text, int maxLength) => StandIn.IMGUIPass.TextField(text);
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => StandIn.IMGUIPass.Slider(value, leftValue, rightValue);
+        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) => StandIn.IMGUIPass.Slider(value, topValue, bottomValue);
 
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
         {
@@ -79,16 +80,16 @@ namespace UnityEngine
         public static bool Button(GUIContent content, params GUILayoutOption[] options) => StandIn.IMGUIPass.Button(content?.text);
         public static bool Button(Texture image, params GUILayoutOption[] options) => false;
         public static bool RepeatButton(string text, params GUILayoutOption[] options) => false;
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { StandIn.IMGUIPass.Draw(text); return value; }
-        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { StandIn.IMGUIPass.Draw(text); return value; }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => StandIn.IMGUIPass.Toggle(value, text);
+        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) => StandIn.IMGUIPass.Toggle(value, text);
         public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) => selected;
         public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) => selected;
-        public static string TextField(string text, params GUILayoutOption[] options) => text;
-        public static string TextField(string text, int maxLength, params GUILayoutOption[] options) => text;
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => text;
+        public static string TextField(string text, params GUILayoutOption[] options) => StandIn.IMGUIPass.TextField(text);
+        public static string TextField(string text, int maxLength, params GUILayoutOption[] options) => StandIn.IMGUIPass.TextField(text);
+        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => StandIn.IMGUIPass.TextField(text);
         public static string TextArea(string text, params GUILayoutOption[] options) => text;
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => value;
-        public static float VerticalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => value;
+        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => StandIn.IMGUIPass.Slider(value, leftValue, rightValue);
+        public static float VerticalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => StandIn.IMGUIPass.Slider(value, leftValue, rightValue);
         public static void Space(float pixels) { }
         public static void FlexibleSpace() { }
 

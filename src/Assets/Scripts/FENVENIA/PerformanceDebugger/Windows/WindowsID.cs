@@ -84,7 +84,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 												 Id.CamerasPosition, Id.Culling, Id.Environment, Id.Vegetation, Id.Terrain, Id.UserVehicle, Id.Traffic,
 												 Id.VR, Id.Registry, Id.Save}},
 				{Category.Debug, new List<Id>{Id.Input, Id.Babel, Id.Scenes, Id.Physics, Id.LoadedBundles, Id.Materials, Id.GlobalShaderVariables, Id.PostProcessV2, Id.Lights, Id.Help}},
-				{Category.Others, new List<Id>{Id.VRCalibration, Id.SelrozoDynamic}}
+				{Category.Others, new List<Id>{Id.VRCalibration, Id.SelrozoDynamic, Id.VehicleDynamics}}
 			};
 		}
 
