@@ -663,9 +663,11 @@ namespace Program.Tests
             Assert.Contains("User Position", UnityEngine.StandIn.IMGUIPass.Drawn);
             Assert.Contains("X: " + dynamics.VehicleBase.transform.position.x, UnityEngine.StandIn.IMGUIPass.Drawn);
 
+            UnityEngine.StandIn.IMGUIPass.Type(0, "20");
+            UnityEngine.StandIn.IMGUIPass.Type(2, "-40");
             UnityEngine.StandIn.IMGUIPass.Click("Respawn");
             Engine.Run(2);
-            Assert.True(Vector3.Distance(Vector3.zero, dynamics.VehicleBase.transform.position) < 5f);
+            Assert.True(Vector3.Distance(new Vector3(20f, 0f, -40f), dynamics.VehicleBase.transform.position) < 5f);
         }
 
         private static Vehicle Spawn(string exercise, out Host.Player player)
@@ -724,19 +726,24 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheVehicleNoticesItIsUnderARoof()
+        public void TheVehicleNoticesItIsUnderARoofWhereTheFogClears()
         {
             var player = BehindTheChecks.LoadExercise("CarPractice");
             bool? underRoof = null;
             player.Container.Resolve<VehicleEnterInZone>().Listen(inside => underRoof = inside);
+            var weather = EnviroSky.instance.Weather.currentActiveWeatherPreset;
+            float fog = weather.fogDensity;
+            Assert.True(fog > 0f);
 
             player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(3);
             Engine.Run(80);
             Assert.True(underRoof);
+            Assert.Equal(0f, weather.fogDensity);
 
             player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
             Engine.Run(80);
             Assert.False(underRoof);
+            Assert.Equal(fog, weather.fogDensity);
         }
 
         [Fact]
