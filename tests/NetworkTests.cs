@@ -123,6 +123,18 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorFollowsAMachinesExerciseOfTheSimulator()
+        {
+            int port = FreePort();
+            StartSimulator(port, "ForkliftPractice");
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.Equal("ForkliftPractice", instructor.Call<string>(nameof(ExerciseId)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(RemoteVehicle)) == "LINDE_H30"));
+        }
+
+        [Fact]
         public void TheInstructorHearsOfEachInfractionTheSimulatorCounts()
         {
             int port = FreePort();
