@@ -308,36 +308,65 @@ namespace Host
         /// <summary>
         /// The instructor's panels ("InstructorScreen", HSCR_InstructorScreen): a static screen, shown with the session
         /// list and kept through the exercise that the instructor joins, which adds the events panel that the vehicle's
-        /// HUD data names once the trainee's vehicle reaches the station. The truck's: its general panel (vehicle and
-        /// scenario), the weather modifiers', the traffic's and the trainee's behaviour's panels, and the telemetry's frame, which hears of the vehicle service when the exercise's services load
-        /// (HCOM_PI_Telemetry puts there, in place of its placeholder, the vehicle's telemetry panel: lamps, gear,
-        /// speed, rpm and steering).
+        /// HUD data names once the trainee's vehicle reaches the station (the truck's, PITruckEventsPanel; the other
+        /// vehicles', InstructorEventsPanel, host/InstructorPrefabs.cs), and the vehicles' telemetry panels: each
+        /// vehicle's HUD data names the one whose section is its own (the truck's here, the others' in VehicleDatabase.json).
         /// </summary>
         private static void BuildInstructorPanels(HUDVehicleData hudData)
         {
             Screen<HSCR_InstructorScreen>("InstructorScreen").GetComponent<HSCR_InstructorScreen>().StaticScreen = true;
 
             var events = Prefab("PITruckEventsPanel");
+            EventsPanel(events);
+            Fields.Set(hudData, "_instructorEventsPanel", events);
+            Fields.Set(hudData, "_telemetryPanel", TelemetryPanel("PITruckTelemetryPanel", "TruckPanel"));
+            TelemetryPanel("PICarTelemetryPanel", "CarPanel");
+            TelemetryPanel("PIBusTelemetryPanel", "BusPanel");
+            TelemetryPanel("PIPickupTelemetryPanel", "PickupPanel");
+            TelemetryPanel("PIForkliftTelemetryPanel", "LogSimPanel");
+            TelemetryPanel("PIMineSimTelemetryPanel", "MineSimPanel");
+            TelemetryPanel("PIExcavatorTelemetryPanel", "MaqSimExcavatorPanel");
+            TelemetryPanel("PIDumperTelemetryPanel", "MaqSimDumperPanel");
+            TelemetryPanel("PISnowplowTelemetryPanel", "SnowplowPanel");
+            TelemetryPanel("PIMotorbikeTelemetryPanel", "MotorbikePanel");
+        }
+
+        /// <summary>
+        /// An events panel's parts: its general panel (vehicle and scenario), the weather modifiers', the traffic's and the
+        /// trainee's behaviour's panels, the telemetry's frame, which hears of the vehicle service when the exercise's
+        /// services load (HCOM_PI_Telemetry puts there, in place of its placeholder, the vehicle's telemetry panel), the
+        /// commands and the Socrates and telemetry panel.
+        /// </summary>
+        internal static void EventsPanel(GameObject events)
+        {
             foreach (var panel in new[] { typeof(HDES_PI_GeneralPanel), typeof(HDES_PI_WeatherModifiers), typeof(HDES_PI_UserBehavior) })
             {
                 Fill(Child(events, panel.Name), panel, 0);
             }
 
-            // Each weather modifier in a row of its own: the panel hides the row of one that the vehicle or scenario lacks.
+            // Each weather modifier in a row of its own (the panel hides the row of one that the vehicle or scenario
+            // lacks), dimmed until the simulator's environment has it on.
             foreach (var option in events.GetComponentInChildren<HDES_PI_WeatherModifiers>().GetComponentsInChildren<Selectable>(true))
             {
                 option.transform.SetParent(Child(option.transform.parent.gameObject, option.name + "Row").transform, false);
+                option.targetGraphic.color = new Color(1f, 1f, 1f, 0.5f);
             }
 
             var frame = (HDES_PI_Telemetry)Fill(Child(events, typeof(HDES_PI_Telemetry).Name), typeof(HDES_PI_Telemetry), 0);
             Child(frame.TelemetryCanvasGroup.gameObject, "Placeholder");
             InstructorPrefabs.Commands(events);
             SocratesPanel(events);
-            Fields.Set(hudData, "_instructorEventsPanel", events);
+        }
 
-            var telemetry = Prefab("PITruckTelemetryPanel");
-            ((HDES_PI_VehicleTelemetry)Fill(telemetry, typeof(HDES_PI_VehicleTelemetry), 0)).TruckPanel.Available = true;
-            Fields.Set(hudData, "_telemetryPanel", telemetry);
+        /// <summary>A vehicle's telemetry panel (HDES_PI_VehicleTelemetry) whose section (its field) is available.</summary>
+        private static GameObject TelemetryPanel(string name, string section)
+        {
+            var telemetry = (HDES_PI_VehicleTelemetry)Fill(Prefab(name), typeof(HDES_PI_VehicleTelemetry), 0);
+            var field = typeof(HDES_PI_VehicleTelemetry).GetField(section);
+            var indicators = field.GetValue(telemetry);
+            indicators.GetType().GetField("Available").SetValue(indicators, true);
+            field.SetValue(telemetry, indicators);
+            return telemetry.gameObject;
         }
 
         /// <summary>

@@ -11,8 +11,9 @@ namespace Host
     /// <summary>
     /// The instructor station's commands (a Unity asset, in its plainest working form): the panel that the instructor's
     /// screen (HSCR_InstructorScreen, host/HudPrefabs.cs) adds once the trainee's vehicle has arrived,
-    /// "InstructorEventsPanel", which each vehicle's HUD data names (the truck's own panel holds the same commands). Its buttons send the simulator the
-    /// actions of its panels (weather, daytime, precipitation, traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
+    /// "InstructorEventsPanel", which each vehicle's HUD data names but the truck's (HudPrefabs.EventsPanel: the general,
+    /// weather modifiers', telemetry and Socrates panels and these commands, as the truck's own panel, with the bus's). Its buttons send the simulator the
+    /// actions of its panels (weather, daytime, precipitation, snow thickness, traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
     /// respawn at a spawn point (HDES_PI_Spawn: the scenery's, with HDES_PI_SpawnValue) or turn the trainee's vehicle's
     /// physics off and on (HDES_PI_InstructorCollision, with HDES_PI_PhysicsButton), set the wind (HDES_PI_Wind); its observer panel shows the trainee's gear, rpm and speed from the telemetry, its
     /// message panel the infractions that the simulator tells as they happen.
@@ -28,7 +29,7 @@ namespace Host
                 var panel = Resources.CreatePrefab("InstructorEventsPanel");
                 panel.AddComponent<RectTransform>();
                 panel.AddComponent<CanvasGroup>();
-                Commands(panel);
+                HudPrefabs.EventsPanel(panel);
                 Bus(panel);
             }
             finally
@@ -51,6 +52,11 @@ namespace Host
             Value(panel, "LowIntensity", RewiredActions.Environment_SetIntensityLow);
             Value(panel, "MediumIntensity", RewiredActions.Environment_SetIntensityMid);
             Value(panel, "HighIntensity", RewiredActions.Environment_SetIntensityHigh);
+            var snow = Child(panel, "SnowThickness").AddComponent<HDES_PI_SnowThickness>();
+            snow.SnowThickness0Selectable = Option(snow.gameObject, "Snow0", RewiredActions.Environment_ThicknessSnow0);
+            snow.SnowThickness15Selectable = Option(snow.gameObject, "Snow15", RewiredActions.Environment_ThicknessSnow15);
+            snow.SnowThickness30Selectable = Option(snow.gameObject, "Snow30", RewiredActions.Environment_ThicknessSnow30);
+            snow.SnowThickness40Selectable = Option(snow.gameObject, "Snow40", RewiredActions.Environment_ThicknessSnow40);
             Traffic(panel);
             Value(panel, "NoFuel", RewiredActions.Breakdown_No_Fuel);
             Value(panel, "BrokenBrakes", RewiredActions.Breakdown_Break_Brakes);

@@ -123,6 +123,19 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsPanelsOfACarShowItsTelemetrySectionAndItsWeatherModifiersAsTheSimulatorHasThem()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port, "CarPractice");
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            var rpm = simulator.Container.Resolve<IGlobalTelemetryService>();
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(InstructorPanels)) == "SEAT LEÓN - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation))), instructor.Call<string>(nameof(InstructorPanels)));
+            Assert.Empty(instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)));
+        }
+
+        [Fact]
         public void TheInstructorFollowsAMachinesExerciseOfTheSimulator()
         {
             int port = FreePort();
@@ -814,12 +827,13 @@ namespace Program.Tests
             return Cameras(instructor);
         }
 
-        /// <summary>The title of the instructor's general panel and the rpm of its vehicle's telemetry panel.</summary>
+        /// <summary>The title of the instructor's general panel and the rpm of its vehicle's telemetry panel (a car's or a truck's).</summary>
         private static string InstructorPanels(Player instructor)
         {
             var title = UnityEngine.Object.FindObjectOfType<HDES_PI_GeneralPanel>();
             var telemetry = UnityEngine.Object.FindObjectOfType<HDES_PI_VehicleTelemetry>();
-            return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : telemetry.TruckPanel.BasicSliders.RPMValueText.text);
+            var sliders = telemetry == null ? default : telemetry.CarPanel.Available ? telemetry.CarPanel.BasicSliders : telemetry.TruckPanel.BasicSliders;
+            return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : sliders.RPMValueText.text);
         }
 
         /// <summary>The stream that the instructor's cab camera panel plays, else the text that its information shows.</summary>
