@@ -156,10 +156,9 @@ namespace Host
 
             // Each car's model is spawned on the network, where the instructor's station sees it drive and builds its
             // graphics with the dust that the simulator's car raises.
-            model.AddComponent<NetworkIdentity>();
+            Networked(model);
             model.AddComponent<NetworkTransform>();
             VehiclePrefabs.NetSyncs(model, typeof(TellaDor.Services.Replay.JALTALORTrafficVehicleGraphicsSync));
-            Resources.Load<GameObject>("NetworkManager").GetComponent<NetworkManager>().spawnPrefabs.Add(model);
 
             var collection = new TrafficVehiclePieceCollection();
             Set(collection, "_id", id);
@@ -195,7 +194,7 @@ namespace Host
             physics.AddComponent<CapsuleCollider>();
             var model = new GameObject("TrafficPedestrianModel");
             var mesh = new GameObject("PedestrianMesh");
-            mesh.AddComponent<NetworkIdentity>();
+            Networked(mesh);
             mesh.AddComponent<Animator>();
             Set(model.AddComponent<SMKTrafficPedestrianGraphicsDescriptor>(), "_pedestrianMeshes", new List<GameObject> { mesh });
 
@@ -234,7 +233,7 @@ namespace Host
             var factory = Resources.CreatePrefab("Passengers/PassengerFactoryService").AddComponent<PassengerFactoryService>();
             factory._passengers = new List<PassengerDescriptor> { Body("PassengerMan", GenderType.Male), Body("PassengerWoman", GenderType.Female) };
             factory._wheelChair = new GameObject("Wheelchair");
-            factory._wheelChair.AddComponent<NetworkIdentity>();
+            Networked(factory._wheelChair);
             Set(factory, "commonLogic", PassengerLogic("CommonPassenger"));
             Set(factory, "handicappedLogic", PassengerLogic("HandicappedPassenger"));
         }
@@ -242,7 +241,7 @@ namespace Host
         private static PassengerDescriptor Body(string name, GenderType gender)
         {
             var body = new GameObject(name);
-            body.AddComponent<NetworkIdentity>();
+            Networked(body);
             Part(body, "Skeleton").AddComponent<Animator>();
             var descriptor = body.AddComponent<PassengerDescriptor>();
             descriptor._genderType = gender;
@@ -256,7 +255,7 @@ namespace Host
         private static PieceDescriptor PassengerPiece(string name, PieceType type, GenderType gender)
         {
             var piece = new GameObject(name);
-            piece.AddComponent<NetworkIdentity>();
+            Networked(piece);
             piece.AddComponent<MeshRenderer>();
             var descriptor = piece.AddComponent<PieceDescriptor>();
             descriptor._pieceType = type;
@@ -597,8 +596,16 @@ namespace Host
         private static GameObject NetEntity(string name)
         {
             var entity = new GameObject(name);
-            entity.AddComponent<NetworkIdentity>();
+            Networked(entity);
             return entity;
+        }
+
+        /// <summary>An object that the simulator spawns on the network: registered, as the traffic cars' models are, so
+        /// that the instructor's station builds it too.</summary>
+        private static void Networked(GameObject prefab)
+        {
+            prefab.AddComponent<NetworkIdentity>();
+            Resources.Load<GameObject>("NetworkManager").GetComponent<NetworkManager>().spawnPrefabs.Add(prefab);
         }
 
         #endregion

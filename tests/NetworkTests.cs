@@ -506,6 +506,20 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorBuildsEveryObjectThatTheSimulatorSpawnsOnTheNetworkWithThePassengersPool()
+        {
+            int port = FreePort();
+            StartSimulator(port);
+            int passengers = UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.PassengerDescriptor>(true).Length;
+            Assert.True(passengers > 0);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<int>(nameof(NetObjects)) == NetworkServer.objects.Count), instructor.Call<int>(nameof(NetObjects)) + " of " + NetworkServer.objects.Count);
+            Assert.Equal(passengers, instructor.Call<int>(nameof(PassengerCopies)));
+        }
+
+        [Fact]
         public void TheInstructorsCabCameraPanelPlaysTheSimulatorsCameraWhileItFollowsItsExercise()
         {
             int port = FreePort();
@@ -842,6 +856,11 @@ namespace Program.Tests
             var panel = UnityEngine.Object.FindObjectOfType<HDES_PI_CamStreaming>();
             return panel == null ? null : panel.PlayVlc.IsPlaying ? panel.PlayVlc.CurrentUrl : panel.infoGO.activeSelf ? panel.infoText.text : "";
         }
+
+        /// <summary>The networked objects that the instructor's station has built.</summary>
+        private static int NetObjects(Player instructor) => ClientScene.objects.Count;
+
+        private static int PassengerCopies(Player instructor) => UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.PassengerDescriptor>(true).Length;
 
         private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();
 
