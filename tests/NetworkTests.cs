@@ -490,19 +490,23 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsBusPanelAsksTheSimulatorsPassengersToStop()
+        public void TheInstructorsBusPanelsRequestIsLitUntilTheSimulatorServesIt()
         {
             int port = FreePort();
-            var passengers = (TellaDor.Services.Passengers.IBusPassengers)StartSimulator(port, "BusPractice").Container.Resolve<IPassengersService>();
+            var simulator = StartSimulator(port, "BusPractice");
             using var instructor = new Station(port);
             JoinExercise(instructor, port);
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)) is string[] lit && lit.Length == 0));
 
-            Assert.True(instructor.Call<bool>(nameof(ClickPanelButton), "StopRequestedByCommon"));
+            Assert.True(instructor.Call<bool>(nameof(ClickPanelButton), "UploadRequestedByCommon"));
+            Assert.Equal(new[] { nameof(HDES_PI_Bus.UploadRequestedForCommonSelectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)));
 
-            // The simulator takes the request; the panel shows it lit (until served, which no message tells the instructor).
-            Assert.True(RunUntil(instructor, () => passengers.AnyStopRequest()));
-            Assert.Equal(new[] { nameof(HDES_PI_Bus.StopRequestedForCommonSelectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)));
+            // The passengers wait at the stop where the bus stands; the trainee opens the door and they board.
+            var passengers = (TellaDor.Services.Passengers.IBusStopPassengersManager)simulator.Container.Resolve<IPassengersService>();
+            Assert.True(RunUntil(instructor, () => passengers.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common)));
+            simulator.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IDoorCollection>().ToogleMainDoor();
+            Assert.True(RunUntil(instructor, () => !passengers.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)).Length == 0));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ namespace TellaDor.Services
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using TellaDor.Services.Network.Messages;
     using TellaDor.Services.Passengers;
     using TellaDor.Services.Passengers.Managers;
     using TellaDor.Utils;
@@ -39,6 +40,7 @@ namespace TellaDor.Services
         [Inject] private IVehicleService vehicleService;
         [Inject] private IPassengerFactoryService passengerFactory;
         [Inject] private IInputService inputService;
+        [Inject] private INetworkMessageService netService;
         [Inject] private DiContainer container;
 
         private BusStopManager busStopManager;
@@ -101,6 +103,11 @@ namespace TellaDor.Services
 
             busStopManager = container.InstantiateComponent<BusStopManager>(gameObject);
             busStopManager.Init();
+
+            // The instructor's bus panel (PIPassengersService) hears of each request served or withdrawn.
+            OnNetRequestBusStop += type => netService.ServerSendMessageToOthers(NetMessageType.PASSENGERS_BUS_STOP, new PassengerRequestNetMessage(type));
+            OnNetUploadRequested += type => netService.ServerSendMessageToOthers(NetMessageType.PASSENGERS_UPLOAD, new PassengerRequestNetMessage(type));
+            OnNetReleaseAllPassengersRequests += () => netService.ServerSendMessageToOthers(NetMessageType.PASSENGERS_RELEASE_ALL, null);
 
             IsServiceReady = true;
             if (OnServiceReady != null)

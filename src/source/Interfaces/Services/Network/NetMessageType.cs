@@ -133,4 +133,19 @@ public enum NetMessageType : short
 	/// Any to the others (through the server): cargo added to (or taken from) a dumper's unload zone (UnloadCargoNetMessage).
 	/// </summary>
 	UNLOAD_CARGO = 176,
+
+	/// <summary>
+	/// Simulator to the others: a passenger's stop request of the type was served or withdrawn (PassengerRequestNetMessage).
+	/// </summary>
+	PASSENGERS_BUS_STOP = 190,
+
+	/// <summary>
+	/// Simulator to the others: the boarding request of the type was served or withdrawn (PassengerRequestNetMessage).
+	/// </summary>
+	PASSENGERS_UPLOAD = 191,
+
+	/// <summary>
+	/// Simulator to the others: all the passengers' requests were released (empty message).
+	/// </summary>
+	PASSENGERS_RELEASE_ALL = 192,
 }
