@@ -45,7 +45,8 @@ namespace Host
             fsm.AddTransition("PILoadExercise", "LOADED", "PIStartExercise");
             fsm.AddState("PIStartExercise", new StartExerciseAction { startExerciseEvent = FsmEvent.GetFsmEvent("STARTED") });
             fsm.AddTransition("PIStartExercise", "STARTED", InstructorExercise);
-            fsm.AddState(InstructorExercise, new ChangeScreenAction { screenName = "InGamePIScreen" });
+            // The exercise FSM shows the in-game PI screen (a second show would add its handlers again).
+            fsm.AddState(InstructorExercise);
             fsm.AddTransition(InstructorExercise, SimulatorFsm.ExerciseEnd, "PIFinalizeExercise");
             fsm.AddTransition(InstructorExercise, Disconnected, "PIFinalizeExercise");
             fsm.AddState("PIFinalizeExercise", new OrchestratorFinalizeExerciseAction());

@@ -567,7 +567,7 @@ namespace Program.Tests
         {
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
             Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickSession), port.ToString())));
-            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == NetworkFsm.InstructorExercise), instructor.Call<string>(nameof(State)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(Follows))), instructor.Call<string>(nameof(State)));
         }
 
         /// <summary>The instructor chooses the simulator's session and runs until it follows the simulator's exercise.</summary>
@@ -575,7 +575,7 @@ namespace Program.Tests
         {
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
             instructor.Call<object>(nameof(Connect), "127.0.0.1", port.ToString());
-            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == NetworkFsm.InstructorExercise), instructor.Call<string>(nameof(State)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(Follows))), instructor.Call<string>(nameof(State)));
         }
 
         private static Action<Zenject.DiContainer> Overrides(int port, params Param[] more)
@@ -629,6 +629,10 @@ namespace Program.Tests
         }
 
         private static string State(Player instructor) => instructor.SimulatorFsm.ActiveStateName;
+
+        /// <summary>Whether the instructor follows the exercise: its exercise FSM runs (it shows the in-game PI screen).</summary>
+        private static bool Follows(Player instructor) =>
+            State(instructor) == NetworkFsm.InstructorExercise && UnityEngine.Object.FindObjectsOfType<PlayMakerFSM>().Any(fsm => fsm.FsmName == "Exercise" && fsm.ActiveStateName == "Run");
 
         private static string[] Sessions(Player instructor) =>
             ((SimNetworkManager)instructor.Container.Resolve<INetworkService>()).Sessions.Values.Select(s => s.Address + ":" + s.Port + ":" + s.Status).ToArray();
