@@ -123,6 +123,31 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsPanelsOfACarShowItsTelemetrySectionAndItsWeatherModifiersAsTheSimulatorHasThem()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port, "CarPractice");
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            var rpm = simulator.Container.Resolve<IGlobalTelemetryService>();
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(InstructorPanels)) == "SEAT LEÓN - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation))), instructor.Call<string>(nameof(InstructorPanels)));
+            Assert.Empty(instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)));
+        }
+
+        [Fact]
+        public void TheInstructorFollowsAMachinesExerciseOfTheSimulator()
+        {
+            int port = FreePort();
+            StartSimulator(port, "ForkliftPractice");
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.Equal("ForkliftPractice", instructor.Call<string>(nameof(ExerciseId)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(RemoteVehicle)) == "LINDE_H30"));
+        }
+
+        [Fact]
         public void TheInstructorHearsOfEachInfractionTheSimulatorCounts()
         {
             int port = FreePort();
@@ -468,19 +493,37 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsBusPanelAsksTheSimulatorsPassengersToStop()
+        public void TheInstructorsBusPanelsRequestIsLitUntilTheSimulatorServesIt()
         {
             int port = FreePort();
-            var passengers = (TellaDor.Services.Passengers.IBusPassengers)StartSimulator(port, "BusPractice").Container.Resolve<IPassengersService>();
+            var simulator = StartSimulator(port, "BusPractice");
             using var instructor = new Station(port);
             JoinExercise(instructor, port);
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)) is string[] lit && lit.Length == 0));
 
-            Assert.True(instructor.Call<bool>(nameof(ClickPanelButton), "StopRequestedByCommon"));
+            Assert.True(instructor.Call<bool>(nameof(ClickPanelButton), "UploadRequestedByCommon"));
+            Assert.Equal(new[] { nameof(HDES_PI_Bus.UploadRequestedForCommonSelectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)));
 
-            // The simulator takes the request; the panel shows it lit (until served, which no message tells the instructor).
-            Assert.True(RunUntil(instructor, () => passengers.AnyStopRequest()));
-            Assert.Equal(new[] { nameof(HDES_PI_Bus.StopRequestedForCommonSelectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)));
+            // The passengers wait at the stop where the bus stands; the trainee opens the door and they board.
+            var passengers = (TellaDor.Services.Passengers.IBusStopPassengersManager)simulator.Container.Resolve<IPassengersService>();
+            Assert.True(RunUntil(instructor, () => passengers.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common)));
+            simulator.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<VehicleDynamics.IDoorCollection>().ToogleMainDoor();
+            Assert.True(RunUntil(instructor, () => !passengers.IsStopRequested(TellaDor.Services.Passengers.PassengerType.Common)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Bus)).Length == 0));
+        }
+
+        [Fact]
+        public void TheInstructorBuildsEveryObjectThatTheSimulatorSpawnsOnTheNetworkWithThePassengersPool()
+        {
+            int port = FreePort();
+            StartSimulator(port);
+            int passengers = UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.PassengerDescriptor>(true).Length;
+            Assert.True(passengers > 0);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            Assert.True(RunUntil(instructor, () => instructor.Call<int>(nameof(NetObjects)) == NetworkServer.objects.Count), instructor.Call<int>(nameof(NetObjects)) + " of " + NetworkServer.objects.Count);
+            Assert.Equal(passengers, instructor.Call<int>(nameof(PassengerCopies)));
         }
 
         [Fact]
@@ -527,7 +570,7 @@ namespace Program.Tests
         {
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
             Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickSession), port.ToString())));
-            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == NetworkFsm.InstructorExercise), instructor.Call<string>(nameof(State)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(Follows))), instructor.Call<string>(nameof(State)));
         }
 
         /// <summary>The instructor chooses the simulator's session and runs until it follows the simulator's exercise.</summary>
@@ -535,7 +578,7 @@ namespace Program.Tests
         {
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == SimulatorFsm.Instructor));
             instructor.Call<object>(nameof(Connect), "127.0.0.1", port.ToString());
-            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == NetworkFsm.InstructorExercise), instructor.Call<string>(nameof(State)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(Follows))), instructor.Call<string>(nameof(State)));
         }
 
         private static Action<Zenject.DiContainer> Overrides(int port, params Param[] more)
@@ -589,6 +632,10 @@ namespace Program.Tests
         }
 
         private static string State(Player instructor) => instructor.SimulatorFsm.ActiveStateName;
+
+        /// <summary>Whether the instructor follows the exercise: its exercise FSM runs (it shows the in-game PI screen).</summary>
+        private static bool Follows(Player instructor) =>
+            State(instructor) == NetworkFsm.InstructorExercise && UnityEngine.Object.FindObjectsOfType<PlayMakerFSM>().Any(fsm => fsm.FsmName == "Exercise" && fsm.ActiveStateName == "Run");
 
         private static string[] Sessions(Player instructor) =>
             ((SimNetworkManager)instructor.Container.Resolve<INetworkService>()).Sessions.Values.Select(s => s.Address + ":" + s.Port + ":" + s.Status).ToArray();
@@ -805,12 +852,13 @@ namespace Program.Tests
             return Cameras(instructor);
         }
 
-        /// <summary>The title of the instructor's general panel and the rpm of its vehicle's telemetry panel.</summary>
+        /// <summary>The title of the instructor's general panel and the rpm of its vehicle's telemetry panel (a car's or a truck's).</summary>
         private static string InstructorPanels(Player instructor)
         {
             var title = UnityEngine.Object.FindObjectOfType<HDES_PI_GeneralPanel>();
             var telemetry = UnityEngine.Object.FindObjectOfType<HDES_PI_VehicleTelemetry>();
-            return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : telemetry.TruckPanel.BasicSliders.RPMValueText.text);
+            var sliders = telemetry == null ? default : telemetry.CarPanel.Available ? telemetry.CarPanel.BasicSliders : telemetry.TruckPanel.BasicSliders;
+            return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : sliders.RPMValueText.text);
         }
 
         /// <summary>The stream that the instructor's cab camera panel plays, else the text that its information shows.</summary>
@@ -819,6 +867,11 @@ namespace Program.Tests
             var panel = UnityEngine.Object.FindObjectOfType<HDES_PI_CamStreaming>();
             return panel == null ? null : panel.PlayVlc.IsPlaying ? panel.PlayVlc.CurrentUrl : panel.infoGO.activeSelf ? panel.infoText.text : "";
         }
+
+        /// <summary>The networked objects that the instructor's station has built.</summary>
+        private static int NetObjects(Player instructor) => ClientScene.objects.Count;
+
+        private static int PassengerCopies(Player instructor) => UnityEngine.Object.FindObjectsOfType<TellaDor.Services.Passengers.PassengerDescriptor>(true).Length;
 
         private static bool Connected(Player instructor) => instructor.Container.Resolve<INetworkService>().IsConnected();
 
