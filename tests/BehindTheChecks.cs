@@ -97,5 +97,22 @@ namespace Program.Tests
             Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
             return player;
         }
+
+        /// <summary>As LoadExercise, with the parameters that the trainee changed on the exercise's options.</summary>
+        public static Player LoadExerciseWith(string exerciseId, params (string key, string value)[] parameters)
+        {
+            var player = Boot(Mode.Simulation, exerciseId);
+            EnterCpf(player, FreeTrainee);
+            ChooseExercise(player, exerciseId);
+            RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            foreach (var (key, value) in parameters)
+            {
+                player.Container.Resolve<IContextService>().OriginalExerciseParameteres[key] = value;
+            }
+
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+            return player;
+        }
     }
 }

@@ -60,14 +60,7 @@ namespace Program.Tests
         public void TheSwitchesLatchTheAidsTurnOffTheTransferEngagesAndAKeyNoMapHoldsChangesNothing()
         {
             // The trainee chose the exercise's options with ABS and ASR (the parameters screen leaves them so).
-            var player = BehindTheChecks.Boot();
-            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
-            BehindTheChecks.ChooseExercise(player, "PickupPractice");
-            BehindTheChecks.RunTo(player, Host.SimulatorFsm.ExerciseConfirmation);
-            var parameters = player.Container.Resolve<IContextService>().OriginalExerciseParameteres;
-            parameters["ABS"] = parameters["ASR"] = "ACTIVATE";
-            player.SimulatorFsm.SendEvent(Host.SimulatorFsm.Accept);
-            Assert.True(Engine.RunUntil(() => player.Ready, 1800));
+            var player = BehindTheChecks.LoadExerciseWith("PickupPractice", ("ABS", "ACTIVATE"), ("ASR", "ACTIVATE"));
             vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
             var aids = vehicle.GetInteriorComponent<IAids>();
             var transfer = vehicle.GetInteriorComponent<ITransfer>();
@@ -92,6 +85,24 @@ namespace Program.Tests
 
             Tap(KeyCode.U);
             Assert.True(aids.IsAbsActive);
+
+            // The chains are refused in the exercise's sunny weather.
+            Tap(KeyCode.F11);
+            Assert.False(((TellaDor.Vehicles.UserVehiclePickup)player.Container.Resolve<IVehicleService>().MainVehicle).activeChains);
+        }
+
+        [Fact]
+        public void ThePickupsChainsGoOnAndGripInASnowyExercise()
+        {
+            var player = BehindTheChecks.LoadExerciseWith("PickupPractice", ("WEATHER_TYPE", "SNOW"));
+            vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+            var tires = ((VPVehicleController)vehicle.VehicleBase).tireFriction.settings;
+            var grip = tires.peak.y;
+
+            Tap(KeyCode.F11);
+
+            Assert.True(((TellaDor.Vehicles.UserVehiclePickup)player.Container.Resolve<IVehicleService>().MainVehicle).activeChains);
+            Assert.True(tires.peak.y > grip);
         }
 
         [Fact]

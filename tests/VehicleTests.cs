@@ -162,15 +162,15 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheTrucksWindshieldShowsTheRain()
+        public void TheTrucksWindshieldShowsTheRainOfARainyExerciseUntilTheWeatherChanges()
         {
-            var dynamics = Spawn("FreePractice", out var player);
+            var player = BehindTheChecks.LoadExerciseWith("FreePractice", ("WEATHER_TYPE", "RAINY"));
             var glass = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponent<VehicleMeshDescriptor>().mainSkinnedMesh.materials[2];
-            Assert.Equal(0f, glass.GetFloat("_Rain"));
-
-            player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.RAINY);
-
             Assert.Equal(1f, glass.GetFloat("_Rain"));
+
+            player.Container.Resolve<TellaDor.Services.EnvironmentService.IEnvironmentService>().SetModifier(TellaDor.Services.EnvironmentService.EnvironmentParams.TWeather.SUNNY);
+
+            Assert.Equal(0f, glass.GetFloat("_Rain"));
         }
 
         [Fact]

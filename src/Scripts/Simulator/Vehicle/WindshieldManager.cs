@@ -47,6 +47,7 @@ namespace TellaDor.Vehicles
             _environmentService.OnModifierEnabled += OnEnvironmentEnabled;
             _environmentService.OnModifierDisabled += OnEnvironmentDisabled;
             _environmentService.OnWeather += OnWeather;
+            if (_environmentService.IsServiceReady) OnWeather(_environmentService.EnvironmentConfig.CurrentWeather);
         }
 
         private void OnEnvironmentEnabled(IModifierEnvironment preset)

@@ -18,6 +18,7 @@ namespace VehicleDynamics
 
         private VPVehicleController vehicleController;
         private float baseFrictionPeak;
+        private float appliedFrictionPeak;
         private bool enabledChains;
 
         public Renderer[] GetVisualLeft => visualLeft;
@@ -40,6 +41,17 @@ namespace VehicleDynamics
             }
         }
 
+        /// <summary>The transfer case sets the tire friction of its position again (its input does each frame): the
+        /// chains' grip goes back on top of it.</summary>
+        private void LateUpdate()
+        {
+            if (enabledChains && vehicleController != null && vehicleController.tireFriction.settings.peak.y != appliedFrictionPeak)
+            {
+                baseFrictionPeak = vehicleController.tireFriction.settings.peak.y;
+                ApplyGrip();
+            }
+        }
+
         private void ApplyGrip()
         {
             if (vehicleController == null)
@@ -52,6 +64,7 @@ namespace VehicleDynamics
             Vector2 peak = vehicleController.tireFriction.settings.peak;
             peak.y = baseFrictionPeak * (enabledChains ? gripMultiplier : 1f);
             vehicleController.tireFriction.settings.peak = peak;
+            appliedFrictionPeak = peak.y;
         }
     }
 }

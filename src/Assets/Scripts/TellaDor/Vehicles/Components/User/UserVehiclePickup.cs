@@ -44,6 +44,7 @@ namespace TellaDor.Vehicles
 
             // Subscribe to environment configuration
             environmentService.OnEnvConfiguration += OnEnvConfiguration;
+            if (environmentService.IsServiceReady) OnEnvConfiguration(environmentService.EnvironmentConfig);
         }
 
         protected override void InitUserVehicleBehaviours()
