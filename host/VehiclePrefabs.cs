@@ -115,6 +115,7 @@ namespace Host
             EngineSettings(bus.Vpp, idleRpm: 600f, maxRpm: 2300f, torque: 1100f, inertia: 1.5f, idleFuelRate: 0.4f);
             Gears(bus.Vpp, 5.2f, new[] { 5.0f }, 3.4f, 1.9f, 1.4f, 1.0f, 0.75f, 0.65f);
             Brakes(bus.Vpp, 9000f, 12000f, 0.008f);
+            bus.Pieces.lightsPrefab = Piece(MotorLights("CitaroLights"));
             var ramp = new GameObject("Ramp");
             ramp.transform.SetParent(bus.Physics.transform, false);
             ramp.transform.localPosition = new Vector3(1.2f, 0.35f, 0.5f);
@@ -151,6 +152,7 @@ namespace Host
             EngineSettings(pickup.Vpp, idleRpm: 750f, maxRpm: 4200f, torque: 420f, inertia: 0.35f, idleFuelRate: 0.2f);
             Gears(pickup.Vpp, 3.9f, new[] { 4.2f }, 4.3f, 2.4f, 1.5f, 1.0f, 0.8f, 0.68f);
             Brakes(pickup.Vpp, 2200f, 2000f, 0.013f);
+            pickup.Pieces.lightsPrefab = Piece(MotorLights("HiluxLights"));
             pickup.Root.AddComponent<Chains>();
 
             var chains = new GameObject("HiluxChains");

@@ -587,16 +587,7 @@ namespace Program.Tests
             Assert.True(set.positionLights[0].enabled);
             body.GetPropertyBlock(block);
             Assert.Equal(1f, block.GetFloat("_Position"));
-            var blinks = 0;
-            var shown = set.leftBlinkerLights[0].enabled;
-            for (int frame = 0; frame < 60; frame++)
-            {
-                Engine.Run(1);
-                blinks += set.leftBlinkerLights[0].enabled != shown ? 1 : 0;
-                shown = set.leftBlinkerLights[0].enabled;
-            }
-
-            Assert.InRange(blinks, 1, 4);
+            Assert.InRange(Blinks(set.leftBlinkerLights[0]), 1, 4);
             Assert.False(set.rightBlinkerLights[0].enabled);
 
             dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);
@@ -605,6 +596,36 @@ namespace Program.Tests
             Engine.Run(2);
             Assert.True(set.brakeLights[0].enabled);
             Assert.True(set.rearGearLights[0].enabled);
+        }
+
+        [Fact]
+        public void TheBussLightSetLightsOnItsSwitchesAndItsHazardsBlinkBothBlinkers()
+        {
+            var dynamics = Spawn("BusPractice", out _);
+            var set = dynamics.VehicleBase.GetComponentInChildren<VehicleLightsDescriptor>();
+            Input.SetKey(KeyCode.Alpha7, true);
+            Input.SetKey(KeyCode.V, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.Alpha7, false);
+            Input.SetKey(KeyCode.V, false);
+            Assert.True(set.beamLights[0].enabled);
+            Assert.InRange(Blinks(set.leftBlinkerLights[0]), 1, 4);
+            Assert.InRange(Blinks(set.rightBlinkerLights[0]), 1, 4);
+        }
+
+        /// <summary>How many times the light goes on or off in 60 frames.</summary>
+        private static int Blinks(Light light)
+        {
+            var blinks = 0;
+            var shown = light.enabled;
+            for (int frame = 0; frame < 60; frame++)
+            {
+                Engine.Run(1);
+                blinks += light.enabled != shown ? 1 : 0;
+                shown = light.enabled;
+            }
+
+            return blinks;
         }
 
         [Fact]

@@ -84,18 +84,18 @@ public class VehicleLight
     }
 
     /// <summary>
-    /// Blinks the light while it stays on, every half period; leaves it off at the end.
+    /// Blinks the light every half period until the controller stops it (the blinker's switch, or the warnings, off):
+    /// the warnings blink the blinkers whose own switches are off.
     /// </summary>
     public IEnumerator<float> Blink(float blinkTime)
     {
         bool on = true;
-        while (CurrentStatus)
+        while (true)
         {
             Show(on);
             on = !on;
             yield return CoroutineUtils.WaitForSeconds(blinkTime);
         }
-        Show(false);
     }
 
     /// <summary>
