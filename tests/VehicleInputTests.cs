@@ -128,6 +128,35 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheTrucksRetarderLeverSlowsItMoreThanCoasting()
+        {
+            Load("FreePractice");
+            Assert.True(vehicle.GetInteriorComponent<IRetarder>().HasSettings);
+            TurnTheKey();
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.Alpha2);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Assert.True(Engine.RunUntil(() => Speed() > 3f, 300));
+            Input.SetKey(KeyCode.W, false);
+            Input.SetKey(KeyCode.LeftShift, true);
+            float Slowing()
+            {
+                var speed = Speed();
+                Engine.Run(30);
+                return speed - Speed();
+            }
+
+            var coasting = Slowing();
+            var onGui = Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
+            onGui.SetButtonValue("Retarder3", true);
+            Engine.Run(1);
+            onGui.SetButtonValue("Retarder3", false);
+            Assert.True(Slowing() > 2f * coasting);
+        }
+
+        [Fact]
         public void ABreakdownKeyTogglesItsBreakdownTheRepairKeyRepairsThemAllAndTheTrailerBrakesWithThePedal()
         {
             var player = Load("FreePractice");

@@ -3,7 +3,7 @@
 // enabled, makes the Engine, Gearbox, Retarder and Differential blocks over them (so changes to these settings reach
 // the blocks). Each physics step it does the plain longitudinal work: the engine torque goes through the clutch (a
 // disk that slips up to its torque, or a torque converter) and the engaged gear and final drive to the wheels; the
-// brakes, the handbrake and the rolling resistance hold it back; the result is the speed along the vehicle's forward
+// brakes, the handbrake, the retarder (through the final drive) and the rolling resistance hold it back; the result is the speed along the vehicle's forward
 // axis, which it gives the rigidbody (pulling the mass of the bodies jointed to it too), turning it as the steered
 // front wheels say (no tire or suspension model: each wheel's longitudinal tire force is its share of the drive force).
 using UnityEngine;
@@ -77,7 +77,7 @@ namespace VehiclePhysics
             foreach (WheelState ws in wheelState)
                 wheelBrakeTorque += Mathf.Max(ws.brakeTorque, brakeTorque);
             float holdForce = (wheelBrakeTorque + handbrake * brakes.handbrakeTorque * Mathf.Max(wheels / 2, 1)) / radius
-                + brakes.rollingResistance * mass * Gravity;
+                + m_retarder.Torque(data) * differential.gearRatio / radius + brakes.rollingResistance * mass * Gravity;
 
             float force = 0.0f;
             float newSpeed = v;

@@ -79,6 +79,11 @@ namespace VehicleDynamics
             AddToInternalDependencies(engine);
             InjectVehiclePhysics(engine);
 
+            Retarder retarder = new Retarder();
+            AddInteriorComponent(typeof(IRetarder), retarder);
+            AddToInternalDependencies(retarder);
+            InjectVehiclePhysics(retarder);
+
             if (GetComponent<Chains>())
             {
                 PickupAidsController pickAids = new PickupAidsController();
