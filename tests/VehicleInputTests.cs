@@ -111,11 +111,16 @@ namespace Program.Tests
             var player = Load("BusPractice");
             var gearbox = vehicle.GetInteriorComponent<IGearbox>();
             var doors = vehicle.GetInteriorComponent<IDoorCollection>();
+            var ramp = (RampControl)vehicle.GetInteriorComponent<IRampControl>();
             TurnTheKey();
             Tap(KeyCode.G);
             Assert.Equal(GearboxAutomaticGear.D, gearbox.GetAutomaticMode());
-            Hold(KeyCode.W, 60);
-            Assert.True(Speed() > 1f);
+            // Driving, the doors stay shut and the ramp in.
+            Input.SetKey(KeyCode.W, true);
+            Hold(KeyCode.RightAlt, 125);
+            Assert.True(Speed() > 2f);
+            Assert.False(doors.IsSecondaryDoorsOpen() || ramp.IsMoving);
+            Input.SetKey(KeyCode.W, false);
             Hold(KeyCode.S, 90);
             Tap(KeyCode.P);
             Assert.Equal(GearboxAutomaticGear.P, gearbox.GetAutomaticMode());
@@ -124,7 +129,14 @@ namespace Program.Tests
             Assert.True(doors.IsMainDoorOpen());
             Hold(KeyCode.RightAlt, 125);
             Assert.True(doors.IsSecondaryDoorsOpen());
-            Assert.True(vehicle.GetInteriorComponent<IRampControl>().IsMoving);
+            Assert.True(ramp.IsExtending);
+
+            // While it is out the brakes hold the bus in D; the door's button again brings it in.
+            Tap(KeyCode.G);
+            Hold(KeyCode.W, 60);
+            Assert.Equal(0f, Speed());
+            Tap(KeyCode.RightAlt);
+            Assert.True(ramp.IsRetracting);
         }
 
         [Fact]

@@ -61,7 +61,7 @@ namespace VehicleDynamics.Input
                 if (buttonTimeHandler.IsLongTime)
                 {
                     doors.ToogleSecondaryDoors();
-                    ramp.Extend();
+                    if (doors.IsSecondaryDoorsOpen()) ramp.Extend();
                 }
             }
         }

@@ -42,7 +42,7 @@ namespace VehicleDynamics.Input
 
         protected virtual void SetBrake()
         {
-            SetAxisValue(brakeAxis, InputData.Brake);
+            component.SetBrakesInput(inputService.GetAxis(brakeAxis));
         }
 
         private void SetHandbrake()
