@@ -106,13 +106,15 @@ namespace Host
             On(input.wheelLoaderInput);
         }
 
-        /// <summary>The backhoe loader: the wheel loader's controls, the back excavator arm and the seat it is worked from.</summary>
+        /// <summary>The backhoe loader: the wheel loader's controls, the back excavator arm, the seat it is worked from
+        /// and the stabilizers.</summary>
         private static void BackhoeLoader(MotorVehiclePieceCollection pieces)
         {
             var input = Road(pieces.rootPrefab.prefab, twoThrottles: true);
             On(input.wheelLoaderInput);
             On(input.excavatorInput);
             On(input.backhoeLoaderInput);
+            On(input.stabilizersInput);
         }
 
         /// <summary>The mining excavator: its ignition (started with the sticks blocked), arm, tracks (one joystick),

@@ -308,6 +308,11 @@ namespace Program.Tests
             Assert.Equal(BackhoeLoader.SeatPositionType.back, vehicle.GetInteriorComponent<IBackhoeLoader>().SeatPosition);
             Assert.True(excavator.BoomPosition > excavatorBoom);
             Assert.Equal(0f, Quaternion.Angle(loaderBoom, loader.BoomLocalRotation));
+
+            var stabilizers = vehicle.GetInteriorComponent<IStabilizers>();
+            var left = stabilizers.LeftPosition;
+            Hold(KeyCode.Semicolon, 20);
+            Assert.NotEqual(left, stabilizers.LeftPosition);
         }
 
         [Fact]
