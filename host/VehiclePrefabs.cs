@@ -434,15 +434,26 @@ namespace Host
             Child(spreader, "Salt", new Vector3(0f, 0.8f, -4.2f)).gameObject.AddComponent<ParticleSystem>();
             truck.Pieces.gadget1Prefab = Piece(spreader);
 
+            // The blades and their colliders hang from the arm, which the lift raises (its front up, Invert); the collider
+            // of each mode is a dragging trigger along the blades' lower edge, which reaches the road's slab (0.4 m under
+            // the ground line) while the blades are down.
             var descriptor = truck.Model.AddComponent<SnowPlowDescriptor>();
-            descriptor.snowPlowObjects.Add(new SnowPlowDescriptor.SnowPlowObject
+            var arm = Child(truck.Model, "PloughArm", new Vector3(0f, 0.8f, 4.2f)).gameObject;
+            GameObject BladeCollider(string name)
             {
-                _floatingModeCollider = Child(truck.Model, "BladeFloatingCollider", new Vector3(0f, 0.4f, 4.9f)).gameObject,
-                _normalModeCollider = Child(truck.Model, "BladeCollider", new Vector3(0f, 0.4f, 4.9f)).gameObject
-            });
-            descriptor.snowplowContainer.LiftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "PloughArm", new Vector3(0f, 0.8f, 4.2f)).gameObject, RotationA = 0f, RotationB = 15f });
-            descriptor.snowplowContainer.RotateLeftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "LeftBladeModel", new Vector3(-0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f });
-            descriptor.snowplowContainer.RotateRightBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "RightBladeModel", new Vector3(0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f, Invert = true });
+                var collider = Child(arm, name, new Vector3(0f, -0.4f, 0.7f)).gameObject;
+                var box = collider.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.center = new Vector3(0f, -0.6f, 0f);
+                box.size = new Vector3(3.2f, 0.5f, 0.3f);
+                collider.AddComponent<BladeDraggingTrigger>();
+                return collider;
+            }
+
+            descriptor.snowPlowObjects.Add(new SnowPlowDescriptor.SnowPlowObject { _floatingModeCollider = BladeCollider("BladeFloatingCollider"), _normalModeCollider = BladeCollider("BladeCollider") });
+            descriptor.snowplowContainer.LiftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = arm, RotationA = 0f, RotationB = 15f, Invert = true });
+            descriptor.snowplowContainer.RotateLeftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(arm, "LeftBladeModel", new Vector3(-0.8f, -0.4f, 0.7f)).gameObject, RotationA = -30f, RotationB = 30f });
+            descriptor.snowplowContainer.RotateRightBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(arm, "RightBladeModel", new Vector3(0.8f, -0.4f, 0.7f)).gameObject, RotationA = -30f, RotationB = 30f, Invert = true });
 
             // Its beacons on the cab roof, turned by the model's animator, and its rear emergency lights.
             truck.Pieces.lightsPrefab = Piece(MotorLights("TgsSnowPlowLights", 2));

@@ -210,6 +210,18 @@ namespace Program.Tests
             Assert.Contains(Event.Amb_On.Id, Playing(excavator.Model3D));
         }
 
+        [Fact]
+        public void TheSnowPloughsBladeSoundsWhileItIsDownAndDragsAlongTheRoad()
+        {
+            var truck = BehindTheChecks.LoadExercise("SnowPlowPractice").Container.Resolve<IVehicleService>().MainVehicle;
+            DriveOffInFirstGearAtFullThrottle();
+            Engine.Run(30);
+            Assert.DoesNotContain(Event.Snowplough_On.Id, Playing(truck.Model3D));
+
+            Input.SetKey(KeyCode.PageDown, true);
+            Assert.True(Engine.RunUntil(() => Playing(truck.Model3D).Contains(Event.Snowplough_On.Id), 120));
+        }
+
         public void Dispose()
         {
             foreach (KeyCode key in System.Enum.GetValues(typeof(KeyCode)))
