@@ -143,6 +143,10 @@ namespace Host
 
             bus.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
             bus.Pieces.perceptionPrefab.prefab.AddComponent<DebugVehiclePerceptionController>();
+
+            // Its passengers' load (the exercise's WEIGHT_CHARGE of some 100 people), which its sounds follow.
+            bus.Pieces.cargoPrefab = Piece(Cargo("CitaroCargo", 7500f, new Vector3(0f, 1.5f, 0f), new Vector3(1.1f, 0.5f, 5.5f)));
+            bus.Pieces.serializedSettings = new SerializedSettings { canStall = true, CargoSettings = new CargoSettings { hasCargo = true } };
         }
 
         /// <summary>TOYOTA_HILUX: a 4x4 pickup (transfer case, differential lock, inclinometer) with snow chains.</summary>

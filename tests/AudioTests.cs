@@ -222,6 +222,20 @@ namespace Program.Tests
             Assert.True(Engine.RunUntil(() => Playing(truck.Model3D).Contains(Event.Snowplough_On.Id), 120));
         }
 
+        [Fact]
+        public void TheBusSoundsItsPassengersByItsLoadAndItsRampAsItMoves()
+        {
+            BehindTheChecks.LoadExerciseWith("BusPractice", ("WEIGHT_CHARGE", "0.50"));
+            var bus = Object.FindObjectOfType<BusAudioManager>().gameObject;
+            Engine.Run(1);
+            Assert.Contains(Event.Crowd_Bus_In.Id, Playing(bus));
+            Assert.Equal(0.5f, Parameter(Parameters.Crowd_Intensity_Bus_In));
+
+            TurnTheKey();
+            Hold(KeyCode.RightAlt, 125);
+            Assert.Contains(Event.Entrance_Ramp.Id, Playing(bus));
+        }
+
         public void Dispose()
         {
             foreach (KeyCode key in System.Enum.GetValues(typeof(KeyCode)))
