@@ -115,6 +115,7 @@ namespace Host
             EngineSettings(bus.Vpp, idleRpm: 600f, maxRpm: 2300f, torque: 1100f, inertia: 1.5f, idleFuelRate: 0.4f);
             Gears(bus.Vpp, 5.2f, new[] { 5.0f }, 3.4f, 1.9f, 1.4f, 1.0f, 0.75f, 0.65f);
             Brakes(bus.Vpp, 9000f, 12000f, 0.008f);
+            bus.Pieces.lightsPrefab = Piece(MotorLights("CitaroLights"));
             var ramp = new GameObject("Ramp");
             ramp.transform.SetParent(bus.Physics.transform, false);
             ramp.transform.localPosition = new Vector3(1.2f, 0.35f, 0.5f);
@@ -142,6 +143,10 @@ namespace Host
 
             bus.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
             bus.Pieces.perceptionPrefab.prefab.AddComponent<DebugVehiclePerceptionController>();
+
+            // Its passengers' load (the exercise's WEIGHT_CHARGE of some 100 people), which its sounds follow.
+            bus.Pieces.cargoPrefab = Piece(Cargo("CitaroCargo", 7500f, new Vector3(0f, 1.5f, 0f), new Vector3(1.1f, 0.5f, 5.5f)));
+            bus.Pieces.serializedSettings = new SerializedSettings { canStall = true, CargoSettings = new CargoSettings { hasCargo = true } };
         }
 
         /// <summary>TOYOTA_HILUX: a 4x4 pickup (transfer case, differential lock, inclinometer) with snow chains.</summary>
@@ -151,6 +156,7 @@ namespace Host
             EngineSettings(pickup.Vpp, idleRpm: 750f, maxRpm: 4200f, torque: 420f, inertia: 0.35f, idleFuelRate: 0.2f);
             Gears(pickup.Vpp, 3.9f, new[] { 4.2f }, 4.3f, 2.4f, 1.5f, 1.0f, 0.8f, 0.68f);
             Brakes(pickup.Vpp, 2200f, 2000f, 0.013f);
+            pickup.Pieces.lightsPrefab = Piece(MotorLights("HiluxLights"));
             pickup.Root.AddComponent<Chains>();
 
             var chains = new GameObject("HiluxChains");
@@ -432,15 +438,26 @@ namespace Host
             Child(spreader, "Salt", new Vector3(0f, 0.8f, -4.2f)).gameObject.AddComponent<ParticleSystem>();
             truck.Pieces.gadget1Prefab = Piece(spreader);
 
+            // The blades and their colliders hang from the arm, which the lift raises (its front up, Invert); the collider
+            // of each mode is a dragging trigger along the blades' lower edge, which reaches the road's slab (0.4 m under
+            // the ground line) while the blades are down.
             var descriptor = truck.Model.AddComponent<SnowPlowDescriptor>();
-            descriptor.snowPlowObjects.Add(new SnowPlowDescriptor.SnowPlowObject
+            var arm = Child(truck.Model, "PloughArm", new Vector3(0f, 0.8f, 4.2f)).gameObject;
+            GameObject BladeCollider(string name)
             {
-                _floatingModeCollider = Child(truck.Model, "BladeFloatingCollider", new Vector3(0f, 0.4f, 4.9f)).gameObject,
-                _normalModeCollider = Child(truck.Model, "BladeCollider", new Vector3(0f, 0.4f, 4.9f)).gameObject
-            });
-            descriptor.snowplowContainer.LiftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "PloughArm", new Vector3(0f, 0.8f, 4.2f)).gameObject, RotationA = 0f, RotationB = 15f });
-            descriptor.snowplowContainer.RotateLeftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "LeftBladeModel", new Vector3(-0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f });
-            descriptor.snowplowContainer.RotateRightBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(truck.Model, "RightBladeModel", new Vector3(0.8f, 0.4f, 4.9f)).gameObject, RotationA = -30f, RotationB = 30f, Invert = true });
+                var collider = Child(arm, name, new Vector3(0f, -0.4f, 0.7f)).gameObject;
+                var box = collider.AddComponent<BoxCollider>();
+                box.isTrigger = true;
+                box.center = new Vector3(0f, -0.6f, 0f);
+                box.size = new Vector3(3.2f, 0.5f, 0.3f);
+                collider.AddComponent<BladeDraggingTrigger>();
+                return collider;
+            }
+
+            descriptor.snowPlowObjects.Add(new SnowPlowDescriptor.SnowPlowObject { _floatingModeCollider = BladeCollider("BladeFloatingCollider"), _normalModeCollider = BladeCollider("BladeCollider") });
+            descriptor.snowplowContainer.LiftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = arm, RotationA = 0f, RotationB = 15f, Invert = true });
+            descriptor.snowplowContainer.RotateLeftBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(arm, "LeftBladeModel", new Vector3(-0.8f, -0.4f, 0.7f)).gameObject, RotationA = -30f, RotationB = 30f });
+            descriptor.snowplowContainer.RotateRightBladeContainer.Add(new SnowPlowDescriptor.RotationContainer { Component = Child(arm, "RightBladeModel", new Vector3(0.8f, -0.4f, 0.7f)).gameObject, RotationA = -30f, RotationB = 30f, Invert = true });
 
             // Its beacons on the cab roof, turned by the model's animator, and its rear emergency lights.
             truck.Pieces.lightsPrefab = Piece(MotorLights("TgsSnowPlowLights", 2));

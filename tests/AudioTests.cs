@@ -210,6 +210,32 @@ namespace Program.Tests
             Assert.Contains(Event.Amb_On.Id, Playing(excavator.Model3D));
         }
 
+        [Fact]
+        public void TheSnowPloughsBladeSoundsWhileItIsDownAndDragsAlongTheRoad()
+        {
+            var truck = BehindTheChecks.LoadExercise("SnowPlowPractice").Container.Resolve<IVehicleService>().MainVehicle;
+            DriveOffInFirstGearAtFullThrottle();
+            Engine.Run(30);
+            Assert.DoesNotContain(Event.Snowplough_On.Id, Playing(truck.Model3D));
+
+            Input.SetKey(KeyCode.PageDown, true);
+            Assert.True(Engine.RunUntil(() => Playing(truck.Model3D).Contains(Event.Snowplough_On.Id), 120));
+        }
+
+        [Fact]
+        public void TheBusSoundsItsPassengersByItsLoadAndItsRampAsItMoves()
+        {
+            BehindTheChecks.LoadExerciseWith("BusPractice", ("WEIGHT_CHARGE", "0.50"));
+            var bus = Object.FindObjectOfType<BusAudioManager>().gameObject;
+            Engine.Run(1);
+            Assert.Contains(Event.Crowd_Bus_In.Id, Playing(bus));
+            Assert.Equal(0.5f, Parameter(Parameters.Crowd_Intensity_Bus_In));
+
+            TurnTheKey();
+            Hold(KeyCode.RightAlt, 125);
+            Assert.Contains(Event.Entrance_Ramp.Id, Playing(bus));
+        }
+
         public void Dispose()
         {
             foreach (KeyCode key in System.Enum.GetValues(typeof(KeyCode)))

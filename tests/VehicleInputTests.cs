@@ -60,14 +60,7 @@ namespace Program.Tests
         public void TheSwitchesLatchTheAidsTurnOffTheTransferEngagesAndAKeyNoMapHoldsChangesNothing()
         {
             // The trainee chose the exercise's options with ABS and ASR (the parameters screen leaves them so).
-            var player = BehindTheChecks.Boot();
-            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
-            BehindTheChecks.ChooseExercise(player, "PickupPractice");
-            BehindTheChecks.RunTo(player, Host.SimulatorFsm.ExerciseConfirmation);
-            var parameters = player.Container.Resolve<IContextService>().OriginalExerciseParameteres;
-            parameters["ABS"] = parameters["ASR"] = "ACTIVATE";
-            player.SimulatorFsm.SendEvent(Host.SimulatorFsm.Accept);
-            Assert.True(Engine.RunUntil(() => player.Ready, 1800));
+            var player = BehindTheChecks.LoadExerciseWith("PickupPractice", ("ABS", "ACTIVATE"), ("ASR", "ACTIVATE"));
             vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
             var aids = vehicle.GetInteriorComponent<IAids>();
             var transfer = vehicle.GetInteriorComponent<ITransfer>();
@@ -92,6 +85,24 @@ namespace Program.Tests
 
             Tap(KeyCode.U);
             Assert.True(aids.IsAbsActive);
+
+            // The chains are refused in the exercise's sunny weather.
+            Tap(KeyCode.F11);
+            Assert.False(((TellaDor.Vehicles.UserVehiclePickup)player.Container.Resolve<IVehicleService>().MainVehicle).activeChains);
+        }
+
+        [Fact]
+        public void ThePickupsChainsGoOnAndGripInASnowyExercise()
+        {
+            var player = BehindTheChecks.LoadExerciseWith("PickupPractice", ("WEATHER_TYPE", "SNOW"));
+            vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+            var tires = ((VPVehicleController)vehicle.VehicleBase).tireFriction.settings;
+            var grip = tires.peak.y;
+
+            Tap(KeyCode.F11);
+
+            Assert.True(((TellaDor.Vehicles.UserVehiclePickup)player.Container.Resolve<IVehicleService>().MainVehicle).activeChains);
+            Assert.True(tires.peak.y > grip);
         }
 
         [Fact]
@@ -100,11 +111,16 @@ namespace Program.Tests
             var player = Load("BusPractice");
             var gearbox = vehicle.GetInteriorComponent<IGearbox>();
             var doors = vehicle.GetInteriorComponent<IDoorCollection>();
+            var ramp = (RampControl)vehicle.GetInteriorComponent<IRampControl>();
             TurnTheKey();
             Tap(KeyCode.G);
             Assert.Equal(GearboxAutomaticGear.D, gearbox.GetAutomaticMode());
-            Hold(KeyCode.W, 60);
-            Assert.True(Speed() > 1f);
+            // Driving, the doors stay shut and the ramp in.
+            Input.SetKey(KeyCode.W, true);
+            Hold(KeyCode.RightAlt, 125);
+            Assert.True(Speed() > 2f);
+            Assert.False(doors.IsSecondaryDoorsOpen() || ramp.IsMoving);
+            Input.SetKey(KeyCode.W, false);
             Hold(KeyCode.S, 90);
             Tap(KeyCode.P);
             Assert.Equal(GearboxAutomaticGear.P, gearbox.GetAutomaticMode());
@@ -113,7 +129,43 @@ namespace Program.Tests
             Assert.True(doors.IsMainDoorOpen());
             Hold(KeyCode.RightAlt, 125);
             Assert.True(doors.IsSecondaryDoorsOpen());
-            Assert.True(vehicle.GetInteriorComponent<IRampControl>().IsMoving);
+            Assert.True(ramp.IsExtending);
+
+            // While it is out the brakes hold the bus in D; the door's button again brings it in.
+            Tap(KeyCode.G);
+            Hold(KeyCode.W, 60);
+            Assert.Equal(0f, Speed());
+            Tap(KeyCode.RightAlt);
+            Assert.True(ramp.IsRetracting);
+        }
+
+        [Fact]
+        public void TheTrucksRetarderLeverSlowsItMoreThanCoasting()
+        {
+            Load("FreePractice");
+            Assert.True(vehicle.GetInteriorComponent<IRetarder>().HasSettings);
+            TurnTheKey();
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.Alpha2);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Assert.True(Engine.RunUntil(() => Speed() > 3f, 300));
+            Input.SetKey(KeyCode.W, false);
+            Input.SetKey(KeyCode.LeftShift, true);
+            float Slowing()
+            {
+                var speed = Speed();
+                Engine.Run(30);
+                return speed - Speed();
+            }
+
+            var coasting = Slowing();
+            var onGui = Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
+            onGui.SetButtonValue("Retarder3", true);
+            Engine.Run(1);
+            onGui.SetButtonValue("Retarder3", false);
+            Assert.True(Slowing() > 2f * coasting);
         }
 
         [Fact]
@@ -256,6 +308,11 @@ namespace Program.Tests
             Assert.Equal(BackhoeLoader.SeatPositionType.back, vehicle.GetInteriorComponent<IBackhoeLoader>().SeatPosition);
             Assert.True(excavator.BoomPosition > excavatorBoom);
             Assert.Equal(0f, Quaternion.Angle(loaderBoom, loader.BoomLocalRotation));
+
+            var stabilizers = vehicle.GetInteriorComponent<IStabilizers>();
+            var left = stabilizers.LeftPosition;
+            Hold(KeyCode.Semicolon, 20);
+            Assert.NotEqual(left, stabilizers.LeftPosition);
         }
 
         [Fact]
