@@ -34,6 +34,7 @@ namespace Host
                 Sounds("EH5000", "MachineryEngine", "DumperBucket", "MachineryRolling", "ReverseGear", "Horn", "Blinkers", "ErrorPanel", "MinelandEnvironment", "VehicleCollision");
                 Truck("TgsSnowPlow", 600, 2200, "VehicleWrongGear", "ReverseGear", "BladeDragging", "AirBrake", "VehicleSkid", "VehicleInterior", "Wipers");
                 Sounds("BW213", "MachineryEngine", "MachineryRolling", "ReverseGear", "Horn", "Belt", "VehicleCollision");
+                Sounds("DRF450", "LiftMotor", "Horn", "Alarm", "Belt", "ErrorPanel", "VehicleCollision");
                 Sounds("CB500", Cab.Concat(new[] { "VehicleIgnition", "ThrottleMotorbike", "VehicleSkid", "Gear" }));
             }
             finally

@@ -26,7 +26,7 @@ namespace Host
             {
                 { "Actros", Truck }, { "Leon", Car }, { "Citaro", Bus }, { "Hilux", Pickup }, { "LindeH30", Forklift },
                 { "Cat950M", WheelLoader }, { "Cat432F", BackhoeLoader }, { "EX5500", Excavator }, { "D6", Dozer },
-                { "EH5000", Hauler }, { "TgsSnowPlow", SnowPlough }, { "BW213", Steamroller }, { "CB500", Motorcycle },
+                { "EH5000", Hauler }, { "TgsSnowPlow", SnowPlough }, { "BW213", Steamroller }, { "CB500", Motorcycle }, { "DRF450", ReachStacker },
             };
 
             var building = StandInEngine.BuildingAsset;
@@ -97,6 +97,14 @@ namespace Host
             On(root.AddComponent<ForkliftInput>().forkInput);
 #pragma warning restore 618
             Set(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[] { On(new InchingPedalComponentInput()) });
+        }
+
+        /// <summary>The reach stacker: the road controls and its spreader's lift and tilt levers (the forklift's).</summary>
+        private static void ReachStacker(MotorVehiclePieceCollection pieces)
+        {
+            var root = pieces.rootPrefab.prefab;
+            Road(root);
+            On(root.AddComponent<ReachStackerInput>().spreaderInput);
         }
 
         /// <summary>The wheel loader: pedal or hand throttle, the road controls and the loader's boom and bucket.</summary>

@@ -54,6 +54,7 @@ namespace Host
                 SnowPlough(collection, 10);
                 Steamroller(collection, 11);
                 Motorcycle(collection, 12);
+                ReachStacker(collection, 13);
             }
             finally
             {
@@ -194,6 +195,23 @@ namespace Host
             descriptor.Fork = Child(forklift.Model, "ForkModel", new Vector3(0f, 0.1f, 1.6f));
             descriptor.RailPiston = Child(forklift.Model, "RailPiston", new Vector3(0f, 1.0f, 1.4f));
             descriptor.MastAnimatorController = Child(forklift.Model, "Mast", new Vector3(0f, 1.2f, 1.4f)).gameObject.AddComponent<Animator>();
+        }
+
+        /// <summary>KALMAR_DRF450: a container reach stacker (automatic drive) whose spreader, its gadget, lifts and tilts on
+        /// the boom's end.</summary>
+        private static void ReachStacker(VehiclePiecesCollection collection, int id)
+        {
+            var stacker = Motor<UserVehicleReachStacker>(collection, id, "DRF450", 70000f, new Vector3(4.1f, 4.5f, 11.0f), 0.9f, 500f, 2.4f, -3.6f);
+            EngineSettings(stacker.Vpp, idleRpm: 700f, maxRpm: 2200f, torque: 1800f, inertia: 2.0f, idleFuelRate: 0.5f);
+            Gears(stacker.Vpp, 20f, new[] { 4.0f }, 4.0f, 2.2f, 1.2f);
+            Brakes(stacker.Vpp, 30000f, 30000f, 0.02f);
+            stacker.Vpp.maxSteerAngle = 50f;
+            var spreader = new GameObject("DRF450Spreader");
+            Set(spreader.AddComponent<Spreader>(), "spreader", Child(spreader, "Spreader", new Vector3(0f, 4.0f, 7.0f)));
+            stacker.Pieces.gadget0Prefab = Piece(spreader);
+            var descriptor = stacker.Model.AddComponent<ForkliftDescriptor>();
+            descriptor.Fork = Child(stacker.Model, "SpreaderModel", new Vector3(0f, 4.0f, 7.0f));
+            descriptor.MastAnimatorController = Child(stacker.Model, "Boom", new Vector3(0f, 3.0f, 1.0f)).gameObject.AddComponent<Animator>();
         }
 
         /// <summary>CAT_950M: a wheel loader (automatic powershift gearbox) whose boom and bucket move while the engine

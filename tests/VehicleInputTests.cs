@@ -195,6 +195,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheReachStackerIsChosenItsLeversLiftAndTiltItsSpreaderAndItDrivesInDrive()
+        {
+            Load("ReachStackerPractice");
+            var spreader = vehicle.GetInteriorComponent<ISpreader>().GetSpreader();
+            var height = spreader.localPosition.y;
+            TurnTheKey();
+            Input.SetKey(KeyCode.PageUp, true);
+            Input.SetKey(KeyCode.Home, true);
+            Engine.Run(30);
+            Input.SetKey(KeyCode.PageUp, false);
+            Input.SetKey(KeyCode.Home, false);
+            Assert.True(spreader.localPosition.y > height + 0.1f);
+            Assert.True(spreader.localEulerAngles.x > 1f);
+
+            Tap(KeyCode.G);
+            Hold(KeyCode.W, 60);
+            Assert.True(Speed() > 1f);
+        }
+
+        [Fact]
         public void TheExcavatorStartsOnlyWithItsSticksBlockedThenItsKeysWorkItsArmTracksAndSpeedMode()
         {
             Load("ExcavatorPractice");
