@@ -107,6 +107,10 @@ namespace Host
             (KeyCode.KeypadPlus, RewiredActions.Machinery_Dump, Pole.Positive), (KeyCode.KeypadMinus, RewiredActions.Machinery_Dump, Pole.Negative),
             (KeyCode.KeypadPlus, RewiredActions.Machinery_FixDumpUp, Pole.Positive),
             (KeyCode.KeypadMinus, RewiredActions.Machinery_FixDumpDown, Pole.Positive),
+            (KeyCode.J, RewiredActions.Machinery_EnableFloatingDump, Pole.Positive),
+            (KeyCode.T, RewiredActions.Machinery_DisableSafetySpeedLimiter, Pole.Positive),
+            (KeyCode.F9, RewiredActions.Machinery_CruiseMode, Pole.Positive), (KeyCode.F10, RewiredActions.Machinery_RetarderMode, Pole.Positive),
+            (KeyCode.Comma, RewiredActions.Machinery_SetSpeed_SpeedDown, Pole.Positive), (KeyCode.Period, RewiredActions.Machinery_SpeedUp, Pole.Positive),
             (KeyCode.KeypadMultiply, RewiredActions.Machinery_HandAccelerator, Pole.Positive),
             (KeyCode.KeypadDivide, RewiredActions.Machinery_HandAccelerator, Pole.Negative),
 

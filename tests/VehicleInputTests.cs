@@ -297,6 +297,30 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheHaulersSafetyLimiterHoldsItTo5KmhUntilItsBodyFloatsAndItsCruiseModeHoldsTheSpeedSet()
+        {
+            Load("QuarryHaulTruckPractice");
+            Tap(KeyCode.N);
+            Tap(KeyCode.Space);
+            TurnTheKey();
+            Tap(KeyCode.Space);
+            Tap(KeyCode.G);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(90);
+            Assert.InRange(Speed() * 3.6f, 4f, 5.5f);
+            Tap(KeyCode.J);
+            Engine.Run(60);
+            Assert.True(Speed() * 3.6f > 8f);
+
+            Input.SetKey(KeyCode.W, false);
+            Tap(KeyCode.F9);
+            Tap(KeyCode.Comma);
+            var speed = Speed();
+            Engine.Run(120);
+            Assert.InRange(Speed(), speed - 0.1f, speed);
+        }
+
+        [Fact]
         public void TheSnowPloughsKeysLowerAndTurnItsBladesAndSwitchItsSaltSpreaderOn()
         {
             Load("SnowPlowPractice");

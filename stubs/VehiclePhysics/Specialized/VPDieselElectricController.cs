@@ -2,8 +2,8 @@
 // speed control settings (auto speed mode, cruise / retarder speeds, speed limits, brake switches) and makes the Engine
 // block; the automatic mode input (InputData.AutomaticGear) is copied to the gearbox mode on the bus. Each physics step
 // the wheel motors pull with the throttle in D (push back in R), up to their force and to the engine's power, within the
-// speed limits and the auto speed mode; the retarder (brake input), the service brake (clutch input), the brake
-// switches and the rolling resistance hold the truck back. The power the motors take loads the engine.
+// speed limits and the auto speed mode (the engine runs at the throttle the motors are asked for); the retarder (brake
+// input), the service brake (clutch input), the brake switches and the rolling resistance hold the truck back. The power the motors take loads the engine.
 using UnityEngine;
 
 namespace VehiclePhysics.Specialized
@@ -48,13 +48,16 @@ namespace VehiclePhysics.Specialized
 
         protected override void DoUpdateBlocks(float deltaTime)
         {
-            base.DoUpdateBlocks(deltaTime);
             int mode = data.Get(Channel.Input, InputData.AutomaticGear);
             data.Set(Channel.Vehicle, VehicleData.GearboxMode, mode);
             data.Set(Channel.Vehicle, VehicleData.GearboxShifting, 0);
 
             Rigidbody rb = cachedRigidbody;
-            if (rb == null || rb.isKinematic) return;
+            if (rb == null || rb.isKinematic)
+            {
+                base.DoUpdateBlocks(deltaTime);
+                return;
+            }
 
             float mass = TrainMass(rb);
             float v = speed;
@@ -64,7 +67,7 @@ namespace VehiclePhysics.Specialized
             float retarder = Mathf.Clamp01(data.Get(Channel.Input, InputData.Brake) / 10000.0f);
 
             if (autoSpeedMode == AutoSpeedMode.Cruise && direction > 0.0f)
-                throttle = Mathf.Max(throttle, Mathf.Clamp01((cruiseControlSpeedKph - kph) * 0.2f));
+                throttle = Mathf.Max(throttle, Mathf.Clamp01(cruiseControlSpeedKph - kph));
             if (autoSpeedMode == AutoSpeedMode.Retarder && kph > autoRetarderSpeedKph)
                 retarder = Mathf.Max(retarder, Mathf.Clamp01((kph - autoRetarderSpeedKph) * 0.2f));
             float limit = direction > 0.0f ? (forwardSpeedLimit ? forwardSpeedLimitKph : float.MaxValue) : reverseSpeedLimitKph;
@@ -73,6 +76,11 @@ namespace VehiclePhysics.Specialized
                 throttle = 0.0f;
                 retarder = Mathf.Max(retarder, Mathf.Clamp01((kph - limit) * 0.2f));
             }
+
+            // The engine runs at the throttle that the pedal or the auto speed mode asks of the wheel motors.
+            m_engine.ReadKey(data);
+            m_engine.Turn(m_engine.Torque(throttle), deltaTime);
+            m_engine.Publish(data);
 
             // The wheel motors pull with the throttle, up to their force and to the power the engine gives them.
             float power = m_engine.working ? m_engine.settings.peakRpmTorque * m_engine.angularVelocity * electricEfficiency : 0.0f;
