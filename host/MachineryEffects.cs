@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using VehicleDynamics;
 using static Host.Parts;
 
 namespace Host
@@ -36,6 +37,65 @@ namespace Host
                 descriptor.ParticleEmmiterType = type;
                 emitter.AddComponent<ParticleSystemEnvironmentConfiguration>();
             }
+        }
+
+        /// <summary>
+        /// The material containers of a machine's tool (a bucket or shovel of the box size given, opening forwards), which
+        /// load its cargo (UserCargoContainer, up to its CargoAnchorSwitcher's payload): the sand one (SandContainer, with
+        /// the instructor's copy's network support) digs the deformable tiles in its digger's box as the tool curls up
+        /// through them, pushes them with its pusher as it drives in level, and lets the sand fall from its thrower when it
+        /// tips (SandDrag slows the machine by what it pushes); the rock one (RockContainer) takes the carriable rocks in its
+        /// grabber's box. Each tips into the unload zones that its checker stands in.
+        /// </summary>
+        public static void Containers(GameObject tool, float payload, Vector3 box)
+        {
+            Fields.Set(tool.AddComponent<CargoAnchorSwitcher>(), "payload", payload);
+            var user = tool.AddComponent<UserCargoContainer>();
+            Fields.Set(user, "cargoSwitcher", tool.GetComponent<CargoAnchorSwitcher>());
+
+            var sand = Part(tool, "Sand").AddComponent<NetSupportSandContainer>();
+            SandManipulator Manipulator(string name, Vector3 position, float floor)
+            {
+                var manipulator = Part(sand.gameObject, name);
+                manipulator.transform.localPosition = position;
+                var trigger = manipulator.AddComponent<BoxCollider>();
+                trigger.isTrigger = true;
+                trigger.size = box;
+                var component = manipulator.AddComponent<SandManipulator>();
+                component._floorRef = Child(manipulator, "Floor", new Vector3(0f, floor, 0f));
+                return component;
+            }
+
+            sand._manipulatorDigg = Manipulator("Digger", Vector3.zero, -box.y / 2f);
+            sand._manipulatorThrow = Manipulator("Thrower", Vector3.down * box.y, -box.y);
+            sand._manipulatorsPush = new[] { Manipulator("Pusher", Vector3.forward * box.z, box.y / 2f) };
+            sand._shovelTopRerefence = Child(sand.gameObject, "Top", Vector3.up * box.y / 2f);
+            sand._optimumShovelDirection = Child(sand.gameObject, "Direction", Vector3.zero);
+            sand._sandDrag = sand.gameObject.AddComponent<SandDrag>();
+            // Level, the tool's forward is 90 degrees from down: it digs curled up past 100, tips past 75.
+            sand.minInclination = 60f;
+            sand.maxInclination = 120f;
+            Fields.Set(sand, "_checker", Checker(sand.gameObject, box));
+
+            var rocks = Part(tool, "Rocks").AddComponent<RockContainer>();
+            var grabber = Part(rocks.gameObject, "Grabber");
+            var grab = grabber.AddComponent<BoxCollider>();
+            grab.isTrigger = true;
+            grab.size = box;
+            rocks._rigidbodyManipulator = grabber.AddComponent<RigidBodyManipulator>();
+            Fields.Set(rocks, "_checker", Checker(rocks.gameObject, box));
+            Fields.Set(user, "_sandContainer", (SandContainer)sand);
+            Fields.Set(user, "_rockContainer", rocks);
+        }
+
+        private static UnloadZoneChecker Checker(GameObject container, Vector3 box)
+        {
+            var checker = Part(container, "UnloadZoneChecker");
+            var trigger = checker.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector3(box.x, 6f, box.z);
+            trigger.center = new Vector3(0f, -3f, 0f);
+            return checker.AddComponent<UnloadZoneChecker>();
         }
 
         /// <summary>The load seen in the tool of the kind given, the model's load objects (empty, half, full) and its

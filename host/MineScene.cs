@@ -10,7 +10,8 @@ namespace Host
     /// and the loading zone where the trainee calls an AI dumper with the horn (DumperCallZoneDescriptor, a trigger
     /// observed by RigidBodyObservable): the dumper comes on the traffic's lane 0, whose start is the loading place beside
     /// the zone, and leaves along it to its dead end, 100 m on; the security trigger around the loading place; the road
-    /// roller's zone of deformable tiles ahead of the first spawn point.
+    /// roller's zone of deformable tiles ahead of the first spawn point, the wheel loader's sand pile of tiles there and a
+    /// sand unload zone 40 m on.
     /// </summary>
     public static partial class WorldScene
     {
@@ -68,6 +69,43 @@ namespace Host
             zone.securityTrigger = security;
             zone.dumperType = DumperType.Sand;
             RollerZone();
+            LoaderSandPile();
+            UnloadZone("MineSandUnloadZone", new Vector3(-30f, 0f, 40f), global::UnloadZone.Sand, 20000f);
+        }
+
+        /// <summary>
+        /// The CAT_950M's sand pile (MinePractice): a DeformableMeshZone of 2 x 2 tiles of 10 m, level at 1.2 m, whose corner
+        /// is 4 m left of and 0.8 m behind spawn point 1, where the loader's bucket, boom lowered, reaches into it.
+        /// </summary>
+        private static void LoaderSandPile()
+        {
+            var zone = TileZone("LoaderSandPile", new Vector3(-34f, 0f, -0.8f), "CAT_950M");
+            Set(zone, "_maxHeight", 2f);
+            var heights = new Texture2D(39, 39);
+            for (int y = 0; y < 39; y++)
+            {
+                for (int x = 0; x < 39; x++)
+                {
+                    heights.SetPixel(x, y, new Color(0.6f, 0.6f, 0.6f));
+                }
+            }
+
+            heights.Apply();
+            Set(zone, "_heightMap", heights);
+        }
+
+        /// <summary>A DeformableMeshZone of 2 x 2 tiles of 10 m (20 x 20 vertices each) from its corner, for the vehicle named.</summary>
+        private static DeformableMeshZone TileZone(string name, Vector3 corner, string vehicle)
+        {
+            var zoneObject = new GameObject(name);
+            zoneObject.transform.position = corner;
+            var zone = zoneObject.AddComponent<DeformableMeshZone>();
+            Set(zone, "_numOfTiles", 2);
+            Set(zone, "_tileSideSize", 10);
+            Set(zone, "_verticesPerTileSide", 20);
+            Set(zone, "_vehicleName", vehicle);
+            Set(zone, "_tilePrefab", Resources.Load<GameObject>("DeformableMeshes/Tile"));
+            return zone;
         }
 
         /// <summary>
@@ -81,15 +119,8 @@ namespace Host
             var tile = Resources.CreatePrefab("DeformableMeshes/Tile");
             tile.tag = "TileMesh";
             tile.AddComponent<MeshController>();
-            var zoneObject = new GameObject("RollerZone");
-            zoneObject.transform.position = new Vector3(-33f, 0f, 5f);
-            var zone = zoneObject.AddComponent<DeformableMeshZone>();
-            Set(zone, "_numOfTiles", 2);
-            Set(zone, "_tileSideSize", 10);
-            Set(zone, "_verticesPerTileSide", 20);
+            var zone = TileZone("RollerZone", new Vector3(-33f, 0f, 5f), "BOMAG_BW213");
             Set(zone, "_maxHeight", 1f);
-            Set(zone, "_vehicleName", "BOMAG_BW213");
-            Set(zone, "_tilePrefab", tile);
             var heights = new Texture2D(39, 39);
             for (int y = 0; y < 39; y++)
             {

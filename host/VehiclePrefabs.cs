@@ -242,6 +242,7 @@ namespace Host
             MachineryEffects.Dust(bucket, loader.Model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 1f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -1f, 1f)),
                 (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -1.7f)));
             MachineryEffects.Load(bucket, loader.Model, SandCargoDescriptor.VisualContainerType.FrontLoaderBucket);
+            MachineryEffects.Containers(bucket, 5500f, new Vector3(2.6f, 0.8f, 1.2f));
             loader.Pieces.gadget0Prefab = Piece(bucket);
             loader.Pieces.cargoPrefab = Piece(Cargo("Cat950MCargo", 5500f, new Vector3(0f, 0.5f, 0f), new Vector3(1.4f, 0.5f, 0.6f)));
             loader.Pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = true, CargoSettings = new CargoSettings { hasCargo = true } };
@@ -333,6 +334,7 @@ namespace Host
             MachineryEffects.Dust(shovel, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)),
                 (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -5f)));
             MachineryEffects.Load(shovel, model, SandCargoDescriptor.VisualContainerType.ExcavatorBucket);
+            MachineryEffects.Containers(shovel, 50000f, new Vector3(4.5f, 1.2f, 2.0f));
             pieces.gadget0Prefab = Piece(shovel);
             pieces.cargoPrefab = Piece(Cargo("EX5500Cargo", 50000f, new Vector3(0f, 1.5f, 0f), new Vector3(2.2f, 1.5f, 1.5f)));
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track, CargoSettings = new CargoSettings { hasCargo = true } };

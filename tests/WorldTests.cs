@@ -303,6 +303,32 @@ namespace Program.Tests
             }
         }
 
+        [Fact]
+        public void TheLoadersBucketDigsTheMinesSandPileAndTipsTheSandIntoAnUnloadZone()
+        {
+            var player = LoadMine();
+            var cargo = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<ICargo>();
+            var sand = Object.FindObjectOfType<SandContainer>();
+            var pile = Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == "LoaderSandPile").ArrayMesh[0];
+            TurnTheKey();
+
+            // The boom lowered into the pile, the bucket curled up through it: it digs the sand and holds it as it rises.
+            Hold(KeyCode.Keypad8, 60);
+            Hold(KeyCode.Keypad1, 40);
+            Hold(KeyCode.Keypad2, 60);
+            float dug = sand.GetCargo();
+            Assert.True(dug > 100f);
+            Assert.True(pile.vertices.Min(v => v.y) < 1f);
+            Assert.Equal(dug / 5500f, cargo.FillLevel(), 3);
+
+            // Over the sand unload zone, the bucket tipped lets it all fall there.
+            Object.FindObjectsOfType<Rigidbody>().Single(body => body.CompareTag("Player")).transform.position += Vector3.forward * 40f;
+            Engine.Run(2);
+            Hold(KeyCode.Keypad3, 80);
+            Assert.Equal(0f, sand.GetCargo());
+            Assert.Equal(dug / 1000f, ((SceneryCargoManager)player.Container.Resolve<IDeformableMeshesOperationsService>().GetCargoManager()).SandUnloadedOnGround, 3);
+        }
+
         private static float Spread(IEnumerable<float> heights)
         {
             return heights.Max() - heights.Min();

@@ -4,7 +4,8 @@
 public enum TContainerState
 {
     HOLD,
-    DIGG,
+    // A digger that digs holds what it takes: SandContainer sets DIGG, SandManipulator takes the sand in HOLD.
+    DIGG = HOLD,
     PUSH,
     THROW
 }
