@@ -54,6 +54,7 @@ namespace Host
                 SnowPlough(collection, 10);
                 Steamroller(collection, 11);
                 Motorcycle(collection, 12);
+                ReachStacker(collection, 13);
             }
             finally
             {
@@ -202,6 +203,23 @@ namespace Host
             descriptor.MastAnimatorController = Child(forklift.Model, "Mast", new Vector3(0f, 1.2f, 1.4f)).gameObject.AddComponent<Animator>();
         }
 
+        /// <summary>KALMAR_DRF450: a container reach stacker (automatic drive) whose spreader, its gadget, lifts and tilts on
+        /// the boom's end.</summary>
+        private static void ReachStacker(VehiclePiecesCollection collection, int id)
+        {
+            var stacker = Motor<UserVehicleReachStacker>(collection, id, "DRF450", 70000f, new Vector3(4.1f, 4.5f, 11.0f), 0.9f, 500f, 2.4f, -3.6f);
+            EngineSettings(stacker.Vpp, idleRpm: 700f, maxRpm: 2200f, torque: 1800f, inertia: 2.0f, idleFuelRate: 0.5f);
+            Gears(stacker.Vpp, 20f, new[] { 4.0f }, 4.0f, 2.2f, 1.2f);
+            Brakes(stacker.Vpp, 30000f, 30000f, 0.02f);
+            stacker.Vpp.maxSteerAngle = 50f;
+            var spreader = new GameObject("DRF450Spreader");
+            Set(spreader.AddComponent<Spreader>(), "spreader", Child(spreader, "Spreader", new Vector3(0f, 4.0f, 7.0f)));
+            stacker.Pieces.gadget0Prefab = Piece(spreader);
+            var descriptor = stacker.Model.AddComponent<ForkliftDescriptor>();
+            descriptor.Fork = Child(stacker.Model, "SpreaderModel", new Vector3(0f, 4.0f, 7.0f));
+            descriptor.MastAnimatorController = Child(stacker.Model, "Boom", new Vector3(0f, 3.0f, 1.0f)).gameObject.AddComponent<Animator>();
+        }
+
         /// <summary>CAT_950M: a wheel loader (automatic powershift gearbox) whose boom and bucket move while the engine
         /// runs, with its front bucket.</summary>
         private static void WheelLoader(VehiclePiecesCollection collection, int id)
@@ -230,6 +248,7 @@ namespace Host
             MachineryEffects.Dust(bucket, loader.Model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 1f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -1f, 1f)),
                 (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -1.7f)));
             MachineryEffects.Load(bucket, loader.Model, SandCargoDescriptor.VisualContainerType.FrontLoaderBucket);
+            MachineryEffects.Containers(bucket, 5500f, new Vector3(2.6f, 0.8f, 1.2f));
             loader.Pieces.gadget0Prefab = Piece(bucket);
             loader.Pieces.cargoPrefab = Piece(Cargo("Cat950MCargo", 5500f, new Vector3(0f, 0.5f, 0f), new Vector3(1.4f, 0.5f, 0.6f)));
             loader.Pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = true, CargoSettings = new CargoSettings { hasCargo = true } };
@@ -321,6 +340,7 @@ namespace Host
             MachineryEffects.Dust(shovel, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)),
                 (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -5f)));
             MachineryEffects.Load(shovel, model, SandCargoDescriptor.VisualContainerType.ExcavatorBucket);
+            MachineryEffects.Containers(shovel, 50000f, new Vector3(4.5f, 1.2f, 2.0f));
             pieces.gadget0Prefab = Piece(shovel);
             pieces.cargoPrefab = Piece(Cargo("EX5500Cargo", 50000f, new Vector3(0f, 1.5f, 0f), new Vector3(2.2f, 1.5f, 1.5f)));
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track, CargoSettings = new CargoSettings { hasCargo = true } };

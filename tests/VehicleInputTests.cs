@@ -247,6 +247,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheReachStackerIsChosenItsLeversLiftAndTiltItsSpreaderAndItDrivesInDrive()
+        {
+            Load("ReachStackerPractice");
+            var spreader = vehicle.GetInteriorComponent<ISpreader>().GetSpreader();
+            var height = spreader.localPosition.y;
+            TurnTheKey();
+            Input.SetKey(KeyCode.PageUp, true);
+            Input.SetKey(KeyCode.Home, true);
+            Engine.Run(30);
+            Input.SetKey(KeyCode.PageUp, false);
+            Input.SetKey(KeyCode.Home, false);
+            Assert.True(spreader.localPosition.y > height + 0.1f);
+            Assert.True(spreader.localEulerAngles.x > 1f);
+
+            Tap(KeyCode.G);
+            Hold(KeyCode.W, 60);
+            Assert.True(Speed() > 1f);
+        }
+
+        [Fact]
         public void TheExcavatorStartsOnlyWithItsSticksBlockedThenItsKeysWorkItsArmTracksAndSpeedMode()
         {
             Load("ExcavatorPractice");
@@ -331,6 +351,30 @@ namespace Program.Tests
 
             Hold(KeyCode.KeypadPlus, 60);
             Assert.True(vehicle.GetInteriorComponent<IDumper>().DumpPosition > 0.05f);
+        }
+
+        [Fact]
+        public void TheHaulersSafetyLimiterHoldsItTo5KmhUntilItsBodyFloatsAndItsCruiseModeHoldsTheSpeedSet()
+        {
+            Load("QuarryHaulTruckPractice");
+            Tap(KeyCode.N);
+            Tap(KeyCode.Space);
+            TurnTheKey();
+            Tap(KeyCode.Space);
+            Tap(KeyCode.G);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(90);
+            Assert.InRange(Speed() * 3.6f, 4f, 5.5f);
+            Tap(KeyCode.J);
+            Engine.Run(60);
+            Assert.True(Speed() * 3.6f > 8f);
+
+            Input.SetKey(KeyCode.W, false);
+            Tap(KeyCode.F9);
+            Tap(KeyCode.Comma);
+            var speed = Speed();
+            Engine.Run(120);
+            Assert.InRange(Speed(), speed - 0.1f, speed);
         }
 
         [Fact]
