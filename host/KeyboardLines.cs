@@ -13,7 +13,7 @@ namespace Host
     /// and mouse buttons of UnityEngine.Input, which the Rewired keyboard and mouse read through their maps, and move the
     /// mouse. One line a step, at the end of a frame: "press KEY", "release KEY" (a KeyCode name: W, Space, LeftShift,
     /// Alpha1, F1..., Mouse0 and Mouse1 for the left and right buttons), "mouse X Y" (the pointer's pixel on the screen),
-    /// "wait N" (N frames pass before the next line is taken); empty lines and lines starting with '#' are skipped. The
+    /// "file PATH" (the file chosen in the next file dialog), "wait N" (N frames pass before the next line is taken); empty lines and lines starting with '#' are skipped. The
     /// lines are read as they come, while the frames run: a piped file is read whole before the first frame, so its "wait"
     /// lines time it.
     /// </summary>
@@ -82,9 +82,13 @@ namespace Host
             {
                 Input.mousePosition = new Vector3(x, y, 0f);
             }
+            else if (words.Length >= 2 && words[0] == "file")
+            {
+                SFB.StandaloneFileBrowser.GivenFile = line.Substring(4).Trim();
+            }
             else
             {
-                Debug.LogWarning("Keyboard: [" + line + "] is not \"press KEY\", \"release KEY\", \"mouse X Y\" or \"wait FRAMES\"; it is ignored");
+                Debug.LogWarning("Keyboard: [" + line + "] is not \"press KEY\", \"release KEY\", \"mouse X Y\", \"file PATH\" or \"wait FRAMES\"; it is ignored");
             }
         }
     }

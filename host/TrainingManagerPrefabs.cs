@@ -29,10 +29,10 @@ namespace Host
     /// one), the assets and entities of its registry, and, in its mode, the exercise editor: its scene services' prefabs
     /// (the editor with the items it places, its camera and its FSM, the traffic lanes' overlay), its scene (the input on
     /// the map, the runtime scripts' panel, the assets and entities menus, the add-item panel, the script check dialog),
-    /// and the menu in which the instructor creates an exercise (the wizard of its parameters, evaluation, title and
-    /// description, time and goals, and the dialogs of its locutions and goals). The scenery's traffic network that its
-    /// overlay draws is Testland's (TrafficScene). The editor shows its menu once the global services are ready, as its
-    /// own scene would be loaded after the boot: the menu's lists come from them.
+    /// and the menu in which the instructor creates an exercise or opens one (the wizard of its parameters, evaluation,
+    /// title and description, time and goals, and the dialogs of its locutions and goals). The scenery's traffic network
+    /// that its overlay draws is Testland's (TrafficScene). The editor shows its menu once the global services are ready,
+    /// as its own scene would be loaded after the boot: the menu's lists come from them.
     /// </summary>
     public static class TrainingManagerPrefabs
     {
@@ -343,6 +343,10 @@ namespace Host
                 container.Inject(group);
             }
 
+            // The open button's persistent call: it opens an exercise (.tm) chosen in the file dialog.
+            var dialogs = menu.GetComponent<TMDialogManager>();
+            menu.transform.Find("Open").GetComponent<Button>().onClick.AddListener(() => dialogs.OpenFileList(0));
+
             // The toggle item's persistent call, which Unity keeps on each copy of it: a toggle switched on chooses its value.
             foreach (var exerciseToggle in menu.GetComponentsInChildren<ExerciseToggle>(true))
             {
@@ -356,6 +360,7 @@ namespace Host
             menu.AddComponent<RectTransform>();
             menu.AddComponent<TMConfigMenu>();
             var dialogs = menu.AddComponent<TMDialogManager>();
+            Child(menu, "Open").AddComponent<Button>();
 
             var wizard = Child(menu, "Wizard").AddComponent<WizardPagesController>();
             wizard.PreviousButton = Child(wizard.gameObject, "Previous").AddComponent<Button>();

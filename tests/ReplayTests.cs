@@ -304,15 +304,23 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// What the replay list leaves when a recording is chosen (HCOM_SimulatorSessions.SelectReplayFile: the telemetry
-        /// file beside it too), then the replay's load.
+        /// The replay list's file button (HCOM_SimulatorSessions.SelectReplayFile): the dialog cancelled leaves the list,
+        /// the recording given to it (an input line) loads, with the telemetry file beside it.
         /// </summary>
         private static Player LoadReplay(Drive drive, params Param[] overrides)
         {
             var replay = BehindTheChecks.Boot(Mode.Replay, null, c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(overrides.ToList()));
             BehindTheChecks.RunTo(replay, SimulatorFsm.ReplayMenu);
-            replay.Container.Resolve<IContextService>().SetVariableValue("TelemetryFilePath", drive.TelemetryFile);
-            BehindTheChecks.ChooseReplay(replay, drive.ReplayFile);
+            var file = UnityEngine.Object.FindObjectOfType<HDES_SimulatorSessions>().LocalReplayButton;
+            file.onClick.Invoke();
+            Engine.Run(2);
+            Assert.Equal(SimulatorFsm.ReplayMenu, replay.SimulatorFsm.ActiveStateName);
+            using (new KeyboardLines(new StringReader("file " + drive.ReplayFile)))
+            {
+                Engine.Run(1);
+            }
+            file.onClick.Invoke();
+            Assert.Equal(Path.GetFullPath(drive.TelemetryFile), replay.Container.Resolve<IContextService>().GetVariableValue<string>("TelemetryFilePath"));
             Assert.True(Engine.RunUntil(() => replay.Ready || replay.FailReason != null, 1800) && replay.Ready, replay.FailReason);
             return replay;
         }

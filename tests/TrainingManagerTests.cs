@@ -142,6 +142,21 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void TheMenusOpenButtonLoadsTheExerciseGivenToTheFileDialog()
+        {
+            var editor = EditorService(Editor());
+            using (new KeyboardLines(new StringReader("file " + TrainingManagerEditorGlobalService.SystemExercisePath() + "TM_PLAN_1/TM_PLAN_1.tm")))
+            {
+                Engine.Run(1);
+            }
+
+            Object.FindObjectOfType<TMConfigMenu>().transform.Find("Open").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("TM_PLAN_1", editor.Exercise.Id);
+            var row = Object.FindObjectsOfType<TableRowExerciseGoalComponent>(true).Single(shown => shown.Index >= 0);
+            Assert.Equal(new[] { "TM_PLAN_GOAL", "3" }, new[] { row.GoalVariable.text, row.GoalRepetitions.text });
+        }
+
         /// <summary>The editor, booted behind the checks in its mode, with its menu shown.</summary>
         private static Player Editor()
         {

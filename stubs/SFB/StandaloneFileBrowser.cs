@@ -1,17 +1,20 @@
-// Stand-in for StandaloneFileBrowser: the native file dialog. There is no desktop dialog here: the host (or a test)
-// answers through OpenFilePanelHandler, as the user would; without one the dialog is cancelled (no paths).
-using System;
+// Stand-in for StandaloneFileBrowser: the native file dialog. There is no desktop dialog here: the dialog answers with the
+// file that the user gave for it (the start's input line "file PATH", host/KeyboardLines.cs), by its full path as the
+// system's dialog does, once; with none given the dialog is cancelled (no paths).
+using System.IO;
 
 namespace SFB
 {
     public static class StandaloneFileBrowser
     {
-        /// <summary>Chooses the files: (title, directory, extensions, multiselect) -> paths, empty when cancelled.</summary>
-        public static Func<string, string, ExtensionFilter[], bool, string[]> OpenFilePanelHandler;
+        /// <summary>The file that the user chooses in the next dialog; null: it is cancelled.</summary>
+        public static string GivenFile;
 
         public static string[] OpenFilePanel(string title, string directory, ExtensionFilter[] extensions, bool multiselect)
         {
-            return OpenFilePanelHandler != null ? OpenFilePanelHandler(title, directory, extensions, multiselect) ?? new string[0] : new string[0];
+            var file = GivenFile;
+            GivenFile = null;
+            return file == null ? new string[0] : new[] { Path.GetFullPath(file) };
         }
     }
 }
