@@ -267,8 +267,9 @@ namespace Host
 
         /// <summary>
         /// The editor's scene: the input that turns clicks on the map into the editor's clicks, the menu of items and of
-        /// the exercise's scripts (its OnStart and OnFinish tabs), the dialog of a script's check, and the panel that adds a
-        /// spawn point or a trigger where the map was right-clicked. Its objects get their dependencies as a scene's do.
+        /// the exercise's scripts (its OnStart and OnFinish tabs), the dialog of a script's check, the panel that adds a
+        /// spawn point or a trigger where the map was right-clicked, and the zoom slider (the 2D camera's height over the
+        /// map). Its objects get their dependencies as a scene's do.
         /// </summary>
         private static void AddEditorScene(DiContainer container, AssetsPanelController assets, EntitiesPanelController entities)
         {
@@ -291,6 +292,11 @@ namespace Host
 
             var addItem = Child(scene, "AddItem").AddComponent<AddItemController>();
             Panel(addItem, addItem.gameObject);
+
+            var zoom = Child(scene, "Zoom").AddComponent<Slider>();
+            zoom.minValue = 5f;
+            zoom.maxValue = 150f;
+            zoom.gameObject.AddComponent<CameraZoomSlider>();
 
             container.InjectGameObject(scene);
             scene.SetActive(true);

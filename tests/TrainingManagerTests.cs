@@ -221,8 +221,8 @@ namespace Program.Tests
             // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes and their connectors are drawn.
             var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
             Assert.Equal("Fly2D", camera.ActiveStateName);
-            // The zoom slider (whose component is not among the project's files) holds the camera 40 m over the map.
-            player.Container.Resolve<TrainingManager.Signals.CameraSliderZoom>().Fire(40f);
+            // The zoom slider of the editor's screen puts the camera 40 m over the map.
+            Object.FindObjectOfType<CameraZoomSlider>().GetComponent<Slider>().value = 40f;
             Assert.Equal(12, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
 
             var editorScene = (TrainingManagerEditorSceneService)player.Container.Resolve<ITrainingManagerEditorSceneService>();
