@@ -208,6 +208,44 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheMinesTilesThatTheRollerFlattenedReplayAsTheyWereRolled()
+        {
+            var meshes = new List<Param> { new Param(TellaDor.Services.EnvironmentService.EnvironmentInstaller.DeformableMeshesKey, "1") };
+            Action<Zenject.DiContainer> bindings = c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(meshes);
+            var simulation = BehindTheChecks.LoadExercise("MineSteamrollerPractice", Mode.Simulation, bindings);
+            var start = Heights();
+            Keys.TurnTheKey();
+            Keys.Tap(KeyCode.G);
+            UnityEngine.Input.SetKey(KeyCode.W, true);
+            Assert.True(Engine.RunUntil(() => !Heights().SequenceEqual(start), 600));
+            Engine.Run(60);
+            UnityEngine.Input.SetKey(KeyCode.W, false);
+            // Stopped, and its last changes recorded (the zone tells them every half second).
+            UnityEngine.Input.SetKey(KeyCode.S, true);
+            Engine.Run(60);
+            Keys.Tap(KeyCode.N);
+            UnityEngine.Input.SetKey(KeyCode.S, false);
+            Engine.Run(60);
+            var rolled = Heights();
+            var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
+            simulation.Orchestrator.InvokeEndExercise();
+
+            var replay = BehindTheChecks.LoadExercise(recorded, Mode.Replay, bindings);
+            File.Delete(recorded);
+            var service = replay.Container.Resolve<ISceneReplayService>();
+            Assert.Equal(start, Heights());
+            service.StartReplay(0f);
+            Assert.True(Engine.RunUntil(() => !service.IsPlaying, service.LastReplayIndex + 10));
+            Assert.Equal(rolled, Heights());
+        }
+
+        /// <summary>The heights of the vertices of the scene's deformable mesh tiles.</summary>
+        private static float[] Heights()
+        {
+            return UnityEngine.Object.FindObjectOfType<DeformableMeshZone>().ArrayMesh.SelectMany(tile => tile.vertices.Select(v => v.y)).ToArray();
+        }
+
+        [Fact]
         public void TheReplayScreensControlsPlayPauseAndMoveTheReplayAndItsExitGoesBackToTheList()
         {
             var drive = Driven.Value;

@@ -15,6 +15,7 @@ namespace TellaDor.Services.Replay
         CYCLIST_ANIMATION = 7,
         TRANSFORM = 8,
         USER_VEHICLE_LIGHTS = 9,
-        TRAFFIC_VEHICLE = 10
+        TRAFFIC_VEHICLE = 10,
+        DEFORMABLE_MESH = 11
     }
 }

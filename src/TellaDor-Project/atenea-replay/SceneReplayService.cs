@@ -33,6 +33,7 @@ namespace TellaDor.Services.Replay
             { RecorderID.CYCLIST_ANIMATION, typeof(ReplayCyclistAnimationPlayer) },
             { RecorderID.TRANSFORM, typeof(ReplayTransformPlayer) },
             { RecorderID.USER_VEHICLE_LIGHTS, typeof(ReplayUserVehicleLightsPlayer) },
+            { RecorderID.DEFORMABLE_MESH, typeof(ReplayDeformableMeshPlayer) },
         };
 
         [Inject]

@@ -127,6 +127,7 @@ namespace TellaDor.Services
                 _deformableMeshController.InitializeInClientMode(_container, _lodFactory, vehicleName);
             }
             
+            Replay.ReplayBaseRecorder.AddRecorder<Replay.ReplayDeformableMeshRecorder>(gameObject, _container);
             InitNet();
            
             
