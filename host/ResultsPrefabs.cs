@@ -13,9 +13,10 @@ namespace Host
 {
     /// <summary>
     /// The assets of the exercise's results, in their plainest working form: the "infractions" prefab that the
-    /// infraction service instantiates for each exercise (the rule-based detectors of a road vehicle's driving errors,
-    /// and an FSM-scripted infraction that the exercise's script declares through its FSM), and the product's
-    /// statistics filter (the statistics that the product keeps of each exercise).
+    /// infraction service instantiates for each exercise (the rule-based detectors of the vehicles' and machines' driving
+    /// errors: overturn at 60 degrees, operators within 5 m..., and an FSM-scripted infraction that the exercise's script
+    /// declares through its FSM), and the product's statistics filter (the statistics that the product keeps of each
+    /// exercise).
     /// </summary>
     public static class ResultsPrefabs
     {
@@ -43,6 +44,17 @@ namespace Host
                 Detector<NeutralGearDrivingInfraction>(prefab, InfractionId.NeutralGearDriving, Category.Praxis).SpeedInMetersPerSec = 1f;
                 Detector<FreeAccelerationInfraction>(prefab, InfractionId.FreeAcceleration, Category.Praxis);
                 Detector<EngineStartWithActivatedTransmissionInfraction>(prefab, InfractionId.EngineStartInGear, Category.Praxis);
+                Fields.Set(Detector<OverturnInfraction>(prefab, InfractionId.Overturn, Category.Infraction), "inclinationForInfraction", 60f);
+                Detector<InclinationInfraction>(prefab, InfractionId.Inclination, Category.Praxis);
+                Detector<KickstandInfracction>(prefab, InfractionId.Kickstand, Category.Praxis);
+                Detector<DrivingWithLifterRaisedInfraction>(prefab, InfractionId.DrivingWithLifterRaised, Category.Praxis);
+                Detector<EngineStopedWithElevatedForkInfraction>(prefab, InfractionId.EngineStopedWithElevatedFork, Category.Praxis);
+                Detector<ForkliftOperationWithCargoInfraction>(prefab, InfractionId.ForkliftOperationWithCargo, Category.Praxis);
+                Detector<ParkWithBucketRaisedInfraction>(prefab, InfractionId.ParkWithBucketRaised, Category.Praxis);
+                Detector<PowerLineCollisionInfraction>(prefab, InfractionId.PowerLineCollision, Category.Infraction);
+                Fields.Set(Detector<OperatorsSecurityDistanceInfraction>(prefab, InfractionId.OperatorsSecurityDistance, Category.Infraction), "SecurityDistance", 5f);
+                Detector<OffroadInfraction>(prefab, InfractionId.Offroad, Category.Infraction);
+                Detector<RotaryLightsInfraction>(prefab, InfractionId.RotaryLights, Category.Praxis);
 
                 var scripted = new GameObject("ExerciseRule");
                 scripted.transform.SetParent(prefab.transform);

@@ -174,7 +174,7 @@ namespace Host
         {
             var forklift = Motor<UserVehicleForklift>(collection, id, "LindeH30", 4600f, new Vector3(1.2f, 2.2f, 2.6f), 0.33f, 60f, 0.6f, -0.8f);
             EngineSettings(forklift.Vpp, idleRpm: 800f, maxRpm: 2600f, torque: 220f, inertia: 0.3f, idleFuelRate: 0.15f);
-            Gears(forklift.Vpp, 12f, new[] { 4.5f }, 4.5f);
+            Gears(forklift.Vpp, 4f, new[] { 4.5f }, 4.5f);
             Brakes(forklift.Vpp, 2500f, 2500f, 0.015f);
             forklift.Vpp.maxSteerAngle = 60f;
             // Its inching pedal works the clutch: parts of the component-based model under the root.

@@ -124,6 +124,46 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AForkliftDrivenWithItsForksRaisedThenOverturnedFlagsBoth()
+        {
+            var player = BehindTheChecks.LoadExercise("ForkliftPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var bar = Object.FindObjectOfType<TellaDor.HUD.HDES_IG_InfractionsBar>();
+            var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
+
+            // Forks 0.3 m up, in drive (its shift over) and driven off: once over 10 km/h for a second, a praxis error.
+            Keys.TurnTheKey();
+            Keys.Hold(KeyCode.PageUp, 60);
+            Keys.Hold(KeyCode.G, 15);
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(Engine.RunUntil(() => bar.counterError.text == "x1", 600));
+            Input.SetKey(KeyCode.W, false);
+
+            // On its side: an overturn, an infraction.
+            player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.VehicleTransform.Transform.rotation = Quaternion.Euler(0f, 0f, 90f);
+            Assert.True(Engine.RunUntil(() => bar.counterInfraction.text == "x1", 30));
+            Assert.Equal(new[] { "011", "008" }, history.Select(log => log.InfractionErrorId));
+        }
+
+        [Fact]
+        public void AHaulerParkedWithItsBodyRaisedFlagsIt()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var bar = Object.FindObjectOfType<TellaDor.HUD.HDES_IG_InfractionsBar>();
+
+            // In neutral, its parking brake on (which latches), started and its body raised: a praxis error.
+            Keys.Tap(KeyCode.N);
+            Keys.Tap(KeyCode.Space);
+            Keys.TurnTheKey();
+            Keys.Hold(KeyCode.KeypadPlus, 60);
+            Assert.Equal("x1", bar.counterError.text);
+            Assert.Equal("014", player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog.Single().InfractionErrorId);
+        }
+
+        [Fact]
         public void AnExercisesScriptReadsTheClutchTheWeatherAndTheKeyAndSeesTheTrainees()
         {
             // The exercise's script: states of the exercise FSM (its prefab), run through the start's container.

@@ -58,9 +58,11 @@ namespace TellaDor.Services.Infraction
             infractions = infractionsFactory.Create();
             infractions.Initialize();
             IVehicle vehicle = vehicleService.MainVehicle.Dynamics;
+            var lights = vehicleService.MainVehicle.Transform.GetComponentInChildren<VehicleLightsDescriptor>(true);
+            bool rotaryLights = ObjectUtil.IsNotNull(lights) && ObjectUtil.IsNotNull(lights.RotatingLights) && lights.RotatingLights.Length > 0;
             foreach (IInfraction infraction in infractions.GetComponentsInChildren<IInfraction>())
             {
-                if (!CanCommit(infraction, vehicle))
+                if (!CanCommit(infraction, vehicle, rotaryLights))
                 {
                     continue;
                 }
@@ -78,14 +80,40 @@ namespace TellaDor.Services.Infraction
         }
 
         /// <summary>
-        /// Whether the exercise's vehicle can commit the infraction: the driving errors of a gearbox (shifting while
-        /// accelerating, driving or accelerating in neutral, starting in gear) are for a vehicle that has one.
+        /// Whether the exercise's vehicle can commit the infraction: a detector is for a vehicle that has the part it
+        /// reads: the driving errors of a gearbox (shifting while accelerating, driving or accelerating in neutral,
+        /// starting in gear) for one with a gearbox, the forks' for a forklift's lifter, the raised body's for a dumper,
+        /// the kickstand's, the inclinometer's, the overturn's sensors, the rotary lights'.
         /// </summary>
-        private static bool CanCommit(IInfraction infraction, IVehicle vehicle)
+        private static bool CanCommit(IInfraction infraction, IVehicle vehicle, bool rotaryLights)
         {
-            bool gearboxError = infraction is GearShiftAccelerationInfraction || infraction is NeutralGearDrivingInfraction
-                || infraction is FreeAccelerationInfraction || infraction is EngineStartWithActivatedTransmissionInfraction;
-            return !gearboxError || vehicle.GetInteriorComponent<IGearbox>() != null;
+            if (infraction is GearShiftAccelerationInfraction || infraction is NeutralGearDrivingInfraction
+                || infraction is FreeAccelerationInfraction || infraction is EngineStartWithActivatedTransmissionInfraction)
+            {
+                return vehicle.GetInteriorComponent<IGearbox>() != null;
+            }
+            if (infraction is DrivingWithLifterRaisedInfraction || infraction is EngineStopedWithElevatedForkInfraction
+                || infraction is ForkliftOperationWithCargoInfraction)
+            {
+                return vehicle.GetInteriorComponent<ILifter>() != null;
+            }
+            if (infraction is ParkWithBucketRaisedInfraction)
+            {
+                return vehicle.GetInteriorComponent<IDumper>() != null;
+            }
+            if (infraction is KickstandInfracction)
+            {
+                return vehicle.GetInteriorComponent<IKickstand>() != null;
+            }
+            if (infraction is InclinationInfraction)
+            {
+                return vehicle.GetInteriorComponent<IInclinometer>() != null;
+            }
+            if (infraction is OverturnInfraction)
+            {
+                return vehicle.GetInteriorComponent<VehicleDynamics.Sensor.ISensorController>() != null;
+            }
+            return !(infraction is RotaryLightsInfraction) || rotaryLights;
         }
 
         private void OnInfraction(IInfraction infraction)

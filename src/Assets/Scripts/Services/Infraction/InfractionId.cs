@@ -19,6 +19,19 @@ namespace TellaDor.Services
         RedTrafficLight = 6,
 
         /// <summary>A stop sign passed without stopping (the exercise's traffic script sees it from the perception).</summary>
-        StopSign = 7
+        StopSign = 7,
+
+        // The rule-based detectors of the machines and vehicles (the "infractions" prefab).
+        Overturn = 8,
+        Inclination = 9,
+        Kickstand = 10,
+        DrivingWithLifterRaised = 11,
+        EngineStopedWithElevatedFork = 12,
+        ForkliftOperationWithCargo = 13,
+        ParkWithBucketRaised = 14,
+        PowerLineCollision = 15,
+        OperatorsSecurityDistance = 16,
+        Offroad = 17,
+        RotaryLights = 18
     }
 }

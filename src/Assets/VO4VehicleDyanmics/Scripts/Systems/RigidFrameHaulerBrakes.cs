@@ -27,6 +27,7 @@ namespace VehicleDynamics
             VPvehicle.loadDumpBrakeSwitch = LoadDumpBrake;
             VPvehicle.parkingBrakeSwitch =  ParkingBrake;
             VPvehicle.data.Set(0, 4, Utils.Float2ODBII(ServiceBrake, 10000f));
+            VPvehicle.data.Set(0, 3, ParkingBrake ? 10000 : 0);
 
             if (ServiceBrake <= 0.2f)
                 VPvehicle.data.Set(0, 2, Utils.Float2ODBII(RetarderPedal, 10000f));

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace VehicleDynamics
@@ -5,9 +7,10 @@ namespace VehicleDynamics
     /// <summary>
     /// The fork carriage of a forklift: each physics step the lift, side shift, forward shift and tilt inputs (-1..1)
     /// move the forks at their speeds within their limits. The forks are a kinematic rigidbody moved in the frame of
-    /// the forklift model, from where they rest at start. When the vehicle is spawned again they go back to rest.
+    /// the forklift model, from where they rest at start. When the vehicle is spawned again they go back to rest. They are
+    /// the forklift's lifter too (ILifter: the data bus's fork values, the forks' infractions).
     /// </summary>
-    public class Fork : MonoBehaviour, IFork
+    public class Fork : MonoBehaviour, IFork, ILifter
     {
         [Header("Speeds (m/s, degrees/s)")]
         public float liftSpeed = 0.4f;
@@ -60,6 +63,44 @@ namespace VehicleDynamics
         public bool IsSideShifting => isSideShifting;
 
         public bool IsForwardShifting => isForwardShifting;
+
+        // The forks as the forklift's lifter: its speed commands are the inputs; where the forks are, from rest (m, degrees).
+        public float NormalizedLifterSpeedCmd { get => _forkLiftInput; set => SetLiftInput(value); }
+
+        public float NormalizedTiltSpeedCmd { get => _forkTiltInput; set => SetTiltInput(value); }
+
+        public float NormalizedSideSpeedCmd { get => _forkSlideShiftInput; set => SetSideShifter(value); }
+
+        public float NormalizedShiftSpeedCmd { get => _forkForwardShiftInput; set => SetForwardShifter(value); }
+
+        public float LiftValue => _acumTranslation.y;
+
+        public float TiltValue => _acumTilt;
+
+        public float SideLiftValue => _acumTranslation.x;
+
+        /// <summary>The mass of the loose bodies that the forks' colliders touch.</summary>
+        public float MassLoaded
+        {
+            get
+            {
+                var loads = new HashSet<Rigidbody>();
+                foreach (var forks in GetFork().GetComponentsInChildren<Collider>())
+                {
+                    foreach (var touched in Physics.OverlapBox(forks.bounds.center, forks.bounds.extents))
+                    {
+                        var body = touched.attachedRigidbody;
+                        if (body != null && body != _forkRigidbody && !body.isKinematic) loads.Add(body);
+                    }
+                }
+                return loads.Sum(body => body.mass);
+            }
+        }
+
+        /// <summary>The forks are one piece: their separation does not change.</summary>
+        public void SetForkSeparation(float normalizedSeparation)
+        {
+        }
 
         protected virtual void Awake()
         {

@@ -55,6 +55,7 @@ namespace VehicleDynamics
             AddInteriorComponent(typeof(IFifthWheel), fifthWheel);
             Fork fork = GetComponentInChildren<Fork>(true);
             AddInteriorComponent(typeof(IFork), fork);
+            AddInteriorComponent(typeof(ILifter), fork);
         }
 
 
