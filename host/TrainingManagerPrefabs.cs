@@ -29,10 +29,10 @@ namespace Host
     /// one), the assets and entities of its registry, and, in its mode, the exercise editor: its scene services' prefabs
     /// (the editor with the items it places, its camera and its FSM, the traffic lanes' overlay), its scene (the input on
     /// the map, the runtime scripts' panel, the assets and entities menus, the add-item panel, the script check dialog),
-    /// and the menu in which the instructor creates an exercise (the wizard of its parameters, evaluation, title and
-    /// description, time and goals, and the dialogs of its locutions and goals). The scenery's traffic network that its
-    /// overlay draws is Testland's (TrafficScene). The editor shows its menu once the global services are ready, as its
-    /// own scene would be loaded after the boot: the menu's lists come from them.
+    /// and the menu in which the instructor creates an exercise or opens one (the wizard of its parameters, evaluation,
+    /// title and description, time and goals, and the dialogs of its locutions and goals). The scenery's traffic network
+    /// that its overlay draws is Testland's (TrafficScene). The editor shows its menu once the global services are ready,
+    /// as its own scene would be loaded after the boot: the menu's lists come from them.
     /// </summary>
     public static class TrainingManagerPrefabs
     {
@@ -267,8 +267,9 @@ namespace Host
 
         /// <summary>
         /// The editor's scene: the input that turns clicks on the map into the editor's clicks, the menu of items and of
-        /// the exercise's scripts (its OnStart and OnFinish tabs), the dialog of a script's check, and the panel that adds a
-        /// spawn point or a trigger where the map was right-clicked. Its objects get their dependencies as a scene's do.
+        /// the exercise's scripts (its OnStart and OnFinish tabs), the dialog of a script's check, the panel that adds a
+        /// spawn point or a trigger where the map was right-clicked, and the zoom slider (the 2D camera's height over the
+        /// map). Its objects get their dependencies as a scene's do.
         /// </summary>
         private static void AddEditorScene(DiContainer container, AssetsPanelController assets, EntitiesPanelController entities)
         {
@@ -291,6 +292,11 @@ namespace Host
 
             var addItem = Child(scene, "AddItem").AddComponent<AddItemController>();
             Panel(addItem, addItem.gameObject);
+
+            var zoom = Child(scene, "Zoom").AddComponent<Slider>();
+            zoom.minValue = 5f;
+            zoom.maxValue = 150f;
+            zoom.gameObject.AddComponent<CameraZoomSlider>();
 
             container.InjectGameObject(scene);
             scene.SetActive(true);
@@ -343,6 +349,10 @@ namespace Host
                 container.Inject(group);
             }
 
+            // The open button's persistent call: it opens an exercise (.tm) chosen in the file dialog.
+            var dialogs = menu.GetComponent<TMDialogManager>();
+            menu.transform.Find("Open").GetComponent<Button>().onClick.AddListener(() => dialogs.OpenFileList(0));
+
             // The toggle item's persistent call, which Unity keeps on each copy of it: a toggle switched on chooses its value.
             foreach (var exerciseToggle in menu.GetComponentsInChildren<ExerciseToggle>(true))
             {
@@ -356,6 +366,7 @@ namespace Host
             menu.AddComponent<RectTransform>();
             menu.AddComponent<TMConfigMenu>();
             var dialogs = menu.AddComponent<TMDialogManager>();
+            Child(menu, "Open").AddComponent<Button>();
 
             var wizard = Child(menu, "Wizard").AddComponent<WizardPagesController>();
             wizard.PreviousButton = Child(wizard.gameObject, "Previous").AddComponent<Button>();

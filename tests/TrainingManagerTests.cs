@@ -161,6 +161,21 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void TheMenusOpenButtonLoadsTheExerciseGivenToTheFileDialog()
+        {
+            var editor = EditorService(Editor());
+            using (new KeyboardLines(new StringReader("file " + TrainingManagerEditorGlobalService.SystemExercisePath() + "TM_PLAN_1/TM_PLAN_1.tm")))
+            {
+                Engine.Run(1);
+            }
+
+            Object.FindObjectOfType<TMConfigMenu>().transform.Find("Open").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal("TM_PLAN_1", editor.Exercise.Id);
+            var row = Object.FindObjectsOfType<TableRowExerciseGoalComponent>(true).Single(shown => shown.Index >= 0);
+            Assert.Equal(new[] { "TM_PLAN_GOAL", "3" }, new[] { row.GoalVariable.text, row.GoalRepetitions.text });
+        }
+
         /// <summary>The editor, booted behind the checks in its mode, with its menu shown.</summary>
         private static Player Editor()
         {
@@ -225,8 +240,8 @@ namespace Program.Tests
             // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes and their connectors are drawn.
             var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
             Assert.Equal("Fly2D", camera.ActiveStateName);
-            // The zoom slider (whose component is not among the project's files) holds the camera 40 m over the map.
-            player.Container.Resolve<TrainingManager.Signals.CameraSliderZoom>().Fire(40f);
+            // The zoom slider of the editor's screen puts the camera 40 m over the map.
+            Object.FindObjectOfType<CameraZoomSlider>().GetComponent<Slider>().value = 40f;
             Assert.Equal(12, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
 
             var editorScene = (TrainingManagerEditorSceneService)player.Container.Resolve<ITrainingManagerEditorSceneService>();

@@ -56,6 +56,7 @@ namespace VehicleDynamics
             Fork fork = GetComponentInChildren<Fork>(true);
             AddInteriorComponent(typeof(IFork), fork);
             AddInteriorComponent(typeof(ISpreader), GetComponentInChildren<Spreader>(true));
+            AddInteriorComponent(typeof(ILifter), fork);
         }
 
 
