@@ -131,8 +131,25 @@ namespace Host
 
             (KeyCode.J, RewiredActions.Motorcycle_KickStand, Pole.Positive), (KeyCode.T, RewiredActions.Motorcycle_KillSwitch, Pole.Positive),
             (KeyCode.LeftControl, RewiredActions.Motorcycle_RearBrake, Pole.Positive),
-            (KeyCode.Minus, RewiredActions.Motorcycle_FallOff, Pole.Positive), (KeyCode.Equals, RewiredActions.Motorcycle_GetUp, Pole.Positive),
+            (KeyCode.Minus, RewiredActions.Motorcycle_FallOff, Pole.Positive),
             (KeyCode.Period, RewiredActions.Motorcycle_Maneuver, Pole.Positive), (KeyCode.Comma, RewiredActions.Motorcycle_Maneuver, Pole.Negative),
+
+            (KeyCode.CapsLock, RewiredActions.Machinery_GrillsDry, Pole.Positive),
+
+            (KeyCode.Tilde, RewiredActions.Cargo_Weight0, Pole.Positive), (KeyCode.LeftParen, RewiredActions.Cargo_Weight25, Pole.Positive),
+            (KeyCode.RightParen, RewiredActions.Cargo_Weight50, Pole.Positive), (KeyCode.Underscore, RewiredActions.Cargo_Weight75, Pole.Positive),
+            (KeyCode.Plus, RewiredActions.Cargo_Weight100, Pole.Positive),
+            (KeyCode.F14, RewiredActions.Cargo_DecreaseWeight, Pole.Positive), (KeyCode.F15, RewiredActions.Cargo_IncreaseWeight, Pole.Positive),
+            (KeyCode.LeftCurlyBracket, RewiredActions.Cargo_LoadLongitudinalFront, Pole.Positive),
+            (KeyCode.Pipe, RewiredActions.Cargo_LoadLongitudinalCenter, Pole.Positive),
+            (KeyCode.RightCurlyBracket, RewiredActions.Cargo_LoadLongitudinalBack, Pole.Positive),
+            (KeyCode.Less, RewiredActions.Cargo_LoadLateralLeft, Pole.Positive), (KeyCode.Question, RewiredActions.Cargo_LoadLateralCenter, Pole.Positive),
+            (KeyCode.Greater, RewiredActions.Cargo_LoadLateralRight, Pole.Positive),
+            (KeyCode.Numlock, RewiredActions.Cargo_LoadVerticalUp, Pole.Positive), (KeyCode.KeypadEquals, RewiredActions.Cargo_LoadVerticalCenter, Pole.Positive),
+            (KeyCode.Clear, RewiredActions.Cargo_LoadVerticalDown, Pole.Positive),
+            (KeyCode.AltGr, RewiredActions.Cargo_LowViscosity, Pole.Positive), (KeyCode.Menu, RewiredActions.Cargo_MidViscosity, Pole.Positive),
+            (KeyCode.RightControl, RewiredActions.Cargo_HighViscosity, Pole.Positive),
+            (KeyCode.Help, RewiredActions.Debug_ShowDynamicsInfo, Pole.Positive), (KeyCode.SysReq, RewiredActions.Debug_AWSCameraConfigurator, Pole.Positive),
 
             (KeyCode.M, RewiredActions.Vehicle_ChangeRearview, Pole.Positive),
             (KeyCode.RightArrow, RewiredActions.Rearviews_HorizontalAdjustment, Pole.Positive),
@@ -147,6 +164,12 @@ namespace Host
             (KeyCode.C, RewiredActions.Camera_Driving, Pole.Positive), (KeyCode.Tab, RewiredActions.Camera_External, Pole.Positive),
             (KeyCode.UpArrow, RewiredActions.Camera_HeadUp, Pole.Positive), (KeyCode.DownArrow, RewiredActions.Camera_HeadDown, Pole.Positive),
             (KeyCode.LeftArrow, RewiredActions.Camera_HeadLeft, Pole.Positive), (KeyCode.RightArrow, RewiredActions.Camera_HeadRight, Pole.Positive),
+            (KeyCode.Print, RewiredActions.Camera_Traffic, Pole.Positive), (KeyCode.ScrollLock, RewiredActions.Camera_Scene, Pole.Positive),
+            (KeyCode.Pause, RewiredActions.Camera_Cinematic, Pole.Positive),
+            (KeyCode.Exclaim, RewiredActions.Camera_ExternalCam1, Pole.Positive), (KeyCode.At, RewiredActions.Camera_ExternalCam2, Pole.Positive),
+            (KeyCode.Hash, RewiredActions.Camera_ExternalCam3, Pole.Positive), (KeyCode.Dollar, RewiredActions.Camera_ExternalCam4, Pole.Positive),
+            (KeyCode.Percent, RewiredActions.Camera_ExternalCam5, Pole.Positive), (KeyCode.Caret, RewiredActions.Camera_ExternalCam6, Pole.Positive),
+            (KeyCode.Ampersand, RewiredActions.Camera_ExternalCam7, Pole.Positive), (KeyCode.Asterisk, RewiredActions.Camera_ExternalCam8, Pole.Positive),
         };
 
         /// <summary>

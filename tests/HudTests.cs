@@ -288,7 +288,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheHaulersDashboardJoinsTheInGameScreenAndShowsItsRpmFuelLoadAndDumpBodyFromTheDrive()
+        public void TheHaulersDashboardJoinsTheInGameScreenAndShowsItsRpmFuelLoadDumpBodyAndGrillsDryFromTheDrive()
         {
             var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
@@ -313,6 +313,8 @@ namespace Program.Tests
             Assert.Equal(0f, body.color.a);
             Hold(KeyCode.KeypadPlus, 2);
             Assert.Equal(1f, body.color.a);
+            Tap(KeyCode.CapsLock);
+            Assert.Equal(1f, Object.FindObjectOfType<HDES_EH5000_GrillDry>().GrillDry.color.a);
         }
 
         [Fact]

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Host;
-using Rewired;
 using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;
@@ -38,20 +37,16 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheDynamicsInfoButtonShowsTheTrucksThenTheTrailersTelemetryThenNone()
+        public void TheDynamicsInfoKeyShowsTheTrucksThenTheTrailersTelemetryThenNone()
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");
             var vehicles = player.Container.Resolve<IVehicleService>();
             var truck = vehicles.MainVehicle.Transform.GetComponentInChildren<ExtendedTelemetryGUI>();
             var trailer = vehicles.Trailers[0].Transform.GetComponentInChildren<ExtendedTelemetryGUI>();
-            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
             var shown = new List<string>();
             for (int i = 0; i < 3; i++)
             {
-                onGui.SetButtonValue("ShowDynamicsInfo", true);
-                Engine.Run(1);
-                onGui.SetButtonValue("ShowDynamicsInfo", false);
-                Engine.Run(1);
+                Keys.Tap(UnityEngine.KeyCode.Help);
                 shown.Add((truck.IsShowingData ? "truck" : "") + (trailer.IsShowingData ? "trailer" : ""));
             }
 

@@ -136,7 +136,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheMotorbikesKillSwitchAndKickstandBlockItsKeyItLeansIntoATurnItsBrakesStopItAndItsRiderFallsOff()
+        public void TheMotorbikesKillSwitchAndKickstandBlockItsKeyItLeansIntoATurnItsBrakesStopItAndItsRiderFallsOffAndGetsUp()
         {
             Load("MotorcyclePractice");
             var ignition = vehicle.GetInteriorComponent<IIgnitionController>();
@@ -173,6 +173,8 @@ namespace Program.Tests
             Assert.True(vehicle.GetInteriorComponent<IKickstand>().IsMounted && ignition.IsBlocked);
             Tap(KeyCode.Minus);
             Assert.True(vehicle.GetInteriorComponent<IFallOff>().IsFallOff);
+            Tap(KeyCode.Minus);
+            Assert.False(vehicle.GetInteriorComponent<IFallOff>().IsFallOff);
         }
 
         [Fact]
@@ -366,25 +368,20 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheLoadButtonsSetTheSemiTrailersLoadAndItsPlaceOnTheBed()
+        public void TheLoadKeysSetTheSemiTrailersLoadAndItsPlaceOnTheBed()
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");
             var cargo = player.Container.Resolve<IVehicleService>().Trailers.Single().Dynamics.GetInteriorComponent<ICargo>();
-            var onGui = Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI");
             Assert.Equal(0.5f, cargo.FillLevel());
 
-            // The on-screen (or instructor's) buttons: a weight, a step up and a step down, and the load moved to the front.
-            foreach (var (action, fill) in new[] { ("Weight75", 0.75f), ("IncreaseWeight", 1f), ("DecreaseWeight", 0.75f), ("Weight0", 0f) })
+            // A weight, a step up and a step down, and the load moved to the front.
+            foreach (var (key, fill) in new[] { (KeyCode.Underscore, 0.75f), (KeyCode.F15, 1f), (KeyCode.F14, 0.75f), (KeyCode.Tilde, 0f) })
             {
-                onGui.SetButtonValue(action, true);
-                Engine.Run(1);
-                onGui.SetButtonValue(action, false);
-                Engine.Run(1);
+                Tap(key);
                 Assert.Equal(fill, cargo.FillLevel(), 3);
             }
 
-            onGui.SetButtonValue("LoadLongitudinalFront", true);
-            Engine.Run(1);
+            Tap(KeyCode.LeftCurlyBracket);
             Assert.Equal(VehicleDynamics.Cargo.LoadPosition.Superior, cargo.LongitudinalPosition);
         }
     }
