@@ -478,18 +478,24 @@ namespace Host
         }
 
         /// <summary>
-        /// The external cameras: behind, ahead, and on each side of the vehicle, looking at it; shared over the network.
+        /// The external cameras 1-8 (Camera_ExternalCam1-8): behind, ahead, on each side and at each corner of the
+        /// vehicle, looking at it; shared over the network.
         /// </summary>
         private static void ExternalPivots(GameObject pivots, Vector3 size)
         {
             float back = size.z * 0.5f + 8f;
             float up = size.y + 2f;
+            float corner = back * 0.7f;
             var places = new[]
             {
                 ("Behind", new Vector3(0f, up, -back), 0f),
                 ("Ahead", new Vector3(0f, up, back), 180f),
                 ("Left", new Vector3(-back, up, 0f), 90f),
                 ("Right", new Vector3(back, up, 0f), -90f),
+                ("BehindLeft", new Vector3(-corner, up, -corner), 45f),
+                ("BehindRight", new Vector3(corner, up, -corner), -45f),
+                ("AheadLeft", new Vector3(-corner, up, corner), 135f),
+                ("AheadRight", new Vector3(corner, up, corner), -135f),
             };
             foreach (var (name, position, heading) in places)
             {

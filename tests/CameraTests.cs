@@ -62,6 +62,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheNumberedCameraKeysShowTheVehiclesEightExternalPivotsAndTheConfiguratorListsThem()
+        {
+            var player = BehindTheChecks.LoadExercise("FreePractice");
+            var cameras = player.Container.Resolve<IAWSCameraService>();
+            var keys = new[] { KeyCode.Exclaim, KeyCode.At, KeyCode.Hash, KeyCode.Dollar, KeyCode.Percent, KeyCode.Caret, KeyCode.Ampersand, KeyCode.Asterisk };
+            var shown = keys.Select(key =>
+            {
+                Tap(key);
+                Assert.Same(cameras.CurrentPivot.transform, cameras.MainLogicCamera.CameraGameObject.transform.parent);
+                return cameras.CurrentPivot.name;
+            }).ToList();
+            Assert.Equal(new[] { "Behind", "Ahead", "Left", "Right", "BehindLeft", "BehindRight", "AheadLeft", "AheadRight" }.Select(n => "External" + n), shown);
+
+            var logged = CoreTests.Logged(() =>
+            {
+                foreach (var key in new[] { KeyCode.Print, KeyCode.ScrollLock, KeyCode.Pause, KeyCode.SysReq })
+                {
+                    Tap(key);
+                }
+            });
+            Assert.Contains(logged, l => l.EndsWith("He pulsado OnTraffic"));
+            Assert.Contains(logged, l => l.EndsWith("He pulsado OnScene"));
+            Assert.Contains(logged, l => l.EndsWith("He pulsado OnCinematic"));
+            Assert.Contains("Camera pivots", IMGUIPass.Drawn);
+            Assert.Contains(IMGUIPass.Drawn, d => d.Contains("ExternalAheadRight EXTERNAL"));
+        }
+
+        [Fact]
         public void EachMirrorRendersFromItsPivotIntoItsGlassAndTheTraineeAdjustsTheOneHePicks()
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");

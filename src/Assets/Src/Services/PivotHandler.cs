@@ -206,7 +206,7 @@ namespace TellaDor.Services
 
         public Services.AWSCamera.Pivot GetPivotInPosition(int posCamera)
         {
-            return allPivots[posCamera];
+            return GetPivotsByType(PIVOT_SOURCE.LOCAL, Services.AWSCamera.PIVOT_TYPE.EXTERNAL).ElementAt(posCamera);
         }
     }
 }
