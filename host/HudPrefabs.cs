@@ -318,10 +318,21 @@ namespace Host
             Screen<HSCR_InstructorScreen>("InstructorScreen").GetComponent<HSCR_InstructorScreen>().StaticScreen = true;
 
             var events = Prefab("PITruckEventsPanel");
-            foreach (var panel in new[] { typeof(HDES_PI_GeneralPanel), typeof(HDES_PI_WeatherModifiers), typeof(HDES_PI_UserBehavior) })
+            foreach (var panel in new[] { typeof(HDES_PI_GeneralPanel), typeof(HDES_PI_WeatherModifiers) })
             {
                 Fill(Child(events, panel.Name), panel, 0);
             }
+
+            // The trainee's behaviour: a toggle for each breathalyzer and tiredness level (HCOM_PI_UserBehavior puts the exercise's on).
+            var behaviour = Child(events, nameof(HDES_PI_UserBehavior)).AddComponent<HDES_PI_UserBehavior>();
+            foreach (var level in typeof(HDES_PI_UserBehavior).GetFields().Where(f => f.FieldType == typeof(Selectable)))
+            {
+                var toggle = Child(behaviour.gameObject, level.Name);
+                toggle.AddComponent<Image>();
+                level.SetValue(behaviour, toggle.AddComponent<Toggle>());
+            }
+
+            Fill(behaviour.gameObject, typeof(HDES_PI_UserBehavior), 0);
 
             // Each weather modifier in a row of its own: the panel hides the row of one that the vehicle or scenario lacks.
             foreach (var option in events.GetComponentInChildren<HDES_PI_WeatherModifiers>().GetComponentsInChildren<Selectable>(true))

@@ -90,6 +90,27 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheExercisesBreathalyzerLevelSwaysTheDrivingCamera()
+        {
+            var player = BehindTheChecks.Boot();
+            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+            BehindTheChecks.ChooseExercise(player, "FreePractice");
+            BehindTheChecks.RunTo(player, Host.SimulatorFsm.ExerciseConfirmation);
+            player.Container.Resolve<IContextService>().OriginalExerciseParameteres["BREATHALYZER_LEVEL"] = "HIGH";
+            player.SimulatorFsm.SendEvent(Host.SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => player.Ready, 1800));
+            var centre = player.Container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras.Single(c => c.targetDisplay == 0).transform;
+
+            var views = Enumerable.Range(0, 5).Select(_ =>
+            {
+                Engine.Run(10);
+                return centre.localRotation;
+            }).ToList();
+            Assert.Equal(5, views.Distinct().Count());
+            Assert.All(views, view => Assert.InRange(Quaternion.Angle(Quaternion.identity, view), 0.01f, 5f));
+        }
+
+        [Fact]
         public void EachMirrorRendersFromItsPivotIntoItsGlassAndTheTraineeAdjustsTheOneHePicks()
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");

@@ -102,7 +102,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsPanelsNameTheTraineesVehicleAndShowItsTelemetry()
+        public void TheInstructorsPanelsNameTheTraineesVehicleAndShowItsTelemetryAndBehaviourLevels()
         {
             int port = FreePort();
             var simulator = StartSimulator(port);
@@ -118,7 +118,7 @@ namespace Program.Tests
             }
 
             var rpm = simulator.Container.Resolve<IGlobalTelemetryService>();
-            Func<string> expected = () => "MERCEDES ACTROS CON REMOLQUE - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation));
+            Func<string> expected = () => "MERCEDES ACTROS CON REMOLQUE - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation)) + ", NoneBreathalyzerSelectable NoneTirednessSelectable";
             Assert.True(RunUntil(instructor, () => rpm.GetValue(TelemetryId.MotorRotation) > 0f && instructor.Call<string>(nameof(InstructorPanels)) == expected()), instructor.Call<string>(nameof(InstructorPanels)));
         }
 
@@ -807,7 +807,9 @@ namespace Program.Tests
         {
             var title = UnityEngine.Object.FindObjectOfType<HDES_PI_GeneralPanel>();
             var telemetry = UnityEngine.Object.FindObjectOfType<HDES_PI_VehicleTelemetry>();
-            return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : telemetry.TruckPanel.BasicSliders.RPMValueText.text);
+            var levels = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Toggle>().Where(t => t.isOn && t.GetComponentInParent<HDES_PI_UserBehavior>() != null).Select(t => t.name);
+            return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : telemetry.TruckPanel.BasicSliders.RPMValueText.text) +
+                ", " + string.Join(" ", levels.OrderBy(n => n));
         }
 
         /// <summary>The stream that the instructor's cab camera panel plays, else the text that its information shows.</summary>
