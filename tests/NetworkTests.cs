@@ -102,7 +102,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsPanelsNameTheTraineesVehicleAndShowItsTelemetry()
+        public void TheInstructorsPanelsNameTheTraineesVehicleAndShowItsTelemetryAndBehaviourLevels()
         {
             int port = FreePort();
             var simulator = StartSimulator(port);
@@ -118,7 +118,7 @@ namespace Program.Tests
             }
 
             var rpm = simulator.Container.Resolve<IGlobalTelemetryService>();
-            Func<string> expected = () => "MERCEDES ACTROS CON REMOLQUE - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation));
+            Func<string> expected = () => "MERCEDES ACTROS CON REMOLQUE - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation)) + ", NoneBreathalyzerSelectable NoneTirednessSelectable";
             Assert.True(RunUntil(instructor, () => rpm.GetValue(TelemetryId.MotorRotation) > 0f && instructor.Call<string>(nameof(InstructorPanels)) == expected()), instructor.Call<string>(nameof(InstructorPanels)));
         }
 
@@ -131,7 +131,7 @@ namespace Program.Tests
             JoinExercise(instructor, port);
 
             var rpm = simulator.Container.Resolve<IGlobalTelemetryService>();
-            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(InstructorPanels)) == "SEAT LEÓN - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation))), instructor.Call<string>(nameof(InstructorPanels)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(InstructorPanels)).StartsWith("SEAT LEÓN - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation)) + ", ")), instructor.Call<string>(nameof(InstructorPanels)));
             Assert.Empty(instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)));
         }
 
@@ -858,7 +858,9 @@ namespace Program.Tests
             var title = UnityEngine.Object.FindObjectOfType<HDES_PI_GeneralPanel>();
             var telemetry = UnityEngine.Object.FindObjectOfType<HDES_PI_VehicleTelemetry>();
             var sliders = telemetry == null ? default : telemetry.CarPanel.Available ? telemetry.CarPanel.BasicSliders : telemetry.TruckPanel.BasicSliders;
-            return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : sliders.RPMValueText.text);
+            var levels = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Toggle>().Where(t => t.isOn && t.GetComponentInParent<HDES_PI_UserBehavior>() != null).Select(t => t.name);
+            return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : sliders.RPMValueText.text) +
+                ", " + string.Join(" ", levels.OrderBy(n => n));
         }
 
         /// <summary>The stream that the instructor's cab camera panel plays, else the text that its information shows.</summary>
