@@ -620,9 +620,14 @@ namespace Program.Tests
         private static object BootInstructor(int port, string[] whiteList)
         {
             var product = new Param("Configuration_ProductModel", "SIMULATORPI");
-            // The instructor's machine has its own data folder (its log, which its end closes).
-            Application.persistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "Temp", "instructor");
             return BehindTheChecks.Boot(Mode.Instructor, null, whiteList == null ? Overrides(port, product) : Overrides(port, product, new Param("Debug_NetworkWhiteList", whiteList)));
+        }
+
+        /// <summary>The station's machine has its own data folder (its log, which its end closes).</summary>
+        private static object OwnDataFolder()
+        {
+            Application.persistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "Temp", "instructor");
+            return null;
         }
 
         private static object Frame()
@@ -907,6 +912,7 @@ namespace Program.Tests
             public Station(int port, params string[] whiteList)
             {
                 tests = context.LoadFromAssemblyPath(typeof(NetworkTests).Assembly.Location).GetType(typeof(NetworkTests).FullName);
+                Call<object>(nameof(OwnDataFolder));
                 Player = Call<object>(nameof(BootInstructor), port, whiteList.Length == 0 ? null : whiteList);
             }
 
