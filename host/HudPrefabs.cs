@@ -344,12 +344,15 @@ namespace Host
                 Fill(Child(events, panel.Name), panel, 0);
             }
 
-            // The trainee's behaviour: a toggle for each breathalyzer and tiredness level (HCOM_PI_UserBehavior puts the exercise's on).
+            // The trainee's behaviour: a toggle for each breathalyzer and tiredness level (HCOM_PI_UserBehavior puts the exercise's on),
+            // pressing its level's action on the simulator (User_BreathalyzerNoneLevel... User_TirednessHighLevel, in the fields' order).
             var behaviour = Child(events, nameof(HDES_PI_UserBehavior)).AddComponent<HDES_PI_UserBehavior>();
+            int action = RewiredActions.User_BreathalyzerNoneLevel;
             foreach (var level in typeof(HDES_PI_UserBehavior).GetFields().Where(f => f.FieldType == typeof(Selectable)))
             {
                 var toggle = Child(behaviour.gameObject, level.Name);
                 toggle.AddComponent<Image>();
+                toggle.AddComponent<HDES_PI_Value>().actionId = action++;
                 level.SetValue(behaviour, toggle.AddComponent<Toggle>());
             }
 

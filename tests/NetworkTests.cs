@@ -120,6 +120,11 @@ namespace Program.Tests
             var rpm = simulator.Container.Resolve<IGlobalTelemetryService>();
             Func<string> expected = () => "MERCEDES ACTROS CON REMOLQUE - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation)) + ", NoneBreathalyzerSelectable NoneTirednessSelectable";
             Assert.True(RunUntil(instructor, () => rpm.GetValue(TelemetryId.MotorRotation) > 0f && instructor.Call<string>(nameof(InstructorPanels)) == expected()), instructor.Call<string>(nameof(InstructorPanels)));
+
+            // The instructor's level reaches the trainee's driving camera.
+            var behaviour = simulator.Container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras[0].GetComponent<UserBehavior>();
+            Assert.True(instructor.Call<bool>(nameof(ClickPanelButton), "HighBreathalyzerSelectable"));
+            Assert.True(RunUntil(instructor, () => behaviour.BreathalyzerLevel == BreathalyzerLevel.HIGH));
         }
 
         [Fact]

@@ -472,6 +472,7 @@ namespace TellaDor.Services
                 _inputService.SubscribeButtonPressed(OnChangeExternalCamera6, 346);
                 _inputService.SubscribeButtonPressed(OnChangeExternalCamera7, 347);
                 _inputService.SubscribeButtonPressed(OnChangeExternalCamera8, 348);
+                for (int level = 0; level < 7; level++) _inputService.SubscribeButtonPressed(OnUserBehaviorLevel, 322 + level);
                 logger.Log(logTag, "CameraInputs subscribed");
             }
             catch (System.Exception)
@@ -502,6 +503,14 @@ namespace TellaDor.Services
             _inputService.UnsubscribeButtonPressed(OnChangeExternalCamera6, 346);
             _inputService.UnsubscribeButtonPressed(OnChangeExternalCamera7, 347);
             _inputService.UnsubscribeButtonPressed(OnChangeExternalCamera8, 348);
+            for (int level = 0; level < 7; level++) _inputService.UnsubscribeButtonPressed(OnUserBehaviorLevel, 322 + level);
+        }
+
+        // The instructor's breathalyzer (322-325) and tiredness (326-328) levels (User_BreathalyzerNoneLevel...).
+        private void OnUserBehaviorLevel(InputEventData data)
+        {
+            int level = data.GetActionId() - 322;
+            if (level < 4) OnBreathalyerLevel((BreathalyzerLevel)level); else OnTirednessLevel((TirednessLevel)(level - 4));
         }
 
         public virtual void Dispose()
