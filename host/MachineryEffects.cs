@@ -47,7 +47,7 @@ namespace Host
         /// tips (SandDrag slows the machine by what it pushes); the rock one (RockContainer) takes the carriable rocks in its
         /// grabber's box. Each tips into the unload zones that its checker stands in.
         /// </summary>
-        public static void Containers(GameObject tool, float payload, Vector3 box)
+        public static void Containers(GameObject tool, float payload, Vector3 box, float minInclination = 60f, float maxInclination = 120f, bool downwards = false)
         {
             Fields.Set(tool.AddComponent<CargoAnchorSwitcher>(), "payload", payload);
             var user = tool.AddComponent<UserCargoContainer>();
@@ -72,9 +72,14 @@ namespace Host
             sand._shovelTopRerefence = Child(sand.gameObject, "Top", Vector3.up * box.y / 2f);
             sand._optimumShovelDirection = Child(sand.gameObject, "Direction", Vector3.zero);
             sand._sandDrag = sand.gameObject.AddComponent<SandDrag>();
-            // Level, the tool's forward is 90 degrees from down: it digs curled up past 100, tips past 75.
-            sand.minInclination = 60f;
-            sand.maxInclination = 120f;
+            // By default, level, the tool's forward is 90 degrees from down: it digs curled up past 100, tips past 75.
+            sand.minInclination = minInclination;
+            sand.maxInclination = maxInclination;
+            if (downwards)
+            {
+                Fields.Set(sand, "angleSign", Vector3.down);
+            }
+
             Fields.Set(sand, "_checker", Checker(sand.gameObject, box));
 
             var rocks = Part(tool, "Rocks").AddComponent<RockContainer>();

@@ -10,8 +10,8 @@ namespace Host
     /// and the loading zone where the trainee calls an AI dumper with the horn (DumperCallZoneDescriptor, a trigger
     /// observed by RigidBodyObservable): the dumper comes on the traffic's lane 0, whose start is the loading place beside
     /// the zone, and leaves along it to its dead end, 100 m on; the security trigger around the loading place; the road
-    /// roller's zone of deformable tiles ahead of the first spawn point, the wheel loader's sand pile of tiles there and a
-    /// sand unload zone 40 m on.
+    /// roller's zone of deformable tiles ahead of the first spawn point, the wheel loader's sand pile of tiles there, the
+    /// excavator's ahead of the second one and a sand unload zone 40 m on from the first.
     /// </summary>
     public static partial class WorldScene
     {
@@ -69,18 +69,22 @@ namespace Host
             zone.securityTrigger = security;
             zone.dumperType = DumperType.Sand;
             RollerZone();
-            LoaderSandPile();
+            // The CAT_950M's (MinePractice), level at 1.2 m, whose corner is 4 m left of and 0.8 m behind spawn point 1, where
+            // the loader's bucket, boom lowered, reaches into it; the HITACHI_EX5500's, 2.4 m high, ahead of spawn point 2,
+            // whose shovel, its arm out, reaches into it and swings to the dumper at the loading place.
+            SandPile("LoaderSandPile", new Vector3(-34f, 0f, -0.8f), "CAT_950M", 2f);
+            SandPile("ExcavatorSandPile", new Vector3(-14f, 0f, 22f), "HITACHI_EX5500", 4f);
             UnloadZone("MineSandUnloadZone", new Vector3(-30f, 0f, 40f), global::UnloadZone.Sand, 20000f);
         }
 
         /// <summary>
-        /// The CAT_950M's sand pile (MinePractice): a DeformableMeshZone of 2 x 2 tiles of 10 m, level at 1.2 m, whose corner
-        /// is 4 m left of and 0.8 m behind spawn point 1, where the loader's bucket, boom lowered, reaches into it.
+        /// A sand pile of the vehicle named: a DeformableMeshZone of 2 x 2 tiles of 10 m from its corner, level at 0.6 of
+        /// its highest.
         /// </summary>
-        private static void LoaderSandPile()
+        private static void SandPile(string name, Vector3 corner, string vehicle, float maxHeight)
         {
-            var zone = TileZone("LoaderSandPile", new Vector3(-34f, 0f, -0.8f), "CAT_950M");
-            Set(zone, "_maxHeight", 2f);
+            var zone = TileZone(name, corner, vehicle);
+            Set(zone, "_maxHeight", maxHeight);
             var heights = new Texture2D(39, 39);
             for (int y = 0; y < 39; y++)
             {

@@ -101,7 +101,13 @@ namespace Program.Tests
         /// <summary>As LoadExercise, with the parameters that the trainee changed on the exercise's options.</summary>
         public static Player LoadExerciseWith(string exerciseId, params (string key, string value)[] parameters)
         {
-            var player = Boot(Mode.Simulation, exerciseId);
+            return LoadExerciseWith(exerciseId, null, parameters);
+        }
+
+        /// <summary>As LoadExerciseWith, in a start with the extra bindings given.</summary>
+        public static Player LoadExerciseWith(string exerciseId, Action<DiContainer> extraBindings, params (string key, string value)[] parameters)
+        {
+            var player = Boot(Mode.Simulation, exerciseId, extraBindings);
             EnterCpf(player, FreeTrainee);
             ChooseExercise(player, exerciseId);
             RunTo(player, SimulatorFsm.ExerciseConfirmation);

@@ -329,16 +329,52 @@ namespace Program.Tests
             Assert.Equal(dug / 1000f, ((SceneryCargoManager)player.Container.Resolve<IDeformableMeshesOperationsService>().GetCargoManager()).SandUnloadedOnGround, 3);
         }
 
+        [Fact]
+        public void TheExcavatorsShovelDigsTheMinesSandPileAndTipsItIntoTheDumperThatCarriesItAway()
+        {
+            var player = LoadMine("MinePractice", ("VEHICLE_TYPE", "HITACHI_EX5500"));
+            var cargo = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<ICargo>();
+            var sand = Object.FindObjectOfType<SandContainer>();
+            var pile = Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == "ExcavatorSandPile").ArrayMesh;
+            // At the second spawn point, in the loading zone: the dumper comes while the engine starts.
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            Tap(KeyCode.K);
+            Tap(KeyCode.KeypadPeriod);
+            Hold(KeyCode.Return, 3);
+            Tap(KeyCode.KeypadPeriod);
+            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<SMKTrafficAI>().Length == 1, 150));
+            var dumper = Object.FindObjectsOfType<SMKTrafficAI>().Single();
+
+            // The boom lowered and the arm crowded out through the pile, the shovel digs; the boom lowered more lifts it out.
+            Hold(KeyCode.Keypad2, 50);
+            Hold(KeyCode.Keypad7, 50);
+            Hold(KeyCode.Keypad2, 20);
+            float dug = sand.GetCargo();
+            Assert.True(dug > 1000f);
+            Assert.True(pile.SelectMany(tile => tile.vertices).Min(v => v.y) < 2f);
+            Assert.Equal(dug / 50000f, cargo.FillLevel(), 3);
+
+            // Swung over the dumper, the arm pulled in tips the shovel: the sand falls into the dumper's body, which leaves with it.
+            Hold(KeyCode.Keypad6, 100);
+            Hold(KeyCode.Keypad9, 80);
+            Assert.Equal(0f, sand.GetCargo());
+            Assert.Equal(dug / 1000f, ((SceneryCargoManager)player.Container.Resolve<IDeformableMeshesOperationsService>().GetCargoManager()).SandUnloadedOnDumper, 3);
+            Tap(KeyCode.H);
+            Engine.Run(60);
+            Assert.True(dumper.transform.position.z > Host.WorldScene.MineLoadingPlace.z + 1f);
+            Assert.Equal(dug, dumper.GetComponentInChildren<UnloadZoneContainer>().GetCargo(), 1);
+        }
+
         private static float Spread(IEnumerable<float> heights)
         {
             return heights.Max() - heights.Min();
         }
 
-        /// <summary>The mine's exercise, in a start whose deformables' service is the deformable meshes'.</summary>
-        private static Host.Player LoadMine(string exercise = "MinePractice")
+        /// <summary>The mine's exercise, with the parameters given, in a start whose deformables' service is the deformable meshes'.</summary>
+        private static Host.Player LoadMine(string exercise = "MinePractice", params (string key, string value)[] parameters)
         {
             var meshes = new List<TellaDor.Configuration.Param> { new TellaDor.Configuration.Param(EnvironmentInstaller.DeformableMeshesKey, "1") };
-            return BehindTheChecks.LoadExercise(exercise, TellaDor.SimulatorModes.Mode.Simulation, c => c.Bind<List<TellaDor.Configuration.Param>>().WithId("overrideParams").FromInstance(meshes));
+            return BehindTheChecks.LoadExerciseWith(exercise, c => c.Bind<List<TellaDor.Configuration.Param>>().WithId("overrideParams").FromInstance(meshes), parameters);
         }
 
         [Fact]

@@ -249,7 +249,7 @@ namespace TellaDor.Services
         // Deformable terrains in a mesh scene are run by the scene's Manager, as FakeService does.
         public void RegisterTerrain(DeformableTerrain terrain) { FindObjectOfType<Manager>().RegisterTerrain(terrain); }
         public void UnregisterTerrain(DeformableTerrain terrain) { FindObjectOfType<Manager>()?.UnregisterTerrain(terrain); }
-        public void RegisterTerrainModifier(TerrainModifier modifier) { FindObjectOfType<Manager>().RegisterTerrainModifier(modifier); }
+        public void RegisterTerrainModifier(TerrainModifier modifier) { FindObjectOfType<Manager>()?.RegisterTerrainModifier(modifier); }
         public void UnregisterTerrainModifier(TerrainModifier modifier) { FindObjectOfType<Manager>()?.UnregisterTerrainModifier(modifier); }
         public void RestoreZoneInitialStatus() { FindObjectOfType<Manager>()?.DeformableTerrains.ForEach(terrain => terrain.Reset()); }
         // Mesh zones travel as DeformableMeshesStatusNetMessage (SetDeformableMeshesStatus); compressed terrain samples are DeformableTerrainService's.
