@@ -340,8 +340,8 @@ namespace Host
             MachineryEffects.Dust(shovel, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)),
                 (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -5f)));
             MachineryEffects.Load(shovel, model, SandCargoDescriptor.VisualContainerType.ExcavatorBucket);
-            // The shovel hangs from its stick, its forward along it: with the arm crowded out (the stick less than 41 degrees
-            // down) it digs, pulled in near the vertical (80 to 100 degrees down) it tips.
+            // The shovel hangs from its stick, its forward along it: with the arm crowded out (the stick less than 34 degrees
+            // down) it digs, pulled in within 30 degrees of the vertical it tips.
             MachineryEffects.Containers(shovel, 50000f, new Vector3(4.5f, 1.2f, 2.0f), 30f, 70f, true);
             pieces.gadget0Prefab = Piece(shovel);
             pieces.cargoPrefab = Piece(Cargo("EX5500Cargo", 50000f, new Vector3(0f, 1.5f, 0f), new Vector3(2.2f, 1.5f, 1.5f)));
