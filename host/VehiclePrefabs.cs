@@ -538,6 +538,9 @@ namespace Host
 
             var model = new GameObject("CB500Model");
             var body = Child(model, "Body", Vector3.zero);
+            var mesh = body.gameObject.AddComponent<SkinnedMeshRenderer>();
+            mesh.sharedMaterials = new[] { new Material(Shader.Find("Standard")) { name = "Paint" } };
+            model.AddComponent<VehicleMeshDescriptor>().mainSkinnedMesh = mesh;
             model.AddComponent<BodyLeanDescriptor>().body = body;
             model.AddComponent<HandlebarDescriptor>().handlebar = Child(body.gameObject, "Handlebar", new Vector3(0f, 1.0f, 0.5f));
             var wheels = model.AddComponent<MotorbikeWheelDescriptor>();

@@ -109,14 +109,7 @@ namespace Program.Tests
             using var instructor = new Station(port);
             JoinExercise(instructor, port);
 
-            foreach (var key in new[] { KeyCode.K, KeyCode.Return })
-            {
-                int frames = 0;
-                Input.SetKey(key, true);
-                RunUntil(instructor, () => ++frames > 3);
-                Input.SetKey(key, false);
-            }
-
+            TurnTheKey(instructor);
             var rpm = simulator.Container.Resolve<IGlobalTelemetryService>();
             Func<string> expected = () => "MERCEDES ACTROS CON REMOLQUE - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation)) + ", NoneBreathalyzerSelectable NoneTirednessSelectable";
             Assert.True(RunUntil(instructor, () => rpm.GetValue(TelemetryId.MotorRotation) > 0f && instructor.Call<string>(nameof(InstructorPanels)) == expected()), instructor.Call<string>(nameof(InstructorPanels)));
@@ -133,6 +126,19 @@ namespace Program.Tests
             var rpm = simulator.Container.Resolve<IGlobalTelemetryService>();
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(InstructorPanels)).StartsWith("SEAT LEÓN - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation)) + ", ")), instructor.Call<string>(nameof(InstructorPanels)));
             Assert.Empty(instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)));
+        }
+
+        [Fact]
+        public void TheInstructorsPanelsNameTheTraineesMotorbikeAndShowItsTelemetrySection()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port, "MotorcyclePractice");
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            TurnTheKey(instructor);
+            var rpm = simulator.Container.Resolve<IGlobalTelemetryService>();
+            Assert.True(RunUntil(instructor, () => rpm.GetValue(TelemetryId.MotorRotation) > 0f && instructor.Call<string>(nameof(InstructorPanels)).StartsWith("HONDA CB500 - TESTLAND, " + string.Format("{0:0.00}", rpm.GetValue(TelemetryId.MotorRotation)) + ", ")), instructor.Call<string>(nameof(InstructorPanels)));
         }
 
         [Fact]
@@ -573,6 +579,18 @@ namespace Program.Tests
             Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(Follows))), instructor.Call<string>(nameof(State)));
         }
 
+        /// <summary>The trainee turns the key to contact and holds it to start, while the instructor's frames run too.</summary>
+        private static void TurnTheKey(Station instructor)
+        {
+            foreach (var key in new[] { KeyCode.K, KeyCode.Return })
+            {
+                int frames = 0;
+                Input.SetKey(key, true);
+                RunUntil(instructor, () => ++frames > 3);
+                Input.SetKey(key, false);
+            }
+        }
+
         /// <summary>The instructor chooses the simulator's session and runs until it follows the simulator's exercise.</summary>
         private static void JoinExercise(Station instructor, int port)
         {
@@ -852,12 +870,12 @@ namespace Program.Tests
             return Cameras(instructor);
         }
 
-        /// <summary>The title of the instructor's general panel and the rpm of its vehicle's telemetry panel (a car's or a truck's).</summary>
+        /// <summary>The title of the instructor's general panel and the rpm of its vehicle's telemetry panel (a car's, motorbike's or truck's).</summary>
         private static string InstructorPanels(Player instructor)
         {
             var title = UnityEngine.Object.FindObjectOfType<HDES_PI_GeneralPanel>();
             var telemetry = UnityEngine.Object.FindObjectOfType<HDES_PI_VehicleTelemetry>();
-            var sliders = telemetry == null ? default : telemetry.CarPanel.Available ? telemetry.CarPanel.BasicSliders : telemetry.TruckPanel.BasicSliders;
+            var sliders = telemetry == null ? default : telemetry.CarPanel.Available ? telemetry.CarPanel.BasicSliders : telemetry.MotorbikePanel.Available ? telemetry.MotorbikePanel.BasicSliders : telemetry.TruckPanel.BasicSliders;
             var levels = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Toggle>().Where(t => t.isOn && t.GetComponentInParent<HDES_PI_UserBehavior>() != null).Select(t => t.name);
             return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : sliders.RPMValueText.text) +
                 ", " + string.Join(" ", levels.OrderBy(n => n));
