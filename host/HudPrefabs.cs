@@ -350,10 +350,7 @@ namespace Host
             int action = RewiredActions.User_BreathalyzerNoneLevel;
             foreach (var level in typeof(HDES_PI_UserBehavior).GetFields().Where(f => f.FieldType == typeof(Selectable)))
             {
-                var toggle = Child(behaviour.gameObject, level.Name);
-                toggle.AddComponent<Image>();
-                toggle.AddComponent<HDES_PI_Value>().actionId = action++;
-                level.SetValue(behaviour, toggle.AddComponent<Toggle>());
+                level.SetValue(behaviour, InstructorPrefabs.Option(behaviour.gameObject, level.Name, action++));
             }
 
             Fill(behaviour.gameObject, typeof(HDES_PI_UserBehavior), 0);

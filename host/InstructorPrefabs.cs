@@ -161,7 +161,7 @@ namespace Host
             return button.GetComponent<Button>();
         }
 
-        private static Toggle Option(GameObject parent, string name, int actionId = -1)
+        internal static Toggle Option(GameObject parent, string name, int actionId = -1)
         {
             var toggle = Child(parent, name);
             toggle.AddComponent<Image>();

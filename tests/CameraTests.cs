@@ -92,13 +92,7 @@ namespace Program.Tests
         [Fact]
         public void TheExercisesBreathalyzerLevelSwaysTheDrivingCamera()
         {
-            var player = BehindTheChecks.Boot();
-            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
-            BehindTheChecks.ChooseExercise(player, "FreePractice");
-            BehindTheChecks.RunTo(player, Host.SimulatorFsm.ExerciseConfirmation);
-            player.Container.Resolve<IContextService>().OriginalExerciseParameteres["BREATHALYZER_LEVEL"] = "HIGH";
-            player.SimulatorFsm.SendEvent(Host.SimulatorFsm.Accept);
-            Assert.True(Engine.RunUntil(() => player.Ready, 1800));
+            var player = BehindTheChecks.LoadExerciseWith("FreePractice", ("BREATHALYZER_LEVEL", "HIGH"));
             var centre = player.Container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras.Single(c => c.targetDisplay == 0).transform;
 
             var views = Enumerable.Range(0, 5).Select(_ =>
