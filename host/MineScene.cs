@@ -6,7 +6,8 @@ namespace Host
 {
     /// <summary>
     /// The mine, a scenery of deformable meshes (run by DeformableMeshesOperationsService, where the configuration's
-    /// EnvironmentInstaller.DeformableMeshesKey is 1): a gravel floor, spawn points (the second inside the loading zone)
+    /// EnvironmentInstaller.DeformableMeshesKey is 1): a gravel floor, spawn points (the second inside the loading zone,
+    /// the third there for a machine whose front is its shovel's reach, 9.75 m on)
     /// and the loading zone where the trainee calls an AI dumper with the horn (DumperCallZoneDescriptor, a trigger
     /// observed by RigidBodyObservable): the dumper comes on the traffic's lane 0, whose start is the loading place beside
     /// the zone, and leaves along it to its dead end, 100 m on; the security trigger around the loading place; the road
@@ -45,6 +46,7 @@ namespace Host
             Sky();
             SpawnPoint("Mine", 1, new Vector3(-30f, 0f, 0f), 0f);
             SpawnPoint("Mine", 2, new Vector3(-2f, 0f, 20f), 0f);
+            SpawnPoint("Mine", 3, new Vector3(-2f, 0f, 29.75f), 0f);
 
             var lanes = new GameObject("TrafficNetwork").AddComponent<TSMainManager>();
             var lane = new TSLaneInfo { conectorA = MineLoadingPlace, conectorB = MineLoadingPlace + Vector3.forward * 100f, laneWidth = 4f, maxSpeed = 30f, connectors = new TSLaneConnector[0] };

@@ -335,8 +335,7 @@ namespace Host
             arm.bucketToBoomCylinder = Cylinder(arm.boomAxis.gameObject, arm.frontBucketAxis, "BucketToBoom");
             Tracks(model, 1.2f);
             var pieces = MotorCollection(id, "EX5500", root, physics, model, FuelTank("EX5500FuelTank", 12000f));
-            var shovel = QuarryMachinery.Shovel("EX5500Shovel");
-            shovel.AddComponent<VehicleCargoContainer>().vehicleMaxCargo = 50000f;
+            var shovel = QuarryMachinery.Shovel("EX5500Shovel", 50000f);
             MachineryEffects.Dust(shovel, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)),
                 (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -5f)));
             MachineryEffects.Load(shovel, model, SandCargoDescriptor.VisualContainerType.ExcavatorBucket);

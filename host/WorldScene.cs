@@ -374,7 +374,7 @@ namespace Host
             SpawnPoint("Quarry", 1, new Vector3(0f, 0f, -30f), 0f);
             SpawnPoint("Quarry", 2, new Vector3(30f, 0f, -30f), 270f);
             SpawnPoint("Quarry", 3, new Vector3(70f, 0f, 6f), 0f);
-            SpawnPoint("Quarry", 4, new Vector3(16f, 0f, 8f), 0f);
+            SpawnPoint("Quarry", 4, new Vector3(16f, 0f, 17.75f), 0f);
             DeformableTerrains();
             UnloadZone("SandUnloadZone", new Vector3(50f, 0f, 0f), global::UnloadZone.Sand, 20000f);
             UnloadZone("RockUnloadZone", new Vector3(50f, 0f, 20f), global::UnloadZone.Rocks, 20000f);
@@ -392,16 +392,17 @@ namespace Host
 
         /// <summary>
         /// The sand pile (a 32 m square terrain from the scenery's origin, 8 m high at most, a mound 4 m high in its
-        /// middle), the mouth of a hole into it at its north side, and its Manager, with the renderer that draws the
-        /// simulator's sand particles on an instructor's station.
+        /// middle), the mouth of a hole into it at its north side, and its Manager (whose sand particles, on their own
+        /// layer, live a minute), with the renderer that draws the simulator's sand particles on an instructor's station.
         /// </summary>
         private static void DeformableTerrains()
         {
-            var manager = new GameObject("DeformableTerrainsManager");
+            var manager = new GameObject("DeformableTerrainsManager") { layer = QuarryMachinery.ParticlesLayer };
             manager.SetActive(false);
             manager.AddComponent<Obi.ObiSolver>().maxParticles = 4096;
             var emitter = manager.AddComponent<Obi.ObiEmitter>();
             emitter.numParticles = 2000;
+            emitter.lifespan = 60f;
             emitter.EmitterMaterial = ScriptableObject.CreateInstance<Obi.ObiEmitterMaterial>();
             manager.AddComponent<Manager>();
             var grains = manager.AddComponent<ParticleDataRenderer>();

@@ -495,7 +495,7 @@ namespace Program.Tests
             JoinExercise(instructor, port);
             Assert.True(RunUntil(instructor, () => ShowsTheSimulatorsHeights(instructor)));
 
-            // The boom comes down: the sand in the shovel falls back onto the pile.
+            // The boom comes down through the pile: its heights change again.
             using (new KeyboardLines(new StringReader("press Keypad8\nwait 40\nrelease Keypad8\n")))
             {
                 Assert.True(RunUntil(instructor, () => Dug() > dug));

@@ -144,7 +144,7 @@ namespace Program.Tests
         }
     
         [Fact]
-        public void TheExcavatorsShovelDigsTheQuarrysSandPileAsItsBoomLiftsItThroughThePile()
+        public void TheExcavatorsShovelDigsTheQuarrysSandPileAsItsBoomLiftsItThroughThePileAndHoldsTheSandWithItsDust()
         {
             var player = BehindTheChecks.LoadExercise("QuarryExcavatorPractice");
             player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(4);
@@ -165,6 +165,17 @@ namespace Program.Tests
             Assert.True(emitter.ActiveParticles > 0);
             Assert.True(pile.GetHeight(16, 13, false) < top - 1f);
             Assert.NotEmpty(modified);
+            // The sand that the cut frees rides up on the shovel's floor: its load, with the digging dust.
+            var load = Object.FindObjectOfType<VehicleCargoContainer>();
+            var dust = Object.FindObjectsOfType<MiningParticleDescriptor>().ToDictionary(d => d.ParticleEmmiterType, d => d.ParticleEmmiter);
+            Assert.True(load.GetCargo() > 5000f);
+            Assert.True(dust[TMiningParticleSystem.DIGGER].isPlaying);
+
+            // Swung off the pile, the arm pulled in turns the shovel over: the sand falls out, with the throwing dust.
+            Hold(KeyCode.Keypad6, 100);
+            Hold(KeyCode.Keypad9, 80);
+            Assert.True(Engine.RunUntil(() => load.GetCargo() == 0f, 120));
+            Assert.True(dust[TMiningParticleSystem.THROWER].isPlaying);
         }
 
         [Fact]
@@ -336,8 +347,8 @@ namespace Program.Tests
             var cargo = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<ICargo>();
             var sand = Object.FindObjectOfType<SandContainer>();
             var pile = Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == "ExcavatorSandPile").ArrayMesh;
-            // At the second spawn point, in the loading zone: the dumper comes while the engine starts.
-            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            // At the third spawn point, in the loading zone: the dumper comes while the engine starts.
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(3);
             Tap(KeyCode.K);
             Tap(KeyCode.KeypadPeriod);
             Hold(KeyCode.Return, 3);

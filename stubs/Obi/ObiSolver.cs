@@ -1,7 +1,10 @@
 // Stand-in for Obi's ObiSolver: holds the particle arrays (positions, velocities, orientations, inverse masses) and the
 // particle-to-actor table, and steps each physics step as Obi does: OnStepBegin, then the live particles of its emitters
-// fall under gravity and come to rest on the colliders made visible to it (ObiCollider: a terrain's height field, else
-// the top of the collider's bounds), the contacts are reported in OnCollision, and the particles whose life ran out die.
+// fall under gravity and come to rest on the colliders made visible to it (ObiCollider: a terrain's height field, a
+// box's top face while its up points upwards, which holds them off the terrains, else the top of the collider's
+// bounds), the contacts are reported in OnCollision, and the particles whose life ran out die. A trigger made visible
+// to it holds no particle: each particle that comes into it (a box as it is turned, else its bounds), or leaves it (or
+// dies in it), is sent to its behaviours as OnTriggerEnter or OnTriggerExit of a collider on its emitter's layer.
 // No particle-particle or fluid forces.
 using System;
 using System.Collections.Generic;
@@ -43,6 +46,8 @@ namespace Obi
         private float[] _invMasses;
         private ParticleInActor[] _particleToActor;
         private int _allocated;
+        private Dictionary<Collider, int> _inTriggers = new Dictionary<Collider, int>();
+        private Dictionary<ObiEmitter, Collider> _particleColliders = new Dictionary<ObiEmitter, Collider>();
 
         public Vector3[] positions { get { EnsureArrays(); return _positions; } }
         public Vector3[] velocities { get { EnsureArrays(); return _velocities; } }
@@ -92,9 +97,12 @@ namespace Obi
             EnsureArrays();
             var emitters = Emitters();
             var contacts = new List<Oni.Contact>();
+            var inTriggers = new Dictionary<Collider, int>();
+            Collider particle = null;
             foreach (var emitter in emitters)
             {
                 float radius = emitter.ParticleRadius;
+                particle = ParticleCollider(emitter);
                 for (int i = 0; i < emitter.ActiveParticles && i < emitter.particleIndices.Length; i++)
                 {
                     int index = emitter.particleIndices[i];
@@ -105,9 +113,19 @@ namespace Obi
                         _positions[index] += _velocities[index] * dt;
                     }
 
-                    Collide(index, radius, contacts);
+                    Collide(index, radius, contacts, emitter.life[i] > 0f ? inTriggers : null);
                 }
             }
+
+            foreach (var trigger in particle == null ? new List<Collider>() : _inTriggers.Keys.Union(inTriggers.Keys).Where(t => t != null).ToList())
+            {
+                _inTriggers.TryGetValue(trigger, out int before);
+                inTriggers.TryGetValue(trigger, out int now);
+                for (int n = before; n < now; n++) Triggers.Send(trigger, particle, "OnTriggerEnter");
+                for (int n = now; n < before; n++) Triggers.Send(trigger, particle, "OnTriggerExit");
+            }
+
+            _inTriggers = inTriggers;
 
             var args = new ObiCollisionEventArgs();
             args.contacts.Data = contacts.ToArray();
@@ -116,6 +134,22 @@ namespace Obi
             {
                 emitter.KillDeadParticles();
             }
+        }
+
+        // The collider that an emitter's particles are seen as by the triggers: on the emitter's layer, and off, so that
+        // it takes no part in the rigidbodies' trigger events.
+        private Collider ParticleCollider(ObiEmitter emitter)
+        {
+            if (!_particleColliders.TryGetValue(emitter, out var collider))
+            {
+                var particles = new GameObject("Particles") { layer = emitter.gameObject.layer };
+                particles.transform.SetParent(emitter.transform, false);
+                collider = particles.AddComponent<SphereCollider>();
+                collider.enabled = false;
+                _particleColliders[emitter] = collider;
+            }
+
+            return collider;
         }
 
         private List<ObiEmitter> Emitters()
@@ -130,21 +164,57 @@ namespace Obi
             return emitters;
         }
 
-        // A particle that reaches a collider's surface rests on it (its speed into it taken away) and touches it
-        private void Collide(int index, float radius, List<Oni.Contact> contacts)
+        // A particle that reaches a collider's surface rests on it (its speed into it taken away) and touches it; one that
+        // rests on a box is held off the terrains
+        private void Collide(int index, float radius, List<Oni.Contact> contacts, Dictionary<Collider, int> inTriggers)
         {
-            foreach (var pair in ObiColliderBase.idToCollider.ToList())
+            bool held = false;
+            foreach (var pair in ObiColliderBase.idToCollider.OrderBy(p => p.Value is TerrainCollider).ToList())
             {
                 if (!(pair.Value is Collider collider) || collider == null || !collider.enabled) continue;
                 Vector3 position = _positions[index];
                 float surface;
                 if (collider is TerrainCollider terrain)
                 {
-                    if (terrain.terrainData == null) continue;
+                    if (terrain.terrainData == null || held) continue;
                     Vector3 local = position - terrain.transform.position;
                     Vector3 size = terrain.terrainData.size;
                     if (local.x < 0f || local.z < 0f || local.x > size.x || local.z > size.z) continue;
                     surface = terrain.transform.position.y + terrain.terrainData.GetInterpolatedHeight(local.x / size.x, local.z / size.z);
+                }
+                else if (collider.isTrigger)
+                {
+                    var box = collider as BoxCollider;
+                    var inside = box != null
+                        ? new Bounds(box.center, box.size + Vector3.one * 2f * radius).Contains(box.transform.InverseTransformPoint(position))
+                        : new Bounds(collider.bounds.center, collider.bounds.size + Vector3.one * 2f * radius).Contains(position);
+                    if (inTriggers != null && inside)
+                    {
+                        inTriggers.TryGetValue(collider, out int count);
+                        inTriggers[collider] = count + 1;
+                    }
+
+                    continue;
+                }
+                else if (collider is BoxCollider box)
+                {
+                    // On the box's top face, in its own axes, pushed out along its up.
+                    if (box.transform.up.y <= 0f) continue;
+                    Vector3 local = box.transform.InverseTransformPoint(position) - box.center;
+                    Vector3 half = box.size / 2f;
+                    if (Mathf.Abs(local.x) > half.x || Mathf.Abs(local.z) > half.z || local.y < -half.y) continue;
+                    float above = local.y - radius - half.y;
+                    if (above > 0.003f) continue;
+                    if (above < 0f)
+                    {
+                        _positions[index] -= box.transform.up * above;
+                        above = 0f;
+                    }
+
+                    held = true;
+                    if (_velocities[index].y < 0f) _velocities[index] = Vector3.zero;
+                    contacts.Add(new Oni.Contact { particle = index, other = pair.Key, distance = above });
+                    continue;
                 }
                 else
                 {

@@ -46,7 +46,7 @@ namespace UnityEngine
             Send(pair.Item2, pair.Item1, message);
         }
 
-        static void Send(Collider self, Collider other, string message)
+        internal static void Send(Collider self, Collider other, string message)
         {
             var targets = new List<GameObject> { self.gameObject };
             var body = self.attachedRigidbody;
