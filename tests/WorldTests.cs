@@ -210,7 +210,8 @@ namespace Program.Tests
             Assert.Equal("0.00", parameters["WEIGHT_CHARGE"]);
             Assert.Equal("NORTH", parameters["WIND_DIRECTION"]);
 
-            Object.FindObjectOfType<VehicleCargoContainer>().SetCargo(50000f);
+            // The trainee chooses the hauler's load with its load keys: half.
+            Tap(KeyCode.RightParen);
             player.Container.Resolve<IEnvironmentService>().SetWindDirection(EnvironmentParams.TDirection.EAST);
 
             Assert.Equal("0.50", parameters["WEIGHT_CHARGE"]);
