@@ -98,6 +98,8 @@ namespace Obi
             var emitters = Emitters();
             var contacts = new List<Oni.Contact>();
             var inTriggers = new Dictionary<Collider, int>();
+            // The colliders made visible, taken once a step: the terrains last, which a particle held by a box skips.
+            var colliders = ObiColliderBase.idToCollider.OrderBy(p => p.Value is TerrainCollider).ToList();
             Collider particle = null;
             foreach (var emitter in emitters)
             {
@@ -113,7 +115,7 @@ namespace Obi
                         _positions[index] += _velocities[index] * dt;
                     }
 
-                    Collide(index, radius, contacts, emitter.life[i] > 0f ? inTriggers : null);
+                    Collide(index, radius, colliders, contacts, emitter.life[i] > 0f ? inTriggers : null);
                 }
             }
 
@@ -166,10 +168,10 @@ namespace Obi
 
         // A particle that reaches a collider's surface rests on it (its speed into it taken away) and touches it; one that
         // rests on a box is held off the terrains
-        private void Collide(int index, float radius, List<Oni.Contact> contacts, Dictionary<Collider, int> inTriggers)
+        private void Collide(int index, float radius, List<KeyValuePair<int, Component>> colliders, List<Oni.Contact> contacts, Dictionary<Collider, int> inTriggers)
         {
             bool held = false;
-            foreach (var pair in ObiColliderBase.idToCollider.OrderBy(p => p.Value is TerrainCollider).ToList())
+            foreach (var pair in colliders)
             {
                 if (!(pair.Value is Collider collider) || collider == null || !collider.enabled) continue;
                 Vector3 position = _positions[index];
