@@ -104,6 +104,8 @@ namespace Host
         {
             Engine.Reset();
             Application.dataPath = Path.Combine(FindRoot(), "src", "Assets");
+            // The instructor station is a machine of its own: its own data folder (its log, the fingerprint reader's program).
+            Application.persistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "Temp", mode == Mode.Instructor ? "instructor" : "persistent");
             // The installed application's Temp folder, beside its data: the instructor copies the simulators' replays there.
             Directory.CreateDirectory(Path.Combine(Application.dataPath, "..", "Temp"));
 

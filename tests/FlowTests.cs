@@ -8,32 +8,40 @@ using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Program.Tests
 {
     public class FlowTests
     {
         [Fact]
-        public void AScheduledExerciseRunsToItsTimeThenTheLmsGetsItsEndAndTheResultsAreShown()
+        public void AScheduledExerciseShowsItsDurationRunsUntilEscapeThenTheLmsGetsItsEndAndTheWholeResultsAreShown()
         {
             var player = BehindTheChecks.Boot();
             BehindTheChecks.EnterCpf(player, "22222222222");
             BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
             var context = player.Container.Resolve<IContextService>();
-            Assert.Equal("5", context.OriginalExerciseParameteres["SESSION_TIME"]);
+            Assert.Equal("1800", context.OriginalExerciseParameteres["SESSION_TIME"]);
+            Assert.Contains(Object.FindObjectsOfType<HDES_InfoParam>(), row => row.m_Title.text == "Duración" && row.transform.Find("m_value").GetComponent<Text>().text == "30 minutos");
             player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
             var session = SocratesServer.Sessions.Last();
             Assert.Equal("T-2", session.StudentID);
             Assert.True(player.SimulatorFsm.FsmVariables.FindFsmBool(SimulatorFsm.HeadTracking).Value);
 
-            BehindTheChecks.RunTo(player, SimulatorFsm.Results, 300 + 600);
+            ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+            var ended = CoreTests.Logged(() => BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600));
 
+            Assert.DoesNotContain(ended, line => line.StartsWith("Exception"));
             Assert.True(session.Ended);
             Assert.Equal("10", context.GetVariableValue<string>("ExerciseCalification"));
             Assert.IsType<HUDExcerciseStatisticsScreenData>(player.SimulatorFsm.FsmVariables.FindFsmObject("ScreenData").Value);
-            Assert.Equal("APTO", UnityEngine.Object.FindObjectOfType<HDES_Results>().SubtittleText.text);
+            Assert.Equal("APTO", Object.FindObjectOfType<HDES_Results>().SubtittleText.text);
+            var results = Object.FindObjectOfType<HDES_ResultsParamDescription>();
+            Assert.Equal(new[] { "30 MINUTOS", "x0" }, new[] { results.DescriptionsRowExerciseTimeText.text, results.InfractionText.text });
+            Assert.Equal("Bruno Scheduled", Object.FindObjectOfType<HDES_StudentInfo>().studentName.text);
         }
 
         [Fact]

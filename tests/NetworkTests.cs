@@ -68,6 +68,11 @@ namespace Program.Tests
             Assert.True(RunUntil(instructor, () => simulator.SimulatorFsm.ActiveStateName == SimulatorFsm.Results), simulator.SimulatorFsm.ActiveStateName);
             Assert.True(instructorClosed);
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(State)) == "Quit"));
+
+            // The instructor's end closed its own log: the trainee's accept closes the simulator's, runs the batch and quits.
+            simulator.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            var logged = CoreTests.Logged(() => Assert.True(simulator.Run(60), simulator.SimulatorFsm.ActiveStateName));
+            Assert.Contains(logged, line => line.EndsWith(">>Proceso final batch"));
         }
 
         [Fact]
@@ -150,12 +155,12 @@ namespace Program.Tests
         public void TheInstructorFollowsAMachinesExerciseOfTheSimulator()
         {
             int port = FreePort();
-            StartSimulator(port, "ForkliftPractice");
+            StartSimulator(port, "ReachStackerPractice");
             using var instructor = new Station(port);
             JoinExercise(instructor, port);
 
-            Assert.Equal("ForkliftPractice", instructor.Call<string>(nameof(ExerciseId)));
-            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(RemoteVehicle)) == "LINDE_H30"));
+            Assert.Equal("ReachStackerPractice", instructor.Call<string>(nameof(ExerciseId)));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(RemoteVehicle)) == "KALMAR_DRF450"));
         }
 
         [Fact]
@@ -646,13 +651,6 @@ namespace Program.Tests
             return BehindTheChecks.Boot(Mode.Instructor, null, whiteList == null ? Overrides(port, product) : Overrides(port, product, new Param("Debug_NetworkWhiteList", whiteList)));
         }
 
-        /// <summary>The station's machine has its own data folder (its log, which its end closes).</summary>
-        private static object OwnDataFolder()
-        {
-            Application.persistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "Temp", "instructor");
-            return null;
-        }
-
         private static object Frame()
         {
             Engine.Frame();
@@ -935,7 +933,6 @@ namespace Program.Tests
             public Station(int port, params string[] whiteList)
             {
                 tests = context.LoadFromAssemblyPath(typeof(NetworkTests).Assembly.Location).GetType(typeof(NetworkTests).FullName);
-                Call<object>(nameof(OwnDataFolder));
                 Player = Call<object>(nameof(BootInstructor), port, whiteList.Length == 0 ? null : whiteList);
             }
 

@@ -215,7 +215,7 @@ namespace Program.Tests
             player.Container.Resolve<IEnvironmentService>().SetWindDirection(EnvironmentParams.TDirection.EAST);
 
             Assert.Equal("0.50", parameters["WEIGHT_CHARGE"]);
-            Assert.Equal("RIGHT", parameters["WIND_DIRECTION"]);
+            Assert.Equal("EAST", parameters["WIND_DIRECTION"]);
         }
 
         [Fact]

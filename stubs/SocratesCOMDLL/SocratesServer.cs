@@ -65,12 +65,12 @@ namespace SMKsocratesCOMDLL
             new Exercise
             {
                 ID = "EX-1", Name = "Truck on the test track",
-                Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "WEATHER_TYPE", "SUNNY" }, { "SESSION_TIME", "5" } }
+                Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "WEATHER_TYPE", "SUNNY" }, { "SESSION_TIME", "1800" } }
             },
             new Exercise
             {
                 ID = "EX-2", Name = "Round the cones", Type = "1", TMFilePath = "TrainingManager/TM_PLAN_1/TM_PLAN_1.tm",
-                Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "SESSION_TIME", "300" } }
+                Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "SESSION_TIME", "3600" } }
             },
         };
 

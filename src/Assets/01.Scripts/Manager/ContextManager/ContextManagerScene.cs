@@ -61,7 +61,7 @@ namespace TellaDor.Services
         {
             if (contextService.ModifiedExerciseParameteres.ContainsKey("WIND_DIRECTION"))
             {
-                contextService.ModifiedExerciseParameteres["WIND_DIRECTION"] = direction.ToString();
+                contextService.ModifiedExerciseParameteres["WIND_DIRECTION"] = physicEnvironmentService.GetWindDirectionName(direction);
             }
         }
 

@@ -15,6 +15,9 @@ namespace TellaDor.Services
 
         void SetWindDirection(PhysicEnvironmentService.WindDirection direction);
 
+        /// <summary>The exercise's WIND_DIRECTION value of a direction (NORTH, EAST, SOUTH, WEST).</summary>
+        string GetWindDirectionName(PhysicEnvironmentService.WindDirection direction);
+
         /// <summary>The snow's height at a world position.</summary>
         float GetSnowHeight(Vector3 position);
     }

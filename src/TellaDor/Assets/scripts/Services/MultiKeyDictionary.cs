@@ -10,12 +10,14 @@ namespace TellaDor.Services
         private readonly Dictionary<TKey1, TValue> byFirst = new Dictionary<TKey1, TValue>();
         private readonly Dictionary<TKey2, TValue> bySecond = new Dictionary<TKey2, TValue>();
         private readonly Dictionary<TKey2, TKey1> firstBySecond = new Dictionary<TKey2, TKey1>();
+        private readonly Dictionary<TKey1, TKey2> secondByFirst = new Dictionary<TKey1, TKey2>();
 
         public void Add(TKey1 key1, TKey2 key2, TValue value)
         {
             byFirst.Add(key1, value);
             bySecond.Add(key2, value);
             firstBySecond.Add(key2, key1);
+            secondByFirst.Add(key1, key2);
         }
 
         public TValue this[TKey1 key]
@@ -34,11 +36,18 @@ namespace TellaDor.Services
             return firstBySecond.TryGetValue(key, out first);
         }
 
+        /// <summary>The second key that was added with this first key.</summary>
+        public TKey2 GetSecondKey(TKey1 key)
+        {
+            return secondByFirst[key];
+        }
+
         public void Clear()
         {
             byFirst.Clear();
             bySecond.Clear();
             firstBySecond.Clear();
+            secondByFirst.Clear();
         }
     }
 }
