@@ -121,7 +121,7 @@ namespace Program.Tests
             var context = player.Container.Resolve<IContextService>();
             Assert.Equal(System.IO.Path.Combine(Application.streamingAssetsPath, "TrainingManager", "TM_PLAN_1", "TM_PLAN_1.tm"), context.GetVariableValue<string>("TMFilePath"));
             Assert.Equal("TM_PLAN_1", context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
-            Assert.Equal("300", context.OriginalExerciseParameteres["SESSION_TIME"]);
+            Assert.Equal("3600", context.OriginalExerciseParameteres["SESSION_TIME"]);
             var goal = player.Container.Resolve<ITrainingManagerGlobalService>().GetObjectives().Single();
             Assert.Equal(new object[] { "TM_PLAN_GOAL", 3 }, new object[] { goal.Alias, goal.Repetitions });
             Assert.Equal("Rodear cada cono", player.Container.Resolve<ILocalizationService>().Get(goal.Alias));
