@@ -164,7 +164,8 @@ namespace Host
 
         /// <summary>
         /// The teaching plan's screens: the trainee's courses, then the chosen course's exercises, each list in its grid
-        /// (UIGrid) under its header, with a back button.
+        /// (UIGrid) under its header, with a back button; the confirmation of a Training Manager exercise (its course,
+        /// name and description, the grid of its goals) with its accept and back buttons.
         /// </summary>
         private static void BuildTeachingPlan()
         {
@@ -174,6 +175,9 @@ namespace Host
             var exercises = Screen<HSCR_FreePractice>("TeachingPlanExercisesScreen", typeof(HDES_ExercisesTeachingPlan)).GetComponentInChildren<HDES_ExercisesTeachingPlan>(true);
             exercises.GridGameObject = Grid(exercises.GridGameObject);
             FsmButton(exercises.BackButton, SimulatorFsm.Back, "menu_back");
+            var confirm = Screen<HSCR_FreePractice>("TeachingPlanConfirmationScreen", typeof(HDES_TeachingPlanConfirm), typeof(HDES_StudentInfo)).GetComponentInChildren<HDES_TeachingPlanConfirm>(true);
+            FsmButton(confirm.acceptSelectable, SimulatorFsm.Accept, "menu_accept");
+            FsmButton(confirm.cancelSelectable, SimulatorFsm.Back, "menu_back");
         }
 
         private static UIGrid Grid(VerticalLayoutGroup group)

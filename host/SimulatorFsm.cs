@@ -137,7 +137,7 @@ namespace Host
                 ShowFreePracticeScreen = Event("FREE_PRACTICE"), ShowTeachingPlanScreen = Event("TEACHING_PLAN"), IsTeachingPlan = isTeachingPlan,
             });
             fsm.AddTransition("SelectConfirmMenu", "FREE_PRACTICE", ExerciseConfirmation);
-            fsm.AddTransition("SelectConfirmMenu", "TEACHING_PLAN", ExerciseConfirmation);
+            fsm.AddTransition("SelectConfirmMenu", "TEACHING_PLAN", TeachingPlanFsm.Confirmation);
             fsm.AddState(ExerciseConfirmation,
                 new ContextExercisesParamsToScreenData { ScreenDataContainer = screenData }, Screen("ExerciseConfirmationScreen", screenData),
                 new SessionConfirmationAction { AcceptEvent = Event(Accept), BackEvent = Event(Back), LoginResponse = loginResponse, LoginError = popup });

@@ -102,7 +102,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ATeachingPlansTrainingManagerExerciseRunsFromTheTmFileThatTheLmsNames()
+        public void ATeachingPlansTrainingManagerExerciseIsConfirmedWithItsGoalsAndRunsFromTheTmFileThatTheLmsNames()
         {
             var player = BehindTheChecks.Boot();
             TypeCpf(player, "33333333333");
@@ -113,8 +113,13 @@ namespace Program.Tests
             BehindTheChecks.RunTo(player, TeachingPlanFsm.CourseExercises);
             Click(Screen(player).GetComponentsInChildren<HButtonExerciseAction>().Single(button => button.GetComponentsInChildren<Text>().Any(t => t.text == "Round the cones")));
 
-            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            // The exercise is confirmed with its course and its goals.
+            BehindTheChecks.RunTo(player, TeachingPlanFsm.Confirmation);
+            var confirm = Screen(player).GetComponentInChildren<HDES_TeachingPlanConfirm>();
+            Assert.Equal(new[] { "Heavy vehicles", "Round the cones" }, new[] { confirm.courseText.text, confirm.exerciseText.text });
+            var goal = confirm.gridGoals.GetComponentInChildren<HDES_InfoParam>();
+            Assert.Equal(new[] { "Rodear cada cono", "3" }, new[] { goal.m_Title.text, goal.transform.Find("m_value").GetComponent<Text>().text });
+            Click(confirm.acceptSelectable);
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1800);
 
             // The exercise is the .tm's, with its goal and locutions, on the time that the LMS gave.
@@ -122,9 +127,7 @@ namespace Program.Tests
             Assert.Equal(System.IO.Path.Combine(Application.streamingAssetsPath, "TrainingManager", "TM_PLAN_1", "TM_PLAN_1.tm"), context.GetVariableValue<string>("TMFilePath"));
             Assert.Equal("TM_PLAN_1", context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
             Assert.Equal("3600", context.OriginalExerciseParameteres["SESSION_TIME"]);
-            var goal = player.Container.Resolve<ITrainingManagerGlobalService>().GetObjectives().Single();
-            Assert.Equal(new object[] { "TM_PLAN_GOAL", 3 }, new object[] { goal.Alias, goal.Repetitions });
-            Assert.Equal("Rodear cada cono", player.Container.Resolve<ILocalizationService>().Get(goal.Alias));
+            Assert.Equal("TM_PLAN_GOAL", player.Container.Resolve<ITrainingManagerGlobalService>().GetObjectives().Single().Alias);
         }
 
         [Fact]
