@@ -14,7 +14,8 @@ namespace Host
     /// (closes the log, the session batch, the quit: one exercise a start). A session's replay
     /// button ("Replay") lists the replays on that simulator's share (HCOM_SimulatorReplays): its update button reloads
     /// them ("Update", then "Continue" once they are indexed), its back button and a share that can't be read
-    /// (PIError: "gPIError") go back to the simulators.
+    /// (PIError: "gPIError") go back to the simulators. Its local replay button ("LocalReplay") plays the replay file
+    /// chosen: the instructor product's replay, in Replay mode (Player loads the station's scene again in that mode).
     /// </summary>
     public static class NetworkFsm
     {
@@ -27,6 +28,9 @@ namespace Host
         public const string InstructorExercise = "PIExercise";
 
         public const string SimulatorReplays = "SimulatorReplays";
+
+        /// <summary>The instructor chose a replay file of its own (HCOM_SimulatorSessions.SelectReplayFile): the host plays it in Replay mode.</summary>
+        public const string LocalReplay = "PILocalReplay";
 
         public static void Add(Fsm fsm)
         {
@@ -54,6 +58,8 @@ namespace Host
             fsm.AddState("PIStopNetwork", new StopNetAction());
             fsm.AddTransition("PIStopNetwork", finished, "CloseLog");
 
+            fsm.AddTransition(SimulatorFsm.Instructor, "LocalReplay", LocalReplay);
+            fsm.AddState(LocalReplay);
             fsm.AddTransition(SimulatorFsm.Instructor, "Replay", "ShowSimulatorReplays");
             fsm.AddState("ShowSimulatorReplays", new ChangeScreenAction { screenName = "SimulatorReplaysScreen" });
             fsm.AddTransition("ShowSimulatorReplays", finished, SimulatorReplays);

@@ -24,10 +24,12 @@ namespace Host
     /// </summary>
     public class Player
     {
-        private readonly Mode mode;
         private readonly string exerciseId;
         private readonly Action<DiContainer> extraBindings;
+        private readonly string dataFolder;
+        private Mode mode;
         private GameObject bootScene;
+        private string[] localReplay;
 
         /// <param name="extraBindings">Bindings made after the installers', as a scene's own objects would add
         /// (e.g. the configuration's "overrideParams").</param>
@@ -36,6 +38,8 @@ namespace Host
             this.mode = mode;
             this.exerciseId = exerciseId;
             this.extraBindings = extraBindings;
+            // The instructor station is a machine of its own: its own data folder (its log, the fingerprint reader's program).
+            dataFolder = Path.Combine(Directory.GetCurrentDirectory(), "Temp", mode == Mode.Instructor ? "instructor" : "persistent");
         }
 
         public DiContainer Container { get; private set; }
@@ -104,8 +108,7 @@ namespace Host
         {
             Engine.Reset();
             Application.dataPath = Path.Combine(FindRoot(), "src", "Assets");
-            // The instructor station is a machine of its own: its own data folder (its log, the fingerprint reader's program).
-            Application.persistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "Temp", mode == Mode.Instructor ? "instructor" : "persistent");
+            Application.persistentDataPath = dataFolder;
             // The installed application's Temp folder, beside its data: the instructor copies the simulators' replays there.
             Directory.CreateDirectory(Path.Combine(Application.dataPath, "..", "Temp"));
 
@@ -166,6 +169,11 @@ namespace Host
                 Container.Resolve<GlobalOrchestratorFromList>().OnInitializationComplete += EnterBehindTheChecks;
             }
 
+            if (mode == Mode.Instructor)
+            {
+                Engine.FrameEnded += PlayLocalReplay;
+            }
+
             bootScene.SetActive(true);
             Container.Inject(bootScene.transform.Find("ProductConfigurator").gameObject.AddComponent<ProductConfigurator>());
         }
@@ -189,6 +197,34 @@ namespace Host
             var fsm = SimulatorFsm;
             fsm.FsmVariables.GetFsmObject(Host.SimulatorFsm.SimulatorInfo).Value = BehindTheChecks;
             fsm.Fsm.SetState(RunsTrainingManagerExercise ? Host.SimulatorFsm.ParseExercise : Host.SimulatorFsm.Mode);
+        }
+
+        /// <summary>
+        /// The instructor's local replay (the file chosen on its list of simulators): the instructor product plays it in
+        /// Replay mode, so the station's scene is loaded again in that mode, and the file is loaded from its replay list.
+        /// </summary>
+        private void PlayLocalReplay()
+        {
+            if (bootScene == null)
+            {
+                // A later start has reset the scene: this station is gone.
+                Engine.FrameEnded -= PlayLocalReplay;
+            }
+            else if (localReplay == null && SimulatorFsm.ActiveStateName == Host.NetworkFsm.LocalReplay)
+            {
+                var context = Container.Resolve<IContextService>();
+                localReplay = new[] { context.GetVariableValue<string>("ReplayFilePath"), context.GetVariableValue<string>("TelemetryFilePath") };
+                mode = Mode.Replay;
+                Boot();
+            }
+            else if (localReplay != null && SimulatorFsm.ActiveStateName == Host.SimulatorFsm.ReplayMenu)
+            {
+                Engine.FrameEnded -= PlayLocalReplay;
+                var context = Container.Resolve<IContextService>();
+                context.SetVariableValue("ReplayFilePath", localReplay[0]);
+                context.SetVariableValue("TelemetryFilePath", localReplay[1]);
+                SimulatorFsm.SendEvent("LocalReplay");
+            }
         }
 
         /// <summary>The start runs a Training Manager exercise when ./TrainingManager holds .tm files.</summary>

@@ -281,10 +281,10 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsReplayReadsNoDataBusAndPlaysTheTruck()
+        public void TheInstructorStationsLocalReplayPlaysTheFileChosenInTheInstructorProductsReplayWhichReadsNoDataBus()
         {
             var drive = Driven.Value;
-            var replay = LoadReplay(drive, new Param("Configuration_ProductModel", "SIMULATORPI"));
+            var replay = LoadReplay(drive, Mode.Instructor, SimulatorFsm.Instructor, new Param("Configuration_ProductModel", "SIMULATORPI"));
             var service = replay.Container.Resolve<ISceneReplayService>();
 
             Assert.IsType<ReplayDataBusService>(replay.Container.Resolve<IDataBusService>());
@@ -347,12 +347,21 @@ namespace Program.Tests
         /// </summary>
         private static Player LoadReplay(Drive drive, params Param[] overrides)
         {
-            var replay = BehindTheChecks.Boot(Mode.Replay, null, c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(overrides.ToList()));
-            BehindTheChecks.RunTo(replay, SimulatorFsm.ReplayMenu);
+            return LoadReplay(drive, Mode.Replay, SimulatorFsm.ReplayMenu, overrides);
+        }
+
+        /// <summary>
+        /// Boots the start in the mode and, on its list (the replay list, or the instructor's simulators), chooses the
+        /// recording with the local replay button (the file dialog cancelled first); runs until the replay is loaded.
+        /// </summary>
+        private static Player LoadReplay(Drive drive, Mode mode, string list, params Param[] overrides)
+        {
+            var replay = BehindTheChecks.Boot(mode, null, c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(overrides.ToList()));
+            BehindTheChecks.RunTo(replay, list);
             var file = UnityEngine.Object.FindObjectOfType<HDES_SimulatorSessions>().LocalReplayButton;
             file.onClick.Invoke();
             Engine.Run(2);
-            Assert.Equal(SimulatorFsm.ReplayMenu, replay.SimulatorFsm.ActiveStateName);
+            Assert.Equal(list, replay.SimulatorFsm.ActiveStateName);
             using (new KeyboardLines(new StringReader("file " + drive.ReplayFile)))
             {
                 Engine.Run(1);
