@@ -74,6 +74,7 @@ namespace Host
             (KeyCode.R, RewiredActions.LogSim_GearboxModeR, Pole.Positive),
             (KeyCode.N, RewiredActions.Gearbox_GearN, Pole.Positive), (KeyCode.N, RewiredActions.Gearbox_Neutral, Pole.Positive),
             (KeyCode.N, RewiredActions.Gearbox_SecuencialGearN, Pole.Positive),
+            (KeyCode.DoubleQuote, RewiredActions.Gearbox_MidGearUp, Pole.Positive), (KeyCode.Colon, RewiredActions.Gearbox_MidGearDown, Pole.Positive),
             (KeyCode.P, RewiredActions.Gearbox_Parking, Pole.Positive),
             (KeyCode.G, RewiredActions.Gearbox_Drive, Pole.Positive), (KeyCode.G, RewiredActions.LogSim_GearboxModeF, Pole.Positive),
 
@@ -92,7 +93,7 @@ namespace Host
             (KeyCode.F3, RewiredActions.Breakdown_Break_Brakes, Pole.Positive), (KeyCode.F4, RewiredActions.Breakdown_Overheating, Pole.Positive),
             (KeyCode.F5, RewiredActions.Breakdown_Break_Lights, Pole.Positive), (KeyCode.F6, RewiredActions.Breakdown_Break_Clutch, Pole.Positive),
             (KeyCode.F7, RewiredActions.Breakdown_Break_Motor, Pole.Positive), (KeyCode.F8, RewiredActions.Breakdown_Break_Steer, Pole.Positive),
-            (KeyCode.F12, RewiredActions.Breakdown_FixAll, Pole.Positive),
+            (KeyCode.F13, RewiredActions.Breakdown_Blowout_Left_Tire, Pole.Positive), (KeyCode.F12, RewiredActions.Breakdown_FixAll, Pole.Positive),
 
             (KeyCode.PageUp, RewiredActions.LogSim_Lift, Pole.Positive), (KeyCode.PageDown, RewiredActions.LogSim_Lift, Pole.Negative),
             (KeyCode.Home, RewiredActions.LogSim_Tilt, Pole.Positive), (KeyCode.End, RewiredActions.LogSim_Tilt, Pole.Negative),
@@ -154,6 +155,7 @@ namespace Host
             (KeyCode.AltGr, RewiredActions.Cargo_LowViscosity, Pole.Positive), (KeyCode.Menu, RewiredActions.Cargo_MidViscosity, Pole.Positive),
             (KeyCode.RightControl, RewiredActions.Cargo_HighViscosity, Pole.Positive),
             (KeyCode.Help, RewiredActions.Debug_ShowDynamicsInfo, Pole.Positive), (KeyCode.SysReq, RewiredActions.Debug_AWSCameraConfigurator, Pole.Positive),
+            (KeyCode.LeftWindows, RewiredActions.Debug_MonitorSettings, Pole.Positive), (KeyCode.Break, RewiredActions.Debug_ProfilingWindow, Pole.Positive),
 
             (KeyCode.M, RewiredActions.Vehicle_ChangeRearview, Pole.Positive),
             (KeyCode.RightArrow, RewiredActions.Rearviews_HorizontalAdjustment, Pole.Positive),

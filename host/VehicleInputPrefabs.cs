@@ -239,8 +239,8 @@ namespace Host
             return input;
         }
 
-        /// <summary>The gear lever (R, N, 1-8), the sequential shift, the preselector of the range, the automatic
-        /// selector (P, R, N, D) and its mode shift.</summary>
+        /// <summary>The gear lever (R, N, 1-8), the sequential shift, the preselector of the range (GearPreselector
+        /// negates the value it is given: up is -1), the automatic selector (P, R, N, D) and its mode shift.</summary>
         private static void Gears(GearInput gears)
         {
             On(gears);
@@ -258,8 +258,8 @@ namespace Host
             };
             gears.preselectorShiftUnit = new List<BaseInputModule.InputToValue>
             {
-                new BaseInputModule.InputToValue("Up", 1, RewiredActions.Gearbox_MidGearUp),
-                new BaseInputModule.InputToValue("Down", -1, RewiredActions.Gearbox_MidGearDown),
+                new BaseInputModule.InputToValue("Up", -1, RewiredActions.Gearbox_MidGearUp),
+                new BaseInputModule.InputToValue("Down", 1, RewiredActions.Gearbox_MidGearDown),
             };
             gears.automaticStick = new List<BaseInputModule.InputToValue>
             {
@@ -296,6 +296,7 @@ namespace Host
                 (RewiredActions.Breakdown_Break_Brakes, Id.BrakeFailure), (RewiredActions.Breakdown_Overheating, Id.Overheating),
                 (RewiredActions.Breakdown_Break_Lights, Id.LightsFailure), (RewiredActions.Breakdown_Break_Clutch, Id.ClutchBroken),
                 (RewiredActions.Breakdown_Break_Motor, Id.EngineFailure), (RewiredActions.Breakdown_Break_Steer, Id.SteeringBroken),
+                (RewiredActions.Breakdown_Blowout_Left_Tire, Id.BlowoutLeftTire),
             };
             breakdowns.breakdownList = keys.Select(key => new BreakdownInput.Element { actionId = key.action, breakdownId = key.breakdown }).ToList();
         }

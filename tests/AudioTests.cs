@@ -112,7 +112,7 @@ namespace Program.Tests
             Engine.Run(3);
             Assert.Contains(Event.Air_Brake.Id, Playing(truck.Model3D));
 
-            truck.BreakdownController.Toogle(VehicleDynamics.Breakdown.Id.BlowoutLeftTire);
+            Tap(KeyCode.F13);
             Assert.Contains(Event.Blowout.Id, Playing(truck.Model3D));
             Tap(KeyCode.F12);
             Assert.Contains(Event.Blowout_Off.Id, Playing(truck.Model3D));

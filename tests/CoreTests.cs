@@ -18,13 +18,10 @@ namespace Program.Tests
         public void TheDebuggerOpensFromItsKeyAndShowsTheWindowsPickedInIt()
         {
             BehindTheChecks.LoadExercise();
-            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
             Engine.Run(2);
             Assert.DoesNotContain("Debugger Manager", IMGUIPass.Drawn);
 
-            onGui.SetButtonValue("ProfilingWindow", true);
-            Engine.Run(2);
-            onGui.SetButtonValue("ProfilingWindow", false);
+            Keys.Tap(KeyCode.Break);
             Assert.Contains("Debugger Manager", IMGUIPass.Drawn);
             foreach (var click in new[] { "System", "FPS", "Services", "Environment", "Debug", "Scenes", "PostProcessV2", "Others", "VehicleDynamics" })
             {

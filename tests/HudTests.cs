@@ -176,15 +176,12 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheMonitorSettingsButtonOpensAPopupThatMovesTheMonitorAndWhoseCancelPutsItBack()
+        public void TheMonitorSettingsKeyOpensAPopupThatMovesTheMonitorAndWhoseCancelPutsItBack()
         {
             var player = BehindTheChecks.Boot();
             BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
             var monitor = player.Container.Resolve<IGUIService>().GetMonitors[0].GetComponent<RectTransform>();
-            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
-            onGui.SetButtonValue("MonitorSettings", true);
-            Engine.Run(2);
-            onGui.SetButtonValue("MonitorSettings", false);
+            Tap(KeyCode.LeftWindows);
 
             var popup = Object.FindObjectOfType<MonitorSettingsPopup>();
             popup.positionX.value = 40f;

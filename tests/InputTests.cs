@@ -39,17 +39,17 @@ namespace Program.Tests
         {
             var player = BehindTheChecks.LoadExercise();
             var input = player.Container.Resolve<IInputService>();
-            using (new Host.KeyboardLines(new StringReader("press W\npress D\nwait 5\nrelease W\nrelease D\npress F13\nnot a key line\n")))
+            using (new Host.KeyboardLines(new StringReader("press W\npress D\nwait 5\nrelease W\nrelease D\npress RightWindows\nnot a key line\n")))
             {
                 Assert.True(Engine.RunUntil(() => input.GetAxis(RewiredActions.Vehicle_Throttle) == 1f, 10));
                 Assert.Equal(1f, input.GetAxis(RewiredActions.Vehicle_Wheel));
                 Assert.Equal(0f, input.GetAxis(RewiredActions.Vehicle_Brake));
 
-                Assert.True(Engine.RunUntil(() => Input.GetKey(KeyCode.F13), 10));
+                Assert.True(Engine.RunUntil(() => Input.GetKey(KeyCode.RightWindows), 10));
                 Engine.Run(2);
                 Assert.DoesNotContain(input.GetActionAxis(), id => input.GetAxis(id) != 0f);
                 Assert.False(input.GetAnyButton());
-                Input.SetKey(KeyCode.F13, false);
+                Input.SetKey(KeyCode.RightWindows, false);
             }
         }
 

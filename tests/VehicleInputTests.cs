@@ -76,7 +76,7 @@ namespace Program.Tests
             Assert.Equal(TransferState.FourH, transfer.TransferPosition);
 
             var inputs = Enumerable.Range(0, InputData.Count).Select(id => vehicle.VehicleBase.data.Get(Channel.Input, id)).ToArray();
-            Input.SetKey(KeyCode.F13, true);
+            Input.SetKey(KeyCode.RightWindows, true);
             Engine.Run(3);
             Assert.Equal(inputs, Enumerable.Range(0, InputData.Count).Select(id => vehicle.VehicleBase.data.Get(Channel.Input, id)));
             Assert.False(aids.IsAbsActive);
@@ -166,6 +166,23 @@ namespace Program.Tests
             Engine.Run(1);
             onGui.SetButtonValue("Retarder3", false);
             Assert.True(Slowing() > 2f * coasting);
+        }
+
+        [Fact]
+        public void TheTrucksPreselectorKeysPreselectTheNextRangeUpAndDownWhichTheClutchEngages()
+        {
+            Load("FreePractice");
+            var gearbox = vehicle.GetInteriorComponent<IGearbox>();
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.Alpha2);
+            Engine.Run(12);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Tap(KeyCode.DoubleQuote);
+            Hold(KeyCode.LeftShift, 14);
+            Assert.Equal(3, gearbox.Gear());
+            Tap(KeyCode.Colon);
+            Hold(KeyCode.LeftShift, 14);
+            Assert.Equal(2, gearbox.Gear());
         }
 
         [Fact]
