@@ -6,6 +6,7 @@ using Rewired;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.AWSCamera;
+using TellaDor.Services.Network.Messages;
 using TellaDor.Services.VR;
 using UnityEngine;
 using UnityEngine.UI;
@@ -101,6 +102,22 @@ namespace Program.Tests
                 return centre.localRotation;
             }).ToList();
             Assert.Equal(5, views.Distinct().Count());
+            Assert.All(views, view => Assert.InRange(Quaternion.Angle(Quaternion.identity, view), 0.01f, 5f));
+        }
+
+        [Fact]
+        public void TheInstructorsBreathalyzerLevelSwaysTheDrivingCameraOfARoadExercise()
+        {
+            var player = BehindTheChecks.LoadExercise("PickupPractice");
+            var centre = player.Container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras.Single(c => c.targetDisplay == 0).transform;
+            player.Container.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.User_BreathalyzerHighLevel));
+
+            var views = Enumerable.Range(0, 3).Select(_ =>
+            {
+                Engine.Run(10);
+                return centre.localRotation;
+            }).ToList();
+            Assert.Equal(3, views.Distinct().Count());
             Assert.All(views, view => Assert.InRange(Quaternion.Angle(Quaternion.identity, view), 0.01f, 5f));
         }
 
