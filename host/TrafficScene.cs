@@ -40,7 +40,10 @@ namespace Host
         public const string BrakeLightsProperty = "_BrakeLights";
 
         /// <summary>The entities that the traffic service spawns on the network at the instructor's request.</summary>
-        private static GameObject crash, brokenCar, crossingPedestrian;
+        private static GameObject crash, brokenCar;
+
+        /// <summary>The entities that cross the road ahead of the trainee's vehicle, one of each kind: a pedestrian, an animal, a bike.</summary>
+        private static List<GameObject> crossingEntities;
 
         public static void Build(ScenesData scenesData)
         {
@@ -53,11 +56,12 @@ namespace Host
                 Body(Part(crash, "Vehicle"), new Vector3(3.6f, 1.5f, 4.5f));
                 brokenCar = NetEntity("BrokenCar");
                 Body(brokenCar, new Vector3(1.8f, 1.5f, 4.5f));
-                crossingPedestrian = NetEntity("CrossingPedestrian");
-                Part(crossingPedestrian, "Body").AddComponent<Animator>();
-                var crossing = crossingPedestrian.AddComponent<CrossingEntityMovement>();
-                crossing.Type = TCrossingEntityType.pedestrian;
-                crossing.kmhSpeed = 5f;
+                crossingEntities = new List<GameObject>
+                {
+                    CrossingEntity("CrossingPedestrian", TCrossingEntityType.pedestrian, 5f),
+                    CrossingEntity("CrossingAnimal", TCrossingEntityType.animal, 8f),
+                    CrossingEntity("CrossingBike", TCrossingEntityType.bike, 15f),
+                };
                 var factory = Resources.CreatePrefab("Traffic/TrafficVehicleFactoryService").AddComponent<TrafficVehicleFactoryService>();
                 Set(factory, "_trafficvehicles", new List<TrafficVehiclePieceCollection>
                 {
@@ -470,7 +474,7 @@ namespace Host
             spawner.totalAmountOfCars = amount;
             spawner.CrashPrefab = crash;
             spawner.BrokenCarPrefab = brokenCar;
-            spawner.CrossingEntities = new List<GameObject> { crossingPedestrian };
+            spawner.CrossingEntities = crossingEntities;
             return spawner;
         }
 
@@ -591,6 +595,17 @@ namespace Host
             var body = entity.AddComponent<BoxCollider>();
             body.size = size;
             body.center = new Vector3(0f, size.y * 0.5f, 0f);
+        }
+
+        /// <summary>An entity that crosses the road at its speed (km/h), its body animated.</summary>
+        private static GameObject CrossingEntity(string name, TCrossingEntityType type, float kmhSpeed)
+        {
+            var entity = NetEntity(name);
+            Part(entity, "Body").AddComponent<Animator>();
+            var crossing = entity.AddComponent<CrossingEntityMovement>();
+            crossing.Type = type;
+            crossing.kmhSpeed = kmhSpeed;
+            return entity;
         }
 
         private static GameObject NetEntity(string name)

@@ -315,7 +315,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsEnvironmentAndTrafficButtonsSetTheSimulatorsWeatherDaytimeAndTrafficAndSpawnAnAccident()
+        public void TheInstructorsEnvironmentAndTrafficButtonsSetTheSimulatorsWeatherDaytimeAndTrafficAndSpawnAnAccidentACowAndABike()
         {
             int port = FreePort();
             var simulator = StartSimulator(port);
@@ -328,11 +328,17 @@ namespace Program.Tests
             instructor.Call<bool>(nameof(ClickPanelButton), "Night");
             instructor.Call<bool>(nameof(ClickPanelButton), "FewTraffic");
             instructor.Call<bool>(nameof(ClickPanelButton), "Accident");
+            instructor.Call<bool>(nameof(ClickPanelButton), "Cow");
+            instructor.Call<bool>(nameof(ClickPanelButton), "Bike");
 
             Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentWeather == EnvironmentParams.TWeather.RAINY
                 && environment.EnvironmentConfig.CurrentDaytime == EnvironmentParams.TDaytime.NIGHT && traffic.TrafficIntensity == 0.33f
-                && GameObject.Find("TrafficCrash(Clone)") != null));
+                && GameObject.Find("TrafficCrash(Clone)") != null && GameObject.Find("CrossingAnimal(Clone)") != null && GameObject.Find("CrossingBike(Clone)") != null));
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
+            // The animal and the bike cross the road (the event history has both, 021), and the instructor's station builds them too.
+            var crossings = simulator.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().eventHistoryLog.Where(log => log.Id == "021");
+            Assert.Equal(new[] { "animal", "bike" }, crossings.Select(log => log.Body.Split(' ').Last()));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(CrossingCopies)).SequenceEqual(new[] { "animal", "bike" })));
         }
 
         [Fact]
@@ -897,6 +903,10 @@ namespace Program.Tests
             var panel = UnityEngine.Object.FindObjectOfType<HDES_PI_CamStreaming>();
             return panel == null ? null : panel.PlayVlc.IsPlaying ? panel.PlayVlc.CurrentUrl : panel.infoGO.activeSelf ? panel.infoText.text : "";
         }
+
+        /// <summary>The kinds of the crossing entities that the instructor's station has built.</summary>
+        private static string[] CrossingCopies(Player instructor) =>
+            UnityEngine.Object.FindObjectsOfType<CrossingEntityMovement>(true).Select(entity => entity.Type.ToString()).OrderBy(type => type).ToArray();
 
         /// <summary>The networked objects that the instructor's station has built.</summary>
         private static int NetObjects(Player instructor) => ClientScene.objects.Count;

@@ -94,6 +94,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheDebugTrafficWindowsAnimalAndBikeCrossTheRoadAheadOfTheCarAndAreRecorded()
+        {
+            var player = BehindTheChecks.LoadExercise("CarPractice");
+            var vehicle = player.Container.Resolve<IVehicleService>().MainVehicle.Transform;
+            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
+            Press(onGui, "ProfilingWindow");
+            foreach (var click in new[] { "Services", "Traffic", "animal", "bike" })
+            {
+                IMGUIPass.Click(click);
+                Engine.Run(1);
+            }
+
+            // Each comes from the side of the road ahead of the car and walks or rides across it.
+            var crossing = new[] { "CrossingAnimal(Clone)", "CrossingBike(Clone)" }.Select(name => GameObject.Find(name).transform).ToList();
+            var start = crossing.Select(entity => entity.position).ToList();
+            Engine.Run(30);
+            Assert.All(crossing.Zip(start), pair =>
+            {
+                Assert.True(pair.First.position.z > vehicle.position.z + 10f);
+                Assert.True(Mathf.Abs(pair.First.position.x - vehicle.position.x) < Mathf.Abs(pair.Second.x - vehicle.position.x) - 0.5f);
+            });
+
+            // The exercise's event history has both crossings (021).
+            var events = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().eventHistoryLog;
+            Assert.Equal(new[] { "animal", "bike" }, events.Where(log => log.Id == "021").Select(log => log.Body.Split(' ').Last()));
+        }
+
+        [Fact]
         public void DrivingThroughTheTrafficLightOnRedIsAnInfractionInTheEventHistory()
         {
             var player = BehindTheChecks.LoadExercise("CarPractice");
