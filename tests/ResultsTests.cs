@@ -164,6 +164,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ASnowPloughDrivenOver5KmhWithItsRotatingLightsOffFlagsIt()
+        {
+            var player = BehindTheChecks.LoadExercise("SnowPlowPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var bar = Object.FindObjectOfType<TellaDor.HUD.HDES_IG_InfractionsBar>();
+            var plough = Car(player);
+
+            // Started, in first gear and moved off, its rotating lights off: once over 5 km/h, a praxis error.
+            StartEngine(plough);
+            plough.GetInteriorComponent<IVehicleInput>().SetClutchPedal(1f);
+            plough.GetInteriorComponent<IGearbox>().SetManualGear(1);
+            Engine.Run(15);
+            MoveOff(plough);
+            Assert.True(Engine.RunUntil(() => bar.counterError.text == "x1", 300));
+            Assert.True(plough.VehicleRigidbody.SpeedInKilometersPerHour() > 5f);
+            Assert.Equal("018", player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog.Single().InfractionErrorId);
+        }
+
+        [Fact]
         public void AnExercisesScriptReadsTheClutchTheWeatherAndTheKeyAndSeesTheTrainees()
         {
             // The exercise's script: states of the exercise FSM (its prefab), run through the start's container.

@@ -12,9 +12,9 @@ namespace TellaDor.Services.Infraction
     /// <summary>
     /// The simulator's infraction service. For each exercise it creates the infractions that the product enables (the
     /// "infractions" prefab, through its factory: rule-based detectors and FSM-scripted ones), starts each detector
-    /// once the trainee's vehicle is in the scene, counts what they report by category and tells its subscribers (the
-    /// statistics, the event history, the data bus, the driving licence) each infraction committed; when the product
-    /// notifies infractions, the instructor station gets each one too (INFRACTION_EVENT).
+    /// once the trainee's vehicle is in the scene and its light sets fitted, counts what they report by category and
+    /// tells its subscribers (the statistics, the event history, the data bus, the driving licence) each infraction
+    /// committed; when the product notifies infractions, the instructor station gets each one too (INFRACTION_EVENT).
     /// </summary>
     public class InfractionService : AbstractService, IInfractionService
     {
@@ -23,6 +23,7 @@ namespace TellaDor.Services.Infraction
         [Inject] private INetworkMessageService netService;
         [Inject] private SMKTimeManager timeManager;
         [Inject] private IVehicleService vehicleService;
+        [Inject] private IVehicleLightsController lightsController;
 
         private Infractions infractions;
         private readonly List<IInfraction> detectors = new List<IInfraction>();
@@ -57,6 +58,24 @@ namespace TellaDor.Services.Infraction
 
             infractions = infractionsFactory.Create();
             infractions.Initialize();
+            if (lightsController.IsReady)
+            {
+                EnableDetectors();
+            }
+            else
+            {
+                lightsController.OnReady += EnableDetectors;
+            }
+
+            IsServiceReady = true;
+            if (ObjectUtil.IsNotNull(OnServiceReady))
+                OnServiceReady.Invoke(this);
+        }
+
+        /// <summary>Starts the detectors of what the vehicle can commit, once its light sets are fitted.</summary>
+        private void EnableDetectors()
+        {
+            lightsController.OnReady -= EnableDetectors;
             IVehicle vehicle = vehicleService.MainVehicle.Dynamics;
             var lights = vehicleService.MainVehicle.Transform.GetComponentInChildren<VehicleLightsDescriptor>(true);
             bool rotaryLights = ObjectUtil.IsNotNull(lights) && ObjectUtil.IsNotNull(lights.RotatingLights) && lights.RotatingLights.Length > 0;
@@ -74,9 +93,6 @@ namespace TellaDor.Services.Infraction
             }
 
             logger.Log(ServiceName, string.Format("{0} infractions enabled: {1}", detectors.Count, string.Join(", ", infractions.InfractionsEnabled)));
-            IsServiceReady = true;
-            if (ObjectUtil.IsNotNull(OnServiceReady))
-                OnServiceReady.Invoke(this);
         }
 
         /// <summary>

@@ -7,5 +7,7 @@ public interface IVehicleLightsController
 {
     bool IsReady { get; }
 
+    event Action OnReady;
+
     bool GetLightStatus(VehicleLightsController.LightID lightID);
 }
