@@ -482,7 +482,8 @@ namespace Host
         /// The main road: lane 0 north (x = 0, the lane of spawn point 1) to the junction at z = 50, lane 1 north on from
         /// it, lane 2 south (x = -4); each end of the road turns into the other way. Lane 3 is the east pavement, for
         /// pedestrians. Lanes 4 to 6: the course road of spawn point 3 (x = -200, north, no traffic on it), with a stop
-        /// at z = 60 and another at z = 150. Points every 5 m.
+        /// at z = 60 and another at z = 150. Points every 5 m; those between the ends of a lane (or connector) are the
+        /// middle points it is drawn with (the Training Manager editor's overlay).
         /// </summary>
         private static TSMainManager TrafficNetwork()
         {
@@ -514,6 +515,7 @@ namespace Host
             int count = Mathf.RoundToInt(Vector3.Distance(from, to) / 5f);
             var lane = new TSLaneInfo { conectorA = from, conectorB = to, laneWidth = 3.5f, maxSpeed = 50f, connectors = connectors };
             lane.points = Enumerable.Range(0, count + 1).Select(i => new TSPoints(Vector3.Lerp(from, to, (float)i / count))).ToArray();
+            lane.middlePoints = lane.points.Skip(1).Take(count - 1).Select(point => point.point).ToList();
             lane.UpdateDistances();
             return lane;
         }
@@ -530,6 +532,7 @@ namespace Host
         {
             var connector = new TSLaneConnector { nextLane = nextLane, direction = direction, conectorA = points[0], conectorB = points[points.Length - 1] };
             connector.points = points.Select(point => new TSPoints(point)).ToArray();
+            connector.middlePoints = points.Skip(1).Take(points.Length - 2).ToList();
             for (int i = 0; i < connector.points.Length - 1; i++)
             {
                 connector.points[i].distanceToNextPoint = Vector3.Distance(points[i], points[i + 1]);

@@ -88,6 +88,8 @@ namespace Host
 
             var traffic = Resources.CreatePrefab("TrainingManager/TrainingManagerEditorTrafficService").AddComponent<TrainingManagerEditorTrafficService>();
             traffic.LrMaterial = new Material(Shader.Find("Unlit/Color"));
+            // The project's layer of the lanes' overlay, which the editor's ray picks of a lane hit.
+            LayerMask.SetLayerName(11, NameTemplates.TrafficDrawerLayer);
 
             var camera = Resources.CreatePrefab("TrainingManager/EditorCamera");
             camera.AddComponent<Camera>();

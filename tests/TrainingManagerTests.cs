@@ -242,7 +242,16 @@ namespace Program.Tests
             Assert.Equal("Fly2D", camera.ActiveStateName);
             // The zoom slider of the editor's screen puts the camera 40 m over the map.
             Object.FindObjectOfType<CameraZoomSlider>().GetComponent<Slider>().value = 40f;
-            Assert.Equal(12, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
+            var lanes = Object.FindObjectOfType<TrainingManagerEditorTrafficService>();
+            Assert.Equal(12, lanes.GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
+            // A pick on the map finds the lane under it (the east pavement, lane 3), the lane's point nearest to it, and the
+            // point that follows the lane's start.
+            Assert.Equal(3, lanes.GetTrafficLaneId(new Ray(new Vector3(6.5f, 50f, 12f), Vector3.down)));
+            var nearest = lanes.NearestPoint(new Vector3(6.5f, 0f, 12f), 3);
+            Assert.True(Vector3.Distance(new Vector3(6f, 0f, 10f), nearest.Position) < 0.01f);
+            Assert.True(Vector3.Distance(new Vector3(6f, 0f, 15f), lanes.GetNeightbours(nearest, 3).Single().Position) < 0.01f);
+            var start = new JALTALOR.ND.Traffic2.Traffic.TrafficPoint { Position = new Vector3(6f, 0f, -200f) };
+            Assert.True(Vector3.Distance(new Vector3(6f, 0f, -195f), lanes.GetNeightbours(start, 3).Single().Position) < 0.01f);
 
             var editorScene = (TrainingManagerEditorSceneService)player.Container.Resolve<ITrainingManagerEditorSceneService>();
             var addItem = Object.FindObjectOfType<AddItemController>();
