@@ -351,9 +351,16 @@ namespace Host
                 container.Inject(group);
             }
 
-            // The open button's persistent call: it opens an exercise (.tm) chosen in the file dialog.
             var dialogs = menu.GetComponent<TMDialogManager>();
-            menu.transform.Find("Open").GetComponent<Button>().onClick.AddListener(() => dialogs.OpenFileList(0));
+            // The open button's persistent calls: the wizard's groups are refreshed (their toggles off), so that those of the
+            // exercise's values switch on as it loads and choose them again; then it opens an exercise (.tm) chosen in the file dialog.
+            var open = menu.transform.Find("Open").GetComponent<Button>();
+            foreach (var group in groups)
+            {
+                open.onClick.AddListener(group.Refresh);
+            }
+
+            open.onClick.AddListener(() => dialogs.OpenFileList(0));
 
             // The toggle item's persistent call, which Unity keeps on each copy of it: a toggle switched on chooses its value.
             foreach (var exerciseToggle in menu.GetComponentsInChildren<ExerciseToggle>(true))

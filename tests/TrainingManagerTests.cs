@@ -176,6 +176,54 @@ namespace Program.Tests
             Assert.Equal(new[] { "TM_PLAN_GOAL", "3" }, new[] { row.GoalVariable.text, row.GoalRepetitions.text });
         }
 
+        [Fact]
+        public void AnExerciseReopenedInTheEditorAndSavedAgainKeepsItsParametersAndLaunches()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = Editor();
+                var editor = EditorService(player);
+                var menu = Object.FindObjectOfType<TMConfigMenu>();
+                var folders = new System.Collections.Generic.List<string>();
+                try
+                {
+                    // An exercise made and saved, then another begun (the wizard's values still chosen), then the first opened.
+                    var id = AuthorInMenu(editor);
+                    menu.SaveExerciseTemplate();
+                    folders.Add(editor.ExercisePath);
+                    var file = Path.Combine(editor.ExercisePath, id + ".tm");
+                    menu.CreateExerciseTemplate();
+                    folders.Add(editor.ExercisePath);
+                    using (new KeyboardLines(new StringReader("file " + file)))
+                    {
+                        Engine.Run(1);
+                    }
+
+                    menu.transform.Find("Open").GetComponent<Button>().onClick.Invoke();
+                    Assert.Equal(id, editor.Exercise.Id);
+
+                    // Saved again, it keeps the values of its parameters, and it launches into the editor's scene.
+                    menu.SaveExerciseTemplate();
+                    Assert.Contains("<Param key=\"VEHICLE_TYPE\" value=\"MERCEDES_ACTROS_TRAILER\" />", File.ReadAllText(file));
+                    BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+                    BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+                    menu.LaunchNewExercise();
+                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+                    BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+                    Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+                }
+                finally
+                {
+                    foreach (var folder in folders)
+                    {
+                        Directory.Delete(folder, true);
+                        File.Delete(folder + ".zip");
+                    }
+                }
+            });
+        }
+
         /// <summary>The editor, booted behind the checks in its mode, with its menu shown.</summary>
         private static Player Editor()
         {
