@@ -40,7 +40,10 @@ namespace Host
         public const string BrakeLightsProperty = "_BrakeLights";
 
         /// <summary>The entities that the traffic service spawns on the network at the instructor's request.</summary>
-        private static GameObject crash, brokenCar, crossingPedestrian;
+        private static GameObject crash, brokenCar;
+
+        /// <summary>The entities that cross the road ahead of the trainee's vehicle, one of each kind: a pedestrian, an animal, a bike.</summary>
+        private static List<GameObject> crossingEntities;
 
         public static void Build(ScenesData scenesData)
         {
@@ -53,11 +56,12 @@ namespace Host
                 Body(Part(crash, "Vehicle"), new Vector3(3.6f, 1.5f, 4.5f));
                 brokenCar = NetEntity("BrokenCar");
                 Body(brokenCar, new Vector3(1.8f, 1.5f, 4.5f));
-                crossingPedestrian = NetEntity("CrossingPedestrian");
-                Part(crossingPedestrian, "Body").AddComponent<Animator>();
-                var crossing = crossingPedestrian.AddComponent<CrossingEntityMovement>();
-                crossing.Type = TCrossingEntityType.pedestrian;
-                crossing.kmhSpeed = 5f;
+                crossingEntities = new List<GameObject>
+                {
+                    CrossingEntity("CrossingPedestrian", TCrossingEntityType.pedestrian, 5f),
+                    CrossingEntity("CrossingAnimal", TCrossingEntityType.animal, 8f),
+                    CrossingEntity("CrossingBike", TCrossingEntityType.bike, 15f),
+                };
                 var factory = Resources.CreatePrefab("Traffic/TrafficVehicleFactoryService").AddComponent<TrafficVehicleFactoryService>();
                 Set(factory, "_trafficvehicles", new List<TrafficVehiclePieceCollection>
                 {
@@ -470,7 +474,7 @@ namespace Host
             spawner.totalAmountOfCars = amount;
             spawner.CrashPrefab = crash;
             spawner.BrokenCarPrefab = brokenCar;
-            spawner.CrossingEntities = new List<GameObject> { crossingPedestrian };
+            spawner.CrossingEntities = crossingEntities;
             return spawner;
         }
 
@@ -478,7 +482,8 @@ namespace Host
         /// The main road: lane 0 north (x = 0, the lane of spawn point 1) to the junction at z = 50, lane 1 north on from
         /// it, lane 2 south (x = -4); each end of the road turns into the other way. Lane 3 is the east pavement, for
         /// pedestrians. Lanes 4 to 6: the course road of spawn point 3 (x = -200, north, no traffic on it), with a stop
-        /// at z = 60 and another at z = 150. Points every 5 m.
+        /// at z = 60 and another at z = 150. Points every 5 m; those between the ends of a lane (or connector) are the
+        /// middle points it is drawn with (the Training Manager editor's overlay).
         /// </summary>
         private static TSMainManager TrafficNetwork()
         {
@@ -510,6 +515,7 @@ namespace Host
             int count = Mathf.RoundToInt(Vector3.Distance(from, to) / 5f);
             var lane = new TSLaneInfo { conectorA = from, conectorB = to, laneWidth = 3.5f, maxSpeed = 50f, connectors = connectors };
             lane.points = Enumerable.Range(0, count + 1).Select(i => new TSPoints(Vector3.Lerp(from, to, (float)i / count))).ToArray();
+            lane.middlePoints = lane.points.Skip(1).Take(count - 1).Select(point => point.point).ToList();
             lane.UpdateDistances();
             return lane;
         }
@@ -526,6 +532,7 @@ namespace Host
         {
             var connector = new TSLaneConnector { nextLane = nextLane, direction = direction, conectorA = points[0], conectorB = points[points.Length - 1] };
             connector.points = points.Select(point => new TSPoints(point)).ToArray();
+            connector.middlePoints = points.Skip(1).Take(points.Length - 2).ToList();
             for (int i = 0; i < connector.points.Length - 1; i++)
             {
                 connector.points[i].distanceToNextPoint = Vector3.Distance(points[i], points[i + 1]);
@@ -591,6 +598,17 @@ namespace Host
             var body = entity.AddComponent<BoxCollider>();
             body.size = size;
             body.center = new Vector3(0f, size.y * 0.5f, 0f);
+        }
+
+        /// <summary>An entity that crosses the road at its speed (km/h), its body animated.</summary>
+        private static GameObject CrossingEntity(string name, TCrossingEntityType type, float kmhSpeed)
+        {
+            var entity = NetEntity(name);
+            Part(entity, "Body").AddComponent<Animator>();
+            var crossing = entity.AddComponent<CrossingEntityMovement>();
+            crossing.Type = type;
+            crossing.kmhSpeed = kmhSpeed;
+            return entity;
         }
 
         private static GameObject NetEntity(string name)

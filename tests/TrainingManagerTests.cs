@@ -176,6 +176,54 @@ namespace Program.Tests
             Assert.Equal(new[] { "TM_PLAN_GOAL", "3" }, new[] { row.GoalVariable.text, row.GoalRepetitions.text });
         }
 
+        [Fact]
+        public void AnExerciseReopenedInTheEditorAndSavedAgainKeepsItsParametersAndLaunches()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = Editor();
+                var editor = EditorService(player);
+                var menu = Object.FindObjectOfType<TMConfigMenu>();
+                var folders = new System.Collections.Generic.List<string>();
+                try
+                {
+                    // An exercise made and saved, then another begun (the wizard's values still chosen), then the first opened.
+                    var id = AuthorInMenu(editor);
+                    menu.SaveExerciseTemplate();
+                    folders.Add(editor.ExercisePath);
+                    var file = Path.Combine(editor.ExercisePath, id + ".tm");
+                    menu.CreateExerciseTemplate();
+                    folders.Add(editor.ExercisePath);
+                    using (new KeyboardLines(new StringReader("file " + file)))
+                    {
+                        Engine.Run(1);
+                    }
+
+                    menu.transform.Find("Open").GetComponent<Button>().onClick.Invoke();
+                    Assert.Equal(id, editor.Exercise.Id);
+
+                    // Saved again, it keeps the values of its parameters, and it launches into the editor's scene.
+                    menu.SaveExerciseTemplate();
+                    Assert.Contains("<Param key=\"VEHICLE_TYPE\" value=\"MERCEDES_ACTROS_TRAILER\" />", File.ReadAllText(file));
+                    BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+                    BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+                    menu.LaunchNewExercise();
+                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+                    BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+                    Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+                }
+                finally
+                {
+                    foreach (var folder in folders)
+                    {
+                        Directory.Delete(folder, true);
+                        File.Delete(folder + ".zip");
+                    }
+                }
+            });
+        }
+
         /// <summary>The editor, booted behind the checks in its mode, with its menu shown.</summary>
         private static Player Editor()
         {
@@ -242,7 +290,16 @@ namespace Program.Tests
             Assert.Equal("Fly2D", camera.ActiveStateName);
             // The zoom slider of the editor's screen puts the camera 40 m over the map.
             Object.FindObjectOfType<CameraZoomSlider>().GetComponent<Slider>().value = 40f;
-            Assert.Equal(12, Object.FindObjectOfType<TrainingManagerEditorTrafficService>().GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
+            var lanes = Object.FindObjectOfType<TrainingManagerEditorTrafficService>();
+            Assert.Equal(12, lanes.GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
+            // A pick on the map finds the lane under it (the east pavement, lane 3), the lane's point nearest to it, and the
+            // point that follows the lane's start.
+            Assert.Equal(3, lanes.GetTrafficLaneId(new Ray(new Vector3(6.5f, 50f, 12f), Vector3.down)));
+            var nearest = lanes.NearestPoint(new Vector3(6.5f, 0f, 12f), 3);
+            Assert.True(Vector3.Distance(new Vector3(6f, 0f, 10f), nearest.Position) < 0.01f);
+            Assert.True(Vector3.Distance(new Vector3(6f, 0f, 15f), lanes.GetNeightbours(nearest, 3).Single().Position) < 0.01f);
+            var start = new JALTALOR.ND.Traffic2.Traffic.TrafficPoint { Position = new Vector3(6f, 0f, -200f) };
+            Assert.True(Vector3.Distance(new Vector3(6f, 0f, -195f), lanes.GetNeightbours(start, 3).Single().Position) < 0.01f);
 
             var editorScene = (TrainingManagerEditorSceneService)player.Container.Resolve<ITrainingManagerEditorSceneService>();
             var addItem = Object.FindObjectOfType<AddItemController>();
