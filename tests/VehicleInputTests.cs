@@ -249,11 +249,13 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheReachStackerIsChosenItsLeversLiftAndTiltItsSpreaderAndItDrivesInDrive()
+        public void TheReachStackerIsChosenItsLeversLiftAndTiltItsSpreaderWhoseModelsForksFollowItAndItDrivesInDrive()
         {
-            Load("ReachStackerPractice");
+            var player = Load("ReachStackerPractice");
             var spreader = vehicle.GetInteriorComponent<ISpreader>().GetSpreader();
+            var forks = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.GetComponent<ForkliftDescriptor>().Fork;
             var height = spreader.localPosition.y;
+            var offset = spreader.InverseTransformPoint(forks.position);
             TurnTheKey();
             Input.SetKey(KeyCode.PageUp, true);
             Input.SetKey(KeyCode.Home, true);
@@ -262,6 +264,7 @@ namespace Program.Tests
             Input.SetKey(KeyCode.Home, false);
             Assert.True(spreader.localPosition.y > height + 0.1f);
             Assert.True(spreader.localEulerAngles.x > 1f);
+            Assert.True(Vector3.Distance(spreader.TransformPoint(offset), forks.position) < 0.001f);
 
             Tap(KeyCode.G);
             Hold(KeyCode.W, 60);

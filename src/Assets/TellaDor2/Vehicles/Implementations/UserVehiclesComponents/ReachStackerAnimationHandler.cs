@@ -24,6 +24,9 @@ namespace VehicleDynamics
 
         public void OnUpdate()
         {
+            Transform spreader = _spreader.GetSpreader();
+            descriptor.Fork.position = spreader.TransformPoint(_forkOffset);
+            descriptor.Fork.rotation = spreader.rotation;
         }
 
         public void OnFixedUpdate()
