@@ -79,7 +79,8 @@ namespace Host
             return detector;
         }
 
-        /// <summary>The statistics of a road vehicle's drive, as the LMS takes them.</summary>
+        /// <summary>The statistics of a road vehicle's drive, and of the forklift's dead man's pedal and lift sensor, as the LMS
+        /// takes them.</summary>
         private static StatisticsFilter StatisticsFilter()
         {
             var filter = ScriptableObject.CreateInstance<StatisticsFilter>();
@@ -92,6 +93,7 @@ namespace Host
                 StatisticId.GearBack1Time, StatisticId.Gear0Time, StatisticId.Gear1Time, StatisticId.Gear2Time, StatisticId.Gear3Time,
                 StatisticId.Gear4Time, StatisticId.Gear5Time, StatisticId.Gear6Time, StatisticId.Gear7Time, StatisticId.Gear8Time,
                 StatisticId.Gear9Time, StatisticId.Gear10Time, StatisticId.Gear11Time, StatisticId.Gear12Time,
+                StatisticId.DeadManPedalTime, StatisticId.LiftTotalDisplacement, StatisticId.DirectiveWheelEuler,
             };
             return filter;
         }

@@ -88,7 +88,7 @@ namespace Host
             On(root.AddComponent<PickupInput>().pickup4x4Input);
         }
 
-        /// <summary>The forklift: the road controls, its fork levers and the inching pedal.</summary>
+        /// <summary>The forklift: the road controls, its fork levers, the inching pedal and the dead man's pedal.</summary>
         private static void Forklift(MotorVehiclePieceCollection pieces)
         {
             var root = pieces.rootPrefab.prefab;
@@ -96,7 +96,7 @@ namespace Host
 #pragma warning disable 618 // ForkInput drives the IFork that the forklift's fork piece is.
             On(root.AddComponent<ForkliftInput>().forkInput);
 #pragma warning restore 618
-            Set(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[] { On(new InchingPedalComponentInput()) });
+            Set(root.AddComponent<ConfigurableInput>(), "inputModules", new BaseInputModule[] { On(new InchingPedalComponentInput()), On(new DeadManComponentInput()) });
         }
 
         /// <summary>The reach stacker: the road controls and its spreader's lift and tilt levers (the forklift's).</summary>

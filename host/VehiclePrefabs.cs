@@ -184,9 +184,10 @@ namespace Host
             Gears(forklift.Vpp, 4f, new[] { 4.5f }, 4.5f);
             Brakes(forklift.Vpp, 2500f, 2500f, 0.015f);
             forklift.Vpp.maxSteerAngle = 60f;
-            // Its inching pedal works the clutch: parts of the component-based model under the root.
+            // Its inching pedal works the clutch; and its dead man's pedal: parts of the component-based model under the root.
             forklift.Root.AddComponent<ClutchSystemAGX>();
             forklift.Root.AddComponent<InchingPedal>();
+            forklift.Root.AddComponent<DeadMan>();
 
             var fork = new GameObject("LindeH30Fork");
             var forks = new GameObject("Forks");

@@ -147,6 +147,37 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheForkliftsDeadMansPedalAndLiftSensorReachTheBusAndTheResultsStatisticsAtTheLms()
+        {
+            var player = BehindTheChecks.LoadExercise("ForkliftPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            var bus = player.Container.Resolve<IDataBusService>();
+
+            // Started; the dead man's pedal held while the forks go up and the wheels are steered, then let go.
+            Keys.TurnTheKey();
+            Input.SetKey(KeyCode.RightShift, true);
+            Keys.Hold(KeyCode.PageUp, 30);
+            Assert.Equal(1f, bus.Read<float>(DataBusKey.DeadmanPedal));
+            Keys.Hold(KeyCode.D, 20);
+            Input.SetKey(KeyCode.RightShift, false);
+            Engine.Run(2);
+            Assert.Equal(0f, bus.Read<float>(DataBusKey.DeadmanPedal));
+            var lift = bus.Read<float>(DataBusKey.LiftDisplacement);
+            var steered = bus.Read<float>(DataBusKey.WheelEulerAngle);
+            Assert.InRange(lift, 0.15f, 0.25f);
+            Assert.Equal(120f, steered, 1); // to the full lock, 60 degrees, and back
+
+            EndExercise(player);
+            var statistics = player.Container.Resolve<IContextService>().CurrentExerciseStatistics;
+            Assert.InRange(float.Parse(statistics["DEADMAN_PEDAL_TIME"]), 0.8f, 1f);
+            Assert.Equal(lift, float.Parse(statistics["LIFT_DISPLACEMENT"]), 3);
+            Assert.Equal(steered, float.Parse(statistics["DIRECTIVE_WHEEL_EULER"]), 1);
+            var results = SocratesServer.Sessions.Last().Results;
+            Assert.Equal(statistics["DEADMAN_PEDAL_TIME"], results.Element("DEADMAN_PEDAL_TIME").Value);
+            Assert.Equal(statistics["LIFT_DISPLACEMENT"], results.Element("LIFT_DISPLACEMENT").Value);
+        }
+
+        [Fact]
         public void AHaulerParkedWithItsBodyRaisedFlagsIt()
         {
             var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");

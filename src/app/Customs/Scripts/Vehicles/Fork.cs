@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using VehicleDynamics.ComponentBasedModel;
+using VehiclePhysics;
 
 namespace VehicleDynamics
 {
@@ -8,9 +10,10 @@ namespace VehicleDynamics
     /// The fork carriage of a forklift: each physics step the lift, side shift, forward shift and tilt inputs (-1..1)
     /// move the forks at their speeds within their limits. The forks are a kinematic rigidbody moved in the frame of
     /// the forklift model, from where they rest at start. When the vehicle is spawned again they go back to rest. They are
-    /// the forklift's lifter too (ILifter: the data bus's fork values, the forks' infractions).
+    /// the forklift's lifter too (ILifter: the data bus's fork values, the forks' infractions), and its lift sensor
+    /// (ILiftAGXSensorController: how far the forks have moved up and down in all, and its steered wheels turned).
     /// </summary>
-    public class Fork : MonoBehaviour, IFork, ILifter
+    public class Fork : MonoBehaviour, IFork, ILifter, ILiftAGXSensorController
     {
         [Header("Speeds (m/s, degrees/s)")]
         public float liftSpeed = 0.4f;
@@ -51,6 +54,8 @@ namespace VehicleDynamics
 
         private bool isLifting, isTilting, isSideShifting, isForwardShifting;
         private Movement movement;
+        private float liftTravelled, wheelTurned, lastSteerAngle;
+        private VehicleBase vehicleBase;
 
         public float Lift => Mathf.Approximately(maxLiftLimit, minLiftLimit) ? 0f : Mathf.Clamp01((_acumTranslation.y - minLiftLimit) / (maxLiftLimit - minLiftLimit));
 
@@ -78,6 +83,12 @@ namespace VehicleDynamics
         public float TiltValue => _acumTilt;
 
         public float SideLiftValue => _acumTranslation.x;
+
+        /// <summary>Metres the forks have been lifted and lowered since the start.</summary>
+        public float LifterTotalDisplacement() => liftTravelled;
+
+        /// <summary>Degrees the forklift's steered wheels have turned, either way, since the start.</summary>
+        public float WheelTotalEuler() => wheelTurned;
 
         /// <summary>The mass of the loose bodies that the forks' colliders touch.</summary>
         public float MassLoaded
@@ -123,6 +134,8 @@ namespace VehicleDynamics
             CheckLimits(ref factorY, ref factorX, ref factorZ, ref factorTilt);
 
             _acumTranslation += new Vector3(factorX, factorY, factorZ);
+            liftTravelled += Mathf.Abs(factorY);
+            SampleSteering();
 
             isLifting = factorY != 0f;
             isSideShifting = factorX != 0f;
@@ -133,6 +146,16 @@ namespace VehicleDynamics
             else if (isTilting) movement = _acumTilt > tiltBefore ? Movement.PITCH_UP : Movement.PITCH_DOWN;
 
             MovePhysicFork();
+        }
+
+        private void SampleSteering()
+        {
+            if (vehicleBase == null) vehicleBase = GetComponentInParent<Vehicle>()?.VehicleBase;
+            int steered = vehicleBase != null ? vehicleBase.GetWheelIndex(0) : -1;
+            if (steered < 0) return;
+            float steerAngle = vehicleBase.wheelState[steered].steerAngle;
+            wheelTurned += Mathf.Abs(steerAngle - lastSteerAngle);
+            lastSteerAngle = steerAngle;
         }
 
         public Transform GetFork()

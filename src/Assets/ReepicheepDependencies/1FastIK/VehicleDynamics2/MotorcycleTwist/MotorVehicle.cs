@@ -57,6 +57,7 @@ namespace VehicleDynamics
             AddInteriorComponent(typeof(IFork), fork);
             AddInteriorComponent(typeof(ISpreader), GetComponentInChildren<Spreader>(true));
             AddInteriorComponent(typeof(ILifter), fork);
+            AddInteriorComponent(typeof(ComponentBasedModel.ILiftAGXSensorController), fork);
         }
 
 

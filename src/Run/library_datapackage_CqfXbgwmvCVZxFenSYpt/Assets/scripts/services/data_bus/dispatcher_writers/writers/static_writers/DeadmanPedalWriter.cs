@@ -6,7 +6,7 @@ namespace TellaDor.Services.Bus
     {
         public void Write()
         {
-            bus.Write(DataBusKey.DeadmanPedal, component.IsDead);
+            bus.Write(DataBusKey.DeadmanPedal, component.IsDead ? 1f : 0f);
         }
 
         public void Dispose()
