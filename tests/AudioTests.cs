@@ -119,6 +119,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheCarsHardBrakingLocksItsWheelsAndSkidsUntilItStops()
+        {
+            var car = BehindTheChecks.LoadExercise("CarPractice").Container.Resolve<IVehicleService>().MainVehicle;
+            DriveOffInFirstGearAtFullThrottle();
+            Engine.Run(60);
+            Input.SetKey(KeyCode.W, false);
+            var skid = GameObject.Find("Skid Sound Position");
+            Assert.DoesNotContain(Event.Skid_On.Id, Playing(skid));
+
+            Input.SetKey(KeyCode.S, true);
+            Engine.Run(3);
+            Assert.Contains(Event.Skid_On.Id, Playing(skid));
+            Assert.True(Engine.RunUntil(() => Playing(skid).Contains(Event.Skid_Off.Id), 120));
+            Assert.True(car.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour() < 7f);
+        }
+
+        [Fact]
         public void TheCarHittingABrokenDownCarSoundsAtTheContactByTheImpactsSpeedAndMaterial()
         {
             var player = BehindTheChecks.LoadExercise("CarPractice");

@@ -6,6 +6,8 @@
 // brakes, the handbrake, the retarder (through the final drive) and the rolling resistance hold it back; the result is the speed along the vehicle's forward
 // axis, which it gives the rigidbody (pulling the mass of the bodies jointed to it too), turning it as the steered
 // front wheels say (no tire or suspension model: each wheel's longitudinal tire force is its share of the drive force).
+// A grounded wheel whose brake holds more than its tire can grip (the friction peak on its share of the vehicle's
+// weight) locks: it stops turning while the ground goes by, which is its longitudinal slip (wheel speed less ground speed).
 using UnityEngine;
 
 namespace VehiclePhysics
@@ -130,8 +132,13 @@ namespace VehiclePhysics
             if (free)
             {
                 Move(rb, newSpeed, deltaTime);
+                float grip = tireFriction.settings.peak.y * rb.mass * Gravity / wheels;
                 foreach (WheelState ws in wheelState)
                 {
+                    bool locked = ws.grounded && newSpeed != 0.0f && Mathf.Max(ws.brakeTorque, brakeTorque) / radius > grip;
+                    float wheelSpeed = locked ? 0.0f : newSpeed;
+                    ws.tireSlip = new Vector2(0.0f, wheelSpeed - newSpeed);
+                    ws.combinedTireSlip = ws.tireSlip.magnitude;
                     ws.brakeTorque = brakeTorque;
                     ws.driveTorque = force * radius / wheels;
                     ws.tireForce = new Vector2(0.0f, force / wheels);

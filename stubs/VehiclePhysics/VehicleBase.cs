@@ -4,7 +4,9 @@
 // Each physics step it writes the forward speed of its Rigidbody to the bus and lets its blocks turn the bus inputs
 // into the vehicle state; the controllers then do their plain longitudinal work with the helpers here (speed along
 // the forward axis, holding forces, the mass of the train). There is no tire or suspension simulation; each wheel keeps
-// the physic material of the ground under it (lastGroundHit), what its ray down first meets besides the vehicle.
+// the physic material of the ground under it (lastGroundHit), what its ray down (to a metre under the wheel) first meets
+// besides the vehicle, and is grounded on it (its groundMaterial) while the ray meets it; it turns with the ground speed
+// plus its longitudinal slip (tireSlip.y), which the controller works out.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -203,7 +205,7 @@ namespace VehiclePhysics
                 if (ws.wheelCol == null) continue;
                 ws.steerAngle = ws.wheelCol.steerAngle;
                 float radius = Mathf.Max(ws.wheelCol.radius, 0.01f);
-                ws.angularVelocity = speed / radius;
+                ws.angularVelocity = (speed + ws.tireSlip.y) / radius;
                 ws.wheelCol.angularPosition = Mathf.Repeat(ws.wheelCol.angularPosition + ws.angularVelocity * Time.fixedDeltaTime, 2.0f * Mathf.PI);
                 float nearest = float.MaxValue;
                 foreach (RaycastHit hit in Physics.RaycastAll(ws.wheelCol.transform.position, -transform.up, radius + 1.0f))
@@ -213,6 +215,12 @@ namespace VehiclePhysics
                         nearest = hit.distance;
                         ws.lastGroundHit.physicMaterial = hit.collider.sharedMaterial;
                     }
+                }
+                ws.grounded = nearest < float.MaxValue;
+                if (ws.grounded)
+                {
+                    if (ws.groundMaterial == null) ws.groundMaterial = new GroundMaterial();
+                    ws.groundMaterial.physicMaterial = ws.lastGroundHit.physicMaterial;
                 }
             }
         }
@@ -318,7 +326,11 @@ namespace VehiclePhysics
                 cachedRigidbody.angularVelocity = Vector3.zero;
             }
             foreach (WheelState ws in m_wheelState)
+            {
                 ws.angularVelocity = 0.0f;
+                ws.tireSlip = Vector2.zero;
+                ws.combinedTireSlip = 0.0f;
+            }
         }
     }
 }

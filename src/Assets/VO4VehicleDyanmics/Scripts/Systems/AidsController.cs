@@ -6,7 +6,8 @@ namespace VehicleDynamics
     /// <summary>
     /// The driving aids of a VPP vehicle. ABS, ASR and ESP are on when the vehicle has them (enabled) and the driver has
     /// not switched them off (active). ASR engages while the throttle makes a grounded wheel spin, ESP while a grounded
-    /// wheel slides sideways; both are read from the wheel states. The differential lock locks the VPP differential.
+    /// wheel slides sideways; both are read from the wheel states' slip (VPP's: x sideways, y longitudinal). The
+    /// differential lock locks the VPP differential.
     /// </summary>
     public class AidsController : IAids, IVehiclePhysicsReliant
     {
@@ -29,9 +30,9 @@ namespace VehicleDynamics
 
         public bool IsDifferentialLockActive => differentialLockActive;
 
-        public bool IsAsrEngaged => IsAsrActive && IsThrottling() && AnyGroundedWheel(ws => Mathf.Abs(ws.tireSlip.x) > SpinSlip);
+        public bool IsAsrEngaged => IsAsrActive && IsThrottling() && AnyGroundedWheel(ws => Mathf.Abs(ws.tireSlip.y) > SpinSlip);
 
-        public bool IsEspEngaged => IsEspActive && IsMoving() && AnyGroundedWheel(ws => Mathf.Abs(ws.tireSlip.y) > SideSlip);
+        public bool IsEspEngaged => IsEspActive && IsMoving() && AnyGroundedWheel(ws => Mathf.Abs(ws.tireSlip.x) > SideSlip);
 
         public void SetVehiclePhysics(VehicleBase vehicleBase)
         {

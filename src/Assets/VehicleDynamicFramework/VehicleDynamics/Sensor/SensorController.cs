@@ -153,7 +153,7 @@ namespace VehicleDynamics.Sensor
         {
             foreach (VehicleBase.WheelState ws in vehicleBase.wheelState)
             {
-                if (ws.grounded && Mathf.Abs(ws.tireSlip.x) > AbsSlipThreshold) return true;
+                if (ws.grounded && Mathf.Abs(ws.tireSlip.y) > AbsSlipThreshold) return true;
             }
             return false;
         }
