@@ -139,6 +139,10 @@ namespace Host
             WorldScene.Build(simulatorInstaller, environmentInstaller);
             environmentInstaller.settings._envEvents = Resources.CreatePrefab("EnvEvents");
             new GameObject("DustCloud").AddComponent<DustCloudEnvironment>().transform.SetParent(environmentInstaller.settings._envEvents.transform);
+            // The deformable snow surfaces' environment, which holds the snow's thickness.
+            environmentInstaller.settings._deformableSurface = Resources.CreatePrefab("DeformableSurface");
+            environmentInstaller.settings._deformableSurface.AddComponent<DeformableSurfaceEnvironment>();
+            environmentInstaller.settings.hasDeformableSurface = true;
             context.Installers.Add(environmentInstaller);
             TrafficScene.Build(environmentInstaller.scenesData);
             ReplayPrefabs.Build(installers, context, vehicleDatabase.GetComponent<VehiclePiecesCollection>());

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 using TellaDor.Configuration;
 using TellaDor.PlayMaker.Actions;
 using TellaDor.Services;
@@ -14,9 +15,9 @@ namespace Host
     /// <summary>
     /// The assets of the exercise's results, in their plainest working form: the "infractions" prefab that the
     /// infraction service instantiates for each exercise (the rule-based detectors of the vehicles' and machines' driving
-    /// errors: overturn at 60 degrees, operators within 5 m..., and an FSM-scripted infraction that the exercise's script
-    /// declares through its FSM), and the product's statistics filter (the statistics that the product keeps of each
-    /// exercise).
+    /// errors: overturn at 60 degrees, operators within 5 m..., a snow plough too fast in the snow, and an FSM-scripted
+    /// infraction that the exercise's script declares through its FSM), and the product's statistics filter (the
+    /// statistics that the product keeps of each exercise).
     /// </summary>
     public static class ResultsPrefabs
     {
@@ -55,6 +56,7 @@ namespace Host
                 Fields.Set(Detector<OperatorsSecurityDistanceInfraction>(prefab, InfractionId.OperatorsSecurityDistance, Category.Infraction), "SecurityDistance", 5f);
                 Detector<OffroadInfraction>(prefab, InfractionId.Offroad, Category.Infraction);
                 Detector<RotaryLightsInfraction>(prefab, InfractionId.RotaryLights, Category.Praxis);
+                SpeedRemovingSnow(prefab);
 
                 var scripted = new GameObject("ExerciseRule");
                 scripted.transform.SetParent(prefab.transform);
@@ -69,6 +71,30 @@ namespace Host
             {
                 StandInEngine.BuildingAsset = building;
             }
+        }
+
+        /// <summary>A snow plough's blades in the snow (over 2 cm of it, for a second) while it goes faster than half the
+        /// road's 50 km/h, or 40 km/h (CheckSpeedRemovingSnow, on the speed of the vehicle's body, tagged "Player"): a praxis
+        /// error, once until it slows down.</summary>
+        private static void SpeedRemovingSnow(GameObject prefab)
+        {
+            var owner = new GameObject("SpeedRemovingSnow");
+            owner.transform.SetParent(prefab.transform);
+            Detector<DiscreteInfraction>(owner, InfractionId.SpeedRemovingSnow, Category.Praxis);
+            var fsm = owner.AddComponent<PlayMakerFSM>().Fsm;
+            fsm.Name = "SpeedRemovingSnow";
+            var vehicle = new FsmOwnerDefault { OwnerOption = OwnerDefaultOption.SpecifyGameObject, GameObject = new FsmGameObject("Vehicle") };
+            fsm.AddState("Watch", new FindGameObject { withTag = "Player", store = new FsmGameObject("Vehicle") },
+                new GetSpeed { gameObject = vehicle, storeResult = new FsmFloat("Speed"), everyFrame = true },
+                new CheckSpeedRemovingSnow
+                {
+                    vehicleSpeed = new FsmFloat("Speed"), maxRoadSpeed = new FsmFloat("RoadSpeed") { Value = 50f / 3.6f }, roadSpeedPercentage = 0.5f,
+                    maxAllowedSpeed = 40f / 3.6f, negligibleHDif = 0.02f, confirmationTime = 1f, sendInfractionEvent = FsmEvent.GetFsmEvent("TOO_FAST"),
+                });
+            fsm.AddState("TooFast", new TellaDor.PlayMaker.Actions.Infraction { isInfraction = new FsmBool("TooFast") { Value = true } });
+            fsm.AddTransition("Watch", "TOO_FAST", "TooFast");
+            fsm.AddTransition("TooFast", FsmEvent.Finished.Name, "Watch");
+            owner.AddComponent<FsmInjector>();
         }
 
         private static T Detector<T>(GameObject owner, InfractionId id, Category category) where T : InfractionMonobehaviour

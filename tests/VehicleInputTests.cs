@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using TellaDor.Services;
+using TellaDor.Services.Network.Messages;
 using UnityEngine;
 using VehicleDynamics;
 using VehicleDynamics.Breakdown;
@@ -396,6 +397,45 @@ namespace Program.Tests
             Assert.True(plough.Lift < lift);
             Assert.NotEqual(turn, plough.LeftBlade.TurnPercentage);
             Assert.True(plough.SaltSpreader.IsOn);
+        }
+
+        [Fact]
+        public void TheSnowPloughRemovesTheSnowLyingWhereItDrivesCountsItAndGoingTooFastInItIsAPraxisError()
+        {
+            // The exercise's 15 cm of snow; started, the blades floating on the road, driven off in first gear.
+            var player = BehindTheChecks.LoadExerciseWith("SnowPlowPractice", ("SNOW_THICKNESS", "0.15"));
+            vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+            var plough = vehicle.GetInteriorComponent<ISnowPlow>();
+            var bus = player.Container.Resolve<IDataBusService>();
+            var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
+            TurnTheKey();
+            Tap(KeyCode.Backslash);
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.Alpha1);
+            Input.SetKey(KeyCode.W, true);
+            Engine.Run(2);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Engine.Run(60);
+            Assert.Equal(0.15f, plough.LeftBlade.AffectedHeight, 3);
+            Assert.True(bus.Read<float>(DataBusKey.SnowVolume) > 0f);
+            Assert.True(bus.Read<float>(DataBusKey.SnowVolumeAccumulated) > 0f);
+
+            // The instructor's 40 cm (its panel's toggle, a PI event): the blades take more of it.
+            var removing = bus.Read<float>(DataBusKey.SnowVolume);
+            player.Container.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.Environment_ThicknessSnow40));
+            Engine.Run(3);
+            Assert.Equal(0.40f, plough.LeftBlade.AffectedHeight, 3);
+            Assert.True(bus.Read<float>(DataBusKey.SnowVolume) > 2f * removing);
+            Assert.DoesNotContain(history, log => log.InfractionErrorId == "019");
+
+            // In second gear, over 25 km/h with the blades in the snow: once.
+            Input.SetKey(KeyCode.LeftShift, true);
+            Tap(KeyCode.Alpha2);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Assert.True(Engine.RunUntil(() => history.Any(log => log.InfractionErrorId == "019"), 300));
+            Assert.True(Speed() * 3.6f > 25f);
+            Engine.Run(30);
+            Assert.Single(history, log => log.InfractionErrorId == "019");
         }
 
         [Fact]

@@ -1,13 +1,16 @@
 using System;
+using TellaDor.Services;
 using UnityEngine;
 using VehiclePhysics;
+using Zenject;
 
 namespace VehicleDynamics
 {
     /// <summary>
     /// The snow plow of a snow removal vehicle: two blades (left and right) that turn with their own inputs, lifted
     /// together by a hydraulic arm, or left floating on the ground; and the salt spreader. Each frame it moves the arm,
-    /// updates the blades with the snow above them and the vehicle speed, and updates the spreader.
+    /// updates the blades with the snow above them (in a scene, the snow that the environment has where the plough is) and
+    /// the vehicle speed, and updates the spreader.
     /// </summary>
     public class SnowPlow : MonoBehaviour, ISnowPlow, IVehiclePhysicsReliant
     {
@@ -26,6 +29,9 @@ namespace VehicleDynamics
         float maxLiftSpeed = 0.25f;
         [SerializeField, Range(0, 1)]
         float initialTurnPercentage = 0.5f;
+
+        [InjectOptional]
+        IPhysicEnvironmentService physicEnvironment;
 
         VehicleBase vehicleBase;
         float liftInput;
@@ -111,6 +117,8 @@ namespace VehicleDynamics
         void Update()
         {
             UpdateLift();
+            if (physicEnvironment != null)
+                SetSnowHeight(physicEnvironment.GetSnowHeight(transform.position));
 
             float speed = vehicleBase != null ? vehicleBase.speed : 0f;
             // Snow above the bottom of the blades

@@ -32,6 +32,9 @@ namespace TellaDor.Services
         PowerLineCollision = 15,
         OperatorsSecurityDistance = 16,
         Offroad = 17,
-        RotaryLights = 18
+        RotaryLights = 18,
+
+        /// <summary>A snow plough driven too fast with its blades in the snow (CheckSpeedRemovingSnow).</summary>
+        SpeedRemovingSnow = 19
     }
 }

@@ -151,6 +151,11 @@ namespace TellaDor.Services.EnvironmentService
             {
                 _environmentConfigurationOverride.CurrentDirectionWind = (EnvironmentParams.TDirection)Enum.Parse(typeof(EnvironmentParams.TDirection), windDirection);
             }
+
+            if (_contextService.OriginalExerciseParameteres.TryGetValue("SNOW_THICKNESS", out string snowThickness))
+            {
+                SetSnowThickness((ThicknessSnowMode)Enum.Parse(typeof(ThicknessSnowMode), "Snow" + Mathf.RoundToInt(float.Parse(snowThickness, System.Globalization.CultureInfo.InvariantCulture) * 100f)));
+            }
         }
 
         /// <summary>

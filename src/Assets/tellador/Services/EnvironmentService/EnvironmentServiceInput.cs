@@ -8,7 +8,7 @@ namespace TellaDor.Services.EnvironmentService
     /// The actions of the "Environment" category (RewiredActions.Environment_*) that the simulator's environment
     /// follows: the instructor's environment panel presses them on the simulator (PI_EVENT, the "Net" controller), as
     /// its own devices may; each sets the daytime, the weather or its intensity, the wind's direction or intensity,
-    /// toggles a modifier or cycles them.
+    /// the snow's thickness, toggles a modifier or cycles them.
     /// </summary>
     public partial class EnvironmentService
     {
@@ -58,11 +58,24 @@ namespace TellaDor.Services.EnvironmentService
                 { RewiredActions.Environment_SetHighIntensityWind, data => SetWindIntensity(EnvironmentParams.TIntensity.HIGH) },
                 { RewiredActions.Environment_UpIntensityWind, data => UpWindIntensity() },
                 { RewiredActions.Environment_DownIntensityWind, data => DownWindIntensity() },
+                { RewiredActions.Environment_ThicknessSnow0, data => SetSnowThickness(ThicknessSnowMode.Snow0) },
+                { RewiredActions.Environment_ThicknessSnow15, data => SetSnowThickness(ThicknessSnowMode.Snow15) },
+                { RewiredActions.Environment_ThicknessSnow30, data => SetSnowThickness(ThicknessSnowMode.Snow30) },
+                { RewiredActions.Environment_ThicknessSnow40, data => SetSnowThickness(ThicknessSnowMode.Snow40) },
             };
 
             foreach (var action in _environmentActions)
             {
                 _inputService.SubscribeButtonPressed(action.Value, action.Key);
+            }
+        }
+
+        /// <summary>The snow's thickness on the scenery, held by the deformable snow surfaces where the environment has them.</summary>
+        private void SetSnowThickness(ThicknessSnowMode thickness)
+        {
+            if (_environmentComponents.DeformableSurfaceEnvironment != null)
+            {
+                _environmentComponents.DeformableSurfaceEnvironment.ThicknessSnowDefault = thickness;
             }
         }
 

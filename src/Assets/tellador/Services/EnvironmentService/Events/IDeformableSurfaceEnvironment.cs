@@ -13,7 +13,7 @@ namespace TellaDor.Services.EnvironmentService
         /// </summary>
         event System.Action OnDSReady;
 
-        ThicknessSnowMode ThicknessSnowDefault { get; }
+        ThicknessSnowMode ThicknessSnowDefault { get; set; }
 
         Camera AdditionalCamera { get; }
 
