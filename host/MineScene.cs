@@ -5,8 +5,8 @@ using static Host.Fields;
 namespace Host
 {
     /// <summary>
-    /// The mine, a scenery of deformable meshes (run by DeformableMeshesOperationsService, where the configuration's
-    /// EnvironmentInstaller.DeformableMeshesKey is 1): a gravel floor, spawn points (the second inside the loading zone,
+    /// The mine, a scenery of deformable meshes (run by DeformableMeshesOperationsService, which SceneryDeformablesService
+    /// chooses for a scenery of DeformableMeshZones): a gravel floor, spawn points (the second inside the loading zone,
     /// the third there for a machine whose front is its shovel's reach, 9.75 m on)
     /// and the loading zone where the trainee calls an AI dumper with the horn (DumperCallZoneDescriptor, a trigger
     /// observed by RigidBodyObservable): the dumper comes on the traffic's lane 0, whose start is the loading place beside

@@ -210,9 +210,7 @@ namespace Program.Tests
         [Fact]
         public void TheMinesTilesThatTheRollerFlattenedReplayAsTheyWereRolled()
         {
-            var meshes = new List<Param> { new Param(TellaDor.Services.EnvironmentService.EnvironmentInstaller.DeformableMeshesKey, "1") };
-            Action<Zenject.DiContainer> bindings = c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(meshes);
-            var simulation = BehindTheChecks.LoadExercise("MineSteamrollerPractice", Mode.Simulation, bindings);
+            var simulation = BehindTheChecks.LoadExercise("MineSteamrollerPractice");
             var start = Heights();
             Keys.TurnTheKey();
             Keys.Tap(KeyCode.G);
@@ -230,7 +228,7 @@ namespace Program.Tests
             var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
             simulation.Orchestrator.InvokeEndExercise();
 
-            var replay = BehindTheChecks.LoadExercise(recorded, Mode.Replay, bindings);
+            var replay = BehindTheChecks.LoadExercise(recorded, Mode.Replay);
             File.Delete(recorded);
             var service = replay.Container.Resolve<ISceneReplayService>();
             Assert.Equal(start, Heights());

@@ -382,11 +382,10 @@ namespace Program.Tests
             return heights.Max() - heights.Min();
         }
 
-        /// <summary>The mine's exercise, with the parameters given, in a start whose deformables' service is the deformable meshes'.</summary>
+        /// <summary>The mine's exercise, chosen in the menu with the parameters given, in a start with the shipped configuration.</summary>
         private static Host.Player LoadMine(string exercise = "MinePractice", params (string key, string value)[] parameters)
         {
-            var meshes = new List<TellaDor.Configuration.Param> { new TellaDor.Configuration.Param(EnvironmentInstaller.DeformableMeshesKey, "1") };
-            return BehindTheChecks.LoadExerciseWith(exercise, c => c.Bind<List<TellaDor.Configuration.Param>>().WithId("overrideParams").FromInstance(meshes), parameters);
+            return BehindTheChecks.LoadExerciseWith(exercise, parameters);
         }
 
         [Fact]

@@ -64,15 +64,9 @@ namespace TellaDor.Services.EnvironmentService
 
         /// <summary>
         /// Prefab of the deformable meshes' service (DeformableMeshesOperationsService, with the piece it adds to each
-        /// AI dumper), bound in its place where the configuration's DeformableMeshesKey is 1.
+        /// AI dumper), which serves a scenery of deformable meshes (a mine whose AI dumpers are called to its loading zones).
         /// </summary>
         public GameObject deformableMeshesService;
-
-        /// <summary>
-        /// The configuration key of a start whose sceneries are made of deformable meshes (a mine whose AI dumpers are
-        /// called to its loading zones), not of deformable terrains.
-        /// </summary>
-        public const string DeformableMeshesKey = "Configuration_DeformableMeshes";
 
         public override void InstallBindings()
         {
@@ -107,15 +101,16 @@ namespace TellaDor.Services.EnvironmentService
         /// <summary>
         /// The world of the exercise around the environment: the minimap, and the scenery's deformable terrains (their
         /// Manager, when the scenery has one) with its cargo accounting, or its deformable meshes (the LOD of their zones)
-        /// with its cargo accounting and its AI dumpers. One service of the two stands for IDeformableMeshesOperationsService
-        /// in a start: the scene services are made with the boot scene, before the exercise and its scenery are chosen.
+        /// with its cargo accounting and its AI dumpers. The scene services are made with the boot scene, before the exercise
+        /// and its scenery are chosen: both services are made, and SceneryDeformablesService gives the calls to the one of
+        /// the exercise's scenery.
         /// </summary>
         private void InstallWorld()
         {
             Container.Bind<DeformableMeshCollider.DeformableMeshLODFactory>().AsSingle();
-            Container.Bind<IDeformableMeshesOperationsService>().FromMethod(context => context.Container.Resolve<Configuration.IConfiguration>().GetIntValue(DeformableMeshesKey) == 1
-                ? (IDeformableMeshesOperationsService)context.Container.InstantiatePrefabForComponent<DeformableMeshesOperationsService>(deformableMeshesService)
-                : context.Container.InstantiatePrefabForComponent<DeformableTerrains.DeformableTerrainService>(deformableTerrainService)).AsSingle();
+            Container.Bind<IDeformableMeshesOperationsService>().FromMethod(context => new SceneryDeformablesService(
+                context.Container.InstantiatePrefabForComponent<DeformableTerrains.DeformableTerrainService>(deformableTerrainService),
+                context.Container.InstantiatePrefabForComponent<DeformableMeshesOperationsService>(deformableMeshesService))).AsSingle();
             Container.Bind<ISceneService>().To<IDeformableMeshesOperationsService>().FromResolve();
             Container.BindInterfacesTo<MiniMapService>().FromComponentInNewPrefab(minimap).AsSingle();
         }
