@@ -74,18 +74,18 @@ namespace Host
             // The CAT_950M's (MinePractice), level at 1.2 m, whose corner is 4 m left of and 0.8 m behind spawn point 1, where
             // the loader's bucket, boom lowered, reaches into it; the HITACHI_EX5500's, 2.4 m high, ahead of spawn point 2,
             // whose shovel, its arm out, reaches into it and swings to the dumper at the loading place.
-            SandPile("LoaderSandPile", new Vector3(-34f, 0f, -0.8f), "CAT_950M", 2f);
-            SandPile("ExcavatorSandPile", new Vector3(-14f, 0f, 22f), "HITACHI_EX5500", 4f);
+            SandPile("LoaderSandPile", 1, new Vector3(-34f, 0f, -0.8f), "CAT_950M", 2f);
+            SandPile("ExcavatorSandPile", 2, new Vector3(-14f, 0f, 22f), "HITACHI_EX5500", 4f);
             UnloadZone("MineSandUnloadZone", new Vector3(-30f, 0f, 40f), global::UnloadZone.Sand, 20000f);
         }
 
         /// <summary>
-        /// A sand pile of the vehicle named: a DeformableMeshZone of 2 x 2 tiles of 10 m from its corner, level at 0.6 of
-        /// its highest.
+        /// A sand pile of the vehicle named: a DeformableMeshZone (its id given) of 2 x 2 tiles of 10 m from its corner, level
+        /// at 0.6 of its highest.
         /// </summary>
-        private static void SandPile(string name, Vector3 corner, string vehicle, float maxHeight)
+        private static void SandPile(string name, int id, Vector3 corner, string vehicle, float maxHeight)
         {
-            var zone = TileZone(name, corner, vehicle);
+            var zone = TileZone(name, id, corner, vehicle);
             Set(zone, "_maxHeight", maxHeight);
             var heights = new Texture2D(39, 39);
             for (int y = 0; y < 39; y++)
@@ -100,12 +100,14 @@ namespace Host
             Set(zone, "_heightMap", heights);
         }
 
-        /// <summary>A DeformableMeshZone of 2 x 2 tiles of 10 m (20 x 20 vertices each) from its corner, for the vehicle named.</summary>
-        private static DeformableMeshZone TileZone(string name, Vector3 corner, string vehicle)
+        /// <summary>A DeformableMeshZone of 2 x 2 tiles of 10 m (20 x 20 vertices each) from its corner, for the vehicle named,
+        /// with its own id in the scene (the replay and the instructor's station find the zone of a tile's heights by it).</summary>
+        private static DeformableMeshZone TileZone(string name, int id, Vector3 corner, string vehicle)
         {
             var zoneObject = new GameObject(name);
             zoneObject.transform.position = corner;
             var zone = zoneObject.AddComponent<DeformableMeshZone>();
+            zone.Id = id;
             Set(zone, "_numOfTiles", 2);
             Set(zone, "_tileSideSize", 10);
             Set(zone, "_verticesPerTileSide", 20);
@@ -125,7 +127,7 @@ namespace Host
             var tile = Resources.CreatePrefab("DeformableMeshes/Tile");
             tile.tag = "TileMesh";
             tile.AddComponent<MeshController>();
-            var zone = TileZone("RollerZone", new Vector3(-33f, 0f, 5f), "BOMAG_BW213");
+            var zone = TileZone("RollerZone", 0, new Vector3(-33f, 0f, 5f), "BOMAG_BW213");
             Set(zone, "_maxHeight", 1f);
             var heights = new Texture2D(39, 39);
             for (int y = 0; y < 39; y++)

@@ -208,39 +208,37 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheMinesTilesThatTheRollerFlattenedReplayAsTheyWereRolled()
+        public void TheMinesPileThatTheLoaderDugReplaysAsItWasDugAndTheOtherZonesStayAsTheyWere()
         {
-            var simulation = BehindTheChecks.LoadExercise("MineSteamrollerPractice");
-            var start = Heights();
+            var simulation = BehindTheChecks.LoadExercise("MinePractice");
+            var start = Heights("LoaderSandPile");
             Keys.TurnTheKey();
-            Keys.Tap(KeyCode.G);
-            UnityEngine.Input.SetKey(KeyCode.W, true);
-            Assert.True(Engine.RunUntil(() => !Heights().SequenceEqual(start), 600));
+            // The boom lowered into the pile, the bucket curled up through it: it digs the pile.
+            Keys.Hold(KeyCode.Keypad8, 60);
+            Keys.Hold(KeyCode.Keypad1, 40);
+            Keys.Hold(KeyCode.Keypad2, 60);
+            // Its last changes recorded (the zone tells them every half second).
             Engine.Run(60);
-            UnityEngine.Input.SetKey(KeyCode.W, false);
-            // Stopped, and its last changes recorded (the zone tells them every half second).
-            UnityEngine.Input.SetKey(KeyCode.S, true);
-            Engine.Run(60);
-            Keys.Tap(KeyCode.N);
-            UnityEngine.Input.SetKey(KeyCode.S, false);
-            Engine.Run(60);
-            var rolled = Heights();
+            var dug = Heights("LoaderSandPile");
+            Assert.NotEqual(start, dug);
             var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
             simulation.Orchestrator.InvokeEndExercise();
 
             var replay = BehindTheChecks.LoadExercise(recorded, Mode.Replay);
             File.Delete(recorded);
             var service = replay.Container.Resolve<ISceneReplayService>();
-            Assert.Equal(start, Heights());
+            Assert.Equal(start, Heights("LoaderSandPile"));
+            var roller = Heights("RollerZone");
             service.StartReplay(0f);
             Assert.True(Engine.RunUntil(() => !service.IsPlaying, service.LastReplayIndex + 10));
-            Assert.Equal(rolled, Heights());
+            Assert.Equal(dug, Heights("LoaderSandPile"));
+            Assert.Equal(roller, Heights("RollerZone"));
         }
 
-        /// <summary>The heights of the vertices of the scene's deformable mesh tiles.</summary>
-        private static float[] Heights()
+        /// <summary>The heights of the vertices of the tiles of the scene's deformable mesh zone named.</summary>
+        private static float[] Heights(string zone)
         {
-            return UnityEngine.Object.FindObjectOfType<DeformableMeshZone>().ArrayMesh.SelectMany(tile => tile.vertices.Select(v => v.y)).ToArray();
+            return UnityEngine.Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == zone).ArrayMesh.SelectMany(tile => tile.vertices.Select(v => v.y)).ToArray();
         }
 
         [Fact]
