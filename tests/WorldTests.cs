@@ -344,18 +344,17 @@ namespace Program.Tests
         [Fact]
         public void TheExcavatorsShovelDigsTheMinesSandPileAndTipsItIntoTheDumperThatCarriesItAway()
         {
-            var player = LoadMine("MinePractice", ("VEHICLE_TYPE", "HITACHI_EX5500"));
+            // The exercise starts at the third spawn point, in the loading zone: a dumper waits at the loading place.
+            var player = LoadMine("MinePractice", ("VEHICLE_TYPE", "HITACHI_EX5500"), ("SPAWN_POINT", "3"));
             var cargo = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<ICargo>();
             var sand = Object.FindObjectOfType<SandContainer>();
             var pile = Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == "ExcavatorSandPile").ArrayMesh;
-            // At the third spawn point, in the loading zone: the dumper comes while the engine starts.
-            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(3);
+            var dumper = Object.FindObjectsOfType<SMKTrafficAI>().Single();
+            Assert.Equal(Host.WorldScene.MineLoadingPlace, dumper.transform.position);
             Tap(KeyCode.K);
             Tap(KeyCode.KeypadPeriod);
             Hold(KeyCode.Return, 3);
             Tap(KeyCode.KeypadPeriod);
-            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<SMKTrafficAI>().Length == 1, 150));
-            var dumper = Object.FindObjectsOfType<SMKTrafficAI>().Single();
 
             // The boom lowered and the arm crowded out through the pile, the shovel digs; the boom lowered more lifts it out.
             Hold(KeyCode.Keypad2, 50);

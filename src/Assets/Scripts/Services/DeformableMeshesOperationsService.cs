@@ -111,14 +111,19 @@ namespace TellaDor.Services
                 
                 if (FindObjectOfType<DumperCallZoneDescriptor>() != null)
                 {
+                    _cargoVehiclesManager = new MiningCargoVehiclesManager(_trafficService, this);
                     _cargoDumperSpawner = gameObject.AddComponent<CargoDumperSpawnerManager>();
                     _container.Inject( _cargoDumperSpawner);
                     _cargoDumperSpawner.Initialize(this, _vehicleService);
-                    _cargoVehiclesManager = new MiningCargoVehiclesManager(_trafficService, this);
                 }
                 _remoteUnloadZone = gameObject.AddComponent<RemoteUnloadZone>();
                 _cargoManager.InitializedByService(this);
                 InitializeDynamicSceneItems();
+                // A pool whose dumpers were made at once was ready before its spawner listened: it is told now, set up.
+                if (_allDumpersReady)
+                {
+                    AllDumpersReady();
+                }
             }
 
             if (simMode.IsInstructorMode() || simMode.IsReplayMode())
@@ -141,6 +146,7 @@ namespace TellaDor.Services
 
         public void AllDumpersReady()
         {
+            _allDumpersReady = true;
             if (ObjectUtil.IsNotNull(IsVehiclePoolReady))
             {
                 IsVehiclePoolReady();
@@ -365,6 +371,7 @@ namespace TellaDor.Services
         }
         
         bool _initialStatusSent;
+        bool _allDumpersReady;
 
         [Inject] INetworkMessageService netService;
         [Inject] TellaDor.SimulatorModes.ISimulatorModes simMode;
