@@ -8,7 +8,8 @@ namespace Host
     /// <summary>
     /// What the mining machines show of their work, in its plainest working form: the dust emitters
     /// (MiningParticleDescriptor with its ParticleSystem and ParticleSystemEnvironmentConfiguration) and the
-    /// MiningParticleController beside the tool's VehicleCargoContainer that plays them; the load seen in the tool
+    /// MiningParticleController beside the tool's VehicleCargoContainer (a bucket's UserCargoContainer, where its material
+    /// containers load it) that plays them; the load seen in the tool
     /// (VisualCargoRepresentation and the model's SandCargoDescriptor, whose animator's "Cargo" state follows it), the
     /// model's load objects (CargoDescriptor) and the on-board load-weight lights (LoadweightSystemHandler and the
     /// model's LoadweightSystemDescriptor).
@@ -23,8 +24,8 @@ namespace Host
             return tool;
         }
 
-        /// <summary>The controller on the tool (its container's ratio plays the digging and throwing dust) and the
-        /// emitters given: the digging, throwing and pushing ones on the tool, the driving ones on the model.</summary>
+        /// <summary>The controller on the tool (its first VehicleCargoContainer's ratio plays the digging and throwing dust)
+        /// and the emitters given: the digging, throwing and pushing ones on the tool, the driving ones on the model.</summary>
         public static void Dust(GameObject tool, GameObject model, params (TMiningParticleSystem type, Vector3 position)[] emitters)
         {
             tool.AddComponent<MiningParticleController>()._vehicleContainer = tool.GetComponent<VehicleCargoContainer>();
@@ -51,6 +52,7 @@ namespace Host
         {
             Fields.Set(tool.AddComponent<CargoAnchorSwitcher>(), "payload", payload);
             var user = tool.AddComponent<UserCargoContainer>();
+            user.vehicleMaxCargo = payload;
             Fields.Set(user, "cargoSwitcher", tool.GetComponent<CargoAnchorSwitcher>());
 
             var sand = Part(tool, "Sand").AddComponent<NetSupportSandContainer>();

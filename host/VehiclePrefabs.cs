@@ -244,11 +244,12 @@ namespace Host
             model.bellcrank = Bellcrank(model.boomAxis, model.bucketAxis, "Bucket");
             model.leftSteeringCylinder = new MachineryDescriptor.Cylinder();
             model.rightSteeringCylinder = new MachineryDescriptor.Cylinder();
-            var bucket = MachineryEffects.Tool("Cat950MBucket", 5500f);
+            // The bucket's load is its material containers' (UserCargoContainer), which its dust and load follow.
+            var bucket = new GameObject("Cat950MBucket");
+            MachineryEffects.Containers(bucket, 5500f, new Vector3(2.6f, 0.8f, 1.2f));
             MachineryEffects.Dust(bucket, loader.Model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 1f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -1f, 1f)),
                 (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -1.7f)));
             MachineryEffects.Load(bucket, loader.Model, SandCargoDescriptor.VisualContainerType.FrontLoaderBucket);
-            MachineryEffects.Containers(bucket, 5500f, new Vector3(2.6f, 0.8f, 1.2f));
             loader.Pieces.gadget0Prefab = Piece(bucket);
             loader.Pieces.cargoPrefab = Piece(Cargo("Cat950MCargo", 5500f, new Vector3(0f, 0.5f, 0f), new Vector3(1.4f, 0.5f, 0.6f)));
             loader.Pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = true, CargoSettings = new CargoSettings { hasCargo = true } };

@@ -322,14 +322,17 @@ namespace Program.Tests
             var cargo = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<ICargo>();
             var sand = Object.FindObjectOfType<SandContainer>();
             var pile = Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == "LoaderSandPile").ArrayMesh[0];
+            var dust = Object.FindObjectsOfType<MiningParticleDescriptor>().ToDictionary(d => d.ParticleEmmiterType, d => d.ParticleEmmiter);
             TurnTheKey();
 
-            // The boom lowered into the pile, the bucket curled up through it: it digs the sand and holds it as it rises.
-            Hold(KeyCode.Keypad8, 60);
-            Hold(KeyCode.Keypad1, 40);
+            // The boom lowered into the pile, the bucket curled up through it: it digs the sand, with the digging dust, and
+            // holds it as it rises.
+            Hold(KeyCode.Keypad8, 90);
+            Hold(KeyCode.Keypad1, 50);
+            Assert.True(dust[TMiningParticleSystem.DIGGER].isPlaying);
             Hold(KeyCode.Keypad2, 60);
             float dug = sand.GetCargo();
-            Assert.True(dug > 100f);
+            Assert.True(dug > 500f);
             Assert.True(pile.vertices.Min(v => v.y) < 1f);
             Assert.Equal(dug / 5500f, cargo.FillLevel(), 3);
 

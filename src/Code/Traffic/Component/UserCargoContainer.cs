@@ -2,7 +2,7 @@ using UnityEngine;
 using VehicleDynamics;
 using Zenject;
 
-public class UserCargoContainer : CCargoContainer
+public class UserCargoContainer : VehicleCargoContainer
 {
     public float cargoMultiplier = 1;
 
