@@ -322,14 +322,17 @@ namespace Program.Tests
             var cargo = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<ICargo>();
             var sand = Object.FindObjectOfType<SandContainer>();
             var pile = Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == "LoaderSandPile").ArrayMesh[0];
+            var dust = Object.FindObjectsOfType<MiningParticleDescriptor>().ToDictionary(d => d.ParticleEmmiterType, d => d.ParticleEmmiter);
             TurnTheKey();
 
-            // The boom lowered into the pile, the bucket curled up through it: it digs the sand and holds it as it rises.
-            Hold(KeyCode.Keypad8, 60);
-            Hold(KeyCode.Keypad1, 40);
+            // The boom lowered into the pile, the bucket curled up through it: it digs the sand, with the digging dust, and
+            // holds it as it rises.
+            Hold(KeyCode.Keypad8, 90);
+            Hold(KeyCode.Keypad1, 50);
+            Assert.True(dust[TMiningParticleSystem.DIGGER].isPlaying);
             Hold(KeyCode.Keypad2, 60);
             float dug = sand.GetCargo();
-            Assert.True(dug > 100f);
+            Assert.True(dug > 500f);
             Assert.True(pile.vertices.Min(v => v.y) < 1f);
             Assert.Equal(dug / 5500f, cargo.FillLevel(), 3);
 
@@ -344,18 +347,17 @@ namespace Program.Tests
         [Fact]
         public void TheExcavatorsShovelDigsTheMinesSandPileAndTipsItIntoTheDumperThatCarriesItAway()
         {
-            var player = LoadMine("MinePractice", ("VEHICLE_TYPE", "HITACHI_EX5500"));
+            // The exercise starts at the third spawn point, in the loading zone: a dumper waits at the loading place.
+            var player = LoadMine("MinePractice", ("VEHICLE_TYPE", "HITACHI_EX5500"), ("SPAWN_POINT", "3"));
             var cargo = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<ICargo>();
             var sand = Object.FindObjectOfType<SandContainer>();
             var pile = Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == "ExcavatorSandPile").ArrayMesh;
-            // At the third spawn point, in the loading zone: the dumper comes while the engine starts.
-            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(3);
+            var dumper = Object.FindObjectsOfType<SMKTrafficAI>().Single();
+            Assert.Equal(Host.WorldScene.MineLoadingPlace, dumper.transform.position);
             Tap(KeyCode.K);
             Tap(KeyCode.KeypadPeriod);
             Hold(KeyCode.Return, 3);
             Tap(KeyCode.KeypadPeriod);
-            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<SMKTrafficAI>().Length == 1, 150));
-            var dumper = Object.FindObjectsOfType<SMKTrafficAI>().Single();
 
             // The boom lowered and the arm crowded out through the pile, the shovel digs; the boom lowered more lifts it out.
             Hold(KeyCode.Keypad2, 50);
@@ -382,11 +384,10 @@ namespace Program.Tests
             return heights.Max() - heights.Min();
         }
 
-        /// <summary>The mine's exercise, with the parameters given, in a start whose deformables' service is the deformable meshes'.</summary>
+        /// <summary>The mine's exercise, chosen in the menu with the parameters given, in a start with the shipped configuration.</summary>
         private static Host.Player LoadMine(string exercise = "MinePractice", params (string key, string value)[] parameters)
         {
-            var meshes = new List<TellaDor.Configuration.Param> { new TellaDor.Configuration.Param(EnvironmentInstaller.DeformableMeshesKey, "1") };
-            return BehindTheChecks.LoadExerciseWith(exercise, c => c.Bind<List<TellaDor.Configuration.Param>>().WithId("overrideParams").FromInstance(meshes), parameters);
+            return BehindTheChecks.LoadExerciseWith(exercise, parameters);
         }
 
         [Fact]
