@@ -96,13 +96,7 @@ namespace Program.Tests
             var player = BehindTheChecks.LoadExerciseWith("FreePractice", ("BREATHALYZER_LEVEL", "HIGH"));
             var centre = player.Container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras.Single(c => c.targetDisplay == 0).transform;
 
-            var views = Enumerable.Range(0, 5).Select(_ =>
-            {
-                Engine.Run(10);
-                return centre.localRotation;
-            }).ToList();
-            Assert.Equal(5, views.Distinct().Count());
-            Assert.All(views, view => Assert.InRange(Quaternion.Angle(Quaternion.identity, view), 0.01f, 5f));
+            AssertSways(centre, 5);
         }
 
         [Fact]
@@ -112,13 +106,7 @@ namespace Program.Tests
             var centre = player.Container.Resolve<IAWSCameraService>().MainLogicCamera.EnvironmentCameras.Single(c => c.targetDisplay == 0).transform;
             player.Container.Resolve<INetworkMessageService>().ServerSendMessageToAll(NetMessageType.PI_EVENT, new PIEventNetMessage(RewiredActions.User_BreathalyzerHighLevel));
 
-            var views = Enumerable.Range(0, 3).Select(_ =>
-            {
-                Engine.Run(10);
-                return centre.localRotation;
-            }).ToList();
-            Assert.Equal(3, views.Distinct().Count());
-            Assert.All(views, view => Assert.InRange(Quaternion.Angle(Quaternion.identity, view), 0.01f, 5f));
+            AssertSways(centre, 3);
         }
 
         [Fact]
@@ -355,6 +343,18 @@ namespace Program.Tests
             var look = Assert.Single(looks.Distinct());
             Assert.Equal(1f, look.x);
             Assert.InRange(look.y, 0f, 3f);
+        }
+
+        /// <summary>The camera looks a new way every 10 frames, each time off the straight view, within 5 degrees.</summary>
+        private static void AssertSways(Transform camera, int views)
+        {
+            var seen = Enumerable.Range(0, views).Select(_ =>
+            {
+                Engine.Run(10);
+                return camera.localRotation;
+            }).ToList();
+            Assert.Equal(views, seen.Distinct().Count());
+            Assert.All(seen, view => Assert.InRange(Quaternion.Angle(Quaternion.identity, view), 0.01f, 5f));
         }
 
         private static IEnumerable<Camera> Active(Camera[] cameras)

@@ -63,13 +63,7 @@ namespace Program.Tests
             var player = BehindTheChecks.LoadExercise("CarPractice");
             var spawner = player.Container.Resolve<ITrafficService>().TrafficSpawner;
             var vehicle = player.Container.Resolve<IVehicleService>().MainVehicle.Transform;
-            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
-            Press(onGui, "ProfilingWindow");
-            foreach (var click in new[] { "Services", "Traffic", "Emergency", "Accident" })
-            {
-                IMGUIPass.Click(click);
-                Engine.Run(1);
-            }
+            ClickInTheDebugger("Services", "Traffic", "Emergency", "Accident");
 
             // The ambulance drives up behind the vehicle on its lane, its emergency lights flashing.
             var ambulance = Object.FindObjectsOfType<SMKTrafficAI>().Single(car => car.name == "Ambulance");
@@ -98,13 +92,7 @@ namespace Program.Tests
         {
             var player = BehindTheChecks.LoadExercise("CarPractice");
             var vehicle = player.Container.Resolve<IVehicleService>().MainVehicle.Transform;
-            var onGui = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
-            Press(onGui, "ProfilingWindow");
-            foreach (var click in new[] { "Services", "Traffic", "animal", "bike" })
-            {
-                IMGUIPass.Click(click);
-                Engine.Run(1);
-            }
+            ClickInTheDebugger("Services", "Traffic", "animal", "bike");
 
             // Each comes from the side of the road ahead of the car and walks or rides across it.
             var crossing = new[] { "CrossingAnimal(Clone)", "CrossingBike(Clone)" }.Select(name => GameObject.Find(name).transform).ToList();
@@ -254,6 +242,17 @@ namespace Program.Tests
             foreach (var key in new[] { KeyCode.K, KeyCode.Return, KeyCode.LeftShift, KeyCode.Alpha1, KeyCode.W, KeyCode.S })
             {
                 Input.SetKey(key, false);
+            }
+        }
+
+        /// <summary>Opens the debugger's windows (its OnGUI action) and clicks its buttons in turn, a frame each.</summary>
+        private static void ClickInTheDebugger(params string[] clicks)
+        {
+            Press(ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI"), "ProfilingWindow");
+            foreach (var click in clicks)
+            {
+                IMGUIPass.Click(click);
+                Engine.Run(1);
             }
         }
 
