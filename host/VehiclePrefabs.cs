@@ -337,13 +337,24 @@ namespace Host
             arm.bucketToBoomCylinder = Cylinder(arm.boomAxis.gameObject, arm.frontBucketAxis, "BucketToBoom");
             Tracks(model, 1.2f);
             var pieces = MotorCollection(id, "EX5500", root, physics, model, FuelTank("EX5500FuelTank", 12000f));
-            var shovel = QuarryMachinery.Shovel("EX5500Shovel", 50000f);
-            MachineryEffects.Dust(shovel, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)),
+            // The shovel serves the Quarry, whose load is the particles on its floor, and the Mine, whose load is its
+            // material containers': a variant for each (SceneryTool), with its dust and its load shown in the model's.
+            var shovel = new GameObject("EX5500Shovel");
+            var tool = shovel.AddComponent<SceneryTool>();
+            tool.terrainsVariant = QuarryMachinery.Shovel("QuarryShovel", 50000f);
+            tool.terrainsVariant.transform.SetParent(shovel.transform, false);
+            MachineryEffects.Dust(tool.terrainsVariant, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)),
                 (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -5f)));
-            MachineryEffects.Load(shovel, model, SandCargoDescriptor.VisualContainerType.ExcavatorBucket);
+            MachineryEffects.Load(tool.terrainsVariant, model, SandCargoDescriptor.VisualContainerType.ExcavatorBucket);
+            tool.meshesVariant = Part(shovel, "MineShovel");
             // The shovel hangs from its stick, its forward along it: with the arm crowded out (the stick less than 34 degrees
             // down) it digs, pulled in within 30 degrees of the vertical it tips.
-            MachineryEffects.Containers(shovel, 50000f, new Vector3(4.5f, 1.2f, 2.0f), 30f, 70f, true);
+            MachineryEffects.Containers(tool.meshesVariant, 50000f, new Vector3(4.5f, 1.2f, 2.0f), 30f, 70f, true);
+            MachineryEffects.Dust(tool.meshesVariant, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)));
+            tool.meshesVariant.AddComponent<VisualCargoRepresentation>().Container = SandCargoDescriptor.VisualContainerType.ExcavatorBucket;
+            tool.meshesVariant.AddComponent<LoadweightSystemHandler>();
+            tool.terrainsVariant.SetActive(false);
+            tool.meshesVariant.SetActive(false);
             pieces.gadget0Prefab = Piece(shovel);
             pieces.cargoPrefab = Piece(Cargo("EX5500Cargo", 50000f, new Vector3(0f, 1.5f, 0f), new Vector3(2.2f, 1.5f, 1.5f)));
             pieces.serializedSettings = new SerializedSettings { canStall = false, hasGearbox = false, propulsionType = PropulsionType.Track, CargoSettings = new CargoSettings { hasCargo = true } };

@@ -341,6 +341,7 @@ namespace Program.Tests
             Engine.Run(2);
             Hold(KeyCode.Keypad3, 80);
             Assert.Equal(0f, sand.GetCargo());
+            Assert.True(dust[TMiningParticleSystem.THROWER].isPlaying);
             Assert.Equal(dug / 1000f, ((SceneryCargoManager)player.Container.Resolve<IDeformableMeshesOperationsService>().GetCargoManager()).SandUnloadedOnGround, 3);
         }
 
@@ -353,6 +354,7 @@ namespace Program.Tests
             var sand = Object.FindObjectOfType<SandContainer>();
             var pile = Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == "ExcavatorSandPile").ArrayMesh;
             var dumper = Object.FindObjectsOfType<SMKTrafficAI>().Single();
+            var dust = Object.FindObjectsOfType<MiningParticleDescriptor>().ToDictionary(d => d.ParticleEmmiterType, d => d.ParticleEmmiter);
             Assert.Equal(Host.WorldScene.MineLoadingPlace, dumper.transform.position);
             Tap(KeyCode.K);
             Tap(KeyCode.KeypadPeriod);
@@ -360,8 +362,9 @@ namespace Program.Tests
             Tap(KeyCode.KeypadPeriod);
 
             // The boom lowered and the arm crowded out through the pile, the shovel digs; the boom lowered more lifts it out.
-            Hold(KeyCode.Keypad2, 50);
-            Hold(KeyCode.Keypad7, 50);
+            Hold(KeyCode.Keypad2, 40);
+            Hold(KeyCode.Keypad7, 80);
+            Assert.True(dust[TMiningParticleSystem.DIGGER].isPlaying);
             Hold(KeyCode.Keypad2, 20);
             float dug = sand.GetCargo();
             Assert.True(dug > 1000f);
@@ -369,9 +372,10 @@ namespace Program.Tests
             Assert.Equal(dug / 50000f, cargo.FillLevel(), 3);
 
             // Swung over the dumper, the arm pulled in tips the shovel: the sand falls into the dumper's body, which leaves with it.
-            Hold(KeyCode.Keypad6, 100);
-            Hold(KeyCode.Keypad9, 80);
-            Assert.Equal(0f, sand.GetCargo());
+            Hold(KeyCode.Keypad6, 120);
+            Hold(KeyCode.Keypad9, 100);
+            Assert.True(Engine.RunUntil(() => sand.GetCargo() == 0f, 120));
+            Assert.True(dust[TMiningParticleSystem.THROWER].isPlaying);
             Assert.Equal(dug / 1000f, ((SceneryCargoManager)player.Container.Resolve<IDeformableMeshesOperationsService>().GetCargoManager()).SandUnloadedOnDumper, 3);
             Tap(KeyCode.H);
             Engine.Run(60);
