@@ -361,7 +361,8 @@ namespace Program.Tests
             Hold(KeyCode.Return, 3);
             Tap(KeyCode.KeypadPeriod);
 
-            // The boom lowered and the arm crowded out through the pile, the shovel digs; the boom lowered more lifts it out.
+            // The boom lowered and the arm crowded out through the pile, the shovel digs, with its dust; the boom lowered more
+            // lifts it out, and its load shows in it.
             Hold(KeyCode.Keypad2, 40);
             Hold(KeyCode.Keypad7, 80);
             Assert.True(dust[TMiningParticleSystem.DIGGER].isPlaying);
@@ -370,8 +371,11 @@ namespace Program.Tests
             Assert.True(dug > 1000f);
             Assert.True(pile.SelectMany(tile => tile.vertices).Min(v => v.y) < 2f);
             Assert.Equal(dug / 50000f, cargo.FillLevel(), 3);
+            var shown = player.Container.Resolve<IVehicleService>().MainVehicle.Model3D.transform.Find("SandLoad").GetComponent<Animator>();
+            Assert.True(shown.GetCurrentAnimatorStateInfo(0).normalizedTime > 0.1f);
 
-            // Swung over the dumper, the arm pulled in tips the shovel: the sand falls into the dumper's body, which leaves with it.
+            // Swung over the dumper, the arm pulled in tips the shovel: the sand falls into the dumper's body, with the throwing
+            // dust, and the dumper leaves with it.
             Hold(KeyCode.Keypad6, 120);
             Hold(KeyCode.Keypad9, 100);
             Assert.True(Engine.RunUntil(() => sand.GetCargo() == 0f, 120));
