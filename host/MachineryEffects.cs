@@ -98,6 +98,13 @@ namespace Host
             Fields.Set(user, "_rockContainer", rocks);
         }
 
+        /// <summary>What on the tool shows its load in the model's load of the kind given and on its load-weight lights.</summary>
+        public static void LoadShown(GameObject tool, SandCargoDescriptor.VisualContainerType kind)
+        {
+            tool.AddComponent<VisualCargoRepresentation>().Container = kind;
+            tool.AddComponent<LoadweightSystemHandler>();
+        }
+
         private static UnloadZoneChecker Checker(GameObject container, Vector3 box)
         {
             var checker = Part(container, "UnloadZoneChecker");
@@ -112,8 +119,7 @@ namespace Host
         /// green, yellow and red load-weight lights.</summary>
         public static void Load(GameObject tool, GameObject model, SandCargoDescriptor.VisualContainerType kind)
         {
-            tool.AddComponent<VisualCargoRepresentation>().Container = kind;
-            tool.AddComponent<LoadweightSystemHandler>();
+            LoadShown(tool, kind);
 
             var sand = Part(model, "SandLoad");
             var sandDescriptor = model.AddComponent<SandCargoDescriptor>();

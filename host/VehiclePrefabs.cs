@@ -343,16 +343,16 @@ namespace Host
             var tool = shovel.AddComponent<SceneryTool>();
             tool.terrainsVariant = QuarryMachinery.Shovel("QuarryShovel", 50000f);
             tool.terrainsVariant.transform.SetParent(shovel.transform, false);
-            MachineryEffects.Dust(tool.terrainsVariant, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)),
-                (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -5f)));
+            var digging = (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f));
+            var throwing = (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f));
+            MachineryEffects.Dust(tool.terrainsVariant, model, digging, throwing, (TMiningParticleSystem.MOVEMENT, new Vector3(0f, 0f, -5f)));
             MachineryEffects.Load(tool.terrainsVariant, model, SandCargoDescriptor.VisualContainerType.ExcavatorBucket);
             tool.meshesVariant = Part(shovel, "MineShovel");
             // The shovel hangs from its stick, its forward along it: with the arm crowded out (the stick less than 34 degrees
             // down) it digs, pulled in within 30 degrees of the vertical it tips.
             MachineryEffects.Containers(tool.meshesVariant, 50000f, new Vector3(4.5f, 1.2f, 2.0f), 30f, 70f, true);
-            MachineryEffects.Dust(tool.meshesVariant, model, (TMiningParticleSystem.DIGGER, new Vector3(0f, 0f, 2f)), (TMiningParticleSystem.THROWER, new Vector3(0f, -2f, 0f)));
-            tool.meshesVariant.AddComponent<VisualCargoRepresentation>().Container = SandCargoDescriptor.VisualContainerType.ExcavatorBucket;
-            tool.meshesVariant.AddComponent<LoadweightSystemHandler>();
+            MachineryEffects.Dust(tool.meshesVariant, model, digging, throwing);
+            MachineryEffects.LoadShown(tool.meshesVariant, SandCargoDescriptor.VisualContainerType.ExcavatorBucket);
             tool.terrainsVariant.SetActive(false);
             tool.meshesVariant.SetActive(false);
             pieces.gadget0Prefab = Piece(shovel);
