@@ -124,7 +124,7 @@ namespace Host
         }
 
         /// <summary>
-        /// The goals panel of a Training Manager exercise's in-game screen ("InGameTMScreen"): a row for each of its first
+        /// The goals panel of the in-game screen, shown in a Training Manager exercise: a row for each of its first
         /// goals, with the goal's name, its count and a check shown once it is reached.
         /// </summary>
         private static void BuildGoalsPanel()

@@ -39,7 +39,7 @@ namespace Host
             fsm.GetState(SimulatorFsm.Exercise).AddAction(new StartDiscovery { simStatus = SimulatorStatus.Simulation });
             fsm.AddState("StopNetwork", new StopNetAction());
             fsm.AddTransition("FinalizeExercise", finished, "StopNetwork");
-            fsm.AddTransition("StopNetwork", finished, "ConsolidateResult");
+            fsm.AddTransition("StopNetwork", finished, "EndExercise");
 
             fsm.GetState(SimulatorFsm.Instructor).AddAction(new StartDiscovery());
             fsm.AddTransition(SimulatorFsm.Instructor, Connect, "PIStartNetwork");

@@ -237,7 +237,7 @@ namespace Host
         /// <summary>
         /// The prefabs that the code instantiates from Resources, in their plainest working form: the simulator FSM
         /// (it loads the exercise through the orchestrator on "StartSimulator") and the exercise FSM (whose in-game screen
-        /// has the goals panel in a Training Manager exercise).
+        /// has the goals panel, which shows a Training Manager exercise's goals and hides itself in an exercise without).
         /// </summary>
         private static void BuildPrefabs(IConfiguration configuration)
         {
@@ -257,7 +257,7 @@ namespace Host
 
             Host.SimulatorFsm.BuildSimulator(fsmName);
             Host.SimulatorFsm.BuildLogin(loginFsmName);
-            Host.SimulatorFsm.BuildExercise(configuration.ProductModel.IsPI ? "InGamePIScreen" : RunsTrainingManagerExercise ? "InGameTMScreen" : "InGameScreen");
+            Host.SimulatorFsm.BuildExercise(configuration.ProductModel.IsPI ? "InGamePIScreen" : "InGameScreen");
             HudPrefabs.Build(configuration);
         }
     }

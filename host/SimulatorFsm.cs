@@ -128,7 +128,7 @@ namespace Host
             fsm.AddState("ExerciseInfo", new ExerciseInfoAction
             {
                 eventSendToConfirmation = Event("CONFIRMATION"), eventError = Event(Error), eventDownloadTMError = Event(Error),
-                ExerciseInfoResponse = loginResponse, IsTeachingPlan = isTeachingPlan, storeInteropResultsIn = popup,
+                ExerciseInfoResponse = new FsmObject("ExerciseInfoResponse"), IsTeachingPlan = isTeachingPlan, storeInteropResultsIn = popup,
             });
             fsm.AddTransition("ExerciseInfo", "CONFIRMATION", "SelectConfirmMenu");
             fsm.AddTransition("ExerciseInfo", Error, ExerciseError);
@@ -160,13 +160,14 @@ namespace Host
                 new EnableCamerasAction { enableCamera = true }, new StartExerciseAction { startExerciseEvent = Event("STARTED") });
             fsm.AddTransition("StartExercise", "STARTED", Exercise);
 
-            // The exercise FSM runs the exercise and tells its end.
+            // The exercise FSM runs the exercise and tells its end. Its results are consolidated before the scene services
+            // finalize (the Training Manager's clears the exercise's goals).
             fsm.AddState(Exercise);
-            fsm.AddTransition(Exercise, ExerciseEnd, "FinalizeExercise");
-            fsm.AddState("FinalizeExercise", Screen("InterludeScreen"), new OrchestratorFinalizeExerciseAction());
-            fsm.AddTransition("FinalizeExercise", FsmEvent.Finished.Name, "ConsolidateResult");
+            fsm.AddTransition(Exercise, ExerciseEnd, "ConsolidateResult");
             fsm.AddState("ConsolidateResult", new ConsolidateExerciseResultAction { ResultObject = exerciseResult });
-            fsm.AddTransition("ConsolidateResult", FsmEvent.Finished.Name, "EndExercise");
+            fsm.AddTransition("ConsolidateResult", FsmEvent.Finished.Name, "FinalizeExercise");
+            fsm.AddState("FinalizeExercise", Screen("InterludeScreen"), new OrchestratorFinalizeExerciseAction());
+            fsm.AddTransition("FinalizeExercise", FsmEvent.Finished.Name, "EndExercise");
             fsm.AddState("EndExercise", new EndExerciseAction
             {
                 EventContinue = Event(Continue), EventError = Event(Error), storeInteropResultsIn = popup, ExerciseResult = exerciseResult,

@@ -1,6 +1,7 @@
 using System.Linq;
 using Host;
 using Rewired;
+using SMKsocratesCOMDLL;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
@@ -99,6 +100,16 @@ namespace Program.Tests
 
             BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
             Assert.Equal("EX-1", player.Container.Resolve<IContextService>().GetVariableValue<string>("ExerciseID"));
+
+            // Back: the main menu and the teaching plan are the trainee's as before.
+            Click(Screen(player).GetComponentInChildren<HDES_ExerciseConfirm>().cancelButton.transform);
+            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            Assert.Equal("Carla Plan", Screen(player).GetComponentInChildren<HDES_StudentInfo>().studentName.text);
+            var menu = Screen(player).GetComponentInChildren<HDES_MainMenu>();
+            Assert.False(menu.FreePracticeSelectable.gameObject.activeSelf);
+            Click(menu.TeachingPlanSelectable);
+            BehindTheChecks.RunTo(player, TeachingPlanFsm.Courses);
+            Assert.Contains("Heavy vehicles", Screen(player).GetComponentInChildren<HButtonCourseAction>().GetComponentsInChildren<Text>().Select(t => t.text));
         }
 
         [Fact]
@@ -116,7 +127,7 @@ namespace Program.Tests
             // The exercise is confirmed with its course and its goals.
             BehindTheChecks.RunTo(player, TeachingPlanFsm.Confirmation);
             var confirm = Screen(player).GetComponentInChildren<HDES_TeachingPlanConfirm>();
-            Assert.Equal(new[] { "Heavy vehicles", "Round the cones" }, new[] { confirm.courseText.text, confirm.exerciseText.text });
+            Assert.Equal(new[] { "Heavy vehicles", "Round the cones", "Drive round each cone three times" }, new[] { confirm.courseText.text, confirm.exerciseText.text, confirm.descriptionText.text });
             var goal = confirm.gridGoals.GetComponentInChildren<HDES_InfoParam>();
             Assert.Equal(new[] { "Rodear cada cono", "3" }, new[] { goal.m_Title.text, goal.transform.Find("m_value").GetComponent<Text>().text });
             Click(confirm.acceptSelectable);
@@ -128,6 +139,17 @@ namespace Program.Tests
             Assert.Equal("TM_PLAN_1", context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
             Assert.Equal("3600", context.OriginalExerciseParameteres["SESSION_TIME"]);
             Assert.Equal("TM_PLAN_GOAL", player.Container.Resolve<ITrainingManagerGlobalService>().GetObjectives().Single().Alias);
+
+            // Its goals in game, then its results, the LMS's end and the quit.
+            Engine.Run(2);
+            var shown = Object.FindObjectOfType<HDES_IG_GoalsPanel>().goals[0];
+            Assert.Equal(new[] { "Rodear cada cono", "00/03" }, new[] { shown.goalName.text, shown.goalValue.text });
+            ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+            BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600);
+            Assert.Equal("0", context.GetVariableValue<TellaDor.ExerciseResult>("ExerciseResults").Goals.Single().Achieved);
+            Assert.True(SocratesServer.Sessions.Last().Ended);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            Assert.True(player.Run(60), player.SimulatorFsm.ActiveStateName);
         }
 
         [Fact]

@@ -128,7 +128,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheGoalsPanelOfAnExerciseWithTwoGoalsShowsTwoRows()
+        public void AnExerciseWithTwoGoalsShowsTwoRowsInGameAndItsTimeSetInTheEditorOnTheWholeResults()
         {
             InTemporaryDirectory(() =>
             {
@@ -136,13 +136,19 @@ namespace Program.Tests
                 Directory.CreateDirectory(Path.Combine("TrainingManager", "locutions"));
                 File.Copy(Path.Combine(plan, "locutions", "TM_PLAN_1_es.loc"), Path.Combine("TrainingManager", "locutions", "TM_PLAN_1_es.loc"));
                 var goal = "<goal alias=\"TM_PLAN_GOAL\" repetitions=\"3\" />";
-                File.WriteAllText(Path.Combine("TrainingManager", "TM_PLAN_1.tm"), File.ReadAllText(Path.Combine(plan, "TM_PLAN_1.tm")).Replace(goal, goal + "<goal alias=\"TM_PLAN_TITLE\" repetitions=\"1\" />"));
+                File.WriteAllText(Path.Combine("TrainingManager", "TM_PLAN_1.tm"), File.ReadAllText(Path.Combine(plan, "TM_PLAN_1.tm")).Replace(goal, goal + "<goal alias=\"TM_PLAN_TITLE\" repetitions=\"1\" />").Replace("300", "205"));
                 var player = BehindTheChecks.Boot();
 
                 BehindTheChecks.RunTo(player, SimulatorFsm.Exercise, 1200);
                 Engine.Run(2);
                 var rows = Object.FindObjectsOfType<TellaDor.HUD.HDES_IG_GoalsPanel>().SelectMany(panel => panel.goals).Where(row => row.root.activeInHierarchy);
                 Assert.Equal(new[] { "Rodear cada cono", "Rodear los conos" }, rows.Select(row => row.goalName.text));
+
+                // Escape: the results show the exercise's 03:25 and the rows after it.
+                Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+                BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600);
+                var results = Object.FindObjectOfType<TellaDor.HUD.HDES_ResultsParamDescription>();
+                Assert.Equal(new[] { "03:25", "x0", "x0" }, new[] { results.DescriptionsRowExerciseTimeText.text, results.InfractionText.text, results.PraxisErrorText.text });
             });
         }
 

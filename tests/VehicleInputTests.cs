@@ -544,6 +544,11 @@ namespace Program.Tests
 
             Tap(KeyCode.LeftCurlyBracket);
             Assert.Equal(VehicleDynamics.Cargo.LoadPosition.Superior, cargo.LongitudinalPosition);
+
+            // The event history tells each change in words, with the weight, the fill and the place.
+            Engine.Run(2);
+            var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().eventHistoryLog;
+            Assert.Equal("Carga: 0 kg, llenado 0%, posición: delante, centro, centro", history.Last(log => log.Id == "007").Body);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace SMKsocratesCOMDLL
         /// <summary>An exercise; a teaching plan's Training Manager one (Type "1") has its .tm, downloaded under the simulator's StreamingAssets.</summary>
         public class Exercise
         {
-            public string ID, Name, Type = "0", TMFilePath;
+            public string ID, Name, Description, Type = "0", TMFilePath;
             public Dictionary<string, string> Parameters = new Dictionary<string, string>();
         }
 
@@ -64,12 +64,12 @@ namespace SMKsocratesCOMDLL
         {
             new Exercise
             {
-                ID = "EX-1", Name = "Truck on the test track",
+                ID = "EX-1", Name = "Truck on the test track", Description = "Drive the truck and its trailer round the test track",
                 Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "WEATHER_TYPE", "SUNNY" }, { "SESSION_TIME", "1800" } }
             },
             new Exercise
             {
-                ID = "EX-2", Name = "Round the cones", Type = "1", TMFilePath = "TrainingManager/TM_PLAN_1/TM_PLAN_1.tm",
+                ID = "EX-2", Name = "Round the cones", Description = "Drive round each cone three times", Type = "1", TMFilePath = "TrainingManager/TM_PLAN_1/TM_PLAN_1.tm",
                 Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "SESSION_TIME", "3600" } }
             },
         };
@@ -151,7 +151,7 @@ namespace SMKsocratesCOMDLL
                 response.Add(new XElement("EXERCISES", new XElement("EXERCISE_STATE", "0"), new XElement("COURSES", trainee.TeachingPlan.Select(course =>
                     new XElement("COURSE", new XElement("COURSE_ID", course.ID), new XElement("COURSE_NAME", course.Name), new XElement("COURSE_DESCRIPTION", course.Description),
                         new XElement("EXERCISES", Exercises.Where(e => course.Exercises.Contains(e.ID)).Select(e => new XElement("EXERCISE",
-                            new XElement("EXERCISE_ID", e.ID), new XElement("EXERCISE_NAME", e.Name), new XElement("EXERCISE_DESCRIPTION", e.Name),
+                            new XElement("EXERCISE_ID", e.ID), new XElement("EXERCISE_NAME", e.Name), new XElement("EXERCISE_DESCRIPTION", e.Description),
                             new XElement("EXERCISE_TYPE", e.Type), new XElement("EXERCISE_CALIFICATION", "-1")))))))));
             }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using TellaDor;
 using TellaDor.Configuration;
@@ -242,9 +241,11 @@ public class SimulatorInstaller : MonoInstaller
     /// either), the data bus of the instructor's replay
     /// (DataBusInstaller gives it the null ReplayDataBusService, which is no scene service), and the simulator's own
     /// results (statistics and driving-licence points) where the product is the instructor's, which has no results
-    /// configuration.
+    /// configuration. Where the simulator runs the exercise, a Training Manager exercise (one with a TrainingManagerExercise,
+    /// whatever chose it: ./TrainingManager or the LMS) adds the Training Manager's scene service, last, once the exercise
+    /// configuration plugin has the exercise.
     /// </summary>
-    private List<Type> SceneInitializationOrder(IConfiguration configuration)
+    private List<Type> SceneInitializationOrder(IConfiguration configuration, IExerciseConfigurationPlugin exercise)
     {
         var order = new List<Type>(TrainingManagerSceneInitializationOrder());
         if (!Records())
@@ -297,6 +298,17 @@ public class SimulatorInstaller : MonoInstaller
             order.Remove(typeof(ITrafficService));
         }
 
+        if (RunsTheExercise())
+        {
+            exercise.OnPluginInitialized += plugin =>
+            {
+                if (exercise.ExerciseConfiguration.TrainingManagerExercise != null)
+                {
+                    order.Add(typeof(ITrainingManagerSceneService));
+                }
+            };
+        }
+
         return order;
     }
 
@@ -334,10 +346,17 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
-    /// The passengers run where the simulator runs the exercise: not on the instructor's station, in a replay or in the
-    /// Training Manager's editor.
+    /// The passengers run where the simulator runs the exercise.
     /// </summary>
     private bool HasPassengers()
+    {
+        return RunsTheExercise();
+    }
+
+    /// <summary>
+    /// The simulator runs the exercise: not on the instructor's station, in a replay or in the Training Manager's editor.
+    /// </summary>
+    private bool RunsTheExercise()
     {
         return SimulatorMode != Mode.Instructor && SimulatorMode != Mode.Replay && SimulatorMode != Mode.TrainingManager;
     }
@@ -396,16 +415,7 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
-    /// The start runs a Training Manager exercise when ./TrainingManager holds .tm files (as ProductConfigurator sees,
-    /// which then sends "StartTMSimulator").
-    /// </summary>
-    private static bool RunsTrainingManagerExercise
-    {
-        get { return Directory.Exists("TrainingManager") && Directory.GetFiles("TrainingManager", "*.tm").Length > 0; }
-    }
-
-    /// <summary>
-    /// The Training Manager. When the start runs a .tm exercise, its scene service (Resources prefab
+    /// The Training Manager. Where the simulator runs the exercise, the scene service of a .tm exercise (Resources prefab
     /// "TrainingManager/TrainingManagerSceneService", with the MojoSharp manager and main thread helper, the exercise's
     /// and the user vehicle's smart objects and the prefabs of its objects). Its mode is its exercise editor: the editor's
     /// global service; in the scene the editor (prefab "TrainingManager/TrainingManagerEditorSceneService", with the
@@ -415,7 +425,7 @@ public class SimulatorInstaller : MonoInstaller
     /// </summary>
     private void InstallTrainingManager()
     {
-        if (RunsTrainingManagerExercise)
+        if (RunsTheExercise())
         {
             Container.BindInterfacesTo<TrainingManagerSceneService>().FromComponentInNewPrefabResource("TrainingManager/TrainingManagerSceneService").AsSingle();
         }
@@ -480,7 +490,7 @@ public class SimulatorInstaller : MonoInstaller
     private void InstallSceneOrchestrator()
     {
         Container.Bind<List<Type>>().WithId("pluginConfiguration").FromInstance(PluginConfiguration());
-        Container.Bind<List<Type>>().WithId("initializationOrder").FromMethod(context => SceneInitializationOrder(context.Container.Resolve<IConfiguration>()));
+        Container.Bind<List<Type>>().WithId("initializationOrder").FromMethod(context => SceneInitializationOrder(context.Container.Resolve<IConfiguration>(), context.Container.Resolve<IExerciseConfigurationPlugin>()));
 
         Container.BindInterfacesTo<NetInitializeFirstStepPlugin>().AsSingle();
         Container.BindInterfacesTo<ScenesLoaderPlugin>().AsSingle();
@@ -585,16 +595,11 @@ public class SimulatorInstaller : MonoInstaller
     }
 
     /// <summary>
-    /// The scene order of the Training Manager's editor in its mode, of a .tm exercise that the start runs, or the usual one.
+    /// The scene order of the Training Manager's editor in its mode, or the usual one.
     /// </summary>
     private List<Type> TrainingManagerSceneInitializationOrder()
     {
-        if (SimulatorMode == Mode.TrainingManager)
-        {
-            return ServicesInitializationList.TrainingManagerEditorSceneInitializationOrder;
-        }
-
-        return RunsTrainingManagerExercise ? ServicesInitializationList.TrainingManagerSceneInitializationOrder : ServicesInitializationList.SceneInitializationOrder;
+        return SimulatorMode == Mode.TrainingManager ? ServicesInitializationList.TrainingManagerEditorSceneInitializationOrder : ServicesInitializationList.SceneInitializationOrder;
     }
 
     private List<Type> PluginConfiguration()

@@ -100,15 +100,6 @@ namespace TellaDor.Services
         };
 
         /// <summary>
-        /// The scene order of a Training Manager exercise that the start runs (a .tm in ./TrainingManager): its scene
-        /// service builds the exercise's objects around the spawned vehicle and runs its scripts.
-        /// </summary>
-        public static readonly List<Type> TrainingManagerSceneInitializationOrder = new List<Type>(SceneInitializationOrder)
-        {
-            {typeof (ITrainingManagerSceneService)},
-        };
-
-        /// <summary>
         /// The scene order of the Training Manager's editor (its mode): the scenery's traffic lanes (the usual order's traffic
         /// service), its camera over the scenery, then the editor's scene service, which moves that camera and places the
         /// exercise's items.

@@ -71,7 +71,8 @@ namespace TellaDor.HUD
 		{
 			resultsParamDescription.DescriptionRowHeaderLabel.text = Localization.Get( _paramDB.GetParamByID( "VEHICLE_TYPE" ).GetValue( vehicle ).Title ).ToUpper();
 			resultsParamDescription.DescriptionsRowSceneText.text = Localization.Get( _paramDB.GetParamByID( "SCENARIO" ).GetValue( scene ).Title ).ToUpper();
-			resultsParamDescription.DescriptionsRowExerciseTimeText.text = Localization.Get( _paramDB.GetParamByID( "SESSION_TIME" ).GetValue( sessionTime ).Title ).ToUpper();
+			var sessionTimeValue = _paramDB.GetParamByID( "SESSION_TIME" ).GetValue( sessionTime );
+			resultsParamDescription.DescriptionsRowExerciseTimeText.text = ( sessionTimeValue != null ? Localization.Get( sessionTimeValue.Title ) : string.Format( "{0:00}:{1:00}", int.Parse( sessionTime ) / 60, int.Parse( sessionTime ) % 60 ) ).ToUpper();
 
 			LoadCurrentIcon( resultsParamDescription.ParamSprite, _paramDB.GetParamByID( "SCENARIO" ).GetValue( scene ) );
 
