@@ -29,9 +29,9 @@ namespace Host
     /// one), the assets and entities of its registry, and, in its mode, the exercise editor: its scene services' prefabs
     /// (the editor with the items it places, its camera and its FSM, the traffic lanes' overlay), its scene (the input on
     /// the map, the runtime scripts' panel, the assets and entities menus, the add-item panel, the script check dialog),
-    /// and the menu in which the instructor creates an exercise or opens one (the wizard of its parameters, evaluation,
-    /// title and description, time and goals, and the dialogs of its locutions and goals). The scenery's traffic network
-    /// that its overlay draws is Testland's (TrafficScene). The editor shows its menu once the global services are ready,
+    /// and the menu in which the instructor creates an exercise or opens one, saves and launches it (the wizard of its
+    /// parameters, evaluation, title and description, time and goals, and the dialogs of its locutions and goals). The
+    /// scenery's traffic network that its overlay draws is Testland's (TrafficScene). The editor shows its menu once the global services are ready,
     /// as its own scene would be loaded after the boot: the menu's lists come from them.
     /// </summary>
     public static class TrainingManagerPrefabs
@@ -362,6 +362,21 @@ namespace Host
 
             open.onClick.AddListener(() => dialogs.OpenFileList(0));
 
+            // The new button's: the wizard's groups refreshed as the open button's are (a value still on from the exercise before
+            // would raise no change, and the new exercise would be saved without it), a new exercise, the wizard shown. The save
+            // and launch buttons' (the launch button is interactable once the exercise is saved, ExerciseSavedListener).
+            var configMenu = menu.GetComponent<TMConfigMenu>();
+            var create = menu.transform.Find("New").GetComponent<Button>();
+            foreach (var group in groups)
+            {
+                create.onClick.AddListener(group.Refresh);
+            }
+
+            create.onClick.AddListener(configMenu.CreateExerciseTemplate);
+            create.onClick.AddListener(dialogs.WizardPagesController.Activate);
+            menu.transform.Find("Save").GetComponent<Button>().onClick.AddListener(configMenu.SaveExerciseTemplate);
+            menu.transform.Find("Launch").GetComponent<Button>().onClick.AddListener(configMenu.LaunchNewExercise);
+
             // The toggle item's persistent call, which Unity keeps on each copy of it: a toggle switched on chooses its value.
             foreach (var exerciseToggle in menu.GetComponentsInChildren<ExerciseToggle>(true))
             {
@@ -376,6 +391,11 @@ namespace Host
             menu.AddComponent<TMConfigMenu>();
             var dialogs = menu.AddComponent<TMDialogManager>();
             Child(menu, "Open").AddComponent<Button>();
+            Child(menu, "New").AddComponent<Button>();
+            Child(menu, "Save").AddComponent<Button>();
+            var launch = Child(menu, "Launch");
+            launch.AddComponent<Button>();
+            launch.AddComponent<ExerciseSavedListener>();
 
             var wizard = Child(menu, "Wizard").AddComponent<WizardPagesController>();
             wizard.PreviousButton = Child(wizard.gameObject, "Previous").AddComponent<Button>();

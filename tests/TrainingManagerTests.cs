@@ -13,6 +13,7 @@ using TrainingManager.UI;
 using TrainingManager.Utils;
 using UIWidgets;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -222,6 +223,98 @@ namespace Program.Tests
                     }
                 }
             });
+        }
+
+        [Fact]
+        public void TwoExercisesMadeByTheMenusButtonsInOneSessionKeepTheirOwnParametersAndTheSecondLaunchesWithThem()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = Editor();
+                var editor = EditorService(player);
+                var menu = Object.FindObjectOfType<TMConfigMenu>().transform;
+                var folders = new System.Collections.Generic.List<string>();
+                try
+                {
+                    // Made by the menu's buttons: the second keeps the scenery and the vehicle (shown off by its new button: clicked
+                    // on again) and its own weather and time.
+                    var first = MakeByTheButtons(menu, editor, "SUNNY", "02:30");
+                    folders.Add(editor.ExercisePath);
+                    var second = MakeByTheButtons(menu, editor, "RAINY", "05:00");
+                    folders.Add(editor.ExercisePath);
+                    var secondId = editor.Exercise.Id;
+                    Assert.Contains("<Param key=\"WEATHER_TYPE\" value=\"SUNNY\" />", File.ReadAllText(first));
+                    Assert.Contains("<Param key=\"SESSION_TIME\" value=\"150\" />", File.ReadAllText(first));
+                    foreach (var parameter in new[] { "SCENARIO\" value=\"Testland", "VEHICLE_TYPE\" value=\"MERCEDES_ACTROS_TRAILER", "WEATHER_TYPE\" value=\"RAINY", "SESSION_TIME\" value=\"300" })
+                    {
+                        Assert.Contains("<Param key=\"" + parameter + "\" />", File.ReadAllText(second));
+                    }
+
+                    // The second opens (its file holds it alone), and launched it loads into the editor's scene with its parameters.
+                    using (new KeyboardLines(new StringReader("file " + second)))
+                    {
+                        Engine.Run(1);
+                    }
+
+                    Click(menu.Find("Open"));
+                    Assert.Equal(secondId, editor.Exercise.Id);
+                    BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+                    BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+                    Click(menu.Find("Launch"));
+                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+                    BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+                    Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+                    var context = player.Container.Resolve<IContextService>();
+                    Assert.Equal(secondId, context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
+                    Assert.Equal("Testland;MERCEDES_ACTROS_TRAILER;RAINY;300", string.Join(";", new[] { "SCENARIO", "VEHICLE_TYPE", "WEATHER_TYPE", "SESSION_TIME" }.Select(key => context.OriginalExerciseParameteres[key])));
+                    Assert.Equal(EnvironmentParams.TWeather.RAINY, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
+                    Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Testland").isLoaded);
+                }
+                finally
+                {
+                    foreach (var folder in folders)
+                    {
+                        Directory.Delete(folder, true);
+                        File.Delete(folder + ".zip");
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// An exercise made by the editor menu's buttons: new, the wizard's parameters page (its toggles of Testland, the truck
+        /// and the weather clicked where they are off), its next page, the time, then save; the path of its .tm.
+        /// </summary>
+        private static string MakeByTheButtons(Transform menu, TrainingManagerEditorGlobalService editor, string weather, string time)
+        {
+            var wizard = Object.FindObjectOfType<TMDialogManager>().WizardPagesController;
+            Click(menu.Find("New"));
+            while (!wizard.Pages[0].Enabled)
+            {
+                Click(wizard.PreviousButton.transform);
+            }
+
+            foreach (var value in new[] { "Testland", "MERCEDES_ACTROS_TRAILER", weather })
+            {
+                var toggle = wizard.Pages[0].GetComponentsInChildren<Toggle>().Single(shown => shown.name == value);
+                if (!toggle.isOn)
+                {
+                    toggle.OnPointerClick(new PointerEventData(EventSystem.current));
+                }
+            }
+
+            Click(wizard.NextButton.transform);
+            var timer = Object.FindObjectOfType<TimerController>(true);
+            timer.GetComponent<TMP_InputField>().text = time;
+            timer.Validate();
+            Click(menu.Find("Save"));
+            return Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm");
+        }
+
+        private static void Click(Transform button)
+        {
+            button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
         }
 
         /// <summary>The editor, booted behind the checks in its mode, with its menu shown.</summary>

@@ -434,6 +434,7 @@ public class SimulatorInstaller : MonoInstaller
             new LogicCameraFactory(context.Container, Resources.Load<GameObject>("TrainingManager/EditorCamera"), context.Container.Resolve<IGlobalVRService>())).AsSingle();
         Container.DeclareSignal<TrainingManager.Signals.CameraSliderZoom>();
         Container.DeclareSignal<TrainingManager.Signals.CameraEnableMovement>();
+        Container.Bind<TMConfigMenu>().FromComponentInHierarchy().AsSingle();
         Container.Bind<TMDialogManager>().FromComponentInHierarchy().AsSingle();
         Container.Bind<TMGoalsComponentController>().FromComponentInHierarchy().AsSingle();
         Container.Bind<TMRuntimeMenu>().FromComponentInHierarchy().AsSingle();

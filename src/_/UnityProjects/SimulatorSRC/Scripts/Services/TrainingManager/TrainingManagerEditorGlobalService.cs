@@ -339,10 +339,11 @@ namespace TellaDor.Services.TrainingManager
 
         public void CreateExerciseTemplate()
         {
-            if (_templateDB.IsNull())
-                _templateDB = new ExerciseTemplateDB();
-            else
+            if (!_templateDB.IsNull())
                 Reset();
+
+            // A new exercise's file holds it alone (the exercise before was kept under its own id, and saved again in this file).
+            _templateDB = new ExerciseTemplateDB();
 
             if (_exerciseTemplate.IsNull())
             {
