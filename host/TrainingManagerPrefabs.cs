@@ -298,6 +298,8 @@ namespace Host
             var zoom = Child(scene, "Zoom").AddComponent<Slider>();
             zoom.minValue = 5f;
             zoom.maxValue = 150f;
+            // The height that the editor's scene service puts the camera at, over the spawn point.
+            zoom.value = 40f;
             zoom.gameObject.AddComponent<CameraZoomSlider>();
 
             container.InjectGameObject(scene);

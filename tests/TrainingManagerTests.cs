@@ -258,13 +258,7 @@ namespace Program.Tests
 
                     Click(menu.Find("Open"));
                     Assert.Equal(secondId, editor.Exercise.Id);
-                    BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
-                    BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
-                    Click(menu.Find("Launch"));
-                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-                    BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
-                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-                    Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+                    Launch(player, menu);
                     var context = player.Container.Resolve<IContextService>();
                     Assert.Equal(secondId, context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
                     Assert.Equal("Testland;MERCEDES_ACTROS_TRAILER;RAINY;300", string.Join(";", new[] { "SCENARIO", "VEHICLE_TYPE", "WEATHER_TYPE", "SESSION_TIME" }.Select(key => context.OriginalExerciseParameteres[key])));
@@ -279,6 +273,19 @@ namespace Program.Tests
                         File.Delete(folder + ".zip");
                     }
                 }
+            });
+        }
+
+        [Fact]
+        public void TheEditorsTwoDCameraHoldsItsHeightUntilTheZoomSliderMovesIt()
+        {
+            InTheLaunchedEditor((player, camera) =>
+            {
+                // Launched, the camera is 40 m over the spawn point, the zoom slider's height, and stays there.
+                Engine.Run(10);
+                Assert.Equal(40f, camera.position.y, 1);
+                Object.FindObjectOfType<CameraZoomSlider>().GetComponent<Slider>().value = 80f;
+                Assert.True(Engine.RunUntil(() => camera.position.y > 60f, 30));
             });
         }
 
@@ -315,6 +322,39 @@ namespace Program.Tests
         private static void Click(Transform button)
         {
             button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        }
+
+        /// <summary>The menu's launch button, then the main menu's and the confirmation's accept: the exercise loads into the editor's scene.</summary>
+        private static void Launch(Player player, Transform menu)
+        {
+            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            Click(menu.Find("Launch"));
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+        }
+
+        /// <summary>An exercise made by the menu's buttons and launched into the editor's scene: the test gets its camera.</summary>
+        private static void InTheLaunchedEditor(Action<Player, Transform> test)
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = Editor();
+                var editor = EditorService(player);
+                try
+                {
+                    var menu = Object.FindObjectOfType<TMConfigMenu>().transform;
+                    MakeByTheButtons(menu, editor, "SUNNY", "02:30");
+                    Launch(player, menu);
+                    test(player, Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera").transform);
+                }
+                finally
+                {
+                    Delete(editor);
+                }
+            });
         }
 
         /// <summary>The editor, booted behind the checks in its mode, with its menu shown.</summary>

@@ -23,6 +23,12 @@ namespace TrainingManager.UI
 			_slider.onValueChanged.AddListener(_cameraSliderZoom.Fire);
 		}
 
+		// Its value reaches the 2D camera from the start (the camera listens only once it flies, and the slider sends a change).
+		private void Update()
+		{
+			_cameraSliderZoom.Fire(_slider.value);
+		}
+
 		private void OnDestroy()
 		{
 			if (_slider != null)
