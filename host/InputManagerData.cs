@@ -13,7 +13,8 @@ namespace Host
     /// <see cref="RewiredActions"/> exports (axis or button as the code reads it), the map categories ("Default" and
     /// "Camera", which RearviewService switches off while a mirror is adjusted) with the keyboard's "Default" layout,
     /// the custom controllers that the code looks up by tag and the player "Automotive" (SetKeyboardModeAction's
-    /// PlayerInput) with the keyboard map that a trainee drives with and the mouse map of the editor's clicks.
+    /// PlayerInput) with the keyboard map that a trainee drives with (and the editor's camera flies with) and the mouse map
+    /// of the editor's clicks and drags.
     /// </summary>
     internal static class InputManagerData
     {
@@ -179,6 +180,21 @@ namespace Host
         };
 
         /// <summary>
+        /// The Training Manager editor's camera (Fly2DCameraAction, Fly3DCameraAction), in the "Default" keyboard map: moves
+        /// forward and back (in 2D: north and south) and sideways, looks up and down and turns (3D), faster with shift.
+        /// </summary>
+        private static readonly (KeyCode key, int action, Pole pole)[] EditorCameraKeys =
+        {
+            (KeyCode.W, RewiredActions.TrainingManager_Acel, Pole.Positive), (KeyCode.S, RewiredActions.TrainingManager_Acel, Pole.Negative),
+            (KeyCode.UpArrow, RewiredActions.TrainingManager_Acel, Pole.Positive), (KeyCode.DownArrow, RewiredActions.TrainingManager_Acel, Pole.Negative),
+            (KeyCode.D, RewiredActions.TrainingManager_Strafe, Pole.Positive), (KeyCode.A, RewiredActions.TrainingManager_Strafe, Pole.Negative),
+            (KeyCode.RightArrow, RewiredActions.TrainingManager_Strafe, Pole.Positive), (KeyCode.LeftArrow, RewiredActions.TrainingManager_Strafe, Pole.Negative),
+            (KeyCode.F, RewiredActions.TrainingManager_RotatePitch, Pole.Positive), (KeyCode.R, RewiredActions.TrainingManager_RotatePitch, Pole.Negative),
+            (KeyCode.E, RewiredActions.TrainingManager_RotateYaw, Pole.Positive), (KeyCode.Q, RewiredActions.TrainingManager_RotateYaw, Pole.Negative),
+            (KeyCode.LeftShift, RewiredActions.TrainingManager_FastMovement, Pole.Positive),
+        };
+
+        /// <summary>
         /// The cockpit board of the truck (generic road vehicle) simulator, SimesTruckBabelControllerForRewired: its
         /// element names and the actions they press.
         /// </summary>
@@ -303,14 +319,22 @@ namespace Host
                 keyboard.MapKey(action, key, pole);
             }
 
+            foreach (var (key, action, pole) in EditorCameraKeys)
+            {
+                keyboard.MapKey(action, key, pole);
+            }
+
             var camera = player.AddKeyboardMap(true, CameraCategory);
             foreach (var (key, action, pole) in CameraKeys)
             {
                 camera.MapKey(action, key, pole);
             }
 
-            // The mouse clicks on the map of the Training Manager's editor.
-            player.AddMouseMap().Map(RewiredActions.TrainingManager_LeftClick, "Left Mouse Button").Map(RewiredActions.TrainingManager_RightClick, "Right Mouse Button");
+            // The mouse clicks on the map of the Training Manager's editor, and its camera's drags: the middle button held, the
+            // pointer's moves pan the 2D camera and turn the 3D one.
+            player.AddMouseMap().Map(RewiredActions.TrainingManager_LeftClick, "Left Mouse Button").Map(RewiredActions.TrainingManager_RightClick, "Right Mouse Button")
+                .Map(RewiredActions.TrainingManager_CenterClick, "Middle Mouse Button").Map(RewiredActions.TrainingManager_PanHorizontal, "Mouse Horizontal")
+                .Map(RewiredActions.TrainingManager_PanVertical, "Mouse Vertical");
 
             manager.SetActive(true);
         }

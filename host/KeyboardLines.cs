@@ -12,7 +12,7 @@ namespace Host
     /// The player's keyboard and mouse: lines typed on (or piped to) the start's standard input press and release the keys
     /// and mouse buttons of UnityEngine.Input, which the Rewired keyboard and mouse read through their maps, and move the
     /// mouse. One line a step, at the end of a frame: "press KEY", "release KEY" (a KeyCode name: W, Space, LeftShift,
-    /// Alpha1, F1..., Mouse0 and Mouse1 for the left and right buttons), "mouse X Y" (the pointer's pixel on the screen),
+    /// Alpha1, F1..., Mouse0, Mouse1 and Mouse2 for the left, right and middle buttons), "mouse X Y" (the pointer's pixel on the screen),
     /// "file PATH" (the file chosen in the next file dialog), "wait N" (N frames pass before the next line is taken); empty lines and lines starting with '#' are skipped. The
     /// lines are read as they come, while the frames run: a piped file is read whole before the first frame, so its "wait"
     /// lines time it.

@@ -289,6 +289,42 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void TheEditorsCameraPansStrafesClimbsAndTurnsOnItsKeysAndMouse()
+        {
+            InTheLaunchedEditor((player, camera) =>
+            {
+                // 2D: W pans north, D strafes east, a drag with the middle button held pans further (more than D's easing on).
+                Keys.Hold(KeyCode.W, 10);
+                Assert.True(camera.position.z > 3f, camera.position.ToString());
+                Keys.Hold(KeyCode.D, 10);
+                var strafed = camera.position;
+                Assert.True(strafed.x > 2f, strafed.ToString());
+                Drag(new Vector3(100f, 0f, 0f));
+                Assert.True(camera.position.x > strafed.x + 10f, camera.position.ToString());
+                Assert.Equal(40f, camera.position.y, 1);
+
+                // 3D (its mode's signal, which no control of the editor's scene sends): E turns right; a drag down looks up, and W climbs.
+                player.Container.Resolve<TrainingManager.Signals.Camera3DModeSignal>().Fire();
+                Keys.Hold(KeyCode.E, 10);
+                Assert.True(camera.eulerAngles.y > 0.5f && camera.eulerAngles.y < 180f, camera.eulerAngles.ToString());
+                Drag(new Vector3(0f, -200f, 0f));
+                Keys.Hold(KeyCode.W, 10);
+                Assert.True(camera.position.y > 41f, camera.position.ToString());
+            });
+        }
+
+        /// <summary>The mouse moved by that many pixels with its middle button held.</summary>
+        private static void Drag(Vector3 move)
+        {
+            Input.SetKey(KeyCode.Mouse2, true);
+            Engine.Run(1);
+            Input.mousePosition += move;
+            Engine.Run(1);
+            Input.SetKey(KeyCode.Mouse2, false);
+            Engine.Run(10);
+        }
+
         /// <summary>
         /// An exercise made by the editor menu's buttons: new, the wizard's parameters page (its toggles of Testland, the truck
         /// and the weather clicked where they are off), its next page, the time, then save; the path of its .tm.

@@ -1,6 +1,6 @@
 // Stand-in for Rewired's controllers and maps: a Controller has elements (axes and buttons) that report values;
 // a Joystick is a hardware device and reports nothing pressed here, the Keyboard reports the keys that
-// UnityEngine.Input holds, the Mouse its mouse buttons, a CustomController reports what code sets into it. A ControllerMap ties the elements of a
+// UnityEngine.Input holds, the Mouse its mouse buttons and the pointer's moves, a CustomController reports what code sets into it. A ControllerMap ties the elements of a
 // player's controller to actions (ActionElementMap); it belongs to a map category and a layout (InputMapCategory,
 // InputLayout), by which code enables and disables maps.
 using System.Collections.Generic;
@@ -80,21 +80,46 @@ namespace Rewired
         }
     }
 
-    /// <summary>The mouse: its buttons (ids 0, 1, 2: left, right, middle), pressed while UnityEngine.Input holds them.</summary>
+    /// <summary>
+    /// The mouse: its buttons (ids 0, 1, 2: left, right, middle), pressed while UnityEngine.Input holds them, and its
+    /// horizontal and vertical axes (ids 3, 4): the pixels that the pointer moved since the frame before.
+    /// </summary>
     public sealed class Mouse : Controller
     {
         private static readonly string[] Buttons = { "Left Mouse Button", "Right Mouse Button", "Middle Mouse Button" };
+        private static readonly string[] Axes = { "Mouse Horizontal", "Mouse Vertical" };
+
+        private UnityEngine.Vector3 position = UnityEngine.Input.mousePosition;
+        private UnityEngine.Vector3 move;
+        private int frame = -1;
 
         internal Mouse(int id) : base(id, "Mouse", ControllerType.Mouse)
         {
         }
 
-        internal override float GetElementValue(int elementIdentifierId) => UnityEngine.Input.GetMouseButton(elementIdentifierId) ? 1f : 0f;
+        internal override float GetElementValue(int elementIdentifierId)
+        {
+            if (elementIdentifierId < Buttons.Length)
+            {
+                return UnityEngine.Input.GetMouseButton(elementIdentifierId) ? 1f : 0f;
+            }
+
+            if (frame != UnityEngine.Time.frameCount)
+            {
+                frame = UnityEngine.Time.frameCount;
+                move = UnityEngine.Input.mousePosition - position;
+                position = UnityEngine.Input.mousePosition;
+            }
+
+            return elementIdentifierId == Buttons.Length ? move.x : move.y;
+        }
 
         internal override ControllerElementIdentifier FindElement(string elementName)
         {
             int button = System.Array.IndexOf(Buttons, elementName);
-            return button >= 0 ? new ControllerElementIdentifier(button, elementName, ControllerElementType.Button) : null;
+            int axis = System.Array.IndexOf(Axes, elementName);
+            return button >= 0 ? new ControllerElementIdentifier(button, elementName, ControllerElementType.Button)
+                : axis >= 0 ? new ControllerElementIdentifier(Buttons.Length + axis, elementName, ControllerElementType.Axis) : null;
         }
     }
 
