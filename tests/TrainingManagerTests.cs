@@ -294,7 +294,7 @@ namespace Program.Tests
         {
             InTheLaunchedEditor((player, camera) =>
             {
-                // 2D: W pans north, D strafes east, a drag with the middle button held pans further (more than D's easing on).
+                // 2D: W pans north, D strafes east, a drag with the middle button held pans further east (well beyond what D's easing adds).
                 Keys.Hold(KeyCode.W, 10);
                 Assert.True(camera.position.z > 3f, camera.position.ToString());
                 Keys.Hold(KeyCode.D, 10);
@@ -457,7 +457,7 @@ namespace Program.Tests
             // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes and their connectors are drawn.
             var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
             Assert.Equal("Fly2D", camera.ActiveStateName);
-            // The zoom slider of the editor's screen puts the camera 40 m over the map.
+            // The zoom slider of the editor's screen keeps the camera 40 m over the map (its value from the start).
             Object.FindObjectOfType<CameraZoomSlider>().GetComponent<Slider>().value = 40f;
             var lanes = Object.FindObjectOfType<TrainingManagerEditorTrafficService>();
             Assert.Equal(12, lanes.GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
