@@ -13,6 +13,7 @@ using TrainingManager.UI;
 using TrainingManager.Utils;
 using UIWidgets;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
@@ -230,6 +231,174 @@ namespace Program.Tests
             });
         }
 
+        [Fact]
+        public void TwoExercisesMadeByTheMenusButtonsInOneSessionKeepTheirOwnParametersAndTheSecondLaunchesWithThem()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = Editor();
+                var editor = EditorService(player);
+                var menu = Object.FindObjectOfType<TMConfigMenu>().transform;
+                var folders = new System.Collections.Generic.List<string>();
+                try
+                {
+                    // Made by the menu's buttons: the second keeps the scenery and the vehicle (shown off by its new button: clicked
+                    // on again) and its own weather and time.
+                    var first = MakeByTheButtons(menu, editor, "SUNNY", "02:30");
+                    folders.Add(editor.ExercisePath);
+                    var second = MakeByTheButtons(menu, editor, "RAINY", "05:00");
+                    folders.Add(editor.ExercisePath);
+                    var secondId = editor.Exercise.Id;
+                    Assert.Contains("<Param key=\"WEATHER_TYPE\" value=\"SUNNY\" />", File.ReadAllText(first));
+                    Assert.Contains("<Param key=\"SESSION_TIME\" value=\"150\" />", File.ReadAllText(first));
+                    foreach (var parameter in new[] { "SCENARIO\" value=\"Testland", "VEHICLE_TYPE\" value=\"MERCEDES_ACTROS_TRAILER", "WEATHER_TYPE\" value=\"RAINY", "SESSION_TIME\" value=\"300" })
+                    {
+                        Assert.Contains("<Param key=\"" + parameter + "\" />", File.ReadAllText(second));
+                    }
+
+                    // The second opens (its file holds it alone), and launched it loads into the editor's scene with its parameters.
+                    using (new KeyboardLines(new StringReader("file " + second)))
+                    {
+                        Engine.Run(1);
+                    }
+
+                    Click(menu.Find("Open"));
+                    Assert.Equal(secondId, editor.Exercise.Id);
+                    Launch(player, menu);
+                    var context = player.Container.Resolve<IContextService>();
+                    Assert.Equal(secondId, context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
+                    Assert.Equal("Testland;MERCEDES_ACTROS_TRAILER;RAINY;300", string.Join(";", new[] { "SCENARIO", "VEHICLE_TYPE", "WEATHER_TYPE", "SESSION_TIME" }.Select(key => context.OriginalExerciseParameteres[key])));
+                    Assert.Equal(EnvironmentParams.TWeather.RAINY, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
+                    Assert.True(UnityEngine.SceneManagement.SceneManager.GetSceneByName("Testland").isLoaded);
+                }
+                finally
+                {
+                    foreach (var folder in folders)
+                    {
+                        Directory.Delete(folder, true);
+                        File.Delete(folder + ".zip");
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void TheEditorsTwoDCameraHoldsItsHeightUntilTheZoomSliderMovesIt()
+        {
+            InTheLaunchedEditor((player, camera) =>
+            {
+                // Launched, the camera is 40 m over the spawn point, the zoom slider's height, and stays there.
+                Engine.Run(10);
+                Assert.Equal(40f, camera.position.y, 1);
+                Object.FindObjectOfType<CameraZoomSlider>().GetComponent<Slider>().value = 80f;
+                Assert.True(Engine.RunUntil(() => camera.position.y > 60f, 30));
+            });
+        }
+
+        [Fact]
+        public void TheEditorsCameraPansStrafesClimbsAndTurnsOnItsKeysAndMouse()
+        {
+            InTheLaunchedEditor((player, camera) =>
+            {
+                // 2D: W pans north, D strafes east, a drag with the middle button held pans further east (well beyond what D's easing adds).
+                Keys.Hold(KeyCode.W, 10);
+                Assert.True(camera.position.z > 3f, camera.position.ToString());
+                Keys.Hold(KeyCode.D, 10);
+                var strafed = camera.position;
+                Assert.True(strafed.x > 2f, strafed.ToString());
+                Drag(new Vector3(100f, 0f, 0f));
+                Assert.True(camera.position.x > strafed.x + 10f, camera.position.ToString());
+                Assert.Equal(40f, camera.position.y, 1);
+
+                // 3D (its mode's signal, which no control of the editor's scene sends): E turns right; a drag down looks up, and W climbs.
+                player.Container.Resolve<TrainingManager.Signals.Camera3DModeSignal>().Fire();
+                Keys.Hold(KeyCode.E, 10);
+                Assert.True(camera.eulerAngles.y > 0.5f && camera.eulerAngles.y < 180f, camera.eulerAngles.ToString());
+                Drag(new Vector3(0f, -200f, 0f));
+                Keys.Hold(KeyCode.W, 10);
+                Assert.True(camera.position.y > 41f, camera.position.ToString());
+            });
+        }
+
+        /// <summary>The mouse moved by that many pixels with its middle button held.</summary>
+        private static void Drag(Vector3 move)
+        {
+            Input.SetKey(KeyCode.Mouse2, true);
+            Engine.Run(1);
+            Input.mousePosition += move;
+            Engine.Run(1);
+            Input.SetKey(KeyCode.Mouse2, false);
+            Engine.Run(10);
+        }
+
+        /// <summary>
+        /// An exercise made by the editor menu's buttons: new, the wizard's parameters page (its toggles of Testland, the truck
+        /// and the weather clicked where they are off), its next page, the time, then save; the path of its .tm.
+        /// </summary>
+        private static string MakeByTheButtons(Transform menu, TrainingManagerEditorGlobalService editor, string weather, string time)
+        {
+            var wizard = Object.FindObjectOfType<TMDialogManager>().WizardPagesController;
+            Click(menu.Find("New"));
+            while (!wizard.Pages[0].Enabled)
+            {
+                Click(wizard.PreviousButton.transform);
+            }
+
+            foreach (var value in new[] { "Testland", "MERCEDES_ACTROS_TRAILER", weather })
+            {
+                var toggle = wizard.Pages[0].GetComponentsInChildren<Toggle>().Single(shown => shown.name == value);
+                if (!toggle.isOn)
+                {
+                    toggle.OnPointerClick(new PointerEventData(EventSystem.current));
+                }
+            }
+
+            Click(wizard.NextButton.transform);
+            var timer = Object.FindObjectOfType<TimerController>(true);
+            timer.GetComponent<TMP_InputField>().text = time;
+            timer.Validate();
+            Click(menu.Find("Save"));
+            return Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm");
+        }
+
+        private static void Click(Transform button)
+        {
+            button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        }
+
+        /// <summary>The menu's launch button, then the main menu's and the confirmation's accept: the exercise loads into the editor's scene.</summary>
+        private static void Launch(Player player, Transform menu)
+        {
+            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
+            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
+            Click(menu.Find("Launch"));
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
+            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+        }
+
+        /// <summary>An exercise made by the menu's buttons and launched into the editor's scene: the test gets its camera.</summary>
+        private static void InTheLaunchedEditor(Action<Player, Transform> test)
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = Editor();
+                var editor = EditorService(player);
+                try
+                {
+                    var menu = Object.FindObjectOfType<TMConfigMenu>().transform;
+                    MakeByTheButtons(menu, editor, "SUNNY", "02:30");
+                    Launch(player, menu);
+                    test(player, Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera").transform);
+                }
+                finally
+                {
+                    Delete(editor);
+                }
+            });
+        }
+
         /// <summary>The editor, booted behind the checks in its mode, with its menu shown.</summary>
         private static Player Editor()
         {
@@ -294,7 +463,7 @@ namespace Program.Tests
             // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes and their connectors are drawn.
             var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
             Assert.Equal("Fly2D", camera.ActiveStateName);
-            // The zoom slider of the editor's screen puts the camera 40 m over the map.
+            // The zoom slider of the editor's screen keeps the camera 40 m over the map (its value from the start).
             Object.FindObjectOfType<CameraZoomSlider>().GetComponent<Slider>().value = 40f;
             var lanes = Object.FindObjectOfType<TrainingManagerEditorTrafficService>();
             Assert.Equal(12, lanes.GetComponentsInChildren<TheKnightsOfUnity.LineRendererPro.LineRendererPro>().Length);
