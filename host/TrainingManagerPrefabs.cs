@@ -301,6 +301,9 @@ namespace Host
             // The height that the editor's scene service puts the camera at, over the spawn point.
             zoom.value = 40f;
             zoom.gameObject.AddComponent<CameraZoomSlider>();
+            // The camera's 2D and 3D buttons: their persistent calls fire the mode's signal, which the camera's FSM follows.
+            Child(scene, "Camera2D").AddComponent<Button>().onClick.AddListener(container.Resolve<TrainingManager.Signals.Camera2DModeSignal>().Fire);
+            Child(scene, "Camera3D").AddComponent<Button>().onClick.AddListener(container.Resolve<TrainingManager.Signals.Camera3DModeSignal>().Fire);
 
             container.InjectGameObject(scene);
             scene.SetActive(true);

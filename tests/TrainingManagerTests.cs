@@ -310,8 +310,8 @@ namespace Program.Tests
                 Assert.True(camera.position.x > strafed.x + 10f, camera.position.ToString());
                 Assert.Equal(40f, camera.position.y, 1);
 
-                // 3D (its mode's signal, which no control of the editor's scene sends): E turns right; a drag down looks up, and W climbs.
-                player.Container.Resolve<TrainingManager.Signals.Camera3DModeSignal>().Fire();
+                // 3D, by its button: E turns right; a drag down looks up, and W climbs.
+                GameObject.Find("Camera3D").GetComponent<Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
                 Keys.Hold(KeyCode.E, 10);
                 Assert.True(camera.eulerAngles.y > 0.5f && camera.eulerAngles.y < 180f, camera.eulerAngles.ToString());
                 Drag(new Vector3(0f, -200f, 0f));
