@@ -34,8 +34,12 @@ namespace Host
         /// <summary>The sky's weather presets, by weather and intensity (EnviroSkySetting), and their fog.</summary>
         private static readonly List<EnviroSkySetting.WeatherPreset> WeatherPresets = new List<EnviroSkySetting.WeatherPreset>();
 
+        /// <summary>The project's layer of the ground (what the crossing entities stand on).</summary>
+        public const int GroundLayer = 12;
+
         public static void Build(SimulatorInstaller simulatorInstaller, EnvironmentInstaller installer)
         {
+            LayerMask.SetLayerName(GroundLayer, "P_Ground");
             var building = StandInEngine.BuildingAsset;
             StandInEngine.BuildingAsset = true;
             try
@@ -328,7 +332,7 @@ namespace Host
         /// </summary>
         private static void Testland()
         {
-            var road = new GameObject("Road");
+            var road = new GameObject("Road") { layer = GroundLayer };
             var collider = road.AddComponent<BoxCollider>();
             collider.size = new Vector3(1000f, 0.2f, 1000f);
             collider.center = new Vector3(0f, -0.5f, 0f);

@@ -92,16 +92,19 @@ namespace Program.Tests
         {
             var player = BehindTheChecks.LoadExercise("CarPractice");
             var vehicle = player.Container.Resolve<IVehicleService>().MainVehicle.Transform;
-            ClickInTheDebugger("Services", "Traffic", "animal", "bike");
+            var spawned = CoreTests.Logged(() => ClickInTheDebugger("Services", "Traffic", "animal", "bike"));
+            Assert.DoesNotContain(spawned, line => line.Contains("inactive"));
 
-            // Each comes from the side of the road ahead of the car and walks or rides across it.
+            // Each comes from the side of the road ahead of the car and walks or rides across it, on the road's surface.
             var crossing = new[] { "CrossingAnimal(Clone)", "CrossingBike(Clone)" }.Select(name => GameObject.Find(name).transform).ToList();
             var start = crossing.Select(entity => entity.position).ToList();
             Engine.Run(30);
+            float ground = GameObject.Find("Road").GetComponent<Collider>().bounds.max.y;
             Assert.All(crossing.Zip(start), pair =>
             {
                 Assert.True(pair.First.position.z > vehicle.position.z + 10f);
                 Assert.True(Mathf.Abs(pair.First.position.x - vehicle.position.x) < Mathf.Abs(pair.Second.x - vehicle.position.x) - 0.5f);
+                Assert.Equal(ground + 0.02f, pair.First.position.y, 3);
             });
 
             // The exercise's event history has both crossings (021).

@@ -131,7 +131,8 @@ namespace TellaDor.Services
 
         public void NetCreate(GameObject prefab, Action<GameObject> onNetSpawn)
         {
-            GameObject go = container.InstantiatePrefab(prefab);
+            GameObject go = UnityEngine.Object.Instantiate(prefab);
+            container.InjectGameObject(go);
             created.Add(go);
             if (NetworkServer.active)
             {
