@@ -81,6 +81,7 @@ namespace Host
             Set(truck.Root.GetComponent<MotorVehicle>(), "fifthWheel", truck.Root.AddComponent<FifthWheel>());
             truck.Pieces.behindJointPrefab = Piece(Joint("ActrosFifthWheel", JointDescriptor.Position.Behind, new Vector3(0f, 1.2f, -1.0f)));
             truck.Pieces.lightsPrefab = Piece(MotorLights("ActrosLights"));
+            RoadPerception(truck.Pieces);
 
             var trailerPhysics = Physics("SemiTrailerPhysics", 7000f, new Vector3(2.5f, 4.0f, 13.6f), 0.5f, -3.5f, -4.8f, -6.1f);
             trailerPhysics.GetComponent<VPVehicleController>().brakes.rollingResistance = 0.007f;
@@ -104,9 +105,7 @@ namespace Host
             Gears(car.Vpp, 3.9f, new[] { 3.4f }, 3.6f, 2.1f, 1.4f, 1.05f, 0.85f, 0.7f);
             Brakes(car.Vpp, 1500f, 1500f, 0.012f);
             car.Pieces.lightsPrefab = Piece(MotorLights("LeonLights"));
-            // The perception's consciousness, where the stops and traffic lights of its lane are perceived, and its overlay.
-            car.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
-            car.Pieces.perceptionPrefab.prefab.AddComponent<DebugVehiclePerceptionController>();
+            RoadPerception(car.Pieces);
         }
 
         /// <summary>MERCEDES_CITARO: a city bus with an automatic gearbox, passenger doors and a wheelchair ramp.</summary>
@@ -134,7 +133,7 @@ namespace Host
                 new DoorsHandler.DoorDescriptor { animator = Child(bus.Model, "MiddleDoor", new Vector3(1.2f, 1.2f, 0.5f)).gameObject.AddComponent<Animator>() }
             };
 
-            // The passengers' seats, and the perception's consciousness, where the bus stops it nears are perceived.
+            // The passengers' seats, and the perception's consciousness, where the bus stops it nears are perceived too.
             bus.Model.AddComponent<TellaDor.Services.Passengers.PlaceManager>();
             for (int i = 0; i < 4; i++)
             {
@@ -142,8 +141,7 @@ namespace Host
                 Set(seat.AddComponent<TellaDor.Services.Passengers.Place>(), "pose", TellaDor.Services.Passengers.Pose.SitDown);
             }
 
-            bus.Pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
-            bus.Pieces.perceptionPrefab.prefab.AddComponent<DebugVehiclePerceptionController>();
+            RoadPerception(bus.Pieces);
 
             // Its passengers' load (the exercise's WEIGHT_CHARGE of some 100 people), which its sounds follow.
             bus.Pieces.cargoPrefab = Piece(Cargo("CitaroCargo", 7500f, new Vector3(0f, 1.5f, 0f), new Vector3(1.1f, 0.5f, 5.5f)));
@@ -158,6 +156,7 @@ namespace Host
             Gears(pickup.Vpp, 3.9f, new[] { 4.2f }, 4.3f, 2.4f, 1.5f, 1.0f, 0.8f, 0.68f);
             Brakes(pickup.Vpp, 2200f, 2000f, 0.013f);
             pickup.Pieces.lightsPrefab = Piece(MotorLights("HiluxLights"));
+            RoadPerception(pickup.Pieces);
             pickup.Root.AddComponent<Chains>();
 
             var chains = new GameObject("HiluxChains");
@@ -448,6 +447,7 @@ namespace Host
             EngineSettings(truck.Vpp, idleRpm: 600f, maxRpm: 2200f, torque: 1800f, inertia: 2.0f, idleFuelRate: 0.5f);
             Gears(truck.Vpp, 4.1f, new[] { 5.0f }, 5.0f, 3.2f, 2.1f, 1.4f, 1.0f, 0.8f);
             Brakes(truck.Vpp, 10000f, 12000f, 0.008f);
+            RoadPerception(truck.Pieces);
 
             var plough = new GameObject("TgsSnowPlough");
             plough.transform.localPosition = new Vector3(0f, 0.5f, 4.6f);
@@ -683,6 +683,14 @@ namespace Host
             public GameObject Model;
             public VPVehicleController Vpp;
             public MotorVehiclePieceCollection Pieces;
+        }
+
+        /// <summary>A road vehicle's perception: its consciousness, where the stops and traffic lights of its lane, the
+        /// cones and the escape lanes it nears are perceived (an escape lane brakes it), and its overlay.</summary>
+        private static void RoadPerception(MotorVehiclePieceCollection pieces)
+        {
+            pieces.perceptionPrefab.prefab.AddComponent<ConsciousnessController>();
+            pieces.perceptionPrefab.prefab.AddComponent<DebugVehiclePerceptionController>();
         }
 
         /// <summary>A wheeled motor vehicle of kind T: root, physics (axles at the z given, front first), model with a

@@ -253,6 +253,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ThePickupIsBrakedOnTheEscapeLane()
+        {
+            var dynamics = Spawn("PickupPractice", out var player);
+            bool braking = false;
+            player.Container.Resolve<IVehicleService>().MainVehicle.PerceptionController.OnEmergencyArea += inArea => braking = inArea;
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(4);
+            Engine.Run(2);
+            StartEngine(dynamics);
+
+            // From spawn point 4 onto the escape lane, 45 m ahead, at full throttle in first gear.
+            MoveOffInFirstGear(dynamics, 1f);
+            Assert.True(Engine.RunUntil(() => braking, 400));
+            var speed = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
+            Engine.Run(30);
+            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed / 2f);
+        }
+
+        [Fact]
         public void TheCarSteersAroundACorner()
         {
             var dynamics = Spawn("CarPractice", out _);
