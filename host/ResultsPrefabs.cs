@@ -105,8 +105,8 @@ namespace Host
             return detector;
         }
 
-        /// <summary>The statistics of a road vehicle's drive, and of the forklift's dead man's pedal and lift sensor, as the LMS
-        /// takes them.</summary>
+        /// <summary>The statistics of a road vehicle's drive, and of the forklift's dead man's pedal, lift sensor and loads moved
+        /// (the results screen's Statistics row), as the LMS takes them.</summary>
         private static StatisticsFilter StatisticsFilter()
         {
             var filter = ScriptableObject.CreateInstance<StatisticsFilter>();
@@ -119,7 +119,7 @@ namespace Host
                 StatisticId.GearBack1Time, StatisticId.Gear0Time, StatisticId.Gear1Time, StatisticId.Gear2Time, StatisticId.Gear3Time,
                 StatisticId.Gear4Time, StatisticId.Gear5Time, StatisticId.Gear6Time, StatisticId.Gear7Time, StatisticId.Gear8Time,
                 StatisticId.Gear9Time, StatisticId.Gear10Time, StatisticId.Gear11Time, StatisticId.Gear12Time,
-                StatisticId.DeadManPedalTime, StatisticId.LiftTotalDisplacement, StatisticId.DirectiveWheelEuler,
+                StatisticId.DeadManPedalTime, StatisticId.LiftTotalDisplacement, StatisticId.DirectiveWheelEuler, StatisticId.CargosMoved,
             };
             return filter;
         }

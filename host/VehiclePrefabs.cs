@@ -193,6 +193,10 @@ namespace Host
             forks.transform.SetParent(fork.transform, false);
             forks.transform.localPosition = new Vector3(0f, 0.1f, 1.6f);
             forks.AddComponent<Rigidbody>().isKinematic = true;
+            // The tines ahead of the mast: a load on them is what the forks hold (MassLoaded).
+            var tines = forks.AddComponent<BoxCollider>();
+            tines.size = new Vector3(1f, 0.1f, 1.2f);
+            tines.center = new Vector3(0f, 0f, 0.6f);
             var forkComponent = fork.AddComponent<Fork>();
             Set(forkComponent, "_forkRigidbody", forks.GetComponent<Rigidbody>());
             forklift.Pieces.gadget0Prefab = Piece(fork);
@@ -1039,6 +1043,7 @@ namespace Host
             SpawnPoint(scene.name, 2, new Vector3(200f, 0f, 50f), 90f);
             SpawnPoint(scene.name, 3, new Vector3(-200f, 0f, 0f), 0f);
             SpawnPoint(scene.name, 4, new Vector3(-260f, 0f, 0f), 0f);
+            SpawnPoint(scene.name, 5, new Vector3(9.6f, 0f, 30f), 270f);
 
             // A course cone ahead of spawn point 2.
             var cone = new GameObject(scene.name + "Cone");
@@ -1057,7 +1062,8 @@ namespace Host
             roof.transform.position = new Vector3(-200f, 6f, 0f);
             roof.AddComponent<BoxCollider>().size = new Vector3(20f, 0.5f, 30f);
 
-            // A movable prop of the course (put back where it was when the vehicle respawns).
+            // A movable prop of the course (put back where it was when the vehicle respawns), a load that a forklift at
+            // spawn point 5 faces.
             var pallet = new GameObject(scene.name + "Pallet");
             pallet.transform.position = new Vector3(6f, 0f, 30f);
             pallet.AddComponent<BoxCollider>().size = new Vector3(1.2f, 0.15f, 0.8f);

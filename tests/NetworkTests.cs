@@ -164,6 +164,30 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsForkliftTelemetryShowsTheLoadThatTheForksTake()
+        {
+            int port = FreePort();
+            var simulator = StartSimulator(port, "ForkliftPractice");
+            var bus = simulator.Container.Resolve<IDataBusService>();
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+
+            // At spawn point 5, facing the pallet: started, in drive, up to it until it is on the forks, and held there.
+            simulator.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(5);
+            TurnTheKey(instructor);
+            int frames = 0;
+            Input.SetKey(KeyCode.G, true);
+            RunUntil(instructor, () => ++frames > 15);
+            Input.SetKey(KeyCode.G, false);
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(RunUntil(instructor, () => bus.Read<float>(DataBusKey.CargosMoved) > 0f));
+            Input.SetKey(KeyCode.W, false);
+            Input.SetKey(KeyCode.Space, true);
+            Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(LoadsMoved)) == "1"), instructor.Call<string>(nameof(LoadsMoved)));
+            Input.SetKey(KeyCode.Space, false);
+        }
+
+        [Fact]
         public void TheInstructorHearsOfEachInfractionTheSimulatorCounts()
         {
             int port = FreePort();
@@ -893,6 +917,13 @@ namespace Program.Tests
             var levels = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Toggle>().Where(t => t.isOn && t.GetComponentInParent<HDES_PI_UserBehavior>() != null).Select(t => t.name);
             return (title == null ? "no general panel" : title.Title.text) + ", " + (telemetry == null ? "no telemetry panel" : sliders.RPMValueText.text) +
                 ", " + string.Join(" ", levels.OrderBy(n => n));
+        }
+
+        /// <summary>The loads moved that the instructor's forklift telemetry panel shows.</summary>
+        private static string LoadsMoved(Player instructor)
+        {
+            var telemetry = UnityEngine.Object.FindObjectOfType<HDES_PI_VehicleTelemetry>();
+            return telemetry == null ? null : telemetry.LogSimPanel.ForkElements.LoadsMovedText.text;
         }
 
         /// <summary>The stream that the instructor's cab camera panel plays, else the text that its information shows.</summary>

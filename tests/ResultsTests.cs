@@ -178,6 +178,31 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AForkliftsLoadsMovedShowOnTheResultsStatisticsRowAndAtTheLms()
+        {
+            var player = BehindTheChecks.LoadExercise("ForkliftPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            var bus = player.Container.Resolve<IDataBusService>();
+
+            // At spawn point 5, facing the pallet: started, in drive and up to it until it is on the forks.
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(5);
+            Keys.TurnTheKey();
+            Keys.Hold(KeyCode.G, 15);
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(Engine.RunUntil(() => bus.Read<float>(DataBusKey.CargosMoved) > 0f, 300));
+            Input.SetKey(KeyCode.W, false);
+
+            EndExercise(player);
+            Assert.Equal("1", player.Container.Resolve<IContextService>().CurrentExerciseStatistics["CARGOS_MOVED"]);
+            Assert.Equal("1", SocratesServer.Sessions.Last().Results.Element("CARGOS_MOVED").Value);
+            // The results screen's Statistics row opens them.
+            var row = Object.FindObjectsOfType<TellaDor.HUD.HWID_ResultsParameterHSelectionButton>().Single(button => button.DataObject is TellaDor.Configuration.ResultsParam group && group.key == "RESULTS_STATISTICS");
+            row.OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+            var shown = Object.FindObjectOfType<TellaDor.HUD.HDES_Results>().GridLevel2.GetComponentsInChildren<TellaDor.HUD.HWID_ResultsParameterHSelectionButton>();
+            Assert.Equal(new[] { "Cargas movidas 1.00" }, shown.Select(line => line.ButtonTitle.text + " " + line.SelectionValueLabel.text));
+        }
+
+        [Fact]
         public void AHaulerParkedWithItsBodyRaisedFlagsIt()
         {
             var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");

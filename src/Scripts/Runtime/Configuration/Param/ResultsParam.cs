@@ -83,8 +83,11 @@ namespace TellaDor.Configuration {
 			return _values.FirstOrDefault(v => v.ID == id);
 		}
 
-		public void AddValue(string title, string description, string value, string showValueAs, string icon, string atlas, string miniIcon, string category) {
-			_values.Add(new ResultsParamValue(title, description, value, showValueAs, icon, atlas, miniIcon, category));
+		/// <summary>
+		/// Adds a line, found by its id (GetValue).
+		/// </summary>
+		public void AddValue(string id, string title, string description, string value, string showValueAs, string icon, string atlas, string category) {
+			_values.Add(new ResultsParamValue(title, description, value, showValueAs, icon, atlas, string.Empty, category) { ID = id });
 		}
 
 		public void ClearValues() {

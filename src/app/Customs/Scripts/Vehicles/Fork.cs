@@ -9,9 +9,10 @@ namespace VehicleDynamics
     /// <summary>
     /// The fork carriage of a forklift: each physics step the lift, side shift, forward shift and tilt inputs (-1..1)
     /// move the forks at their speeds within their limits. The forks are a kinematic rigidbody moved in the frame of
-    /// the forklift model, from where they rest at start. When the vehicle is spawned again they go back to rest. They are
-    /// the forklift's lifter too (ILifter: the data bus's fork values, the forks' infractions), and its lift sensor
-    /// (ILiftAGXSensorController: how far the forks have moved up and down in all, and its steered wheels turned).
+    /// the forklift model (or of the body of the vehicle that the fork is on), from where they rest at start. When the
+    /// vehicle is spawned again they go back to rest. They are the forklift's lifter too (ILifter: the data bus's fork
+    /// values, the forks' infractions), and its lift sensor (ILiftAGXSensorController: how far the forks have moved up
+    /// and down in all, and its steered wheels turned).
     /// </summary>
     public class Fork : MonoBehaviour, IFork, ILifter, ILiftAGXSensorController
     {
@@ -33,7 +34,7 @@ namespace VehicleDynamics
 
         [Header("Parts")]
         [SerializeField] protected Rigidbody _forkRigidbody;
-        [Tooltip("Frame the forks move in (the forklift model); the parent of this transform if not set.")]
+        [Tooltip("Frame the forks move in (the forklift model); the body of the vehicle that the fork is on if not set.")]
         [SerializeField] protected Transform _forkLiftModelTransform;
         [SerializeField] protected Transform _forkVisual;
 
@@ -115,9 +116,17 @@ namespace VehicleDynamics
 
         protected virtual void Awake()
         {
-            if (_forkLiftModelTransform == null) _forkLiftModelTransform = transform.parent != null ? transform.parent : transform;
             if (_forkRigidbody == null) _forkRigidbody = GetComponentInChildren<Rigidbody>(true);
-            if (_forkRigidbody != null) _forkOffset = _forkLiftModelTransform.InverseTransformPoint(_forkRigidbody.position);
+            if (_forkRigidbody != null) _forkOffset = (_forkLiftModelTransform != null ? _forkLiftModelTransform : transform).InverseTransformPoint(_forkRigidbody.position);
+        }
+
+        /// <summary>The fork is placed on its vehicle after it wakes: without a model frame set, the forks move with the
+        /// vehicle's body.</summary>
+        private void FindFrame()
+        {
+            if (_forkLiftModelTransform != null) return;
+            var vehicle = GetComponentInParent<Vehicle>();
+            _forkLiftModelTransform = vehicle != null && vehicle.VehicleBase != null ? vehicle.VehicleBase.transform : transform;
         }
 
         protected virtual void OnDestroy()
@@ -129,6 +138,7 @@ namespace VehicleDynamics
         {
             if (_forkRigidbody == null) return;
 
+            FindFrame();
             GatherInput(out float factorY, out float factorX, out float factorZ, out float factorTilt);
             float tiltBefore = _acumTilt;
             CheckLimits(ref factorY, ref factorX, ref factorZ, ref factorTilt);
@@ -204,7 +214,9 @@ namespace VehicleDynamics
             _acumTranslation = Vector3.zero;
             _acumTilt = 0f;
             _forkLiftInput = _forkSlideShiftInput = _forkForwardShiftInput = _forkTiltInput = 0f;
-            if (_forkRigidbody != null) MovePhysicFork();
+            if (_forkRigidbody == null) return;
+            FindFrame();
+            MovePhysicFork();
         }
 
         /// <summary>Places the forks at their accumulated displacement and tilt.</summary>

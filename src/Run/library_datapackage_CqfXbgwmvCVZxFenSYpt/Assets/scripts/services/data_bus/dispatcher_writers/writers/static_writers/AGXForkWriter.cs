@@ -9,6 +9,7 @@ namespace TellaDor.Services.Bus
             bus.Write(DataBusKey.TiltValue, component.TiltValue);
             bus.Write(DataBusKey.SideShiftValue, component.SideLiftValue);
             bus.Write(DataBusKey.MassLoaded, component.MassLoaded);
+            bus.Write(DataBusKey.CargosMoved, component.MassLoaded > 0f ? 1f : 0f);
         }
 
         public void Dispose()
