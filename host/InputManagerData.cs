@@ -95,6 +95,10 @@ namespace Host
             (KeyCode.F7, RewiredActions.Breakdown_Break_Motor, Pole.Positive), (KeyCode.F8, RewiredActions.Breakdown_Break_Steer, Pole.Positive),
             (KeyCode.F13, RewiredActions.Breakdown_Blowout_Left_Tire, Pole.Positive), (KeyCode.F12, RewiredActions.Breakdown_FixAll, Pole.Positive),
 
+            // The cruise control and speed limiter's multifunction lever (car, truck, bus), on the hauler's speed keys.
+            (KeyCode.F9, RewiredActions.Multifunction_Lever_Lever_Button, Pole.Positive), (KeyCode.F10, RewiredActions.Multifunction_Lever_Lever_Up, Pole.Positive),
+            (KeyCode.Period, RewiredActions.Multifunction_Lever_Lever_Front, Pole.Positive), (KeyCode.Comma, RewiredActions.Multifunction_Lever_Lever_Back, Pole.Positive),
+
             (KeyCode.PageUp, RewiredActions.LogSim_Lift, Pole.Positive), (KeyCode.PageDown, RewiredActions.LogSim_Lift, Pole.Negative),
             (KeyCode.Home, RewiredActions.LogSim_Tilt, Pole.Positive), (KeyCode.End, RewiredActions.LogSim_Tilt, Pole.Negative),
             (KeyCode.Delete, RewiredActions.LogSim_SideShift, Pole.Positive), (KeyCode.Insert, RewiredActions.LogSim_SideShift, Pole.Negative),

@@ -273,7 +273,7 @@ namespace Program.Tests
         }
 
         /// <summary>The events playing on the game object, as the sound engine tells them.</summary>
-        private static uint[] Playing(GameObject gameObject)
+        internal static uint[] Playing(GameObject gameObject)
         {
             uint count = 256;
             var ids = new uint[count];

@@ -401,6 +401,33 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheBussSpeedLimiterSetOnItsLeverKeysHoldsItsSpeedAndWarnsWhileTheThrottleIsFloored()
+        {
+            // The exercise that the LMS scheduled for the trainee has the limiter: preselected (F9) and set (Period) at a
+            // standstill, at its least, 30 km/h.
+            var player = BehindTheChecks.Boot();
+            BehindTheChecks.EnterCpf(player, "44444444444");
+            BehindTheChecks.RunTo(player, Host.SimulatorFsm.ExerciseConfirmation);
+            player.SimulatorFsm.SendEvent(Host.SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => player.Ready, 1800));
+            vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+            TurnTheKey();
+            Tap(KeyCode.F9);
+            Tap(KeyCode.Period);
+            Tap(KeyCode.G);
+            Input.SetKey(KeyCode.W, true);
+            Assert.True(Engine.RunUntil(() => Speed() * 3.6f > 30f, 300));
+            Engine.Run(60);
+            Assert.InRange(Speed() * 3.6f, 29f, 32f);
+            var warning = UnityEngine.Object.FindObjectOfType<TellaDor.Services.Audio.Managers.SpeedLimitAudioManager>().gameObject;
+            Assert.Contains(TellaDor.Services.Audio.AudioConstants.Event.Speedlimitwarning.Id, AudioTests.Playing(warning));
+
+            // The lever lifted (F10) switches it off.
+            Tap(KeyCode.F10);
+            Assert.True(Engine.RunUntil(() => Speed() * 3.6f > 34f, 90));
+        }
+
+        [Fact]
         public void TheSnowPloughsKeysLowerAndTurnItsBladesAndSwitchItsSaltSpreaderOn()
         {
             Load("SnowPlowPractice");

@@ -58,6 +58,7 @@ namespace SMKsocratesCOMDLL
                 CPF = "33333333333", ID = "T-3", Name = "Carla Plan", Gender = "1", Age = "27", FreePractice = false,
                 TeachingPlan = { new Course { ID = "C-1", Name = "Heavy vehicles", Description = "The truck on the test track", Exercises = { "EX-1", "EX-2" } } },
             },
+            new Trainee { CPF = "44444444444", ID = "T-4", Name = "Diego Limiter", Gender = "0", Age = "45", ScheduledExercise = "EX-3", FreePractice = false },
         };
 
         public static readonly List<Exercise> Exercises = new List<Exercise>
@@ -71,6 +72,11 @@ namespace SMKsocratesCOMDLL
             {
                 ID = "EX-2", Name = "Round the cones", Type = "1", TMFilePath = "TrainingManager/TM_PLAN_1/TM_PLAN_1.tm",
                 Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_ACTROS_TRAILER" }, { "SESSION_TIME", "3600" } }
+            },
+            new Exercise
+            {
+                ID = "EX-3", Name = "The bus with its speed limiter",
+                Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_CITARO" }, { "TRANSMISSION_TYPE", "AUTOMATIC" }, { "TRAFFIC_INTENSITY", "0.00" }, { "SPEED_LIMITER", "ACTIVATE" }, { "SESSION_TIME", "1800" } }
             },
         };
 
