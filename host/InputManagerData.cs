@@ -99,6 +99,13 @@ namespace Host
             (KeyCode.F9, RewiredActions.Multifunction_Lever_Lever_Button, Pole.Positive), (KeyCode.F10, RewiredActions.Multifunction_Lever_Lever_Up, Pole.Positive),
             (KeyCode.Period, RewiredActions.Multifunction_Lever_Lever_Front, Pole.Positive), (KeyCode.Comma, RewiredActions.Multifunction_Lever_Lever_Back, Pole.Positive),
 
+            // The mining machines' own failures (EX5500, EH5000), on keys that neither reads.
+            (KeyCode.F11, RewiredActions.Breakdown_HighCoolingLiquidTemperature, Pole.Positive), (KeyCode.F14, RewiredActions.Breakdown_LowMotorOilPreassure, Pole.Positive),
+            (KeyCode.F15, RewiredActions.Breakdown_HighMotorOilTemperature, Pole.Positive),
+            (KeyCode.Minus, RewiredActions.Breakdown_MissingCoolingLiquidTemperatureFeedback, Pole.Positive),
+            (KeyCode.Equals, RewiredActions.Breakdown_LowTransmissionOilTemperature, Pole.Positive),
+            (KeyCode.Backslash, RewiredActions.Breakdown_HighHydraulicOilTemperature, Pole.Positive),
+
             (KeyCode.PageUp, RewiredActions.LogSim_Lift, Pole.Positive), (KeyCode.PageDown, RewiredActions.LogSim_Lift, Pole.Negative),
             (KeyCode.Home, RewiredActions.LogSim_Tilt, Pole.Positive), (KeyCode.End, RewiredActions.LogSim_Tilt, Pole.Negative),
             (KeyCode.Delete, RewiredActions.LogSim_SideShift, Pole.Positive), (KeyCode.Insert, RewiredActions.LogSim_SideShift, Pole.Negative),

@@ -11,7 +11,8 @@ namespace Host
     /// <summary>
     /// The instructor station's commands (a Unity asset, in its plainest working form): the panel that the instructor's
     /// screen (HSCR_InstructorScreen, host/HudPrefabs.cs) adds once the trainee's vehicle has arrived,
-    /// "InstructorEventsPanel", which each vehicle's HUD data names but the truck's (HudPrefabs.EventsPanel: the general,
+    /// "InstructorEventsPanel", which each vehicle's HUD data names but the truck's and the mining machines' (theirs,
+    /// "InstructorMachineEventsPanel", offers their own failures too) (HudPrefabs.EventsPanel: the general,
     /// weather modifiers', telemetry and Socrates panels and these commands, as the truck's own panel, with the bus's). Its buttons send the simulator the
     /// actions of its panels (weather, daytime, precipitation, snow thickness, traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
     /// respawn at a spawn point (HDES_PI_Spawn: the scenery's, with HDES_PI_SpawnValue) or turn the trainee's vehicle's
@@ -31,6 +32,18 @@ namespace Host
                 panel.AddComponent<CanvasGroup>();
                 HudPrefabs.EventsPanel(panel);
                 Bus(panel);
+
+                // The mining machines' (EX5500, EH5000, as VehicleDatabase.json names it): the same commands and their own failures.
+                var machines = Resources.CreatePrefab("InstructorMachineEventsPanel");
+                machines.AddComponent<RectTransform>();
+                machines.AddComponent<CanvasGroup>();
+                HudPrefabs.EventsPanel(machines);
+                Value(machines, "HighCoolingLiquidTemperature", RewiredActions.Breakdown_HighCoolingLiquidTemperature);
+                Value(machines, "LowMotorOilPreassure", RewiredActions.Breakdown_LowMotorOilPreassure);
+                Value(machines, "HighMotorOilTemperature", RewiredActions.Breakdown_HighMotorOilTemperature);
+                Value(machines, "MissingCoolingLiquidTemperatureFeedback", RewiredActions.Breakdown_MissingCoolingLiquidTemperatureFeedback);
+                Value(machines, "LowTransmissionOilTemperature", RewiredActions.Breakdown_LowTransmissionOilTemperature);
+                Value(machines, "HighHydraulicOilTemperature", RewiredActions.Breakdown_HighHydraulicOilTemperature);
             }
             finally
             {

@@ -135,7 +135,7 @@ namespace Host
             SingleJoystick(On(input.tracksInput));
             On(input.hydraulicRpmModeInput);
             On(input.rabbitTurtleInput);
-            Breakdowns(input.breakdownInput);
+            Breakdowns(input.breakdownInput, true);
         }
 
         /// <summary>The dozer: the key, the tracks (one joystick), the blade and the ripper, and its own module: the hand
@@ -160,7 +160,7 @@ namespace Host
             Axis(input.axisInput, RewiredActions.Vehicle_Throttle, InputData.Throttle);
             Gears(input.gearInput);
             On(input.vehicleKeyInput);
-            Breakdowns(input.breakdownInput);
+            Breakdowns(input.breakdownInput, true);
             On(input.rigidFrameHaulerBrakes).serviceBrakeID = RewiredActions.Vehicle_Brake;
             On(input.rigidFrameHaulerInput);
             On(input.safetySpeedLimiterInput);
@@ -286,8 +286,9 @@ namespace Host
             brakes.retarderPositions = positions.Select((action, i) => new BaseInputModule.InputToValue("Retarder" + i, i, action)).ToList();
         }
 
-        /// <summary>The breakdown buttons of the instructor's keys (toggle one each), and "repair all".</summary>
-        private static void Breakdowns(BreakdownInput breakdowns)
+        /// <summary>The breakdown buttons of the instructor's keys (toggle one each), and "repair all"; a mining machine's
+        /// own failures too, which its dashboard's lamps and gauges show (HighTracksTension, 424, has no breakdown id).</summary>
+        private static void Breakdowns(BreakdownInput breakdowns, bool machine = false)
         {
             On(breakdowns).repairAll = RewiredActions.Breakdown_FixAll;
             var keys = new (int action, Id breakdown)[]
@@ -298,6 +299,16 @@ namespace Host
                 (RewiredActions.Breakdown_Break_Motor, Id.EngineFailure), (RewiredActions.Breakdown_Break_Steer, Id.SteeringBroken),
                 (RewiredActions.Breakdown_Blowout_Left_Tire, Id.BlowoutLeftTire),
             };
+            var failures = new (int action, Id breakdown)[]
+            {
+                (RewiredActions.Breakdown_HighCoolingLiquidTemperature, Id.HighCoolingLiquidTemperature),
+                (RewiredActions.Breakdown_LowMotorOilPreassure, Id.LowMotorOilPreassure),
+                (RewiredActions.Breakdown_HighMotorOilTemperature, Id.HighMotorOilTemperature),
+                (RewiredActions.Breakdown_MissingCoolingLiquidTemperatureFeedback, Id.MissingCoolingLiquidTemperatureFeedback),
+                (RewiredActions.Breakdown_LowTransmissionOilTemperature, Id.LowTransmissionOilTemperature),
+                (RewiredActions.Breakdown_HighHydraulicOilTemperature, Id.HighHydraulicOilTemperature),
+            };
+            keys = machine ? keys.Concat(failures).ToArray() : keys;
             breakdowns.breakdownList = keys.Select(key => new BreakdownInput.Element { actionId = key.action, breakdownId = key.breakdown }).ToList();
         }
 

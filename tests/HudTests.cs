@@ -305,7 +305,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheHaulersDashboardJoinsTheInGameScreenAndShowsItsRpmFuelLoadDumpBodyAndGrillsDryFromTheDrive()
+        public void TheHaulersDashboardJoinsTheInGameScreenAndShowsItsRpmFuelLoadDumpBodyGrillsDryAndFailuresFromTheDrive()
         {
             var player = BehindTheChecks.LoadExercise("QuarryHaulTruckPractice");
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
@@ -332,6 +332,12 @@ namespace Program.Tests
             Assert.Equal(1f, body.color.a);
             Tap(KeyCode.CapsLock);
             Assert.Equal(1f, Object.FindObjectOfType<HDES_EH5000_GrillDry>().GrillDry.color.a);
+
+            // The instructor's key of a failure of its own, high coolant temperature, lights its lamp.
+            var coolant = Object.FindObjectOfType<HDES_EH5000_Failures>().coolingLiquidOverheatingRed;
+            Assert.Equal(0f, coolant.color.a);
+            Tap(KeyCode.F11);
+            Assert.Equal(1f, coolant.color.a);
         }
 
         [Fact]

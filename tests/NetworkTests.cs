@@ -416,16 +416,18 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsTrafficIntensityIsHiddenInAScenarioWithoutTraffic()
+        public void TheInstructorsTrafficIntensityIsHiddenInAScenarioWithoutTrafficAndTheHaulersPanelOffersItsOwnFailures()
         {
             int port = FreePort();
-            StartSimulator(port, "QuarryHaulTruckPractice");
+            var breakdowns = StartSimulator(port, "QuarryHaulTruckPractice").Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.BreakdownController;
             using var instructor = new Station(port);
             JoinExercise(instructor, port);
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_TrafficIntensity)) != null));
             Assert.False(instructor.Call<bool>(nameof(IsShown), "ManyTraffic"));
             Assert.True(instructor.Call<bool>(nameof(IsShown), "Accident"));
+            instructor.Call<bool>(nameof(ClickPanelButton), "LowMotorOilPreassure");
+            Assert.True(RunUntil(instructor, () => ((VehicleDynamics.Breakdown.BaseBreakdownController)breakdowns).IsBrokenDown(VehicleDynamics.Breakdown.Id.LowMotorOilPreassure)));
         }
 
         [Fact]
