@@ -316,7 +316,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheLoadersBucketDigsTheMinesSandPileAndTipsTheSandIntoAnUnloadZone()
+        public void TheLoadersBucketDigsTheMinesSandPileKeepsItFacingAnyWayAndTipsItIntoAnUnloadZone()
         {
             var player = LoadMine();
             var cargo = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<ICargo>();
@@ -336,9 +336,13 @@ namespace Program.Tests
             Assert.True(pile.vertices.Min(v => v.y) < 1f);
             Assert.Equal(dug / 5500f, cargo.FillLevel(), 3);
 
-            // Over the sand unload zone, the bucket tipped lets it all fall there.
-            Object.FindObjectsOfType<Rigidbody>().Single(body => body.CompareTag("Player")).transform.position += Vector3.forward * 40f;
-            Engine.Run(2);
+            // Turned to face south-south-east, with its bucket over the sand unload zone, it keeps its load; the bucket
+            // tipped lets it all fall there.
+            var loader = Object.FindObjectsOfType<Rigidbody>().Single(body => body.CompareTag("Player")).transform;
+            loader.rotation = Quaternion.Euler(0f, 150f, 0f);
+            loader.position += new Vector3(-30f, 0f, 40f) - Vector3.Scale(sand.transform.position, new Vector3(1f, 0f, 1f));
+            Engine.Run(30);
+            Assert.Equal(dug, sand.GetCargo());
             Hold(KeyCode.Keypad3, 80);
             Assert.Equal(0f, sand.GetCargo());
             Assert.True(dust[TMiningParticleSystem.THROWER].isPlaying);

@@ -196,7 +196,7 @@ public class SandContainer : CMaterialContainer
             
 
 
-            sign = Vector3.Cross(angleSign, transform.up).x > 0 ? -1 : 1;
+            sign = Vector3.Dot(Vector3.Cross(angleSign, transform.up), transform.right) > 0 ? -1 : 1;
             
             rawInclination = sign*Vector3.Angle(Vector3.down, transform.forward);
 

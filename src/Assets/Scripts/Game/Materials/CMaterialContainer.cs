@@ -17,7 +17,7 @@ public class CMaterialContainer : CCargoContainer
     protected UserCargoContainer _userContainer;
     [NonSerialized]
     public CargoType tCargo;
-    [SerializeField] protected Vector3 angleSign = Vector3.up; // reference axis for the sign of the container's inclination
+    [SerializeField] protected Vector3 angleSign = Vector3.up; // the world's vertical (up or down) that, crossed with the container's up along its own right (the axis it tilts about), signs its inclination
     protected Vector3 prevOptimumShovelDirection;
 
     [Inject]
