@@ -71,8 +71,9 @@ namespace Host
             sand._manipulatorDigg = Manipulator("Digger", Vector3.zero, -box.y / 2f);
             sand._manipulatorThrow = Manipulator("Thrower", Vector3.down * box.y, -box.y);
             // Where there are no tiles under it, it lets m_SandModifier x 2000 kg fall at each of its container's updates
-            // (0.04 s): a twentieth of the payload, so that a full tool tips out over 20 of them, with its throwing dust.
-            sand._manipulatorThrow.m_SandModifier = payload / 40000f;
+            // (0.04 s): a hundredth of the payload, so that a full tool tips out over 100 of them (4 s), and a load of over
+            // 6 % of it raises its throwing dust (the controller plays it only while the ratio left is 5 % or more).
+            sand._manipulatorThrow.m_SandModifier = payload / 200000f;
             sand._manipulatorsPush = new[] { Manipulator("Pusher", Vector3.forward * box.z, box.y / 2f) };
             sand._shovelTopRerefence = Child(sand.gameObject, "Top", Vector3.up * box.y / 2f);
             sand._optimumShovelDirection = Child(sand.gameObject, "Direction", Vector3.zero);

@@ -316,7 +316,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheLoadersBucketDigsTheMinesSandPileKeepsItFacingAnyWayAndTipsItIntoAnUnloadZone()
+        public void TheLoadersBucketDigsASmallLoadFromTheMinesSandPileKeepsItFacingAnyWayAndTipsItIntoAnUnloadZoneWithItsDust()
         {
             var player = LoadMine();
             var cargo = player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<ICargo>();
@@ -325,26 +325,26 @@ namespace Program.Tests
             var dust = Object.FindObjectsOfType<MiningParticleDescriptor>().ToDictionary(d => d.ParticleEmmiterType, d => d.ParticleEmmiter);
             TurnTheKey();
 
-            // The boom lowered into the pile, the bucket curled up through it: it digs the sand, with the digging dust, and
-            // holds it as it rises.
-            Hold(KeyCode.Keypad8, 90);
+            // The boom lowered a little into the pile, the bucket curled up through it: it digs a small load (under a tenth of
+            // its 5.5 t), with the digging dust, and holds it as it rises.
+            Hold(KeyCode.Keypad8, 69);
             Hold(KeyCode.Keypad1, 50);
             Assert.True(dust[TMiningParticleSystem.DIGGER].isPlaying);
             Hold(KeyCode.Keypad2, 60);
             float dug = sand.GetCargo();
-            Assert.True(dug > 500f);
+            Assert.InRange(dug, 300f, 550f);
             Assert.True(pile.vertices.Min(v => v.y) < 1f);
             Assert.Equal(dug / 5500f, cargo.FillLevel(), 3);
 
             // Turned to face south-south-east, with its bucket over the sand unload zone, it keeps its load; the bucket
-            // tipped lets it all fall there.
+            // tipped lets it all fall there, with the throwing dust.
             var loader = Object.FindObjectsOfType<Rigidbody>().Single(body => body.CompareTag("Player")).transform;
             loader.rotation = Quaternion.Euler(0f, 150f, 0f);
             loader.position += new Vector3(-30f, 0f, 40f) - Vector3.Scale(sand.transform.position, new Vector3(1f, 0f, 1f));
             Engine.Run(30);
             Assert.Equal(dug, sand.GetCargo());
             Hold(KeyCode.Keypad3, 80);
-            Assert.Equal(0f, sand.GetCargo());
+            Assert.True(Engine.RunUntil(() => sand.GetCargo() == 0f, 60));
             Assert.True(dust[TMiningParticleSystem.THROWER].isPlaying);
             Assert.Equal(dug / 1000f, ((SceneryCargoManager)player.Container.Resolve<IDeformableMeshesOperationsService>().GetCargoManager()).SandUnloadedOnGround, 3);
         }
