@@ -75,7 +75,7 @@ namespace SMKsocratesCOMDLL
             },
             new Exercise
             {
-                ID = "EX-3", Name = "The bus with its speed limiter",
+                ID = "EX-3", Name = "The bus with its speed limiter", Description = "Drive the bus with its speed limiter on",
                 Parameters = { { "SCENARIO", "Testland" }, { "VEHICLE_TYPE", "MERCEDES_CITARO" }, { "TRANSMISSION_TYPE", "AUTOMATIC" }, { "TRAFFIC_INTENSITY", "0.00" }, { "SPEED_LIMITER", "ACTIVATE" }, { "SESSION_TIME", "1800" } }
             },
         };
