@@ -452,18 +452,21 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsWindPanelSetsTheSimulatorsWindIntensityAndDirection()
+        public void TheInstructorsWindPanelLightsTheExercisesDirectionAndSetsTheSimulatorsWindIntensityAndDirection()
         {
             int port = FreePort();
-            var environment = StartSimulator(port).Container.Resolve<IEnvironmentService>();
+            var environment = StartSimulator(port, null, ("WIND_DIRECTION", "SOUTH")).Container.Resolve<IEnvironmentService>();
             using var instructor = new Station(port);
             JoinExercise(instructor, port);
 
-            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "HighWind")));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Wind)) != null));
+            Assert.Contains(nameof(HDES_PI_Wind.BackDirectionSelectable), instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Wind)));
+            Assert.DoesNotContain(nameof(HDES_PI_Wind.FrontDirectionSelectable), instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Wind)));
+            instructor.Call<bool>(nameof(ClickPanelButton), "HighWind");
             Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentIntensityWind == EnvironmentParams.TIntensity.HIGH));
-            instructor.Call<bool>(nameof(ClickPanelButton), "BackWind");
-            Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentDirectionWind == EnvironmentParams.TDirection.SOUTH));
-            Assert.Equal(Vector3.back * 37f, UnityEngine.Object.FindObjectOfType<DragForceManager>().mainVelocity);
+            instructor.Call<bool>(nameof(ClickPanelButton), "RightWind");
+            Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentDirectionWind == EnvironmentParams.TDirection.EAST));
+            Assert.Equal(Vector3.right * 37f, UnityEngine.Object.FindObjectOfType<DragForceManager>().mainVelocity);
         }
 
         [Fact]
@@ -580,9 +583,10 @@ namespace Program.Tests
         private static bool ShowsTheSimulatorsHeights(Station instructor) =>
             instructor.Call<float[]>(nameof(SandPileHeights)) is float[] shown && shown.Zip(SandPileHeights(null), (copy, dug) => Math.Abs(copy - dug) <= 0.001f).All(same => same);
 
-        private static Player StartSimulator(int port, string exerciseId = null)
+        /// <summary>The trainee's simulator in the exercise, with the parameters that the trainee changed on its options.</summary>
+        private static Player StartSimulator(int port, string exerciseId = null, params (string key, string value)[] parameters)
         {
-            var simulator = BehindTheChecks.LoadExercise(exerciseId, Mode.Simulation, Overrides(port));
+            var simulator = BehindTheChecks.LoadExerciseWith(exerciseId, Overrides(port), parameters);
             BehindTheChecks.RunTo(simulator, SimulatorFsm.Exercise);
             return simulator;
         }

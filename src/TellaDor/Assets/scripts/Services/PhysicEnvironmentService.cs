@@ -467,6 +467,8 @@ namespace TellaDor.Services
                 CreateDictionaries();
                 SetSpace(spaceDict[parser.WindSpace]);
                 direction = directionDict[parser.WindDirection];
+                directionDict.TryGetFirstKey(parser.WindDirection, out WindDirection exerciseDirection);
+                CurrentWindDirection = exerciseDirection;
                 intensity = intensityDict[parser.WindIntesity];
                 SetVelocity();
                 HasGusts(true);
