@@ -13,7 +13,7 @@ namespace Host
     /// screen (HSCR_InstructorScreen, host/HudPrefabs.cs) adds once the trainee's vehicle has arrived,
     /// "InstructorEventsPanel", which each vehicle's HUD data names but the truck's (HudPrefabs.EventsPanel: the general,
     /// weather modifiers', telemetry and Socrates panels and these commands, as the truck's own panel, with the bus's). Its buttons send the simulator the
-    /// actions of its panels (weather, daytime, precipitation, snow thickness, traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
+    /// actions of its panels (weather, daytime, precipitation, snow thickness (toggles of one group), traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
     /// respawn at a spawn point (HDES_PI_Spawn: the scenery's, with HDES_PI_SpawnValue) or turn the trainee's vehicle's
     /// physics off and on (HDES_PI_InstructorCollision, with HDES_PI_PhysicsButton), set the wind (HDES_PI_Wind); its observer panel shows the trainee's gear, rpm and speed from the telemetry, its
     /// message panel the infractions that the simulator tells as they happen.
@@ -57,6 +57,12 @@ namespace Host
             snow.SnowThickness15Selectable = Option(snow.gameObject, "Snow15", RewiredActions.Environment_ThicknessSnow15);
             snow.SnowThickness30Selectable = Option(snow.gameObject, "Snow30", RewiredActions.Environment_ThicknessSnow30);
             snow.SnowThickness40Selectable = Option(snow.gameObject, "Snow40", RewiredActions.Environment_ThicknessSnow40);
+            var thicknesses = snow.gameObject.AddComponent<ToggleGroup>();
+            foreach (var thickness in snow.GetComponentsInChildren<Toggle>())
+            {
+                thickness.group = thicknesses;
+            }
+
             Traffic(panel);
             Value(panel, "NoFuel", RewiredActions.Breakdown_No_Fuel);
             Value(panel, "BrokenBrakes", RewiredActions.Breakdown_Break_Brakes);
