@@ -350,7 +350,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsWeatherModifiersPanelLightsTheFogThatTheSimulatorTurnsOn()
+        public void TheInstructorsWeatherModifiersPanelLightsTheFogThatTheSimulatorTurnsOnAndItsFogIsAsThickAsTheSimulators()
         {
             int port = FreePort();
             var simulator = StartSimulator(port);
@@ -362,6 +362,14 @@ namespace Program.Tests
             simulator.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TModifier.FOG, true);
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)).Contains("FogButton")));
+            // The instructor's fog is as thick as the simulator's, and thickens as the simulator's does when the trainee
+            // switches the dipped beam on.
+            Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
+            float fog = FogDensity(null);
+            UnityEngine.Input.SetKey(KeyCode.Alpha7, true);
+            Assert.True(RunUntil(instructor, () => FogDensity(null) > fog));
+            UnityEngine.Input.SetKey(KeyCode.Alpha7, false);
+            Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
         }
 
         [Fact]
@@ -931,6 +939,9 @@ namespace Program.Tests
 
             return Enumerable.Range(0, pile.NumSamplesX * pile.NumSamplesZ).Select(i => pile.GetHeight(i % pile.NumSamplesX, i / pile.NumSamplesX)).ToArray();
         }
+
+        /// <summary>The density of the fog of the station's sky.</summary>
+        private static float FogDensity(Player station) => EnviroSky.instance.Weather.currentActiveWeatherPreset.fogDensity;
 
         private static string ExerciseId(Player instructor) =>
             instructor.Container.Resolve<IExerciseConfigurationPlugin>().ExerciseConfiguration.ExerciseTemplate.Id;

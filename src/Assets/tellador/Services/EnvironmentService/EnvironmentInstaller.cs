@@ -118,18 +118,17 @@ namespace TellaDor.Services.EnvironmentService
         /// <summary>
         /// The manager of a kind of modifier: the fog's is the simulator's where the simulator's own vehicle drives it,
         /// its mirror (FogManagerPI) in a replay, where it follows the lights of the replayed vehicle (the replay
-        /// service's GraphicVehicles: the replay's environment starts after it). The instructor's station keeps the
-        /// plain manager of the fog: the mirror would follow the remote vehicle's lights when the environment starts,
-        /// and the vehicle service gives that vehicle only once it has come over the network.
+        /// service's GraphicVehicles: the replay's environment starts after it), and on the instructor's station, where
+        /// it follows the trainee's vehicle's lights once the vehicle service has it from the network.
         /// </summary>
         private static Type ModifiersManagerType(EnvironmentParams.TModifiers modifierType, ISimulatorModes simulatorModes)
         {
-            if (modifierType != EnvironmentParams.TModifiers.FOG || simulatorModes.IsInstructorMode())
+            if (modifierType != EnvironmentParams.TModifiers.FOG)
             {
                 return typeof(ModifiersManager);
             }
 
-            return simulatorModes.IsReplayMode() ? typeof(FogManagerPI) : typeof(FogManagerSim);
+            return simulatorModes.IsReplayMode() || simulatorModes.IsInstructorMode() ? typeof(FogManagerPI) : typeof(FogManagerSim);
         }
     }
 }

@@ -39,12 +39,18 @@ namespace TellaDor.Services.EnvironmentService
         {
             if (_simulatorModes.IsInstructorMode())
             {
-                if (ObjectUtil.IsNotNull(_vehicleService))
+                if (ObjectUtil.IsNotNull(_vehicleService) && ObjectUtil.IsNull(_vehicleService.RemoteMotorVehicle))
                 {
+                    // The trainee's vehicle comes over the network after the environment has started.
+                    _vehicleService.OnRemoteVehicle += SubscribeToLights;
+                }
+                else if (ObjectUtil.IsNotNull(_vehicleService))
+                {
+                    _vehicleService.OnRemoteVehicle -= SubscribeToLights;
                     VehicleLightsSync lightSync = _vehicleService.RemoteMotorVehicle.GraphicVehicle.GetComponentInChildren<VehicleLightsSync>();
-                    lightSync.OnDipLights += OnLights;
-                    lightSync.OnBeamLights += OnLights;
-                    lightSync.OnFrontFogLights += OnLights;
+                    lightSync.OnDipLights += OnRemoteLights;
+                    lightSync.OnBeamLights += OnRemoteLights;
+                    lightSync.OnFrontFogLights += OnRemoteLights;
                 }
             }
             else if (_simulatorModes.IsReplayMode())
@@ -58,6 +64,13 @@ namespace TellaDor.Services.EnvironmentService
                 }
             }
         }
+        /// <summary>A light of the trainee's vehicle switched: its state goes on this station's data bus, where the fog reads the lights.</summary>
+        private void OnRemoteLights(DataBusObject light)
+        {
+            _dataBusService.Write(light.Id, light.Value);
+            OnLights(light);
+        }
+
         protected override void UnsubscribeToLights()
         {
             if (ObjectUtil.IsNotNull(_dataBusService))
