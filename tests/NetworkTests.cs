@@ -529,6 +529,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheInstructorsMineTakesTheHeightsOfTheLoadersSandPileBeforeAndAfterTheTraineeDigsIt()
+        {
+            int port = FreePort();
+            StartSimulator(port, "MinePractice");
+            var start = LoaderSandPile(null);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            Assert.True(RunUntil(instructor, () => ShowsTheSimulatorsPile(instructor)));
+
+            // The key turned, the boom lowered into the pile, the bucket curled up through it: it digs the pile.
+            using (new KeyboardLines(new StringReader("press K\nwait 2\nrelease K\nwait 2\npress Return\nwait 3\nrelease Return\nwait 2\n" +
+                "press Keypad8\nwait 60\nrelease Keypad8\nwait 2\npress Keypad1\nwait 40\nrelease Keypad1\nwait 2\npress Keypad2\nwait 60\nrelease Keypad2\n")))
+            {
+                Assert.True(RunUntil(instructor, () => !LoaderSandPile(null).SequenceEqual(start) && ShowsTheSimulatorsPile(instructor)));
+            }
+        }
+
+        [Fact]
         public void TheInstructorsBusPanelsRequestIsLitUntilTheSimulatorServesIt()
         {
             int port = FreePort();
@@ -593,6 +611,13 @@ namespace Program.Tests
         /// <summary>Whether the instructor's sand pile has the simulator's heights (they go on the network to the thousandth of its height).</summary>
         private static bool ShowsTheSimulatorsHeights(Station instructor) =>
             instructor.Call<float[]>(nameof(SandPileHeights)) is float[] shown && shown.Zip(SandPileHeights(null), (copy, dug) => Math.Abs(copy - dug) <= 0.001f).All(same => same);
+
+        /// <summary>Whether the instructor's copy of the Mine's loader's sand pile has the simulator's heights.</summary>
+        private static bool ShowsTheSimulatorsPile(Station instructor) =>
+            instructor.Call<float[]>(nameof(LoaderSandPile)).Zip(LoaderSandPile(null), (copy, dug) => Math.Abs(copy - dug) <= 0.001f).All(same => same);
+
+        /// <summary>The heights of the Mine's loader's sand pile, vertex by vertex.</summary>
+        private static float[] LoaderSandPile(Player station) => ReplayTests.Heights("LoaderSandPile");
 
         /// <summary>The trainee's simulator in the exercise, with the parameters that the trainee changed on its options.</summary>
         private static Player StartSimulator(int port, string exerciseId = null, params (string key, string value)[] parameters)

@@ -236,7 +236,7 @@ namespace Program.Tests
         }
 
         /// <summary>The heights of the vertices of the tiles of the scene's deformable mesh zone named.</summary>
-        private static float[] Heights(string zone)
+        internal static float[] Heights(string zone)
         {
             return UnityEngine.Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == zone).ArrayMesh.SelectMany(tile => tile.vertices.Select(v => v.y)).ToArray();
         }

@@ -281,7 +281,7 @@ namespace TellaDor.Services
             {
                 networkMessageId = netService.RegisterClientMessageHandler<DeformableMeshesStatusNetMessage>(NetMessageType.DEFORMABLEMESH_INITIALSTATUS, InitialStatusReceived);
                 networkMessageId2 = netService.RegisterClientMessageHandler<DeformableMeshesStatusNetMessage>(NetMessageType.DEFORMABLEMESH_TILEMODIFIED, TileModifiedReceived);  
-                netService.ClientSendMessageToServer(NetMessageType.WORLD_READY, new EmptyNetMessage());
+                netService.ClientSendMessageToServer(NetMessageType.DEFORMABLEMESH_INITIALSTATUS, new EmptyNetMessage());
                 
                 NetSupportSandContainer _supportPiece = _vehicleService.MainVehicle.GetComponentInVehicle<NetSupportSandContainer>();
                 if (ObjectUtil.IsNotNull(_supportPiece))
