@@ -38,7 +38,7 @@ namespace Host
             Engine.BuildingAsset = true;
             try
             {
-                BuildScreens();
+                BuildScreens(configuration.ProductModel.IsPI);
                 BuildPopups();
                 BuildWidgets();
                 Sprites("HUD/Atlases/HUD_ProductAtlas", configuration.ProductModel.ProductLogoFileName);
@@ -60,7 +60,8 @@ namespace Host
             }
         }
 
-        private static void BuildScreens()
+        /// <summary>The screens; the instructor product's replay screen holds the telemetry's frame too (as its events panel does).</summary>
+        private static void BuildScreens(bool instructorProduct)
         {
             Screen<HSCR_BlackEmptyScreen>("SplashScreen");
             Screen<HSCR_EmptyScreen>("EmptyScreen");
@@ -108,7 +109,11 @@ namespace Host
             Screen<HSCR_Empty>("ReplayMenuScreen", typeof(HDES_SimulatorSessions));
             Screen<HSCR_Empty>("InstructorMenuScreen", typeof(HDES_SimulatorSessions));
             Screen<HSCR_Empty>("SimulatorReplaysScreen", typeof(HDES_SimulatorReplays));
-            Screen<HSCR_Empty>("ReplayScreen", typeof(HDES_Replay_GeneralPanel), typeof(HDES_Replay));
+            var replay = Screen<HSCR_Empty>("ReplayScreen", typeof(HDES_Replay_GeneralPanel), typeof(HDES_Replay));
+            if (instructorProduct)
+            {
+                TelemetryFrame(replay);
+            }
 
             var inGame = Screen<HSCR_Empty>("InGameHUD", typeof(HDES_IG_Timer), typeof(HDES_IG_MessagePanel), typeof(HDES_IG_WeatherAndTime), typeof(HDES_IG_InfractionsBar), typeof(HDES_IG_MinimapPanel));
             var messages = inGame.GetComponentInChildren<HDES_IG_MessagePanel>(true);
@@ -367,10 +372,19 @@ namespace Host
                 option.targetGraphic.color = new Color(1f, 1f, 1f, 0.5f);
             }
 
-            var frame = (HDES_PI_Telemetry)Fill(Child(events, typeof(HDES_PI_Telemetry).Name), typeof(HDES_PI_Telemetry), 0);
-            Child(frame.TelemetryCanvasGroup.gameObject, "Placeholder");
+            TelemetryFrame(events);
             InstructorPrefabs.Commands(events);
             SocratesPanel(events);
+        }
+
+        /// <summary>
+        /// The telemetry's frame (HDES_PI_Telemetry), where HCOM_PI_Telemetry puts, in place of its placeholder, the telemetry
+        /// panel of the vehicle (the trainee's, or the replay's).
+        /// </summary>
+        private static void TelemetryFrame(GameObject parent)
+        {
+            var frame = (HDES_PI_Telemetry)Fill(Child(parent, typeof(HDES_PI_Telemetry).Name), typeof(HDES_PI_Telemetry), 0);
+            Child(frame.TelemetryCanvasGroup.gameObject, "Placeholder");
         }
 
         /// <summary>A vehicle's telemetry panel (HDES_PI_VehicleTelemetry) whose section (its field) is available.</summary>

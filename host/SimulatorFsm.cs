@@ -184,9 +184,10 @@ namespace Host
             fsm.AddTransition(ReplayMenu, "LocalReplay", "LoadReplay");
             fsm.AddState("LoadReplay", new OrchestratorLoadExerciseAction { StartExerciseEvent = Event("LOADED") });
             fsm.AddTransition("LoadReplay", "LOADED", "StartReplay");
-            fsm.AddState("StartReplay", new StartExerciseAction { startExerciseEvent = Event("STARTED") });
+            // The replay's screen is up as the replay starts: the instructor product's telemetry panel loads on OnGoToSimulation.
+            fsm.AddState("StartReplay", Screen("ReplayScreen"), new StartExerciseAction { startExerciseEvent = Event("STARTED") });
             fsm.AddTransition("StartReplay", "STARTED", Replay);
-            fsm.AddState(Replay, Screen("ReplayScreen"), new WaitForExitButtonAction { ButtonEvent = Event(Exit) });
+            fsm.AddState(Replay, new WaitForExitButtonAction { ButtonEvent = Event(Exit) });
             fsm.AddTransition(Replay, Exit, "FinalizeReplay");
             fsm.AddState("FinalizeReplay", new OrchestratorFinalizeExerciseAction());
             fsm.AddTransition("FinalizeReplay", FsmEvent.Finished.Name, "CloseLog");

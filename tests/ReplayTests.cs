@@ -277,7 +277,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorStationsLocalReplayPlaysTheFileChosenInTheInstructorProductsReplayWhichReadsNoDataBus()
+        public void TheInstructorStationsLocalReplayPlaysTheFileChosenInTheInstructorProductsReplayWhichReadsNoDataBusAndShowsItsTelemetryPanel()
         {
             var drive = Driven.Value;
             var replay = LoadReplay(drive, Mode.Instructor, SimulatorFsm.Instructor, new Param("Configuration_ProductModel", "SIMULATORPI"));
@@ -287,6 +287,15 @@ namespace Program.Tests
             var last = drive.Path.Last();
             service.GoToIndex((float)last.Key / service.LastReplayIndex);
             Assert.True(Vector3.Distance(last.Value, service.GraphicVehicles[0].transform.position) < 0.01f);
+
+            // Its replay screen's telemetry panel, the truck's, shows the speed that the telemetry file gives the index.
+            BehindTheChecks.RunTo(replay, SimulatorFsm.Replay);
+            var line = File.ReadLines(drive.TelemetryFile).Last().Split(';');
+            service.GoToIndex(float.Parse(line.Last()) / service.LastReplayIndex);
+            Engine.Run(1);
+            var panel = ((AbstractHScreen)replay.Container.Resolve<IGUIService>().CurrentScreen).GetComponentInChildren<HDES_PI_VehicleTelemetry>();
+            Assert.NotNull(panel);
+            Assert.Equal(string.Format("{0:0.00}", float.Parse(line[4], new CultureInfo("es-ES"))), panel.TruckPanel.BasicSliders.SpeedValueText.text);
         }
 
         [Fact]
