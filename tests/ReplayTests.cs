@@ -163,7 +163,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheReplayedBackhoeLiftsItsArmAsItWasLifted()
+        public void TheReplayedBackhoeLiftsItsArmAsItWasLiftedAndASeekShowsItsPartsWhereTheyWere()
         {
             var simulation = BehindTheChecks.LoadExercise("BackhoeLoaderPractice");
             var vehicle = simulation.Container.Resolve<IVehicleService>().MainVehicle;
@@ -191,6 +191,17 @@ namespace Program.Tests
                 Engine.Run(1);
             }
             Assert.True(Quaternion.Angle(rest, lifted.Last().Value) > 1f);
+            // Then moved to another spawn point and its arm swung, where it stays until the end.
+            dynamics.GetInteriorComponent<IExcavator>().SetBoomInput(0f);
+            simulation.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            for (int frame = 0; frame < 30; frame++)
+            {
+                dynamics.GetInteriorComponent<IExcavator>().SetSwingInput(1f);
+                Engine.Run(1);
+            }
+            dynamics.GetInteriorComponent<IExcavator>().SetSwingInput(0f);
+            Engine.Run(20);
+            var parts = BackhoeParts(vehicle.Transform.GetComponentInChildren<BackhoeLoaderDescriptor>()).Select(part => part.position).ToArray();
             var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
             simulation.Orchestrator.InvokeEndExercise();
 
@@ -205,7 +216,24 @@ namespace Program.Tests
                 Engine.Run(2);
                 Assert.True(Quaternion.Angle(pair.Value, replayed.rotation) < 0.1f, "At index " + pair.Key + " the arm is at " + replayed.rotation.eulerAngles + ", not at " + pair.Value.eulerAngles);
             }
+
+            // A seek from the start to the end, paused, shows each part where it was.
+            service.GoToIndex(0f);
+            service.GoToIndex(1f);
+            Engine.Run(2);
+            var shown = BackhoeParts(service.GraphicVehicles[0].GetComponentInChildren<BackhoeLoaderDescriptor>()).Select(part => part.position).ToArray();
+            for (int i = 0; i < parts.Length; i++)
+            {
+                Assert.True(Vector3.Distance(parts[i], shown[i]) < 0.01f, "Part " + i + " is at " + shown[i] + ", not at " + parts[i]);
+            }
         }
+
+        /// <summary>The axes of a backhoe loader's arms, stabilizers and loader.</summary>
+        private static Transform[] BackhoeParts(BackhoeLoaderDescriptor arms) => new[]
+        {
+            arms.ExcavatorSideshiftAxis, arms.ExcavatorSwingAxis, arms.ExcavatorBoomAxis, arms.ExcavatorStickAxis, arms.ExcavatorBucketAxis,
+            arms.LoaderBoomAxis, arms.LoaderBucketAxis, arms.LeftStabilizerAxis, arms.RightStabilizerAxis,
+        };
 
         [Fact]
         public void TheMinesPileThatTheLoaderDugReplaysAsItWasDugAndTheOtherZonesStayAsTheyWere()

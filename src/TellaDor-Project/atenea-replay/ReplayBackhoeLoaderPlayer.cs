@@ -1,5 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using Atenea.Data.Descriptors;
 using UnityEngine;
 using TellaDor.Services.Replay.DataTypes;
@@ -11,6 +12,9 @@ namespace TellaDor.Services.Replay
         private List<Transform> _backhoeLoaderComponents = new List<Transform>();
 
         private int _length;
+
+        /// <summary>The parts' indexes, parents first: each part's world pose is set after its parent's.</summary>
+        private int[] _parentsFirst;
 
         public override void InitPlayer()
         {
@@ -55,7 +59,7 @@ namespace TellaDor.Services.Replay
         public override void Play(int index)
         {
             var data = RecordData.Get(index);
-            for (int i = 0; i < _length; i++)
+            foreach (int i in _parentsFirst)
             {
                 _backhoeLoaderComponents[i].position = data.Transforms[i].Position;
                 _backhoeLoaderComponents[i].eulerAngles = data.Transforms[i].Rotation;
@@ -65,6 +69,7 @@ namespace TellaDor.Services.Replay
         public override void LoadDefaultData(BinaryReader reader)
         {
             _length = reader.ReadInt16();
+            _parentsFirst = Enumerable.Range(0, _length).OrderBy(i => _backhoeLoaderComponents[i].GetComponentsInParent<Transform>(true).Length).ToArray();
         }
 
         public override void LoadData(BinaryReader reader, int lastIndex)

@@ -271,6 +271,11 @@ namespace TellaDor.Services.Replay
                     StopBehaviours(recorder.gameObject);
                 }
             }
+
+            // Parents play before their children: a vehicle's pose before the world poses of its parts.
+            var parentsFirst = players.OrderBy(player => ((Component)player).GetComponentsInParent<Transform>(true).Length).ToList();
+            players.Clear();
+            players.AddRange(parentsFirst);
         }
 
         private void BuildTrafficVehicle(BinaryReader reader)
