@@ -364,6 +364,9 @@ namespace Program.Tests
                 && environment.EnvironmentConfig.CurrentDaytime == EnvironmentParams.TDaytime.NIGHT && traffic.TrafficIntensity == 0.33f
                 && GameObject.Find("TrafficCrash(Clone)") != null && GameObject.Find("CrossingAnimal(Clone)") != null && GameObject.Find("CrossingBike(Clone)") != null));
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
+            // One snow thickness lit at a time: the one clicked.
+            instructor.Call<bool>(nameof(ClickPanelButton), "Snow40");
+            Assert.Equal(new[] { nameof(HDES_PI_SnowThickness.SnowThickness40Selectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_SnowThickness)));
             // The animal and the bike cross the road (the event history has both, 021), and the instructor's station builds them too.
             var crossings = simulator.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().eventHistoryLog.Where(log => log.Id == "021");
             Assert.Equal(new[] { "animal", "bike" }, crossings.Select(log => log.Body.Split(' ').Last()));
@@ -371,7 +374,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsWeatherModifiersPanelLightsTheFogThatTheSimulatorTurnsOn()
+        public void TheInstructorsWeatherModifiersPanelLightsTheFogThatTheSimulatorTurnsOnAndItsFogIsAsThickAsTheSimulators()
         {
             int port = FreePort();
             var simulator = StartSimulator(port);
@@ -383,6 +386,14 @@ namespace Program.Tests
             simulator.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TModifier.FOG, true);
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)).Contains("FogButton")));
+            // The instructor's fog is as thick as the simulator's, and thickens as the simulator's does when the trainee
+            // switches the dipped beam on.
+            Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
+            float fog = FogDensity(null);
+            UnityEngine.Input.SetKey(KeyCode.Alpha7, true);
+            Assert.True(RunUntil(instructor, () => FogDensity(null) > fog));
+            UnityEngine.Input.SetKey(KeyCode.Alpha7, false);
+            Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
         }
 
         [Fact]
@@ -478,18 +489,21 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsWindPanelSetsTheSimulatorsWindIntensityAndDirection()
+        public void TheInstructorsWindPanelLightsTheExercisesDirectionAndSetsTheSimulatorsWindIntensityAndDirection()
         {
             int port = FreePort();
-            var environment = StartSimulator(port).Container.Resolve<IEnvironmentService>();
+            var environment = StartSimulator(port, null, ("WIND_DIRECTION", "SOUTH")).Container.Resolve<IEnvironmentService>();
             using var instructor = new Station(port);
             JoinExercise(instructor, port);
 
-            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "HighWind")));
+            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Wind)) != null));
+            Assert.Contains(nameof(HDES_PI_Wind.BackDirectionSelectable), instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Wind)));
+            Assert.DoesNotContain(nameof(HDES_PI_Wind.FrontDirectionSelectable), instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Wind)));
+            instructor.Call<bool>(nameof(ClickPanelButton), "HighWind");
             Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentIntensityWind == EnvironmentParams.TIntensity.HIGH));
-            instructor.Call<bool>(nameof(ClickPanelButton), "BackWind");
-            Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentDirectionWind == EnvironmentParams.TDirection.SOUTH));
-            Assert.Equal(Vector3.back * 37f, UnityEngine.Object.FindObjectOfType<DragForceManager>().mainVelocity);
+            instructor.Call<bool>(nameof(ClickPanelButton), "RightWind");
+            Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentDirectionWind == EnvironmentParams.TDirection.EAST));
+            Assert.Equal(Vector3.right * 37f, UnityEngine.Object.FindObjectOfType<DragForceManager>().mainVelocity);
         }
 
         [Fact]
@@ -537,6 +551,24 @@ namespace Program.Tests
             {
                 Assert.True(RunUntil(instructor, () => Dug() > dug));
                 Assert.True(RunUntil(instructor, () => ShowsTheSimulatorsHeights(instructor)));
+            }
+        }
+
+        [Fact]
+        public void TheInstructorsMineTakesTheHeightsOfTheLoadersSandPileBeforeAndAfterTheTraineeDigsIt()
+        {
+            int port = FreePort();
+            StartSimulator(port, "MinePractice");
+            var start = LoaderSandPile(null);
+            using var instructor = new Station(port);
+            JoinExercise(instructor, port);
+            Assert.True(RunUntil(instructor, () => ShowsTheSimulatorsPile(instructor)));
+
+            // The key turned, the boom lowered into the pile, the bucket curled up through it: it digs the pile.
+            using (new KeyboardLines(new StringReader("press K\nwait 2\nrelease K\nwait 2\npress Return\nwait 3\nrelease Return\nwait 2\n" +
+                "press Keypad8\nwait 60\nrelease Keypad8\nwait 2\npress Keypad1\nwait 40\nrelease Keypad1\nwait 2\npress Keypad2\nwait 60\nrelease Keypad2\n")))
+            {
+                Assert.True(RunUntil(instructor, () => !LoaderSandPile(null).SequenceEqual(start) && ShowsTheSimulatorsPile(instructor)));
             }
         }
 
@@ -606,9 +638,17 @@ namespace Program.Tests
         private static bool ShowsTheSimulatorsHeights(Station instructor) =>
             instructor.Call<float[]>(nameof(SandPileHeights)) is float[] shown && shown.Zip(SandPileHeights(null), (copy, dug) => Math.Abs(copy - dug) <= 0.001f).All(same => same);
 
-        private static Player StartSimulator(int port, string exerciseId = null)
+        /// <summary>Whether the instructor's copy of the Mine's loader's sand pile has the simulator's heights.</summary>
+        private static bool ShowsTheSimulatorsPile(Station instructor) =>
+            instructor.Call<float[]>(nameof(LoaderSandPile)).Zip(LoaderSandPile(null), (copy, dug) => Math.Abs(copy - dug) <= 0.001f).All(same => same);
+
+        /// <summary>The heights of the Mine's loader's sand pile, vertex by vertex.</summary>
+        private static float[] LoaderSandPile(Player station) => ReplayTests.Heights("LoaderSandPile");
+
+        /// <summary>The trainee's simulator in the exercise, with the parameters that the trainee changed on its options.</summary>
+        private static Player StartSimulator(int port, string exerciseId = null, params (string key, string value)[] parameters)
         {
-            var simulator = BehindTheChecks.LoadExercise(exerciseId, Mode.Simulation, Overrides(port));
+            var simulator = BehindTheChecks.LoadExerciseWith(exerciseId, Overrides(port), parameters);
             BehindTheChecks.RunTo(simulator, SimulatorFsm.Exercise);
             return simulator;
         }
@@ -957,6 +997,9 @@ namespace Program.Tests
 
             return Enumerable.Range(0, pile.NumSamplesX * pile.NumSamplesZ).Select(i => pile.GetHeight(i % pile.NumSamplesX, i / pile.NumSamplesX)).ToArray();
         }
+
+        /// <summary>The density of the fog of the station's sky.</summary>
+        private static float FogDensity(Player station) => EnviroSky.instance.Weather.currentActiveWeatherPreset.fogDensity;
 
         private static string ExerciseId(Player instructor) =>
             instructor.Container.Resolve<IExerciseConfigurationPlugin>().ExerciseConfiguration.ExerciseTemplate.Id;

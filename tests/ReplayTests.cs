@@ -163,7 +163,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheReplayedBackhoeLiftsItsArmAsItWasLifted()
+        public void TheReplayedBackhoeLiftsItsArmAsItWasLiftedAndASeekShowsItsPartsWhereTheyWere()
         {
             var simulation = BehindTheChecks.LoadExercise("BackhoeLoaderPractice");
             var vehicle = simulation.Container.Resolve<IVehicleService>().MainVehicle;
@@ -191,6 +191,17 @@ namespace Program.Tests
                 Engine.Run(1);
             }
             Assert.True(Quaternion.Angle(rest, lifted.Last().Value) > 1f);
+            // Then moved to another spawn point and its arm swung, where it stays until the end.
+            dynamics.GetInteriorComponent<IExcavator>().SetBoomInput(0f);
+            simulation.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(2);
+            for (int frame = 0; frame < 30; frame++)
+            {
+                dynamics.GetInteriorComponent<IExcavator>().SetSwingInput(1f);
+                Engine.Run(1);
+            }
+            dynamics.GetInteriorComponent<IExcavator>().SetSwingInput(0f);
+            Engine.Run(20);
+            var parts = BackhoeParts(vehicle.Transform.GetComponentInChildren<BackhoeLoaderDescriptor>()).Select(part => part.position).ToArray();
             var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
             simulation.Orchestrator.InvokeEndExercise();
 
@@ -205,7 +216,24 @@ namespace Program.Tests
                 Engine.Run(2);
                 Assert.True(Quaternion.Angle(pair.Value, replayed.rotation) < 0.1f, "At index " + pair.Key + " the arm is at " + replayed.rotation.eulerAngles + ", not at " + pair.Value.eulerAngles);
             }
+
+            // A seek from the start to the end, paused, shows each part where it was.
+            service.GoToIndex(0f);
+            service.GoToIndex(1f);
+            Engine.Run(2);
+            var shown = BackhoeParts(service.GraphicVehicles[0].GetComponentInChildren<BackhoeLoaderDescriptor>()).Select(part => part.position).ToArray();
+            for (int i = 0; i < parts.Length; i++)
+            {
+                Assert.True(Vector3.Distance(parts[i], shown[i]) < 0.01f, "Part " + i + " is at " + shown[i] + ", not at " + parts[i]);
+            }
         }
+
+        /// <summary>The axes of a backhoe loader's arms, stabilizers and loader.</summary>
+        private static Transform[] BackhoeParts(BackhoeLoaderDescriptor arms) => new[]
+        {
+            arms.ExcavatorSideshiftAxis, arms.ExcavatorSwingAxis, arms.ExcavatorBoomAxis, arms.ExcavatorStickAxis, arms.ExcavatorBucketAxis,
+            arms.LoaderBoomAxis, arms.LoaderBucketAxis, arms.LeftStabilizerAxis, arms.RightStabilizerAxis,
+        };
 
         [Fact]
         public void TheMinesPileThatTheLoaderDugReplaysAsItWasDugAndTheOtherZonesStayAsTheyWere()
@@ -236,7 +264,7 @@ namespace Program.Tests
         }
 
         /// <summary>The heights of the vertices of the tiles of the scene's deformable mesh zone named.</summary>
-        private static float[] Heights(string zone)
+        internal static float[] Heights(string zone)
         {
             return UnityEngine.Object.FindObjectsOfType<DeformableMeshZone>().Single(z => z.name == zone).ArrayMesh.SelectMany(tile => tile.vertices.Select(v => v.y)).ToArray();
         }
@@ -277,7 +305,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorStationsLocalReplayPlaysTheFileChosenInTheInstructorProductsReplayWhichReadsNoDataBus()
+        public void TheInstructorStationsLocalReplayPlaysTheFileChosenInTheInstructorProductsReplayWhichReadsNoDataBusAndShowsItsTelemetryPanel()
         {
             var drive = Driven.Value;
             var replay = LoadReplay(drive, Mode.Instructor, SimulatorFsm.Instructor, new Param("Configuration_ProductModel", "SIMULATORPI"));
@@ -287,6 +315,15 @@ namespace Program.Tests
             var last = drive.Path.Last();
             service.GoToIndex((float)last.Key / service.LastReplayIndex);
             Assert.True(Vector3.Distance(last.Value, service.GraphicVehicles[0].transform.position) < 0.01f);
+
+            // Its replay screen's telemetry panel, the truck's, shows the speed that the telemetry file gives the index.
+            BehindTheChecks.RunTo(replay, SimulatorFsm.Replay);
+            var line = File.ReadLines(drive.TelemetryFile).Last().Split(';');
+            service.GoToIndex(float.Parse(line.Last()) / service.LastReplayIndex);
+            Engine.Run(1);
+            var panel = ((AbstractHScreen)replay.Container.Resolve<IGUIService>().CurrentScreen).GetComponentInChildren<HDES_PI_VehicleTelemetry>();
+            Assert.NotNull(panel);
+            Assert.Equal(string.Format("{0:0.00}", float.Parse(line[4], new CultureInfo("es-ES"))), panel.TruckPanel.BasicSliders.SpeedValueText.text);
         }
 
         [Fact]
