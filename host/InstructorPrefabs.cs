@@ -27,28 +27,29 @@ namespace Host
             Engine.BuildingAsset = true;
             try
             {
-                var panel = Resources.CreatePrefab("InstructorEventsPanel");
-                panel.AddComponent<RectTransform>();
-                panel.AddComponent<CanvasGroup>();
-                HudPrefabs.EventsPanel(panel);
-                Bus(panel);
+                Bus(EventsPanel("InstructorEventsPanel"));
 
                 // The mining machines' (EX5500, EH5000, as VehicleDatabase.json names it): the same commands and their own failures.
-                var machines = Resources.CreatePrefab("InstructorMachineEventsPanel");
-                machines.AddComponent<RectTransform>();
-                machines.AddComponent<CanvasGroup>();
-                HudPrefabs.EventsPanel(machines);
-                Value(machines, "HighCoolingLiquidTemperature", RewiredActions.Breakdown_HighCoolingLiquidTemperature);
-                Value(machines, "LowMotorOilPreassure", RewiredActions.Breakdown_LowMotorOilPreassure);
-                Value(machines, "HighMotorOilTemperature", RewiredActions.Breakdown_HighMotorOilTemperature);
-                Value(machines, "MissingCoolingLiquidTemperatureFeedback", RewiredActions.Breakdown_MissingCoolingLiquidTemperatureFeedback);
-                Value(machines, "LowTransmissionOilTemperature", RewiredActions.Breakdown_LowTransmissionOilTemperature);
-                Value(machines, "HighHydraulicOilTemperature", RewiredActions.Breakdown_HighHydraulicOilTemperature);
+                var machines = EventsPanel("InstructorMachineEventsPanel");
+                foreach (var (action, breakdown) in VehicleInputPrefabs.MachineFailures)
+                {
+                    Value(machines, breakdown.ToString(), action);
+                }
             }
             finally
             {
                 Engine.BuildingAsset = building;
             }
+        }
+
+        /// <summary>An events panel's prefab (HudPrefabs.EventsPanel).</summary>
+        private static GameObject EventsPanel(string name)
+        {
+            var panel = Resources.CreatePrefab(name);
+            panel.AddComponent<RectTransform>();
+            panel.AddComponent<CanvasGroup>();
+            HudPrefabs.EventsPanel(panel);
+            return panel;
         }
 
         /// <summary>The panel's commands, observer, cab camera and message panels (also on the truck's own events panel).</summary>

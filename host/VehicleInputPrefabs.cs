@@ -286,8 +286,22 @@ namespace Host
             brakes.retarderPositions = positions.Select((action, i) => new BaseInputModule.InputToValue("Retarder" + i, i, action)).ToList();
         }
 
+        /// <summary>
+        /// The mining machines' own failures (EX5500, EH5000), which their dashboards' lamps and gauges show: their actions and
+        /// breakdown ids (HighTracksTension, 424, has no breakdown id). The instructor's machine panel offers them too.
+        /// </summary>
+        internal static readonly (int action, Id breakdown)[] MachineFailures =
+        {
+            (RewiredActions.Breakdown_HighCoolingLiquidTemperature, Id.HighCoolingLiquidTemperature),
+            (RewiredActions.Breakdown_LowMotorOilPreassure, Id.LowMotorOilPreassure),
+            (RewiredActions.Breakdown_HighMotorOilTemperature, Id.HighMotorOilTemperature),
+            (RewiredActions.Breakdown_MissingCoolingLiquidTemperatureFeedback, Id.MissingCoolingLiquidTemperatureFeedback),
+            (RewiredActions.Breakdown_LowTransmissionOilTemperature, Id.LowTransmissionOilTemperature),
+            (RewiredActions.Breakdown_HighHydraulicOilTemperature, Id.HighHydraulicOilTemperature),
+        };
+
         /// <summary>The breakdown buttons of the instructor's keys (toggle one each), and "repair all"; a mining machine's
-        /// own failures too, which its dashboard's lamps and gauges show (HighTracksTension, 424, has no breakdown id).</summary>
+        /// own failures too (MachineFailures).</summary>
         private static void Breakdowns(BreakdownInput breakdowns, bool machine = false)
         {
             On(breakdowns).repairAll = RewiredActions.Breakdown_FixAll;
@@ -299,16 +313,7 @@ namespace Host
                 (RewiredActions.Breakdown_Break_Motor, Id.EngineFailure), (RewiredActions.Breakdown_Break_Steer, Id.SteeringBroken),
                 (RewiredActions.Breakdown_Blowout_Left_Tire, Id.BlowoutLeftTire),
             };
-            var failures = new (int action, Id breakdown)[]
-            {
-                (RewiredActions.Breakdown_HighCoolingLiquidTemperature, Id.HighCoolingLiquidTemperature),
-                (RewiredActions.Breakdown_LowMotorOilPreassure, Id.LowMotorOilPreassure),
-                (RewiredActions.Breakdown_HighMotorOilTemperature, Id.HighMotorOilTemperature),
-                (RewiredActions.Breakdown_MissingCoolingLiquidTemperatureFeedback, Id.MissingCoolingLiquidTemperatureFeedback),
-                (RewiredActions.Breakdown_LowTransmissionOilTemperature, Id.LowTransmissionOilTemperature),
-                (RewiredActions.Breakdown_HighHydraulicOilTemperature, Id.HighHydraulicOilTemperature),
-            };
-            keys = machine ? keys.Concat(failures).ToArray() : keys;
+            keys = machine ? keys.Concat(MachineFailures).ToArray() : keys;
             breakdowns.breakdownList = keys.Select(key => new BreakdownInput.Element { actionId = key.action, breakdownId = key.breakdown }).ToList();
         }
 
