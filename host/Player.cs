@@ -31,6 +31,16 @@ namespace Host
         private GameObject bootScene;
         private string[] localReplay;
 
+        private static readonly FieldInfo ReaderProgram = typeof(NitgenFingerprintService).GetField("_nitgenProcess", BindingFlags.Instance | BindingFlags.NonPublic);
+        private static readonly FieldInfo ReaderProgramExited = typeof(NitgenFingerprintService).GetField("_processExited", BindingFlags.Instance | BindingFlags.NonPublic);
+        private static NitgenFingerprintService fingerprintReader;
+        private static System.Diagnostics.Process readerProgramAwaited;
+
+        static Player()
+        {
+            Engine.FrameStarting += AwaitTheFingerprintReadersProgram;
+        }
+
         /// <param name="extraBindings">Bindings made after the installers', as a scene's own objects would add
         /// (e.g. the configuration's "overrideParams").</param>
         public Player(Mode mode, string exerciseId, Action<DiContainer> extraBindings = null)
@@ -155,6 +165,7 @@ namespace Host
             SceneContext.ExtraBindingsInstallMethod = extraBindings;
             context.Install();
             Container = context.Container;
+            fingerprintReader = Container.Resolve<IFingerprintService>() as NitgenFingerprintService;
             BuildPrefabs(Container.Resolve<IConfiguration>());
             ResultsPrefabs.Build(simulatorInstaller, Container.Resolve<IConfiguration>());
             TrainingManagerPrefabs.Build(mode, Container);
@@ -228,6 +239,23 @@ namespace Host
                 context.SetVariableValue("ReplayFilePath", localReplay[0]);
                 context.SetVariableValue("TelemetryFilePath", localReplay[1]);
                 SimulatorFsm.SendEvent("LocalReplay");
+            }
+        }
+
+        /// <summary>
+        /// The fingerprint reader's program (stubs/Nitgen, which NitgenFingerprintService runs and hears the end of at its
+        /// next tick) ends within a Unity frame, which lasts longer than it runs. The host's frames outrun the wall clock,
+        /// so each waits for the program started before it and for the service to hear of its end: the login goes on at
+        /// the same frame whatever the machine's load, and with it the phase of the physics steps of all that follows.
+        /// </summary>
+        private static void AwaitTheFingerprintReadersProgram()
+        {
+            var program = fingerprintReader == null ? null : (System.Diagnostics.Process)ReaderProgram.GetValue(fingerprintReader);
+            if (program != null && program != readerProgramAwaited)
+            {
+                readerProgramAwaited = program;
+                program.WaitForExit();
+                System.Threading.SpinWait.SpinUntil(() => (bool)ReaderProgramExited.GetValue(fingerprintReader), 1000);
             }
         }
 

@@ -26,6 +26,9 @@ namespace UnityEngine.StandIn
         /// <summary>Set while the host builds prefabs (assets): GameObjects made then stay dormant.</summary>
         public static bool BuildingAsset;
 
+        /// <summary>Raised at the start of each frame, before its time advances.</summary>
+        public static event Action FrameStarting;
+
         /// <summary>Raised at the end of each frame.</summary>
         public static event Action FrameEnded;
 
@@ -73,6 +76,7 @@ namespace UnityEngine.StandIn
 
         public static void Frame()
         {
+            FrameStarting?.Invoke();
             Time.BeginFrame(FrameTime);
             foreach (var b in LiveBehaviours())
             {
