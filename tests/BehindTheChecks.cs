@@ -26,7 +26,10 @@ namespace Program.Tests
         public static Player Boot(Mode mode = Mode.Simulation, string exerciseId = null, Action<DiContainer> extraBindings = null)
         {
             SocratesServer.LoggedIn.Clear();
-            var player = new Player(mode, exerciseId, extraBindings) { BehindTheChecks = new SimulatorInfo("SN-TEST", "HWID-TEST", "127_0_0_1") };
+            // The instructor's station is a machine of its own, with its hardware id: its closed logs (Temp/<HWID>_<second
+            // the log began>.smklog) do not meet the simulator's when both logs began in the same second.
+            var hwid = mode == Mode.Instructor ? "HWID-PI-TEST" : "HWID-TEST";
+            var player = new Player(mode, exerciseId, extraBindings) { BehindTheChecks = new SimulatorInfo("SN-TEST", hwid, "127_0_0_1") };
             player.Boot();
             return player;
         }
