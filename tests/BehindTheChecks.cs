@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using Host;
 using SMKsocratesCOMDLL;
@@ -21,6 +23,27 @@ namespace Program.Tests
     {
         /// <summary>A trainee of the LMS stand-in who practises freely.</summary>
         public const string FreeTrainee = "11111111111";
+
+        /// <summary>
+        /// A run of the tests begins without the logs that earlier runs left in this folder. Each run ends with its stations'
+        /// last logs open (a start's next close moves those to Temp/simuplatform_&lt;second the log began&gt;.smklog), and
+        /// the simulator and the instructor's station, ending together, begin their last logs in one second: the next run's
+        /// two closes moved both to one name, and the second threw and stayed in CloseLog, as did every run after it.
+        /// </summary>
+        static BehindTheChecks()
+        {
+            var runStart = Process.GetCurrentProcess().StartTime;
+            foreach (var folder in new[] { "Temp", Path.Combine("Temp", "persistent", "logs"), Path.Combine("Temp", "instructor", "logs") }.Where(Directory.Exists))
+            {
+                foreach (var log in Directory.GetFiles(folder).Where(file => file.EndsWith(".tmplog") || file.EndsWith(".smklog")))
+                {
+                    if (File.GetLastWriteTime(log) < runStart)
+                    {
+                        File.Delete(log);
+                    }
+                }
+            }
+        }
 
         /// <summary>Boots the start; the simulator FSM waits after the validation, as CheckSimAction leaves it.</summary>
         public static Player Boot(Mode mode = Mode.Simulation, string exerciseId = null, Action<DiContainer> extraBindings = null)

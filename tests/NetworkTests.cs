@@ -696,11 +696,14 @@ namespace Program.Tests
             return port;
         }
 
-        /// <summary>Runs the frames of this station and of the other, in turn, until the condition holds (at most 20 s).</summary>
+        /// <summary>
+        /// Runs the frames of this station and of the other, in turn, until the condition holds (at most 60 s of the wall
+        /// clock, in which the socket's messages arrive: a loaded machine runs some 300 frames of both in 20 s).
+        /// </summary>
         private static bool RunUntil(Station other, Func<bool> condition)
         {
             var clock = Stopwatch.StartNew();
-            while (clock.Elapsed.TotalSeconds < 20)
+            while (clock.Elapsed.TotalSeconds < 60)
             {
                 if (condition())
                 {
