@@ -386,14 +386,17 @@ namespace Program.Tests
             simulator.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TModifier.FOG, true);
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)).Contains("FogButton")));
-            // The instructor's fog is as thick as the simulator's, and thickens as the simulator's does when the trainee
-            // switches the dipped beam on.
+            // The instructor's fog is as thick as the simulator's, and changes as the simulator's does when the trainee
+            // switches the dipped beam, then the full beam, then the front fog lights on.
             Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
-            float fog = FogDensity(null);
-            UnityEngine.Input.SetKey(KeyCode.Alpha7, true);
-            Assert.True(RunUntil(instructor, () => FogDensity(null) > fog));
-            UnityEngine.Input.SetKey(KeyCode.Alpha7, false);
-            Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
+            foreach (var key in new[] { KeyCode.Alpha7, KeyCode.Alpha8, KeyCode.Alpha9 })
+            {
+                float fog = FogDensity(null);
+                UnityEngine.Input.SetKey(key, true);
+                Assert.True(RunUntil(instructor, () => FogDensity(null) != fog));
+                UnityEngine.Input.SetKey(key, false);
+                Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), key + ": " + instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
+            }
         }
 
         [Fact]

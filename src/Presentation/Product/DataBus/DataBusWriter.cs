@@ -4,6 +4,7 @@ using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Bus;
 using TellaDor.Services.Infraction;
+using TellaDor.SimulatorModes;
 using TellaDor.Util;
 using System.Collections.Generic;
 using UnityEngine;
@@ -45,6 +46,8 @@ public class DataBusWriter : MonoBehaviour, IInitializeInScene, IFinalizeInScene
 	private IPassengersService passengersService;    
     [Inject]
 	private IContextService contextService;
+	[Inject]
+	private ISimulatorModes simulatorModes;
 
 	private IVehicle vehicleQuery;
 	private IEngine engine;
@@ -122,7 +125,8 @@ public class DataBusWriter : MonoBehaviour, IInitializeInScene, IFinalizeInScene
 		AddWriter(ComponentWriter<ISensorController, SensorControllerWriter>.Create(bus, vehicleQuery));
 		AddWriter(ComponentWriter<ISnowPlow, SnowPlowWriter>.Create(bus, vehicleQuery));
 		AddWriter(VehicleInputWriter.Create(bus, vehicleService, input));
-		AddWriter(LightsWriter.Create(bus, lightController));
+		if (!simulatorModes.IsInstructorMode()) // the instructor's bus holds the trainee's lights, which FogManagerPI writes, not its own vehicle's
+			AddWriter(LightsWriter.Create(bus, lightController));
 		AddWriter(ComponentWriter<ISpeedControlDevice, SpeedControlDeviceWriter>.Create(bus, vehicleQuery));
 		AddWriter(ExtendedLightsWriter.Create(bus, vehicleService, lightController));
 
