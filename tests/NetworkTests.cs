@@ -546,8 +546,12 @@ namespace Program.Tests
             int dug = Dug();
             Assert.True(dug > 0);
             using var instructor = new Station(port);
+            instructor.Call<string[]>(nameof(VehicleArrivalExceptions));
             JoinExercise(instructor, port);
             Assert.True(RunUntil(instructor, () => ShowsTheSimulatorsHeights(instructor)));
+            // The EX5500 has no synced lights: its arrival on the instructor's station throws nothing.
+            Assert.Equal("HITACHI_EX5500", instructor.Call<string>(nameof(RemoteVehicle)));
+            Assert.Empty(instructor.Call<string[]>(nameof(VehicleArrivalExceptions)));
 
             // The boom comes down through the pile: its heights change again.
             using (new KeyboardLines(new StringReader("press Keypad8\nwait 40\nrelease Keypad8\n")))
@@ -564,8 +568,12 @@ namespace Program.Tests
             StartSimulator(port, "MinePractice");
             var start = LoaderSandPile(null);
             using var instructor = new Station(port);
+            instructor.Call<string[]>(nameof(VehicleArrivalExceptions));
             JoinExercise(instructor, port);
             Assert.True(RunUntil(instructor, () => ShowsTheSimulatorsPile(instructor)));
+            // The loader has no synced lights: its arrival on the instructor's station throws nothing.
+            Assert.Equal("CAT_950M", instructor.Call<string>(nameof(RemoteVehicle)));
+            Assert.Empty(instructor.Call<string[]>(nameof(VehicleArrivalExceptions)));
 
             // The key turned, the boom lowered into the pile, the bucket curled up through it: it digs the pile.
             using (new KeyboardLines(new StringReader("press K\nwait 2\nrelease K\nwait 2\npress Return\nwait 3\nrelease Return\nwait 2\n" +
@@ -790,6 +798,29 @@ namespace Program.Tests
             }
 
             return infractionsHeard.ToArray();
+        }
+
+        private static List<string> vehicleArrivalExceptions;
+
+        /// <summary>
+        /// The exceptions that the instructor's vehicle service met as it told its subscribers of the trainee's vehicle
+        /// (OnRemoteVehicle, raised in its Tick); it listens from the first call.
+        /// </summary>
+        private static string[] VehicleArrivalExceptions(Player instructor)
+        {
+            if (vehicleArrivalExceptions == null)
+            {
+                vehicleArrivalExceptions = new List<string>();
+                Application.logMessageReceived += (condition, stackTrace, type) =>
+                {
+                    if (type == LogType.Exception && stackTrace.Contains("VehicleService.Tick"))
+                    {
+                        vehicleArrivalExceptions.Add(condition);
+                    }
+                };
+            }
+
+            return vehicleArrivalExceptions.ToArray();
         }
 
         /// <summary>The trainee's vehicle that the instructor's vehicle service sees, once it has seen it.</summary>

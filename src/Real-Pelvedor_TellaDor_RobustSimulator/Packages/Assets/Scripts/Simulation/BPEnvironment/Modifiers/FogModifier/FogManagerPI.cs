@@ -48,6 +48,8 @@ namespace TellaDor.Services.EnvironmentService
                 {
                     _vehicleService.OnRemoteVehicle -= SubscribeToLights;
                     VehicleLightsSync lightSync = _vehicleService.RemoteMotorVehicle.GraphicVehicle.GetComponentInChildren<VehicleLightsSync>();
+                    if (ObjectUtil.IsNull(lightSync))
+                        return; // a vehicle without synced lights (the Mine's machines) leaves the fog as it is
                     lightSync.OnDipLights += OnRemoteLights;
                     lightSync.OnBeamLights += OnRemoteLights;
                     lightSync.OnFrontFogLights += OnRemoteLights;
