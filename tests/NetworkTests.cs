@@ -364,7 +364,9 @@ namespace Program.Tests
                 && environment.EnvironmentConfig.CurrentDaytime == EnvironmentParams.TDaytime.NIGHT && traffic.TrafficIntensity == 0.33f
                 && GameObject.Find("TrafficCrash(Clone)") != null && GameObject.Find("CrossingAnimal(Clone)") != null && GameObject.Find("CrossingBike(Clone)") != null));
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
-            // One snow thickness lit at a time: the one clicked.
+            // One snow thickness lit at a time: the one clicked, which stays lit when clicked again.
+            instructor.Call<bool>(nameof(ClickPanelButton), "Snow40");
+            Assert.Equal(new[] { nameof(HDES_PI_SnowThickness.SnowThickness40Selectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_SnowThickness)));
             instructor.Call<bool>(nameof(ClickPanelButton), "Snow40");
             Assert.Equal(new[] { nameof(HDES_PI_SnowThickness.SnowThickness40Selectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_SnowThickness)));
             // The animal and the bike cross the road (the event history has both, 021), and the instructor's station builds them too.

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI Toggle: an on/off Selectable that raises onValueChanged when isOn changes (a toggle of
-// a ToggleGroup switches the others of the group off); a left click (or submit) while active and interactable
-// switches it.
+// a ToggleGroup switches the others of the group off; the only lit toggle of an active group that allows no switch-off
+// stays on, and tells its value again); a left click (or submit) while active and interactable switches it.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -53,8 +53,9 @@ namespace UnityEngine.UI
         {
             if (m_IsOn == value) return;
             m_IsOn = value;
+            if (!value && m_Group != null && m_Group.isActiveAndEnabled && IsActive() && !m_Group.allowSwitchOff && !m_Group.AnyTogglesOn()) m_IsOn = true;
             if (value && m_Group != null) m_Group.NotifyToggleOn(this);
-            if (notify) onValueChanged.Invoke(value);
+            if (notify) onValueChanged.Invoke(m_IsOn);
         }
 
         // A copy (Instantiate) starts with no listeners added in code, as in Unity.

@@ -28,6 +28,6 @@ namespace UnityEngine.UI
 
         public bool AnyTogglesOn() => m_Toggles.Any(t => t.isOn);
         public IEnumerable<Toggle> ActiveToggles() => m_Toggles.Where(t => t.isOn);
-        public void SetAllTogglesOff() { foreach (var t in m_Toggles.ToList()) t.isOn = false; }
+        public void SetAllTogglesOff() { var allow = allowSwitchOff; allowSwitchOff = true; foreach (var t in m_Toggles.ToList()) t.isOn = false; allowSwitchOff = allow; }
     }
 }
