@@ -16,7 +16,7 @@ namespace Host
     /// weather modifiers', telemetry and Socrates panels and these commands, as the truck's own panel, with the bus's). Its buttons send the simulator the
     /// actions of its panels (weather, daytime, precipitation, snow thickness (toggles of one group), traffic intensity and events, breakdowns: HDES_PI_Value), ask for a
     /// respawn at a spawn point (HDES_PI_Spawn: the scenery's, with HDES_PI_SpawnValue) or turn the trainee's vehicle's
-    /// physics off and on (HDES_PI_InstructorCollision, with HDES_PI_PhysicsButton), set the wind (HDES_PI_Wind); its observer panel shows the trainee's gear, rpm and speed from the telemetry, its
+    /// physics off and on (HDES_PI_InstructorCollision, with HDES_PI_PhysicsButton), set the wind (HDES_PI_Wind: its levels and its directions toggles of a group each); its observer panel shows the trainee's gear, rpm and speed from the telemetry, its
     /// message panel the infractions that the simulator tells as they happen.
     /// </summary>
     public static class InstructorPrefabs
@@ -109,6 +109,19 @@ namespace Host
             wind.BackDirectionSelectable = Option(Child(directions, "Back"), "BackWind", RewiredActions.Environment_SetSouthWind);
             wind.LeftDirectionSelectable = Option(Child(directions, "Left"), "LeftWind", RewiredActions.Environment_SetWestWind);
             wind.RightDirectionSelectable = Option(Child(directions, "Right"), "RightWind", RewiredActions.Environment_SetEastWind);
+            // The levels are one group and the directions another (one of each lit), as the snow thicknesses are.
+            var levels = wind.gameObject.AddComponent<ToggleGroup>();
+            foreach (var level in new[] { wind.NoneLevelSelectable, wind.LowLevelSelectable, wind.ModerateLevelSelectable, wind.HighLevelSelectable })
+            {
+                ((Toggle)level).group = levels;
+            }
+
+            var directionGroup = directions.AddComponent<ToggleGroup>();
+            foreach (var direction in directions.GetComponentsInChildren<Toggle>())
+            {
+                direction.group = directionGroup;
+            }
+
             HudPrefabs.Fill(Child(panel, "ObserverPanel"), typeof(HDES_IG_ObserverPanel), 0);
             HudPrefabs.Fill(Child(panel, "CamStreaming"), typeof(HDES_PI_CamStreaming), 0);
             var messages = (HDES_IG_MessagePanel)HudPrefabs.Fill(Child(panel, "MessagePanel"), typeof(HDES_IG_MessagePanel), 0);

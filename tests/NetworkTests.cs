@@ -509,6 +509,10 @@ namespace Program.Tests
             instructor.Call<bool>(nameof(ClickPanelButton), "RightWind");
             Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentDirectionWind == EnvironmentParams.TDirection.EAST));
             Assert.Equal(Vector3.right * 37f, UnityEngine.Object.FindObjectOfType<DragForceManager>().mainVelocity);
+            // One level and one direction lit: the last clicked.
+            instructor.Call<bool>(nameof(ClickPanelButton), "BackWind");
+            Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentDirectionWind == EnvironmentParams.TDirection.SOUTH));
+            Assert.Equal(new[] { nameof(HDES_PI_Wind.HighLevelSelectable), nameof(HDES_PI_Wind.BackDirectionSelectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Wind)));
         }
 
         [Fact]
