@@ -382,6 +382,19 @@ namespace Host
             menu.transform.Find("Save").GetComponent<Button>().onClick.AddListener(configMenu.SaveExerciseTemplate);
             menu.transform.Find("Launch").GetComponent<Button>().onClick.AddListener(configMenu.LaunchNewExercise);
 
+            // Then the open and new buttons': each page of the wizard (the evaluation's modes, the time, the title) and the goals refreshed,
+            // so that they show the exercise now edited, a new one's (none) or the one opened (whose modes the evaluation page
+            // takes only so), and not the exercise before, whose values would be saved with it.
+            var evaluation = menu.GetComponentInChildren<StaticExerciseObjetiveController>(true);
+            var goals = menu.GetComponentInChildren<TMGoalsComponentController>(true);
+            foreach (var button in new[] { open, create })
+            {
+                button.onClick.AddListener(evaluation.Refresh);
+                button.onClick.AddListener(dialogs.GlobalExerciseParams.Timer.Refresh);
+                button.onClick.AddListener(dialogs.GlobalExerciseParams.Refresh);
+                button.onClick.AddListener(goals.Refresh);
+            }
+
             // The toggle item's persistent call, which Unity keeps on each copy of it: a toggle switched on chooses its value.
             foreach (var exerciseToggle in menu.GetComponentsInChildren<ExerciseToggle>(true))
             {

@@ -232,7 +232,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TwoExercisesMadeByTheMenusButtonsInOneSessionKeepTheirOwnParametersAndTheSecondLaunchesWithThem()
+        public void ThreeExercisesMadeByTheMenusButtonsInOneSessionKeepTheirOwnParametersModesTimeTitleAndGoalsAndTheSecondLaunchesWithThem()
         {
             InTemporaryDirectory(() =>
             {
@@ -243,20 +243,32 @@ namespace Program.Tests
                 try
                 {
                     // Made by the menu's buttons: the second keeps the scenery and the vehicle (shown off by its new button: clicked
-                    // on again) and its own weather and time.
-                    var first = MakeByTheButtons(menu, editor, "SUNNY", "02:30");
+                    // on again) and its own weather, time, evaluation mode, title and goal; the third has its weather alone.
+                    var first = MakeByTheButtons(menu, editor, "SUNNY", "02:30", "Points", "FIRST");
                     folders.Add(editor.ExercisePath);
-                    var second = MakeByTheButtons(menu, editor, "RAINY", "05:00");
+                    var second = MakeByTheButtons(menu, editor, "RAINY", "05:00", "Objectives", "SECOND");
                     folders.Add(editor.ExercisePath);
                     var secondId = editor.Exercise.Id;
+                    var third = MakeByTheButtons(menu, editor, "RAINY");
+                    folders.Add(editor.ExercisePath);
                     Assert.Contains("<Param key=\"WEATHER_TYPE\" value=\"SUNNY\" />", File.ReadAllText(first));
                     Assert.Contains("<Param key=\"SESSION_TIME\" value=\"150\" />", File.ReadAllText(first));
+                    Assert.Contains("evalModeObjetives=\"false\" evalModePoints=\"true\" evalModeEvaluation=\"false\"", File.ReadAllText(first));
                     foreach (var parameter in new[] { "SCENARIO\" value=\"Testland", "VEHICLE_TYPE\" value=\"MERCEDES_ACTROS_TRAILER", "WEATHER_TYPE\" value=\"RAINY", "SESSION_TIME\" value=\"300" })
                     {
                         Assert.Contains("<Param key=\"" + parameter + "\" />", File.ReadAllText(second));
                     }
 
-                    // The second opens (its file holds it alone), and launched it loads into the editor's scene with its parameters.
+                    Assert.Contains("title=\"SECOND_TITLE\"", File.ReadAllText(second));
+                    Assert.Contains("evalModeObjetives=\"true\" evalModePoints=\"false\" evalModeEvaluation=\"false\"", File.ReadAllText(second));
+                    Assert.Equal(new[] { "SECOND_GOAL" }, Goals(second));
+                    Assert.Contains("title=\"\"", File.ReadAllText(third));
+                    Assert.Contains("<Param key=\"SESSION_TIME\" value=\"0\" />", File.ReadAllText(third));
+                    Assert.Contains("evalModeObjetives=\"false\" evalModePoints=\"false\" evalModeEvaluation=\"false\"", File.ReadAllText(third));
+                    Assert.Empty(Goals(third));
+
+                    // The second opens (its file holds it alone) and its pages show its own modes, title, time and goal; launched,
+                    // it loads into the editor's scene with its parameters.
                     using (new KeyboardLines(new StringReader("file " + second)))
                     {
                         Engine.Run(1);
@@ -264,6 +276,11 @@ namespace Program.Tests
 
                     Click(menu.Find("Open"));
                     Assert.Equal(secondId, editor.Exercise.Id);
+                    var evaluation = Object.FindObjectOfType<StaticExerciseObjetiveController>(true);
+                    Assert.Equal(new[] { true, false, false }, new[] { evaluation.Objectives.isOn, evaluation.Points.isOn, evaluation.Evaluation.isOn });
+                    var description = Object.FindObjectOfType<GlobalExerciseParamsController>(true);
+                    Assert.Equal(new[] { "Second", "5:00" }, new[] { description.TitleText.text, description.Timer.GetComponent<TMP_InputField>().text });
+                    Assert.Equal(new[] { "SECOND_GOAL" }, Object.FindObjectsOfType<TableRowExerciseGoalComponent>(true).Where(row => row.Index >= 0).Select(row => row.GoalVariable.text));
                     Launch(player, menu);
                     var context = player.Container.Resolve<IContextService>();
                     Assert.Equal(secondId, context.CurrentExerciseConfiguration.ExerciseTemplate.Id);
@@ -333,9 +350,10 @@ namespace Program.Tests
 
         /// <summary>
         /// An exercise made by the editor menu's buttons: new, the wizard's parameters page (its toggles of Testland, the truck
-        /// and the weather clicked where they are off), its next page, the time, then save; the path of its .tm.
+        /// and the weather clicked where they are off), its next page (an evaluation mode's toggle clicked), the time, the title
+        /// and a goal (their dialogs' aliases NAME_TITLE and NAME_GOAL), then save; the path of its .tm.
         /// </summary>
-        private static string MakeByTheButtons(Transform menu, TrainingManagerEditorGlobalService editor, string weather, string time)
+        private static string MakeByTheButtons(Transform menu, TrainingManagerEditorGlobalService editor, string weather, string time = null, string mode = null, string name = null)
         {
             var wizard = Object.FindObjectOfType<TMDialogManager>().WizardPagesController;
             Click(menu.Find("New"));
@@ -354,12 +372,38 @@ namespace Program.Tests
             }
 
             Click(wizard.NextButton.transform);
-            var timer = Object.FindObjectOfType<TimerController>(true);
-            timer.GetComponent<TMP_InputField>().text = time;
-            timer.Validate();
+            if (mode != null)
+            {
+                wizard.Pages[1].GetComponentsInChildren<Toggle>().Single(shown => shown.name == mode).OnPointerClick(new PointerEventData(EventSystem.current));
+            }
+
+            if (time != null)
+            {
+                var timer = Object.FindObjectOfType<TimerController>(true);
+                timer.GetComponent<TMP_InputField>().text = time;
+                timer.Validate();
+            }
+
+            if (name != null)
+            {
+                var dialogs = Object.FindObjectOfType<TMDialogManager>();
+                dialogs.IsTitle(true);
+                dialogs.LocutionAlias.text = name + "_TITLE";
+                dialogs.LocutionText.text = name[0] + name.Substring(1).ToLowerInvariant();
+                dialogs.StoreLocution();
+                dialogs.GoalAlias.text = name + "_GOAL";
+                dialogs.GoalText.text = "Goal of " + name;
+                dialogs.GoalCount.text = "1";
+                dialogs.StoreGoal();
+            }
+
             Click(menu.Find("Save"));
             return Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm");
         }
+
+        /// <summary>The aliases of the goals that a .tm holds.</summary>
+        private static string[] Goals(string file) =>
+            System.Xml.Linq.XDocument.Load(file).Descendants("goal").Select(goal => (string)goal.Attribute("alias")).ToArray();
 
         private static void Click(Transform button)
         {
