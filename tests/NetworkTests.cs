@@ -364,7 +364,9 @@ namespace Program.Tests
                 && environment.EnvironmentConfig.CurrentDaytime == EnvironmentParams.TDaytime.NIGHT && traffic.TrafficIntensity == 0.33f
                 && GameObject.Find("TrafficCrash(Clone)") != null && GameObject.Find("CrossingAnimal(Clone)") != null && GameObject.Find("CrossingBike(Clone)") != null));
             Assert.True(RunUntil(instructor, () => instructor.Call<string>(nameof(Weather)) == "RAINY"));
-            // One snow thickness lit at a time: the one clicked.
+            // One snow thickness lit at a time: the one clicked, which stays lit when clicked again.
+            instructor.Call<bool>(nameof(ClickPanelButton), "Snow40");
+            Assert.Equal(new[] { nameof(HDES_PI_SnowThickness.SnowThickness40Selectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_SnowThickness)));
             instructor.Call<bool>(nameof(ClickPanelButton), "Snow40");
             Assert.Equal(new[] { nameof(HDES_PI_SnowThickness.SnowThickness40Selectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_SnowThickness)));
             // The animal and the bike cross the road (the event history has both, 021), and the instructor's station builds them too.
@@ -386,14 +388,17 @@ namespace Program.Tests
             simulator.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TModifier.FOG, true);
 
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)).Contains("FogButton")));
-            // The instructor's fog is as thick as the simulator's, and thickens as the simulator's does when the trainee
-            // switches the dipped beam on.
+            // The instructor's fog is as thick as the simulator's, and changes as the simulator's does when the trainee
+            // switches the dipped beam, then the full beam, then the front fog lights on.
             Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
-            float fog = FogDensity(null);
-            UnityEngine.Input.SetKey(KeyCode.Alpha7, true);
-            Assert.True(RunUntil(instructor, () => FogDensity(null) > fog));
-            UnityEngine.Input.SetKey(KeyCode.Alpha7, false);
-            Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
+            foreach (var key in new[] { KeyCode.Alpha7, KeyCode.Alpha8, KeyCode.Alpha9 })
+            {
+                float fog = FogDensity(null);
+                UnityEngine.Input.SetKey(key, true);
+                Assert.True(RunUntil(instructor, () => FogDensity(null) != fog));
+                UnityEngine.Input.SetKey(key, false);
+                Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), key + ": " + instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
+            }
         }
 
         [Fact]
@@ -504,6 +509,10 @@ namespace Program.Tests
             instructor.Call<bool>(nameof(ClickPanelButton), "RightWind");
             Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentDirectionWind == EnvironmentParams.TDirection.EAST));
             Assert.Equal(Vector3.right * 37f, UnityEngine.Object.FindObjectOfType<DragForceManager>().mainVelocity);
+            // One level and one direction lit: the last clicked.
+            instructor.Call<bool>(nameof(ClickPanelButton), "BackWind");
+            Assert.True(RunUntil(instructor, () => environment.EnvironmentConfig.CurrentDirectionWind == EnvironmentParams.TDirection.SOUTH));
+            Assert.Equal(new[] { nameof(HDES_PI_Wind.HighLevelSelectable), nameof(HDES_PI_Wind.BackDirectionSelectable) }, instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_Wind)));
         }
 
         [Fact]
@@ -543,8 +552,12 @@ namespace Program.Tests
             int dug = Dug();
             Assert.True(dug > 0);
             using var instructor = new Station(port);
+            instructor.Call<string[]>(nameof(VehicleArrivalExceptions));
             JoinExercise(instructor, port);
             Assert.True(RunUntil(instructor, () => ShowsTheSimulatorsHeights(instructor)));
+            // The EX5500 has no synced lights: its arrival on the instructor's station throws nothing.
+            Assert.Equal("HITACHI_EX5500", instructor.Call<string>(nameof(RemoteVehicle)));
+            Assert.Empty(instructor.Call<string[]>(nameof(VehicleArrivalExceptions)));
 
             // The boom comes down through the pile: its heights change again.
             using (new KeyboardLines(new StringReader("press Keypad8\nwait 40\nrelease Keypad8\n")))
@@ -561,8 +574,12 @@ namespace Program.Tests
             StartSimulator(port, "MinePractice");
             var start = LoaderSandPile(null);
             using var instructor = new Station(port);
+            instructor.Call<string[]>(nameof(VehicleArrivalExceptions));
             JoinExercise(instructor, port);
             Assert.True(RunUntil(instructor, () => ShowsTheSimulatorsPile(instructor)));
+            // The loader has no synced lights: its arrival on the instructor's station throws nothing.
+            Assert.Equal("CAT_950M", instructor.Call<string>(nameof(RemoteVehicle)));
+            Assert.Empty(instructor.Call<string[]>(nameof(VehicleArrivalExceptions)));
 
             // The key turned, the boom lowered into the pile, the bucket curled up through it: it digs the pile.
             using (new KeyboardLines(new StringReader("press K\nwait 2\nrelease K\nwait 2\npress Return\nwait 3\nrelease Return\nwait 2\n" +
@@ -790,6 +807,29 @@ namespace Program.Tests
             }
 
             return infractionsHeard.ToArray();
+        }
+
+        private static List<string> vehicleArrivalExceptions;
+
+        /// <summary>
+        /// The exceptions that the instructor's vehicle service met as it told its subscribers of the trainee's vehicle
+        /// (OnRemoteVehicle, raised in its Tick); it listens from the first call.
+        /// </summary>
+        private static string[] VehicleArrivalExceptions(Player instructor)
+        {
+            if (vehicleArrivalExceptions == null)
+            {
+                vehicleArrivalExceptions = new List<string>();
+                Application.logMessageReceived += (condition, stackTrace, type) =>
+                {
+                    if (type == LogType.Exception && stackTrace.Contains("VehicleService.Tick"))
+                    {
+                        vehicleArrivalExceptions.Add(condition);
+                    }
+                };
+            }
+
+            return vehicleArrivalExceptions.ToArray();
         }
 
         /// <summary>The trainee's vehicle that the instructor's vehicle service sees, once it has seen it.</summary>
