@@ -404,7 +404,7 @@ namespace Program.Tests
         public void TheBussSpeedLimiterSetOnItsLeverKeysHoldsItsSpeedAndWarnsWhileTheThrottleIsFloored()
         {
             // The exercise that the LMS scheduled for the trainee has the limiter: preselected (F9) and set (Period) at a
-            // standstill, at its least, 30 km/h.
+            // standstill, at its least, 30 km/h (the press that sets it steps it no further).
             var player = BehindTheChecks.Boot();
             BehindTheChecks.EnterCpf(player, "44444444444");
             BehindTheChecks.RunTo(player, Host.SimulatorFsm.ExerciseConfirmation);
@@ -414,6 +414,7 @@ namespace Program.Tests
             TurnTheKey();
             Tap(KeyCode.F9);
             Tap(KeyCode.Period);
+            Assert.Equal(30f, vehicle.GetInteriorComponent<ISpeedControlDevice>().SpeedLimit);
             Tap(KeyCode.G);
             Input.SetKey(KeyCode.W, true);
             Assert.True(Engine.RunUntil(() => Speed() * 3.6f > 30f, 300));

@@ -34,6 +34,7 @@ namespace VehicleDynamics.Input
 
         private SignalTime frontTime;
         private SignalTime backTime;
+        private bool switchingOn;
 
         public override void Init(IVehicle v, IInputService inputService)
         {
@@ -67,11 +68,15 @@ namespace VehicleDynamics.Input
             {
                 if (IsButtonDown(leverFrontId)) SetCurrentSpeed();
                 else if (IsButtonDown(leverBackId)) SetMemorizedSpeed();
+                switchingOn = component.IsActive;
             }
-            else if (component.IsActive)
+            else if (component.IsActive && !switchingOn)
             {
                 UpdateActiveSpeed();
             }
+
+            // The press that switched the device on sets its speed alone: it steps nothing, held or released.
+            switchingOn &= inputService.GetButton(leverFrontId) || inputService.GetButton(leverBackId);
         }
 
         private void SetCurrentSpeed()
