@@ -429,6 +429,30 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ThePickupsCruiseControlHoldsItsSpeedWithThePedalReleasedGivesWayToTheBrakeAndResumesIt()
+        {
+            // The exercise with the cruise control (in automatic): preselected (F9) and set (Period) at some 40 km/h.
+            var player = BehindTheChecks.LoadExerciseWith("PickupPractice", ("CRUISE_SPEED", "ACTIVATE"), ("TRANSMISSION_TYPE", "AUTOMATIC"));
+            vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+            var cruise = vehicle.GetInteriorComponent<ISpeedControlDevice>();
+            TurnTheKey();
+            Tap(KeyCode.G);
+            Hold(KeyCode.W, 120);
+            Tap(KeyCode.F9);
+            Tap(KeyCode.Period);
+            var speed = cruise.CruiseSpeed;
+            Engine.Run(180);
+            Assert.InRange(Speed() * 3.6f, speed - 1.5f, speed + 0.5f);
+
+            // The brake switches it off to preselected; the lever back (Comma) resumes the speed memorized.
+            Hold(KeyCode.S, 20);
+            Assert.False(cruise.IsActive);
+            Tap(KeyCode.Comma);
+            Assert.True(cruise.IsActive);
+            Assert.Equal(speed, cruise.CruiseSpeed);
+        }
+
+        [Fact]
         public void TheSnowPloughsKeysLowerAndTurnItsBladesAndSwitchItsSaltSpreaderOn()
         {
             Load("SnowPlowPractice");

@@ -174,7 +174,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheCarsSpeedLimiterCapsItsSpeedAndItsCruiseControlHoldsIt()
+        public void TheCarsSpeedLimiterCapsItsSpeed()
         {
             var dynamics = Spawn("CarPractice", out _);
             StartEngine(dynamics);
@@ -182,19 +182,12 @@ namespace Program.Tests
             Engine.Run(30);
             var speedControl = dynamics.GetInteriorComponent<ISpeedControlDevice>();
             speedControl.SetSpeedLimiterEnabled(true);
-            speedControl.SetCruiseControlEnabled(true);
             Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f > 30f);
 
             speedControl.ActiveAndSetCurrentSpeedAsSpeedLimit();
             var limit = speedControl.SpeedLimit;
             Engine.Run(60);
             Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f <= limit + 1f);
-
-            speedControl.ActiveAndSetCurrentSpeedAsCruiseSpeed();
-            var cruise = speedControl.CruiseSpeed;
-            dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
-            Engine.Run(120);
-            Assert.InRange(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) * 3.6f, cruise - 3f, cruise + 1f);
         }
 
         [Fact]

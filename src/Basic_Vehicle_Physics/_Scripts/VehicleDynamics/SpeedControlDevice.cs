@@ -99,6 +99,13 @@ namespace VehicleDynamics
                 isTryingMoveFaster = tryingMoveFaster;
                 if (tryingMoveFaster) OnTryingMoveFasterThanSpeedLimit?.Invoke();
             }
+
+            // The cruise throttle, set here after the pedal's throttle of the same physics step, which would overwrite it.
+            if (CurrentMode == Mode.CruiseControl && IsActive)
+            {
+                float cruiseThrottle = Mathf.Clamp01((cruiseSpeed - SpeedInKmH()) * cruiseThrottleGain);
+                SetThrottle(Mathf.Max(throttlePedal, cruiseThrottle));
+            }
         }
 
         /// <summary>Preselects the speed limiter, or the cruise control if the limiter is already preselected.</summary>
@@ -163,13 +170,7 @@ namespace VehicleDynamics
             }
             if (!IsActive) return;
 
-            float speed = SpeedInKmH();
-            if (CurrentMode == Mode.CruiseControl)
-            {
-                float cruiseThrottle = Mathf.Clamp01((cruiseSpeed - speed) * cruiseThrottleGain);
-                SetThrottle(Mathf.Max(throttlePedal, cruiseThrottle));
-            }
-            else if (CurrentMode == Mode.SpeedLimiter && speed >= speedLimit)
+            if (CurrentMode == Mode.SpeedLimiter && SpeedInKmH() >= speedLimit)
             {
                 SetThrottle(0f);
             }
