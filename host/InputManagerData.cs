@@ -96,7 +96,7 @@ namespace Host
             (KeyCode.F7, RewiredActions.Breakdown_Break_Motor, Pole.Positive), (KeyCode.F8, RewiredActions.Breakdown_Break_Steer, Pole.Positive),
             (KeyCode.F13, RewiredActions.Breakdown_Blowout_Left_Tire, Pole.Positive), (KeyCode.F12, RewiredActions.Breakdown_FixAll, Pole.Positive),
 
-            // The cruise control and speed limiter's multifunction lever (car, truck, bus), on the hauler's speed keys.
+            // The cruise control and speed limiter's multifunction lever (car, truck, bus, pickup), on the hauler's speed keys.
             (KeyCode.F9, RewiredActions.Multifunction_Lever_Lever_Button, Pole.Positive), (KeyCode.F10, RewiredActions.Multifunction_Lever_Lever_Up, Pole.Positive),
             (KeyCode.Period, RewiredActions.Multifunction_Lever_Lever_Front, Pole.Positive), (KeyCode.Comma, RewiredActions.Multifunction_Lever_Lever_Back, Pole.Positive),
 
@@ -143,7 +143,7 @@ namespace Host
             (KeyCode.Delete, RewiredActions.SnowPlow_Turn_Right_Blade_To_The_Right, Pole.Positive),
             (KeyCode.Backslash, RewiredActions.SnowPlow_Floating_Mode, Pole.Positive), (KeyCode.Slash, RewiredActions.SnowPlow_Salt_Control, Pole.Positive),
             (KeyCode.BackQuote, RewiredActions.SnowPlow_Salt_Spreader_Level, Pole.Positive),
-            (KeyCode.F9, RewiredActions.Pickup_Transmission1, Pole.Positive), (KeyCode.F10, RewiredActions.Pickup_Transmission2, Pole.Positive),
+            (KeyCode.PageUp, RewiredActions.Pickup_Transmission1, Pole.Positive), (KeyCode.PageDown, RewiredActions.Pickup_Transmission2, Pole.Positive),
             (KeyCode.F11, RewiredActions.Pickup_Chains, Pole.Positive),
 
             (KeyCode.J, RewiredActions.Motorcycle_KickStand, Pole.Positive), (KeyCode.T, RewiredActions.Motorcycle_KillSwitch, Pole.Positive),

@@ -72,7 +72,7 @@ namespace Program.Tests
             Assert.False(aids.IsAbsActive);
             Assert.True(aids.IsAsrActive);
             Tap(KeyCode.Y);
-            Tap(KeyCode.F9);
+            Tap(KeyCode.PageUp);
             Assert.True(aids.IsDifferentialLockActive && transfer.DifferentialBlock);
             Assert.Equal(TransferState.FourH, transfer.TransferPosition);
 
@@ -431,7 +431,8 @@ namespace Program.Tests
         [Fact]
         public void ThePickupsCruiseControlHoldsItsSpeedWithThePedalReleasedGivesWayToTheBrakeAndResumesIt()
         {
-            // The exercise with the cruise control (in automatic): preselected (F9) and set (Period) at some 40 km/h.
+            // The exercise with the cruise control (in automatic): preselected (F9, which leaves the transfer in 2H) and set
+            // (Period) at some 40 km/h.
             var player = BehindTheChecks.LoadExerciseWith("PickupPractice", ("CRUISE_SPEED", "ACTIVATE"), ("TRANSMISSION_TYPE", "AUTOMATIC"));
             vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
             var cruise = vehicle.GetInteriorComponent<ISpeedControlDevice>();
@@ -439,6 +440,7 @@ namespace Program.Tests
             Tap(KeyCode.G);
             Hold(KeyCode.W, 120);
             Tap(KeyCode.F9);
+            Assert.Equal(TransferState.TwoH, vehicle.GetInteriorComponent<ITransfer>().TransferPosition);
             Tap(KeyCode.Period);
             var speed = cruise.CruiseSpeed;
             Engine.Run(180);
