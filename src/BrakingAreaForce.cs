@@ -62,7 +62,7 @@ public class BrakingAreaForce : MonoBehaviour
     {
         if (!_brakingForce) return;
 
-        float vehicleSpeedMetersPerSecond = _vehicle.VehicleRigidbody.SpeedInKilometersPerHour();
+        float vehicleSpeedMetersPerSecond = _vehicle.VehicleRigidbody.SpeedInMeterPerSecond();
         float mass = _vehicle.VehicleRigidbody.Mass;
 
         float fraction = Mathf.Min(1f, timeIncrementFactor * Time.deltaTime);

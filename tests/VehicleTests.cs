@@ -255,12 +255,14 @@ namespace Program.Tests
             Engine.Run(2);
             StartEngine(dynamics);
 
-            // From spawn point 4 onto the escape lane, 45 m ahead, at full throttle in first gear.
+            // From spawn point 4 onto the escape lane, 45 m ahead, at full throttle in first gear: braked to half its speed
+            // over some metres, not in a step or two.
             MoveOffInFirstGear(dynamics, 1f);
             Assert.True(Engine.RunUntil(() => braking, 400));
             var speed = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
-            Engine.Run(30);
-            Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed / 2f);
+            var start = dynamics.VehicleBase.transform.position;
+            Assert.True(Engine.RunUntil(() => Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed / 2f, 30));
+            Assert.True(Vector3.Distance(start, dynamics.VehicleBase.transform.position) > 1f);
         }
 
         [Fact]
