@@ -245,20 +245,25 @@ namespace Program.Tests
             Assert.Contains("TestlandEscapeLane : Visible: True", UnityEngine.StandIn.IMGUIPass.Drawn);
         }
 
-        [Fact]
-        public void ThePickupIsBrakedOnTheEscapeLane()
+        [Theory]
+        [InlineData("PickupPractice")]
+        [InlineData("BusPractice")]
+        public void ThePickupAndTheBusAreBrakedOnTheEscapeLane(string exercise)
         {
-            var dynamics = Spawn("PickupPractice", out var player);
+            var dynamics = Spawn(exercise, out var player);
             bool braking = false;
             player.Container.Resolve<IVehicleService>().MainVehicle.PerceptionController.OnEmergencyArea += inArea => braking = inArea;
             player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(4);
             Engine.Run(2);
             StartEngine(dynamics);
 
-            // From spawn point 4 onto the escape lane, 45 m ahead, at full throttle in first gear: braked to half its speed
-            // over some metres, not in a step or two.
+            // From spawn point 4 onto the escape lane, 45 m ahead, at full throttle in first gear (the bus in drive): braked
+            // to half its speed over some metres, not in a step or two. The bus's body, 6 m ahead of its perception, is in
+            // the lane before the perception is within 5 m of it.
+            var gearbox = dynamics.GetInteriorComponent<IGearbox>();
+            if (gearbox.IsAutomatic()) gearbox.SetAutomaticMode((int)Gearbox.AutomaticGear.D);
             MoveOffInFirstGear(dynamics, 1f);
-            Assert.True(Engine.RunUntil(() => braking, 400));
+            Assert.True(Engine.RunUntil(() => braking, 500));
             var speed = Utils.SpeedInMeterPerSecond(dynamics.VehicleBase);
             var start = dynamics.VehicleBase.transform.position;
             Assert.True(Engine.RunUntil(() => Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) < speed / 2f, 30));

@@ -237,16 +237,21 @@ namespace Perception
         }
 
         /// <summary>Each tagged entity in the range of the cone and braking area sensors is a sight stimulus of its
-        /// closest distance to the vehicle, visible when it is ahead.</summary>
+        /// closest distance to the vehicle (to its body, whose ends a long vehicle has metres from its middle), visible
+        /// when it is ahead.</summary>
         private void PerceiveEntities()
         {
             var position = transform.position;
-            foreach (var entity in Physics.OverlapSphere(position, Mathf.Max(coneSensor.maxDistance, brakingAreaSensor.maxDistance)))
+            var vehicle = GetComponentInParent<Rigidbody>();
+            var body = vehicle != null ? vehicle.GetComponent<Collider>() : null;
+            var reach = body != null ? body.bounds.extents.magnitude : 0f;
+            foreach (var entity in Physics.OverlapSphere(position, Mathf.Max(coneSensor.maxDistance, brakingAreaSensor.maxDistance) + reach))
             {
                 if (entity.GetComponentInParent<MultiTag>() != null && !entity.transform.IsChildOf(transform.root))
                 {
                     var closest = entity.ClosestPoint(position);
-                    consciousness.RefreshStimulus(new SightStimulus(entity.transform, Vector3.Distance(position, closest), Vector3.Dot(transform.forward, closest - position) >= 0f));
+                    var from = body != null ? body.ClosestPoint(closest) : position;
+                    consciousness.RefreshStimulus(new SightStimulus(entity.transform, Vector3.Distance(from, closest), Vector3.Dot(transform.forward, closest - position) >= 0f));
                 }
             }
         }
