@@ -72,7 +72,7 @@ namespace Program.Tests
             Assert.False(aids.IsAbsActive);
             Assert.True(aids.IsAsrActive);
             Tap(KeyCode.Y);
-            Tap(KeyCode.F9);
+            Tap(KeyCode.PageUp);
             Assert.True(aids.IsDifferentialLockActive && transfer.DifferentialBlock);
             Assert.Equal(TransferState.FourH, transfer.TransferPosition);
 
@@ -404,7 +404,7 @@ namespace Program.Tests
         public void TheBussSpeedLimiterSetOnItsLeverKeysHoldsItsSpeedAndWarnsWhileTheThrottleIsFloored()
         {
             // The exercise that the LMS scheduled for the trainee has the limiter: preselected (F9) and set (Period) at a
-            // standstill, at its least, 30 km/h.
+            // standstill, at its least, 30 km/h (the press that sets it steps it no further).
             var player = BehindTheChecks.Boot();
             BehindTheChecks.EnterCpf(player, "44444444444");
             BehindTheChecks.RunTo(player, Host.SimulatorFsm.ExerciseConfirmation);
@@ -414,6 +414,7 @@ namespace Program.Tests
             TurnTheKey();
             Tap(KeyCode.F9);
             Tap(KeyCode.Period);
+            Assert.Equal(30f, vehicle.GetInteriorComponent<ISpeedControlDevice>().SpeedLimit);
             Tap(KeyCode.G);
             Input.SetKey(KeyCode.W, true);
             Assert.True(Engine.RunUntil(() => Speed() * 3.6f > 30f, 300));
@@ -425,6 +426,32 @@ namespace Program.Tests
             // The lever lifted (F10) switches it off.
             Tap(KeyCode.F10);
             Assert.True(Engine.RunUntil(() => Speed() * 3.6f > 34f, 90));
+        }
+
+        [Fact]
+        public void ThePickupsCruiseControlHoldsItsSpeedWithThePedalReleasedGivesWayToTheBrakeAndResumesIt()
+        {
+            // The exercise with the cruise control (in automatic): preselected (F9, which leaves the transfer in 2H) and set
+            // (Period) at some 40 km/h.
+            var player = BehindTheChecks.LoadExerciseWith("PickupPractice", ("CRUISE_SPEED", "ACTIVATE"), ("TRANSMISSION_TYPE", "AUTOMATIC"));
+            vehicle = (Vehicle)player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics;
+            var cruise = vehicle.GetInteriorComponent<ISpeedControlDevice>();
+            TurnTheKey();
+            Tap(KeyCode.G);
+            Hold(KeyCode.W, 120);
+            Tap(KeyCode.F9);
+            Assert.Equal(TransferState.TwoH, vehicle.GetInteriorComponent<ITransfer>().TransferPosition);
+            Tap(KeyCode.Period);
+            var speed = cruise.CruiseSpeed;
+            Engine.Run(180);
+            Assert.InRange(Speed() * 3.6f, speed - 1.5f, speed + 0.5f);
+
+            // The brake switches it off to preselected; the lever back (Comma) resumes the speed memorized.
+            Hold(KeyCode.S, 20);
+            Assert.False(cruise.IsActive);
+            Tap(KeyCode.Comma);
+            Assert.True(cruise.IsActive);
+            Assert.Equal(speed, cruise.CruiseSpeed);
         }
 
         [Fact]
