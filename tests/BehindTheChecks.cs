@@ -1,7 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Host;
 using SMKsocratesCOMDLL;
 using TellaDor;
@@ -28,19 +28,24 @@ namespace Program.Tests
         /// A run of the tests begins without the logs that earlier runs left in this folder. Each run ends with its stations'
         /// last logs open (a start's next close moves those to Temp/simuplatform_&lt;second the log began&gt;.smklog), and
         /// the simulator and the instructor's station, ending together, begin their last logs in one second: the next run's
-        /// two closes moved both to one name, and the second threw and stayed in CloseLog, as did every run after it.
+        /// two closes moved both to one name, and the second threw and stayed in CloseLog, as did every run after it. Done
+        /// once a test process, before its first test writes a log (the instructor's stations load this assembly again:
+        /// the mark in the process's environment tells them it is done).
         /// </summary>
-        static BehindTheChecks()
+        [ModuleInitializer]
+        internal static void RemoveTheLogsOfEarlierRuns()
         {
-            var runStart = Process.GetCurrentProcess().StartTime;
+            if (Environment.GetEnvironmentVariable("PROGRAM_TESTS_RUN") != null)
+            {
+                return;
+            }
+
+            Environment.SetEnvironmentVariable("PROGRAM_TESTS_RUN", "started");
             foreach (var folder in new[] { "Temp", Path.Combine("Temp", "persistent", "logs"), Path.Combine("Temp", "instructor", "logs") }.Where(Directory.Exists))
             {
                 foreach (var log in Directory.GetFiles(folder).Where(file => file.EndsWith(".tmplog") || file.EndsWith(".smklog")))
                 {
-                    if (File.GetLastWriteTime(log) < runStart)
-                    {
-                        File.Delete(log);
-                    }
+                    File.Delete(log);
                 }
             }
         }
