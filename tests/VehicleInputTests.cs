@@ -444,7 +444,7 @@ namespace Program.Tests
             Tap(KeyCode.Period);
             var speed = cruise.CruiseSpeed;
             Engine.Run(180);
-            Assert.InRange(Speed() * 3.6f, speed - 1.5f, speed + 0.5f);
+            Assert.InRange(Speed() * 3.6f, speed - 0.5f, speed + 0.5f);
 
             // The brake switches it off to preselected; the lever back (Comma) resumes the speed memorized.
             Hold(KeyCode.S, 20);

@@ -36,6 +36,8 @@ namespace VehicleDynamics
         public float continuousStepInKmHPerSecond = 5f;
         /// <summary>Throttle per km/h below the cruise speed.</summary>
         public float cruiseThrottleGain = 0.1f;
+        /// <summary>Throttle added per second per km/h below the cruise speed, which takes up the throttle the road asks for.</summary>
+        public float cruiseThrottleIntegralGain = 0.05f;
 
         private VPVehicleController vehicleController;
         private float throttlePedal;
@@ -43,6 +45,7 @@ namespace VehicleDynamics
         private bool isSpeedLimiterEnabled;
         private float speedLimit;
         private float cruiseSpeed;
+        private float cruiseThrottleHeld;
         private bool isTryingMoveFaster;
 
         public Mode CurrentMode { get; private set; }
@@ -103,7 +106,9 @@ namespace VehicleDynamics
             // The cruise throttle, set here after the pedal's throttle of the same physics step, which would overwrite it.
             if (CurrentMode == Mode.CruiseControl && IsActive)
             {
-                float cruiseThrottle = Mathf.Clamp01((cruiseSpeed - SpeedInKmH()) * cruiseThrottleGain);
+                float below = cruiseSpeed - SpeedInKmH();
+                cruiseThrottleHeld = Mathf.Clamp01(cruiseThrottleHeld + below * cruiseThrottleIntegralGain * Time.fixedDeltaTime);
+                float cruiseThrottle = Mathf.Clamp01(below * cruiseThrottleGain + cruiseThrottleHeld);
                 SetThrottle(Mathf.Max(throttlePedal, cruiseThrottle));
             }
         }
@@ -187,6 +192,7 @@ namespace VehicleDynamics
         {
             if (!isCruiseControlEnabled || !IsEngineWorking()) return;
             cruiseSpeed = ClampSpeed(speed);
+            cruiseThrottleHeld = 0f;
             SetState(Mode.CruiseControl, Status.Active);
         }
 
