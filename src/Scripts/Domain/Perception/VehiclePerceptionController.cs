@@ -76,6 +76,7 @@ namespace Perception
         private ITrafficService trafficService;
         private readonly Dictionary<object, PrioritySignalStimulus> watchedSignals = new Dictionary<object, PrioritySignalStimulus>();
         private Rigidbody vehicleRigidbody;
+        private Collider vehicleBody;
         private IGearbox gearbox;
         private bool inEmergencyArea;
 
@@ -242,15 +243,19 @@ namespace Perception
         private void PerceiveEntities()
         {
             var position = transform.position;
-            var vehicle = GetComponentInParent<Rigidbody>();
-            var body = vehicle != null ? vehicle.GetComponent<Collider>() : null;
-            var reach = body != null ? body.bounds.extents.magnitude : 0f;
+            if (vehicleBody == null)
+            {
+                var vehicle = GetComponentInParent<Rigidbody>();
+                vehicleBody = vehicle != null ? vehicle.GetComponent<Collider>() : null;
+            }
+
+            var reach = vehicleBody != null ? vehicleBody.bounds.extents.magnitude : 0f;
             foreach (var entity in Physics.OverlapSphere(position, Mathf.Max(coneSensor.maxDistance, brakingAreaSensor.maxDistance) + reach))
             {
                 if (entity.GetComponentInParent<MultiTag>() != null && !entity.transform.IsChildOf(transform.root))
                 {
                     var closest = entity.ClosestPoint(position);
-                    var from = body != null ? body.ClosestPoint(closest) : position;
+                    var from = vehicleBody != null ? vehicleBody.ClosestPoint(closest) : position;
                     consciousness.RefreshStimulus(new SightStimulus(entity.transform, Vector3.Distance(from, closest), Vector3.Dot(transform.forward, closest - position) >= 0f));
                 }
             }
