@@ -24,8 +24,8 @@ namespace Host
             {
                 Truck("Actros", 600, 2100, "ReverseGear", "AirBrake", "ExpansionJoint", "VehicleSkid", "Movement", "VehicleInterior", "Wipers");
                 Sounds("Leon", Cab.Concat(new[] { "VehicleIgnition", "Gear", "VehicleWrongGear", "ParkingSensor", "ExpansionJoint", "VehicleSkid", "VehicleInterior", "Wipers" }));
-                Truck("Citaro", 600, 2300, "ReverseGear", "AirBrake", "OpenBusDoor", "Bus", "ExpansionJoint", "VehicleSkid", "Movement", "Wipers").GetComponentInChildren<MovementAudioManager>(true).isBus = true;
-                Sounds("Hilux", Cab.Concat(new[] { "PickupIgnition", "VehicleSkid", "Gear", "VehicleWrongGear", "VehicleInterior", "Wipers" }));
+                Truck("Citaro", 600, 2300, "ReverseGear", "AirBrake", "OpenBusDoor", "Bus", "ParkingSensor", "ExpansionJoint", "VehicleSkid", "Movement", "Wipers").GetComponentInChildren<MovementAudioManager>(true).isBus = true;
+                Sounds("Hilux", Cab.Concat(new[] { "PickupIgnition", "VehicleSkid", "Gear", "VehicleWrongGear", "ParkingSensor", "VehicleInterior", "Wipers" }));
                 Sounds("LindeH30", "LiftMotor", "Fork", "Tines", "Horn", "Alarm", "Belt", "ErrorPanel", "VehicleCollision");
                 Sounds("Cat950M", "MachineryEngine", "WheelLoaderShovel", "WheelLoaderHydraulicRotation", "MachinerySand", "MachineryRolling", "ReverseGear", "Horn", "Belt", "ErrorPanel", "VehicleCollision");
                 Sounds("Cat432F", "MachineryEngine", "WheelLoaderShovel", "ExcavatorShovel", "BackhoeLoader", "MachinerySand", "MachineryRolling", "ReverseGear", "Horn", "Belt", "ErrorPanel", "VehicleCollision");

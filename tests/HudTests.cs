@@ -436,10 +436,13 @@ namespace Program.Tests
             Assert.Equal("NIGHT", dashboard.CurrentDayTimeImage.sprite.name);
         }
 
-        [Fact]
-        public void ThePickupsParkingSensorPanelShowsInReverseTheSideAndDistanceOfAPostBehindIt()
+        [Theory]
+        [InlineData("PickupPractice")]
+        [InlineData("BusPractice")]
+        public void TheParkingSensorShowsInReverseTheSideAndDistanceOfAPostBehindAndBeeps(string exercise)
         {
-            var player = BehindTheChecks.LoadExercise("PickupPractice");
+            // The trainee chose the parking sensor in the exercise's options.
+            var player = BehindTheChecks.LoadExerciseWith(exercise, ("PARKING_SENSOR", "ACTIVATE"));
             BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
             var perception = (Component)player.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.PerceptionController;
             var point = perception.transform.Find("leftParkingPoint");
@@ -460,6 +463,8 @@ namespace Program.Tests
             Assert.Equal("IG_IconParkingSensorOff", panel.RightSensorImage.sprite.name);
             Assert.Equal("TP_1", panel.UnitDistanceImage.sprite.name);
             Assert.Equal("TP_5", panel.DecimalDistanceImage.sprite.name);
+            var beep = Object.FindObjectOfType<TellaDor.Services.Audio.Managers.ParkingSensorAudioManager>().gameObject;
+            Assert.Contains(TellaDor.Services.Audio.AudioConstants.Event.Sensor_Park_On.Id, AudioTests.Playing(beep));
         }
 
         private static AbstractHScreen Screen(Host.Player player)
