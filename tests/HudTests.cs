@@ -439,7 +439,7 @@ namespace Program.Tests
         [Theory]
         [InlineData("PickupPractice")]
         [InlineData("BusPractice")]
-        public void TheParkingSensorShowsInReverseTheSideAndDistanceOfAPostBehindAndBeeps(string exercise)
+        public void TheParkingSensorShowsInReverseTheSideAndDistanceOfAPostBehindAndBeepsAndGoesOffOver10Kmh(string exercise)
         {
             // The trainee chose the parking sensor in the exercise's options.
             var player = BehindTheChecks.LoadExerciseWith(exercise, ("PARKING_SENSOR", "ACTIVATE"));
@@ -465,6 +465,17 @@ namespace Program.Tests
             Assert.Equal("TP_5", panel.DecimalDistanceImage.sprite.name);
             var beep = Object.FindObjectOfType<TellaDor.Services.Audio.Managers.ParkingSensorAudioManager>().gameObject;
             Assert.Contains(TellaDor.Services.Audio.AudioConstants.Event.Sensor_Park_On.Id, AudioTests.Playing(beep));
+
+            // Reversing over 10 km/h (the post out of the way), then 2 m from the post: the sensor is off, its panel slides out.
+            post.transform.position += Vector3.up * 100f;
+            Input.SetKey(KeyCode.W, true);
+            var fast = Engine.RunUntil(() => Mathf.Abs(player.Container.Resolve<IDataBusService>().Read<float>(DataBusKey.Velocity)) > 12f, 600);
+            post.transform.position = point.position + point.forward * 2f;
+            Engine.Run(2);
+            Input.SetKey(KeyCode.W, false);
+            Assert.True(fast);
+            Assert.DoesNotContain(TellaDor.Services.Audio.AudioConstants.Event.Sensor_Park_On.Id, AudioTests.Playing(beep));
+            Assert.Equal(-1f, panel.ParkingSensorHeader.GetComponent<Animation>()["sliding_parkingSensor"].speed);
         }
 
         private static AbstractHScreen Screen(Host.Player player)

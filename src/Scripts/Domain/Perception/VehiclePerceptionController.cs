@@ -404,6 +404,8 @@ namespace Perception
 
         private void UpdateParkingSensor()
         {
+            // The vehicle's body, found once the perception is parented under it (at Awake it is not yet).
+            if (vehicleRigidbody == null) vehicleRigidbody = GetComponentInParent<Rigidbody>();
             float speedKmh = vehicleRigidbody != null ? vehicleRigidbody.velocity.magnitude * 3.6f : 0f;
             if (gearbox == null && GetComponentInParent<VehicleDynamics.ComponentBasedModel.ConfigurableVehicle>() != null)
             {
