@@ -240,7 +240,8 @@ namespace Host
         /// <summary>
         /// The truck's dashboard on the HUD ("IGTruckPanel"): the panel that HSCR_InGameScreen adds for a vehicle whose
         /// HUD data names it (HUDVehicleData.AdditionalIGPanel), its descriptors on its root, where the screen finds
-        /// them: speed and rpm needles, gear, fuel and engine temperature, lamps.
+        /// them: speed and rpm needles, gear, fuel and engine temperature, lamps, the speed limiter's and cruise control's
+        /// icons and speed.
         /// </summary>
         private static void BuildTruckDashboard()
         {
@@ -255,6 +256,7 @@ namespace Host
             Fill(panel, typeof(HDES_TP_Gear), 0);
             Fill(panel, typeof(HDES_TP_Lights), 0);
             Fill(panel, typeof(HDES_TP_RetarderAbsAsrOthers), 0);
+            Fill(panel, typeof(HDES_TP_OnboardTechnology), 0);
 
             // The truck's HUD data (Resources "<vehicle>/hudData", which the vehicle database's data completes) names it
             var hudData = ScriptableObject.CreateInstance<HUDVehicleData>();

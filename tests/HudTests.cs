@@ -296,6 +296,37 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheTrucksDashboardShowsTheSpeedLimitersIconAndSpeedOnceSetThenTheCruiseControls()
+        {
+            var player = BehindTheChecks.LoadExerciseWith("FreePractice", ("SPEED_LIMITER", "ACTIVATE"), ("CRUISE_SPEED", "ACTIVATE"));
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var lever = Object.FindObjectOfType<HDES_TP_OnboardTechnology>();
+            Assert.NotNull(lever.GetComponentInParent<HSCR_InGameScreen>());
+            int Speed(AbstractHComponentDescriptor.LedKilometer digits)
+            {
+                int Lit(Image[] row) => System.Array.FindIndex(row, digit => digit.color.a == 1f);
+                return Lit(digits.NumbersHundred) * 100 + Lit(digits.NumbersTen) * 10 + Lit(digits.NumbersUnit);
+            }
+
+            // At a standstill the lever sets the limiter (F9 preselects it, Period sets it at its least, 30 km/h, then raises it).
+            TurnTheKey();
+            Tap(KeyCode.F9);
+            Tap(KeyCode.Period);
+            Tap(KeyCode.Period);
+            Assert.Equal(new[] { 1f, 0f }, new[] { lever.LimiterImage.color.a, lever.CruiseControlImage.color.a });
+            Assert.Equal(31f, player.Container.Resolve<IDataBusService>().Read<float>(DataBusKey.TargetSpeedInKmH));
+            Assert.Equal(31, Speed(lever.LimiterSpeed));
+
+            // F9 twice preselects the cruise control, Period sets it at its least: its icon and speed replace the limiter's.
+            Tap(KeyCode.F9);
+            Tap(KeyCode.F9);
+            Tap(KeyCode.Period);
+            Assert.Equal(new[] { 0f, 1f }, new[] { lever.LimiterImage.color.a, lever.CruiseControlImage.color.a });
+            Assert.Equal(new[] { -111, 30 }, new[] { Speed(lever.LimiterSpeed), Speed(lever.CruiseControlSpeed) });
+        }
+
+        [Fact]
         public void TheInstructorsBackPanelShowsTheGearSpeedAndHandbrakeOfTheDriveAndIsDarkWhileTheEngineIsOff()
         {
             var player = BehindTheChecks.LoadExercise("FreePractice");
