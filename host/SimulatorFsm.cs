@@ -123,6 +123,8 @@ namespace Host
             // The main menu: the trainee chooses the exercise and its parameters (left in the context), or leaves.
             fsm.AddState(MainMenu, Screen("MainMenuScreen", loginResponse));
             fsm.AddTransition(MainMenu, Accept, ExerciseConfirmation);
+            // The Training Manager editor's launch loads the simulator's scene, whose ProductConfigurator starts the FSM again.
+            fsm.AddTransition(MainMenu, "StartSimulator", "BeginExercise");
             fsm.AddTransition(MainMenu, Exit, "Logout");
 
             fsm.AddState("ExerciseInfo", new ExerciseInfoAction

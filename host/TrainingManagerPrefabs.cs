@@ -381,6 +381,10 @@ namespace Host
             create.onClick.AddListener(dialogs.WizardPagesController.Activate);
             menu.transform.Find("Save").GetComponent<Button>().onClick.AddListener(configMenu.SaveExerciseTemplate);
             menu.transform.Find("Launch").GetComponent<Button>().onClick.AddListener(configMenu.LaunchNewExercise);
+            // The launch loads the simulator's scene, which begins the exercise (LoadLaunchedScene).
+            launching = container;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded -= LoadLaunchedScene;
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += LoadLaunchedScene;
 
             // Then the open and new buttons': each page of the wizard (the evaluation's modes, the time, the title) and the goals refreshed,
             // so that they show the exercise now edited, a new one's (none) or the one opened (whose modes the evaluation page
@@ -399,6 +403,22 @@ namespace Host
             foreach (var exerciseToggle in menu.GetComponentsInChildren<ExerciseToggle>(true))
             {
                 exerciseToggle.GetComponent<Toggle>().onValueChanged.AddListener(exerciseToggle.HandleToggleEvent);
+            }
+        }
+
+        /// <summary>The editor's start, whose launch loads the simulator's scene.</summary>
+        private static DiContainer launching;
+
+        /// <summary>
+        /// The scene that the editor's launch loads (build index 1), the simulator's, holds its ProductConfigurator as the boot
+        /// scene does: the services being up, it starts the simulator FSM at once ("StartSimulator"), which at the main menu
+        /// begins the exercise that the launch left in the context.
+        /// </summary>
+        private static void LoadLaunchedScene(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
+        {
+            if (scene.name == "1")
+            {
+                launching.Inject(new GameObject("ProductConfigurator").AddComponent<TellaDor.ProductConfigurator>());
             }
         }
 

@@ -196,10 +196,10 @@ namespace Program.Tests
                 {
                     // An exercise made and saved, then another begun (the wizard's values still chosen), then the first opened.
                     var id = AuthorInMenu(editor);
-                    menu.SaveExerciseTemplate();
+                    Click(menu.transform.Find("Save"));
                     folders.Add(editor.ExercisePath);
                     var file = Path.Combine(editor.ExercisePath, id + ".tm");
-                    menu.CreateExerciseTemplate();
+                    Click(menu.transform.Find("New"));
                     folders.Add(editor.ExercisePath);
                     using (new KeyboardLines(new StringReader("file " + file)))
                     {
@@ -210,15 +210,9 @@ namespace Program.Tests
                     Assert.Equal(id, editor.Exercise.Id);
 
                     // Saved again, it keeps the values of its parameters, and it launches into the editor's scene.
-                    menu.SaveExerciseTemplate();
+                    Click(menu.transform.Find("Save"));
                     Assert.Contains("<Param key=\"VEHICLE_TYPE\" value=\"MERCEDES_ACTROS_TRAILER\" />", File.ReadAllText(file));
-                    BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
-                    BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
-                    menu.LaunchNewExercise();
-                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-                    BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
-                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-                    Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+                    Launch(player, menu.transform);
                 }
                 finally
                 {
@@ -410,15 +404,12 @@ namespace Program.Tests
             button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
         }
 
-        /// <summary>The menu's launch button, then the main menu's and the confirmation's accept: the exercise loads into the editor's scene.</summary>
+        /// <summary>The menu's launch button, the trainee logged in: the exercise loads into the editor's scene by the flow alone.</summary>
         private static void Launch(Player player, Transform menu)
         {
             BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
             BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
             Click(menu.Find("Launch"));
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
             Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
         }
 
@@ -494,15 +485,9 @@ namespace Program.Tests
         /// </summary>
         private static void AuthorInScene(Player player)
         {
-            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
-            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
-            var menu = Object.FindObjectOfType<TMConfigMenu>();
-            menu.SaveExerciseTemplate();
-            menu.LaunchNewExercise();
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-            Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+            var menu = Object.FindObjectOfType<TMConfigMenu>().transform;
+            Click(menu.Find("Save"));
+            Launch(player, menu);
 
             // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes and their connectors are drawn.
             var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
