@@ -404,6 +404,16 @@ namespace Host
             {
                 exerciseToggle.GetComponent<Toggle>().onValueChanged.AddListener(exerciseToggle.HandleToggleEvent);
             }
+
+            // A value chosen shows its picture (the group's event's persistent call).
+            foreach (var group in groups)
+            {
+                group.OnSelectedEvent.AddListener(group.GetComponentInChildren<ExerciseParamImageListener>(true).HandleOnSelectExerciseParameter);
+            }
+
+            // The time field's end of edit takes the time typed.
+            var page = dialogs.GlobalExerciseParams;
+            page.Timer.GetComponent<TMP_InputField>().onEndEdit.AddListener(_ => page.Timer.Validate());
         }
 
         /// <summary>The editor's start, whose launch loads the simulator's scene.</summary>
@@ -502,7 +512,7 @@ namespace Host
 
         /// <summary>
         /// The toggles of a parameter's values: the controller makes one from the item for each value that the product's
-        /// exercise allows, in the group that keeps one of them on.
+        /// exercise allows, in the group that keeps one of them on; and the picture of the value chosen.
         /// </summary>
         private static void AddToggleGroup(GameObject page, string parameter, Toggle item)
         {
@@ -511,6 +521,7 @@ namespace Host
             group.ToggleGroup = group.gameObject.AddComponent<ToggleGroup>();
             group.ChildPanel = Child(group.gameObject, "Values");
             group.ToggleItem = item;
+            Child(group.gameObject, "Image").AddComponent<Image>().gameObject.AddComponent<ExerciseParamImageListener>();
         }
 
         /// <summary>The prefab of a value's toggle, with its label.</summary>

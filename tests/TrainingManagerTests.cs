@@ -236,8 +236,9 @@ namespace Program.Tests
                 var folders = new System.Collections.Generic.List<string>();
                 try
                 {
-                    // Made by the menu's buttons: the second keeps the scenery and the vehicle (shown off by its new button: clicked
-                    // on again) and its own weather, time, evaluation mode, title and goal; the third has its weather alone.
+                    // Made by the menu's buttons and typed fields: the second keeps the scenery and the vehicle (shown off by its new
+                    // button: clicked on again) and its own weather, time, evaluation mode, title and goal; the third has its weather
+                    // alone, and shows the default title and description. The vehicle chosen shows its picture.
                     var first = MakeByTheButtons(menu, editor, "SUNNY", "02:30", "Points", "FIRST");
                     folders.Add(editor.ExercisePath);
                     var second = MakeByTheButtons(menu, editor, "RAINY", "05:00", "Objectives", "SECOND");
@@ -245,6 +246,10 @@ namespace Program.Tests
                     var secondId = editor.Exercise.Id;
                     var third = MakeByTheButtons(menu, editor, "RAINY");
                     folders.Add(editor.ExercisePath);
+                    var description = Object.FindObjectOfType<GlobalExerciseParamsController>(true);
+                    Assert.Equal(new[] { "Ejercicio sin título", "Ejercicio sin descripción" }, new[] { description.TitleText.text, description.DescriptionText.text });
+                    var vehicle = Object.FindObjectsOfType<ToggleGroupController>(true).Single(group => group.ParamToPopulate == "VEHICLE_TYPE");
+                    Assert.Equal("GP_MERCEDES_ACTROS_TRAILER", vehicle.GetComponentInChildren<ExerciseParamImageListener>(true).GetComponent<Image>().sprite?.name);
                     Assert.Contains("<Param key=\"WEATHER_TYPE\" value=\"SUNNY\" />", File.ReadAllText(first));
                     Assert.Contains("<Param key=\"SESSION_TIME\" value=\"150\" />", File.ReadAllText(first));
                     Assert.Contains("evalModeObjetives=\"false\" evalModePoints=\"true\" evalModeEvaluation=\"false\"", File.ReadAllText(first));
@@ -272,7 +277,6 @@ namespace Program.Tests
                     Assert.Equal(secondId, editor.Exercise.Id);
                     var evaluation = Object.FindObjectOfType<StaticExerciseObjetiveController>(true);
                     Assert.Equal(new[] { true, false, false }, new[] { evaluation.Objectives.isOn, evaluation.Points.isOn, evaluation.Evaluation.isOn });
-                    var description = Object.FindObjectOfType<GlobalExerciseParamsController>(true);
                     Assert.Equal(new[] { "Second", "5:00" }, new[] { description.TitleText.text, description.Timer.GetComponent<TMP_InputField>().text });
                     Assert.Equal(new[] { "SECOND_GOAL" }, Object.FindObjectsOfType<TableRowExerciseGoalComponent>(true).Where(row => row.Index >= 0).Select(row => row.GoalVariable.text));
                     Launch(player, menu);
@@ -343,18 +347,21 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// An exercise made by the editor menu's buttons: new, the wizard's parameters page (its toggles of Testland, the truck
-        /// and the weather clicked where they are off), its next page (an evaluation mode's toggle clicked), the time, the title
-        /// and a goal (their dialogs' aliases NAME_TITLE and NAME_GOAL), then save; the path of its .tm.
+        /// An exercise made by the editor menu's buttons: new (from the goals page, where the exercise before was saved: Previous
+        /// back to the first page), the wizard's parameters page (its toggles of Testland, the truck and the weather clicked where
+        /// they are off), its next page (an evaluation mode's toggle clicked), the next (the time typed, the title), the goals
+        /// page (a goal; their dialogs' aliases NAME_TITLE and NAME_GOAL), then save; the path of its .tm.
         /// </summary>
         private static string MakeByTheButtons(Transform menu, TrainingManagerEditorGlobalService editor, string weather, string time = null, string mode = null, string name = null)
         {
             var wizard = Object.FindObjectOfType<TMDialogManager>().WizardPagesController;
             Click(menu.Find("New"));
-            while (!wizard.Pages[0].Enabled)
+            for (var page = 0; page < wizard.Pages.Length && !wizard.Pages[0].Enabled; page++)
             {
                 Click(wizard.PreviousButton.transform);
             }
+
+            Assert.True(wizard.Pages[0].Enabled);
 
             foreach (var value in new[] { "Testland", "MERCEDES_ACTROS_TRAILER", weather })
             {
@@ -371,11 +378,10 @@ namespace Program.Tests
                 wizard.Pages[1].GetComponentsInChildren<Toggle>().Single(shown => shown.name == mode).OnPointerClick(new PointerEventData(EventSystem.current));
             }
 
+            Click(wizard.NextButton.transform);
             if (time != null)
             {
-                var timer = Object.FindObjectOfType<TimerController>(true);
-                timer.GetComponent<TMP_InputField>().text = time;
-                timer.Validate();
+                Type(Object.FindObjectOfType<TimerController>(true).GetComponent<TMP_InputField>(), time);
             }
 
             if (name != null)
@@ -391,6 +397,7 @@ namespace Program.Tests
                 dialogs.StoreGoal();
             }
 
+            Click(wizard.NextButton.transform);
             Click(menu.Find("Save"));
             return Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm");
         }
@@ -467,14 +474,19 @@ namespace Program.Tests
             dialogs.LocutionAlias.text = "TM_TITLE";
             dialogs.LocutionText.text = "Reach the trigger";
             dialogs.StoreLocution();
-            var time = Object.FindObjectOfType<TimerController>(true);
-            time.GetComponent<TMP_InputField>().text = "02:30";
-            time.Validate();
+            Type(Object.FindObjectOfType<TimerController>(true).GetComponent<TMP_InputField>(), "02:30");
             dialogs.GoalAlias.text = "TM_GOAL";
             dialogs.GoalText.text = "Cross the line";
             dialogs.GoalCount.text = "2";
             dialogs.StoreGoal();
             return editor.Exercise.Id;
+        }
+
+        /// <summary>A field's text typed, then its edit ended.</summary>
+        private static void Type(TMP_InputField field, string text)
+        {
+            field.text = text;
+            field.DeactivateInputField();
         }
 
         /// <summary>

@@ -52,7 +52,7 @@ namespace TrainingManager.UI
             NextButton.gameObject.SetActive(true);
 
             NextButton.interactable = (_currentPageIndex + 1 < Pages.Length);
-            PreviousButton.interactable = (_currentPageIndex + 1 < Pages.Length);
+            PreviousButton.interactable = (_currentPageIndex > 0);
 
             _currentWizardPage = Pages[_currentPageIndex];
             for (int i = 0; i < Pages.Length; i++) Pages[i].Enabled = (_currentPageIndex == i);
