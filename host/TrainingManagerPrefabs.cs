@@ -368,8 +368,8 @@ namespace Host
             open.onClick.AddListener(() => dialogs.OpenFileList(0));
 
             // The new button's: the wizard's groups refreshed as the open button's are (a value still on from the exercise before
-            // would raise no change, and the new exercise would be saved without it), a new exercise, the wizard shown. The save
-            // and launch buttons' (the launch button is interactable once the exercise is saved, ExerciseSavedListener).
+            // would raise no change, and the new exercise would be saved without it), a new exercise, the wizard shown. The save,
+            // launch and delete buttons' (the launch button is interactable once the exercise is saved, ExerciseSavedListener).
             var configMenu = menu.GetComponent<TMConfigMenu>();
             var create = menu.transform.Find("New").GetComponent<Button>();
             foreach (var group in groups)
@@ -381,6 +381,7 @@ namespace Host
             create.onClick.AddListener(dialogs.WizardPagesController.Activate);
             menu.transform.Find("Save").GetComponent<Button>().onClick.AddListener(configMenu.SaveExerciseTemplate);
             menu.transform.Find("Launch").GetComponent<Button>().onClick.AddListener(configMenu.LaunchNewExercise);
+            menu.transform.Find("Delete").GetComponent<Button>().onClick.AddListener(configMenu.DeleteExerciseTemplate);
             // The launch loads the simulator's scene, which begins the exercise (LoadLaunchedScene).
             launching = container;
             UnityEngine.SceneManagement.SceneManager.sceneLoaded -= LoadLaunchedScene;
@@ -411,9 +412,46 @@ namespace Host
                 group.OnSelectedEvent.AddListener(group.GetComponentInChildren<ExerciseParamImageListener>(true).HandleOnSelectExerciseParameter);
             }
 
-            // The time field's end of edit takes the time typed.
+            // The description page's: the title's and the description's buttons open the locution dialog for that text, whose
+            // accept stores it (its alias and text) and closes it; the image's and the video's choose the exercise's starting
+            // image and video in the file dialog; the time field's end of edit takes the time typed.
             var page = dialogs.GlobalExerciseParams;
+            var title = page.transform.Find("EditTitle").GetComponent<Button>();
+            title.onClick.AddListener(() => dialogs.IsTitle(true));
+            title.onClick.AddListener(dialogs.OpenLocutionDialog);
+            var description = page.transform.Find("EditDescription").GetComponent<Button>();
+            description.onClick.AddListener(() => dialogs.IsTitle(false));
+            description.onClick.AddListener(() => dialogs.IsDescription(true));
+            description.onClick.AddListener(dialogs.OpenLocutionDialog);
+            var image = page.transform.Find("Image").GetComponent<Button>();
+            image.onClick.AddListener(() => dialogs.IsAvatar(true));
+            image.onClick.AddListener(() => dialogs.OpenFileList(1));
+            var video = page.transform.Find("Video").GetComponent<Button>();
+            video.onClick.AddListener(() => dialogs.IsVideotutorial(true));
+            video.onClick.AddListener(() => dialogs.OpenFileList(2));
+            var accept = dialogs.LocutionsDialogInstance.transform.Find("Accept").GetComponent<Button>();
+            accept.onClick.AddListener(dialogs.StoreLocution);
+            accept.onClick.AddListener(dialogs.CloseLocutionsDialog);
+            dialogs.LocutionsDialogInstance.transform.Find("Cancel").GetComponent<Button>().onClick.AddListener(dialogs.CloseLocutionsDialog);
             page.Timer.GetComponent<TMP_InputField>().onEndEdit.AddListener(_ => page.Timer.Validate());
+
+            // The goals page's: its add button opens the goal dialog, where a goal picked from the list is accepted, or a new one
+            // (its text, alias and count) stored, into the goals table; the goal of a row clicked in the table is the one that
+            // the rows' repetitions and delete change (the row's persistent calls, which each row copied from it keeps).
+            goals.transform.Find("Add").GetComponent<Button>().onClick.AddListener(goals.ShowGoalsPopup);
+            var goalsDialog = dialogs.GoalsDialogInstance.transform;
+            goalsDialog.Find("Accept").GetComponent<Button>().onClick.AddListener(goals.AcceptGoal);
+            goalsDialog.Find("Cancel").GetComponent<Button>().onClick.AddListener(goals.CancelGoal);
+            var store = goalsDialog.Find("NewGoal").GetComponent<Button>();
+            store.onClick.AddListener(dialogs.StoreGoal);
+            store.onClick.AddListener(dialogs.CloseGoalsDialog);
+            goals.GoalsDialog.ListViewGoals.OnSelect.AddListener(goals.HandleOnSelectGoalFromDialog);
+            goals.GoalsDialog.ListViewGoals.OnDeselect.AddListener(goals.HandleOnDeSelectGoalFromDialog);
+            goals.TableTmExerciseGoals.OnSelect.AddListener(goals.HandleOnSelectGoal);
+            goals.TableTmExerciseGoals.OnDeselect.AddListener(goals.HandleOnDeSelectGoal);
+            var row = goals.TableTmExerciseGoals.DefaultItem;
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(row.GoalRepetitions.onEndEdit, goals.SetRepetitions);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(row.DeleteButton.onClick, goals.HandleDeleteGoal);
         }
 
         /// <summary>The editor's start, whose launch loads the simulator's scene.</summary>
@@ -441,6 +479,7 @@ namespace Host
             Child(menu, "Open").AddComponent<Button>();
             Child(menu, "New").AddComponent<Button>();
             Child(menu, "Save").AddComponent<Button>();
+            Child(menu, "Delete").AddComponent<Button>();
             var launch = Child(menu, "Launch");
             launch.AddComponent<Button>();
             launch.AddComponent<ExerciseSavedListener>();
@@ -468,27 +507,47 @@ namespace Host
             time.AddComponent<TMP_InputField>();
             description.Timer = time.AddComponent<TimerController>();
             dialogs.GlobalExerciseParams = description;
+            // The buttons that edit the title and the description (in the locution dialog) and choose the starting image and video.
+            foreach (var name in new[] { "EditTitle", "EditDescription", "Image", "Video" })
+            {
+                Child(description.gameObject, name).AddComponent<Button>();
+            }
 
             var goals = Page(wizard, "Goals").AddComponent<TMGoalsComponentController>();
             goals.TableTmExerciseGoals = Child(goals.gameObject, "Table").AddComponent<TableExerciseGoals>();
             goals.TableTmExerciseGoals.DefaultItem = GoalRow(goals.TableTmExerciseGoals.gameObject);
+            Child(goals.gameObject, "Add").AddComponent<Button>();
             dialogs.WizardPagesController = wizard;
 
-            // The goal and locution dialogs, closed until their buttons open them.
+            // The goal and locution dialogs, closed until their buttons open them. The goal dialog's list offers the goals that
+            // the scene gives it (their alias and text); its new goal's button stores the goal typed in its fields.
             dialogs.GoalsDialogInstance = Child(menu, "GoalsDialog");
             goals.GoalsDialog = dialogs.GoalsDialogInstance.AddComponent<GoalsDialog>();
             goals.GoalsDialog.ListViewGoals = Child(dialogs.GoalsDialogInstance, "Goals").AddComponent<ListViewGoals>();
             var goalItem = Child(goals.GoalsDialog.ListViewGoals.gameObject, "Goal").AddComponent<ListViewGoalComponent>();
             goalItem.GoalDescription = goalItem.gameObject.AddComponent<Text>();
             goals.GoalsDialog.ListViewGoals.DefaultItem = goalItem;
+            Set(goals.GoalsDialog.ListViewGoals, "customItems", new List<TMGoal>
+            {
+                new TMGoal { Alias = "TM_CONES", Text = "Rodear los conos" },
+                new TMGoal { Alias = "TM_STOP", Text = "Detenerse en el stop" },
+                new TMGoal { Alias = "TM_PARKING", Text = "Aparcar en la zona marcada" },
+            });
             dialogs.GoalText = Child(dialogs.GoalsDialogInstance, "Text").AddComponent<TMP_InputField>();
             dialogs.GoalAlias = Child(dialogs.GoalsDialogInstance, "Alias").AddComponent<TMP_InputField>();
             dialogs.GoalCount = Child(dialogs.GoalsDialogInstance, "Count").AddComponent<TMP_InputField>();
+            foreach (var name in new[] { "Accept", "Cancel", "NewGoal" })
+            {
+                Child(dialogs.GoalsDialogInstance, name).AddComponent<Button>();
+            }
+
             dialogs.GoalsDialogInstance.SetActive(false);
 
             dialogs.LocutionsDialogInstance = Child(menu, "LocutionsDialog");
             dialogs.LocutionText = Child(dialogs.LocutionsDialogInstance, "Text").AddComponent<TMP_InputField>();
             dialogs.LocutionAlias = Child(dialogs.LocutionsDialogInstance, "Alias").AddComponent<TMP_InputField>();
+            Child(dialogs.LocutionsDialogInstance, "Accept").AddComponent<Button>();
+            Child(dialogs.LocutionsDialogInstance, "Cancel").AddComponent<Button>();
             dialogs.LocutionsDialogInstance.SetActive(false);
 
             // The previews of the exercise's starting image and video.

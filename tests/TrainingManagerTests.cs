@@ -44,7 +44,7 @@ namespace Program.Tests
                     AuthorInMenu(editor);
                     var row = Object.FindObjectsOfType<TableRowExerciseGoalComponent>(true).Single(shown => shown.Index >= 0);
                     Assert.Equal(new[] { "TM_GOAL", "Cross the line", "2" }, new[] { row.GoalVariable.text, row.GoalTitle.text, row.GoalRepetitions.text });
-                    Object.FindObjectOfType<TMConfigMenu>().SaveExerciseTemplate();
+                    Click(Object.FindObjectOfType<TMConfigMenu>().transform.Find("Save"));
 
                     var exercise = File.ReadAllText(Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm"));
                     Assert.Contains("<goal alias=\"TM_GOAL\" repetitions=\"2\" />", exercise);
@@ -298,6 +298,108 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void GoalsTitleDescriptionImageAndVideoSetByTheEditorsDialogsAreSavedAndReopenedAndTheMenuDeletesTheExercise()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = Editor();
+                var editor = EditorService(player);
+                var menu = Object.FindObjectOfType<TMConfigMenu>().transform;
+                var dialogs = Object.FindObjectOfType<TMDialogManager>();
+                var wizard = dialogs.WizardPagesController;
+                var page = dialogs.GlobalExerciseParams;
+                File.WriteAllBytes("start.png", new Texture2D(4, 3).EncodeToPNG());
+                File.WriteAllText("start.ogv", "video");
+                var folders = new System.Collections.Generic.List<string>();
+                try
+                {
+                    // The description page: its title and description typed in the locution dialog, its image and video chosen in
+                    // the file dialog.
+                    Click(menu.Find("New"));
+                    var folder = editor.ExercisePath;
+                    folders.Add(folder);
+                    Click(wizard.NextButton.transform);
+                    Click(wizard.NextButton.transform);
+                    Describe("RING_TITLE", "La rotonda", null);
+                    Click(page.transform.Find("EditDescription"));
+                    Type(dialogs.LocutionAlias, "RING_DESCRIPTION");
+                    Type(dialogs.LocutionText, "Rodear la rotonda");
+                    Click(dialogs.LocutionsDialogInstance.transform.Find("Accept"));
+                    foreach (var (button, file) in new[] { ("Image", "start.png"), ("Video", "start.ogv") })
+                    {
+                        using (new KeyboardLines(new StringReader("file " + Path.GetFullPath(file))))
+                        {
+                            Engine.Run(1);
+                        }
+
+                        Click(page.transform.Find(button));
+                    }
+
+                    // The goals page: a new goal, then two goals picked from the dialog's list (by alias: TM_CONES, TM_PARKING,
+                    // TM_STOP); the new goal's row gets 4 repetitions, the TM_STOP row is deleted.
+                    Click(wizard.NextButton.transform);
+                    NewGoal("RING_GOAL", "Dar la vuelta", "1");
+                    var goals = Object.FindObjectOfType<TMGoalsComponentController>();
+                    foreach (var index in new[] { 0, 2 })
+                    {
+                        Click(goals.transform.Find("Add"));
+                        goals.GoalsDialog.ListViewGoals.GetComponentsInChildren<ListViewGoalComponent>().Single(item => item.Index == index).OnPointerClick(new PointerEventData(EventSystem.current));
+                        Click(dialogs.GoalsDialogInstance.transform.Find("Accept"));
+                    }
+
+                    TableRowExerciseGoalComponent Row(string alias) => goals.TableTmExerciseGoals.GetComponentsInChildren<TableRowExerciseGoalComponent>().Single(row => row.GoalVariable.text == alias);
+                    Row("RING_GOAL").OnPointerClick(new PointerEventData(EventSystem.current));
+                    Row("RING_GOAL").GoalRepetitions.ActivateInputField();
+                    Row("RING_GOAL").GoalRepetitions.text = "4";
+                    Row("RING_GOAL").GoalRepetitions.DeactivateInputField();
+                    Row("TM_STOP").OnPointerClick(new PointerEventData(EventSystem.current));
+                    Click(Row("TM_STOP").DeleteButton.transform);
+                    Click(menu.Find("Save"));
+
+                    // The .tm and its locutions hold them all.
+                    var tm = Path.Combine(folder, editor.Exercise.Id + ".tm");
+                    Assert.Equal(new[] { "RING_GOAL:4", "TM_CONES:1" }, System.Xml.Linq.XDocument.Load(tm).Descendants("goal").Select(goal => goal.Attribute("alias").Value + ":" + goal.Attribute("repetitions").Value));
+                    Assert.Contains("title=\"RING_TITLE\" description=\"RING_DESCRIPTION\"", File.ReadAllText(tm));
+                    Assert.True(File.Exists(Path.Combine(folder, "images", "start.png")) && File.Exists(Path.Combine(folder, "videos", "start.ogv")));
+                    var locutions = File.ReadAllText(Path.Combine(folder, "locutions", editor.Exercise.Id + "_es.loc"));
+                    foreach (var locution in new[] { "RING_TITLE\" text=\"La rotonda", "RING_DESCRIPTION\" text=\"Rodear la rotonda", "RING_GOAL\" text=\"Dar la vuelta", "TM_CONES\" text=\"Rodear los conos" })
+                    {
+                        Assert.Contains("<locution alias=\"" + locution + "\" />", locutions);
+                    }
+
+                    // Reopened (after a new exercise), its pages show them: the title and description, the goals, the image and video.
+                    Click(menu.Find("New"));
+                    folders.Add(editor.ExercisePath);
+                    using (new KeyboardLines(new StringReader("file " + tm)))
+                    {
+                        Engine.Run(1);
+                    }
+
+                    Click(menu.Find("Open"));
+                    Engine.Run(2);
+                    Assert.Equal(new[] { "La rotonda", "Rodear la rotonda" }, new[] { page.TitleText.text, page.DescriptionText.text });
+                    Assert.Equal(new[] { "RING_GOAL Dar la vuelta 4", "TM_CONES Rodear los conos 1" }, goals.TableTmExerciseGoals.GetComponentsInChildren<TableRowExerciseGoalComponent>().Select(row => row.GoalVariable.text + " " + row.GoalTitle.text + " " + row.GoalRepetitions.text));
+                    Assert.Equal(4, dialogs.Avatars[0].sprite.texture.width);
+                    Assert.Equal(Path.Combine(folder, "videos", "start.ogv"), dialogs.VideoPreviewers[0].url);
+                    Assert.True(dialogs.VideoPreviewerGo.activeSelf);
+
+                    // The menu's delete removes the exercise's folder.
+                    Click(menu.Find("Delete"));
+                    Assert.False(Directory.Exists(folder));
+                }
+                finally
+                {
+                    foreach (var folder in folders.Where(Directory.Exists))
+                    {
+                        Directory.Delete(folder, true);
+                    }
+
+                    File.Delete(folders[0] + ".zip");
+                }
+            });
+        }
+
+        [Fact]
         public void TheEditorsTwoDCameraHoldsItsHeightUntilTheZoomSliderMovesIt()
         {
             InTheLaunchedEditor((player, camera) =>
@@ -349,8 +451,8 @@ namespace Program.Tests
         /// <summary>
         /// An exercise made by the editor menu's buttons: new (from the goals page, where the exercise before was saved: Previous
         /// back to the first page), the wizard's parameters page (its toggles of Testland, the truck and the weather clicked where
-        /// they are off), its next page (an evaluation mode's toggle clicked), the next (the time typed, the title), the goals
-        /// page (a goal; their dialogs' aliases NAME_TITLE and NAME_GOAL), then save; the path of its .tm.
+        /// they are off), its next page (an evaluation mode's toggle clicked), the next (the time and the title typed), the goals
+        /// page (a goal typed; their dialogs' aliases NAME_TITLE and NAME_GOAL), then save; the path of its .tm.
         /// </summary>
         private static string MakeByTheButtons(Transform menu, TrainingManagerEditorGlobalService editor, string weather, string time = null, string mode = null, string name = null)
         {
@@ -379,25 +481,14 @@ namespace Program.Tests
             }
 
             Click(wizard.NextButton.transform);
-            if (time != null)
-            {
-                Type(Object.FindObjectOfType<TimerController>(true).GetComponent<TMP_InputField>(), time);
-            }
-
-            if (name != null)
-            {
-                var dialogs = Object.FindObjectOfType<TMDialogManager>();
-                dialogs.IsTitle(true);
-                dialogs.LocutionAlias.text = name + "_TITLE";
-                dialogs.LocutionText.text = name[0] + name.Substring(1).ToLowerInvariant();
-                dialogs.StoreLocution();
-                dialogs.GoalAlias.text = name + "_GOAL";
-                dialogs.GoalText.text = "Goal of " + name;
-                dialogs.GoalCount.text = "1";
-                dialogs.StoreGoal();
-            }
+            Describe(name == null ? null : name + "_TITLE", name == null ? null : name[0] + name.Substring(1).ToLowerInvariant(), time);
 
             Click(wizard.NextButton.transform);
+            if (name != null)
+            {
+                NewGoal(name + "_GOAL", "Goal of " + name, "1");
+            }
+
             Click(menu.Find("Save"));
             return Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm");
         }
@@ -456,30 +547,53 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// What the instructor does in the editor's menu: a new exercise, the first value of each parameter of the wizard,
-        /// its title, its time and a goal.
+        /// What the instructor does in the editor's menu, by its buttons: a new exercise, the first value of each parameter of
+        /// the wizard, its title, its time and a goal.
         /// </summary>
         private static string AuthorInMenu(TrainingManagerEditorGlobalService editor)
         {
-            var dialogs = Object.FindObjectOfType<TMDialogManager>();
-            Object.FindObjectOfType<TMConfigMenu>().CreateExerciseTemplate();
-            dialogs.WizardPagesController.Activate();
+            var wizard = Object.FindObjectOfType<TMDialogManager>().WizardPagesController;
+            Click(Object.FindObjectOfType<TMConfigMenu>().transform.Find("New"));
             foreach (var group in Object.FindObjectsOfType<ToggleGroupController>(true))
             {
-                group.ChildPanel.transform.GetChild(0).GetComponent<Toggle>().isOn = true;
+                group.ChildPanel.transform.GetChild(0).GetComponent<Toggle>().OnPointerClick(new PointerEventData(EventSystem.current));
             }
 
-            dialogs.WizardPagesController.NextButton.onClick.Invoke();
-            dialogs.IsTitle(true);
-            dialogs.LocutionAlias.text = "TM_TITLE";
-            dialogs.LocutionText.text = "Reach the trigger";
-            dialogs.StoreLocution();
-            Type(Object.FindObjectOfType<TimerController>(true).GetComponent<TMP_InputField>(), "02:30");
-            dialogs.GoalAlias.text = "TM_GOAL";
-            dialogs.GoalText.text = "Cross the line";
-            dialogs.GoalCount.text = "2";
-            dialogs.StoreGoal();
+            Click(wizard.NextButton.transform);
+            Click(wizard.NextButton.transform);
+            Describe("TM_TITLE", "Reach the trigger", "02:30");
+            Click(wizard.NextButton.transform);
+            NewGoal("TM_GOAL", "Cross the line", "2");
             return editor.Exercise.Id;
+        }
+
+        /// <summary>On the description page: the title typed in the locution dialog that its button opens (if any), and the time (if any).</summary>
+        private static void Describe(string alias, string title, string time)
+        {
+            var dialogs = Object.FindObjectOfType<TMDialogManager>();
+            if (alias != null)
+            {
+                Click(dialogs.GlobalExerciseParams.transform.Find("EditTitle"));
+                Type(dialogs.LocutionAlias, alias);
+                Type(dialogs.LocutionText, title);
+                Click(dialogs.LocutionsDialogInstance.transform.Find("Accept"));
+            }
+
+            if (time != null)
+            {
+                Type(dialogs.GlobalExerciseParams.Timer.GetComponent<TMP_InputField>(), time);
+            }
+        }
+
+        /// <summary>On the goals page: a new goal typed in the goal dialog that its add button opens.</summary>
+        private static void NewGoal(string alias, string text, string count)
+        {
+            var dialogs = Object.FindObjectOfType<TMDialogManager>();
+            Click(Object.FindObjectOfType<TMGoalsComponentController>().transform.Find("Add"));
+            Type(dialogs.GoalText, text);
+            Type(dialogs.GoalAlias, alias);
+            Type(dialogs.GoalCount, count);
+            Click(dialogs.GoalsDialogInstance.transform.Find("NewGoal"));
         }
 
         /// <summary>A field's text typed, then its edit ended.</summary>

@@ -54,6 +54,19 @@ namespace UIWidgets
             OnSelect.Invoke(index, GetItemComponent(index));
         }
 
+        /// <summary>An item clicked: selected, or deselected when the list keeps several selected and it is one of them.</summary>
+        public void Toggle(int index)
+        {
+            if (Multiple && selectedIndices.Contains(index))
+            {
+                Deselect(index);
+            }
+            else
+            {
+                Select(index);
+            }
+        }
+
         public void Deselect(int index)
         {
             if (!selectedIndices.Remove(index))

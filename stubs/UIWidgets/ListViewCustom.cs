@@ -1,6 +1,7 @@
 // Stand-in for UIWidgets' ListViewCustom: a ListView of TItem data items, each one shown by a copy of the
 // DefaultItem component (placed under Container) that gets the item through IViewData.SetData; it updates itself
-// whenever its ObservableList data source changes.
+// whenever its ObservableList data source changes. Until one is set, its data source holds the items that the scene
+// gives it (customItems).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,13 +20,16 @@ namespace UIWidgets
         /// <summary>Parent of the row components.</summary>
         public Transform Container;
 
+        [SerializeField]
+        protected List<TItem> customItems = new List<TItem>();
+
         public ObservableList<TItem> DataSource
         {
             get
             {
                 if (dataSource == null)
                 {
-                    SetDataSource(new ObservableList<TItem>());
+                    SetDataSource(new ObservableList<TItem>(customItems));
                 }
 
                 return dataSource;

@@ -1,7 +1,9 @@
 // Stand-in for Unity's UnityEngine.Events: events a component raises (a Button's onClick, a Toggle's
-// onValueChanged); listeners added in code are called in order by Invoke.
+// onValueChanged); its persistent calls (set as the scene or prefab holds them, UnityEventTools), then the listeners
+// added in code, are called in order by Invoke.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -19,6 +21,7 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase<TAction> : UnityEventBase where TAction : Delegate
     {
         readonly List<TAction> listeners = new List<TAction>();
+        readonly List<TAction> persistentCalls = new List<TAction>();
 
         public void AddListener(TAction call)
         {
@@ -28,10 +31,15 @@ namespace UnityEngine.Events
 
         public void RemoveListener(TAction call) => listeners.Remove(call);
         public override void RemoveAllListeners() => listeners.Clear();
-        public override int GetPersistentEventCount() => 0;
+        public override int GetPersistentEventCount() => persistentCalls.Count;
+
+        // A persistent call stays when the listeners are removed, and a copy of its component (Instantiate) keeps it,
+        // still to the same object (a call to an object of the copied hierarchy is not remapped here).
+        internal void AddPersistentListener(TAction call) => persistentCalls.Add(call ?? throw new ArgumentNullException(nameof(call)));
+        internal void KeepPersistentCalls(UnityEventBase<TAction> original) => persistentCalls.AddRange(original.persistentCalls);
 
         // A listener removed while the event runs is still called this time, as in Unity.
-        protected List<TAction> Listeners() => new List<TAction>(listeners);
+        protected List<TAction> Listeners() => persistentCalls.Concat(listeners).ToList();
     }
 
     [Serializable]

@@ -28,11 +28,12 @@ namespace UnityEngine.UI
             Press();
         }
 
-        // A copy (Instantiate) starts with no listeners added in code, as in Unity.
+        // A copy (Instantiate) starts with no listeners added in code, as in Unity, and keeps the persistent calls.
         internal override Object CloneObject()
         {
             var copy = (Button)base.CloneObject();
             copy.m_OnClick = new ButtonClickedEvent();
+            copy.m_OnClick.KeepPersistentCalls(m_OnClick);
             return copy;
         }
 

@@ -48,12 +48,14 @@ namespace UnityEngine.UI
             onEndEdit.Invoke(m_Text);
         }
 
-        // A copy (Instantiate) starts with no listeners added in code, as in Unity.
+        // A copy (Instantiate) starts with no listeners added in code, as in Unity, and keeps the persistent calls.
         internal override Object CloneObject()
         {
             var copy = (InputField)base.CloneObject();
             copy.onValueChanged = new OnChangeEvent();
+            copy.onValueChanged.KeepPersistentCalls(onValueChanged);
             copy.onEndEdit = new SubmitEvent();
+            copy.onEndEdit.KeepPersistentCalls(onEndEdit);
             return copy;
         }
     }

@@ -87,7 +87,7 @@ namespace TrainingManager
                     {
                         if (res.Type == (int)ResourceType.Image && res.StartingItem)
                         {
-                            string spriteAbsPath =  _tmGlobal.ExercisePath + "\\images\\" + res.Path;
+                            string spriteAbsPath =  _tmGlobal.ExercisePath + "/images/" + res.Path;
                             StartCoroutine(LoadSprite(spriteAbsPath));
                         }
                         else if (res.Type == (int)ResourceType.Video && res.StartingItem)

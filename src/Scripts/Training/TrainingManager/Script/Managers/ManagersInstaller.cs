@@ -107,6 +107,7 @@ namespace TrainingManager
             {
                 _currentSelectedGoal = _currentSourceGoal;
                 _currentSelectedGoal.Repetitions = 1;
+                (_tmGlobalService as TrainingManagerEditorGlobalService).AddOrModifyExerciseLocution(_currentSelectedGoal.Alias, _currentSelectedGoal.Text);
                 _dataSources.SelectedGoals.Add(_currentSelectedGoal);
                 TableTmExerciseGoals.Select(_dataSources.SelectedGoals.Count - 1);
             }
