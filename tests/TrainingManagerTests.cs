@@ -44,7 +44,7 @@ namespace Program.Tests
                     AuthorInMenu(editor);
                     var row = Object.FindObjectsOfType<TableRowExerciseGoalComponent>(true).Single(shown => shown.Index >= 0);
                     Assert.Equal(new[] { "TM_GOAL", "Cross the line", "2" }, new[] { row.GoalVariable.text, row.GoalTitle.text, row.GoalRepetitions.text });
-                    Object.FindObjectOfType<TMConfigMenu>().SaveExerciseTemplate();
+                    Click(Object.FindObjectOfType<TMConfigMenu>().transform.Find("Save"));
 
                     var exercise = File.ReadAllText(Path.Combine(editor.ExercisePath, editor.Exercise.Id + ".tm"));
                     Assert.Contains("<goal alias=\"TM_GOAL\" repetitions=\"2\" />", exercise);
@@ -196,10 +196,10 @@ namespace Program.Tests
                 {
                     // An exercise made and saved, then another begun (the wizard's values still chosen), then the first opened.
                     var id = AuthorInMenu(editor);
-                    menu.SaveExerciseTemplate();
+                    Click(menu.transform.Find("Save"));
                     folders.Add(editor.ExercisePath);
                     var file = Path.Combine(editor.ExercisePath, id + ".tm");
-                    menu.CreateExerciseTemplate();
+                    Click(menu.transform.Find("New"));
                     folders.Add(editor.ExercisePath);
                     using (new KeyboardLines(new StringReader("file " + file)))
                     {
@@ -210,15 +210,9 @@ namespace Program.Tests
                     Assert.Equal(id, editor.Exercise.Id);
 
                     // Saved again, it keeps the values of its parameters, and it launches into the editor's scene.
-                    menu.SaveExerciseTemplate();
+                    Click(menu.transform.Find("Save"));
                     Assert.Contains("<Param key=\"VEHICLE_TYPE\" value=\"MERCEDES_ACTROS_TRAILER\" />", File.ReadAllText(file));
-                    BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
-                    BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
-                    menu.LaunchNewExercise();
-                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-                    BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
-                    player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-                    Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+                    Launch(player, menu.transform);
                 }
                 finally
                 {
@@ -242,8 +236,9 @@ namespace Program.Tests
                 var folders = new System.Collections.Generic.List<string>();
                 try
                 {
-                    // Made by the menu's buttons: the second keeps the scenery and the vehicle (shown off by its new button: clicked
-                    // on again) and its own weather, time, evaluation mode, title and goal; the third has its weather alone.
+                    // Made by the menu's buttons and typed fields: the second keeps the scenery and the vehicle (shown off by its new
+                    // button: clicked on again) and its own weather, time, evaluation mode, title and goal; the third has its weather
+                    // alone, and shows the default title and description. The vehicle chosen shows its picture.
                     var first = MakeByTheButtons(menu, editor, "SUNNY", "02:30", "Points", "FIRST");
                     folders.Add(editor.ExercisePath);
                     var second = MakeByTheButtons(menu, editor, "RAINY", "05:00", "Objectives", "SECOND");
@@ -251,6 +246,10 @@ namespace Program.Tests
                     var secondId = editor.Exercise.Id;
                     var third = MakeByTheButtons(menu, editor, "RAINY");
                     folders.Add(editor.ExercisePath);
+                    var description = Object.FindObjectOfType<GlobalExerciseParamsController>(true);
+                    Assert.Equal(new[] { "Ejercicio sin título", "Ejercicio sin descripción" }, new[] { description.TitleText.text, description.DescriptionText.text });
+                    var vehicle = Object.FindObjectsOfType<ToggleGroupController>(true).Single(group => group.ParamToPopulate == "VEHICLE_TYPE");
+                    Assert.Equal("GP_MERCEDES_ACTROS_TRAILER", vehicle.GetComponentInChildren<ExerciseParamImageListener>(true).GetComponent<Image>().sprite?.name);
                     Assert.Contains("<Param key=\"WEATHER_TYPE\" value=\"SUNNY\" />", File.ReadAllText(first));
                     Assert.Contains("<Param key=\"SESSION_TIME\" value=\"150\" />", File.ReadAllText(first));
                     Assert.Contains("evalModeObjetives=\"false\" evalModePoints=\"true\" evalModeEvaluation=\"false\"", File.ReadAllText(first));
@@ -278,7 +277,6 @@ namespace Program.Tests
                     Assert.Equal(secondId, editor.Exercise.Id);
                     var evaluation = Object.FindObjectOfType<StaticExerciseObjetiveController>(true);
                     Assert.Equal(new[] { true, false, false }, new[] { evaluation.Objectives.isOn, evaluation.Points.isOn, evaluation.Evaluation.isOn });
-                    var description = Object.FindObjectOfType<GlobalExerciseParamsController>(true);
                     Assert.Equal(new[] { "Second", "5:00" }, new[] { description.TitleText.text, description.Timer.GetComponent<TMP_InputField>().text });
                     Assert.Equal(new[] { "SECOND_GOAL" }, Object.FindObjectsOfType<TableRowExerciseGoalComponent>(true).Where(row => row.Index >= 0).Select(row => row.GoalVariable.text));
                     Launch(player, menu);
@@ -295,6 +293,108 @@ namespace Program.Tests
                         Directory.Delete(folder, true);
                         File.Delete(folder + ".zip");
                     }
+                }
+            });
+        }
+
+        [Fact]
+        public void GoalsTitleDescriptionImageAndVideoSetByTheEditorsDialogsAreSavedAndReopenedAndTheMenuDeletesTheExercise()
+        {
+            InTemporaryDirectory(() =>
+            {
+                var player = Editor();
+                var editor = EditorService(player);
+                var menu = Object.FindObjectOfType<TMConfigMenu>().transform;
+                var dialogs = Object.FindObjectOfType<TMDialogManager>();
+                var wizard = dialogs.WizardPagesController;
+                var page = dialogs.GlobalExerciseParams;
+                File.WriteAllBytes("start.png", new Texture2D(4, 3).EncodeToPNG());
+                File.WriteAllText("start.ogv", "video");
+                var folders = new System.Collections.Generic.List<string>();
+                try
+                {
+                    // The description page: its title and description typed in the locution dialog, its image and video chosen in
+                    // the file dialog.
+                    Click(menu.Find("New"));
+                    var folder = editor.ExercisePath;
+                    folders.Add(folder);
+                    Click(wizard.NextButton.transform);
+                    Click(wizard.NextButton.transform);
+                    Describe("RING_TITLE", "La rotonda", null);
+                    Click(page.transform.Find("EditDescription"));
+                    Type(dialogs.LocutionAlias, "RING_DESCRIPTION");
+                    Type(dialogs.LocutionText, "Rodear la rotonda");
+                    Click(dialogs.LocutionsDialogInstance.transform.Find("Accept"));
+                    foreach (var (button, file) in new[] { ("Image", "start.png"), ("Video", "start.ogv") })
+                    {
+                        using (new KeyboardLines(new StringReader("file " + Path.GetFullPath(file))))
+                        {
+                            Engine.Run(1);
+                        }
+
+                        Click(page.transform.Find(button));
+                    }
+
+                    // The goals page: a new goal, then two goals picked from the dialog's list (by alias: TM_CONES, TM_PARKING,
+                    // TM_STOP); the new goal's row gets 4 repetitions, the TM_STOP row is deleted.
+                    Click(wizard.NextButton.transform);
+                    NewGoal("RING_GOAL", "Dar la vuelta", "1");
+                    var goals = Object.FindObjectOfType<TMGoalsComponentController>();
+                    foreach (var index in new[] { 0, 2 })
+                    {
+                        Click(goals.transform.Find("Add"));
+                        goals.GoalsDialog.ListViewGoals.GetComponentsInChildren<ListViewGoalComponent>().Single(item => item.Index == index).OnPointerClick(new PointerEventData(EventSystem.current));
+                        Click(dialogs.GoalsDialogInstance.transform.Find("Accept"));
+                    }
+
+                    TableRowExerciseGoalComponent Row(string alias) => goals.TableTmExerciseGoals.GetComponentsInChildren<TableRowExerciseGoalComponent>().Single(row => row.GoalVariable.text == alias);
+                    Row("RING_GOAL").OnPointerClick(new PointerEventData(EventSystem.current));
+                    Row("RING_GOAL").GoalRepetitions.ActivateInputField();
+                    Row("RING_GOAL").GoalRepetitions.text = "4";
+                    Row("RING_GOAL").GoalRepetitions.DeactivateInputField();
+                    Row("TM_STOP").OnPointerClick(new PointerEventData(EventSystem.current));
+                    Click(Row("TM_STOP").DeleteButton.transform);
+                    Click(menu.Find("Save"));
+
+                    // The .tm and its locutions hold them all.
+                    var tm = Path.Combine(folder, editor.Exercise.Id + ".tm");
+                    Assert.Equal(new[] { "RING_GOAL:4", "TM_CONES:1" }, System.Xml.Linq.XDocument.Load(tm).Descendants("goal").Select(goal => goal.Attribute("alias").Value + ":" + goal.Attribute("repetitions").Value));
+                    Assert.Contains("title=\"RING_TITLE\" description=\"RING_DESCRIPTION\"", File.ReadAllText(tm));
+                    Assert.True(File.Exists(Path.Combine(folder, "images", "start.png")) && File.Exists(Path.Combine(folder, "videos", "start.ogv")));
+                    var locutions = File.ReadAllText(Path.Combine(folder, "locutions", editor.Exercise.Id + "_es.loc"));
+                    foreach (var locution in new[] { "RING_TITLE\" text=\"La rotonda", "RING_DESCRIPTION\" text=\"Rodear la rotonda", "RING_GOAL\" text=\"Dar la vuelta", "TM_CONES\" text=\"Rodear los conos" })
+                    {
+                        Assert.Contains("<locution alias=\"" + locution + "\" />", locutions);
+                    }
+
+                    // Reopened (after a new exercise), its pages show them: the title and description, the goals, the image and video.
+                    Click(menu.Find("New"));
+                    folders.Add(editor.ExercisePath);
+                    using (new KeyboardLines(new StringReader("file " + tm)))
+                    {
+                        Engine.Run(1);
+                    }
+
+                    Click(menu.Find("Open"));
+                    Engine.Run(2);
+                    Assert.Equal(new[] { "La rotonda", "Rodear la rotonda" }, new[] { page.TitleText.text, page.DescriptionText.text });
+                    Assert.Equal(new[] { "RING_GOAL Dar la vuelta 4", "TM_CONES Rodear los conos 1" }, goals.TableTmExerciseGoals.GetComponentsInChildren<TableRowExerciseGoalComponent>().Select(row => row.GoalVariable.text + " " + row.GoalTitle.text + " " + row.GoalRepetitions.text));
+                    Assert.Equal(4, dialogs.Avatars[0].sprite.texture.width);
+                    Assert.Equal(Path.Combine(folder, "videos", "start.ogv"), dialogs.VideoPreviewers[0].url);
+                    Assert.True(dialogs.VideoPreviewerGo.activeSelf);
+
+                    // The menu's delete removes the exercise's folder.
+                    Click(menu.Find("Delete"));
+                    Assert.False(Directory.Exists(folder));
+                }
+                finally
+                {
+                    foreach (var folder in folders.Where(Directory.Exists))
+                    {
+                        Directory.Delete(folder, true);
+                    }
+
+                    File.Delete(folders[0] + ".zip");
                 }
             });
         }
@@ -349,18 +449,21 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// An exercise made by the editor menu's buttons: new, the wizard's parameters page (its toggles of Testland, the truck
-        /// and the weather clicked where they are off), its next page (an evaluation mode's toggle clicked), the time, the title
-        /// and a goal (their dialogs' aliases NAME_TITLE and NAME_GOAL), then save; the path of its .tm.
+        /// An exercise made by the editor menu's buttons: new (from the goals page, where the exercise before was saved: Previous
+        /// back to the first page), the wizard's parameters page (its toggles of Testland, the truck and the weather clicked where
+        /// they are off), its next page (an evaluation mode's toggle clicked), the next (the time and the title typed), the goals
+        /// page (a goal typed; their dialogs' aliases NAME_TITLE and NAME_GOAL), then save; the path of its .tm.
         /// </summary>
         private static string MakeByTheButtons(Transform menu, TrainingManagerEditorGlobalService editor, string weather, string time = null, string mode = null, string name = null)
         {
             var wizard = Object.FindObjectOfType<TMDialogManager>().WizardPagesController;
             Click(menu.Find("New"));
-            while (!wizard.Pages[0].Enabled)
+            for (var page = 0; page < wizard.Pages.Length && !wizard.Pages[0].Enabled; page++)
             {
                 Click(wizard.PreviousButton.transform);
             }
+
+            Assert.True(wizard.Pages[0].Enabled);
 
             foreach (var value in new[] { "Testland", "MERCEDES_ACTROS_TRAILER", weather })
             {
@@ -377,24 +480,13 @@ namespace Program.Tests
                 wizard.Pages[1].GetComponentsInChildren<Toggle>().Single(shown => shown.name == mode).OnPointerClick(new PointerEventData(EventSystem.current));
             }
 
-            if (time != null)
-            {
-                var timer = Object.FindObjectOfType<TimerController>(true);
-                timer.GetComponent<TMP_InputField>().text = time;
-                timer.Validate();
-            }
+            Click(wizard.NextButton.transform);
+            Describe(name == null ? null : name + "_TITLE", name == null ? null : name[0] + name.Substring(1).ToLowerInvariant(), time);
 
+            Click(wizard.NextButton.transform);
             if (name != null)
             {
-                var dialogs = Object.FindObjectOfType<TMDialogManager>();
-                dialogs.IsTitle(true);
-                dialogs.LocutionAlias.text = name + "_TITLE";
-                dialogs.LocutionText.text = name[0] + name.Substring(1).ToLowerInvariant();
-                dialogs.StoreLocution();
-                dialogs.GoalAlias.text = name + "_GOAL";
-                dialogs.GoalText.text = "Goal of " + name;
-                dialogs.GoalCount.text = "1";
-                dialogs.StoreGoal();
+                NewGoal(name + "_GOAL", "Goal of " + name, "1");
             }
 
             Click(menu.Find("Save"));
@@ -410,15 +502,12 @@ namespace Program.Tests
             button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current));
         }
 
-        /// <summary>The menu's launch button, then the main menu's and the confirmation's accept: the exercise loads into the editor's scene.</summary>
+        /// <summary>The menu's launch button, the trainee logged in: the exercise loads into the editor's scene by the flow alone.</summary>
         private static void Launch(Player player, Transform menu)
         {
             BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
             BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
             Click(menu.Find("Launch"));
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
             Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
         }
 
@@ -458,32 +547,60 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// What the instructor does in the editor's menu: a new exercise, the first value of each parameter of the wizard,
-        /// its title, its time and a goal.
+        /// What the instructor does in the editor's menu, by its buttons: a new exercise, the first value of each parameter of
+        /// the wizard, its title, its time and a goal.
         /// </summary>
         private static string AuthorInMenu(TrainingManagerEditorGlobalService editor)
         {
-            var dialogs = Object.FindObjectOfType<TMDialogManager>();
-            Object.FindObjectOfType<TMConfigMenu>().CreateExerciseTemplate();
-            dialogs.WizardPagesController.Activate();
+            var wizard = Object.FindObjectOfType<TMDialogManager>().WizardPagesController;
+            Click(Object.FindObjectOfType<TMConfigMenu>().transform.Find("New"));
             foreach (var group in Object.FindObjectsOfType<ToggleGroupController>(true))
             {
-                group.ChildPanel.transform.GetChild(0).GetComponent<Toggle>().isOn = true;
+                group.ChildPanel.transform.GetChild(0).GetComponent<Toggle>().OnPointerClick(new PointerEventData(EventSystem.current));
             }
 
-            dialogs.WizardPagesController.NextButton.onClick.Invoke();
-            dialogs.IsTitle(true);
-            dialogs.LocutionAlias.text = "TM_TITLE";
-            dialogs.LocutionText.text = "Reach the trigger";
-            dialogs.StoreLocution();
-            var time = Object.FindObjectOfType<TimerController>(true);
-            time.GetComponent<TMP_InputField>().text = "02:30";
-            time.Validate();
-            dialogs.GoalAlias.text = "TM_GOAL";
-            dialogs.GoalText.text = "Cross the line";
-            dialogs.GoalCount.text = "2";
-            dialogs.StoreGoal();
+            Click(wizard.NextButton.transform);
+            Click(wizard.NextButton.transform);
+            Describe("TM_TITLE", "Reach the trigger", "02:30");
+            Click(wizard.NextButton.transform);
+            NewGoal("TM_GOAL", "Cross the line", "2");
             return editor.Exercise.Id;
+        }
+
+        /// <summary>On the description page: the title typed in the locution dialog that its button opens (if any), and the time (if any).</summary>
+        private static void Describe(string alias, string title, string time)
+        {
+            var dialogs = Object.FindObjectOfType<TMDialogManager>();
+            if (alias != null)
+            {
+                Click(dialogs.GlobalExerciseParams.transform.Find("EditTitle"));
+                Type(dialogs.LocutionAlias, alias);
+                Type(dialogs.LocutionText, title);
+                Click(dialogs.LocutionsDialogInstance.transform.Find("Accept"));
+            }
+
+            if (time != null)
+            {
+                Type(dialogs.GlobalExerciseParams.Timer.GetComponent<TMP_InputField>(), time);
+            }
+        }
+
+        /// <summary>On the goals page: a new goal typed in the goal dialog that its add button opens.</summary>
+        private static void NewGoal(string alias, string text, string count)
+        {
+            var dialogs = Object.FindObjectOfType<TMDialogManager>();
+            Click(Object.FindObjectOfType<TMGoalsComponentController>().transform.Find("Add"));
+            Type(dialogs.GoalText, text);
+            Type(dialogs.GoalAlias, alias);
+            Type(dialogs.GoalCount, count);
+            Click(dialogs.GoalsDialogInstance.transform.Find("NewGoal"));
+        }
+
+        /// <summary>A field's text typed, then its edit ended.</summary>
+        private static void Type(TMP_InputField field, string text)
+        {
+            field.text = text;
+            field.DeactivateInputField();
         }
 
         /// <summary>
@@ -494,15 +611,9 @@ namespace Program.Tests
         /// </summary>
         private static void AuthorInScene(Player player)
         {
-            BehindTheChecks.EnterCpf(player, BehindTheChecks.FreeTrainee);
-            BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
-            var menu = Object.FindObjectOfType<TMConfigMenu>();
-            menu.SaveExerciseTemplate();
-            menu.LaunchNewExercise();
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-            BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
-            player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
-            Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
+            var menu = Object.FindObjectOfType<TMConfigMenu>().transform;
+            Click(menu.Find("Save"));
+            Launch(player, menu);
 
             // The editor's camera flies over the map from above the scenery's spawn point; the traffic lanes and their connectors are drawn.
             var camera = Object.FindObjectsOfType<PlayMakerFSM>().Single(fsm => fsm.FsmName == "EditorCamera");
