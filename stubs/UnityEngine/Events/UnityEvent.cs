@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Events: events a component raises (a Button's onClick, a Toggle's
-// onValueChanged); listeners added in code are called in order by Invoke.
+// onValueChanged); listeners added in code are called in order by Invoke, after the persistent calls of a UnityEvent.
 using System;
 using System.Collections.Generic;
 
@@ -37,9 +37,29 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase<UnityAction>
     {
+        // The calls that a scene or a prefab holds (Unity's editor sets them, UnityEventTools.AddPersistentListener): a copy
+        // (Instantiate) keeps them, each aimed at the copy's own object where its target is one of the copy's.
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        public override int GetPersistentEventCount() => m_PersistentCalls.Count;
+
         public void Invoke()
         {
+            foreach (var call in m_PersistentCalls.ToArray()) call.Invoke();
             foreach (var l in Listeners()) l();
+        }
+    }
+
+    /// <summary>A persistent call: a method without arguments of an object, by its name (none when the object is destroyed).</summary>
+    [Serializable]
+    internal class PersistentCall
+    {
+        [SerializeField] internal Object m_Target;
+        [SerializeField] internal string m_MethodName;
+
+        internal void Invoke()
+        {
+            if (m_Target != null) ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), m_Target, m_MethodName))();
         }
     }
 

@@ -9,7 +9,7 @@ namespace UnityEngine.UI
         [System.Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick
         {
@@ -28,11 +28,11 @@ namespace UnityEngine.UI
             Press();
         }
 
-        // A copy (Instantiate) starts with no listeners added in code, as in Unity.
+        // A copy (Instantiate) starts with no listeners added in code, as in Unity: it keeps the persistent calls alone.
         internal override Object CloneObject()
         {
             var copy = (Button)base.CloneObject();
-            copy.m_OnClick = new ButtonClickedEvent();
+            copy.m_OnClick = new ButtonClickedEvent { m_PersistentCalls = m_OnClick.m_PersistentCalls };
             return copy;
         }
 
