@@ -86,6 +86,17 @@ namespace Host
             editor.EntitiesPanelGo = OptionsPanel<SmartAsset, EntityController>("TM_EntityOptions", "_name", "_pX", "_pY", "_pZ", "_rX", "_rY", "_rZ", "_sX", "_sY", "_sZ", "_collisionable", "_transparency",
                 "_trafficRoute", "_initialSpeed", "_finalSpeed", "_speed", "_acceleration", "_enabled");
 
+            // The buttons of each item's options: its fields' values applied, the item deleted, the selected tab's script checked,
+            // the scripts of its tabs saved.
+            var spawnPoint = editor.SpawnPointPrefab.GetComponent<SpawnPointController>();
+            PanelButtons(spawnPoint, spawnPoint.ModifySpawnPoint, spawnPoint.DeleteSpawnPoint, spawnPoint.ValidateScript, spawnPoint.SaveScripts);
+            var trigger = editor.TriggerPrefab.GetComponent<TriggerController>();
+            PanelButtons(trigger, trigger.ModifyTrigger, trigger.DeleteTrigger, trigger.ValidateScript, trigger.SaveScripts);
+            var asset = editor.AssetsPanelGo.GetComponent<AssetController>();
+            PanelButtons(asset, asset.ModifyAsset, asset.DeleteAsset, asset.ValidateScript, asset.SaveScripts);
+            var entity = editor.EntitiesPanelGo.GetComponent<EntityController>();
+            PanelButtons(entity, entity.ModifyEntity, entity.DeleteEntity, entity.ValidateScript, entity.SaveScripts);
+
             var traffic = Resources.CreatePrefab("TrainingManager/TrainingManagerEditorTrafficService").AddComponent<TrainingManagerEditorTrafficService>();
             traffic.LrMaterial = new Material(Shader.Find("Unlit/Color"));
             // The project's layer of the lanes' overlay, which the editor's ray picks of a lane hit.
@@ -109,14 +120,15 @@ namespace Host
 
         /// <summary>
         /// An item that the editor places: its smart object (whose methods are the tabs of its scripts), its options panel
-        /// with the fields that the controller shows and edits, and its world-space canvas.
+        /// with the fields that the controller shows and edits, and its world-space canvas. Its body is solid: a right-click
+        /// (whose ray passes through triggers) on it opens its options.
         /// </summary>
         private static GameObject EditorItem<TSmart, TController>(string name, params string[] fields)
             where TSmart : SmartObject
             where TController : PanelController
         {
             var item = Resources.CreatePrefab("TrainingManager/" + name);
-            item.AddComponent<BoxCollider>().isTrigger = true;
+            item.AddComponent<BoxCollider>();
             item.AddComponent<TSmart>();
             var controller = item.AddComponent<TController>();
             Panel(controller, item);
@@ -267,11 +279,33 @@ namespace Host
             Set(controller, "tabTemplate", tab);
         }
 
+        /// <summary>The buttons on a panel, each named after the method that it calls.</summary>
+        private static void PanelButtons(PanelController controller, params UnityEngine.Events.UnityAction[] calls)
+        {
+            foreach (var call in calls)
+            {
+                CallingButton(controller.GetPanelTransform().gameObject, call.Method.Name, call);
+            }
+        }
+
+        /// <summary>A button under the parent that calls the methods given, its persistent calls (a prefab's copy calls its own objects').</summary>
+        private static Button CallingButton(GameObject parent, string name, params UnityEngine.Events.UnityAction[] calls)
+        {
+            var button = Child(parent, name).AddComponent<Button>();
+            foreach (var call in calls)
+            {
+                UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick, call);
+            }
+
+            return button;
+        }
+
         /// <summary>
         /// The editor's scene: the input that turns clicks on the map into the editor's clicks, the menu of items and of
-        /// the exercise's scripts (its OnStart and OnFinish tabs), the dialog of a script's check, the panel that adds a
-        /// spawn point or a trigger where the map was right-clicked, and the zoom slider (the 2D camera's height over the
-        /// map). Its objects get their dependencies as a scene's do.
+        /// the exercise's scripts (its OnStart and OnFinish tabs, checked and saved by their buttons) and locutions, each
+        /// opened by its button, the dialog of a script's check, the panel whose buttons add a spawn point or a trigger where
+        /// the map was right-clicked, and the zoom slider (the 2D camera's height over the map). Its objects get their
+        /// dependencies as a scene's do.
         /// </summary>
         private static void AddEditorScene(DiContainer container, AssetsPanelController assets, EntitiesPanelController entities)
         {
@@ -282,18 +316,41 @@ namespace Host
             var dialog = Child(scene, "RuntimeDialog").AddComponent<TMRuntimeDialog>();
             dialog.DialogPanel = Child(dialog.gameObject, "Panel");
             dialog.MessagesText = Child(dialog.DialogPanel, "Messages").AddComponent<Text>();
+            CallingButton(dialog.DialogPanel, "Close", dialog.Close);
             dialog.DialogPanel.SetActive(false);
 
             var menu = Child(scene, "RuntimeMenu").AddComponent<TMRuntimeMenu>();
             menu.RuntimeScripts = Child(menu.gameObject, "RuntimeScripts").AddComponent<RuntimeController>();
             Panel(menu.RuntimeScripts, menu.RuntimeScripts.gameObject);
+            PanelButtons(menu.RuntimeScripts, menu.RuntimeScripts.ValidateScript, menu.RuntimeScripts.SaveScripts);
             menu.Panels.Add(menu.RuntimeScripts);
             var assetsMenu = ((GameObject)Object.Instantiate(assets.gameObject, menu.transform)).GetComponent<AssetsPanelController>();
             menu.Panels.Add(assetsMenu);
             menu.Panels.Add(((GameObject)Object.Instantiate(entities.gameObject, menu.transform)).GetComponent<EntitiesPanelController>());
+            // The menu's buttons open and close its panels.
+            foreach (var panel in menu.Panels)
+            {
+                CallingButton(menu.gameObject, "Open" + panel.name.Replace("(Clone)", string.Empty), panel.TogglePanel);
+            }
 
+            // The locutions panel, with its button, is made as the editor's scene loads with the exercise launched into it (it
+            // lists that exercise's locutions as it gets its dependencies): at each load of the exercise's orchestrator, once
+            // the start has made it.
+            var locutions = LocutionsPanel();
+            GameObject loaded = null;
+            container.Resolve<GlobalOrchestratorFromList>().OnInitializationComplete += () => container.Resolve<IOrchestrator>().OnLoadComplete += () =>
+            {
+                Object.Destroy(loaded);
+                menu.Panels.RemoveAll(panel => panel is LocutionsController);
+                loaded = container.InstantiatePrefab(locutions, menu.transform);
+                menu.Panels.Add(loaded.GetComponent<LocutionsController>());
+            };
+
+            // Each button closes the panel as it adds its item.
             var addItem = Child(scene, "AddItem").AddComponent<AddItemController>();
             Panel(addItem, addItem.gameObject);
+            CallingButton(addItem.GetPanelTransform().gameObject, "SpawnPoint", addItem.CreateSpawnPoint, addItem.TogglePanel);
+            CallingButton(addItem.GetPanelTransform().gameObject, "Trigger", addItem.CreateTrigger, addItem.TogglePanel);
 
             var zoom = Child(scene, "Zoom").AddComponent<Slider>();
             zoom.minValue = 5f;
@@ -307,6 +364,45 @@ namespace Host
 
             container.InjectGameObject(scene);
             scene.SetActive(true);
+        }
+
+        /// <summary>
+        /// The locutions panel of the editor's menu, with the button that opens and closes it: a row for each of the
+        /// exercise's locutions (its alias, its text and its delete button), and the button that opens the dialog of a new
+        /// one: its alias and text, its store button (the locution stored, the rows made again, the dialog closed) and its
+        /// close button.
+        /// </summary>
+        private static GameObject LocutionsPanel()
+        {
+            var building = Engine.BuildingAsset;
+            Engine.BuildingAsset = true;
+            try
+            {
+                var locutions = Resources.CreatePrefab("TrainingManager/Locutions").AddComponent<LocutionsController>();
+                Panel(locutions, locutions.gameObject);
+                CallingButton(locutions.gameObject, "OpenLocutions", locutions.TogglePanel);
+                var panel = locutions.GetPanelTransform().gameObject;
+                locutions.LocutionsContainer = Child(panel, "Rows").transform;
+                PanelButtons(locutions, locutions.OpenLocutionsDialog);
+                locutions.LocutionsDialogInstance = Child(panel, "Dialog");
+                var dialog = locutions.LocutionsDialogInstance.AddComponent<LocutionsDialogController>();
+                dialog.LocutionAlias = Child(dialog.gameObject, "Alias").AddComponent<InputField>();
+                dialog.LocutionText = Child(dialog.gameObject, "Text").AddComponent<InputField>();
+                CallingButton(dialog.gameObject, "Store", dialog.StoreLocution, locutions.RefreshLocutions, locutions.CloseLocutionsDialog);
+                CallingButton(dialog.gameObject, "Close", locutions.CloseLocutionsDialog);
+                locutions.LocutionsDialogInstance.SetActive(false);
+
+                locutions.LocutionPrefab = Resources.CreatePrefab("TrainingManager/LocutionRow");
+                locutions.LocutionPrefab.AddComponent<RectTransform>();
+                Child(locutions.LocutionPrefab, "Alias").AddComponent<TextMeshProUGUI>();
+                Child(locutions.LocutionPrefab, "Text").AddComponent<TextMeshProUGUI>();
+                Child(locutions.LocutionPrefab, "Delete").AddComponent<Button>();
+                return locutions.gameObject;
+            }
+            finally
+            {
+                Engine.BuildingAsset = building;
+            }
         }
 
         /// <summary>

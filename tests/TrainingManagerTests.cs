@@ -423,7 +423,7 @@ namespace Program.Tests
         }
 
         /// <summary>An exercise made by the menu's buttons and launched into the editor's scene: the test gets its camera.</summary>
-        private static void InTheLaunchedEditor(Action<Player, Transform> test)
+        internal static void InTheLaunchedEditor(Action<Player, Transform> test)
         {
             InTemporaryDirectory(() =>
             {
