@@ -21,7 +21,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase<TAction> : UnityEventBase where TAction : Delegate
     {
         readonly List<TAction> listeners = new List<TAction>();
-        readonly List<TAction> persistentCalls = new List<TAction>();
 
         public void AddListener(TAction call)
         {
@@ -31,15 +30,21 @@ namespace UnityEngine.Events
 
         public void RemoveListener(TAction call) => listeners.Remove(call);
         public override void RemoveAllListeners() => listeners.Clear();
-        public override int GetPersistentEventCount() => persistentCalls.Count;
 
-        // A persistent call stays when the listeners are removed, and a copy of its component (Instantiate) keeps it,
-        // still to the same object (a call to an object of the copied hierarchy is not remapped here).
-        internal void AddPersistentListener(TAction call) => persistentCalls.Add(call ?? throw new ArgumentNullException(nameof(call)));
-        internal void KeepPersistentCalls(UnityEventBase<TAction> original) => persistentCalls.AddRange(original.persistentCalls);
+        // The calls that a scene or a prefab holds (Unity's editor sets them, UnityEventTools.AddPersistentListener): they
+        // stay when the listeners are removed, and a copy (Instantiate) keeps them, each aimed at the copy's own object
+        // where its target is one of the copy's and the event is a serialized field of its component.
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-        // A listener removed while the event runs is still called this time, as in Unity.
-        protected List<TAction> Listeners() => persistentCalls.Concat(listeners).ToList();
+        public override int GetPersistentEventCount() => m_PersistentCalls.Count;
+
+        internal void AddPersistentListener(TAction call) => m_PersistentCalls.Add(new PersistentCall { m_Target = (Object)call.Target, m_Method = call.Method });
+        internal void KeepPersistentCalls(UnityEventBase<TAction> original) => m_PersistentCalls = new List<PersistentCall>(original.m_PersistentCalls);
+
+        // The persistent calls first (none to a destroyed object), then the listeners; a listener removed while the event
+        // runs is still called this time, as in Unity.
+        protected List<TAction> Listeners() => m_PersistentCalls.Where(c => c.m_Target != null)
+            .Select(c => (TAction)c.m_Method.CreateDelegate(typeof(TAction), c.m_Target)).Concat(listeners).ToList();
     }
 
     [Serializable]
@@ -49,6 +54,14 @@ namespace UnityEngine.Events
         {
             foreach (var l in Listeners()) l();
         }
+    }
+
+    /// <summary>A persistent call: a method of a Unity object.</summary>
+    [Serializable]
+    internal class PersistentCall
+    {
+        [SerializeField] internal Object m_Target;
+        internal System.Reflection.MethodInfo m_Method;
     }
 
     [Serializable]

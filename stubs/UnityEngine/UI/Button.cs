@@ -9,7 +9,7 @@ namespace UnityEngine.UI
         [System.Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick
         {
@@ -28,7 +28,7 @@ namespace UnityEngine.UI
             Press();
         }
 
-        // A copy (Instantiate) starts with no listeners added in code, as in Unity, and keeps the persistent calls.
+        // A copy (Instantiate) starts with no listeners added in code, as in Unity: it keeps the persistent calls alone.
         internal override Object CloneObject()
         {
             var copy = (Button)base.CloneObject();
