@@ -232,6 +232,7 @@ namespace Host
             Fill(Prefab("ReplayButton"), typeof(HFsmPIReplays), 0);
             Fill(Prefab("ResultsParameterButton"), typeof(HWID_ResultsParameterHSelectionButton), 0);
             Fill(Prefab("ConfigurationParameterButton"), typeof(HWID_ConfigurationParameterHSelectionButton), 0);
+            Fill(Prefab("ExerciseParameterButton"), typeof(HWID_ExerciseParameterHSelectionButton), 0);
             Fill(Prefab("TeachingPlanHeader"), typeof(HWID_ExerciseParamHUnselectableButton), 0);
             Fill(Prefab("CourseButton"), typeof(HButtonCourseAction), 0).GetComponent<HButtonCourseAction>().fsmEvent = "COURSE";
             Fill(Prefab("ExerciseButton"), typeof(HButtonExerciseAction), 0).GetComponent<HButtonExerciseAction>().fsmEvent = "EXERCISE";

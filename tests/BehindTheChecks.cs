@@ -6,8 +6,10 @@ using Host;
 using SMKsocratesCOMDLL;
 using TellaDor;
 using TellaDor.Configuration;
+using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.SimulatorModes;
+using UnityEngine.EventSystems;
 using UnityEngine.StandIn;
 using Xunit;
 using Zenject;
@@ -80,22 +82,55 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// What the main menu and the exercise's parameter screens leave (AbstractParametersHComponent.SaveParameters)
-        /// when the trainee chooses the exercise template (the product's first when null) and accepts it.
+        /// The trainee chooses the exercise template (the product's first when null) and accepts it: the main menu's free
+        /// practice (the product's first) with the parameters given that its rows offer moved to their values and its accept
+        /// button clicked; another as the exercise's parameter screens leave it (AbstractParametersHComponent.SaveParameters).
+        /// Returns the parameters given that no row took.
         /// </summary>
-        public static void ChooseExercise(Player player, string exerciseId)
+        public static (string key, string value)[] ChooseExercise(Player player, string exerciseId, params (string key, string value)[] parameters)
         {
             RunTo(player, SimulatorFsm.MainMenu);
             var configuration = player.Container.Resolve<IConfiguration>();
             var context = player.Container.Resolve<IContextService>();
             ExerciseTemplate template;
-            if (configuration.ExerciseTemplatesDB.TryGetValue(exerciseId ?? configuration.ProductExercises.First(), out template))
+            if ((exerciseId ?? configuration.ProductExercises.First()) == configuration.ProductExercises.First())
+            {
+                var menu = UnityEngine.Object.FindObjectOfType<HCOM_FreePracticeMenu>();
+                var left = parameters.Where(parameter => ChooseOnRow(menu, parameter.key, parameter.value) == null).ToArray();
+                UnityEngine.Object.FindObjectOfType<HDES_FreePracticeMenu>().AcceptButton.GetComponent<HButton>().OnPointerClick(new PointerEventData(EventSystem.current));
+                return left;
+            }
+
+            if (configuration.ExerciseTemplatesDB.TryGetValue(exerciseId, out template))
             {
                 context.CurrentExerciseConfiguration = new ExerciseConfiguration(template);
                 context.ValidateParameters(template.Parameters.ToDictionary(p => p.key, p => p.value));
             }
 
             player.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            return parameters;
+        }
+
+        /// <summary>
+        /// The trainee selects the main menu's row of the free practice's parameter and moves it right, as the keys do, to the
+        /// value; null where the menu has no row for it.
+        /// </summary>
+        public static HWID_ExerciseParameterHSelectionButton ChooseOnRow(HCOM_FreePracticeMenu menu, string key, string value)
+        {
+            var row = menu.MenuGrid.GetComponentsInChildren<HWID_ExerciseParameterHSelectionButton>().FirstOrDefault(r => r.name == "Param_" + key);
+            if (row == null)
+            {
+                return null;
+            }
+
+            row.OnSelect(new BaseEventData(EventSystem.current));
+            for (int moves = 0; moves < 10 && menu.GetParameter(key) != value; moves++)
+            {
+                row.OnMove(new AxisEventData(EventSystem.current) { moveDir = MoveDirection.Right });
+            }
+
+            Assert.Equal(value, menu.GetParameter(key));
+            return row;
         }
 
         /// <summary>What the replay list leaves when the recording is chosen.</summary>
@@ -140,9 +175,9 @@ namespace Program.Tests
         {
             var player = Boot(Mode.Simulation, exerciseId, extraBindings);
             EnterCpf(player, FreeTrainee);
-            ChooseExercise(player, exerciseId);
+            var left = ChooseExercise(player, exerciseId, parameters);
             RunTo(player, SimulatorFsm.ExerciseConfirmation);
-            foreach (var (key, value) in parameters)
+            foreach (var (key, value) in left)
             {
                 player.Container.Resolve<IContextService>().OriginalExerciseParameteres[key] = value;
             }

@@ -57,7 +57,17 @@ namespace Program.Tests
             var player = BehindTheChecks.Boot();
             TypeCpf(player, BehindTheChecks.FreeTrainee);
             BehindTheChecks.RunTo(player, SimulatorFsm.MainMenu);
-            Screen(player).GetComponentInChildren<HCOM_FreePracticeMenu>().StoreParameter("SESSION_TIME", "3600");
+            // A row for each parameter that the free practice offers more than one value for; the description tells each value chosen.
+            var menu = Screen(player).GetComponentInChildren<HCOM_FreePracticeMenu>();
+            var description = Screen(player).GetComponentInChildren<HCOM_ParameterDescription>();
+            Assert.Equal(new[] { "WEIGHT_CHARGE", "WEATHER_TYPE", "BLIND_SPOT_SENSOR", "BREATHALYZER_LEVEL", "TIREDNESS_LEVEL", "SESSION_TIME" },
+                menu.MenuGrid.GetComponentsInChildren<HWID_ExerciseParameterHSelectionButton>().Select(row => row.name.Substring("Param_".Length)));
+            foreach (var (key, value, told, text) in new[] { ("WEATHER_TYPE", "RAINY", "Lluvia", "Lluvia de intensidad variable"), ("WEIGHT_CHARGE", "1.00", "Carga completa", "Carga completa"), ("SESSION_TIME", "3600", "60 minutos", "SESSION_TIME_60_DESC") })
+            {
+                var row = BehindTheChecks.ChooseOnRow(menu, key, value);
+                Assert.Equal(new[] { told, text, "< " + told + " >" }, new[] { description.ParamTitle.text, description.ParamDescription.text, row.SelectionValueLabel.text });
+            }
+
             var freePractice = Screen(player).GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable.GetComponent<HButton>();
             freePractice.OnSelect(new BaseEventData(EventSystem.current));
             Assert.Equal("Conducción libre por el escenario, sin objetivos.", Screen(player).GetComponentInChildren<HCOM_ParameterDescription>().ParamDescription.text);
@@ -65,8 +75,7 @@ namespace Program.Tests
 
             BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
             var rows = Screen(player).GetComponentsInChildren<HDES_InfoParam>().ToDictionary(row => row.m_Title.text, row => row.transform.Find("m_value").GetComponent<Text>().text);
-            Assert.Equal("60 minutos", rows["Duración"]);
-            Assert.Equal("Testland", rows["Escenario"]);
+            Assert.Equal(new[] { "60 minutos", "Testland", "Lluvia", "Carga completa" }, new[] { rows["Duración"], rows["Escenario"], rows["Meteorología"], rows["Carga"] });
             Click(Screen(player).GetComponentInChildren<HDES_ExerciseConfirm>().acceptButton.transform);
 
             BehindTheChecks.RunTo(player, "LoadExercise");
@@ -77,6 +86,9 @@ namespace Program.Tests
             var timer = Screen(player).GetComponentInChildren<HDES_IG_Timer>();
             Assert.True(Engine.RunUntil(() => timer.unitSecond.text == "8", 200));
             Assert.Equal("59:58", timer.tenMinute.text + timer.unitMinute.text + ":" + timer.tenSecond.text + timer.unitSecond.text);
+            // It rains and the truck's trailer is full (the context follows its cargo).
+            Assert.Equal(EnvironmentParams.TWeather.RAINY, player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentWeather);
+            Assert.Equal("1.00", player.Container.Resolve<IContextService>().ModifiedExerciseParameteres["WEIGHT_CHARGE"]);
         }
 
         [Fact]

@@ -10,7 +10,8 @@ using Zenject;
 /// <summary>
 /// Binds what the GUI service and its screens read: "descriptorsToComponents", the handlers (HCOM_*, *Handler) that a
 /// screen adds for each descriptor (HDES_*) of its prefab, and "typeHudElements", the widget prefab that
-/// CreateHUDElement instantiates for each type of data shown in a list (replays, sessions, results, configuration).
+/// CreateHUDElement instantiates for each type of data shown in a list (replays, sessions, results, configuration, the
+/// free practice's parameters).
 /// </summary>
 public class HudInstaller : Installer<HudInstaller>
 {
@@ -114,6 +115,7 @@ public class HudInstaller : Installer<HudInstaller>
         { typeof(TellaDor.Common.ScenarioCommon.SessionInfo).ToString(), "ReplayButton" },
         { HWID.HWID_ResultsParameterHSelectionButton.ToString(), "ResultsParameterButton" },
         { typeof(ConfigurationParam).ToString(), "ConfigurationParameterButton" },
+        { typeof(ExerciseParam).ToString(), "ExerciseParameterButton" },
         { HWID_ExerciseParamHUnselectableButton.ToString(), "TeachingPlanHeader" },
         { HButtonCourseAction.ToString(), "CourseButton" },
         { HButtonExerciseAction.ToString(), "ExerciseButton" },

@@ -1,3 +1,4 @@
+using System.Linq;
 using TellaDor.Configuration;
 using UnityEngine.EventSystems;
 
@@ -6,7 +7,9 @@ namespace TellaDor.HUD
     /// <summary>
     /// The free practice menu (HDES_FreePracticeMenu): it holds the exercise that the login offers the trainee
     /// (FreePracticeScreenData) with the values of its parameters, which the parameter widgets change (StoreParameter);
-    /// its accept button saves them in the context (HButtonAcceptExerciseAction) before it sends its FSM event.
+    /// its grid has a row (HWID_ExerciseParameterHSelectionButton) for each parameter that the exercise offers more than one
+    /// value for, made as HCOM_Configuration makes its own; its accept button saves them in the context
+    /// (HButtonAcceptExerciseAction) before it sends its FSM event.
     /// </summary>
     public class HCOM_FreePracticeMenu : AbstractParametersHComponent
     {
@@ -38,6 +41,14 @@ namespace TellaDor.HUD
                 foreach (Param parameter in exerciseConfiguration.ExerciseTemplate.Parameters)
                 {
                     StoreParameter(parameter.key, parameter.value);
+                    ExerciseParam offered = parameter.values != null && parameter.values.Length > 1 ? configuration.SimulationParametersDB.GetClonedParamByID(parameter.key) : null;
+                    if (offered != null)
+                    {
+                        offered.Values = parameter.values.Select(offered.GetValue).Where(value => value != null).ToArray();
+                        HWidget row = _guiService.CreateHUDElement(offered.GetType().ToString(), MenuGrid.gameObject);
+                        row.ParentComponent = this;
+                        row.ApplyData(offered);
+                    }
                 }
             }
 
