@@ -84,7 +84,7 @@ namespace Host
             Value(panel, "RepairAll", RewiredActions.Breakdown_FixAll);
             var spawn = Child(panel, "Spawn").AddComponent<HDES_PI_Spawn>();
             spawn.SpawnButtons = new List<Selectable>();
-            for (int index = 1; index <= 4; index++)
+            for (int index = 1; index <= 5; index++)
             {
                 var point = Option(Child(spawn.gameObject, "SpawnItem" + index), "SpawnPoint" + index);
                 point.gameObject.AddComponent<HDES_PI_SpawnValue>().SpawnPointIndex = index;

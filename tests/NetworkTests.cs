@@ -478,15 +478,20 @@ namespace Program.Tests
             var vehicle = simulator.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle;
             var breakdowns = new List<VehicleDynamics.Breakdown.Id>();
             vehicle.BreakdownController.OnBrokendown += breakdown => breakdowns.Add(breakdown.Id);
-            var start = vehicle.Transform.position;
+            var spawnPoints = simulator.Container.Resolve<ISpawnPointService>();
+            bool At(int index) => Vector3.Distance(spawnPoints.GetSpawnPointByIndex(index).CalculatedSpawnPoint, vehicle.Transform.position) < 5f;
             using var instructor = new Station(port);
             JoinExercise(instructor, port);
 
-            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "SpawnPoint2")));
+            // Testland's five spawn points are offered: 4 the escape lane, 5 the pallets.
+            Assert.True(RunUntil(instructor, () => instructor.Call<bool>(nameof(ClickPanelButton), "SpawnPoint4")));
+            Assert.True(instructor.Call<bool>(nameof(IsShown), "SpawnPoint4") && instructor.Call<bool>(nameof(IsShown), "SpawnPoint5"));
             instructor.Call<bool>(nameof(ClickPanelButton), "BrokenBrakes");
 
-            Assert.True(RunUntil(instructor, () => breakdowns.Count > 0 && Vector3.Distance(start, vehicle.Transform.position) > 1f));
+            Assert.True(RunUntil(instructor, () => breakdowns.Count > 0 && At(4)));
             Assert.Equal(new[] { VehicleDynamics.Breakdown.Id.BrakeFailure }, breakdowns);
+            instructor.Call<bool>(nameof(ClickPanelButton), "SpawnPoint5");
+            Assert.True(RunUntil(instructor, () => At(5)));
             instructor.Call<bool>(nameof(ClickPanelButton), "PhysicsOff");
             Assert.True(RunUntil(instructor, () => !((TellaDor.Vehicles.BaseUserVehicle)vehicle).PhysicsEnabled));
             instructor.Call<bool>(nameof(ClickPanelButton), "PhysicsOn");
