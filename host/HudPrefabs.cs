@@ -366,11 +366,23 @@ namespace Host
             Fill(behaviour.gameObject, typeof(HDES_PI_UserBehavior), 0);
 
             // Each weather modifier in a row of its own (the panel hides the row of one that the vehicle or scenario
-            // lacks), dimmed until the simulator's environment has it on.
-            foreach (var option in events.GetComponentInChildren<HDES_PI_WeatherModifiers>().GetComponentsInChildren<Selectable>(true))
+            // lacks), dimmed until the simulator's environment has it on; the fog's, oil's, degraded asphalt's, aquaplaning's and
+            // lateral adherence's press their Environment action on the simulator, as the weather's buttons do.
+            var modifiers = events.GetComponentInChildren<HDES_PI_WeatherModifiers>();
+            var actions = new Dictionary<Selectable, int>
+            {
+                { modifiers.FogButton, RewiredActions.Environment_Fog }, { modifiers.OilButton, RewiredActions.Environment_Oil },
+                { modifiers.DegradedAsphaltButton, RewiredActions.Environment_DegradedAsphalt }, { modifiers.AquaplaningButton, RewiredActions.Environment_Aquaplaning },
+                { modifiers.LatAdherenceSelectable, RewiredActions.Environment_Lateral_Adherence },
+            };
+            foreach (var option in modifiers.GetComponentsInChildren<Selectable>(true))
             {
                 option.transform.SetParent(Child(option.transform.parent.gameObject, option.name + "Row").transform, false);
                 option.targetGraphic.color = new Color(1f, 1f, 1f, 0.5f);
+                if (actions.TryGetValue(option, out int actionId))
+                {
+                    option.gameObject.AddComponent<HDES_PI_Value>().actionId = actionId;
+                }
             }
 
             TelemetryFrame(events);

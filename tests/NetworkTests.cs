@@ -376,7 +376,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheInstructorsWeatherModifiersPanelLightsTheFogThatTheSimulatorTurnsOnAndItsFogIsAsThickAsTheSimulators()
+        public void TheInstructorsWeatherModifiersRowsSwitchTheSimulatorsFogAndOilAndLightAndItsFogIsAsThickAsTheSimulators()
         {
             int port = FreePort();
             var simulator = StartSimulator(port);
@@ -384,10 +384,13 @@ namespace Program.Tests
             JoinExercise(instructor, port);
             Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)) != null));
             Assert.DoesNotContain("FogButton", instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)));
+            var environment = simulator.Container.Resolve<IEnvironmentService>();
+            bool On(EnvironmentParams.TModifier modifier) => environment.EnvironmentConfig.CurrentModifierEvents.Contains(modifier);
 
-            simulator.Container.Resolve<IEnvironmentService>().SetModifier(EnvironmentParams.TModifier.FOG, true);
+            // The instructor's Fog row switches the simulator's fog on, and lights.
+            instructor.Call<bool>(nameof(ClickPanelButton), "FogButton");
 
-            Assert.True(RunUntil(instructor, () => instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)).Contains("FogButton")));
+            Assert.True(RunUntil(instructor, () => On(EnvironmentParams.TModifier.FOG) && instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)).Contains("FogButton")));
             // The instructor's fog is as thick as the simulator's, and changes as the simulator's does when the trainee
             // switches the dipped beam, then the full beam, then the front fog lights on.
             Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
@@ -399,6 +402,13 @@ namespace Program.Tests
                 UnityEngine.Input.SetKey(key, false);
                 Assert.True(RunUntil(instructor, () => instructor.Call<float>(nameof(FogDensity)) == FogDensity(null)), key + ": " + instructor.Call<float>(nameof(FogDensity)) + " against " + FogDensity(null));
             }
+
+            // The Oil row switches the oil on; each row clicked again switches its modifier off, dimmed again.
+            instructor.Call<bool>(nameof(ClickPanelButton), "OilButton");
+            Assert.True(RunUntil(instructor, () => On(EnvironmentParams.TModifier.OIL) && instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)).Contains("OilButton")));
+            instructor.Call<bool>(nameof(ClickPanelButton), "FogButton");
+            instructor.Call<bool>(nameof(ClickPanelButton), "OilButton");
+            Assert.True(RunUntil(instructor, () => !On(EnvironmentParams.TModifier.FOG) && !On(EnvironmentParams.TModifier.OIL) && instructor.Call<string[]>(nameof(LitOptions), nameof(HDES_PI_WeatherModifiers)).Length == 0));
         }
 
         [Fact]
