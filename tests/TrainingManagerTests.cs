@@ -699,11 +699,12 @@ namespace Program.Tests
         /// <summary>The start's ./TrainingManager folder is the working directory's: each test has its own.</summary>
         private static void InTemporaryDirectory(Action test)
         {
-            // The persistent data path (the process's log) stays in the tests' own folder, whichever test runs first.
-            Assert.NotNull(UnityEngine.Application.persistentDataPath);
             var previous = Directory.GetCurrentDirectory();
             var temporary = Directory.CreateTempSubdirectory("tm-").FullName;
             Directory.SetCurrentDirectory(temporary);
+            // The start's data (its Temp folder, with the process's log, which stays open from one test to the next) is the
+            // tests' own: a log opened in this folder could not be closed by the next test's start.
+            Directory.CreateSymbolicLink(Path.Combine(temporary, "Temp"), Directory.CreateDirectory(Path.Combine(previous, "Temp")).FullName);
             try
             {
                 test();
