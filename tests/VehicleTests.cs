@@ -303,6 +303,8 @@ namespace Program.Tests
             Engine.Run(240);
             Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) > 5f);
             Assert.True(gearbox.Gear() > 1);
+            // Its own shifts, the pedal held, are not the driver's gear shifts while accelerating (001).
+            Assert.DoesNotContain(player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog, entry => entry.InfractionErrorId == "001");
 
             dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
             dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);

@@ -97,13 +97,19 @@ namespace TellaDor.Services.Infraction
 
         /// <summary>
         /// Whether the exercise's vehicle can commit the infraction: a detector is for a vehicle that has the part it
-        /// reads: the driving errors of a gearbox (shifting while accelerating, driving or accelerating in neutral,
-        /// starting in gear) for one with a gearbox, the forks' for a forklift's lifter, the raised body's for a dumper,
-        /// the kickstand's, the inclinometer's, the overturn's sensors, the rotary lights'.
+        /// reads: the driving errors of a gearbox (driving or accelerating in neutral, starting in gear) for one with a
+        /// gearbox, shifting while accelerating for a manual one (an automatic gearbox shifts by itself), the forks' for
+        /// a forklift's lifter, the raised body's for a dumper, the kickstand's, the inclinometer's, the overturn's
+        /// sensors, the rotary lights'.
         /// </summary>
         private static bool CanCommit(IInfraction infraction, IVehicle vehicle, bool rotaryLights)
         {
-            if (infraction is GearShiftAccelerationInfraction || infraction is NeutralGearDrivingInfraction
+            if (infraction is GearShiftAccelerationInfraction)
+            {
+                var gearbox = vehicle.GetInteriorComponent<IGearbox>();
+                return gearbox != null && gearbox.IsManual();
+            }
+            if (infraction is NeutralGearDrivingInfraction
                 || infraction is FreeAccelerationInfraction || infraction is EngineStartWithActivatedTransmissionInfraction)
             {
                 return vehicle.GetInteriorComponent<IGearbox>() != null;
