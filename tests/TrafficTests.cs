@@ -135,6 +135,15 @@ namespace Program.Tests
                 Assert.Equal(1, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
                 var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
                 Assert.Single(history, entry => entry.InfractionErrorId == "006");
+
+                // The instructor puts it back at spawn point 1, on the light's lane: the light is seen again, not yet gone
+                // through, and gone through on red is the infraction again.
+                Press(ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("Net"), "SpawnStudentOn1");
+                Assert.True(car.Transform.position.z < 45f && Engine.RunUntil(() => car.Transform.position.z > 45f, 400));
+                Assert.True(perception.HasTrafficLight && perception.TrafficLightColor == TSTrafficLight.LightType.Red);
+                Assert.Equal(Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.NotExecuting, perception.CurrentTrafficLightStatus);
+                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 60f, 100));
+                Assert.Equal(2, history.Count(entry => entry.InfractionErrorId == "006"));
             }
             finally
             {

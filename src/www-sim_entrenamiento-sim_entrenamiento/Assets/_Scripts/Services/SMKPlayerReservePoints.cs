@@ -46,6 +46,10 @@ public class SMKPlayerReservePoints : MonoBehaviour
         if (_finder == null)
         {
             _finder = GetComponent<SMKTrafficPlayerFinder>();
+            if (_finder != null)
+            {
+                _finder.ForcedLaneUpdating += args => _reportedLane = -1;
+            }
         }
         var manager = _finder != null ? _finder.Manager : null;
         if (manager == null || manager.lanes == null || _finder.laneFound < 0 || _finder.laneFound >= manager.lanes.Length)
@@ -65,6 +69,10 @@ public class SMKPlayerReservePoints : MonoBehaviour
 
         ReserveAhead(points, _finder.pointFound);
 
+        if (_finder.laneFound != _reportedLane)
+        {
+            _reportedLane = -1;
+        }
         if (_finder.connectorFound < 0)
         {
             ReportLaneEnd(lane, _finder.laneFound, _finder.pointFound);
@@ -116,7 +124,8 @@ public class SMKPlayerReservePoints : MonoBehaviour
         _reportedLane = -1;
     }
 
-    /// <summary>Once per lane, when the user nears its end: its traffic light, stop connectors and yield connectors.</summary>
+    /// <summary>Once per approach to a lane's end (the lane is forgotten once the user is on another or respawned),
+    /// when the user nears it: its traffic light, stop connectors and yield connectors.</summary>
     private void ReportLaneEnd(TSLaneInfo lane, int laneIndex, int point)
     {
         if (laneIndex == _reportedLane || point < 0)
