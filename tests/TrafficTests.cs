@@ -87,6 +87,35 @@ namespace Program.Tests
             Assert.DoesNotContain(spawner.TrafficCars, car => car.gameObject.activeInHierarchy);
         }
 
+        [Theory]
+        [InlineData("BusPractice")]
+        [InlineData("FreePractice")]
+        public void AfterARespawnOffTheLanesTheAmbulanceBehindTheBusOrTheTrucksTrailerStopsBehindItsRearAndIsToldHowFar(string exercise)
+        {
+            // The instructor puts the vehicle off the lanes (spawn point 2) for a second, then back on its lane (spawn point 1).
+            var player = BehindTheChecks.LoadExercise(exercise);
+            var net = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("Net");
+            Press(net, "SpawnStudentOn2");
+            Engine.Run(60);
+            Press(net, "SpawnStudentOn1");
+            var service = player.Container.Resolve<IVehicleService>();
+            var forward = service.MainVehicle.Transform.forward;
+            var bodies = service.Trailers.Concat(new[] { service.MainVehicle })
+                .SelectMany(vehicle => vehicle.Transform.GetComponentsInChildren<Collider>().Where(collider => !collider.isTrigger));
+            float rear = bodies.Min(body => Vector3.Dot(body.ClosestPoint(body.bounds.center - 100f * forward), forward));
+            ClickInTheDebugger("Services", "Traffic", "Intensity: None", "Emergency");
+
+            // With no other traffic, the ambulance drives up and stops with its front behind the rear; the perception is told how far it is from there.
+            var ambulance = Object.FindObjectsOfType<SMKTrafficAI>().Single(car => car.name == "Ambulance");
+            Assert.True(Engine.RunUntil(() => ambulance.CarSpeed > 10f, 300) && Engine.RunUntil(() => ambulance.CarSpeed == 0f, 600));
+            Engine.Run(70);
+            float behind = rear - Vector3.Dot(ambulance.transform.position, forward);
+            Assert.True(behind > ambulance.carDepth / 2f);
+            var perception = service.MainVehicle.PerceptionController;
+            Assert.True(perception.HasEmergencyVehicleBehind);
+            Assert.InRange(perception.EmergencyVehicleDistance, behind, behind + 5f);
+        }
+
         [Fact]
         public void TheDebugTrafficWindowsAnimalAndBikeCrossTheRoadAheadOfTheCarAndAreRecorded()
         {

@@ -191,22 +191,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheCarsPerceptionTellsTheAmbulanceThatDrivesUpBehindIt()
-        {
-            var player = BehindTheChecks.LoadExercise("CarPractice");
-            var perception = player.Container.Resolve<IVehicleService>().MainVehicle.PerceptionController;
-            Assert.False(perception.HasEmergencyVehicleBehind);
-
-            // With no other traffic, the instructor's emergency car, 50 m behind on the standing car's lane, drives up to it.
-            var traffic = player.Container.Resolve<ITrafficService>();
-            traffic.TrafficIntensity = 0f;
-            Engine.Run(1);
-            traffic.SpawnVehicleByDistance(TVehicleType.emergency, 50);
-            Assert.True(Engine.RunUntil(() => perception.HasEmergencyVehicleBehind, 600));
-            Assert.InRange(perception.EmergencyVehicleDistance, 0f, 10f);
-        }
-
-        [Fact]
         public void TheCarsPerceptionTellsTheConeItTouchesAndTheEscapeLaneBrakesIt()
         {
             var dynamics = Spawn("CarPractice", out var player);

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Rides on the user vehicle beside SMKTrafficPlayerFinder and reserves the lane points just ahead of it, so the
+/// Rides on the user vehicle beside SMKTrafficPlayerFinder and reserves the lane points under it and just ahead, so the
 /// traffic cars treat the user like one of them (they do not drive into points the user holds). Reports the stop
 /// signs and traffic lights at the end of the user's lane.
 /// </summary>
@@ -23,6 +23,12 @@ public class SMKPlayerReservePoints : MonoBehaviour
     /// </summary>
     public bool AllowedReserveAfterPriority;
 
+    /// <summary>
+    /// The bodies of the vehicle and its trailers (the traffic service's bounds of them): the points under them are
+    /// held too, so that what follows stops behind the rear.
+    /// </summary>
+    public readonly List<Collider> Bodies = new List<Collider>();
+
     public event EventHandler<StopConnectorEventArgs> StopConnectorFound;
     public event EventHandler<TrafficLightEventArgs> TrafficLightFound;
     public event EventHandler<YieldConnectorEventArgs> YieldConnectorFound;
@@ -38,6 +44,9 @@ public class SMKPlayerReservePoints : MonoBehaviour
     {
         get { return GetInstanceID(); }
     }
+
+    /// <summary>Metres from the lane point the vehicle is at back to the rear of its bodies.</summary>
+    public float DistanceToRear { get; private set; }
 
     #region class methods
 
@@ -88,7 +97,13 @@ public class SMKPlayerReservePoints : MonoBehaviour
     {
         var keep = new List<TSPoints>();
         float distance = 0f;
-        for (int i = Mathf.Max(0, from); i < points.Length && distance <= reserveDistance; i++)
+        int first = Mathf.Max(0, from);
+        DistanceToRear = first < points.Length ? ToRear(points[first].point) : 0f;
+        for (; first > 0 && -distance < DistanceToRear; first--)
+        {
+            distance -= points[first - 1].distanceToNextPoint;
+        }
+        for (int i = first; i < points.Length && distance <= reserveDistance; i++)
         {
             var point = points[i];
             bool mine = point.reservationID == Id;
@@ -109,6 +124,17 @@ public class SMKPlayerReservePoints : MonoBehaviour
         }
         _reserved.Clear();
         _reserved.AddRange(keep);
+    }
+
+    /// <summary>Metres from the point back to the rear of the bodies (their farthest point behind it).</summary>
+    private float ToRear(Vector3 point)
+    {
+        float rear = 0f;
+        foreach (var body in Bodies)
+        {
+            rear = Mathf.Max(rear, Vector3.Dot(point - body.ClosestPoint(point - transform.forward * 100f), transform.forward));
+        }
+        return rear;
     }
 
     private void ReleaseAll()

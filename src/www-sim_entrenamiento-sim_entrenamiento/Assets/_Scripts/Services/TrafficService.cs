@@ -441,6 +441,7 @@ namespace TellaDor.Services
             _vehicleBase.transform.rotation = Quaternion.identity;
 
             _playervehicleBounds.AddChildBoundsCollider(_vehicleBase.gameObject, true);
+            _playerReservePoints.Bodies.Add(_playervehicleBounds.GetComponent<Collider>());
 
             _vehicleBase.transform.rotation = rot;
             _playervehicleBounds.gameObject.transform.rotation = _vehicleBase.transform.rotation;
@@ -460,6 +461,7 @@ namespace TellaDor.Services
                 _trailerBase.transform.rotation = Quaternion.identity;
 
                 _trailerBounds.AddChildBoundsCollider(_trailerBase.gameObject, true);
+                _playerReservePoints.Bodies.Add(_trailerBounds.GetComponent<Collider>());
 
                 _trailerBase.transform.rotation = trailerrot;
                 _trailerBounds.gameObject.transform.rotation = _trailerBase.transform.rotation;
@@ -1333,10 +1335,10 @@ namespace TellaDor.Services
             {
                 var _laneFound = _playerFinder.laneFound;
                 var _pointFound = _playerFinder.pointFound;
-                var _lane = _trafficNetworkManager.lanes[_laneFound];
-                float _dist = 0f;
+                var _lane = _laneFound >= 0 && _laneFound < _trafficNetworkManager.lanes.Length ? _trafficNetworkManager.lanes[_laneFound] : null;
+                float _dist = -_playerReservePoints.DistanceToRear;
 
-                for (int i = _pointFound; i > 0; i--)
+                for (int i = _lane != null ? _pointFound : 0; i > 0; i--)
                 {
                     if (_lane.points.Length > i - 1)
                     {
