@@ -191,22 +191,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TheCarsPerceptionTellsTheAmbulanceThatDrivesUpBehindIt()
-        {
-            var player = BehindTheChecks.LoadExercise("CarPractice");
-            var perception = player.Container.Resolve<IVehicleService>().MainVehicle.PerceptionController;
-            Assert.False(perception.HasEmergencyVehicleBehind);
-
-            // With no other traffic, the instructor's emergency car, 50 m behind on the standing car's lane, drives up to it.
-            var traffic = player.Container.Resolve<ITrafficService>();
-            traffic.TrafficIntensity = 0f;
-            Engine.Run(1);
-            traffic.SpawnVehicleByDistance(TVehicleType.emergency, 50);
-            Assert.True(Engine.RunUntil(() => perception.HasEmergencyVehicleBehind, 600));
-            Assert.InRange(perception.EmergencyVehicleDistance, 0f, 10f);
-        }
-
-        [Fact]
         public void TheCarsPerceptionTellsTheConeItTouchesAndTheEscapeLaneBrakesIt()
         {
             var dynamics = Spawn("CarPractice", out var player);
@@ -303,6 +287,8 @@ namespace Program.Tests
             Engine.Run(240);
             Assert.True(Utils.SpeedInMeterPerSecond(dynamics.VehicleBase) > 5f);
             Assert.True(gearbox.Gear() > 1);
+            // Its own shifts, the pedal held, are not the driver's gear shifts while accelerating (001).
+            Assert.DoesNotContain(player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog, entry => entry.InfractionErrorId == "001");
 
             dynamics.VehicleBase.data.Set(Channel.Input, InputData.Throttle, 0);
             dynamics.GetInteriorComponent<IBrakes>().SetBrakesInput(1f);

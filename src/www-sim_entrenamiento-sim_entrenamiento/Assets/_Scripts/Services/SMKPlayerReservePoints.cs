@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Rides on the user vehicle beside SMKTrafficPlayerFinder and reserves the lane points just ahead of it, so the
+/// Rides on the user vehicle beside SMKTrafficPlayerFinder and reserves the lane points under it and just ahead, so the
 /// traffic cars treat the user like one of them (they do not drive into points the user holds). Reports the stop
 /// signs and traffic lights at the end of the user's lane.
 /// </summary>
@@ -23,6 +23,12 @@ public class SMKPlayerReservePoints : MonoBehaviour
     /// </summary>
     public bool AllowedReserveAfterPriority;
 
+    /// <summary>
+    /// The bodies of the vehicle and its trailers (the traffic service's bounds of them): the points under them are
+    /// held too, so that what follows stops behind the rear.
+    /// </summary>
+    public readonly List<Collider> Bodies = new List<Collider>();
+
     public event EventHandler<StopConnectorEventArgs> StopConnectorFound;
     public event EventHandler<TrafficLightEventArgs> TrafficLightFound;
     public event EventHandler<YieldConnectorEventArgs> YieldConnectorFound;
@@ -39,6 +45,9 @@ public class SMKPlayerReservePoints : MonoBehaviour
         get { return GetInstanceID(); }
     }
 
+    /// <summary>Metres from the lane point the vehicle is at back to the rear of its bodies.</summary>
+    public float DistanceToRear { get; private set; }
+
     #region class methods
 
     private void Update()
@@ -46,6 +55,10 @@ public class SMKPlayerReservePoints : MonoBehaviour
         if (_finder == null)
         {
             _finder = GetComponent<SMKTrafficPlayerFinder>();
+            if (_finder != null)
+            {
+                _finder.ForcedLaneUpdating += args => _reportedLane = -1;
+            }
         }
         var manager = _finder != null ? _finder.Manager : null;
         if (manager == null || manager.lanes == null || _finder.laneFound < 0 || _finder.laneFound >= manager.lanes.Length)
@@ -65,6 +78,10 @@ public class SMKPlayerReservePoints : MonoBehaviour
 
         ReserveAhead(points, _finder.pointFound);
 
+        if (_finder.laneFound != _reportedLane)
+        {
+            _reportedLane = -1;
+        }
         if (_finder.connectorFound < 0)
         {
             ReportLaneEnd(lane, _finder.laneFound, _finder.pointFound);
@@ -80,7 +97,13 @@ public class SMKPlayerReservePoints : MonoBehaviour
     {
         var keep = new List<TSPoints>();
         float distance = 0f;
-        for (int i = Mathf.Max(0, from); i < points.Length && distance <= reserveDistance; i++)
+        int first = Mathf.Max(0, from);
+        DistanceToRear = first < points.Length ? ToRear(points[first].point) : 0f;
+        for (; first > 0 && -distance < DistanceToRear; first--)
+        {
+            distance -= points[first - 1].distanceToNextPoint;
+        }
+        for (int i = first; i < points.Length && distance <= reserveDistance; i++)
         {
             var point = points[i];
             bool mine = point.reservationID == Id;
@@ -103,6 +126,17 @@ public class SMKPlayerReservePoints : MonoBehaviour
         _reserved.AddRange(keep);
     }
 
+    /// <summary>Metres from the point back to the rear of the bodies (their farthest point behind it).</summary>
+    private float ToRear(Vector3 point)
+    {
+        float rear = 0f;
+        foreach (var body in Bodies)
+        {
+            rear = Mathf.Max(rear, Vector3.Dot(point - body.ClosestPoint(point - transform.forward * 100f), transform.forward));
+        }
+        return rear;
+    }
+
     private void ReleaseAll()
     {
         foreach (var point in _reserved)
@@ -116,7 +150,8 @@ public class SMKPlayerReservePoints : MonoBehaviour
         _reportedLane = -1;
     }
 
-    /// <summary>Once per lane, when the user nears its end: its traffic light, stop connectors and yield connectors.</summary>
+    /// <summary>Once per approach to a lane's end (the lane is forgotten once the user is on another or respawned),
+    /// when the user nears it: its traffic light, stop connectors and yield connectors.</summary>
     private void ReportLaneEnd(TSLaneInfo lane, int laneIndex, int point)
     {
         if (laneIndex == _reportedLane || point < 0)
