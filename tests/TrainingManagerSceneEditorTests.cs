@@ -172,7 +172,7 @@ namespace Program.Tests
         }
 
         /// <summary>A click of the mouse's button where the point is seen from the editor's camera.</summary>
-        private static void Click(Player player, Vector3 point, KeyCode button)
+        internal static void Click(Player player, Vector3 point, KeyCode button)
         {
             var view = player.Container.Resolve<IAWSCameraService>().MainCamera.GetComponent<Camera>().WorldToViewportPoint(point);
             Input.mousePosition = new Vector3(view.x * Screen.width, view.y * Screen.height, 0f);

@@ -635,55 +635,61 @@ namespace Program.Tests
             var addItem = Object.FindObjectOfType<AddItemController>();
             editorScene.OnClick(new Vector3(40f, 0f, 10f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_RightMouse);
             Assert.True(addItem.GetPanelTransform().gameObject.activeSelf);
-            addItem.CreateSpawnPoint();
+            Click(addItem.GetPanelTransform().Find("SpawnPoint"));
             editorScene.OnClick(new Vector3(45f, 0f, 10f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_RightMouse);
-            addItem.CreateTrigger();
-            var trigger = Object.FindObjectOfType<TriggerController>();
-            var triggerTabs = trigger.GetComponentInChildren<Tabs>(true);
-            triggerTabs.SelectTab("OnHit");
-            triggerTabs.SelectedTab.TabObject.GetComponent<InputField>().text = OnHit;
-            trigger.SaveScripts();
+            Click(addItem.GetPanelTransform().Find("Trigger"));
 
             // The menu's assets: the signals' button opens the list, the cone's button places one at the next click on the map.
-            var assets = Object.FindObjectOfType<TMRuntimeMenu>().Panels.OfType<AssetsPanelController>().Single();
-            assets.TogglePanel();
+            var runtimeMenu = Object.FindObjectOfType<TMRuntimeMenu>().transform;
+            Click(runtimeMenu.Find("OpenAssetsMenu"));
+            var assets = runtimeMenu.GetComponentInChildren<AssetsPanelController>();
             var signals = assets.GetPanelTransform().Find("Signals");
             signals.GetComponent<Button>().onClick.Invoke();
             signals.GetComponentInChildren<AssetsPanelController>().ItemsParent.Find("Cone").GetComponent<Button>().onClick.Invoke();
             editorScene.OnClick(new Vector3(40f, 0f, 9f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_LeftMouse);
 
-            // A right-click on the cone (the mouse's lines fed as the keyboard's are) opens its options, with the tabs of its scripts.
-            var cone = Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartAsset>().Single(asset => asset.name.StartsWith("Cone_")).transform;
-            var options = cone.GetComponentInChildren<AssetController>(true);
+            // A right-click on the trigger or the cone (the mouse where the editor's camera sees it) opens its options, with the
+            // tabs of its scripts, which its button saves; another closes them.
             Assert.True(Engine.RunUntil(() => Mathf.Abs(camera.transform.position.y - 40f) < 0.01f, 300));
-            var view = player.Container.Resolve<IAWSCameraService>().MainCamera.GetComponent<Camera>().WorldToViewportPoint(cone.position);
-            using (new KeyboardLines(new StringReader(FormattableString.Invariant($"mouse {view.x * Screen.width} {view.y * Screen.height}\npress Mouse1\nwait 2\nrelease Mouse1\n"))))
+            void RightClick(Transform item, PanelController panel, bool opens = true)
             {
-                Assert.True(Engine.RunUntil(() => options.GetPanelTransform().gameObject.activeSelf, 60));
+                TrainingManagerSceneEditorTests.Click(player, item.position, KeyCode.Mouse1);
+                Assert.Equal(opens, panel.GetPanelTransform().gameObject.activeSelf);
             }
 
+            var trigger = Object.FindObjectOfType<TriggerController>();
+            RightClick(trigger.transform, trigger);
+            var triggerTabs = trigger.GetComponentInChildren<Tabs>(true);
+            triggerTabs.SelectTab("OnHit");
+            triggerTabs.SelectedTab.TabObject.GetComponent<InputField>().text = OnHit;
+            Click(trigger.GetPanelTransform().Find("SaveScripts"));
+            RightClick(trigger.transform, trigger, false);
+
+            var cone = Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartAsset>().Single(asset => asset.name.StartsWith("Cone_")).transform;
+            var options = cone.GetComponentInChildren<AssetController>(true);
+            RightClick(cone, options);
             var coneTabs = options.GetComponentInChildren<Tabs>(true);
             coneTabs.SelectTab("OnHit");
             coneTabs.SelectedTab.TabObject.GetComponent<InputField>().text = ConeOnHit;
-            options.SaveScripts();
+            Click(options.GetPanelTransform().Find("SaveScripts"));
 
             // The menu's entities: the car's button places a parked car at the next click on the map.
-            var entities = Object.FindObjectOfType<TMRuntimeMenu>().Panels.OfType<EntitiesPanelController>().Single();
-            entities.TogglePanel();
-            entities.GetPanelTransform().Find("Car").GetComponent<Button>().onClick.Invoke();
+            Click(runtimeMenu.Find("OpenEntitiesMenu"));
+            runtimeMenu.GetComponentInChildren<EntitiesPanelController>().GetPanelTransform().Find("Car").GetComponent<Button>().onClick.Invoke();
             editorScene.OnClick(new Vector3(30f, 0f, 30f), null, (int)KeyboardKeyEventTerminology.TellaDor_Pressed_LeftMouse);
 
             var scripts = Object.FindObjectOfType<TMRuntimeMenu>().RuntimeScripts;
+            Click(runtimeMenu.Find("OpenRuntimeScripts"));
             var tabs = scripts.GetComponentInChildren<Tabs>(true);
             tabs.SelectTab("OnStart");
             var check = Object.FindObjectOfType<TMRuntimeDialog>().MessagesText;
             tabs.SelectedTab.TabObject.GetComponent<InputField>().text = "Environment.ChangeWeather(;";
-            scripts.ValidateScript();
+            Click(scripts.GetPanelTransform().Find("ValidateScript"));
             Assert.NotEqual("OK", check.text);
             tabs.SelectedTab.TabObject.GetComponent<InputField>().text = OnStart;
-            scripts.ValidateScript();
+            Click(scripts.GetPanelTransform().Find("ValidateScript"));
             Assert.Equal("OK", check.text);
-            scripts.SaveScripts();
+            Click(scripts.GetPanelTransform().Find("SaveScripts"));
         }
 
         /// <summary>The exercise's folder and zip, which the editor saves among the application's streaming assets.</summary>
