@@ -159,8 +159,9 @@ namespace Program.Tests
                 Assert.Equal(Perception.Stimulus.PrioritySignalStimulus.IntersectionStatus.NotExecuting, perception.CurrentTrafficLightStatus);
                 Assert.Equal(0, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
 
-                // Through it on red: the infraction, once.
-                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 60f, 100));
+                // Braked too late, it stops on the junction, through the light on red: the infraction, once.
+                StopWithTheClutchDown(car);
+                Assert.InRange(car.Transform.position.z, 50f, 55f);
                 Assert.Equal(1, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
                 var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
                 Assert.Single(history, entry => entry.InfractionErrorId == "006");
@@ -194,34 +195,46 @@ namespace Program.Tests
             Assert.True(Engine.RunUntil(() => player.Ready || player.FailReason != null, 1800) && player.Ready, player.FailReason);
             var car = player.Container.Resolve<IVehicleService>().MainVehicle;
             var infractions = player.Container.Resolve<TellaDor.Services.Infraction.IInfractionService>();
+            var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
             try
             {
+                // Braked too late at the first, it stops on its junction: gone through without having stopped, the infraction.
                 DriveOffInFirstGearAtFullThrottle();
                 Assert.True(Engine.RunUntil(() => car.Transform.position.z > 40f, 400));
                 Assert.True(car.PerceptionController.HasStop);
-
-                // Stopped at the first (clutch down and braking), then off again through it: no infraction.
-                Input.SetKey(KeyCode.W, false);
-                Input.SetKey(KeyCode.LeftShift, true);
-                Input.SetKey(KeyCode.S, true);
-                Assert.True(Engine.RunUntil(() => car.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour() < 0.1f, 300));
-                Assert.True(car.Transform.position.z < 60f);
-                Input.SetKey(KeyCode.S, false);
-                Input.SetKey(KeyCode.LeftShift, false);
-                Input.SetKey(KeyCode.W, true);
-                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 70f, 300));
-                Assert.Equal(0, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
-
-                // Through the second without stopping: the infraction, once.
-                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 160f, 900));
-                Assert.Equal(1, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
-                var history = player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog;
+                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 55f, 100));
+                StopWithTheClutchDown(car);
+                Assert.InRange(car.Transform.position.z, 60f, 65f);
                 Assert.Single(history, entry => entry.InfractionErrorId == "007");
+
+                // The instructor puts it back at spawn point 3: through the same stop without stopping, the infraction again.
+                Press(ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("Net"), "SpawnStudentOn3");
+                Assert.True(car.Transform.position.z < 40f && Engine.RunUntil(() => car.Transform.position.z > 70f, 400));
+                Assert.Equal(2, history.Count(entry => entry.InfractionErrorId == "007"));
+
+                // Stopped at the second (clutch down and braking), then off again through it: no infraction.
+                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 130f, 400));
+                StopWithTheClutchDown(car);
+                Assert.True(car.Transform.position.z < 150f);
+                Assert.True(Engine.RunUntil(() => car.Transform.position.z > 160f, 300));
+                Assert.Equal(2, infractions.Count(TellaDor.Services.Infraction.Category.Infraction));
             }
             finally
             {
                 ReleaseTheDrivingKeys();
             }
+        }
+
+        /// <summary>Clutch down and braking until the vehicle stands, then off again at full throttle.</summary>
+        private static void StopWithTheClutchDown(IUserVehicle car)
+        {
+            Input.SetKey(KeyCode.W, false);
+            Input.SetKey(KeyCode.LeftShift, true);
+            Input.SetKey(KeyCode.S, true);
+            Assert.True(Engine.RunUntil(() => car.Dynamics.VehicleRigidbody.SpeedInKilometersPerHour() < 0.1f, 300));
+            Input.SetKey(KeyCode.S, false);
+            Input.SetKey(KeyCode.LeftShift, false);
+            Input.SetKey(KeyCode.W, true);
         }
 
         [Fact]

@@ -275,11 +275,13 @@ namespace Perception
 
         private void OnStopWatched(TSPoints stop)
         {
+            consciousness?.RemoveStimulusBySource(StimulusBase.Type.Traffic_Signal, stop);
             watchedSignals[stop] = new PrioritySignalStimulus(stop, PrioritySignalStimulus.SignalType.Stop);
         }
 
         private void OnTrafficLightWatched(TSTrafficLight light)
         {
+            consciousness?.RemoveStimulusBySource(StimulusBase.Type.Traffic_Signal, light);
             watchedSignals[light] = new PrioritySignalStimulus(light, PrioritySignalStimulus.SignalType.TrafficLight);
         }
 
