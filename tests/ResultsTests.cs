@@ -240,6 +240,28 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheQuarrysExerciseShowsItsTimerAndErrorsOnItsBarAndItsTimeAndCountsOnTheResults()
+        {
+            var player = BehindTheChecks.LoadExercise("QuarryPractice");
+            BehindTheChecks.RunTo(player, SimulatorFsm.Exercise);
+            Engine.Run(2);
+            var bar = Object.FindObjectOfType<TellaDor.HUD.HDES_IG_InfractionsBar>();
+            var timer = Object.FindObjectOfType<TellaDor.HUD.HDES_IG_Timer>();
+
+            // Started in neutral, the throttle held: a free acceleration, a praxis error.
+            Keys.Tap(KeyCode.N);
+            Keys.TurnTheKey();
+            Keys.Hold(KeyCode.W, 120);
+            Assert.True(Engine.RunUntil(() => bar.counterError.text == "x1", 120));
+            Assert.Equal("003", player.Container.Resolve<TellaDor.EventLog.EventHistoryLogger>().infractionHistoryLog.Single().InfractionErrorId);
+            Assert.Equal("29", timer.tenMinute.text + timer.unitMinute.text);
+
+            EndExercise(player);
+            var results = Object.FindObjectOfType<TellaDor.HUD.HDES_ResultsParamDescription>();
+            Assert.Equal(new[] { "30 MINUTOS", "x0", "x1" }, new[] { results.DescriptionsRowExerciseTimeText.text, results.InfractionText.text, results.PraxisErrorText.text });
+        }
+
+        [Fact]
         public void AnExercisesScriptReadsTheClutchTheWeatherAndTheKeyAndSeesTheTrainees()
         {
             // The exercise's script: states of the exercise FSM (its prefab), run through the start's container.
