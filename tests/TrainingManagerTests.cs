@@ -335,15 +335,15 @@ namespace Program.Tests
                         Click(page.transform.Find(button));
                     }
 
-                    // The goals page: a new goal, then two goals picked from the dialog's list (by alias: TM_CONES, TM_PARKING,
-                    // TM_STOP); the new goal's row gets 4 repetitions, the TM_STOP row is deleted.
+                    // The goals page: a new goal, then two goals picked from the dialog's list by the texts its rows show (TM_CONES's
+                    // and TM_STOP's); the new goal's row gets 4 repetitions, the TM_STOP row is deleted.
                     Click(wizard.NextButton.transform);
                     NewGoal("RING_GOAL", "Dar la vuelta", "1");
                     var goals = Object.FindObjectOfType<TMGoalsComponentController>();
-                    foreach (var index in new[] { 0, 2 })
+                    foreach (var text in new[] { "Rodear los conos", "Detenerse en el stop" })
                     {
                         Click(goals.transform.Find("Add"));
-                        goals.GoalsDialog.ListViewGoals.GetComponentsInChildren<ListViewGoalComponent>().Single(item => item.Index == index).OnPointerClick(new PointerEventData(EventSystem.current));
+                        goals.GoalsDialog.ListViewGoals.GetComponentsInChildren<ListViewGoalComponent>().Single(item => item.GoalDescription.text == text).OnPointerClick(new PointerEventData(EventSystem.current));
                         Click(dialogs.GoalsDialogInstance.transform.Find("Accept"));
                     }
 

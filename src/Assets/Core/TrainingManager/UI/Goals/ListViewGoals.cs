@@ -36,6 +36,7 @@ namespace TrainingManager.UI
 				ClearItem();
 				return;
 			}
+			GoalDescription.text = item.Text;
 		}
 	}
 }
