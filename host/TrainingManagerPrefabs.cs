@@ -265,14 +265,19 @@ namespace Host
             return assets;
         }
 
-        /// <summary>A panel of the editor: its options panel (hidden), its canvas, its script tabs and their template.</summary>
+        /// <summary>A panel of the editor: its options panel (hidden), its canvas, its script tabs, their buttons' template and their template.</summary>
         private static void Panel(PanelController controller, GameObject owner)
         {
             var panel = Child(owner, "Panel");
             panel.SetActive(false);
             Set(controller, "panel", panel);
             Set(controller, "canvas", owner.GetComponent<Canvas>() ?? owner.AddComponent<Canvas>());
-            Set(controller, "_tabs", Child(panel, "Tabs").AddComponent<Tabs>());
+            var tabs = Child(panel, "Tabs").AddComponent<Tabs>();
+            Set(controller, "_tabs", tabs);
+            // The tabs' buttons (a click selects a tab), copies of the template under their container.
+            tabs.Container = Child(tabs.gameObject, "Buttons").transform;
+            tabs.DefaultTabButton = Child(tabs.Container.gameObject, "TabButton").AddComponent<Button>();
+            Child(tabs.DefaultTabButton.gameObject, "Label").AddComponent<Text>();
             var tab = Resources.CreatePrefab("TrainingManager/ScriptTab");
             tab.AddComponent<RectTransform>();
             tab.AddComponent<InputField>();

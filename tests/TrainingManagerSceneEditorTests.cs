@@ -90,7 +90,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ATriggersScriptAndTheExercisesOnStartAreCheckedAndSavedByTheirPanelsButtons()
+        public void ATriggersScriptsAndTheExercisesOnStartAndOnFinishAreCheckedAndSavedByTheirPanelsButtons()
         {
             TrainingManagerTests.InTheLaunchedEditor((player, camera) =>
             {
@@ -106,19 +106,28 @@ namespace Program.Tests
                 onHit.text = "Environment.ChangeDayTime(\"NIGHT\");";
                 Click(options.Find("ValidateScript"));
                 Assert.Equal("OK", dialog.MessagesText.text);
+                // Its OnExit, in the tab that its button selects.
+                Typed(trigger, "OnExit", "Environment.ChangeDayTime(\"DAY\");");
+                Click(options.Find("ValidateScript"));
+                Assert.Equal("OK", dialog.MessagesText.text);
                 Click(options.Find("SaveScripts"));
 
-                // The exercise's OnStart, in the menu's scripts panel.
+                // The exercise's OnStart and OnFinish, in the menu's scripts panel.
                 var scripts = Object.FindObjectOfType<TMRuntimeMenu>().RuntimeScripts;
                 Click(scripts.transform.parent.Find("OpenRuntimeScripts"));
                 Typed(scripts, "OnStart", "Environment.ChangeWeather(\"RAINY\");");
+                Click(scripts.GetPanelTransform().Find("ValidateScript"));
+                Assert.Equal("OK", dialog.MessagesText.text);
+                Typed(scripts, "OnFinish", "Environment.ChangeWeather(\"SUNNY\");");
                 Click(scripts.GetPanelTransform().Find("ValidateScript"));
                 Assert.Equal("OK", dialog.MessagesText.text);
                 Click(scripts.GetPanelTransform().Find("SaveScripts"));
 
                 var exercise = SavedAndReopened(player).Exercise.TrainingManagerExercise;
                 Assert.Equal("Environment.ChangeDayTime(\"NIGHT\");", Script(exercise.Triggers.Single().Scripts.Single(script => script.MethodName == "OnHit")));
+                Assert.Equal("Environment.ChangeDayTime(\"DAY\");", Script(exercise.Triggers.Single().Scripts.Single(script => script.MethodName == "OnExit")));
                 Assert.Equal("Environment.ChangeWeather(\"RAINY\");", Script(exercise.RuntimeScripts.Single(script => script.MethodName == "OnStart")));
+                Assert.Equal("Environment.ChangeWeather(\"SUNNY\");", Script(exercise.RuntimeScripts.Single(script => script.MethodName == "OnFinish")));
             });
         }
 
@@ -193,10 +202,12 @@ namespace Program.Tests
             item.GetComponentsInChildren<InputField>(true).Single(input => input.name == field).text = text;
         }
 
-        /// <summary>The script typed in the panel's selected tab, which is the method's.</summary>
-        private static InputField Typed(PanelController panel, string method, string script)
+        /// <summary>The script typed in the panel's tab of the method, selected by a click on its button.</summary>
+        internal static InputField Typed(PanelController panel, string method, string script)
         {
-            var tab = panel.GetComponentInChildren<Tabs>().SelectedTab;
+            var tabs = panel.GetComponentInChildren<Tabs>();
+            Click(tabs.Container.Find(method));
+            var tab = tabs.SelectedTab;
             Assert.Equal(method, tab.Name);
             var input = tab.TabObject.GetComponent<InputField>();
             input.text = script;

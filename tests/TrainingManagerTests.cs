@@ -29,6 +29,12 @@ namespace Program.Tests
         /// <summary>The trigger's OnHit script, run when the vehicle enters it.</summary>
         private const string OnHit = "Environment.ChangeDayTime(\"NIGHT\");\nAsset.Enable(\"Cone_0\", false);";
 
+        /// <summary>The trigger's OnExit script, run when the vehicle leaves it.</summary>
+        private const string OnExit = "Environment.ChangeDayTime(\"DUSK\");";
+
+        /// <summary>The exercise's OnFinish script, run at its end.</summary>
+        private const string OnFinish = "Locution.Play(\"TM_TITLE\", true);";
+
         /// <summary>The cone's OnHit script, run when the vehicle hits it.</summary>
         private const string ConeOnHit = "Environment.SetIntensity(\"HIGH\");";
 
@@ -125,6 +131,23 @@ namespace Program.Tests
                 Assert.Equal(new[] { "Cross the line", "02/02" }, new[] { goals[0].goalName.text, goals[0].goalValue.text });
                 Assert.True(goals[0].check.gameObject.activeSelf);
                 Assert.False(goals[1].root.activeSelf);
+
+                // Driven off in first gear, the vehicle leaves the trigger: its OnExit ran; Escape ends the exercise: its OnFinish
+                // speaks the title.
+                Keys.TurnTheKey();
+                Input.SetKey(KeyCode.LeftShift, true);
+                Keys.Tap(KeyCode.Alpha1);
+                Input.SetKey(KeyCode.W, true);
+                Input.SetKey(KeyCode.LeftShift, false);
+                var left = Engine.RunUntil(() => player.Container.Resolve<IEnvironmentService>().EnvironmentConfig.CurrentDaytime == EnvironmentParams.TDaytime.DUSK, 600);
+                Input.SetKey(KeyCode.W, false);
+                Assert.True(left);
+                spoken = CoreTests.Logged(() =>
+                {
+                    Rewired.ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<Rewired.CustomController>("OnGUI").SetButtonValue("EscapePressed", true);
+                    BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600);
+                });
+                Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Reach the trigger"));
             });
         }
 
@@ -605,9 +628,9 @@ namespace Program.Tests
 
         /// <summary>
         /// The instructor saves the exercise and launches it into the editor's scene (through the flow, as a trainee's start would),
-        /// right-clicks the map to add the spawn point and then the trigger (with its OnHit script), places a cone from the
-        /// assets menu (right-clicked with the mouse, its OnHit script) and a car from the entities menu, and writes the
-        /// exercise's OnStart script.
+        /// right-clicks the map to add the spawn point and then the trigger (with its OnHit and OnExit scripts, each typed in the
+        /// tab that its button selects), places a cone from the assets menu (right-clicked with the mouse, its OnHit script) and a
+        /// car from the entities menu, and writes the exercise's OnStart and OnFinish scripts.
         /// </summary>
         private static void AuthorInScene(Player player)
         {
@@ -659,18 +682,15 @@ namespace Program.Tests
 
             var trigger = Object.FindObjectOfType<TriggerController>();
             RightClick(trigger.transform, trigger);
-            var triggerTabs = trigger.GetComponentInChildren<Tabs>(true);
-            triggerTabs.SelectTab("OnHit");
-            triggerTabs.SelectedTab.TabObject.GetComponent<InputField>().text = OnHit;
+            TrainingManagerSceneEditorTests.Typed(trigger, "OnHit", OnHit);
+            TrainingManagerSceneEditorTests.Typed(trigger, "OnExit", OnExit);
             Click(trigger.GetPanelTransform().Find("SaveScripts"));
             RightClick(trigger.transform, trigger, false);
 
             var cone = Object.FindObjectsOfType<MojoSharp.SmartObjects.SmartAsset>().Single(asset => asset.name.StartsWith("Cone_")).transform;
             var options = cone.GetComponentInChildren<AssetController>(true);
             RightClick(cone, options);
-            var coneTabs = options.GetComponentInChildren<Tabs>(true);
-            coneTabs.SelectTab("OnHit");
-            coneTabs.SelectedTab.TabObject.GetComponent<InputField>().text = ConeOnHit;
+            TrainingManagerSceneEditorTests.Typed(options, "OnHit", ConeOnHit);
             Click(options.GetPanelTransform().Find("SaveScripts"));
 
             // The menu's entities: the car's button places a parked car at the next click on the map.
@@ -680,15 +700,14 @@ namespace Program.Tests
 
             var scripts = Object.FindObjectOfType<TMRuntimeMenu>().RuntimeScripts;
             Click(runtimeMenu.Find("OpenRuntimeScripts"));
-            var tabs = scripts.GetComponentInChildren<Tabs>(true);
-            tabs.SelectTab("OnStart");
             var check = Object.FindObjectOfType<TMRuntimeDialog>().MessagesText;
-            tabs.SelectedTab.TabObject.GetComponent<InputField>().text = "Environment.ChangeWeather(;";
+            var onStart = TrainingManagerSceneEditorTests.Typed(scripts, "OnStart", "Environment.ChangeWeather(;");
             Click(scripts.GetPanelTransform().Find("ValidateScript"));
             Assert.NotEqual("OK", check.text);
-            tabs.SelectedTab.TabObject.GetComponent<InputField>().text = OnStart;
+            onStart.text = OnStart;
             Click(scripts.GetPanelTransform().Find("ValidateScript"));
             Assert.Equal("OK", check.text);
+            TrainingManagerSceneEditorTests.Typed(scripts, "OnFinish", OnFinish);
             Click(scripts.GetPanelTransform().Find("SaveScripts"));
         }
 

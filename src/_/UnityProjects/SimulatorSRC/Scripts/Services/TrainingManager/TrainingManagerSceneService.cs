@@ -75,6 +75,7 @@ namespace TellaDor.Services
 
     public void OnExerciseEndInScene()
     {
+      SmartExercise.OnFinish();
     }
 
     #endregion
