@@ -378,7 +378,7 @@ namespace Program.Tests
         /// The replay list's file button (HCOM_SimulatorSessions.SelectReplayFile): the dialog cancelled leaves the list,
         /// the recording given to it (an input line) loads, with the telemetry file beside it.
         /// </summary>
-        private static Player LoadReplay(Drive drive, params Param[] overrides)
+        internal static Player LoadReplay(Drive drive, params Param[] overrides)
         {
             return LoadReplay(drive, Mode.Replay, SimulatorFsm.ReplayMenu, overrides);
         }
@@ -458,7 +458,7 @@ namespace Program.Tests
             return drive;
         }
 
-        private class Drive
+        internal class Drive
         {
             public readonly Dictionary<int, Vector3> Path = new Dictionary<int, Vector3>();
             public int LastIndex;

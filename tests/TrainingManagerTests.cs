@@ -61,8 +61,9 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void AnExerciseMadeInTheEditorRunsFromTheTrainingManagerFolderWithItsScriptGoalsAndLocutions()
+        public void AnExerciseMadeInTheEditorRunsFromTheTrainingManagerFolderWithItsScriptGoalsAndLocutionsAndItsRecordingPlays()
         {
+            var drive = new ReplayTests.Drive();
             InTemporaryDirectory(() =>
             {
                 var editorPlayer = Editor();
@@ -125,7 +126,55 @@ namespace Program.Tests
                 Assert.Equal(new[] { "Cross the line", "02/02" }, new[] { goals[0].goalName.text, goals[0].goalValue.text });
                 Assert.True(goals[0].check.gameObject.activeSelf);
                 Assert.False(goals[1].root.activeSelf);
+
+                // Driven off (no LMS session: the recording and the telemetry take its empty id), then ended by Escape.
+                var record = player.Container.Resolve<IRecordService>();
+                var truck = player.Container.Resolve<VehicleDynamics.IVehicleService>().MainVehicle.Transform;
+                drive.ReplayFile = Path.Combine("Temp", "replay_.smkrz");
+                drive.TelemetryFile = Path.Combine("Temp", "telemetry_.smkt");
+                File.Delete(drive.ReplayFile);
+                Keys.TurnTheKey();
+                Input.SetKey(KeyCode.LeftShift, true);
+                Keys.Tap(KeyCode.Alpha1);
+                Input.SetKey(KeyCode.W, true);
+                Input.SetKey(KeyCode.LeftShift, false);
+                for (int frame = 0; frame < 80; frame++)
+                {
+                    Engine.Run(1);
+                    if ((record.CurrentIndex - 1) % 4 == 0)
+                    {
+                        drive.Path[record.CurrentIndex - 1] = truck.position;
+                    }
+                }
+
+                Input.SetKey(KeyCode.W, false);
+                Keys.Tap(KeyCode.Escape);
+                BehindTheChecks.RunTo(player, SimulatorFsm.Results);
             });
+
+            // Its recording, chosen in the replay list (with the telemetry beside it), plays the truck along its path, and the
+            // speed of its telemetry.
+            var replay = ReplayTests.LoadReplay(drive);
+            BehindTheChecks.RunTo(replay, SimulatorFsm.Replay);
+            var service = replay.Container.Resolve<ISceneReplayService>();
+            var slider = Object.FindObjectOfType<TellaDor.HUD.HDES_Replay>().slider;
+            void Seek(float index)
+            {
+                slider.OnPointerDown(new PointerEventData(EventSystem.current));
+                slider.value = index / service.LastReplayIndex;
+                slider.OnPointerUp(new PointerEventData(EventSystem.current));
+            }
+
+            Assert.True(Vector3.Distance(drive.Path.First().Value, drive.Path.Last().Value) > 1f);
+            foreach (var point in drive.Path)
+            {
+                Seek(point.Key);
+                Assert.True(Vector3.Distance(point.Value, service.GraphicVehicles[0].transform.position) < 0.01f, point.Key + ": " + service.GraphicVehicles[0].transform.position);
+            }
+
+            var line = File.ReadLines(drive.TelemetryFile).Skip(2).First().Split(';');
+            Seek(float.Parse(line.Last()));
+            Assert.Equal(float.Parse(line[4], new System.Globalization.CultureInfo("es-ES")), replay.Container.Resolve<IGlobalTelemetryService>().GetValue(TellaDor.Services.Telemetry.TelemetryId.Velocity), 4);
         }
 
         [Fact]

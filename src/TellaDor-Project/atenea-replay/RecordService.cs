@@ -178,7 +178,7 @@ namespace TellaDor.Services.Replay
             exercise.ExerciseParams = ObjectUtil.IsNull(context.OriginalExerciseParameteres)
                 ? new Dictionary<string, string>()
                 : new Dictionary<string, string>(context.OriginalExerciseParameteres);
-            var path = "Temp/replay_" + SessionId() + "." + ReplayFileManager.Extension;
+            var path = "Temp/replay_" + context.GetVariableValue<string>("SessionID") + "." + ReplayFileManager.Extension;
             try
             {
                 replayFile.Write(path, header, exercise, lastIndex, secondsPerIndex, streams);
@@ -187,19 +187,6 @@ namespace TellaDor.Services.Replay
             catch (Exception e)
             {
                 logger.LogError(LogTag, string.Format("Replay file [{0}] could not be written: {1}", path, e.Message));
-            }
-        }
-
-        private string SessionId()
-        {
-            try
-            {
-                var id = context.GetVariableValue<string>("SessionID");
-                return string.IsNullOrEmpty(id) ? DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) : id;
-            }
-            catch (Exception)
-            {
-                return DateTime.Now.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
             }
         }
 

@@ -271,6 +271,9 @@ namespace TellaDor.Services.Replay
             if (ObjectUtil.IsNull(template))
             {
                 logger.LogWarning(LogTag, string.Format("Exercise template [{0}] of the replay not found", templateId));
+                // None of the configuration's: a Training Manager exercise's, its .tm's. The replay needs its id alone (the title,
+                // scenery, time and parameters are the file's).
+                template = new ExerciseTemplate(templateId, string.Empty, string.Empty);
             }
             return template;
         }
