@@ -231,8 +231,13 @@ namespace Host
             Fill(Prefab("SimulatorSessionButton"), typeof(HFsmPISessionButton), 0).GetComponent<HFsmPISessionButton>().fsmEvent = NetworkFsm.Connect;
             Fill(Prefab("ReplayButton"), typeof(HFsmPIReplays), 0);
             Fill(Prefab("ResultsParameterButton"), typeof(HWID_ResultsParameterHSelectionButton), 0);
-            Fill(Prefab("ConfigurationParameterButton"), typeof(HWID_ConfigurationParameterHSelectionButton), 0);
-            Fill(Prefab("ExerciseParameterButton"), typeof(HWID_ExerciseParameterHSelectionButton), 0);
+            // A parameter's row: its < and > buttons step its value (their persistent calls, aimed at each copy's own row).
+            var configuration = (HWID_ConfigurationParameterHSelectionButton)Fill(Prefab("ConfigurationParameterButton"), typeof(HWID_ConfigurationParameterHSelectionButton), 0);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(configuration.LeftArrowButton.onClick, configuration.LeftArrowClick);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(configuration.RightArrowButton.onClick, configuration.RightArrowClick);
+            var exercise = (HWID_ExerciseParameterHSelectionButton)Fill(Prefab("ExerciseParameterButton"), typeof(HWID_ExerciseParameterHSelectionButton), 0);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(exercise.LeftArrowButton.onClick, exercise.LeftArrowClick);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(exercise.RightArrowButton.onClick, exercise.RightArrowClick);
             Fill(Prefab("TeachingPlanHeader"), typeof(HWID_ExerciseParamHUnselectableButton), 0);
             Fill(Prefab("CourseButton"), typeof(HButtonCourseAction), 0).GetComponent<HButtonCourseAction>().fsmEvent = "COURSE";
             Fill(Prefab("ExerciseButton"), typeof(HButtonExerciseAction), 0).GetComponent<HButtonExerciseAction>().fsmEvent = "EXERCISE";

@@ -112,7 +112,7 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// The trainee selects the main menu's row of the free practice's parameter and moves it right, as the keys do, to the
+        /// The trainee selects the main menu's row of the free practice's parameter and clicks its > until it holds the
         /// value; null where the menu has no row for it.
         /// </summary>
         public static HWID_ExerciseParameterHSelectionButton ChooseOnRow(HCOM_FreePracticeMenu menu, string key, string value)
@@ -124,13 +124,33 @@ namespace Program.Tests
             }
 
             row.OnSelect(new BaseEventData(EventSystem.current));
-            for (int moves = 0; moves < 10 && menu.GetParameter(key) != value; moves++)
+            for (int clicks = 0; clicks < 10 && menu.GetParameter(key) != value; clicks++)
             {
-                row.OnMove(new AxisEventData(EventSystem.current) { moveDir = MoveDirection.Right });
+                Click(row.RightArrowButton.gameObject);
             }
 
             Assert.Equal(value, menu.GetParameter(key));
             return row;
+        }
+
+        /// <summary>A click of the mouse on the control: what the event system sends its handlers (press, which selects it, release, click).</summary>
+        public static void Click(UnityEngine.GameObject control)
+        {
+            var click = new PointerEventData(EventSystem.current);
+            foreach (var handler in control.GetComponents<IPointerDownHandler>())
+            {
+                handler.OnPointerDown(click);
+            }
+
+            foreach (var handler in control.GetComponents<IPointerUpHandler>())
+            {
+                handler.OnPointerUp(click);
+            }
+
+            foreach (var handler in control.GetComponents<IPointerClickHandler>())
+            {
+                handler.OnPointerClick(click);
+            }
         }
 
         /// <summary>What the replay list leaves when the recording is chosen.</summary>

@@ -62,11 +62,17 @@ namespace Program.Tests
             var description = Screen(player).GetComponentInChildren<HCOM_ParameterDescription>();
             Assert.Equal(new[] { "WEIGHT_CHARGE", "WEATHER_TYPE", "BLIND_SPOT_SENSOR", "BREATHALYZER_LEVEL", "TIREDNESS_LEVEL", "SESSION_TIME" },
                 menu.MenuGrid.GetComponentsInChildren<HWID_ExerciseParameterHSelectionButton>().Select(row => row.name.Substring("Param_".Length)));
+            HWID_ExerciseParameterHSelectionButton row = null;
             foreach (var (key, value, told, text) in new[] { ("WEATHER_TYPE", "RAINY", "Lluvia", "Lluvia de intensidad variable"), ("WEIGHT_CHARGE", "1.00", "Carga completa", "Carga completa"), ("SESSION_TIME", "3600", "60 minutos", "SESSION_TIME_60_DESC") })
             {
-                var row = BehindTheChecks.ChooseOnRow(menu, key, value);
+                row = BehindTheChecks.ChooseOnRow(menu, key, value);
                 Assert.Equal(new[] { told, text, "< " + told + " >" }, new[] { description.ParamTitle.text, description.ParamDescription.text, row.SelectionValueLabel.text });
             }
+
+            // Its < steps back, its > on again.
+            BehindTheChecks.Click(row.LeftArrowButton.gameObject);
+            Assert.Equal(new[] { "30 minutos", "SESSION_TIME_30_DESC", "1800" }, new[] { description.ParamTitle.text, description.ParamDescription.text, menu.GetParameter("SESSION_TIME") });
+            BehindTheChecks.Click(row.RightArrowButton.gameObject);
 
             var freePractice = Screen(player).GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable.GetComponent<HButton>();
             freePractice.OnSelect(new BaseEventData(EventSystem.current));
@@ -175,7 +181,7 @@ namespace Program.Tests
             var parameter = Screen(player).GetComponentInChildren<HWID_ConfigurationParameterHSelectionButton>();
             Assert.Equal("Idioma", parameter.ButtonTitle.text);
             Assert.Equal("< Español >", parameter.SelectionValueLabel.text);
-            parameter.RightArrowClick();
+            BehindTheChecks.Click(parameter.RightArrowButton.gameObject);
             Assert.Equal("es", Screen(player).GetComponentInChildren<HCOM_Configuration>().GetParameter("Configuration_Language"));
 
             Click(Screen(player).GetComponentInChildren<HDES_Configuration>().AcceptButton);

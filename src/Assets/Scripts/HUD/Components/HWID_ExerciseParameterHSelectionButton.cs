@@ -7,8 +7,9 @@ namespace TellaDor.HUD
     /// <summary>
     /// A row of the free practice's parameters (HCOM_FreePracticeMenu): for an exercise parameter (ExerciseParam, with the
     /// values that the exercise offers) what HWID_ConfigurationParameterHSelectionButton does for a product's parameter: its
-    /// title and value shown, left and right through its values, each stored on its parent (ICanStoreParameters) and
-    /// published with the parameter on the event hub, where HCOM_ParameterDescription tells them.
+    /// title and value shown, left and right through its values (by the move keys or its arrows' clicks), each stored on
+    /// its parent (ICanStoreParameters) and published with the parameter on the event hub, where HCOM_ParameterDescription
+    /// tells them.
     /// </summary>
     public class HWID_ExerciseParameterHSelectionButton : HSelectionButton
     {
@@ -51,6 +52,22 @@ namespace TellaDor.HUD
             else
             {
                 base.OnMove(eventData);
+            }
+        }
+
+        public virtual void LeftArrowClick()
+        {
+            if (enabled && HUDTools.GetActive(gameObject))
+            {
+                SetValue(currentParamIndex - 1);
+            }
+        }
+
+        public virtual void RightArrowClick()
+        {
+            if (enabled && HUDTools.GetActive(gameObject))
+            {
+                SetValue(currentParamIndex + 1);
             }
         }
 
