@@ -112,8 +112,8 @@ namespace Program.Tests
         }
 
         /// <summary>
-        /// The trainee selects the main menu's row of the free practice's parameter and clicks its > until it holds the
-        /// value; null where the menu has no row for it.
+        /// The trainee clicks the main menu's row of the free practice's parameter (which selects it) and its > until it
+        /// holds the value; null where the menu has no row for it.
         /// </summary>
         public static HWID_ExerciseParameterHSelectionButton ChooseOnRow(HCOM_FreePracticeMenu menu, string key, string value)
         {
@@ -123,7 +123,7 @@ namespace Program.Tests
                 return null;
             }
 
-            row.OnSelect(new BaseEventData(EventSystem.current));
+            Click(row.gameObject);
             for (int clicks = 0; clicks < 10 && menu.GetParameter(key) != value; clicks++)
             {
                 Click(row.RightArrowButton.gameObject);

@@ -62,22 +62,22 @@ namespace Program.Tests
             var description = Screen(player).GetComponentInChildren<HCOM_ParameterDescription>();
             Assert.Equal(new[] { "WEIGHT_CHARGE", "WEATHER_TYPE", "BLIND_SPOT_SENSOR", "BREATHALYZER_LEVEL", "TIREDNESS_LEVEL", "SESSION_TIME" },
                 menu.MenuGrid.GetComponentsInChildren<HWID_ExerciseParameterHSelectionButton>().Select(row => row.name.Substring("Param_".Length)));
-            HWID_ExerciseParameterHSelectionButton row = null;
+            // A row clicked tells its value; its > steps to the value chosen, its < back.
+            var row = BehindTheChecks.ChooseOnRow(menu, "WEATHER_TYPE", "SUNNY");
+            Assert.Equal(new[] { "Soleado", "Cielo despejado" }, new[] { description.ParamTitle.text, description.ParamDescription.text });
             foreach (var (key, value, told, text) in new[] { ("WEATHER_TYPE", "RAINY", "Lluvia", "Lluvia de intensidad variable"), ("WEIGHT_CHARGE", "1.00", "Carga completa", "Carga completa"), ("SESSION_TIME", "3600", "60 minutos", "SESSION_TIME_60_DESC") })
             {
                 row = BehindTheChecks.ChooseOnRow(menu, key, value);
                 Assert.Equal(new[] { told, text, "< " + told + " >" }, new[] { description.ParamTitle.text, description.ParamDescription.text, row.SelectionValueLabel.text });
             }
 
-            // Its < steps back, its > on again.
             BehindTheChecks.Click(row.LeftArrowButton.gameObject);
             Assert.Equal(new[] { "30 minutos", "SESSION_TIME_30_DESC", "1800" }, new[] { description.ParamTitle.text, description.ParamDescription.text, menu.GetParameter("SESSION_TIME") });
             BehindTheChecks.Click(row.RightArrowButton.gameObject);
 
-            var freePractice = Screen(player).GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable.GetComponent<HButton>();
-            freePractice.OnSelect(new BaseEventData(EventSystem.current));
-            Assert.Equal("Conducción libre por el escenario, sin objetivos.", Screen(player).GetComponentInChildren<HCOM_ParameterDescription>().ParamDescription.text);
-            Click(freePractice);
+            var freePractice = Screen(player).GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable.gameObject;
+            BehindTheChecks.Click(freePractice);
+            Assert.Equal("Conducción libre por el escenario, sin objetivos.", description.ParamDescription.text);
 
             BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
             var rows = Screen(player).GetComponentsInChildren<HDES_InfoParam>().ToDictionary(row => row.m_Title.text, row => row.transform.Find("m_value").GetComponent<Text>().text);

@@ -1,6 +1,7 @@
 // Stand-in for Unity's EventSystem: the enabled event systems of the scene (the first is current) and the
-// GameObject selected for keyboard/pad navigation.
+// GameObject selected for keyboard/pad navigation, which hears OnDeselect and OnSelect as the selection changes.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.EventSystems
 {
@@ -36,10 +37,33 @@ namespace UnityEngine.EventSystems
             set => m_FirstSelected = value;
         }
 
+        private bool m_SelectionGuard;
+
+        /// <summary>
+        /// As in Unity: the old selection's active and enabled IDeselectHandlers get OnDeselect, the new one's ISelectHandlers
+        /// OnSelect; selecting the selection again sends nothing, and a selection while one is being sent is refused.
+        /// </summary>
         public void SetSelectedGameObject(GameObject selected)
         {
+            if (m_SelectionGuard)
+            {
+                Debug.LogError("Attempting to select " + selected + "while already selecting an object.");
+                return;
+            }
+
+            if (selected == currentSelectedGameObject) return;
+            m_SelectionGuard = true;
+            var eventData = new BaseEventData(this) { selectedObject = selected };
+            foreach (var handler in Handlers<IDeselectHandler>(currentSelectedGameObject)) handler.OnDeselect(eventData);
             currentSelectedGameObject = selected;
+            foreach (var handler in Handlers<ISelectHandler>(selected)) handler.OnSelect(eventData);
+            m_SelectionGuard = false;
         }
+
+        // The components of the object that take the event (ExecuteEvents: those that are active and enabled).
+        private static List<T> Handlers<T>(GameObject target) where T : IEventSystemHandler =>
+            target == null || !target.activeInHierarchy ? new List<T>()
+                : target.GetComponents<Component>().Where(c => !(c is Behaviour b) || b.isActiveAndEnabled).OfType<T>().ToList();
 
         /// <summary>
         /// What the pointer is over: the active raycast-target graphics under a canvas with a raycaster whose rect holds
