@@ -65,14 +65,14 @@ namespace Program.Tests
             // A row clicked tells its value; its > steps to the value chosen, its < back.
             var row = BehindTheChecks.ChooseOnRow(menu, "WEATHER_TYPE", "SUNNY");
             Assert.Equal(new[] { "Soleado", "Cielo despejado" }, new[] { description.ParamTitle.text, description.ParamDescription.text });
-            foreach (var (key, value, told, text) in new[] { ("WEATHER_TYPE", "RAINY", "Lluvia", "Lluvia de intensidad variable"), ("WEIGHT_CHARGE", "1.00", "Carga completa", "Carga completa"), ("SESSION_TIME", "3600", "60 minutos", "SESSION_TIME_60_DESC") })
+            foreach (var (key, value, told, text) in new[] { ("WEATHER_TYPE", "RAINY", "Lluvia", "Lluvia de intensidad variable"), ("WEIGHT_CHARGE", "1.00", "Carga completa", "Carga completa"), ("SESSION_TIME", "3600", "60 minutos", "Ejercicio de una hora") })
             {
                 row = BehindTheChecks.ChooseOnRow(menu, key, value);
                 Assert.Equal(new[] { told, text, "< " + told + " >" }, new[] { description.ParamTitle.text, description.ParamDescription.text, row.SelectionValueLabel.text });
             }
 
             BehindTheChecks.Click(row.LeftArrowButton.gameObject);
-            Assert.Equal(new[] { "30 minutos", "SESSION_TIME_30_DESC", "1800" }, new[] { description.ParamTitle.text, description.ParamDescription.text, menu.GetParameter("SESSION_TIME") });
+            Assert.Equal(new[] { "30 minutos", "Ejercicio de media hora", "1800" }, new[] { description.ParamTitle.text, description.ParamDescription.text, menu.GetParameter("SESSION_TIME") });
             BehindTheChecks.Click(row.RightArrowButton.gameObject);
 
             var freePractice = Screen(player).GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable.gameObject;
