@@ -181,7 +181,11 @@ namespace Program.Tests
             var parameter = Screen(player).GetComponentInChildren<HWID_ConfigurationParameterHSelectionButton>();
             Assert.Equal("Idioma", parameter.ButtonTitle.text);
             Assert.Equal("< Español >", parameter.SelectionValueLabel.text);
+            // Its > steps to the next value (the product offers one language: the same), stored and told.
+            var told = new System.Collections.Generic.List<string>();
+            player.Container.Resolve<TellaDor.QUAVIVEL.IEventHUB>().Subscribe<TellaDor.Configuration.ConfigurationParamValue>(value => told.Add(value.Value));
             BehindTheChecks.Click(parameter.RightArrowButton.gameObject);
+            Assert.Equal(new[] { "es" }, told);
             Assert.Equal("es", Screen(player).GetComponentInChildren<HCOM_Configuration>().GetParameter("Configuration_Language"));
 
             Click(Screen(player).GetComponentInChildren<HDES_Configuration>().AcceptButton);
