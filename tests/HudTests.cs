@@ -62,16 +62,22 @@ namespace Program.Tests
             var description = Screen(player).GetComponentInChildren<HCOM_ParameterDescription>();
             Assert.Equal(new[] { "WEIGHT_CHARGE", "WEATHER_TYPE", "BLIND_SPOT_SENSOR", "BREATHALYZER_LEVEL", "TIREDNESS_LEVEL", "SESSION_TIME" },
                 menu.MenuGrid.GetComponentsInChildren<HWID_ExerciseParameterHSelectionButton>().Select(row => row.name.Substring("Param_".Length)));
-            foreach (var (key, value, told, text) in new[] { ("WEATHER_TYPE", "RAINY", "Lluvia", "Lluvia de intensidad variable"), ("WEIGHT_CHARGE", "1.00", "Carga completa", "Carga completa"), ("SESSION_TIME", "3600", "60 minutos", "SESSION_TIME_60_DESC") })
+            // A row clicked tells its value; its > steps to the value chosen, its < back.
+            var row = BehindTheChecks.ChooseOnRow(menu, "WEATHER_TYPE", "SUNNY");
+            Assert.Equal(new[] { "Soleado", "Cielo despejado" }, new[] { description.ParamTitle.text, description.ParamDescription.text });
+            foreach (var (key, value, told, text) in new[] { ("WEATHER_TYPE", "RAINY", "Lluvia", "Lluvia de intensidad variable"), ("WEIGHT_CHARGE", "1.00", "Carga completa", "Carga completa"), ("SESSION_TIME", "3600", "60 minutos", "Ejercicio de una hora") })
             {
-                var row = BehindTheChecks.ChooseOnRow(menu, key, value);
+                row = BehindTheChecks.ChooseOnRow(menu, key, value);
                 Assert.Equal(new[] { told, text, "< " + told + " >" }, new[] { description.ParamTitle.text, description.ParamDescription.text, row.SelectionValueLabel.text });
             }
 
-            var freePractice = Screen(player).GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable.GetComponent<HButton>();
-            freePractice.OnSelect(new BaseEventData(EventSystem.current));
-            Assert.Equal("Conducción libre por el escenario, sin objetivos.", Screen(player).GetComponentInChildren<HCOM_ParameterDescription>().ParamDescription.text);
-            Click(freePractice);
+            BehindTheChecks.Click(row.LeftArrowButton.gameObject);
+            Assert.Equal(new[] { "30 minutos", "Ejercicio de media hora", "1800" }, new[] { description.ParamTitle.text, description.ParamDescription.text, menu.GetParameter("SESSION_TIME") });
+            BehindTheChecks.Click(row.RightArrowButton.gameObject);
+
+            var freePractice = Screen(player).GetComponentInChildren<HDES_MainMenu>().FreePracticeSelectable.gameObject;
+            BehindTheChecks.Click(freePractice);
+            Assert.Equal("Conducción libre por el escenario, sin objetivos.", description.ParamDescription.text);
 
             BehindTheChecks.RunTo(player, SimulatorFsm.ExerciseConfirmation);
             var rows = Screen(player).GetComponentsInChildren<HDES_InfoParam>().ToDictionary(row => row.m_Title.text, row => row.transform.Find("m_value").GetComponent<Text>().text);
@@ -175,7 +181,11 @@ namespace Program.Tests
             var parameter = Screen(player).GetComponentInChildren<HWID_ConfigurationParameterHSelectionButton>();
             Assert.Equal("Idioma", parameter.ButtonTitle.text);
             Assert.Equal("< Español >", parameter.SelectionValueLabel.text);
-            parameter.RightArrowClick();
+            // Its > steps to the next value (the product offers one language: the same), stored and told.
+            var told = new System.Collections.Generic.List<string>();
+            player.Container.Resolve<TellaDor.QUAVIVEL.IEventHUB>().Subscribe<TellaDor.Configuration.ConfigurationParamValue>(value => told.Add(value.Value));
+            BehindTheChecks.Click(parameter.RightArrowButton.gameObject);
+            Assert.Equal(new[] { "es" }, told);
             Assert.Equal("es", Screen(player).GetComponentInChildren<HCOM_Configuration>().GetParameter("Configuration_Language"));
 
             Click(Screen(player).GetComponentInChildren<HDES_Configuration>().AcceptButton);
