@@ -448,7 +448,10 @@ namespace Host
         {
             var digit = Prefab("CPFDigit");
             var button = Child(digit, "Button");
-            Fill(button, typeof(HUD_E_CPFDigit), 0);
+            // A digit reads 0 until it is moved, and shows its arrows only while it is selected.
+            var cpfDigit = (HUD_E_CPFDigit)Fill(button, typeof(HUD_E_CPFDigit), 0);
+            cpfDigit.numberLabel.text = "0";
+            cpfDigit.arrowGroup.SetActive(false);
         }
 
         /// <summary>A screen prefab: its screen component and one part for each descriptor.</summary>

@@ -23,6 +23,14 @@ namespace Program.Tests
         public void TheLoginScreensCpfDigitsLogTheTraineeInAndTheMainMenuShowsTheTrainee()
         {
             var player = BehindTheChecks.Boot();
+            // Each digit reads 0 and shows its arrows only while selected; a CPF with zeros typed shows them.
+            BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
+            Engine.Run(2);
+            var digits = Digits(Screen(player));
+            Assert.All(digits, digit => Assert.Equal("0", digit.numberLabel.text));
+            TypeCpf(player, "50392817460", false);
+            Assert.Equal("50392817460", string.Concat(digits.Select(digit => digit.numberLabel.text)));
+            Assert.Equal(new[] { digits.Last() }, digits.Where(digit => digit.arrowGroup.activeSelf));
             var login = TypeCpf(player, BehindTheChecks.FreeTrainee);
             Assert.Equal("Acceso al simulador", login.transform.Find("Title").GetComponent<Text>().text);
             Assert.Equal("GP_ProductLogo", login.GetComponentInChildren<HProductLogo>().GetComponent<Image>().sprite.name);
@@ -555,23 +563,36 @@ namespace Program.Tests
             button.GetComponent<HButton>().OnPointerClick(new PointerEventData(EventSystem.current));
         }
 
-        /// <summary>The trainee moves each digit of the login screen's CPF up to its number and submits the last one.</summary>
-        private static AbstractHScreen TypeCpf(Host.Player player, string cpf)
+        /// <summary>
+        /// The trainee selects each digit of the login screen's CPF (a click), moves it up from the number it shows to the
+        /// CPF's, and submits the last one.
+        /// </summary>
+        private static AbstractHScreen TypeCpf(Host.Player player, string cpf, bool submit = true)
         {
             BehindTheChecks.RunTo(player, SimulatorFsm.LoginMenu);
             Engine.Run(2);
             var login = Screen(player);
-            var digits = login.GetComponentInChildren<HDES_CPFDigits>().grid.GetComponentsInChildren<HUD_E_CPFDigit>();
+            var digits = Digits(login);
             for (int i = 0; i < cpf.Length; i++)
             {
-                for (int up = 0; up < cpf[i] - '0'; up++)
+                BehindTheChecks.Click(digits[i].gameObject);
+                for (int up = (cpf[i] - '0' - digits[i].number + 10) % 10; up > 0; up--)
                 {
                     digits[i].OnMove(new AxisEventData(EventSystem.current) { moveDir = MoveDirection.Up });
                 }
             }
 
-            digits.Last().OnSubmit(new BaseEventData(EventSystem.current));
+            if (submit)
+            {
+                digits.Last().OnSubmit(new BaseEventData(EventSystem.current));
+            }
+
             return login;
+        }
+
+        private static HUD_E_CPFDigit[] Digits(AbstractHScreen login)
+        {
+            return login.GetComponentInChildren<HDES_CPFDigits>().grid.GetComponentsInChildren<HUD_E_CPFDigit>();
         }
     }
 }

@@ -395,17 +395,20 @@ namespace Program.Tests
                         Click(page.transform.Find(button));
                     }
 
-                    // The goals page: a new goal, then two goals picked from the dialog's list by the texts its rows show (TM_CONES's
-                    // and TM_STOP's); the new goal's row gets 4 repetitions, the TM_STOP row is deleted.
+                    // The goals page: a goal picked from the dialog's list by the text its row shows (TM_CONES's), a new goal, and
+                    // another picked (TM_STOP's); the new goal's row gets 4 repetitions, the TM_STOP row is deleted.
                     Click(wizard.NextButton.transform);
-                    NewGoal("RING_GOAL", "Dar la vuelta", "1");
                     var goals = Object.FindObjectOfType<TMGoalsComponentController>();
-                    foreach (var text in new[] { "Rodear los conos", "Detenerse en el stop" })
+                    void Pick(string text)
                     {
                         Click(goals.transform.Find("Add"));
                         goals.GoalsDialog.ListViewGoals.GetComponentsInChildren<ListViewGoalComponent>().Single(item => item.GoalDescription.text == text).OnPointerClick(new PointerEventData(EventSystem.current));
                         Click(dialogs.GoalsDialogInstance.transform.Find("Accept"));
                     }
+
+                    Pick("Rodear los conos");
+                    NewGoal("RING_GOAL", "Dar la vuelta", "1");
+                    Pick("Detenerse en el stop");
 
                     TableRowExerciseGoalComponent Row(string alias) => goals.TableTmExerciseGoals.GetComponentsInChildren<TableRowExerciseGoalComponent>().Single(row => row.GoalVariable.text == alias);
                     Row("RING_GOAL").OnPointerClick(new PointerEventData(EventSystem.current));
@@ -414,11 +417,12 @@ namespace Program.Tests
                     Row("RING_GOAL").GoalRepetitions.DeactivateInputField();
                     Row("TM_STOP").OnPointerClick(new PointerEventData(EventSystem.current));
                     Click(Row("TM_STOP").DeleteButton.transform);
+                    Assert.Equal(new[] { "TM_CONES", "RING_GOAL" }, goals.TableTmExerciseGoals.GetComponentsInChildren<TableRowExerciseGoalComponent>().Select(row => row.GoalVariable.text));
                     Click(menu.Find("Save"));
 
                     // The .tm and its locutions hold them all.
                     var tm = Path.Combine(folder, editor.Exercise.Id + ".tm");
-                    Assert.Equal(new[] { "RING_GOAL:4", "TM_CONES:1" }, System.Xml.Linq.XDocument.Load(tm).Descendants("goal").Select(goal => goal.Attribute("alias").Value + ":" + goal.Attribute("repetitions").Value));
+                    Assert.Equal(new[] { "TM_CONES:1", "RING_GOAL:4" }, System.Xml.Linq.XDocument.Load(tm).Descendants("goal").Select(goal => goal.Attribute("alias").Value + ":" + goal.Attribute("repetitions").Value));
                     Assert.Contains("title=\"RING_TITLE\" description=\"RING_DESCRIPTION\"", File.ReadAllText(tm));
                     Assert.True(File.Exists(Path.Combine(folder, "images", "start.png")) && File.Exists(Path.Combine(folder, "videos", "start.ogv")));
                     var locutions = File.ReadAllText(Path.Combine(folder, "locutions", editor.Exercise.Id + "_es.loc"));
@@ -438,7 +442,7 @@ namespace Program.Tests
                     Click(menu.Find("Open"));
                     Engine.Run(2);
                     Assert.Equal(new[] { "La rotonda", "Rodear la rotonda" }, new[] { page.TitleText.text, page.DescriptionText.text });
-                    Assert.Equal(new[] { "RING_GOAL Dar la vuelta 4", "TM_CONES Rodear los conos 1" }, goals.TableTmExerciseGoals.GetComponentsInChildren<TableRowExerciseGoalComponent>().Select(row => row.GoalVariable.text + " " + row.GoalTitle.text + " " + row.GoalRepetitions.text));
+                    Assert.Equal(new[] { "TM_CONES Rodear los conos 1", "RING_GOAL Dar la vuelta 4" }, goals.TableTmExerciseGoals.GetComponentsInChildren<TableRowExerciseGoalComponent>().Select(row => row.GoalVariable.text + " " + row.GoalTitle.text + " " + row.GoalRepetitions.text));
                     Assert.Equal(4, dialogs.Avatars[0].sprite.texture.width);
                     Assert.Equal(Path.Combine(folder, "videos", "start.ogv"), dialogs.VideoPreviewers[0].url);
                     Assert.True(dialogs.VideoPreviewerGo.activeSelf);

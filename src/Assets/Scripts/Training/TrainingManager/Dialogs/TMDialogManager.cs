@@ -243,6 +243,7 @@ namespace TrainingManager
         public void StoreGoal()
         {
             _tmGlobal.AddOrModifyExerciseLocution(GoalAlias.text, GoalText.text);
+            _tmGlobal.TMGoalsManager.AddOrModify(new List<TMGoal>(_tmGlobal.DataSources.SelectedGoals));
             _tmGlobal.TMGoalsManager.AddOrModify(GoalAlias.text, Convert.ToInt32(GoalCount.text));
 
             _goalsController.Refresh();
