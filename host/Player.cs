@@ -211,7 +211,7 @@ namespace Host
             TellaDor.Log.LogManager.Instance.GetLogger().HWID = BehindTheChecks.HWID;
             var fsm = SimulatorFsm;
             fsm.FsmVariables.GetFsmObject(Host.SimulatorFsm.SimulatorInfo).Value = BehindTheChecks;
-            fsm.Fsm.SetState(RunsTrainingManagerExercise ? Host.SimulatorFsm.ParseExercise : Host.SimulatorFsm.Mode);
+            fsm.Fsm.SetState(RunsTrainingManagerExercise ? Host.SimulatorFsm.TMMode : Host.SimulatorFsm.Mode);
         }
 
         /// <summary>

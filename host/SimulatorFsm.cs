@@ -27,6 +27,7 @@ namespace Host
         // States of the simulator FSM
         public const string ValidationError = "ValidationError";
         public const string Mode = "Mode";
+        public const string TMMode = "TM" + Mode;
         public const string InitialLogin = "InitialLogin";
         public const string LoginMenu = "LoginMenu";
         public const string LoginError = "LoginError";
@@ -71,19 +72,14 @@ namespace Host
 
             fsm.AddState("Boot");
             AddValidation(fsm, string.Empty, Mode, popup, simulatorInfo);
-            AddValidation(fsm, "TM", ParseExercise, popup, simulatorInfo);
+            AddValidation(fsm, "TM", TMMode, popup, simulatorInfo);
             fsm.AddTransition("Boot", "StartSimulator", "CheckUser");
             fsm.AddTransition("Boot", "StartTMSimulator", "TMCheckUser");
             fsm.AddState(ValidationError, new ShowPopupAction { popupData = popup });
 
-            // A replay, an instructor station or a simulator.
-            fsm.AddState(Mode, new IsReplayAction { IsReplayEvent = Event("REPLAY"), IsNotReplayEvent = Event("NOT_REPLAY") });
-            fsm.AddTransition(Mode, "REPLAY", ReplayMenu);
-            fsm.AddTransition(Mode, "NOT_REPLAY", "IsPI");
-            fsm.AddState("IsPI", new IsPIAction { IsPIEvent = Event("PI"), IsNotPiEvent = Event("SIMULATOR") });
-            fsm.AddTransition("IsPI", "PI", Instructor);
-            fsm.AddTransition("IsPI", "SIMULATOR", InitialLogin);
-            fsm.AddTransition("IsPI", FsmEvent.Finished.Name, InitialLogin);
+            // A replay, an instructor station or a simulator; on the Training Manager's path a simulator parses the .tm.
+            AddMode(fsm, string.Empty, InitialLogin);
+            AddMode(fsm, "TM", ParseExercise);
             fsm.AddState(Instructor, Screen("InstructorMenuScreen"));
 
             fsm.AddState(InitialLogin, new InitialLoginAction
@@ -225,6 +221,18 @@ namespace Host
             {
                 fsm.AddTransition(prefix + state, Error, ValidationError);
             }
+        }
+
+        /// <summary>The mode's check after the validation: a replay goes to its list, an instructor's station to its menu.</summary>
+        private static void AddMode(Fsm fsm, string prefix, string simulator)
+        {
+            fsm.AddState(prefix + Mode, new IsReplayAction { IsReplayEvent = Event("REPLAY"), IsNotReplayEvent = Event("NOT_REPLAY") });
+            fsm.AddTransition(prefix + Mode, "REPLAY", ReplayMenu);
+            fsm.AddTransition(prefix + Mode, "NOT_REPLAY", prefix + "IsPI");
+            fsm.AddState(prefix + "IsPI", new IsPIAction { IsPIEvent = Event("PI"), IsNotPiEvent = Event("SIMULATOR") });
+            fsm.AddTransition(prefix + "IsPI", "PI", Instructor);
+            fsm.AddTransition(prefix + "IsPI", "SIMULATOR", simulator);
+            fsm.AddTransition(prefix + "IsPI", FsmEvent.Finished.Name, simulator);
         }
 
         /// <summary>

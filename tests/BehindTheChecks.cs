@@ -55,7 +55,9 @@ namespace Program.Tests
         /// <summary>Boots the start; the simulator FSM waits after the validation, as CheckSimAction leaves it.</summary>
         public static Player Boot(Mode mode = Mode.Simulation, string exerciseId = null, Action<DiContainer> extraBindings = null)
         {
+            // The LMS stand-in lives in the start's process: each start's knows no one logged in and no session.
             SocratesServer.LoggedIn.Clear();
+            SocratesServer.Sessions.Clear();
             // The instructor's station is a machine of its own, with its hardware id: its closed logs (Temp/<HWID>_<second
             // the log began>.smklog) do not meet the simulator's when both logs began in the same second.
             var hwid = mode == Mode.Instructor ? "HWID-PI-TEST" : "HWID-TEST";

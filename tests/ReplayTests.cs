@@ -27,15 +27,23 @@ namespace Program.Tests
         [Fact]
         public void ARecordedExerciseIsWrittenAtItsEndAndLoadsAgainInReplayMode()
         {
-            var simulation = BehindTheChecks.LoadExercise(null, Mode.Simulation);
-            var recorded = Path.Combine("Temp", "replay_" + simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID") + ".smkrz");
-            File.Delete(recorded);
+            // Another trainee's exercise, in a start after the truck's: its LMS session, so its recording, is its own.
+            var driven = Driven.Value;
+            var simulation = BehindTheChecks.Boot();
+            BehindTheChecks.EnterCpf(simulation, "22222222222");
+            BehindTheChecks.RunTo(simulation, SimulatorFsm.ExerciseConfirmation);
+            simulation.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
+            Assert.True(Engine.RunUntil(() => simulation.Ready || simulation.FailReason != null, 1800) && simulation.Ready, simulation.FailReason);
+            var session = simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID");
+            var recorded = new Drive { ReplayFile = Path.Combine("Temp", "replay_" + session + ".smkrz"), TelemetryFile = Path.Combine("Temp", "telemetry_" + session + ".smkt") };
+            Assert.NotEqual(driven.ReplayFile, recorded.ReplayFile);
+            File.Delete(recorded.ReplayFile);
 
             simulation.Orchestrator.InvokeEndExercise();
 
-            Assert.True(File.Exists(recorded));
-            var replay = BehindTheChecks.LoadExercise(recorded, Mode.Replay);
-            File.Delete(recorded);
+            Assert.True(File.Exists(recorded.ReplayFile) && File.Exists(driven.ReplayFile));
+            var replay = LoadReplay(recorded);
+            File.Delete(recorded.ReplayFile);
             BehindTheChecks.RunTo(replay, SimulatorFsm.Replay);
 
             replay.Container.Resolve<ExitGUIControlSignal>().Fire();

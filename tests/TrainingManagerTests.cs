@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using Host;
+using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.TrainingManager;
@@ -161,31 +163,35 @@ namespace Program.Tests
                     BehindTheChecks.RunTo(player, SimulatorFsm.Results, 600);
                 });
                 Assert.Contains(spoken, line => line.EndsWith("[RTVoice] Reach the trigger"));
+
+                // With its .tm still there, a Replay start goes to its list: its recording, chosen there (with the telemetry
+                // beside it), plays the truck along its path, and the speed of its telemetry.
+                var replay = ReplayTests.LoadReplay(drive);
+                BehindTheChecks.RunTo(replay, SimulatorFsm.Replay);
+                var service = replay.Container.Resolve<ISceneReplayService>();
+                var slider = Object.FindObjectOfType<TellaDor.HUD.HDES_Replay>().slider;
+                void Seek(float index)
+                {
+                    slider.OnPointerDown(new PointerEventData(EventSystem.current));
+                    slider.value = index / service.LastReplayIndex;
+                    slider.OnPointerUp(new PointerEventData(EventSystem.current));
+                }
+
+                Assert.True(Vector3.Distance(drive.Path.First().Value, drive.Path.Last().Value) > 1f);
+                foreach (var point in drive.Path)
+                {
+                    Seek(point.Key);
+                    Assert.True(Vector3.Distance(point.Value, service.GraphicVehicles[0].transform.position) < 0.01f, point.Key + ": " + service.GraphicVehicles[0].transform.position);
+                }
+
+                var line = File.ReadLines(drive.TelemetryFile).Skip(2).First().Split(';');
+                Seek(float.Parse(line.Last()));
+                Assert.Equal(float.Parse(line[4], new System.Globalization.CultureInfo("es-ES")), replay.Container.Resolve<IGlobalTelemetryService>().GetValue(TellaDor.Services.Telemetry.TelemetryId.Velocity), 4);
+
+                // And an instructor's station started there reaches its menu.
+                var instructor = BehindTheChecks.Boot(Mode.Instructor, null, c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(new List<Param> { new Param("Configuration_ProductModel", "SIMULATORPI") }));
+                BehindTheChecks.RunTo(instructor, SimulatorFsm.Instructor);
             });
-
-            // Its recording, chosen in the replay list (with the telemetry beside it), plays the truck along its path, and the
-            // speed of its telemetry.
-            var replay = ReplayTests.LoadReplay(drive);
-            BehindTheChecks.RunTo(replay, SimulatorFsm.Replay);
-            var service = replay.Container.Resolve<ISceneReplayService>();
-            var slider = Object.FindObjectOfType<TellaDor.HUD.HDES_Replay>().slider;
-            void Seek(float index)
-            {
-                slider.OnPointerDown(new PointerEventData(EventSystem.current));
-                slider.value = index / service.LastReplayIndex;
-                slider.OnPointerUp(new PointerEventData(EventSystem.current));
-            }
-
-            Assert.True(Vector3.Distance(drive.Path.First().Value, drive.Path.Last().Value) > 1f);
-            foreach (var point in drive.Path)
-            {
-                Seek(point.Key);
-                Assert.True(Vector3.Distance(point.Value, service.GraphicVehicles[0].transform.position) < 0.01f, point.Key + ": " + service.GraphicVehicles[0].transform.position);
-            }
-
-            var line = File.ReadLines(drive.TelemetryFile).Skip(2).First().Split(';');
-            Seek(float.Parse(line.Last()));
-            Assert.Equal(float.Parse(line[4], new System.Globalization.CultureInfo("es-ES")), replay.Container.Resolve<IGlobalTelemetryService>().GetValue(TellaDor.Services.Telemetry.TelemetryId.Velocity), 4);
         }
 
         [Fact]

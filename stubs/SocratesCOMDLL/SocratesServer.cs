@@ -145,7 +145,7 @@ namespace SMKsocratesCOMDLL
 
             LoggedIn[simulator] = trainee;
             XElement response = Reply("LOGIN_RESPONSE", "0", "Login OK");
-            response.Add(new XElement("SESSION_ID", "L-" + trainee.ID + "-" + (Sessions.Count + 1)),
+            response.Add(new XElement("SESSION_ID", "L-" + trainee.ID + "-" + UniqueStamp(DateTime.Now)),
                 new XElement("STUDENT_PROFILE",
                     new XElement("STUDENT_NAME", trainee.Name),
                     new XElement("STUDENT_GENDER", trainee.Gender),
@@ -203,12 +203,13 @@ namespace SMKsocratesCOMDLL
                 return Reply("SESSION_BEGIN_RESPONSE", UNKNOWN_TRAINEE, "Trainee [" + student + "] is not registered");
             }
 
+            DateTime begin = DateTime.Now;
             var session = new Session
             {
-                ID = "S-" + (Sessions.Count + 1),
+                ID = "S-" + UniqueStamp(begin),
                 StudentID = student,
                 ExerciseID = Value(request, "EXERCISE_ID"),
-                BeginTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
+                BeginTime = begin.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
                 Configuration = request.Element("EXERCISE_CONFIG"),
             };
             Sessions.Add(session);
@@ -246,6 +247,12 @@ namespace SMKsocratesCOMDLL
         private static XElement Reply(string name, string code, string message)
         {
             return new XElement(name, new XElement("RETURN_CODE", code), new XElement("RETURN_MESSAGE", message));
+        }
+
+        /// <summary>What makes an id unique across starts, as a server's are: the time it is given, to the millisecond.</summary>
+        private static string UniqueStamp(DateTime time)
+        {
+            return time.ToString("yyyyMMddHHmmssfff", CultureInfo.InvariantCulture);
         }
 
         private static string Value(XElement parent, string name)
