@@ -78,13 +78,12 @@ namespace Program.Tests
         public void WithoutTheLmsTheInteropAnswersFromItsFilesAndAGuestPractises()
         {
             var overrides = new List<Param> { new Param("Configuration_EnableWebservices", "0") };
-            int sessions = SocratesServer.Sessions.Count;
             var player = BehindTheChecks.LoadExercise(null, Mode.Simulation, c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(overrides));
 
             var context = player.Container.Resolve<IContextService>();
             Assert.Equal("menu_guest", context.CurrentStudent.Name);
             Assert.Equal("OFFLINE", context.GetVariableValue<string>("SessionID"));
-            Assert.Equal(sessions, SocratesServer.Sessions.Count);
+            Assert.Empty(SocratesServer.Sessions);
         }
 
         [Fact]
