@@ -32,10 +32,11 @@ namespace Program.Tests
         /// the simulator and the instructor's station, ending together, begin their last logs in one second: the next run's
         /// two closes moved both to one name, and the second threw and stayed in CloseLog, as did every run after it. Done
         /// once a test process, before its first test writes a log (the instructor's stations load this assembly again:
-        /// the mark in the process's environment tells them it is done).
+        /// the mark in the process's environment tells them it is done). Their recordings and telemetry go too: each LMS
+        /// session's id is its own, so each run's would stay beside the last ones'.
         /// </summary>
         [ModuleInitializer]
-        internal static void RemoveTheLogsOfEarlierRuns()
+        internal static void RemoveTheLogsAndRecordingsOfEarlierRuns()
         {
             if (Environment.GetEnvironmentVariable("PROGRAM_TESTS_RUN") != null)
             {
@@ -45,7 +46,7 @@ namespace Program.Tests
             Environment.SetEnvironmentVariable("PROGRAM_TESTS_RUN", "started");
             foreach (var folder in new[] { "Temp", Path.Combine("Temp", "persistent", "logs"), Path.Combine("Temp", "instructor", "logs") }.Where(Directory.Exists))
             {
-                foreach (var log in Directory.GetFiles(folder).Where(file => file.EndsWith(".tmplog") || file.EndsWith(".smklog")))
+                foreach (var log in Directory.GetFiles(folder).Where(file => new[] { ".tmplog", ".smklog", ".smkrz", ".smkt" }.Contains(Path.GetExtension(file))))
                 {
                     File.Delete(log);
                 }
