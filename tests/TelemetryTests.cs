@@ -149,7 +149,7 @@ namespace Program.Tests
             BehindTheChecks.RunTo(instructor, SimulatorFsm.Instructor);
         }
 
-        private static Host.Player BootInstructor()
+        internal static Host.Player BootInstructor()
         {
             var instructor = BehindTheChecks.Boot(Mode.Instructor, null,
                 c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(new List<Param> { new Param("Configuration_ProductModel", "SIMULATORPI") }));

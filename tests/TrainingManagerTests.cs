@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using Host;
-using TellaDor.Configuration;
 using TellaDor.Services;
 using TellaDor.Services.EnvironmentService;
 using TellaDor.Services.TrainingManager;
@@ -189,8 +187,7 @@ namespace Program.Tests
                 Assert.Equal(float.Parse(line[4], new System.Globalization.CultureInfo("es-ES")), replay.Container.Resolve<IGlobalTelemetryService>().GetValue(TellaDor.Services.Telemetry.TelemetryId.Velocity), 4);
 
                 // And an instructor's station started there reaches its menu.
-                var instructor = BehindTheChecks.Boot(Mode.Instructor, null, c => c.Bind<List<Param>>().WithId("overrideParams").FromInstance(new List<Param> { new Param("Configuration_ProductModel", "SIMULATORPI") }));
-                BehindTheChecks.RunTo(instructor, SimulatorFsm.Instructor);
+                TelemetryTests.BootInstructor();
             });
         }
 
