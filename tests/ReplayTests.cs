@@ -34,8 +34,7 @@ namespace Program.Tests
             BehindTheChecks.RunTo(simulation, SimulatorFsm.ExerciseConfirmation);
             simulation.SimulatorFsm.SendEvent(SimulatorFsm.Accept);
             Assert.True(Engine.RunUntil(() => simulation.Ready || simulation.FailReason != null, 1800) && simulation.Ready, simulation.FailReason);
-            var session = simulation.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID");
-            var recorded = new Drive { ReplayFile = Path.Combine("Temp", "replay_" + session + ".smkrz"), TelemetryFile = Path.Combine("Temp", "telemetry_" + session + ".smkt") };
+            var recorded = new Drive().NamedFor(simulation);
             Assert.NotEqual(driven.ReplayFile, recorded.ReplayFile);
             File.Delete(recorded.ReplayFile);
 
@@ -459,9 +458,7 @@ namespace Program.Tests
             Assert.True(Vector3.Distance(drive.Path.First().Value, drive.Path.Last().Value) > 1f);
             drive.FogDipped = EnviroSky.instance.Weather.currentActiveWeatherPreset.fogDensity;
             drive.LastIndex = record.CurrentIndex - 1;
-            var session = player.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID");
-            drive.ReplayFile = Path.Combine("Temp", "replay_" + session + ".smkrz");
-            drive.TelemetryFile = Path.Combine("Temp", "telemetry_" + session + ".smkt");
+            drive.NamedFor(player);
             player.Orchestrator.InvokeEndExercise();
             return drive;
         }
@@ -475,6 +472,15 @@ namespace Program.Tests
             public float FogDipped;
             public string ReplayFile;
             public string TelemetryFile;
+
+            /// <summary>Its files: the recording and telemetry that the start's LMS session writes in Temp.</summary>
+            public Drive NamedFor(Player player)
+            {
+                var session = player.Container.Resolve<IContextService>().GetVariableValue<string>("SessionID");
+                ReplayFile = System.IO.Path.Combine("Temp", "replay_" + session + ".smkrz");
+                TelemetryFile = System.IO.Path.Combine("Temp", "telemetry_" + session + ".smkt");
+                return this;
+            }
         }
     }
 }
