@@ -64,7 +64,7 @@ namespace TellaDor.Services.SceneryService
         public void FinalizeInScene()
         {
             _dictionary.Clear();
-            _dictionary = null;
+            _dictionary = new Dictionary<Type, IScenerySetting>();
         }
 
         public void OnExerciseEndInScene() { }
