@@ -264,7 +264,11 @@ namespace TellaDor
 
             public virtual void RegisterComponent(IHComponent component)
             {
-                components.Add((AbstractHComponent)component);
+                if (_ComponentsRegistry == null)
+                {
+                    _ComponentsRegistry = new Dictionary<string, IHComponent>();
+                }
+                _ComponentsRegistry[((AbstractHComponent)component).name] = component;
             }
 
             public virtual int GetMonitorIndexForThisScreen()
