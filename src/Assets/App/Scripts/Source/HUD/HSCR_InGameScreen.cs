@@ -20,6 +20,8 @@ namespace TellaDor
             [SerializeField]
             private bool _VRScreen = false;
 
+            private GameObject _additionalPanelInstance;
+
             public override bool MustShowMonitorBackground()
             {
                 return false;
@@ -52,7 +54,12 @@ namespace TellaDor
                 if (vehicleService.StaticInfo.HudData.AdditionalIGPanel != null)
                 {
                     GameObject resource = vehicleService.StaticInfo.HudData.AdditionalIGPanel;
+                    if (_additionalPanelInstance != null)
+                    {
+                        Destroy(_additionalPanelInstance);
+                    }
                     GameObject myinstancePanel = container.InstantiatePrefabResource(resource.name);
+                    _additionalPanelInstance = myinstancePanel;
 
                     myinstancePanel.transform.parent = this.transform;
                     AbstractHComponentDescriptor[] descriptors = myinstancePanel.GetComponents<AbstractHComponentDescriptor>();
