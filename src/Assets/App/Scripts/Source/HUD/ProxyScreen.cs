@@ -264,6 +264,10 @@ namespace TellaDor
                             canShowMessageScreens.Add((ICanShowMessages)screen);
                         }
                     }
+                    else if (instance != null)
+                    {
+                        GameObject.Destroy(instance);
+                    }
                 }
                 catch (System.Exception exp)
                 {
