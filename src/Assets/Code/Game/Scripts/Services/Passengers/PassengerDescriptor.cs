@@ -39,11 +39,21 @@ namespace TellaDor.Services.Passengers
 
 		public void Init(PassengerType passengerType)
 		{
+			environmentService.OnModifierEnabled -= EnvironmentService_OnModifierEnabled;
 			if (ObjectUtil.IsNotNull(_rainExtras))
 				environmentService.OnModifierEnabled += EnvironmentService_OnModifierEnabled;
 
 			_passengerType = passengerType;
+			_vehicleService.OnCompletedSpawn -= _vehicleService_OnCompletedSpawn;
 			_vehicleService.OnCompletedSpawn += _vehicleService_OnCompletedSpawn;
+		}
+
+		private void OnDestroy()
+		{
+			if (environmentService != null)
+				environmentService.OnModifierEnabled -= EnvironmentService_OnModifierEnabled;
+			if (_vehicleService != null)
+				_vehicleService.OnCompletedSpawn -= _vehicleService_OnCompletedSpawn;
 		}
 
 		private void EnvironmentService_OnModifierEnabled(TellaDor.Services.EnvironmentService.IModifierEnvironment environmentModifier)
