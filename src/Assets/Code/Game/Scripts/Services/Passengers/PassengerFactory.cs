@@ -106,8 +106,12 @@ namespace TellaDor.Services.Passengers
 			
 			if (descriptor._hairs.Length > 0)
 				_gameObjectCreationService.NetCreate(descriptor._hairs[UnityEngine.Random.Range(0, descriptor._hairs.Length)].gameObject, onPieceSpawn);
+			else
+				CountPiece();
 			if (descriptor._shirts.Length > 0)
 				_gameObjectCreationService.NetCreate(descriptor._shirts[UnityEngine.Random.Range(0, descriptor._shirts.Length)].gameObject, onPieceSpawn);
+			else
+				CountPiece();
 
 			CreatorTemplates.Instantiate(passenger, TellaDor.SimulatorModes.Mode.Simulation);
 		}
@@ -202,6 +206,11 @@ namespace TellaDor.Services.Passengers
 			
 			CreatorTemplates.Instantiate(piece, TellaDor.SimulatorModes.Mode.Simulation);
 
+			CountPiece();
+		}
+
+		private void CountPiece()
+		{
 			index++;
 
 			if (index == poolSize * 2)
