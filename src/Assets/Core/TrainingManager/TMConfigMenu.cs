@@ -73,6 +73,7 @@ namespace TrainingManager
 		
 		public void ConfigParams(bool configParamsExerciseTemplate)
 		{
+			_parameters = new List<Param>();
 			
 			foreach( Param param in _configuration.ExerciseTemplatesDB[_configuration.ProductExercises[0]].Parameters )
 			{
