@@ -98,7 +98,7 @@ namespace TrainingManager
 		{
 			TMGoal goal = null;
 			
-			for (int i = 0; i < Goals.Count && goal == null; i++)
+			for (int i = 0; Goals != null && i < Goals.Count && goal == null; i++)
 			{
 				if (Goals[i].Alias == alias )
 				{
