@@ -25,6 +25,7 @@ namespace TellaDor.HUD {
       base.SubscribeToBus();
       databus.SubscribeOnChangeValue(DataBusKey.IgnitionKey, IndicatorsAnimation);
       databus.SubscribeOnChangeValue(DataBusKey.EngineRunning, IsEngineRunning);
+      databus.SubscribeOnChangeValue(DataBusKey.CargoFillRate, FillRateUpdateOnPanel);
       databus.SubscribeOnChangeValue(DataBusKey.SandUnloadedOnDumper, SandUnlodadedUpdateOnPanel);
     }
 
