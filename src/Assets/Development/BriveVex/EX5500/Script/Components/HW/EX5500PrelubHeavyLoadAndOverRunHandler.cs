@@ -58,7 +58,8 @@ namespace TellaDor.HUD {
     }
 
     private void UpdateIdleMode(DataBusObject dataBusObject) {
-      SetActive(_descIndicators.overRun, (bool)dataBusObject.Value);
+      _defaultIsIdleMode = (bool)dataBusObject.Value;
+      SetActive(_descIndicators.overRun, _defaultIsIdleMode);
     }
   }
 }
