@@ -50,7 +50,6 @@ namespace TellaDor.Services.Audio
         public void FinalizeInScene()
         {
             managers.Clear();
-            managers = null;
         }
 
         public void OnExerciseEndInScene()
@@ -75,7 +74,11 @@ namespace TellaDor.Services.Audio
 
         private void LoadManagers()
         {
-            managers.AddRange(Object.FindObjectsOfType<BaseAudioManager>());          
+            foreach (var manager in Object.FindObjectsOfType<BaseAudioManager>())
+            {
+                if (!managers.Contains(manager))
+                    managers.Add(manager);
+            }
         }
 
         private void InitManagers()
