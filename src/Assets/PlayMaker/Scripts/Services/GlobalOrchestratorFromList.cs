@@ -80,6 +80,7 @@ namespace TellaDor.Services {
           if (initializationOrder.Contains(interfaces[j]) && !map.ContainsKey(interfaces[j])) {
 
             MapInterfaceToService(interfaces[j], globalServices[i]);
+            found = true;
           }
 
         }
