@@ -24,6 +24,7 @@ namespace VehicleDynamics
 
         public override float TheoricalBrakingDistanceInMeters()
         {
+            theoricalBrakingDistanceInMeters = Utils.TheoricalBrakingDistanceInMeters(vehicleBase);
             return theoricalBrakingDistanceInMeters;
 
         }
@@ -42,6 +43,8 @@ namespace VehicleDynamics
         protected override void InitVehiclePhysicsDependencyComponents()
         {
             base.InitVehiclePhysicsDependencyComponents();
+            if (vehicleBase is VehiclePhysics.VPVehicleController vehicleController)
+                maxSpeedInKmPerHour = Utils.MaxSpeedInKmPerHour(vehicleController);
             engine = new Engine();
             AddInteriorComponent(typeof(IEngine), engine);
             AddToInternalDependencies(engine);
