@@ -80,6 +80,12 @@ public class NetControllerForRewired : CustomControllerForRewired
     
     public override void Dispose()
     {
+        netService.OnHostStarted -= SubscribeMessages;
+        netService.OnHostStopped -= UnsubscribeMessages;
+        if (NetCustomController != null && netService.IsConnected())
+        {
+            UnsubscribeMessages();
+        }
         base.Dispose();
         currentStatus.Clear();
     }
@@ -90,7 +96,7 @@ public class NetControllerForRewired : CustomControllerForRewired
         {
             var actionId = kv.Key;
             var isActive = kv.Value;
-            var buttonElementId = actionIdToButtonElementIdDict[actionId];
+            if (!actionIdToButtonElementIdDict.TryGetValue(actionId, out var buttonElementId)) continue;
             NetCustomController.SetButtonValueById(buttonElementId, isActive);
         }
         currentStatus.SetValueToAll(false);
