@@ -206,7 +206,12 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			}
 
 			value = (float) GUILayout.HorizontalSlider(value, (value - step), (value + step));
-			value = float.Parse(GUILayout.TextField(value.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+			float parsed;
+			if (float.TryParse(GUILayout.TextField(value.ToString(CultureInfo.InvariantCulture)),
+				NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsed))
+			{
+				value = parsed;
+			}
 
 			if (newLine)
 			{
