@@ -49,7 +49,10 @@ namespace FENVENIA.PerformanceDebugger.Windows
 
 			GUILayout.BeginHorizontal();
 			GUILayout.Label($"Wiper Duration: ");
-			wipersManager.duration = float.Parse(GUILayout.TextField(wipersManager.duration.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
+			if (float.TryParse(GUILayout.TextField(wipersManager.duration.ToString(CultureInfo.InvariantCulture)), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var duration))
+			{
+				wipersManager.duration = duration;
+			}
 			GUILayout.EndHorizontal();
 		}
 
