@@ -80,7 +80,8 @@ namespace TrainingManager.UI
         void AddToggleParam(string option, string locution)
         {
             Toggle newOption = Instantiate(ToggleItem, ChildPanel.transform);
-            newOption.isOn = true;
+            string storedValue = _trainingManagerGlobalService.GetExerciseParam(option);
+            newOption.isOn = !bool.TryParse(storedValue, out bool storedOn) || storedOn;
             newOption.name = option;
             newOption.onValueChanged.AddListener(delegate {
                 ToggleValueChanged(newOption);
