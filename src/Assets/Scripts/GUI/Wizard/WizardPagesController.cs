@@ -79,10 +79,11 @@ namespace TrainingManager.UI
             {
                 string errorMessage;
 
-                if (_currentWizardPage.Validate(out errorMessage))
+                if (!_currentWizardPage.Validate(out errorMessage))
                 {
                     if (OnValidationError != null)
                         OnValidationError.Invoke(errorMessage);
+                    return;
                 }
 
                 if (_currentWizardPage != null)
@@ -101,10 +102,11 @@ namespace TrainingManager.UI
             {
                 string errorMessage;
 
-                if (_currentWizardPage.Validate(out errorMessage))
+                if (!_currentWizardPage.Validate(out errorMessage))
                 {
                     if (OnValidationError != null)
                         OnValidationError.Invoke(errorMessage);
+                    return;
                 }
 
                 if (_currentWizardPage != null)
