@@ -27,6 +27,7 @@ public class MiningParticleController : MonoBehaviour, IInitializeInScene, IFina
     private IEnvironmentService _environmentService;
     private bool movementActive = false;
     private ParticleSystemEnvironmentConfiguration particleSystemEnvironmentConfiguration = null;
+    private List<ParticleSystemEnvironmentConfiguration> _environmentConfigurations = new List<ParticleSystemEnvironmentConfiguration>();
     private float _timeTillSleep;
     private float _lastTime;
     private float _lastTimeforPush;
@@ -181,11 +182,12 @@ public class MiningParticleController : MonoBehaviour, IInitializeInScene, IFina
 
     public void FinalizeInScene()
     {
-        if (particleSystemEnvironmentConfiguration != null)
+        foreach (var environmentConfiguration in _environmentConfigurations)
         {
             _environmentService.OnEnvConfiguration -=
-                particleSystemEnvironmentConfiguration.OnEnvConfiguration;
+                environmentConfiguration.OnEnvConfiguration;
         }
+        _environmentConfigurations.Clear();
     }
     #endregion
     
@@ -209,6 +211,7 @@ public class MiningParticleController : MonoBehaviour, IInitializeInScene, IFina
 
             _environmentService.OnEnvConfiguration +=
                 particleSystemEnvironmentConfiguration.OnEnvConfiguration;
+            _environmentConfigurations.Add(particleSystemEnvironmentConfiguration);
         }
     }
 
