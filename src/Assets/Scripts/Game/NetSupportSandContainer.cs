@@ -39,4 +39,13 @@ public class NetSupportSandContainer : SandContainer
     {
         netService.UnRegisterClientMessageHandler(receiveCargoId);
     }
+
+    protected override void OnDestroy()
+    {
+        if (netService != null)
+        {
+            Dispose();
+        }
+        base.OnDestroy();
+    }
 }

@@ -103,7 +103,7 @@ public class CMaterialContainer : CCargoContainer
         
     }
 
-    private void OnDestroy()
+    protected virtual void OnDestroy()
     {
       vehicleService.OnCompletedSpawn -= OnRespawn; 
     }
