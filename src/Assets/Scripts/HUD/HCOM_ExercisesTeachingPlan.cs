@@ -144,7 +144,10 @@ namespace TellaDor.HUD
             }
             (MenuGrid as UIGrid).SetLayoutHorizontal();
             (MenuGrid as UIGrid).SetLayoutVertical();
-            EventSystem.current.SetSelectedGameObject(widget2.gameObject);
+            if (widget2 != null)
+            {
+                EventSystem.current.SetSelectedGameObject(widget2.gameObject);
+            }
         }
 
         public void OnDrag(PointerEventData eventData)
