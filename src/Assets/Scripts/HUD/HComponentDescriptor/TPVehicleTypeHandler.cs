@@ -1082,7 +1082,7 @@ namespace TellaDor.HUD
                     {
                         if (ObjectUtil.IsNotNull(_descVehicleType.TimeTravel.NumbersTenHour[i]))
                         {
-                            SetActive(_descVehicleType.TimeTravel.NumbersTenHour[i], (i.ToString() == spriteHourSecondHalf));
+                            SetActive(_descVehicleType.TimeTravel.NumbersTenHour[i], (i.ToString() == spriteHourFirstHalf));
                         }
                     }
                 }
