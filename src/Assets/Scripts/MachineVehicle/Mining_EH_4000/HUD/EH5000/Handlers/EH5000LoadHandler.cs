@@ -141,17 +141,16 @@ namespace TellaDor.HUD
 			int nOne = Mathf.FloorToInt((float)dataBusObject.Value) != 0 ? Mathf.FloorToInt((float)dataBusObject.Value) : 0;
 			string charOne = nOne.ToString();
 			string floatDigits = ((float)dataBusObject.Value).ToString();
-			char charTwo = default, charThree = default, charFour = default, charFive = default;
+			char charTwo = ',', charThree = '0', charFour = '0', charFive = '0';
 			int commaPos = 0;
-			if (floatDigits.Length >= 4)
+			if (floatDigits.Length >= 3)
 			{
-				commaPos = floatDigits.IndexOf(',');
-				if (commaPos >= 0 && commaPos + 3 < floatDigits.Length)
+				commaPos = floatDigits.IndexOfAny(new[] { ',', '.' });
+				if (commaPos >= 0 && commaPos + 1 < floatDigits.Length)
 				{
-					charTwo = floatDigits[commaPos];
 					charThree = floatDigits[commaPos + 1];
-					charFour = floatDigits[commaPos + 2];
-					charFive = floatDigits[commaPos + 3];
+					if (commaPos + 2 < floatDigits.Length) charFour = floatDigits[commaPos + 2];
+					if (commaPos + 3 < floatDigits.Length) charFive = floatDigits[commaPos + 3];
 				}
 			}
 
