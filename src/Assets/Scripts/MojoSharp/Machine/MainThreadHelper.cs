@@ -37,7 +37,10 @@ namespace MojoSharp.Machine
         
         public void Execute(Action methodToExecute)
         {
-            toMainThreadActions.Enqueue(methodToExecute);
+            lock (toMainThreadActions)
+            {
+                toMainThreadActions.Enqueue(methodToExecute);
+            }
         }
         
         public void Execute(Func<object> methodToExecute, string key)
@@ -65,9 +68,18 @@ namespace MojoSharp.Machine
         private void Update()
         {
             // Execute any function on the Main Thread
-            while (toMainThreadActions.Count > 0)
+            while (true)
             {
-                toMainThreadActions.Dequeue().Invoke();
+                Action action;
+                lock (toMainThreadActions)
+                {
+                    if (toMainThreadActions.Count == 0)
+                    {
+                        break;
+                    }
+                    action = toMainThreadActions.Dequeue();
+                }
+                action.Invoke();
             }
             
             // Execute any method on the Main Thread and obtain the returned value
