@@ -98,10 +98,10 @@ namespace TellaDor.HUD
 
             _keyState = (IgnitionState) ignitionKey;
 
-            SetActive(_descLightIndicators.MotorFailure, _keyState == IgnitionState.Off && !_isEngineRunning);
-            SetActive(_descLightIndicators.Battery, _keyState == IgnitionState.Off && !_isEngineRunning);
-            SetActive(_descLightIndicators.HighTemperature, _keyState == IgnitionState.Off && !_isEngineRunning);
-            SetActive(_descLightIndicators.OilPressure, _keyState == IgnitionState.Off && !_isEngineRunning);
+            SetActive(_descLightIndicators.MotorFailure, _keyState != IgnitionState.Off && !_isEngineRunning);
+            SetActive(_descLightIndicators.Battery, _keyState != IgnitionState.Off && !_isEngineRunning);
+            SetActive(_descLightIndicators.HighTemperature, _keyState != IgnitionState.Off && !_isEngineRunning);
+            SetActive(_descLightIndicators.OilPressure, _keyState != IgnitionState.Off && !_isEngineRunning);
         }
 
         private void IsEngineRunning(DataBusObject dataBusObject)
@@ -109,7 +109,7 @@ namespace TellaDor.HUD
             _isEngineRunning = (bool)dataBusObject.Value;
             if (!_isEngineRunning)
             {
-                SetActive(_descLightIndicators.MotorFailure, true);
+                SetActive(_descLightIndicators.MotorFailure, _keyState != IgnitionState.Off);
             }
 
         }
