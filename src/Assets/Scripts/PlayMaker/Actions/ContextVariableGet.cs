@@ -35,7 +35,7 @@ namespace TellaDor.PlayMaker.Actions
         public override void ExecuteContextOperation()
         {
             String value = ContextService.GetVariableValue<String>(variableName);
-            if(value == null)
+            if(value == null && variableName == "AuthenticationType")
             {
                 value = Configuration.GetStrValue("AuthenticationType");
             }
