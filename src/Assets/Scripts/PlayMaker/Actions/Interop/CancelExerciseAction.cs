@@ -27,6 +27,7 @@ namespace TellaDor.PlayMaker.Actions
         public override void ExecuteInteropOperation()
         {
             logger.Log(logTag, "Executing Interop Operation: EndExerciseAction");
+            InteropService.OnInteropResult -= HandleOnInteropResult;
             InteropService.OnInteropResult += HandleOnInteropResult;
             ExerciseResult = null;
             InteropService.EndExercise(ExerciseResult as IExerciseResult);
@@ -34,7 +35,17 @@ namespace TellaDor.PlayMaker.Actions
 
         void HandleOnInteropResult(IInterOpResult result)
         {
+            InteropService.OnInteropResult -= HandleOnInteropResult;
             nextEvent = EventContinue;
+        }
+
+        public override void OnExit()
+        {
+            base.OnExit();
+            if (InteropService != null)
+            {
+                InteropService.OnInteropResult -= HandleOnInteropResult;
+            }
         }
     }
 }
