@@ -28,6 +28,12 @@ namespace TellaDor.PlayMaker.Actions
             _inputService.SubscribeButtonPressed(OnEscapePressed, EscapeInputAction);
         }
 
+        public override void OnExit()
+        {
+            _inputService.UnsubscribeButtonPressed(OnEscapePressed, EscapeInputAction);
+            base.OnExit();
+        }
+
 #endregion
 
 #region Virtual
