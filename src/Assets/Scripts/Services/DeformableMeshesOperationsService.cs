@@ -176,6 +176,7 @@ namespace TellaDor.Services
                 _deformableMeshesStatus = null;
             }
 
+            _allDumpersReady = false;
             NetDispose();
         }
 
@@ -316,6 +317,7 @@ namespace TellaDor.Services
 
         private IEnumerator SendMeshesStatus(UnityEngine.Networking.NetworkMessage netmsg)
         {
+            InitialStatusSent();
             var statusNetMessage = new DeformableMeshesStatusNetMessage();
             var deformableMeshesStatus = new DeformableMeshStatusData();
             for (var i = 0; i < _deformableMeshController.DeformableMeshZones.Count; i++)
