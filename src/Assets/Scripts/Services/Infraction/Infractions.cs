@@ -21,7 +21,7 @@ namespace TellaDor.Services
         public int InfractionsTypeCount
         {
             get { return infractionsTypeCount; }
-            set { infractionsTypeCount++; }
+            set { infractionsTypeCount = value; }
         }
 
 
