@@ -94,6 +94,7 @@ namespace TellaDor.Services
             carAi.NavigateToWaypoints.UnreserveAll(true, false);
             carAi.Enable(false);
             carAi.gameObject.transform.position = _spawner.unusedCarsPosition;
+            carAi.DeadEndLaneReached -= CarAiOnDeadEndLaneReached;
             _vehiclePool.Add(carAi);
         }
         
