@@ -160,7 +160,8 @@ namespace TellaDor.Services {
     public override void OnClientDisconnect(NetworkConnection conn) {
       base.OnClientDisconnect(conn);
       logger.Log(logTag,$"OnClientDisconnect [{conn.address}]" );
-      Connection.UnregisterHandler((short)CommandsEnum.LOAD_SIMULATOR);
+      Connection?.UnregisterHandler((short)CommandsEnum.LOAD_SIMULATOR);
+      Connection = null;
       if (ObjectUtil.IsNotNull(OnClientDisconnected))
         OnClientDisconnected(conn);
       NetworkServer.DestroyPlayersForConnection(conn);
@@ -412,6 +413,7 @@ namespace TellaDor.Services {
       StartNetwork(_networkMode);
     }
     public void StartNetwork(NETWORK_MODE mode) {
+      _networkMode = mode;
       if (_networkMode == NETWORK_MODE.HOST) {
         logger.Log(logTag, "StartNetwork -> Starting HOST node");
         //Automaticamente se asigna la ip a la que se puede acceder mediante el host
@@ -494,7 +496,8 @@ namespace TellaDor.Services {
     }
 
     void OnDestroy() {
-      CloseUdpCommunication();
+      if (udpClient != null)
+        CloseUdpCommunication();
       Shutdown();
     }
 
