@@ -105,13 +105,14 @@ namespace TellaDor.Services
             for (int i = 0; i < atlases.Count; i++)
             {
                 XmlNode atlas = atlases.Item(i);
+                string impl = atlasImpl;
 
                 if (atlas.Attributes["impl"] != null)
                 {
-                    atlasImpl = atlas.Attributes["impl"].Value;
+                    impl = atlas.Attributes["impl"].Value;
                 }
 
-                ProxyAtlas atlasDesc = _poFactory.Instantiate<ProxyAtlas>(atlasImpl);
+                ProxyAtlas atlasDesc = _poFactory.Instantiate<ProxyAtlas>(impl);
                 atlasDesc.atlasName = atlas.Attributes["prefab"].Value + ".asset";
                 atlasDesc.fromBundles = string.Equals(atlas.Attributes["fromBundles"].Value, "true", StringComparison.InvariantCultureIgnoreCase);
                 atlasRegistry.Add(atlas.Attributes["id"].Value + ".asset", atlasDesc);
