@@ -84,14 +84,17 @@ namespace TellaDor.Services.Bus
 
         public void Write()
         {
-            bus.Write(DataBusKey.BusFrontDoor, doorsOfMainVehicle.IsMainDoorOpen());
-            bus.Write(DataBusKey.BlockedDoor, doorsOfMainVehicle.IsMainDoorBlocked || doorsOfMainVehicle.IsSecondaryDoorBlocked);
+            if (doorsOfMainVehicle != null)
+            {
+                bus.Write(DataBusKey.BusFrontDoor, doorsOfMainVehicle.IsMainDoorOpen());
+                bus.Write(DataBusKey.BlockedDoor, doorsOfMainVehicle.IsMainDoorBlocked || doorsOfMainVehicle.IsSecondaryDoorBlocked);
+            }
             WriteBackDoor();
         }
 
         private void WriteBackDoor()
         {
-            bool isMainDoorVehicleBackDoorOpen = doorsOfMainVehicle.DoorsState.Count() > 1 && doorsOfMainVehicle.IsSecondaryDoorsOpen();
+            bool isMainDoorVehicleBackDoorOpen = doorsOfMainVehicle != null && doorsOfMainVehicle.DoorsState.Count() > 1 && doorsOfMainVehicle.IsSecondaryDoorsOpen();
             if (isMainDoorVehicleBackDoorOpen)
             {
                 bus.Write(DataBusKey.BusBackDoors, true);
