@@ -30,10 +30,15 @@ public class TrainingManagerEditorAssetsManager : ITrainingManagerEditorItemsMan
 
     public int AddOrModify(string name, string guid, Vector3 position, Vector3 rotation, Vector3 scale, bool param1, bool param2, float param3)
     {
+        int suffix = _exerciseTemplate.TrainingManagerExercise.Assets.Count;
+        while (_exerciseTemplate.TrainingManagerExercise.Assets.Any(a => a.Name == name + "_" + suffix))
+        {
+            suffix++;
+        }
         TMAsset item = new TMAsset
         {
             Id = Guid.NewGuid().GetHashCode(),
-            Name = name + "_" + _exerciseTemplate.TrainingManagerExercise.Assets.Count,
+            Name = name + "_" + suffix,
             Prefab = name,
             Guid = guid,
             Position = position,
@@ -125,10 +130,15 @@ public class TrainingManagerEditorEntitiesManager : ITrainingManagerEditorItemsM
 
     public int AddOrModify(string name, string guid, Vector3 position, Vector3 rotation, Vector3 scale, bool param1, bool param2, float param3)
     {
+        int suffix = _exerciseTemplate.TrainingManagerExercise.Entities.Count;
+        while (_exerciseTemplate.TrainingManagerExercise.Entities.Any(e => e.Name == name + "_" + suffix))
+        {
+            suffix++;
+        }
         TMEntity item = new TMEntity
         {
             Id = Guid.NewGuid().GetHashCode(),
-            Name = name + "_" + _exerciseTemplate.TrainingManagerExercise.Entities.Count,
+            Name = name + "_" + suffix,
             Prefab = name,
             Guid = guid,
             Position = position,
@@ -354,10 +364,15 @@ public class TrainingManagerEditorSpawnPointsManager : ITrainingManagerEditorIte
 
     public int AddOrModify(string name, Vector3 position, Vector3 rotation, Vector3 scale, bool param1, bool param2, float param3)
     {
+        int suffix = _exerciseTemplate.TrainingManagerExercise.SpawnPoints.Count;
+        while (_exerciseTemplate.TrainingManagerExercise.SpawnPoints.Any(s => s.Name == name + "_" + suffix))
+        {
+            suffix++;
+        }
         TMSpawnPoint item = new TMSpawnPoint
         {
             Id = Guid.NewGuid().GetHashCode(),
-            Name = name + "_" + _exerciseTemplate.TrainingManagerExercise.SpawnPoints.Count,
+            Name = name + "_" + suffix,
             Position = position,
             Angle = rotation,
             Enabled = param1,
@@ -476,10 +491,15 @@ public class TrainingManagerEditorTriggersManager : ITrainingManagerEditorItemsM
 
     public int AddOrModify(string name, Vector3 position, Vector3 rotation, Vector3 scale, bool param1, bool param2, float param3)
     {
+        int suffix = _exerciseTemplate.TrainingManagerExercise.Triggers.Count;
+        while (_exerciseTemplate.TrainingManagerExercise.Triggers.Any(t => t.Name == name + "_" + suffix))
+        {
+            suffix++;
+        }
         TMTrigger item = new TMTrigger
         {
             Id = Guid.NewGuid().GetHashCode(),
-            Name = name + "_" + _exerciseTemplate.TrainingManagerExercise.Triggers.Count,
+            Name = name + "_" + suffix,
             Position = position,
             Angle = rotation,
             Size = scale,
