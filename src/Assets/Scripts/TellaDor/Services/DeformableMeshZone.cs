@@ -282,7 +282,7 @@ namespace TellaDor.Services {
             row = vertex / _verticesPerTileSide;
             col = vertex % _verticesPerTileSide;
 
-            if ((_limitHeight == null && value_of_digg >= _minHeight) || (_limitHeight != null && value_of_digg >= _limitHeight[col, row]))
+            if ((_limitHeight == null && value_of_digg >= _minHeight) || (_limitHeight != null && value_of_digg >= _limitHeight[(mesh_ID % _numOfTiles) * _verticesPerTileSide + col - (mesh_ID % _numOfTiles), (mesh_ID / _numOfTiles) * _verticesPerTileSide + row - (mesh_ID / _numOfTiles)]))
             {
 
                 meshrow = mesh_ID / _numOfTiles;
@@ -593,16 +593,16 @@ namespace TellaDor.Services {
 
                                             fullHight += diference/8;
                                             deformationFactor++;
-                                            secondaryDeformation++;
                                             pointsAffected[secondaryDeformation] = auxPoint;
+                                            secondaryDeformation++;
                                             PlayParticles(lPos);
                                         }
 
                                     }
                                     else
                                     {
-                                        secondaryDeformation++;
                                         pointsAffected[secondaryDeformation] = auxPoint;
+                                        secondaryDeformation++;
                                     }
 
                                 }
