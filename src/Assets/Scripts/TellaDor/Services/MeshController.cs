@@ -292,6 +292,7 @@ namespace TellaDor.Services
                 MeshCollider meshCollider = GetComponent<MeshCollider>();
                 if (meshCollider != null)
                 {
+                    meshCollider.sharedMesh = null;
                     meshCollider.sharedMesh = _mesh;
                 }
             }
