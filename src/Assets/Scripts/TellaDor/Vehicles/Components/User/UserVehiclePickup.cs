@@ -151,6 +151,7 @@ namespace TellaDor.Vehicles
             }
             else
             {
+                ChangeTransfer();
                 if (transfer.TransferPosition != TransferState.TwoHi)
                 {
                     vehicleController.torqueSplitter.stiffness = 0.8f;
