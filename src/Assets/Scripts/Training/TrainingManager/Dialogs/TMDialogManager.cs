@@ -118,7 +118,7 @@ namespace TrainingManager
         {
             var path = StandaloneFileBrowser.OpenFilePanel(title, directory, extensions, false);
    
-            return path[0];
+            return path.Length > 0 ? path[0] : null;
         }
         
         public void OpenFileList(int mediaType)
@@ -129,6 +129,7 @@ namespace TrainingManager
                     var exFilters = new[] {new ExtensionFilter("TrainingManager Files", "tm")};
                     var exFilePaths = SelectFile("Open Exercise",
                         TrainingManagerEditorGlobalService.SystemExercisePath(), exFilters);
+                    if (string.IsNullOrEmpty(exFilePaths)) break;
                     _tmGlobal.LoadExerciseTemplate(exFilePaths);
                     WizardPagesController.Activate();
                     WizardPagesController.Advance();
@@ -136,6 +137,7 @@ namespace TrainingManager
                 case 1: // Imágenes
                     var imgFilters = new[] {new ExtensionFilter("Image Files", "png", "jpg", "bmp")};
                     var imgFilePaths = SelectFile("Select Image", "", imgFilters);
+                    if (string.IsNullOrEmpty(imgFilePaths)) break;
                     _tmGlobal.CopyResource(imgFilePaths, ResourceType.Image, true);
                     
                     StartCoroutine(LoadSprite(imgFilePaths));
@@ -144,6 +146,7 @@ namespace TrainingManager
                     var videoFilters = new[]
                         {new ExtensionFilter("Video Files", "asf", "avi", "dv", "m4v", "mov", "mp4", "mpg", "mpeg", "ogv", "vp8", "webm", "wmv")};
                     var videoFilePaths = SelectFile("Select Video", "", videoFilters);
+                    if (string.IsNullOrEmpty(videoFilePaths)) break;
                     _tmGlobal.CopyResource(videoFilePaths, ResourceType.Video, true);
                     
                     foreach (var videoPlayer in VideoPreviewers)
@@ -244,7 +247,9 @@ namespace TrainingManager
         {
             _tmGlobal.AddOrModifyExerciseLocution(GoalAlias.text, GoalText.text);
             _tmGlobal.TMGoalsManager.AddOrModify(new List<TMGoal>(_tmGlobal.DataSources.SelectedGoals));
-            _tmGlobal.TMGoalsManager.AddOrModify(GoalAlias.text, Convert.ToInt32(GoalCount.text));
+            int goalCount;
+            if (int.TryParse(GoalCount.text, out goalCount))
+                _tmGlobal.TMGoalsManager.AddOrModify(GoalAlias.text, goalCount);
 
             _goalsController.Refresh();
         }
