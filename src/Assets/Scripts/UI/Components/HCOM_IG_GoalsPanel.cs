@@ -55,7 +55,7 @@ namespace TellaDor.HUD
             if (tmGoals == null)
                 return;
 
-            for (int i = 0; i < tmGoals.Count; i++)
+            for (int i = 0; i < Math.Min(tmGoals.Count, 4); i++)
                 UpdateGoalValue(i);
         }
 
