@@ -17,6 +17,8 @@ namespace TellaDor.HUD
 
         private HDES_IG_LoadPanel _descLoadPanel;
 
+        private bool _subscribedToBus;
+
         public void PostInject(){
 			atlas = _guiService.GetAtlas("HUD_InGameAtlas.asset", null);
 		}
@@ -71,6 +73,9 @@ namespace TellaDor.HUD
 
         private void SubscribeToBus()
         {
+            if (_subscribedToBus)
+                return;
+            _subscribedToBus = true;
 
             if (_descLoadPanel.Data == HDES_IG_LoadPanel.DataType.PercentageOfCargoFilled)
             {
@@ -232,8 +237,17 @@ namespace TellaDor.HUD
             DrawMaterialUnloaded(dataBusObject, _descLoadPanel.MaterialUnloadedOnCrusherInGamePanel.MaterialUnloadedOnCrusher);
         }
 
+        void OnEnable(){
+            if (_descLoadPanel != null)
+            {
+                SubscribeToBus();
+                SetInitialValues();
+            }
+        }
+
         void OnDisable(){
             UnsubscribeToBus();
+            _subscribedToBus = false;
 		}
 	}
 }
