@@ -25,8 +25,8 @@ namespace TellaDor.Services.Audio.Managers
             movementToAudio.Add(VehicleDynamics.Movement.UP, AudioConstants.Event.Fork_Movement_UP);
             movementToAudio.Add(VehicleDynamics.Movement.L, AudioConstants.Event.Fork_Movement_L);
             movementToAudio.Add(VehicleDynamics.Movement.R, AudioConstants.Event.Fork_Movement_R);
-            movementToAudio.Add(VehicleDynamics.Movement.PITCH_DOWN, AudioConstants.Event.Fork_Movement_Pitch_UP);
-            movementToAudio.Add(VehicleDynamics.Movement.PITCH_UP, AudioConstants.Event.Fork_Movement_Pitch_DOWN);
+            movementToAudio.Add(VehicleDynamics.Movement.PITCH_DOWN, AudioConstants.Event.Fork_Movement_Pitch_DOWN);
+            movementToAudio.Add(VehicleDynamics.Movement.PITCH_UP, AudioConstants.Event.Fork_Movement_Pitch_UP);
         }
 
         protected override void UpdateManager()
