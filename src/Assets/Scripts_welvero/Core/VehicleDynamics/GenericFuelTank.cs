@@ -120,7 +120,7 @@ namespace VehicleDynamics {
         private void CalculateMeasuresRelatedToSpeed() {
             _speed = GetVehicleSpeed();
             _speed = Mathf.Abs(_speed);
-            SufficientSpeed = _speed >= _minSpeed;
+            SufficientSpeed = _speed >= _minSpeed && _speed > 0f;
             var kms2m = _speed * 3.6f;
             if (SufficientSpeed) {
                 Consumption = ConsumptionInLitersPerHour / kms2m * 100;
