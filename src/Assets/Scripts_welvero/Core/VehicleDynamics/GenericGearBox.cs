@@ -65,7 +65,10 @@ namespace VehicleDynamics {
         public void SetAutomaticMode(GearboxAutomaticGear _mode) {
             if (_isBlocked)
                 return;
-            this.automaticGearsIndex = this.automaticGears.IndexOf(_mode);
+            int index = this.automaticGears.IndexOf(_mode);
+            if (index < 0)
+                return;
+            this.automaticGearsIndex = index;
         }
         public void SetBlocked(bool isBlocked) => _isBlocked = isBlocked;
         public bool SetManualGear(int gear) {
