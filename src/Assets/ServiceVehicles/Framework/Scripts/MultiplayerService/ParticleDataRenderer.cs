@@ -16,7 +16,7 @@ public partial class ParticleDataRenderer : MonoBehaviour
     private float syncTime;
     private float realTime;
     private float deltaSyncTime;     
-    private const int RENDERER_LIMIT_SIZE = 1024;
+    private const int RENDERER_LIMIT_SIZE = 1023;
     private Queue<float> TimeStampsQueue;
     private bool firstMessageReceived = false;
 
@@ -115,7 +115,7 @@ public partial class ParticleDataRenderer : MonoBehaviour
 
             for (int i = 0; i <= matrixIndex; i++)
             {
-                Graphics.DrawMeshInstanced(particleMesh, 0, particleMaterial, matrices[i], Math.Min(RENDERER_LIMIT_SIZE - 1, index - 1));
+                Graphics.DrawMeshInstanced(particleMesh, 0, particleMaterial, matrices[i], Math.Min(RENDERER_LIMIT_SIZE, index));
                 index-= RENDERER_LIMIT_SIZE;
 
             }
