@@ -51,7 +51,8 @@ public partial class VirtualCargoSender : MonoBehaviour
             {
                     float addedCargo = container.AddCargo(-removedCargo);
                     UpdateUnloadZone(-addedCargo);
-                    physicsCargo.load = container.GetCargoRatio;
+                    if (physicsCargo != null)
+                        physicsCargo.load = container.GetCargoRatio;
             }
         }
 
