@@ -41,6 +41,7 @@ namespace TellaDor.Services
         private void LoadInfractions()
         {
             ResultsParam infractions = configuration.ResultsParametersDB.GetParamByID(ResultsParam.ResultParamKeys.RESULTS_INFRACTIONS.ToString());
+            if (infractionToPoints == null) infractionToPoints = new Dictionary<InfractionId, int>();
             foreach (ResultsParamValue infraction in infractions.Values)
                 infractionToPoints[(InfractionId)int.Parse(infraction.ID)] = 1;
         }
