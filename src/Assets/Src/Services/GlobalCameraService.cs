@@ -79,6 +79,7 @@ namespace TellaDor.Services
             GameObject _camGO = new GameObject(string.Format("Camera_{0}_{1}", index, type)) { transform = { parent = transform } };
             Camera _result = _camGO.AddComponent<Camera>();
             _result.targetDisplay = index;
+            pool[index] = _result;
             return _result;
         }
 
