@@ -168,6 +168,10 @@ namespace TellaDor.Services
 
         private void RetrievePivot(APPLY_ON_CAMERA applyOn, Services.AWSCamera.PIVOT_TYPE type, List<Services.AWSCamera.Pivot> pivots, Dictionary<Services.AWSCamera.PIVOT_TYPE, LinkedListNode<Services.AWSCamera.Pivot>> pivotsInMonitor, LinkedList<Services.AWSCamera.Pivot> currentList, ref Services.AWSCamera.PIVOT_TYPE currentType)
         {
+            if (currentList == null)
+            {
+                return;
+            }
             LinkedListNode<Services.AWSCamera.Pivot> currentPivotInMonitor;
             if (!pivotsInMonitor.TryGetValue(type, out currentPivotInMonitor) && currentList != null)
             {
