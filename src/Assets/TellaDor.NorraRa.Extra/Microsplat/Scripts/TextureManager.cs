@@ -88,6 +88,7 @@ public class TextureManager
             yield return CoroutineUtils.WaitForTheNextFrame();
 
             pixels = tex.GetPixels();
+            UnityEngine.Object.Destroy(tex);
         }
 
         yield return CoroutineUtils.WaitForTheNextFrame();
@@ -148,6 +149,7 @@ public class TextureManager
 
         Debug.Log("Loaded " + filename + " time " + (UnityEngine.Time.realtimeSinceStartup - time));
         Graphics.CopyTexture(tex, rt);
+        UnityEngine.Object.Destroy(tex);
     }
 
     void StoreTexture(string path, RenderTexture _rt, TextureFormat format)
@@ -166,6 +168,7 @@ public class TextureManager
             RenderTexture.active = null;
 
             pixels = tex.GetPixels();
+            UnityEngine.Object.Destroy(tex);
         }
 
         using (BinaryWriter writer = new BinaryWriter(File.Open(path, FileMode.Create)))
@@ -206,6 +209,7 @@ public class TextureManager
         Graphics.Blit(tex, rt);
         Debug.Log("Loaded " + filename + " time " + (UnityEngine.Time.realtimeSinceStartup - time));
 
+        UnityEngine.Object.Destroy(tex);
         tex = null;
     }
 
@@ -278,7 +282,11 @@ public class TextureManager
             writer.Close();
         }
 
-        _loadedTexturesFiles.Add(filename);
+        texturesDictionary.Remove(message.id);
+        if (!_loadedTexturesFiles.Contains(filename))
+        {
+            _loadedTexturesFiles.Add(filename);
+        }
         if(ObjectUtil.IsNotNull(OnFilesInPI)) OnFilesInPI(filename);
     }
 
