@@ -277,7 +277,7 @@ public class JALTALORTrafficSimpleCar : TSSimpleCar
 
 
 
-        if (CoM != null)
+        if (CoM != null && !superSimplePhysics)
         {
             for (int i = 0; i < bodies.Length; i++)
             {
