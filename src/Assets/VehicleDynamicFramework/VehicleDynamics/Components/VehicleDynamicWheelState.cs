@@ -122,7 +122,7 @@ namespace VehicleDynamics.Components
             set => _wheelState.externalTireForce = value;
         }
 
-        public float angularPosition { get; }
+        public float angularPosition => _wheelState.wheelCol.angularPosition;
 
         public float angularVelocity
         {
