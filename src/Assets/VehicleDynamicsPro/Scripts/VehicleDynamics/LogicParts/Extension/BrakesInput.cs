@@ -37,7 +37,7 @@ namespace VehicleDynamics.Input
 
         public void SetBrakeToMaximun()
         {
-            SetValue(InputData.Brake, Utils.Float2ODBII(1f, 1000f));
+            SetValue(InputData.Brake, Utils.Float2ODBII(1f, 10000.0f));
         }
 
         protected virtual void SetBrake()
