@@ -28,7 +28,7 @@ namespace VehicleDynamics.Input
 
         public void SetBrakeToMaximun()
         {
-            SetValue(InputData.Brake, Utils.Float2ODBII(1f, 1000f));
+            SetValue(InputData.Brake, Utils.Float2ODBII(1f, 10000f));
         }
 
         public override void Init(IVehicle v, IInputService inputService)
