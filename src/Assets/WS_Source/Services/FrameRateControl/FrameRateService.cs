@@ -76,6 +76,7 @@ public class FrameRateService : MonoService, IFrameRateService
             thirdThird.Add(_camerasToRender[i]);
         }
 
+        var builtCount = _camerasToRender.Count;
         var mainCamera = cameraService.MainCamera.GetComponentInChildren<Camera>();
 
         while (true)
@@ -84,6 +85,15 @@ public class FrameRateService : MonoService, IFrameRateService
             {
                 yield return disabledWait;
                 continue;
+            }
+
+            if (_camerasToRender.Count != builtCount)
+            {
+                builtCount = _camerasToRender.Count;
+                thirdCamerasCount = builtCount / 3;
+                firstThird = _camerasToRender.GetRange(0, thirdCamerasCount);
+                secondThird = _camerasToRender.GetRange(thirdCamerasCount, thirdCamerasCount);
+                thirdThird = _camerasToRender.GetRange(thirdCamerasCount * 2, builtCount - thirdCamerasCount * 2);
             }
 
             UpdateCameras(firstThird, isVr, mainCamera);
