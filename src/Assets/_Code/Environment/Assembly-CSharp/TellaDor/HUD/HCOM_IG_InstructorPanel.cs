@@ -40,7 +40,7 @@ namespace TellaDor.HUD
             _gear = 0;
             _velocity = 0; 
 
-            IsEngineRunning(new DataBusObject(DataBusKey.EngineRunning, false));
+            IsEngineRunning(new DataBusObject(DataBusKey.EngineRunning, GetValue<bool>(DataBusKey.EngineRunning, _isEngineRunning)));
             SetGear(new DataBusObject(DataBusKey.AutomaticGear, GetValue<int>(DataBusKey.AutomaticGear, _automaticGear)));
             SetGear(new DataBusObject(DataBusKey.Gear, GetValue<int>(DataBusKey.Gear, _gear)));
             SetHandBrake(new DataBusObject(DataBusKey.HandBrake, GetValue<bool>(DataBusKey.HandBrake,  _isHandBrake)));
@@ -51,7 +51,7 @@ namespace TellaDor.HUD
         {
         }
 
-        private void OnDisable() 
+        private void OnDestroy() 
         {
             databus.UnsubscribeOnChangeValue<int>(DataBusKey.AutomaticGear, SetGear);
             databus.UnsubscribeOnChangeValue<bool>(DataBusKey.EngineRunning, IsEngineRunning);
