@@ -61,9 +61,12 @@ namespace TellaDor.HUD
                 busDescriptor.UploadRequestedForHandicappedSelectable.transform.parent.gameObject.SetActive(false);
             }
 
-            passengersService.OnNetRequestBusStop += ReceiveReleaseStopRequested;
-            passengersService.OnNetUploadRequested += ReceiveReleaseUploadRequested;
-            passengersService.OnNetReleaseAllPassengersRequests += ReceiveReleasePassengersRequests;
+            if (passengersService != null)
+            {
+                passengersService.OnNetRequestBusStop += ReceiveReleaseStopRequested;
+                passengersService.OnNetUploadRequested += ReceiveReleaseUploadRequested;
+                passengersService.OnNetReleaseAllPassengersRequests += ReceiveReleasePassengersRequests;
+            }
 
         }
 
@@ -164,9 +167,12 @@ namespace TellaDor.HUD
             busDescriptor.UploadRequestedForCommonSelectable.GetComponent<HCOM_PI_Value>().OnClickPIButton -= OnClickPIButton;
 
 
-            passengersService.OnNetRequestBusStop -= ReceiveReleaseStopRequested;
-            passengersService.OnNetUploadRequested -= ReceiveReleaseUploadRequested;
-            passengersService.OnNetReleaseAllPassengersRequests -= ReceiveReleasePassengersRequests;
+            if (passengersService != null)
+            {
+                passengersService.OnNetRequestBusStop -= ReceiveReleaseStopRequested;
+                passengersService.OnNetUploadRequested -= ReceiveReleaseUploadRequested;
+                passengersService.OnNetReleaseAllPassengersRequests -= ReceiveReleasePassengersRequests;
+            }
         }
 
 
