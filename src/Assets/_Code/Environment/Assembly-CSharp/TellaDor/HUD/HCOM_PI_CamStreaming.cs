@@ -96,6 +96,7 @@ namespace TellaDor.HUD
 
                     if (ObjectUtil.IsNotNull(url))
                     {
+                        camStreamingDescriptor.infoGO.SetActive(false);
                         camStreamingDescriptor.PlayVlc.PlayFoscam(url);
                     }
                     else
