@@ -66,6 +66,15 @@ namespace TellaDor.HUD
         private void HandleOnServiceReady(IService service)
         {
             _vehicleService.OnServiceReady -= HandleOnServiceReady;
+
+            if (_vehicleService.RemoteMotorVehicle != null)
+            {
+                HandleOnRemoteVehicle();
+            }
+            else
+            {
+                _vehicleService.OnRemoteVehicle += HandleOnRemoteVehicle;
+            }
         }
 
         private void HandleOnRemoteVehicle()
