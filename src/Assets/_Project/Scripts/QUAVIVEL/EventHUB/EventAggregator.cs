@@ -18,16 +18,18 @@ namespace TellaDor.QUAVIVEL
         public void Publish<TMessageType>(TMessageType message)
         {
             Type key = typeof(TMessageType);
+            System.Collections.IList _subscribers = null;
 
-            if (subscriber.ContainsKey(key))
+            lock (lockObj)
             {
-                System.Collections.IList _subscribers;
-
-                lock (lockObj)
+                if (subscriber.ContainsKey(key))
                 {
                     _subscribers = new List<Subscription<TMessageType>>(subscriber[key].Cast<Subscription<TMessageType>>());
                 }
+            }
 
+            if (_subscribers != null)
+            {
                 foreach (var item in _subscribers)
                 {
                     Action<TMessageType> action = ((Subscription<TMessageType>)item).CreateAction();
@@ -68,14 +70,14 @@ namespace TellaDor.QUAVIVEL
         {
             Type key = typeof(TMessageType);
 
-            if (subscriber.ContainsKey(key))
+            lock (lockObj)
             {
-                lock (lockObj)
+                if (subscriber.ContainsKey(key))
                 {
                     subscriber[key].Remove(subscription);
                 }
-                subscription = null;
             }
+            subscription = null;
         }
     }
 }
