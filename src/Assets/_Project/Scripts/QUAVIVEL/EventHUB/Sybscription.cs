@@ -1,5 +1,6 @@
 using System;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace TellaDor.QUAVIVEL
 {
@@ -11,12 +12,14 @@ namespace TellaDor.QUAVIVEL
         public readonly bool IsStatic;
         public readonly IMessageFilter<TMessageType> messageFilter; 
         private bool isDisposed = false;
+        private readonly object closureTarget;
 
         public Subscription(Action<TMessageType> action, EventHUB eventAggregator)
         {
             MethodInfo = action.Method;
             if (action.Target == null) IsStatic = true;
             TargetObjet = new WeakReference(action.Target);
+            if (action.Target != null && action.Target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false)) closureTarget = action.Target;
             EventAggregator = eventAggregator;
         }
 
