@@ -56,7 +56,7 @@ namespace TellaDor.PlayMaker.Actions
         {
             if (nextEvent != null && !nextEventFired)
             {
-                if (storedResult.ReturnCode != 0)
+                if (nextEvent == LoginErrorEvent)
                 {
                     loginGroupErrorCode.Value = storedResult.ErrorGroup.ToString();
                     loginErrorCode.Value = storedResult.ErrorCode.ToString();
@@ -87,8 +87,8 @@ namespace TellaDor.PlayMaker.Actions
             storedResult = result;
 
             LoginInteropResult loginResult = (LoginInteropResult)result;
-            loginResultCode = result.ReturnCode;
-            loginResultMessage = result.Message;
+            loginResultCode.Value = result.ReturnCode;
+            loginResultMessage.Value = result.Message;
 
             if (loginResult.ErrorCode != 0 || loginResult.ErrorGroup != 0 || loginResultCode.Value != 0)
             {
