@@ -55,6 +55,7 @@ namespace TellaDor.PlayMaker.Actions
         private IEnumerator InitGameEnd()
         {
             ackReceived = false;
+            piFinished = false;
 
             if (simulatorMode.IsInstructorMode())
             {
