@@ -272,7 +272,7 @@ namespace TellaDor.Services.EnvironmentService
                     ApplyDaytime(daytime, modifiersType);
                     break;
                 }
-            } while (nextDaytime < totalDaytimes);
+            } while (nextDaytime < (int)EnvironmentConfig.CurrentDaytime + totalDaytimes);
         }
 
         /// <summary>
@@ -293,7 +293,7 @@ namespace TellaDor.Services.EnvironmentService
                     ApplyWeather(weather, modifiersType);
                     break;
                 }
-            } while (nextWeather < totalWeathers);
+            } while (nextWeather < (int)EnvironmentConfig.CurrentWeather + totalWeathers);
         }
 
         private void ApplyDaytime(EnvironmentParams.TDaytime daytime, EnvironmentParams.TModifiers modifiersType)
