@@ -35,8 +35,17 @@ namespace TellaDor.Services.RemoteFile {
 		}
 
 		public void ReloadRemoteFolderInfo(string ip, System.Action onInfoReloaded) {
-			using (Impersonation.LogonUser(remoteFile.GetDirectoryPath(ip), @"replay-reader", string.Empty, LogonType.NewCredentials)) {
-				remoteFile.WriteRemoteFolderInfo(ip, onInfoReloaded, true);
+			var impersonation = Impersonation.LogonUser(remoteFile.GetDirectoryPath(ip), @"replay-reader", string.Empty, LogonType.NewCredentials);
+			try {
+				remoteFile.WriteRemoteFolderInfo(ip, () => {
+					impersonation.Dispose();
+					if (onInfoReloaded != null) {
+						onInfoReloaded();
+					}
+				}, true);
+			} catch {
+				impersonation.Dispose();
+				throw;
 			}
 		}
 		public List<SessionInfo> GetAllRemoteReplays(string ip) {
