@@ -75,6 +75,7 @@ namespace TellaDor.HUD
     private Subscription<RefreshParamValues> paramOptionValueSubscription;
     private Subscription<ExerciseParam> paramValueSubscription;
     private Subscription<ButtonDescriptionInfo> controlButtonsSubscription;
+    private bool subscribed;
 
     [Inject]
     private void PostInject(IEventHUB eventHub)
@@ -84,6 +85,7 @@ namespace TellaDor.HUD
       this.subsParamValueSubscription = this._eventHub.Subscribe<ExerciseParamValue>(new Action<ExerciseParamValue>(this.OnParamValueChange));
       this.paramOptionValueSubscription = this._eventHub.Subscribe<RefreshParamValues>(new Action<RefreshParamValues>(this.OnParamValueRefresh));
       this.controlButtonsSubscription = this._eventHub.Subscribe<ButtonDescriptionInfo>(new Action<ButtonDescriptionInfo>(this.OnControlButtonChange));
+      this.subscribed = true;
       this._atlas = this._guiService.GetAtlas("HUD_ExerciseParametersAtlas.asset", null);
       this._vehiclesScenesAtlas = this._guiService.GetAtlas("HUD_VehiclesAndScenesAtlas.asset", new Action<UnityEngine.Object>(this.HandleOnAtlasReady));
       this._paramDB = this._configuration.SimulationParametersDB;
@@ -1173,8 +1175,20 @@ namespace TellaDor.HUD
 
         }
 
+    private void OnEnable()
+    {
+      if (this._eventHub == null || this.subscribed)
+        return;
+      this.paramValueSubscription = this._eventHub.Subscribe<ExerciseParam>(new Action<ExerciseParam>(this.OnParamChange));
+      this.subsParamValueSubscription = this._eventHub.Subscribe<ExerciseParamValue>(new Action<ExerciseParamValue>(this.OnParamValueChange));
+      this.paramOptionValueSubscription = this._eventHub.Subscribe<RefreshParamValues>(new Action<RefreshParamValues>(this.OnParamValueRefresh));
+      this.controlButtonsSubscription = this._eventHub.Subscribe<ButtonDescriptionInfo>(new Action<ButtonDescriptionInfo>(this.OnControlButtonChange));
+      this.subscribed = true;
+    }
+
     private void OnDisable()
     {
+      this.subscribed = false;
       this._eventHub.UnSubscribe<ExerciseParam>(this.paramValueSubscription);
       this._eventHub.UnSubscribe<ExerciseParamValue>(this.subsParamValueSubscription);
       this._eventHub.UnSubscribe<RefreshParamValues>(this.paramOptionValueSubscription);
