@@ -79,6 +79,7 @@ namespace TellaDor.Services.Audio.Managers
             {
                 StopEvent(ref rocksEvent);
                 StopEvent(ref wadingEvent);
+                _lastMaterial = null;
             }
         }
 
@@ -144,7 +145,7 @@ namespace TellaDor.Services.Audio.Managers
             }
             else if (wheelState.groundMaterial.physicMaterial == _gravelRockMaterial)
             {
-                if (vehicle.VehicleRigidbody.SpeedInKilometersPerHour() > 3)
+                if (vehicle.VehicleRigidbody.SpeedInKilometersPerHour() >= 3)
                 {
                     if (rocksEvent.IsNull())
                     {
@@ -156,7 +157,7 @@ namespace TellaDor.Services.Audio.Managers
             }
             else if (wheelState.groundMaterial.physicMaterial == _deepWadingMaterial || wheelState.groundMaterial.physicMaterial == _middleWadingMaterial || wheelState.groundMaterial.physicMaterial == _mudMaterial)
             {
-                if (vehicle.VehicleRigidbody.SpeedInKilometersPerHour() > 3)
+                if (vehicle.VehicleRigidbody.SpeedInKilometersPerHour() >= 3)
                 {
                     if (wadingEvent.IsNull())
                     {
