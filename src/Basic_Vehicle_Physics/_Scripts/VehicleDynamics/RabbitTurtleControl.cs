@@ -19,7 +19,8 @@ namespace VehicleDynamics
         public void SetVehiclePhysics(VehiclePhysics.VehicleBase vehiclebase)
         {
             vehicleController = (VehiclePhysics.VPVehicleController)vehiclebase;
-            SetMode(Mode.Rabbit);
+            CurrentMode = Mode.Rabbit;
+            OnModeChanged();
             turtleSpeedInKmH /= 3.6f; 
         }
 
