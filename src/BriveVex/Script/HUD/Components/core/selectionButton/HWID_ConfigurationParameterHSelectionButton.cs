@@ -73,8 +73,10 @@ namespace TellaDor.HUD {
         if (_storeParams.GetParameter(currentParameter.key).Equals(currentParameterValue.Value)) {
           eventHUB.Publish(currentParameterValue);
         } else {
+          var shownValue = currentParameterValue.Value;
           currentParameterValue.Value = "-1"; 
           eventHUB.Publish(currentParameterValue);
+          currentParameterValue.Value = shownValue;
         }
 
       }
