@@ -113,7 +113,7 @@ namespace TellaDor.Services.DeformableTerrains
             if (!_obiSolver.enabled)
                 return;
 
-            Vector3 position = pos;
+            Vector3 position = pos - _obiEmitter.transform.position;
 
             for (int i = 0; i < nParticles; ++i)
             {
