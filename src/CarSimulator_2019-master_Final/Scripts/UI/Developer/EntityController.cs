@@ -139,30 +139,36 @@ public class EntityController : PanelController
 
 	public void ModifyEntity()
 	{
-		_entity.Name = _name.text;
-
 		float px = Convert.ToSingle(_pX.text);
 		float py = Convert.ToSingle(_pY.text);
 		float pz = Convert.ToSingle(_pZ.text);
-		_entity.Position = new Vector3(px, py, pz);
 
 		float rx = Convert.ToSingle(_rX.text);
 		float ry = Convert.ToSingle(_rY.text);
 		float rz = Convert.ToSingle(_rZ.text);
-		_entity.Angle = new Vector3(rx, ry, rz);
 
 		float sx = Convert.ToSingle(_sX.text);
 		float sy = Convert.ToSingle(_sY.text);
 		float sz = Convert.ToSingle(_sZ.text);
+
+		float transparency = Convert.ToSingle(_transparency.text);
+		float initialSpeed = Convert.ToSingle(_initialSpeed.text);
+		float finalSpeed = Convert.ToSingle(_finalSpeed.text);
+		float speed = Convert.ToSingle(_speed.text);
+		float acceleration = Convert.ToSingle(_acceleration.text);
+
+		_entity.Name = _name.text;
+		_entity.Position = new Vector3(px, py, pz);
+		_entity.Angle = new Vector3(rx, ry, rz);
 		_entity.Size = new Vector3(sx, sy, sz);
 
 		_entity.Collisionable = _collisionable.isOn;
-		_entity.TransparencyLevel = Convert.ToSingle(_transparency.text);
+		_entity.TransparencyLevel = transparency;
 		_entity.TrafficRoute = _trafficRoute.text;
-		_entity.InitialSpeed = Convert.ToSingle(_initialSpeed.text);
-		_entity.FinalSpeed = Convert.ToSingle(_finalSpeed.text);
-		_entity.Speed = Convert.ToSingle(_speed.text);
-		_entity.Acceleration = Convert.ToSingle(_acceleration.text);
+		_entity.InitialSpeed = initialSpeed;
+		_entity.FinalSpeed = finalSpeed;
+		_entity.Speed = speed;
+		_entity.Acceleration = acceleration;
 		_entity.Enabled = _enabled.isOn;
 
 		_tmGlobalService.TMEntitiesManager.AddOrModify(_entity);
@@ -182,7 +188,7 @@ public class EntityController : PanelController
 		}
 
 		_entity = entity;
-		gameObject.transform.SetPositionAndRotation(_entity.Position, Quaternion.Euler(_entity.Angle));
+		gameObject.transform.parent.transform.SetPositionAndRotation(_entity.Position, Quaternion.Euler(_entity.Angle));
 		gameObject.transform.parent.transform.localScale = entity.Size;
 
 		ReadScripts(_entity.Scripts);
