@@ -66,6 +66,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
 			if (!printAmbientOcc) { return; }
 
 			var effect = profile.GetSetting<AmbientOcclusion>();
+			if (effect == null) { return; }
 
 			GUILayout.BeginVertical(GUI.skin.box);
 			GUILayout.BeginHorizontal();
@@ -89,6 +90,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             if(!printBloom) { return; }
 
             var effect = profile.GetSetting<Bloom>();
+            if (effect == null) { return; }
 
             GUILayout.BeginVertical(GUI.skin.box);
             GUILayout.BeginHorizontal();
@@ -113,6 +115,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             if (!printColorGrading) { return; }
 
             var effect = profile.GetSetting<ColorGrading>();
+            if (effect == null) { return; }
 
             GUILayout.BeginVertical(GUI.skin.box);
             GUILayout.BeginHorizontal();
@@ -147,6 +150,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             if(!printScreenSpaceReflection) { return; }
 
             var effect = profile.GetSetting<ScreenSpaceReflections>();
+            if (effect == null) { return; }
 
             GUILayout.BeginVertical(GUI.skin.box);
             GUILayout.BeginHorizontal();
@@ -161,6 +165,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             if (!printDepthOfField) { return; }
 
             var effect = profile.GetSetting<DepthOfField>();
+            if (effect == null) { return; }
 
             GUILayout.BeginVertical(GUI.skin.box);
             GUILayout.BeginHorizontal();
@@ -175,6 +180,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
             if (!printMotionBlur) { return; }
 
             var effect = profile.GetSetting<MotionBlur>();
+            if (effect == null) { return; }
 
             GUILayout.BeginVertical(GUI.skin.box);
             GUILayout.BeginHorizontal();
