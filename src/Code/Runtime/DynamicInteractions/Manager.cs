@@ -80,7 +80,7 @@ namespace TellaDor.Services.DeformableTerrains
 
             Oni.Contact[] obiContacts = e.contacts.Data;
 
-            for (int i = 0; i < obiContacts.Length; i++)
+            for (int i = 0; i < e.contacts.Count; i++)
             {
                 int particleID = obiContacts[i].particle;
                 var distance = obiContacts[i].distance < 0 ? -obiContacts[i].distance : obiContacts[i].distance;
@@ -114,11 +114,13 @@ namespace TellaDor.Services.DeformableTerrains
 
                         continue;
                     }
-                    // Increase counter if we dont have particles registered for this terrain yet
-                    if (_contacts[particleID].distance >= float.MaxValue)
+                    // Move the particle's count from its previously registered terrain, if any, to this terrain
+                    if (_contacts[particleID].distance < float.MaxValue)
                     {
-                        terrainContactData.counter++;
+                        var previous = _terrainAndContactsDB.Find(db => db.terrain == _contacts[particleID].terrain);
+                        if (previous != null) previous.counter--;
                     }
+                    terrainContactData.counter++;
                     // Set new contact for notification to the proper terrain later
                     _contacts[particleID] = new ContactData(terrainContactData.terrain, obiContacts[i].distance);
                 }
@@ -217,7 +219,7 @@ namespace TellaDor.Services.DeformableTerrains
         /// <param name="collider"></param>
         public void RegisterParticleCollider ( Collider collider )
         {
-            ObiCollider obiCollider = collider.gameObject.AddComponent<ObiCollider> ();
+            ObiCollider obiCollider = collider.gameObject.GetComponent<ObiCollider> ();
             if ( obiCollider == null )
             {
                 obiCollider = collider.gameObject.AddComponent<ObiCollider> ();
