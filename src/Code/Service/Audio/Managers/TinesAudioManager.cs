@@ -28,7 +28,7 @@ namespace TellaDor.Services.Audio.Managers
                     _forkSound = PlayEvent(AudioConstants.Event.Fork_Slide_On, vehicleService.MainVehicle.Model3D);
                 }
             }
-            else
+            else if(ObjectUtil.IsNotNull(_forkSound))
             {
                 PlayEvent(AudioConstants.Event.Fork_Slide_Off, vehicleService.MainVehicle.Model3D);
                 StopEvent(ref _forkSound);
