@@ -285,6 +285,7 @@ namespace TellaDor.HUD
             }
             else if (_keyState == -1)
             {
+                coroutineService.StopCoroutine(this, coroutine);
                 ForceDisplayIndicators(false);
             }
         }
