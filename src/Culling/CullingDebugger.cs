@@ -22,6 +22,9 @@ namespace Core.CullingSystem
         {
             cullingManager = GetComponent<CullingManager>();
 
+            transformList = new List<List<Matrix4x4>>();
+            spherePrevLevel = new Dictionary<CullingSphere, int>();
+
             InitializeSpheres();
 
             finalized = false;
