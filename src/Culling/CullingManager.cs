@@ -123,12 +123,12 @@ namespace Core.CullingSystem
             notAddedCameras.Clear();
             addedCameras.Clear();
 
-            addedCameras = null;
+            addedCameras = new List<CullingCamera>();
 
             cullingSpheres = null;
             boundingSpheres = null;
 
-            notAddedCameras = null;
+            notAddedCameras = new List<CullingCamera>();
             cullingVolumes = null;
         }
 
