@@ -199,12 +199,15 @@ namespace Core.CullingSystem
             currentCullingStatus.isFrustumVisible = false;
             currentCullingStatus.isOccluded = false;
             currentCullingStatus.lodLevel = LodLevel.Invalid;
+            var anyUnoccluded = false;
             
             foreach (var culling in cameraCullingStatus.Values)
             {
                 currentCullingStatus.isFrustumVisible |= culling.isFrustumVisible;
-                currentCullingStatus.isOccluded |= culling.isOccluded;
+                anyUnoccluded |= culling.isFrustumVisible && !culling.isOccluded;
             }
+
+            currentCullingStatus.isOccluded = currentCullingStatus.isFrustumVisible && !anyUnoccluded;
 
         }
 
@@ -229,6 +232,8 @@ namespace Core.CullingSystem
 
                     if (currentCullingStatus.isInsideVolume && !behaviour.IsInsideVolume)
                         behaviour.OnSetInsideBehaviour();
+                    else if (!currentCullingStatus.isInsideVolume && behaviour.IsInsideVolume)
+                        behaviour.OnSetOutsideBehaviour();
                 }
             }
         }
