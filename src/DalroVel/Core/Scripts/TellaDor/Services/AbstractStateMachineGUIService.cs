@@ -793,7 +793,7 @@ namespace TellaDor.Services
             monitorPopupData.title = "Monitor settings";
             monitorPopupData.hideScreenOnShow = false;
             monitorPopupData.defaultMonitor = false;
-            monitorPopupData.numMonitorContainer = -1;
+            monitorPopupData.numMonitorContainer = GetMonitorIndex(m_MainMonitor);
             monitorPopupData.autoClose = false;
             monitorPopupData.buttons = 3;
             ShowPopup(monitorPopupData, "MonitorSettingsPrefab", POPUP_CLOSE_MODE.LAST);
@@ -830,7 +830,7 @@ namespace TellaDor.Services
 
             for (int itemId = 0; itemId < _typeHudElementMap.Count; itemId++)
             {
-                if (!_PrefabNameToType.ContainsKey(_typeHudElementMap[itemId].value))
+                if (!_PrefabNameToType.Values.Any(list => list.Contains(_typeHudElementMap[itemId].key)))
                 {
 
                     string prefabName = _typeHudElementMap[itemId].value;
@@ -988,7 +988,7 @@ namespace TellaDor.Services
             {
                 if (m_MainMonitor != item)
                 {
-                    m_MainMonitor.ActivateBackgroundLayers(materialName);
+                    item.ActivateBackgroundLayers(materialName);
                 }
             }
         }
