@@ -274,7 +274,7 @@ public class SandContainer : CMaterialContainer
                                     
                                     _manipulatorsPush[i].SetContainerState(TContainerState.THROW);
                                     whatPusherisWorking = i;
-                                    if (_manipulatorsPush[i].ManipulatorFillRatio >=
+                                    if (_sandDrag != null && _manipulatorsPush[i].ManipulatorFillRatio >=
                                         _sandDrag.pushedSandRatioToStartWorking)
                                     {
                                         intensity++;
@@ -285,7 +285,7 @@ public class SandContainer : CMaterialContainer
                                 else
                                 {
                                     intensity += 2;
-                                    if (intensity == _sandDrag.maxIntensity)
+                                    if (intensity == (_sandDrag != null ? _sandDrag.maxIntensity : _manipulatorsPush.Length * 2))
                                     {
                                         _manipulatorDigg._containerState = TContainerState.HOLD;
                                     }
