@@ -62,11 +62,13 @@ namespace TellaDor.Configuration
         public void AddParameter(FoscamConfigParam p)
         {
             _parameters.Add(p);
+            _parametersDictionary = null;
         }
 
         public void RemoveParameter(FoscamConfigParam p)
         {
             _parameters.Remove(p);
+            _parametersDictionary = null;
         }
 
 
