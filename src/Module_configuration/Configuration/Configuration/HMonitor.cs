@@ -147,6 +147,10 @@ namespace TellaDor.Configuration
 
         public HMonitor GetMonitorByID(string id)
         {
+            if (_monitorsConfiguration == null)
+            {
+                Monitors = _monitors;
+            }
             if (_monitorsConfiguration.ContainsKey(id))
             {
                 return _monitorsConfiguration[id];
