@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
@@ -338,6 +339,10 @@ namespace TellaDor.Configuration
                     valor = userParam;
                 }
             }
+            else
+            {
+                valor = userParam;
+            }
 
             return valor;
         }
@@ -372,7 +377,7 @@ namespace TellaDor.Configuration
 
         public float GetFloatValue(string key)
         {
-            return float.Parse(GetStrValue(key));
+            return float.Parse(GetStrValue(key), CultureInfo.InvariantCulture);
         }
 
         public int GetIntValue(string key)
@@ -407,7 +412,7 @@ namespace TellaDor.Configuration
 
         public void SetFloatValue(String key, float val)
         {
-            SetStrValue(key, val.ToString());
+            SetStrValue(key, val.ToString(CultureInfo.InvariantCulture));
         }
 
         public void SetIntValue(String key, int val)
