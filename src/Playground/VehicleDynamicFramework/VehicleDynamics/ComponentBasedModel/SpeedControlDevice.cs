@@ -38,8 +38,8 @@ namespace VehicleDynamics.ComponentBasedModel
 
         public event Action OnTryingMoveFasterThanSpeedLimit
         {
-            add => speedControl.OnStatusChanged += value;
-            remove => speedControl.OnStatusChanged -= value;
+            add => speedControl.OnTryingMoveFasterThanSpeedLimit += value;
+            remove => speedControl.OnTryingMoveFasterThanSpeedLimit -= value;
         }
 
         public void SetOtherSystemsInput(float throttlePedal, float brakePedal, float clutchPedal, bool retarderLever)
