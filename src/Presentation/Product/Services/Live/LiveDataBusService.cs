@@ -64,7 +64,8 @@ public class LiveDataBusService : MonoService, IDataBusService
 
 	public T Read<T>(DataBusKey id)
 	{
-		return (T) Read(id).Value;
+		DataBusObject obj = Read(id);
+		return obj != null ? (T) obj.Value : default(T);
 	}
 
 	public bool TryRead(DataBusKey id, out DataBusObject data)
@@ -92,8 +93,9 @@ public class LiveDataBusService : MonoService, IDataBusService
 	public bool TryRead<T>(DataBusKey id, out T data)
 	{
 		DataBusObject aux;
-		data = TryRead(id, out aux) ? (T) aux.Value : default(T);
-		return !EqualityComparer<T>.Default.Equals(data, default(T));
+		bool found = TryRead(id, out aux);
+		data = found ? (T) aux.Value : default(T);
+		return found;
 	}
 
 	public Dictionary<DataBusKey, DataBusObject> GetBusStatus()
