@@ -60,6 +60,8 @@ namespace TellaDor.Services.EnvironmentService
                 if (ObjectUtil.IsNotNull(_sceneReplayService))
                 {
                     ReplayUserVehicleLightsPlayer lightSync = _sceneReplayService.GraphicVehicles[0].GetComponentInChildren<ReplayUserVehicleLightsPlayer>();
+                    if (ObjectUtil.IsNull(lightSync))
+                        return;
                     lightSync.OnDipLights += OnLights;
                     lightSync.OnBeamLights += OnLights;
                     lightSync.OnFrontFogLights += OnLights;
@@ -96,7 +98,8 @@ namespace TellaDor.Services.EnvironmentService
             float fogValue = 0f;
             if (UnderRoof)
             {
-                _currentWeatherType.fogDensity = 0f;
+                if (ObjectUtil.IsNotNull(_currentWeatherType))
+                    _currentWeatherType.fogDensity = 0f;
                 return;
             }
             
