@@ -192,6 +192,9 @@ namespace TellaDor.Services.EnvironmentService
 
         private void SendFog()
         {
+            if (ObjectUtil.IsNull(_currentWeatherType))
+                return;
+
             _netMessage.ClientSendMessageToServer(NetMessageType.ENVIRONMENT_FOG_LEVEL, new EnvironmentFogNetMessage(_currentWeatherType.fogDensity, UnderRoof));
         }
 
