@@ -87,7 +87,7 @@ namespace VehicleDynamics.Input
 
         public override void Update()
         {
-            if (!enabled)
+            if (!enabled || gearbox == null)
             {
                 return;
             }
@@ -259,7 +259,7 @@ namespace VehicleDynamics.Input
 
         private void UpdateManualGearByGearStick()
         {
-            if (enabled && IsManual())
+            if (enabled && gearbox != null && IsManual())
             {
                 SetManualGear();
             }
