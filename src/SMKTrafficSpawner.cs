@@ -287,13 +287,13 @@ public class SMKTrafficSpawner : TSTrafficSpawner
 		{
 			popupCar = _vehiclestoSpawn[i];
 
-			lane = UnityEngine.Random.Range(0, manager.lanes.Length - 1);
+			lane = UnityEngine.Random.Range(0, manager.lanes.Length);
 			distanceToChange = size.size.z + 3;
 			ichilada = UnityEngine.Random.Range(0, manager.lanes[lane].points.Length - 1);
 
 			while (ichilada >= manager.lanes[lane].points.Length - distanceToChange)
 			{
-				lane = UnityEngine.Random.Range(0, manager.lanes.Length - 1);
+				lane = UnityEngine.Random.Range(0, manager.lanes.Length);
 				ichilada = UnityEngine.Random.Range(0, manager.lanes[lane].points.Length - 1);
 			}
 
