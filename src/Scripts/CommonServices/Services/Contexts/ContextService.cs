@@ -64,7 +64,7 @@ namespace TellaDor.Services
             private set
             {
                 _CurrentExerciseParameteres = value;
-                _ModifiedExerciseParameteres = _CurrentExerciseParameteres;
+                _ModifiedExerciseParameteres = new Dictionary<string, string>(_CurrentExerciseParameteres);
             }
         }
 
