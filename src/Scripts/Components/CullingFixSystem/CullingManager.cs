@@ -118,7 +118,7 @@ namespace Legacy.Culling
                 if (_cameras.Length != 0)
                     SetCullingGroups(_cameras);
 
-                coroutineService.StopAllCoroutines(this);
+                yield break;
             }
         }
 
