@@ -32,7 +32,7 @@ namespace Perception
 
         private void _vehicleService_OnCompletedSpawn()
         {
-            if(ObjectUtil.IsNull(_col))
+            if(ObjectUtil.IsNull(_col) || _dict == null)
                 return;
 
             //Actualmente el Dictionay tiene un maximo de 1 camara Shadowtunel (se mantiene en caso de múltiple)
@@ -88,6 +88,8 @@ namespace Perception
         //Detectar Camara MainLogyc para informar si está fuera o dentro de un shadownTunel
         void OnTriggerEnter(Collider c)
         {
+            if (_dict == null)
+                return;
             //Actualmente el Dictionay tiene un maximo de 1 camara Shadowtunel (se mantiene en caso de múltiple)
             foreach (var collection in _dict) {
                 if (collection.Key == c || isPIVehicle) { // vehiculo PD
