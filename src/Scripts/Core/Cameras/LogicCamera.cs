@@ -466,6 +466,7 @@ namespace TellaDor.Services
 
             this.isCreatingCameras = true;
             this.ConfigureNewCameraSettings(setting);
+            changeRenderModeCompleteAction?.Invoke(this);
         }
 
         /// <summary>
@@ -970,8 +971,8 @@ namespace TellaDor.Services
                     cam.transform.localPosition = cameraConfig.position;
                     cam.transform.localRotation = Quaternion.Euler(cameraConfig.orientation);
 
-                    this.globalCameraService.SetDisplay(cam, setting.CameraLayersWithNumber[childDictionary[i]].positionsToOverride.Any() ? setting.CameraLayersWithNumber[childDictionary[i]].positionsToOverride[j] : setting.PositionsToUse[j]);
-                    this.globalCameraService.SetViewportRect(cam, setting.CameraLayersWithNumber[childDictionary[i]].positionsToOverride.Any() ? setting.CameraLayersWithNumber[childDictionary[i]].positionsToOverride[j] : setting.PositionsToUse[j], false);
+                    this.globalCameraService.SetDisplay(cam, GetPosition(setting, camLayer, j));
+                    this.globalCameraService.SetViewportRect(cam, GetPosition(setting, camLayer, j), false);
 
                     if (!string.IsNullOrEmpty(camLayer.tag))
                     {
