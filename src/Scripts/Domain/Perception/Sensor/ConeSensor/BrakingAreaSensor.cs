@@ -139,6 +139,8 @@ namespace Perception.Sensor
 
         public override void FinalizeInScene()
         {
+            foreach (KeyValuePair<GameObject, RigidBodyObservable> pair in _brakingAreaObservables.ToList())
+                RemoveObservable(pair.Key, pair.Value);
             _brakingAreaObservables.Clear();
             _brakingAreaObservables = null;
             _vehicleObjectsInContact.Clear();
