@@ -234,6 +234,7 @@ public class CargoDumperSpawnerManager : MonoBehaviour
         sceneryCargoManager.SubscribeToCargoOperations(unloadContainer);
 
         dumper.Pause();
+        dumperRB = dumper.GetComponent<Rigidbody>();
         StartCoroutine("KinematicDumper");
         
         if (!isCheckDumperRunning)
@@ -247,6 +248,7 @@ public class CargoDumperSpawnerManager : MonoBehaviour
     {
         if (inputService.GetButton(inputEventData.GetActionId()) && !hornPressed && dumper != null && dumper.CarSpeed <= 1)
         {
+            StopCoroutine("KinematicDumper");
             dumperRB.interpolation = RigidbodyInterpolation.Interpolate;
             dumperRB.isKinematic = false;
             
