@@ -76,8 +76,8 @@ public class StatefulGODescriptor : MonoBehaviour {
             bodyRoot.isKinematic = true;
 
             GOState goState = goStates[0]; // always a root body
-            transform.localPosition = goState.position;
-            transform.localRotation = goState.rotarion;
+            transform.position = goState.position;
+            transform.rotation = goState.rotarion;
             bodyRoot.velocity        = Vector3.zero;
             bodyRoot.Sleep();
             bodyRoot.isKinematic = false;
@@ -88,7 +88,9 @@ public class StatefulGODescriptor : MonoBehaviour {
                 GOState goState = goStates[i];
                 childTransform.gameObject.SetActive(false);
                 Rigidbody childRigidBody = childTransform.GetComponent<Rigidbody>();
-                childRigidBody.isKinematic = true;
+                if (childRigidBody != null) {
+                    childRigidBody.isKinematic = true;
+                }
                 childTransform.localPosition = goState.position;
                 childTransform.localRotation = goState.rotarion;
                 // restore joint if it has
@@ -101,9 +103,11 @@ public class StatefulGODescriptor : MonoBehaviour {
                     joint.breakForce    = goState.breakforce;
                 }
 
-                childRigidBody.velocity        = Vector3.zero;
-                childRigidBody.Sleep();
-                childRigidBody.isKinematic = false;
+                if (childRigidBody != null) {
+                    childRigidBody.velocity        = Vector3.zero;
+                    childRigidBody.Sleep();
+                    childRigidBody.isKinematic = false;
+                }
 
                 childTransform.gameObject.SetActive(true);
             }
