@@ -122,6 +122,10 @@ namespace minimap
         private void OnDestroy()
         {
             StopAllCoroutines();
+            if (cacheItem != null)
+            {
+                Destroy(cacheItem);
+            }
         }
 
         private void OnEnable()
