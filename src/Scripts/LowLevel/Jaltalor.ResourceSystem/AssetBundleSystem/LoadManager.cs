@@ -53,6 +53,8 @@ namespace ResourceSystem.AssetBundleSystem
         public void LoadAllScenesFromBundle(string bundleName)
         {
             var bundle = LoadBundleAndDependencies(bundleName);
+            if (bundle == null)
+                return;
             foreach (var scenePath in bundle.GetAllScenePaths())
             {
                 SceneManager.LoadScene(scenePath, LoadSceneMode.Additive);
@@ -61,6 +63,8 @@ namespace ResourceSystem.AssetBundleSystem
         public Object[] LoadAllObjectsFromBundle(string bundleName)
         {
             var bundle = LoadBundleAndDependencies(bundleName);
+            if (bundle == null)
+                return new Object[0];
             return bundle.LoadAllAssets();
         }
 
@@ -102,6 +106,7 @@ namespace ResourceSystem.AssetBundleSystem
 
         private void UnloadBundle(string bundleName)
         {
+            bundleName = variantManager.RemapVariantName(bundleName);
             if (cache.ContainsAssetBundle(bundleName))
             {
                 cache.GetAssetBundle(bundleName).Unload(true);
@@ -142,6 +147,8 @@ namespace ResourceSystem.AssetBundleSystem
                 return null;
 
             AssetBundle bundle = LoadBundleAndDependencies(bundleName);
+            if (bundle == null)
+                return null;
 
             var asset = bundle.LoadAsset(assetName);
             if(asset != null)
