@@ -19,6 +19,7 @@ namespace TellaDor.Configuration {
 
 		public ConfigurationParamDB() {
 			_parameters = new List<ConfigurationParam>();
+			_parametersDictionary = new Dictionary<string, ConfigurationParam>();
 		}
 
 		public ConfigurationParam GetParamByID(string id) {
@@ -56,10 +57,12 @@ namespace TellaDor.Configuration {
 
 		public void AddParameter(ConfigurationParam p) {
 			_parameters.Add(p);
+			_parametersDictionary[p.key] = p;
 		}
 
 		public void RemoveParameter(ConfigurationParam p) {
 			_parameters.Remove(p);
+			_parametersDictionary.Remove(p.key);
 		}
 
 		private static XmlReaderSettings SafeReaderSettings() {
