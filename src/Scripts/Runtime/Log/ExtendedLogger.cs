@@ -10,7 +10,7 @@ namespace TellaDor.Log {
 			}
 			set {
 				_HWID = value;
-				flhandler.HWID = value;
+				if(flhandler != null) flhandler.HWID = value;
 			}
 		}
 
@@ -29,7 +29,7 @@ namespace TellaDor.Log {
 		}
 
 		public void CloseLogger() {
-			flhandler.HWID = HWID;
+			if(flhandler != null) flhandler.HWID = HWID;
 			if(mustCloseLogHandler) flhandler.Close();
 		}
 	}
