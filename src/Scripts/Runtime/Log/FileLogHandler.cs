@@ -33,7 +33,7 @@ namespace TellaDor.Log {
 			if(HasTag(args)) {
 				streamWriter.WriteLine(string.Format("[{0:yyyy/MM/dd hh:mm:ss}] [{1}] [{2}] {3}", DateTime.Now, logType, args[0], args[1]));
 			} else {
-				streamWriter.WriteLine(string.Format("[{0:yyyy/MM/dd hh:mm:ss}] [{1}] {2}", DateTime.Now, logType, args[0]));
+				streamWriter.WriteLine(string.Format("[{0:yyyy/MM/dd hh:mm:ss}] [{1}] {2}", DateTime.Now, logType, args == null || args.Length == 0 ? format : string.Format(format, args)));
 			}
 
 			streamWriter.Flush();
