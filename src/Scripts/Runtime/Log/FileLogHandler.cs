@@ -39,6 +39,17 @@ namespace TellaDor.Log {
 			streamWriter.Flush();
 		}
 
+		public override void LogException(Exception exception, UnityEngine.Object context) {
+			if(streamWriter == null) {
+				Open();
+			}
+
+			base.LogException(exception, context);
+			streamWriter.WriteLine(string.Format("\\n\\r**************** {0}", LogType.Exception));
+			streamWriter.WriteLine(string.Format("[{0:yyyy/MM/dd hh:mm:ss}] [{1}] {2}", DateTime.Now, LogType.Exception, exception));
+			streamWriter.Flush();
+		}
+
 		private void Open() {
 			filename = string.Format("simuplatform_{0:yyyyMMddhhmmss}", DateTime.Now);
 			_logpath = TempLogPath();

@@ -17,7 +17,7 @@ namespace TellaDor.Log {
 			defaultLogHandler.LogFormat(logType, context, format, args);
 		}
 
-		public void LogException(System.Exception exception, Object context) {
+		public virtual void LogException(System.Exception exception, Object context) {
 			defaultLogHandler.LogException(exception, context);
 		}
 
