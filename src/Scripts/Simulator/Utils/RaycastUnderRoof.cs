@@ -50,6 +50,11 @@ namespace TellaDor.Vehicles
                             if (!_inside) OnUnderRoof?.Invoke(true);
                             _inside = true;
                         }
+                        else if (_inside)
+                        {
+                            _inside = false;
+                            OnUnderRoof?.Invoke(false);
+                        }
                     }
                     else if (_inside)
                     {
