@@ -14,7 +14,7 @@ namespace DeformableSurfaceExtensions {
             _rigidbody = GetComponent<Rigidbody>();
         }
 
-        void Update() {
+        void FixedUpdate() {
             if (SourceSurface == null)
                 return;
 
