@@ -665,6 +665,7 @@ namespace TellaDor.Services
             if (isOperationInProgress && Time.time - lastOperationTimeStamp > operationsTimeOut)
             {
                 isOperationTimeout = true;
+                isOperationInProgress = false;
 
                 int errorGroup = (int)ERROR_GROUP.INVOKE_WEBSERVICE;
                 int errorNumber = (int)lastOperationType;
