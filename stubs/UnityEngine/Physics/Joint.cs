@@ -7,6 +7,12 @@ namespace UnityEngine
 {
     public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
 
+    /// <summary>The limit of a joint's limited angular motion, in degrees.</summary>
+    public struct SoftJointLimit
+    {
+        public float limit;
+    }
+
     public class Joint : Component
     {
         Quaternion? relativeRotation;
@@ -83,6 +89,9 @@ namespace UnityEngine
         public Vector3 targetAngularVelocity { get; set; }
         public bool configuredInWorldSpace { get; set; }
         public bool swapBodies { get; set; }
+        public SoftJointLimit lowAngularXLimit { get; set; }
+        public SoftJointLimit highAngularXLimit { get; set; }
+        public SoftJointLimit angularZLimit { get; set; }
 
         internal override bool LocksPosition => xMotion == ConfigurableJointMotion.Locked && yMotion == ConfigurableJointMotion.Locked && zMotion == ConfigurableJointMotion.Locked;
 

@@ -75,6 +75,9 @@ namespace TellaDor.Vehicles
             joint.angularXMotion = ConfigurableJointMotion.Limited;
             joint.angularYMotion = ConfigurableJointMotion.Free;
             joint.angularZMotion = ConfigurableJointMotion.Limited;
+            joint.lowAngularXLimit = new SoftJointLimit { limit = -MaxPitchAndRoll };
+            joint.highAngularXLimit = new SoftJointLimit { limit = MaxPitchAndRoll };
+            joint.angularZLimit = new SoftJointLimit { limit = MaxPitchAndRoll };
             joint.enableCollision = false;
         }
 
