@@ -45,7 +45,7 @@ namespace TrainingManager
 
             var hitList = new RaycastHit[5];
 
-            int layerMaskInt = -1;
+            int layerMaskInt = layerMask.value != 0 ? layerMask.value : -1;
 
             QueryTriggerInteraction qHitTriggers = QueryTriggerInteraction.Ignore;
             if (key == (int)ButtonPadID.LeftMouseButton)
