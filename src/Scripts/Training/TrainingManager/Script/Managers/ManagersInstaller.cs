@@ -94,6 +94,12 @@ namespace TrainingManager
 
         public void AcceptGoal()
         {
+            if (_currentSourceGoal == null)
+            {
+                _dialogManager.CloseGoalsDialog();
+                return;
+            }
+
             // comprobar si ya existe en lo manejado por el widget (si no existe entonces añado)
             var exist = TableTmExerciseGoals.DataSource.Any(f =>
                 f.Alias != null && f.Alias==_currentSourceGoal.Alias );
