@@ -182,6 +182,7 @@ namespace TellaDor.Services.Audio.Managers
                 SetSwitch(AudioConstants.Switch.Skid_Surface_Skid_Dry, skidSoundPosition);
                 
                 SetSwitch(AudioConstants.Switch.Rolling_Asphalt, vehicleService.MainVehicle.Model3D);
+                SetInitialSwitch();
             }
             else if (wheelState.groundMaterial.physicMaterial == _grassMaterial)
             {
