@@ -60,7 +60,10 @@ namespace VehicleDynamics.Input {
             closeBucketAxis = closeBucketAxis > 0f ? closeBucketAxis * BucketOpenSpeed: closeBucketAxis * BucketCloseSpeed;
             component.SetFrontBucketInput(closeBucketAxis);
             component.SetAguilonMode(aguilonMode);
-            if (blockBucket) return;
+            if (blockBucket) {
+                component.SetRearBucketInput(0f);
+                return;
+            }
 
             component.SetRearBucketInput(rearBucket);
         }
