@@ -33,14 +33,14 @@ namespace TellaDor.HUD
         {
             get
             {
-                return UIButtonComponent.IsInteractable();
+                return !UIButtonComponent.IsInteractable();
             }
             set
             {
                 _locked = value;
                 if (this.UIButtonComponent != null)
                 {
-                    this.UIButtonComponent.interactable = _locked;
+                    this.UIButtonComponent.interactable = !_locked;
                 }
             }
         }   
