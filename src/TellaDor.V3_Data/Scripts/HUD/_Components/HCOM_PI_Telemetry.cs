@@ -87,7 +87,8 @@ namespace TellaDor.HUD
             {
                 return;
             }
-            if (_loaded || (ObjectUtil.IsNull(_vehicleService) && ObjectUtil.IsNull(_hudVehicleData)) || ObjectUtil.IsNull(_globaGlobalTelemetryService) || !isActiveAndEnabled)
+            if (_loaded || (ObjectUtil.IsNull(_vehicleService) && ObjectUtil.IsNull(_hudVehicleData)) || ObjectUtil.IsNull(_globaGlobalTelemetryService) || !isActiveAndEnabled
+                || (_simulatorModes.Mode == Mode.Replay && ObjectUtil.IsNull(_hudVehicleData)))
             {
                return;
             }
@@ -113,6 +114,7 @@ namespace TellaDor.HUD
             rectTransform.anchoredPosition = Vector2.zero;
             newTelemetryPanel.transform.SetParent(telemetryDescriptor.TelemetryCanvasGroup.transform, false);
 
+            componentsToShow.Clear();
             var componentsInChildren = newTelemetryPanel.GetComponentsInChildren<AbstractHComponentDescriptor>();
             foreach (var component in componentsInChildren)
             {
