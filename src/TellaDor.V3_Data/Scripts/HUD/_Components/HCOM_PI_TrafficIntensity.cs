@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using TellaDor.Configuration;
 using TellaDor.Debugger;
@@ -74,19 +75,19 @@ namespace TellaDor.HUD
 
         private void OnTrafficIntensityChanged(float _trafficIntensity)
         {
-            if (_trafficIntensity.Equals(float.Parse("0.00")))
+            if (_trafficIntensity.Equals(float.Parse("0.00", CultureInfo.InvariantCulture)))
             {
                 (trafficIntensityDescriptor.noneTrafficButton as Toggle).isOn = true;
             }
-            else if (_trafficIntensity.Equals(float.Parse("0.33")))
+            else if (_trafficIntensity.Equals(float.Parse("0.33", CultureInfo.InvariantCulture)))
             {
                 (trafficIntensityDescriptor.fewTrafficButton as Toggle).isOn = true;
             }
-            else if (_trafficIntensity.Equals(float.Parse("0.66")))
+            else if (_trafficIntensity.Equals(float.Parse("0.66", CultureInfo.InvariantCulture)))
             {
                 (trafficIntensityDescriptor.mediumTrafficButton as Toggle).isOn = true;
             }
-            else if (_trafficIntensity.Equals(float.Parse("1.00")))
+            else if (_trafficIntensity.Equals(float.Parse("1.00", CultureInfo.InvariantCulture)))
             {
                 (trafficIntensityDescriptor.manyTrafficButton as Toggle).isOn = true;
             }
