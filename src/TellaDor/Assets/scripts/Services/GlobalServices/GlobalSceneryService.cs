@@ -95,11 +95,7 @@ namespace TellaDor.Services
             }
             else
             {
-                _zenjectSceneLoader.LoadScene(sceneName);
-            if (OnSceneryLoaded != null)
-            {
-                OnSceneryLoaded("last");
-            }
+                StartCoroutine(LoadSceneCoroutine(sceneName, LoadSceneMode.Single));
             }
         }
 
