@@ -139,6 +139,8 @@ namespace TellaDor.Services
             boardRequests.Clear();
             stopRequests.Clear();
             selectedBusStop = null;
+            boarding = null;
+            unboarding = null;
         }
 
         #endregion
