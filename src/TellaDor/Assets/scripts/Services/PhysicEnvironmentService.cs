@@ -409,6 +409,7 @@ namespace TellaDor.Services
         public void FinalizeInScene()
         {
             environmentService.OnServiceReady -= OnEnvironmentReady;
+            vehicleService.OnServiceReady -= OnVehicleReady;
             environmentService.OnModifierEnabled -= OnEnvironmentModifierApplied;
             environmentService.OnModifierDisabled -= OnEnvironmentModifierRemoved;
 
@@ -422,7 +423,10 @@ namespace TellaDor.Services
                 envComponents.DeformableSurfaceEnvironment.OnEnvEvent -= OnSnowLevelModified;
             }
             
-            windManager.Dispose();
+            if (windManager != null)
+            {
+                windManager.Dispose();
+            }
 
             allColliders = null;
             asphaltColliders = null;
