@@ -69,6 +69,8 @@ namespace TellaDor.PlayMaker.Actions
                     passengersService.OnUnboardingStart -= OnEventStart;
                     break;
             }
+
+            passengersService.OnReleaseAllPassengersRequests -= OnRemoveRequests;
         }
     }
 
