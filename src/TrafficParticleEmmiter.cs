@@ -120,7 +120,8 @@ public class TrafficParticleEmmiter : MonoBehaviour, IInitializeInScene
 		{
 			_emissionAuthorized = false;
 
-			_emitter.enabled = false;
+			if (ObjectUtil.IsNotNull(_dustCloud))
+				_emitter.enabled = false;
 		}
 
 		bool weatherCondition = environmentConfiguration.CurrentDaytime == EnvironmentParams.TDaytime.DAY &&
