@@ -21,7 +21,7 @@ namespace Perception {
 
         private void _vehicleService_OnCompletedSpawn() {
 
-            if (ObjectUtil.IsNull(_col)) return;
+            if (ObjectUtil.IsNull(_col) || _dict == null) return;
 
             foreach (var entry in _dict) {
 
@@ -68,6 +68,7 @@ namespace Perception {
 
         void OnTriggerEnter(Collider c) {
 
+            if (_dict != null)
             foreach (var entry in _dict) {
 
                 if ((entry.Key) != c) continue;
