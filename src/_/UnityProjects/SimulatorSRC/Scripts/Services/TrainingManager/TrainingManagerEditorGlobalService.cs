@@ -100,6 +100,8 @@ namespace TellaDor.Services.TrainingManager
                 int noDir = Directory.GetDirectories(_exercisePath).Length;
 
                 var id = productKey + "_" + Environment.MachineName + "_2" + (noDir).ToString().PadLeft(3, '0');
+                while (Directory.Exists(Path.Combine(_exercisePath, id)))
+                    id = productKey + "_" + Environment.MachineName + "_2" + (++noDir).ToString().PadLeft(3, '0');
 
                 _exercisePath = Path.Combine(_exercisePath, id);
             }
@@ -333,7 +335,8 @@ namespace TellaDor.Services.TrainingManager
             _exerciseTemplate.TrainingManagerExercise.TotalLicensePoints = 0;
             _exerciseTemplate.TrainingManagerExercise.Triggers.Clear();
             _exerciseTemplate.TrainingManagerExercise.UserVehicleScripts.Clear();
-            _configuredParameters.Clear();
+            if (!_configuredParameters.IsNull())
+                _configuredParameters.Clear();
             _configuredParameters = null;
         }
 
@@ -457,7 +460,7 @@ namespace TellaDor.Services.TrainingManager
             _exercisePath = path.Substring(0, path.LastIndexOfAny(new[] { '\\', '/' }));
             this._templateDB = _templateDB;
             _exerciseTemplate = _templateDB.GetTemplate();
-            _configuredParameters = new List<Param>();
+            _configuredParameters = _exerciseTemplate.Parameters.IsNull() ? new List<Param>() : _exerciseTemplate.Parameters.ToList();
 
             var locutionsFilePath = _exercisePath + "/locutions/" + _exerciseTemplate.Id + "_" + _configuration.Language + ".loc";
             this.LoadLocutions(locutionsFilePath);
@@ -528,7 +531,7 @@ namespace TellaDor.Services.TrainingManager
                 }
                 dest += Path.GetFileName(resource.Path);
 
-                File.Copy(resource.Path, dest);
+                File.Copy(resource.Path, dest, true);
                 resource.Path = Path.GetFileName(resource.Path);
                 _exerciseTemplate.TrainingManagerExercise.AddResource(resource);
 
