@@ -127,10 +127,10 @@ public class CrossingEntityMovement : MonoBehaviour
             yield break;
         }
 
-        acceleration = System.Math.Abs(acceleration) * ((toSpeed > kmhSpeed) ? 1 : -1);
-        while (kmhSpeed < toSpeed)
+        float step = System.Math.Abs(acceleration) * ((toSpeed > kmhSpeed) ? 1 : -1);
+        while ((step > 0) ? kmhSpeed < toSpeed : kmhSpeed > toSpeed)
         {
-            kmhSpeed += acceleration * Time.deltaTime;
+            kmhSpeed += step * Time.deltaTime;
             UpdateAnimatorParameter();
             yield return null;
         }
