@@ -46,7 +46,7 @@ public class EncapsulateColliderUtility : MonoBehaviour
         }
 
         BoxCollider boundCollider = this.gameObject.AddComponent<BoxCollider>(); 
-        boundCollider.center = go.transform.InverseTransformPoint(localBounds.center);
+        boundCollider.center = this.transform.InverseTransformPoint(localBounds.center);
         boundCollider.size = localBounds.size;
         boundCollider.isTrigger = isTrigger;
 
