@@ -220,6 +220,7 @@ namespace FENVENIA.PerformanceDebugger.Windows
         private void SaveCalibration()
         {
             var list = FindObjectsOfType<CalibrableObject>();
+            Directory.CreateDirectory(Application.dataPath + "/../Temp");
             using (var writer = new StreamWriter(Application.dataPath + "/../Temp/calibration.vrc", false))
             {
                 foreach (var co in list)
