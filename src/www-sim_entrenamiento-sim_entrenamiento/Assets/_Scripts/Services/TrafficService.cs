@@ -318,6 +318,12 @@ namespace TellaDor.Services
 
             _totalcars = CalculateTotalCars();
 
+            if (_totalcars == 0)
+            {
+                InitSpawner();
+                return;
+            }
+
             for (int i = 0; i < _trafficSetting.VehiclesIds.Count; i++)
             {
                 int _maxVehicles;
@@ -580,6 +586,8 @@ namespace TellaDor.Services
         {
             _trafficSetting = _sceneryService.GetScenerySetting<TrafficSetting>();
 
+            if (_trafficVehicles == null) { _trafficVehicles = new List<GameObject>(); }
+
             _trafficSpawner = _globalSceneryService.SceneryData.trafficSpawner;
 
             _trafficSpawner.unusedCarsPosition = _globalSceneryService.SceneryData.unusedAssetsPosition;
@@ -735,7 +743,7 @@ namespace TellaDor.Services
                 {
                     var _paramSelected = _configuration.SimulationParametersDB.GetParamByID("SCENARIO").Values.First(x => x.Value.Equals(_scenary));
 
-                    _trafficSpawner.Amount = _paramSelected.HasTraffic.Equals("1") ? Mathf.RoundToInt(_trafficSpawner.Amount * float.Parse(_intensity)) : 0;
+                    _trafficSpawner.Amount = _paramSelected.HasTraffic.Equals("1") ? Mathf.RoundToInt(_trafficSpawner.totalAmountOfCars * Mathf.Clamp(float.Parse(_intensity), 0, 1)) : 0;
                 }
             }
         }
