@@ -154,8 +154,8 @@ namespace TellaDor.PlayMaker.Actions
 
         void DoGetDoors()
         {
-            DoorsOpen.Value = doorsOfMainVehicle.IsMainDoorOpen()
-                              || (doorsOfMainVehicle.DoorsState.Count() > 1 && doorsOfMainVehicle.IsSecondaryDoorsOpen())
+            DoorsOpen.Value = doorsOfMainVehicle != null && (doorsOfMainVehicle.IsMainDoorOpen()
+                              || (doorsOfMainVehicle.DoorsState.Count() > 1 && doorsOfMainVehicle.IsSecondaryDoorsOpen()))
                               || doorsInTrailers.Any(doors => doors.AreAllDoorsOpen());
         }
     }
