@@ -269,8 +269,8 @@ namespace TellaDor.Services.DeformableTerrains
                 deformableMeshesStatusMessage.Data = resultados;
                 netService.ServerSendMessageToClient(netmsg.conn, NetMessageType.DEFORMABLEMESH_INITIALSTATUS, deformableMeshesStatusMessage);
             }
-            yield return new WaitForSeconds(0.5f);
             InitialStatusSent();
+            yield return new WaitForSeconds(0.5f);
         }
 
 
