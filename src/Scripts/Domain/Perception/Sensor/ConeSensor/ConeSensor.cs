@@ -47,6 +47,8 @@ namespace Perception.Sensor
         
         public override void FinalizeInScene()
         {
+            foreach (KeyValuePair<GameObject, RigidBodyObservable> pair in _coneObservables.ToList())
+                RemoveObservable(pair.Key, pair.Value);
             _coneObservables.Clear();
             _coneObservables = null;
             _coneInContact.Clear();
