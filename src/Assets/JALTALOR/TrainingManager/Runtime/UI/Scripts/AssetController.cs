@@ -131,21 +131,22 @@ public class AssetController : PanelController
 
     public void ModifyAsset()
     {
+        float px = System.Convert.ToSingle(_pX.text);
+        float py = System.Convert.ToSingle(_pY.text);
+        float pz = System.Convert.ToSingle(_pZ.text);
+        float rx = System.Convert.ToSingle(_rX.text);
+        float ry = System.Convert.ToSingle(_rY.text);
+        float rz = System.Convert.ToSingle(_rZ.text);
+        float sx = System.Convert.ToSingle(_sX.text);
+        float sy = System.Convert.ToSingle(_sY.text);
+        float sz = System.Convert.ToSingle(_sZ.text);
+        float transparency = System.Convert.ToSingle(_transparency.text);
         _asset.Name = _name.text;        
-        float _aux = System.Convert.ToSingle(_pX.text);
-        float _aux1 = System.Convert.ToSingle(_pY.text);
-        float _aux2 = System.Convert.ToSingle(_pZ.text);
-        _asset.Position = new Vector3(_aux, _aux1, _aux2);
-        _aux = System.Convert.ToSingle(_rX.text);
-        _aux1 = System.Convert.ToSingle(_rY.text);
-        _aux2 = System.Convert.ToSingle(_rZ.text);
-        _asset.Angle = new Vector3(_aux, _aux1, _aux2);
-        _aux = System.Convert.ToSingle(_sX.text);
-        _aux1 = System.Convert.ToSingle(_sY.text);
-        _aux2 = System.Convert.ToSingle(_sZ.text);
-        _asset.Size = new Vector3(_aux, _aux1, _aux2);
+        _asset.Position = new Vector3(px, py, pz);
+        _asset.Angle = new Vector3(rx, ry, rz);
+        _asset.Size = new Vector3(sx, sy, sz);
         _asset.Collisionable = _collisionable.isOn;
-        _asset.TransparencyLevel = System.Convert.ToSingle(_transparency.text);
+        _asset.TransparencyLevel = transparency;
         _asset.Enabled = _enabled.isOn;
         _tmGlobalService.TMAssetsManager.AddOrModify(_asset);
 
