@@ -154,9 +154,11 @@ public class SpawnPointController : PanelController
 			_sp = _tmGlobalService.TMSpawnPointsManager.GetItem(_spId);
 		}
 
+		var position = GetPosition();
+		var angle = GetRotation();
 		_sp.Name = _name.text;
-		_sp.Position = GetPosition();
-		_sp.Angle = GetRotation();
+		_sp.Position = position;
+		_sp.Angle = angle;
 		_sp.InitialSpawnPoint = _initial.isOn;
 		_sp.Enabled = _enabled.isOn;
 
