@@ -38,7 +38,7 @@ namespace Core.CullingSystem
             }
 
             queues.Clear();
-            queues = null;
+            queues = new Dictionary<Priority, Queue<QueueItem>>();
         }
         #endregion
 
