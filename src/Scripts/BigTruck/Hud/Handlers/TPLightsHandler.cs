@@ -21,6 +21,7 @@ namespace TellaDor.HUD
         private IEnumerator<float> _rightBlinkcoroutine;
         private IEnumerator<float> _LeftBlinkcoroutine;
         private bool _isInitialAnimation;
+        private IEnumerator<float> _initialAnimation;
         private HDES_TP_Lights _descLights;
 
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor)
@@ -105,10 +106,12 @@ namespace TellaDor.HUD
             _keyState = (int)dataBusObject.Value;
             if (_keyState == 0 && !_isEngineRunning)
             {
-                coroutineService.StartCoroutine(this, InitialAnimation(2f));
+                _initialAnimation = coroutineService.StartCoroutine(this, InitialAnimation(2f));
             }
             else if (_keyState == -1)
             {
+                coroutineService.StopCoroutine(this, _initialAnimation);
+                _isInitialAnimation = false;
                 ForceDisplayIndicators(false);
             }
         }
