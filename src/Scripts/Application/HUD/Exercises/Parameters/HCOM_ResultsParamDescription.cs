@@ -27,6 +27,7 @@ namespace TellaDor.HUD
 		private Subscription<ResultsParam> paramResultSubscription;
 		private Subscription<ResultsParamValue> paramValueSubscription;
 		private Subscription<ButtonDescriptionInfo> controlButtonsSubscription;
+		private bool subscribed;
 
 		#endregion
 
@@ -61,6 +62,7 @@ namespace TellaDor.HUD
 			paramResultSubscription = _eventHub.Subscribe<ResultsParam>( OnParamChange );
 			paramValueSubscription = _eventHub.Subscribe<ResultsParamValue>( OnParamValueChange );
 			controlButtonsSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>( OnControlButtonChange );
+			subscribed = true;
 
 			_atlas = _guiService.GetAtlas( "HUD_ExerciseParametersAtlas.asset", null );
 			_vehiclesScenesAtlas = _guiService.GetAtlas( "HUD_VehiclesAndScenesAtlas.asset", HandleOnAtlasReady );
@@ -83,8 +85,18 @@ namespace TellaDor.HUD
 			resultsParamDescription.PraxisErrorText.text = "x" + ( ( ObjectUtil.IsNull( NpraxisErros ) ) ? "0" : NpraxisErros );
 		}
 
+		public void OnEnable()
+		{
+			if ( _eventHub == null || resultsParamDescription == null || subscribed ) return;
+			paramResultSubscription = _eventHub.Subscribe<ResultsParam>( OnParamChange );
+			paramValueSubscription = _eventHub.Subscribe<ResultsParamValue>( OnParamValueChange );
+			controlButtonsSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>( OnControlButtonChange );
+			subscribed = true;
+		}
+
 		public void OnDisable()
 		{
+			subscribed = false;
 			_eventHub.UnSubscribe<ResultsParam>( paramResultSubscription );
 			_eventHub.UnSubscribe<ResultsParamValue>( paramValueSubscription );
 			_eventHub.UnSubscribe<ButtonDescriptionInfo>( controlButtonsSubscription );
