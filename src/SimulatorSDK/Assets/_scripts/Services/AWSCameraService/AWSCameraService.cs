@@ -430,6 +430,7 @@ namespace TellaDor.Services
         private void OnExternal(InputEventData obj)
         {
             var extPivot = NextPivot(PIVOT_TYPE.EXTERNAL);
+            if (extPivot == null) return;
             SetPivotAndBehaviour(extPivot);
         }
 
