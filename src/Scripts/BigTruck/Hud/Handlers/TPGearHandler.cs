@@ -39,7 +39,7 @@ namespace TellaDor.HUD
         protected override void SetInitialValues()
         {
             base.SetInitialValues();
-            IsEngineRunning(new DataBusObject(DataBusKey.EngineRunning, false));
+            IsEngineRunning(new DataBusObject(DataBusKey.EngineRunning, GetValue(DataBusKey.EngineRunning, false)));
 
             var vehicle = vehicledb.GetById(0);
             _currentVehicle = string.Empty;
