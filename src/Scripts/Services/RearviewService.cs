@@ -112,14 +112,10 @@ namespace TellaDor.Services
         {
             _rearviewsConfigurations = null;
             _selectionRearviewsDictionary.Clear();
-            _selectionRearviewsDictionary = null;
             _rearviewsDescriptor = null;
             _leftMaterialRearview.Clear();
-            _leftMaterialRearview = null;
             _rightMaterialRearview.Clear();
-            _rightMaterialRearview = null;
             rearviewCameras.Clear();
-            rearviewCameras = null;
 
             if (_rearviewPivots != null)
             {
