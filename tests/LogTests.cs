@@ -20,6 +20,7 @@ namespace Program.Tests
                 var logger = new ExtendedLogger(new FileLogHandler());
                 logger.Log("Orchestrator", "plugin ready");
                 logger.LogError("Orchestrator", "plugin failed");
+                logger.LogException(new System.InvalidOperationException("plugin threw"));
                 var runLog = Directory.GetFiles(Path.Combine(Application.persistentDataPath, "logs"), "simuplatform_*.tmplog").Single();
 
                 logger.HWID = "HW1234";
@@ -31,6 +32,7 @@ namespace Program.Tests
                 File.Delete(closed);
                 Assert.Contains(lines, l => l.EndsWith("[Log] [Orchestrator] plugin ready"));
                 Assert.Contains(lines, l => l.EndsWith("[Error] [Orchestrator] plugin failed"));
+                Assert.Contains(lines, l => l.EndsWith("[Exception] System.InvalidOperationException: plugin threw"));
             }
             finally
             {

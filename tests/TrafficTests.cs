@@ -58,6 +58,13 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheExercisesTrafficIntensityScalesTheScenerysCarsOnce()
+        {
+            var spawner = BehindTheChecks.LoadExerciseWith("CarPractice", ("TRAFFIC_INTENSITY", "0.66")).Container.Resolve<ITrafficService>().TrafficSpawner;
+            Assert.Equal(Mathf.RoundToInt(spawner.totalAmountOfCars * 0.66f), spawner.Amount);
+        }
+
+        [Fact]
         public void TheDebugTrafficWindowSpawnsAnAmbulanceBehindAnAccidentAheadAndClearsTheTraffic()
         {
             var player = BehindTheChecks.LoadExercise("CarPractice");

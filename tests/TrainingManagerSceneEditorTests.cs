@@ -90,6 +90,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnItemAddedAfterAnotherOfItsKindWasDeletedHasANameOfItsOwnAndTheExerciseIsSaved()
+        {
+            TrainingManagerTests.InTheLaunchedEditor((player, camera) =>
+            {
+                var first = Add<TriggerController>(player, "Trigger", Road(-20f, -5f)).transform;
+                Add<TriggerController>(player, "Trigger", Road(20f, 5f));
+                Click(Open(player, first).Find("DeleteTrigger"));
+                Engine.Run(1);
+                Add<TriggerController>(player, "Trigger", Road(15f, 15f));
+
+                var triggers = SavedAndReopened(player).Exercise.TrainingManagerExercise.Triggers;
+                Assert.Equal(2, triggers.Select(trigger => trigger.Name).Distinct().Count());
+            });
+        }
+
+        [Fact]
         public void ATriggersScriptsAndTheExercisesOnStartAndOnFinishAreCheckedAndSavedByTheirPanelsButtons()
         {
             TrainingManagerTests.InTheLaunchedEditor((player, camera) =>
@@ -166,9 +182,7 @@ namespace Program.Tests
             Assert.True(panel.gameObject.activeSelf);
             Click(panel.Find(button));
             Assert.False(panel.gameObject.activeSelf);
-            var item = Object.FindObjectOfType<T>();
-            OnMap(point, item.transform.position);
-            return item;
+            return Object.FindObjectsOfType<T>().Single(item => Vector3.Distance(point, item.transform.position) < 0.01f);
         }
 
         /// <summary>A right-click on the placed item: its options panel, shown.</summary>

@@ -235,12 +235,18 @@ namespace Program.Tests
         public void TheMenusOpenButtonLoadsTheExerciseGivenToTheFileDialog()
         {
             var editor = EditorService(Editor());
+            var open = Object.FindObjectOfType<TMConfigMenu>().transform.Find("Open").GetComponent<Button>();
+            var exercise = editor.Exercise;
+
+            // No file given: the dialog is cancelled and the editor keeps its exercise.
+            open.onClick.Invoke();
+            Assert.Same(exercise, editor.Exercise);
             using (new KeyboardLines(new StringReader("file " + TrainingManagerEditorGlobalService.SystemExercisePath() + "TM_PLAN_1/TM_PLAN_1.tm")))
             {
                 Engine.Run(1);
             }
 
-            Object.FindObjectOfType<TMConfigMenu>().transform.Find("Open").GetComponent<Button>().onClick.Invoke();
+            open.onClick.Invoke();
             Assert.Equal("TM_PLAN_1", editor.Exercise.Id);
             var row = Object.FindObjectsOfType<TableRowExerciseGoalComponent>(true).Single(shown => shown.Index >= 0);
             Assert.Equal(new[] { "TM_PLAN_GOAL", "3" }, new[] { row.GoalVariable.text, row.GoalRepetitions.text });
