@@ -37,12 +37,12 @@ public class VehicleOptionalSync : NetAuthorityBehaviour
 	{
 		if (!ObjectUtil.IsNull(currentStatus))
 		{
-			int num = 0;
+			int index = 0;
 			foreach (OptionalSync item in descriptorsToSync)
 			{
 				foreach (GameObject optionalGameObject in item.descriptor.optionalGameObjects)
 				{
-					currentStatus[num++] = optionalGameObject.activeInHierarchy;
+					currentStatus[index++] = optionalGameObject.activeInHierarchy;
 				}
 			}
 			CmdBroadcastStatus(currentStatus.ToArray());
@@ -60,12 +60,12 @@ public class VehicleOptionalSync : NetAuthorityBehaviour
 	{
 		if (!base.hasAuthority)
 		{
-			int num = 0;
+			int index = 0;
 			foreach (OptionalSync item in descriptorsToSync)
 			{
 				foreach (GameObject optionalGameObject in item.descriptor.optionalGameObjects)
 				{
-					optionalGameObject.SetActive(status[num++]);
+					optionalGameObject.SetActive(status[index++]);
 				}
 			}
 		}

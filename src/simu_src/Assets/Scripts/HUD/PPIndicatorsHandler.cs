@@ -429,26 +429,26 @@ namespace TellaDor.HUD
             }
             else if (_isEngineRunning || _isIgnitionKey || (_keyState == 0 && !_isEngineRunning))
             {
-                int num = 10;
+                int litDigit = 10;
                 if (ObjectUtil.IsNotNull(_desc.CurrentFuelConsumption.DecimalPoint))
                 {
                     SetActive(_desc.CurrentFuelConsumption.DecimalPoint, false);
                 }
                 for (int i = 0; i < _desc.CurrentFuelConsumption.NumbersUnit.Length; i++)
                 {
-                    SetActive(_desc.CurrentFuelConsumption.NumbersUnit[i], i == num);
+                    SetActive(_desc.CurrentFuelConsumption.NumbersUnit[i], i == litDigit);
                 }
                 for (int j = 0; j < _desc.CurrentFuelConsumption.NumbersTen.Length; j++)
                 {
-                    SetActive(_desc.CurrentFuelConsumption.NumbersTen[j], j == num);
+                    SetActive(_desc.CurrentFuelConsumption.NumbersTen[j], j == litDigit);
                 }
                 for (int k = 0; k < _desc.CurrentFuelConsumption.NumbersHundred.Length; k++)
                 {
-                    SetActive(_desc.CurrentFuelConsumption.NumbersHundred[k], k == num);
+                    SetActive(_desc.CurrentFuelConsumption.NumbersHundred[k], k == litDigit);
                 }
                 for (int l = 0; l < _desc.CurrentFuelConsumption.NumbersDecimal.Length; l++)
                 {
-                    SetActive(_desc.CurrentFuelConsumption.NumbersDecimal[l], l == num);
+                    SetActive(_desc.CurrentFuelConsumption.NumbersDecimal[l], l == litDigit);
                 }
             }
             else
@@ -467,26 +467,26 @@ namespace TellaDor.HUD
             }
             else if (_isEngineRunning || _isIgnitionKey || (_keyState == 0 && !_isEngineRunning))
             {
-                int num = 0;
+                int litDigit = 0;
                 if (ObjectUtil.IsNotNull(_desc.AverageFuelConsumption.DecimalPoint))
                 {
                     SetActive(_desc.AverageFuelConsumption.DecimalPoint, true);
                 }
                 for (int i = 0; i < _desc.AverageFuelConsumption.NumbersUnit.Length; i++)
                 {
-                    SetActive(_desc.AverageFuelConsumption.NumbersUnit[i], i == num);
+                    SetActive(_desc.AverageFuelConsumption.NumbersUnit[i], i == litDigit);
                 }
                 for (int j = 0; j < _desc.AverageFuelConsumption.NumbersTen.Length; j++)
                 {
-                    SetActive(_desc.AverageFuelConsumption.NumbersTen[j], j == num);
+                    SetActive(_desc.AverageFuelConsumption.NumbersTen[j], j == litDigit);
                 }
                 for (int k = 0; k < _desc.AverageFuelConsumption.NumbersHundred.Length; k++)
                 {
-                    SetActive(_desc.AverageFuelConsumption.NumbersHundred[k], k == num);
+                    SetActive(_desc.AverageFuelConsumption.NumbersHundred[k], k == litDigit);
                 }
                 for (int l = 0; l < _desc.AverageFuelConsumption.NumbersDecimal.Length; l++)
                 {
-                    SetActive(_desc.AverageFuelConsumption.NumbersDecimal[l], l == num);
+                    SetActive(_desc.AverageFuelConsumption.NumbersDecimal[l], l == litDigit);
                 }
             }
             else
@@ -499,30 +499,30 @@ namespace TellaDor.HUD
         {
             if (_isEngineRunning || _isIgnitionKey || (_keyState == 0 && !_isEngineRunning))
             {
-                int num = (int)(Math.Abs(fuelConsumption) % 10.0f);
-                int num2 = (int)(Math.Abs(fuelConsumption) / 10.0f);
-                int num3 = Math.Abs(num2) % 10;
-                int num4 = Math.Abs(num2) / 10;
-                int num5 = (int)((fuelConsumption - (int)fuelConsumption) * 10.0f);
+                int unitDigit = (int)(Math.Abs(fuelConsumption) % 10.0f);
+                int tens = (int)(Math.Abs(fuelConsumption) / 10.0f);
+                int tenDigit = Math.Abs(tens) % 10;
+                int hundredDigit = Math.Abs(tens) / 10;
+                int decimalDigit = (int)((fuelConsumption - (int)fuelConsumption) * 10.0f);
                 if (ObjectUtil.IsNotNull(ledLitres.DecimalPoint))
                 {
                     SetActive(ledLitres.DecimalPoint, fuelConsumption > 0.0f);
                 }
                 for (int i = 0; i < ledLitres.NumbersUnit.Length; i++)
                 {
-                    SetActive(ledLitres.NumbersUnit[i], i == num);
+                    SetActive(ledLitres.NumbersUnit[i], i == unitDigit);
                 }
                 for (int j = 0; j < ledLitres.NumbersTen.Length; j++)
                 {
-                    SetActive(ledLitres.NumbersTen[j], j == num3);
+                    SetActive(ledLitres.NumbersTen[j], j == tenDigit);
                 }
                 for (int k = 0; k < ledLitres.NumbersHundred.Length; k++)
                 {
-                    SetActive(ledLitres.NumbersHundred[k], k == num4);
+                    SetActive(ledLitres.NumbersHundred[k], k == hundredDigit);
                 }
                 for (int l = 0; l < ledLitres.NumbersDecimal.Length; l++)
                 {
-                    SetActive(ledLitres.NumbersDecimal[l], l == num5);
+                    SetActive(ledLitres.NumbersDecimal[l], l == decimalDigit);
                 }
             }
             else
