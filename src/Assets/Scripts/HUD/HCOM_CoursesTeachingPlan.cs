@@ -64,7 +64,7 @@ namespace TellaDor.HUD
             Button button = null;
             Button button2 = null;
             menuButtons.Clear();
-            HWidget hwidget = _guiService.CreateHUDElement(HWID_ExerciseParamHUnselectableButton.ToString(), ((Component)MenuGrid).gameObject);
+            HWidget hwidget = _guiService.CreateHUDElement(HWID_ExerciseParamHUnselectableButton.ToString(), MenuGrid.gameObject);
             hwidget.ParentComponent = this;
             hwidget.ApplyData(Localization.Get("Locution_1432"));
             if (button == null)
@@ -73,7 +73,7 @@ namespace TellaDor.HUD
             }
             for (int i = 0; i < _courses.Course.Length; i++)
             {
-                HWidget hwidget2 = _guiService.CreateHUDElement(HButtonCourseAction.ToString(), ((Component)MenuGrid).gameObject);
+                HWidget hwidget2 = _guiService.CreateHUDElement(HButtonCourseAction.ToString(), MenuGrid.gameObject);
                 hwidget2.ParentComponent = this;
                 if (widget2 == null)
                 {

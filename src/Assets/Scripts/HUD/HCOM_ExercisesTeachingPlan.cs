@@ -63,7 +63,7 @@ namespace TellaDor.HUD
             Button button = null;
             Button button2 = null;
             menuButtons.Clear();
-            HWidget hwidget = _guiService.CreateHUDElement(HWID_ExerciseParamHUnselectableButton.ToString(), ((Component)MenuGrid).gameObject);
+            HWidget hwidget = _guiService.CreateHUDElement(HWID_ExerciseParamHUnselectableButton.ToString(), MenuGrid.gameObject);
             hwidget.ParentComponent = this;
             hwidget.ApplyData(HUDTeachingPlanScreenData.course.Name);
             if (button == null)
@@ -72,7 +72,7 @@ namespace TellaDor.HUD
             }
             for (int i = 0; i < _exercises.Length; i++)
             {
-                HWidget hwidget2 = _guiService.CreateHUDElement(HButtonExerciseAction.ToString(), ((Component)MenuGrid).gameObject);
+                HWidget hwidget2 = _guiService.CreateHUDElement(HButtonExerciseAction.ToString(), MenuGrid.gameObject);
                 hwidget2.ParentComponent = this;
                 if (widget2 == null)
                 {
