@@ -141,12 +141,12 @@ public class PIFilter : InputServiceDecorator
     /// </summary>
     void FlankHandbrake()
     {
-        if (GetAxis(29) > 0.5f && canChange)
+        if (GetAxis(RewiredActions.Vehicle_Handbrake) > 0.5f && canChange)
         {
-            flankedDict[29] = true;
+            flankedDict[RewiredActions.Vehicle_Handbrake] = true;
             canChange = false;
         }
-        if(GetAxis(29) < 0.5f)
+        if(GetAxis(RewiredActions.Vehicle_Handbrake) < 0.5f)
         {
             canChange = true;
         }
