@@ -30,15 +30,10 @@ public class TrainingManagerEditorAssetsManager : ITrainingManagerEditorItemsMan
 
     public int AddOrModify(string name, string guid, Vector3 position, Vector3 rotation, Vector3 scale, bool param1, bool param2, float param3)
     {
-        int suffix = _exerciseTemplate.TrainingManagerExercise.Assets.Count;
-        while (_exerciseTemplate.TrainingManagerExercise.Assets.Any(a => a.Name == name + "_" + suffix))
-        {
-            suffix++;
-        }
         TMAsset item = new TMAsset
         {
             Id = Guid.NewGuid().GetHashCode(),
-            Name = name + "_" + suffix,
+            Name = TrainingManagerEditorItemNames.Free(name, _exerciseTemplate.TrainingManagerExercise.Assets.Select(a => a.Name).ToList()),
             Prefab = name,
             Guid = guid,
             Position = position,
@@ -130,15 +125,10 @@ public class TrainingManagerEditorEntitiesManager : ITrainingManagerEditorItemsM
 
     public int AddOrModify(string name, string guid, Vector3 position, Vector3 rotation, Vector3 scale, bool param1, bool param2, float param3)
     {
-        int suffix = _exerciseTemplate.TrainingManagerExercise.Entities.Count;
-        while (_exerciseTemplate.TrainingManagerExercise.Entities.Any(e => e.Name == name + "_" + suffix))
-        {
-            suffix++;
-        }
         TMEntity item = new TMEntity
         {
             Id = Guid.NewGuid().GetHashCode(),
-            Name = name + "_" + suffix,
+            Name = TrainingManagerEditorItemNames.Free(name, _exerciseTemplate.TrainingManagerExercise.Entities.Select(e => e.Name).ToList()),
             Prefab = name,
             Guid = guid,
             Position = position,
@@ -364,15 +354,10 @@ public class TrainingManagerEditorSpawnPointsManager : ITrainingManagerEditorIte
 
     public int AddOrModify(string name, Vector3 position, Vector3 rotation, Vector3 scale, bool param1, bool param2, float param3)
     {
-        int suffix = _exerciseTemplate.TrainingManagerExercise.SpawnPoints.Count;
-        while (_exerciseTemplate.TrainingManagerExercise.SpawnPoints.Any(s => s.Name == name + "_" + suffix))
-        {
-            suffix++;
-        }
         TMSpawnPoint item = new TMSpawnPoint
         {
             Id = Guid.NewGuid().GetHashCode(),
-            Name = name + "_" + suffix,
+            Name = TrainingManagerEditorItemNames.Free(name, _exerciseTemplate.TrainingManagerExercise.SpawnPoints.Select(s => s.Name).ToList()),
             Position = position,
             Angle = rotation,
             Enabled = param1,
@@ -491,15 +476,10 @@ public class TrainingManagerEditorTriggersManager : ITrainingManagerEditorItemsM
 
     public int AddOrModify(string name, Vector3 position, Vector3 rotation, Vector3 scale, bool param1, bool param2, float param3)
     {
-        int suffix = _exerciseTemplate.TrainingManagerExercise.Triggers.Count;
-        while (_exerciseTemplate.TrainingManagerExercise.Triggers.Any(t => t.Name == name + "_" + suffix))
-        {
-            suffix++;
-        }
         TMTrigger item = new TMTrigger
         {
             Id = Guid.NewGuid().GetHashCode(),
-            Name = name + "_" + suffix,
+            Name = TrainingManagerEditorItemNames.Free(name, _exerciseTemplate.TrainingManagerExercise.Triggers.Select(t => t.Name).ToList()),
             Position = position,
             Angle = rotation,
             Size = scale,
@@ -603,5 +583,20 @@ public class TrainingManagerEditorRuntimeScriptsManager : ITrainingManagerEditor
     public bool Unique(String name)
     {
         return true;
+    }
+}
+
+/// <summary>The name of an item added in the editor: its prefab's name and a number, the count of the items of its kind
+/// or, where one of them holds that name (an earlier item was deleted), the next number that none holds.</summary>
+static class TrainingManagerEditorItemNames
+{
+    public static string Free(string name, List<string> taken)
+    {
+        int suffix = taken.Count;
+        while (taken.Contains(name + "_" + suffix))
+        {
+            suffix++;
+        }
+        return name + "_" + suffix;
     }
 }
