@@ -37,7 +37,7 @@ namespace TellaDor.HUD
 
             tmGoals = tmGlobalService.GetObjectives();
 
-            for (var i = 0; i < 4; i++)
+            for (var i = 0; i < HDES_IG_GoalsPanel.MaxObjectives; i++)
             {
                 if (tmGoals == null || tmGoals.Count <= i)
                 {
@@ -55,7 +55,7 @@ namespace TellaDor.HUD
             if (tmGoals == null)
                 return;
 
-            for (int i = 0; i < Math.Min(tmGoals.Count, 4); i++)
+            for (int i = 0; i < Math.Min(tmGoals.Count, HDES_IG_GoalsPanel.MaxObjectives); i++)
                 UpdateGoalValue(i);
         }
 
