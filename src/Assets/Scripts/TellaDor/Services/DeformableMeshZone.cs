@@ -282,11 +282,11 @@ namespace TellaDor.Services {
             row = vertex / _verticesPerTileSide;
             col = vertex % _verticesPerTileSide;
 
-            if ((_limitHeight == null && value_of_digg >= _minHeight) || (_limitHeight != null && value_of_digg >= _limitHeight[(mesh_ID % _numOfTiles) * _verticesPerTileSide + col - (mesh_ID % _numOfTiles), (mesh_ID / _numOfTiles) * _verticesPerTileSide + row - (mesh_ID / _numOfTiles)]))
-            {
+            meshrow = mesh_ID / _numOfTiles;
+            meshcol = mesh_ID % _numOfTiles;
 
-                meshrow = mesh_ID / _numOfTiles;
-                meshcol = mesh_ID % _numOfTiles;
+            if ((_limitHeight == null && value_of_digg >= _minHeight) || (_limitHeight != null && value_of_digg >= _limitHeight[meshcol * _verticesPerTileSide + col - meshcol, meshrow * _verticesPerTileSide + row - meshrow]))
+            {
 
                 yVariation = _vertexArray[meshcol * _verticesPerTileSide + col - meshcol, meshrow * _verticesPerTileSide + row - meshrow] - value_of_digg;
 
