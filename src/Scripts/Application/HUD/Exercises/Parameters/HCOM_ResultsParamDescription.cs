@@ -59,10 +59,7 @@ namespace TellaDor.HUD
 			_context.OriginalExerciseParameteres.TryGetValue( "VEHICLE_TYPE", out vehicle );
 			_context.OriginalExerciseParameteres.TryGetValue( "SESSION_TIME", out sessionTime );
 
-			paramResultSubscription = _eventHub.Subscribe<ResultsParam>( OnParamChange );
-			paramValueSubscription = _eventHub.Subscribe<ResultsParamValue>( OnParamValueChange );
-			controlButtonsSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>( OnControlButtonChange );
-			subscribed = true;
+			Subscribe();
 
 			_atlas = _guiService.GetAtlas( "HUD_ExerciseParametersAtlas.asset", null );
 			_vehiclesScenesAtlas = _guiService.GetAtlas( "HUD_VehiclesAndScenesAtlas.asset", HandleOnAtlasReady );
@@ -87,7 +84,11 @@ namespace TellaDor.HUD
 
 		public void OnEnable()
 		{
-			if ( _eventHub == null || resultsParamDescription == null || subscribed ) return;
+			if ( _eventHub != null && resultsParamDescription != null && !subscribed ) Subscribe();
+		}
+
+		private void Subscribe()
+		{
 			paramResultSubscription = _eventHub.Subscribe<ResultsParam>( OnParamChange );
 			paramValueSubscription = _eventHub.Subscribe<ResultsParamValue>( OnParamValueChange );
 			controlButtonsSubscription = _eventHub.Subscribe<ButtonDescriptionInfo>( OnControlButtonChange );

@@ -81,11 +81,7 @@ namespace TellaDor.HUD
     private void PostInject(IEventHUB eventHub)
     {
       this._eventHub = eventHub;
-      this.paramValueSubscription = this._eventHub.Subscribe<ExerciseParam>(new Action<ExerciseParam>(this.OnParamChange));
-      this.subsParamValueSubscription = this._eventHub.Subscribe<ExerciseParamValue>(new Action<ExerciseParamValue>(this.OnParamValueChange));
-      this.paramOptionValueSubscription = this._eventHub.Subscribe<RefreshParamValues>(new Action<RefreshParamValues>(this.OnParamValueRefresh));
-      this.controlButtonsSubscription = this._eventHub.Subscribe<ButtonDescriptionInfo>(new Action<ButtonDescriptionInfo>(this.OnControlButtonChange));
-      this.subscribed = true;
+      this.Subscribe();
       this._atlas = this._guiService.GetAtlas("HUD_ExerciseParametersAtlas.asset", null);
       this._vehiclesScenesAtlas = this._guiService.GetAtlas("HUD_VehiclesAndScenesAtlas.asset", new Action<UnityEngine.Object>(this.HandleOnAtlasReady));
       this._paramDB = this._configuration.SimulationParametersDB;
@@ -1177,8 +1173,12 @@ namespace TellaDor.HUD
 
     private void OnEnable()
     {
-      if (this._eventHub == null || this.subscribed)
-        return;
+      if (this._eventHub != null && !this.subscribed)
+        this.Subscribe();
+    }
+
+    private void Subscribe()
+    {
       this.paramValueSubscription = this._eventHub.Subscribe<ExerciseParam>(new Action<ExerciseParam>(this.OnParamChange));
       this.subsParamValueSubscription = this._eventHub.Subscribe<ExerciseParamValue>(new Action<ExerciseParamValue>(this.OnParamValueChange));
       this.paramOptionValueSubscription = this._eventHub.Subscribe<RefreshParamValues>(new Action<RefreshParamValues>(this.OnParamValueRefresh));
