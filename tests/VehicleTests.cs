@@ -349,6 +349,12 @@ namespace Program.Tests
             Assert.True(model.position.y > height + 0.2f);
             Assert.NotNull(dynamics.GetInteriorComponent<IInchingPedal>());
             Assert.NotNull(dynamics.GetInteriorComponent<IClutch>());
+
+            // Spawned again: the forks are back at rest.
+            fork.SetLiftInput(0f);
+            player.Container.Resolve<IVehicleSpawnerService>().RequestSpawnAt(1);
+            Engine.Run(10);
+            Assert.Equal(0f, fork.Lift);
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using VehicleDynamics.ComponentBasedModel;
 using VehiclePhysics;
+using Zenject;
 
 namespace VehicleDynamics
 {
@@ -127,6 +128,13 @@ namespace VehicleDynamics
             if (_forkLiftModelTransform != null) return;
             var vehicle = GetComponentInParent<Vehicle>();
             _forkLiftModelTransform = vehicle != null && vehicle.VehicleBase != null ? vehicle.VehicleBase.transform : transform;
+        }
+
+        [Inject]
+        private void InjectVehicleService(IVehicleService vehicleService)
+        {
+            _vehicleService = vehicleService;
+            _vehicleService.OnCompletedSpawn += HandleOnCompletedSpawn;
         }
 
         protected virtual void OnDestroy()
