@@ -276,6 +276,22 @@ namespace Program.Tests
             Assert.False(passengers.AnyRequest());
         }
 
+        [Fact]
+        public void AWheelchairUserAskedForWhileTheOthersFillTheStopBoardsOnceTheyHaveBoarded()
+        {
+            var player = BehindTheChecks.LoadExercise("BusPractice");
+            var passengers = player.Container.Resolve<IPassengersService>();
+            var requests = (IBusStopPassengersManager)passengers;
+            var instructor = ReInput.players.GetPlayer(0).controllers.GetControllerWithTag<CustomController>("OnGUI");
+            Press(instructor, "UploadRequestedByCommon");
+            Assert.True(Engine.RunUntil(() => passengers.GetSelectedBusStop() != null, 10));
+            Press(instructor, "UploadRequestedByHandicapped");
+
+            player.Container.Resolve<IVehicleService>().MainVehicle.Dynamics.GetInteriorComponent<IDoorCollection>().ToogleMainDoor();
+            Assert.True(Engine.RunUntil(() => !requests.IsStopRequested(PassengerType.Common), 300));
+            Assert.True(Engine.RunUntil(() => !requests.IsStopRequested(PassengerType.Handicapped), 300));
+        }
+
         private static float Property(Renderer renderer, string property)
         {
             var block = new MaterialPropertyBlock();

@@ -457,6 +457,11 @@ namespace TellaDor.Services
                 var type = boarding.Value;
                 boarding = null;
                 boardRequests.Remove(type);
+                // The spots that they left take the passengers of the requests that found none free.
+                foreach (var other in boardRequests.Where(other => selectedBusStop != null && !waiting.Any(passenger => passenger.Type == other)).ToArray())
+                {
+                    PlaceWaitingPassengers(other);
+                }
                 Raise(OnBoardingCompleted, type);
                 Raise(OnNetUploadRequested, type);
             }
