@@ -52,7 +52,6 @@ namespace Host
         {
             Fields.Set(tool.AddComponent<CargoAnchorSwitcher>(), "payload", payload);
             var user = tool.AddComponent<UserCargoContainer>();
-            user.vehicleMaxCargo = payload;
             Fields.Set(user, "cargoSwitcher", tool.GetComponent<CargoAnchorSwitcher>());
 
             var sand = Part(tool, "Sand").AddComponent<NetSupportSandContainer>();

@@ -28,7 +28,7 @@ public class UserCargoContainer : VehicleCargoContainer
 
         _sandContainer.isBackArm = isBackArm;
 
-        maxCargo = cargoSwitcher == null ? maxCargo : cargoSwitcher.Payload;
+        maxCargo = vehicleMaxCargo = cargoSwitcher == null ? vehicleMaxCargo : cargoSwitcher.Payload;
     }
 
     protected void OnVehicleReady()
