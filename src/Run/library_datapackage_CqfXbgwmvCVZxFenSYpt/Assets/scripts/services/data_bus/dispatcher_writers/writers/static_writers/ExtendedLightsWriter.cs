@@ -12,9 +12,9 @@ namespace TellaDor.Services.Bus
 
         public static ExtendedLightsWriter Create(IDataBusService bus, IVehicleService vehicle, IVehicleLightsController lightController)
         {
+            hasEmergencyLights = vehicle.MainVehicle.Model3D.GetComponent<SnowPlowDescriptor>() != null;
             if (vehicle.MainVehicle.Model3D.GetComponent<SelectionRotatingLightContainerDescriptor>() == null)
             {
-                hasEmergencyLights = vehicle.MainVehicle.Model3D.GetComponent<SnowPlowDescriptor>() != null;
                 return null;
             }
             return new ExtendedLightsWriter(bus, lightController);
