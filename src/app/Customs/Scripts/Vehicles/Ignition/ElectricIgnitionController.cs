@@ -44,6 +44,9 @@ namespace VehicleDynamics
                     Status = KeyStatus;
 
                 SetBus(Status);
+
+                if (OnKeyStatusChange != null)
+                    OnKeyStatusChange(KeyStatus);
             }
         }
 
