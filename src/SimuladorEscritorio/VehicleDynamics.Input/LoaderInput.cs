@@ -14,8 +14,10 @@ namespace VehicleDynamics.Input {
         public override void Update() {
 
             float bucket = inputService.GetAxis(bucketId);
+            float boom = inputService.GetAxis(boomId);
             
             component.SetBucketInput(bucket);           
+            component.SetBoomInput(boom);
         }
     }
 }
