@@ -21,6 +21,9 @@ public class RearviewToFrameRateSubscriber : MonoBehaviour
     {
         rearviewService.OnServiceReady += CheckIfCanSubscribe;
         frameRateService.OnServiceReady += CheckIfCanSubscribe;
+
+        if (rearviewService.IsServiceReady) CheckIfCanSubscribe(rearviewService);
+        if (frameRateService.IsServiceReady) CheckIfCanSubscribe(frameRateService);
     }
 
     void CheckIfCanSubscribe(IService service)
