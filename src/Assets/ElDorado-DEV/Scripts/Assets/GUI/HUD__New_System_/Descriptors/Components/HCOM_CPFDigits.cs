@@ -39,6 +39,7 @@ namespace TellaDor.HUD {
         public override void InitializeComponent (IHScreen screen, IHComponentDescriptor descriptor) {
 			base.InitializeComponent (screen, descriptor);		
 			_descriptorCpfDigits = descriptor as HDES_CPFDigits;
+			_fsmCpfCancelEvent = _descriptorCpfDigits.CPFCancelReadEventName;
 
 			for (int i = 1; i < 12; i++) {
 				var buttonTransform = this.transform.Find ("Digit" + i + "/Button");
