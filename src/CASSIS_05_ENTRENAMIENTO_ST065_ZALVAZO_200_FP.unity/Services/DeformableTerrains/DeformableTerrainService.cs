@@ -551,7 +551,8 @@ namespace TellaDor.Services.DeformableTerrains
 
         public void DecompressAndApplyVertexData (int compressedData)
         {
-            int fullVertexPlusTerrainId = Mathf.FloorToInt(compressedData / heightPrecisionOnNet);
+            // A terrain of over about 214k samples (513x513) carries the vertex past int's sign bit: the compressed value is read unsigned.
+            int fullVertexPlusTerrainId = (int)((uint)compressedData / heightPrecisionOnNet);
             int decompressedVertexIndex = 0;
             int terrainId = 0;
 
@@ -564,7 +565,7 @@ namespace TellaDor.Services.DeformableTerrains
             float height = 0;
 
             currentTerrain.FromOneToTwoDimensionIndex(decompressedVertexIndex, out terrainXIndex, out terrainZIndex);
-            height = (float)(compressedData % heightPrecisionOnNet) / heightPrecisionOnNet;
+            height = (float)((uint)compressedData % heightPrecisionOnNet) / heightPrecisionOnNet;
 
             currentTerrain.SetHeight(terrainXIndex, terrainZIndex, height, true);
         }
