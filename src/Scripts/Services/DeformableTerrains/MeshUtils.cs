@@ -173,14 +173,15 @@ namespace TellaDor.Services.DeformableTerrains
             if (plane.Raycast(rayUp, out enter) && enter > 0f)
             {
                 // Calculate the intersection point
+                // Flattened to the x/z footprint, z taking the place of y that PointInTriangle reads
                 Vector3 vertical = rayUp.GetPoint(enter) + plane.normal;
-                vertical.y = 0f;
+                vertical.y = vertical.z;
                 Vector3 v0 = p0;
-                v0.y = 0f;
+                v0.y = v0.z;
                 Vector3 v1 = p1;
-                p1.y = 0f;
+                v1.y = v1.z;
                 Vector3 v2 = p2;
-                p2.y = 0f;
+                v2.y = v2.z;
                 if (MathUtils.PointInTriangle(vertical, v0, v1, v2))
                     height = enter; // assign as existing max height
             }
