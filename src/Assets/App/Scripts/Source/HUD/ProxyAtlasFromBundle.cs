@@ -21,7 +21,13 @@ namespace TellaDor
             public ProxyAtlasFromBundle(string prefabPath) : base(prefabPath)
             {
                 atlasName = prefabPath;
-                if (prefabPath == "Default")
+            }
+
+            // The default atlas loads once the bundle service is injected: it is null while the constructor runs.
+            [Inject]
+            private void LoadDefault()
+            {
+                if (atlasName == "Default")
                 {
                     GetAtlas(OnLoadCompleted);
                 }
@@ -36,11 +42,16 @@ namespace TellaDor
                         atlasResolvedCallback = new Stack();
                     }
 
-                    atlasResolvedCallback.Push(onAtlasReady);
+                    if (onAtlasReady != null)
+                        atlasResolvedCallback.Push(onAtlasReady);
 
                     if (atlas == null)
                     {
                         bundleService.LoadAsset(atlasName, OnLoadCompleted);
+                    }
+                    else
+                    {
+                        OnLoadCompleted(atlas);
                     }
                 }
                 else
