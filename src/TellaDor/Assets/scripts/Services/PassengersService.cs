@@ -458,9 +458,12 @@ namespace TellaDor.Services
                 boarding = null;
                 boardRequests.Remove(type);
                 // The spots that they left take the passengers of the requests that found none free.
-                foreach (var other in boardRequests.Where(other => selectedBusStop != null && !waiting.Any(passenger => passenger.Type == other)).ToArray())
+                if (selectedBusStop != null)
                 {
-                    PlaceWaitingPassengers(other);
+                    foreach (var other in boardRequests.Where(other => !waiting.Any(passenger => passenger.Type == other)).ToArray())
+                    {
+                        PlaceWaitingPassengers(other);
+                    }
                 }
                 Raise(OnBoardingCompleted, type);
                 Raise(OnNetUploadRequested, type);
